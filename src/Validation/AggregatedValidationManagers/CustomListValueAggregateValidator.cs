@@ -1,0 +1,33 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.Services.API.Validation;
+using VALNEVIK.Huxley.Services.Validation.API;
+using System.Collections.Generic;
+
+namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
+{
+    /// <summary>
+    /// Registered for ISAPICustomListValue. All checks are delegated to the shared validation
+    /// service, and this class adds none.
+    /// </summary>
+    [RegisterAggregateValidator(typeof(ISAPICustomListValue))]
+    public class CustomListValueAggregateValidator : ISAPIAggregateValidator
+    {
+        private API.Core.ICompanyFile _companyFile;
+
+        public CustomListValueAggregateValidator(API.Core.ICompanyFile companyFile)
+        {
+            _companyFile = companyFile;
+        }
+
+        /// <summary>
+        /// A fresh service is created for each call. The results come back exactly as the service
+        /// returns them, with no filtering or copying.
+        /// </summary>
+        public IEnumerable<API.Core.Validation.IValidationResult> ValidateAggregate(API.Core.IAggregateRoot aggregateRoot, API.Core.IDataSession dataSession)
+        {
+            return _companyFile.Application.CreateService<API.Services.Validation.IValidationService>(_companyFile).ValidateAggregate(aggregateRoot, false, _companyFile,
+                dataSession);
+        }
+    }
+}

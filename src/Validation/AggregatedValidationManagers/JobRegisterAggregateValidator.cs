@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.Services.Validation.API;
+using VALNEVIK.Huxley.Services.API.Validation;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
+{
+    /// <summary>
+    /// Registered for ISAPIJobRegister. All checks are delegated to the shared validation service,
+    /// and this class adds none.
+    /// </summary>
+    [RegisterAggregateValidator(typeof (ISAPIJobRegister))]
+    public class JobRegisterAggregateValidator : ISAPIAggregateValidator
+    {
+        private readonly API.Core.ICompanyFile _companyFile;
+
+        public JobRegisterAggregateValidator(API.Core.ICompanyFile companyFile)
+        {
+            _companyFile = companyFile;
+        }
+
+        /// <summary>
+        /// A fresh service is created for each call. The results come back exactly as the service
+        /// returns them, with no filtering or copying.
+        /// </summary>
+        public IEnumerable<API.Core.Validation.IValidationResult> ValidateAggregate(IAggregateRoot aggregateRoot, IDataSession dataSession)
+        {
+            return _companyFile.Application.CreateService<API.Services.Validation.IValidationService>(_companyFile).ValidateAggregate(aggregateRoot, false, _companyFile, dataSession);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.ValidationCodes;
+using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.Services.API.Validation;
+using VALNEVIK.Huxley.ValidationFramework;
+
+namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
+{
+    /// <summary>
+    /// Holds no rules.
+    /// </summary>
+    public class CashPaymentEventLineValidation
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
+{
+    /// <summary>
+    /// Holds no rules.
+    /// </summary>
+    class InventoriedItemValidation
+    {
+    }
+}

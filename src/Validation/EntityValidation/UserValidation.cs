@@ -1,0 +1,62 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.API.ValidationCodes;
+using VALNEVIK.Huxley.ValidationFramework;
+
+namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
+{
+    public static class UserValidation
+    {
+        /// <summary>
+        /// Fails when another user already holds this user name. A match on the same Id is the
+        /// record itself being saved, so re-saving without a rename passes. Objects that are not
+        /// IUser pass untouched.
+        /// </summary>
+        public static bool ValidationUserNameExists(object businessObject, BusinessRuleArgs e)
+        {
+            bool toReturn = true;
+            IUser user = businessObject as IUser;
+            if (user != null)
+            {
+                var userService = e.CompanyFile.Application.CreateService<IUserService>(e.CompanyFile);
+                var existingUser = userService.GetUser(user.UserName);
+                if (existingUser != null)
+                {
+                    if (existingUser.Id != user.Id)
+                    {
+                        e.Result.Code = ValidationCode.UserNameExists;
+                        return false;
+                    }
+                }
+            }
+
+            return toReturn;
+        }
+
+        /// <summary>
+        /// Looks up the stored user by the incoming name, so any user it finds has that same name
+        /// and the inequality below can only differ by case or service matching rules.
+        /// </summary>
+        public static bool ValidationUserNameEdit(object businessObject, BusinessRuleArgs e)
+        {
+            bool toReturn = true;
+            IUser user = businessObject as IUser;
+            if (user != null)
+            {
+                var userService = e.CompanyFile.Application.CreateService<IUserService>(e.CompanyFile);
+                var existingUser = userService.GetUser(user.UserName);
+                if (existingUser != null)
+                {
+                    if (existingUser.UserName != user.UserName)
+                    {
+                        e.Result.Code = ValidationCode.UserNameCantBeChanged;
+                        return false;
+                    }
+                }
+            }
+
+            return toReturn;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
+{
+    using VALNEVIK.Huxley.Services.Validation.Core;
+    using VALNEVIK.Huxley.ValidationFramework;
+    using API = VALNEVIK.Huxley.API;
+    using VALNEVIK.Huxley.Services.Validation.EntityValidation;
+    using System;
+    using VALNEVIK.Huxley.Services.API.Entities;
+
+    /// <summary>
+    /// Several rules here pin the sequence to bank accounts only, through both the AccountId check
+    /// and the Type check.
+    /// </summary>
+    public class AccountIdentifierSequenceRuleCollection : RuleCollection<ISAPIAccountIdentifierSequence>
+    {
+        private const string PROPERTY_ACCOUNT_ID = "AccountId";
+        private const string PROPERTY_PREFIX = "Prefix";
+        private const string PROPERTY_TYPE = "Type";
+        private const string PROPERTY_MAX_VALUE = "MaxValue";
+        private const string PROPERTY_FORMAT_SPECIFIER = "FormatSpecifier";
+
+        public AccountIdentifierSequenceRuleCollection()
+            : base()
+        {
+            this.Add(new BusinessRule(AccountIdentifierSequenceValidation.AccountIdIsBankType, API.Core.Validation.Severity.Error, PROPERTY_ACCOUNT_ID, "AccountId must be Bank type only.", API.Core.Validation.RuleType.ServerOnly));
+            // The message states a 5-character limit, but the actual limit is set by the
+            // framework's StringMaxLength settings.
+            this.Add( new BusinessRule(CommonBusinessRules.StringMaxLength, API.Core.Validation.Severity.Error, PROPERTY_PREFIX, "Prefix should not have more than 5 characters.", API.Core.Validation.RuleType.ServerOnly));
+            this.Add(new BusinessRule(AccountIdentifierSequenceValidation.TypeIsBankAccount, API.Core.Validation.Severity.Error, PROPERTY_TYPE, "EventType must be BankAccount only.", API.Core.Validation.RuleType.ServerOnly));
+            this.Add(new BusinessRule(CommonBusinessRules.LongMinValue, API.Core.Validation.Severity.Error, PROPERTY_MAX_VALUE, "You must enter a positive value.", API.Core.Validation.RuleType.ServerOnly));
+            // The message states 9999999999999, which is 13 nines.
+            this.Add(new BusinessRule(CommonBusinessRules.LongMaxValue, API.Core.Validation.Severity.Error, PROPERTY_MAX_VALUE, "Max Value should not be more than 9999999999999.", API.Core.Validation.RuleType.ServerOnly));
+            // A null FormatSpecifier fails before the length check, even though both rules use the
+            // length message.
+            this.Add(new BusinessRule(CommonBusinessRules.StringNotNull, API.Core.Validation.Severity.Error, PROPERTY_FORMAT_SPECIFIER, "Format Specifier should not have more than 8 characters.", API.Core.Validation.RuleType.ServerOnly));
+            this.Add(new BusinessRule(CommonBusinessRules.StringMaxLength, API.Core.Validation.Severity.Error, PROPERTY_FORMAT_SPECIFIER, "Format Specifier should not have more than 8 characters.", API.Core.Validation.RuleType.ServerOnly));
+        }
+    }
+}

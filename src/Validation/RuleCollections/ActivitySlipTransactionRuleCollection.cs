@@ -1,0 +1,15 @@
+using VALNEVIK.Huxley.API.Entities.TimeBilling;
+using VALNEVIK.Huxley.Services.Validation.Core;
+
+namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
+{
+    /// <summary>
+    /// No rules are defined yet for activity slip transactions at present.
+    /// </summary>
+    public class ActivitySlipTransactionRuleCollection : RuleCollection<IActivitySlipTransaction>
+    {
+        public ActivitySlipTransactionRuleCollection()
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.Services.Validation.Core;
+using VALNEVIK.Huxley.Services.Validation.EntityValidation;
+using VALNEVIK.Huxley.Utilities.Reflection;
+using VALNEVIK.Huxley.ValidationFramework;
+
+namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
+{
+    /// <summary>
+    /// Checks that a deposited pay refund line still exists when the deposit is validated.
+    /// </summary>
+    public class CashReceiptEventBankDepositFromPayRefundLineRuleCollection : RuleCollection<ICashReceiptEventBankDepositFromPayRefundLine>
+    {
+        /// <summary>
+        /// Set by an initialiser, which runs before the constructor adds the rule that reads it.
+        /// </summary>
+        private string PROPERTY_PARENTBUSINESSEVENT_ID = ObjectDescriber.GetName<ICashReceiptEventBankDepositFromPayRefundLine, int>(r => r.PayRefundEventId);
+
+        public CashReceiptEventBankDepositFromPayRefundLineRuleCollection()
+        {
+            // A missing source line is reported against PayRefundEventId with code LineNotFound.
+            Add(new BusinessRule(CashReceiptEventLineValidation.ValidationCashReceiptEventBankDepositFromPayRefundLineExist, Severity.Error,
+                PROPERTY_PARENTBUSINESSEVENT_ID, "The line is not existed.", RuleType.Error, ValidationCodes.LineNotFound));
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.Services.Validation.Core;
+using VALNEVIK.Huxley.Services.Validation.EntityValidation;
+using VALNEVIK.Huxley.Utilities.Reflection;
+using VALNEVIK.Huxley.ValidationFramework;
+
+namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
+{
+    /// <summary>
+    /// Checks that a deposited purchase line still exists when the deposit is validated.
+    /// </summary>
+    public class CashReceiptEventBankDepositFromPurchaseLineRuleCollection : RuleCollection<ICashReceiptEventBankDepositFromPurchaseLine>
+    {
+        /// <summary>
+        /// Set by an initialiser, which runs before the constructor adds the rule that reads it.
+        /// </summary>
+        private string PROPERTY_PARENTBUSINESSEVENT_ID = ObjectDescriber.GetName<ICashReceiptEventBankDepositFromPurchaseLine, int>(r => r.PurchaseEventId);
+
+        public CashReceiptEventBankDepositFromPurchaseLineRuleCollection()
+        {
+            // A missing source line is reported against PurchaseEventId with code LineNotFound.
+            Add(new BusinessRule(CashReceiptEventLineValidation.ValidationCashReceiptEventBankDepositFromPurchaseLineExist, Severity.Error,
+                PROPERTY_PARENTBUSINESSEVENT_ID, "The line is not existed.", RuleType.Error, ValidationCodes.LineNotFound));
+        }
+    }
+}

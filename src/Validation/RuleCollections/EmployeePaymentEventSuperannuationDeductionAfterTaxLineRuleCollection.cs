@@ -1,0 +1,12 @@
+namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
+{
+    using VALNEVIK.Huxley.API.Entities.PayrollAU;
+    using VALNEVIK.Huxley.Services.Validation.Core;
+
+    /// <summary>
+    /// Rule collection for <see cref="IEmployeePaymentEventSuperannuationDeductionAfterTaxLine"/>.
+    /// </summary>
+    public class EmployeePaymentEventSuperannuationDeductionAfterTaxLineRuleCollection : RuleCollection<IEmployeePaymentEventSuperannuationDeductionAfterTaxLine>
+    {
+    }
+}

@@ -1,0 +1,30 @@
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.Services.Validation.Core;
+using VALNEVIK.Huxley.ValidationFramework;
+
+namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
+{
+	/// <summary>
+	/// Business rule component for PurchaseQuoteLine
+	/// </summary>
+	public class PurchaseQuoteLineRuleCollection : RuleCollection<IPurchaseQuoteLine>
+	{
+		/// <summary>
+		/// No rule in this collection refers to this constant, so quote lines are checked by
+		/// nothing added here.
+		/// </summary>
+		private const string PROPERTY_PurchaseQuoteLine_NUMBER = "Identifier";
+
+		#region Constructors
+
+		/// <summary>
+		///  Default Constructor
+		/// </summary>
+		public PurchaseQuoteLineRuleCollection()
+		{
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,46 @@
+using Huxley.Core.Entities.Extensions;
+
+namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
+{
+    using Huxley.Core;
+
+    using VALNEVIK.Huxley.API.Business;
+    using VALNEVIK.Huxley.API.Constants;
+    using VALNEVIK.Huxley.API.Core.Validation;
+    using VALNEVIK.Huxley.API.Entities.Lines;
+    using VALNEVIK.Huxley.API.Repository;
+    using VALNEVIK.Huxley.API.Services;
+    using VALNEVIK.Huxley.API.Services.Currency;
+    using VALNEVIK.Huxley.API.Services.Tax;
+    using VALNEVIK.Huxley.API.ValidationCodes;
+    using VALNEVIK.Huxley.Services.Validation;
+    using VALNEVIK.Huxley.Services.Validation.Core;
+    using VALNEVIK.Huxley.Services.Validation.EntityValidation;
+    using VALNEVIK.Huxley.ValidationFramework;
+
+    /// <summary>
+    /// Entity Validation for SaleOrderTimeBillingLine
+    /// </summary>
+    public class SaleOrderTimeBillingLineRuleCollection : RuleCollection<ISaleOrderTimeBillingLine>
+    {
+        #region Constructors and Destructors
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="SaleOrderTimeBillingLineRuleCollection"/> class.
+        /// </summary>
+        public SaleOrderTimeBillingLineRuleCollection()
+        {
+        }
+
+        #endregion
+
+        #region Constants
+
+        /// <summary>
+        /// The property_ saleordertimebillingline_ number
+        /// </summary>
+        private const string PROPERTY_SaleOrderTimeBillingLine_NUMBER = "Identifier";
+
+        #endregion
+    }
+}

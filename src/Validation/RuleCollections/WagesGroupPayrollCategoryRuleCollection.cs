@@ -1,0 +1,23 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.ValidationFramework;
+using VALNEVIK.Huxley.Services.Validation.Core;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.Utilities.Reflection;
+
+using VALNEVIK.Huxley.Services.Validation.EntityValidation;
+
+namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
+{
+    /// <summary>
+    /// Class to hold business rules for the Wages Group Payroll Category entity.
+    /// </summary>
+    public class WagesGroupPayrollCategoryRuleCollection : RuleCollection<IWagesGroupPayrollCategory>
+    {
+        /// <summary>
+        /// Creates the rule collection for Wages Group Payroll Categories.
+        /// </summary>
+        public WagesGroupPayrollCategoryRuleCollection()
+        {            
+        }
+    }
+}
