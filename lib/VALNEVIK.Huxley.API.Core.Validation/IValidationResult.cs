@@ -1,0 +1,20 @@
+using VALNEVIK.Huxley.ValidationFramework;
+
+namespace VALNEVIK.Huxley.API.Core.Validation
+{
+    /// <summary>
+    /// The outcome of one rule on one object.
+    /// </summary>
+    public interface IValidationResult
+    {
+        ValidationCodes Code { get; }
+
+        Severity Severity { get; }
+
+        object BusinessObject { get; }
+
+        string PropertyName { get; }
+
+        string Message { get; }
+    }
+}

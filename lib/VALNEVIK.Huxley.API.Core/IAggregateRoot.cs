@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.API.Core
+{
+    /// <summary>
+    /// The root of an aggregate: the unit that a service reads, validates and saves.
+    /// </summary>
+    public interface IAggregateRoot : IDomainObject
+    {
+    }
+}

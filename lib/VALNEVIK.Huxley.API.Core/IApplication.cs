@@ -1,0 +1,10 @@
+namespace VALNEVIK.Huxley.API.Core
+{
+    /// <summary>
+    /// The host's entry point: hands out the services registered for a company file's product profile.
+    /// </summary>
+    public interface IApplication
+    {
+        T CreateService<T>(ICompanyFile companyFile) where T : class;
+    }
+}

@@ -1,0 +1,14 @@
+using VALNEVIK.Huxley.API.Configuration;
+
+namespace VALNEVIK.Huxley.API.Core
+{
+    /// <summary>
+    /// An open company file: the application that opened it and the profile of the product it was made for.
+    /// </summary>
+    public interface ICompanyFile
+    {
+        IApplication Application { get; }
+
+        IProductProfile ProductProfile { get; }
+    }
+}

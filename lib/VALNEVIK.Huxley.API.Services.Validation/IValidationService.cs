@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Services.Core;
+
+namespace VALNEVIK.Huxley.API.Services.Validation
+{
+    /// <summary>
+    /// Validates entities and aggregates of a company file against the registered rules.
+    /// </summary>
+    public interface IValidationService : IService, IValidator
+    {
+        IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot entity);
+
+        IEnumerable<IValidationResult> ValidateAggregate(IDataSession ds, IAggregateRoot entity);
+    }
+}

@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+
+namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
+{
+    /// <summary>
+    /// Reads and writes one kind of aggregate in a unit of work.
+    /// </summary>
+    public interface IRepository<T>
+    {
+        T GetNewItem();
+
+        IQueryable<T> GetAllItemsE(IUnitOfWork uow);
+
+        IEnumerable<T> GetMultipleItemsById(IUnitOfWork uow, IEnumerable<int> ids);
+
+        int ItemCount(IDataSession ds);
+
+        bool ItemExists(IUnitOfWork uow, int id);
+
+        T GetItemById(IUnitOfWork uow, int id);
+
+        T GetItemById(IUnitOfWork uow, bool attachToContext, int id);
+
+        void Attach(IUnitOfWork uow, T item);
+
+        void Insert(IUnitOfWork uow, T item);
+
+        void Update(IUnitOfWork uow, T item);
+
+        void Delete(IUnitOfWork uow, T item);
+    }
+}

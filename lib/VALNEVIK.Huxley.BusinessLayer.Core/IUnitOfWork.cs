@@ -1,0 +1,11 @@
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Core
+{
+    /// <summary>
+    /// A data session whose repositories track the entities they read, insert and delete until SubmitChanges.
+    /// </summary>
+    public interface IUnitOfWork : IDataSession
+    {
+    }
+}

@@ -1,0 +1,30 @@
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// Base of the entity classes that the data context maps: the record id is the key of each table, and the
+    /// API's Id is the same value.
+    /// </summary>
+    public abstract class EntityBase
+    {
+        [Key]
+        public int RecordID { get; set; }
+
+        [NotMapped]
+        public int Id
+        {
+            get { return RecordID; }
+            set { RecordID = value; }
+        }
+
+        /// <summary>
+        /// A shallow copy, which the services save in place of the caller's instance.
+        /// </summary>
+        protected T CloneAs<T>()
+        {
+            return (T)MemberwiseClone();
+        }
+    }
+}

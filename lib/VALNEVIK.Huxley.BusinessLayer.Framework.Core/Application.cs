@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
+{
+    /// <summary>
+    /// The host's side of the services: finds every class registered with RegisterProfiledType in this
+    /// assembly, and hands out a new instance of the one that best fits a company file's product profile,
+    /// built with the company file (or, for application-level services, with the application itself).
+    /// </summary>
+    public class Application : IApplication
+    {
+        private static readonly ProductCode[] AnyProduct =
+        {
+            ProductCode.Undefined, ProductCode.All, ProductCode.Any, ProductCode.ANY, ProductCode.WildCard,
+            ProductCode.VALNEVIK_ANY, ProductCode.None, ProductCode.Unknown, ProductCode.Unspecified,
+            ProductCode.Generic, ProductCode.Framework, ProductCode.CommonComponents
+        };
+
+        private static readonly ComplianceRegion[] AnyRegion =
+        {
+            ComplianceRegion.Undefined, ComplianceRegion.All, ComplianceRegion.AllRegion, ComplianceRegion.AllRegions,
+            ComplianceRegion.Any, ComplianceRegion.ANY, ComplianceRegion.Default, ComplianceRegion.Generic,
+            ComplianceRegion.Global, ComplianceRegion.International, ComplianceRegion.NonSpecific, ComplianceRegion.None,
+            ComplianceRegion.NotApplicable, ComplianceRegion.Nothing, ComplianceRegion.Standard, ComplianceRegion.Universal,
+            ComplianceRegion.Unknown, ComplianceRegion.Unspecified, ComplianceRegion.Worldwide
+        };
+
+        private static readonly Lazy<List<KeyValuePair<Type, RegisterProfiledTypeAttribute>>> Registrations =
+            new Lazy<List<KeyValuePair<Type, RegisterProfiledTypeAttribute>>>(() => typeof(Application).Assembly.GetTypes()
+                .Where(t => t.IsClass && !t.IsAbstract)
+                .SelectMany(t => t.GetCustomAttributes<RegisterProfiledTypeAttribute>(false)
+                    .Select(a => new KeyValuePair<Type, RegisterProfiledTypeAttribute>(t, a)))
+                .ToList());
+
+        public Version Version => typeof(Application).Assembly.GetName().Version;
+
+        public T CreateService<T>(ICompanyFile companyFile) where T : class
+        {
+            var candidates = Registrations.Value.Where(r => r.Key.IsClass && r.Value.RegisteredType == typeof(T)).ToList();
+            if (candidates.Count == 0)
+            {
+                candidates = Registrations.Value.Where(r => typeof(T).IsAssignableFrom(r.Key)).ToList();
+            }
+            if (candidates.Count == 0)
+            {
+                throw new InvalidOperationException("No service is registered for " + typeof(T).FullName);
+            }
+            var profile = companyFile?.ProductProfile;
+            var implementation = candidates.OrderByDescending(r => Fit(r.Value, profile)).First().Key;
+            return (T)Construct(implementation, companyFile);
+        }
+
+        private static int Fit(RegisterProfiledTypeAttribute registration, IProductProfile profile)
+        {
+            if (profile == null)
+            {
+                return 0;
+            }
+            var product = registration.ProductCode == profile.ProductCode ? 2 : AnyProduct.Contains(registration.ProductCode) ? 1 : 0;
+            var region = registration.ComplianceRegion == profile.ComplianceRegion ? 2 : AnyRegion.Contains(registration.ComplianceRegion) ? 1 : 0;
+            return product + region;
+        }
+
+        private object Construct(Type implementation, ICompanyFile companyFile)
+        {
+            foreach (var constructor in implementation.GetConstructors().OrderBy(c => c.GetParameters().Length))
+            {
+                var parameters = constructor.GetParameters();
+                if (parameters.Length != 1)
+                {
+                    continue;
+                }
+                var parameterType = parameters[0].ParameterType;
+                if (parameterType.IsAssignableFrom(typeof(Application)) && !parameterType.IsAssignableFrom(typeof(object)))
+                {
+                    return constructor.Invoke(new object[] { this });
+                }
+                if (companyFile != null && parameterType.IsInstanceOfType(companyFile))
+                {
+                    return constructor.Invoke(new object[] { companyFile });
+                }
+            }
+            var empty = implementation.GetConstructor(Type.EmptyTypes);
+            if (empty != null)
+            {
+                return empty.Invoke(null);
+            }
+            throw new InvalidOperationException("No constructor of " + implementation.FullName + " takes the company file or the application");
+        }
+    }
+}

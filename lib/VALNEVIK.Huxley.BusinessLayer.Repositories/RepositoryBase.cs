@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.EntityFrameworkCore;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Repositories
+{
+    /// <summary>
+    /// A repository over one table: TEntity is the mapped class, TINT the service-side interface that the
+    /// services work with.
+    /// </summary>
+    public class RepositoryBase<TEntity, TINT> : IRepository<TINT>
+        where TEntity : EntityBase, TINT, new()
+        where TINT : class
+    {
+        protected static Table<TEntity> Table(IDataSession ds)
+        {
+            return ((HuxleyDataContext)ds).GetTable<TEntity>();
+        }
+
+        public virtual TINT GetNewItem()
+        {
+            return new TEntity();
+        }
+
+        public IQueryable<TINT> GetAllItemsE(IUnitOfWork uow)
+        {
+            return Table(uow);
+        }
+
+        public IEnumerable<TINT> GetMultipleItemsById(IUnitOfWork uow, IEnumerable<int> ids)
+        {
+            var list = ids.ToList();
+            return Table(uow).Where(e => list.Contains(e.RecordID));
+        }
+
+        public int ItemCount(IDataSession ds)
+        {
+            return Table(ds).Count();
+        }
+
+        public bool ItemExists(IUnitOfWork uow, int id)
+        {
+            return Table(uow).Any(e => e.RecordID == id);
+        }
+
+        public TINT GetItemById(IUnitOfWork uow, int id)
+        {
+            return Table(uow).FirstOrDefault(e => e.RecordID == id);
+        }
+
+        public TINT GetItemById(IUnitOfWork uow, bool attachToContext, int id)
+        {
+            return attachToContext ? GetItemById(uow, id) : Table(uow).AsNoTracking().FirstOrDefault(e => e.RecordID == id);
+        }
+
+        public void Attach(IUnitOfWork uow, TINT item)
+        {
+            ((HuxleyDataContext)uow).Attach((TEntity)item);
+        }
+
+        public void Insert(IUnitOfWork uow, TINT item)
+        {
+            Table(uow).InsertOnSubmit((TEntity)item);
+        }
+
+        public void Update(IUnitOfWork uow, TINT item)
+        {
+            ((HuxleyDataContext)uow).Update((TEntity)item);
+        }
+
+        public void Delete(IUnitOfWork uow, TINT item)
+        {
+            Table(uow).DeleteOnSubmit((TEntity)item);
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Data.Common;
+using System.Linq;
+using Microsoft.EntityFrameworkCore;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.Services.API.Core;
+
+namespace VALNEVIK.Huxley.DataAccessLayer
+{
+    /// <summary>
+    /// The company file's database as a unit of work: EF Core on SQLite, with the LINQ to SQL shaped members
+    /// that the services call. Every entity class (an EntityBase in this assembly) is a table of its own name.
+    /// All the contexts of a company file share its connection, and join the transaction that a
+    /// HuxleyTransactionScope holds on it.
+    /// </summary>
+    public class HuxleyDataContext : DbContext, IUnitOfWork
+    {
+        private static readonly Type[] EntityTypes = typeof(EntityBase).Assembly.GetTypes()
+            .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && typeof(EntityBase).IsAssignableFrom(t))
+            .ToArray();
+
+        private readonly ISAPIConnection _connection;
+
+        public HuxleyDataContext(ISAPIConnection connection, bool readOnly)
+            : base(new DbContextOptionsBuilder<HuxleyDataContext>().UseSqlite(connection.DbConnection).Options)
+        {
+            _connection = connection;
+            ReadOnly = readOnly;
+            if (connection.CurrentTransaction != null)
+            {
+                Database.UseTransaction(connection.CurrentTransaction);
+            }
+        }
+
+        public bool ReadOnly { get; }
+
+        public DbConnection Connection => _connection.DbConnection;
+
+        public Table<T> GetTable<T>() where T : class
+        {
+            return new Table<T>(Set<T>());
+        }
+
+        public bool SubmitChanges()
+        {
+            SaveChanges();
+            return true;
+        }
+
+        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        {
+            foreach (var type in EntityTypes)
+            {
+                modelBuilder.Entity(type).ToTable(type.Name);
+            }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace VALNEVIK.Huxley.ServiceModel
+{
+    /// <summary>
+    /// Names the contract under which a service is published to remote clients.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface, AllowMultiple = true)]
+    public sealed class EndpointContractAttribute : Attribute
+    {
+        public EndpointContractAttribute(Type contract)
+        {
+            Contract = contract;
+        }
+
+        public Type Contract { get; }
+    }
+}

@@ -1,0 +1,20 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+
+namespace VALNEVIK.Huxley.Services.API.Core
+{
+    /// <summary>
+    /// The service side of a company file: units of work on its database and the repositories that work in them.
+    /// </summary>
+    public interface ISAPICompanyFile : ICompanyFile
+    {
+        IConnection Connection { get; }
+
+        RepositoryFactory RepositoryFactory { get; }
+
+        IUnitOfWork GetNewUnitOfWork(bool readOnly = false);
+
+        IUnitOfWork GetSummaryDataSession(bool readOnly = false);
+    }
+}

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+
+namespace VALNEVIK.Huxley.Services.Core
+{
+    /// <summary>
+    /// The other half of BusinessObjectService: the validated update that the update paths share.
+    /// </summary>
+    public partial class BusinessObjectService<TAggregateRoot, TINT>
+    {
+        /// <summary>
+        /// Validates the item (an Error throws HuxleyValidationException), then updates it in the repository
+        /// between OnUpdateItem and OnAfterItemUpdated. Warnings come back in validationResults; whether they
+        /// stop the batch is the caller's decision, which ignoreWarnings carries.
+        /// </summary>
+        protected TAggregateRoot ValidateAndUpdateItem(IDataSession ds, TINT item, out IEnumerable<IValidationResult> validationResults, bool ignoreWarnings)
+        {
+            PerformUpdateValidation(ds, item, out validationResults);
+            OnUpdateItem(ds, item);
+            UpdateItemToRepository((IUnitOfWork)ds, item);
+            OnAfterItemUpdated(ds, item);
+            return item;
+        }
+    }
+}

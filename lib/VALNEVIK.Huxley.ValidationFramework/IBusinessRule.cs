@@ -1,0 +1,19 @@
+using System;
+using VALNEVIK.Huxley.API.Core.Validation;
+
+namespace VALNEVIK.Huxley.ValidationFramework
+{
+    /// <summary>
+    /// One rule: what it checks, on which property, and the code, severity and message of a breach.
+    /// </summary>
+    public interface IBusinessRule
+    {
+        string PropertyName { get; }
+
+        ValidationCodes Code { get; }
+
+        Severity Severity { get; }
+
+        string Message { get; }
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
+
+namespace VALNEVIK.Huxley.ValidationFramework
+{
+    /// <summary>
+    /// Runs the rules of one type on an object or on one of its properties.
+    /// </summary>
+    public interface IValidationManager
+    {
+        IEnumerable<IBusinessRule> Rules { get; }
+
+        IEnumerable<IValidationResult> ValidateObject(IDomainObject domainObject, IDataSession session, object context);
+
+        IEnumerable<IValidationResult> ValidateProperty(IDomainObject domainObject, string propertyName, IDataSession session, object context);
+    }
+}
