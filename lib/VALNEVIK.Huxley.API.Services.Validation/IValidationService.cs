@@ -14,5 +14,7 @@ namespace VALNEVIK.Huxley.API.Services.Validation
         IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot entity);
 
         IEnumerable<IValidationResult> ValidateAggregate(IDataSession ds, IAggregateRoot entity);
+
+        IEnumerable<IBusinessRuleDescriptor> GetInterfaceValidationRules(Type t);
     }
 }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Entities;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 

@@ -8,9 +8,9 @@ namespace VALNEVIK.Huxley.ServiceModel
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface, AllowMultiple = true)]
     public sealed class EndpointContractAttribute : Attribute
     {
-        public EndpointContractAttribute(Type contract)
+        public EndpointContractAttribute(Type contractType)
         {
-            Contract = contract;
+            Contract = contractType;
         }
 
         public Type Contract { get; }

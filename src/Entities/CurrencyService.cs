@@ -30,7 +30,7 @@ using VALNEVIK.Huxley.ServiceModel;
 using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.VersionIndependent.Utilities.Logging;
 
-using ValidationCodes = VALNEVIK.Huxley.API.ValidationCodes;
+using ValidationCodes = VALNEVIK.Huxley.ValidationFramework.ValidationCodes;
 
 
 namespace VALNEVIK.Huxley.Services.Entities

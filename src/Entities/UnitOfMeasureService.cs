@@ -8,6 +8,7 @@ using VALNEVIK.Huxley.BusinessLayer.Framework.Utilities;
 using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
 using VALNEVIK.Huxley.Services.Core;
+using VALNEVIK.Huxley.ServiceModel;
 using VALNEVIK.Huxley.ValidationFramework;
 using System.Collections.Generic;
 
@@ -43,7 +44,7 @@ namespace VALNEVIK.Huxley.Services.Entities
                 validationResultList.Add(new ValidationResult
                 {
                     BusinessObject = itemToDelete,
-                    Code = VALNEVIK.Huxley.API.ValidationCodes.UnitOfMeasure_DeleteFailedInUse,
+                    Code = ValidationCodes.UnitOfMeasure_DeleteFailedInUse,
                     Severity = Severity.Reject
                 });
             }

@@ -1,0 +1,21 @@
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities
+{
+    public interface ICompany : IAggregateRoot
+    {
+        int Id { get; }
+
+        string CompanyName { get; set; }
+
+        string ABN { get; set; }
+
+        string Email { get; set; }
+
+        string State { get; set; }
+
+        string Country { get; set; }
+
+        string Postcode { get; set; }
+    }
+}

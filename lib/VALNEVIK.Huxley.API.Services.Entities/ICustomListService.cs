@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.API.Services.Entities
+{
+    public interface ICustomListService : IBusinessObjectService<ICustomList>
+    {
+        ICustomList GetCustomListByTypeIndex(CustomListType type, int index);
+
+        IEnumerable<ICustomList> GetCustomListByType(CustomListType type);
+
+        IEnumerable<ICustomList> GetAllCustomLists();
+
+        ICustomList GetNewCustomList(CustomListType type, int index);
+    }
+}

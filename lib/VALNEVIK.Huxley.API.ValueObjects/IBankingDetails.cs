@@ -1,0 +1,6 @@
+namespace VALNEVIK.Huxley.API.ValueObjects
+{
+    public interface IBankingDetails
+    {
+    }
+}

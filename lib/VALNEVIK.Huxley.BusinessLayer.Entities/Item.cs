@@ -1,0 +1,13 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    public class Item : EntityBase, ISAPIItem
+    {
+        public ISAPIItem Clone()
+        {
+            return CloneAs<ISAPIItem>();
+        }
+    }
+}

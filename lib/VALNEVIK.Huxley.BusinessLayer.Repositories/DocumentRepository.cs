@@ -1,0 +1,11 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Repositories
+{
+    public class DocumentRepository : RepositoryBase<Document, IDocument>, IDocumentRepository
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace VALNEVIK.Huxley.Services.API.Entities
+{
+    public interface ISAPITaxCodeCollectedAccount
+    {
+    }
+}
