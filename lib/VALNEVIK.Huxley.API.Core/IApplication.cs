@@ -1,3 +1,5 @@
+using VALNEVIK.Huxley.API.Configuration;
+
 namespace VALNEVIK.Huxley.API.Core
 {
     /// <summary>
@@ -6,5 +8,7 @@ namespace VALNEVIK.Huxley.API.Core
     public interface IApplication
     {
         T CreateService<T>(ICompanyFile companyFile) where T : class;
+
+        IConfigurationSettings ConfigurationSettings { get; }
     }
 }

@@ -39,6 +39,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 
         public Version Version => typeof(Application).Assembly.GetName().Version;
 
+        public ConfigurationSettings Settings { get; } = new ConfigurationSettings();
+
+        IConfigurationSettings IApplication.ConfigurationSettings => Settings;
+
         public T CreateService<T>(ICompanyFile companyFile) where T : class
         {
             var candidates = Registrations.Value.Where(r => r.Key.IsClass && r.Value.RegisteredType == typeof(T)).ToList();
