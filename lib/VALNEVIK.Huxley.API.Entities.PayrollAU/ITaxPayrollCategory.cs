@@ -1,0 +1,13 @@
+using System;
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>
+    /// TaxPayrollCategory
+    /// </summary>
+    public interface ITaxPayrollCategory : IPayrollCategory
+    {
+        int Id { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// A payroll category that posts to an account.
+    /// </summary>
+    public abstract class AccountPayrollCategoryBase : PayrollCategoryBase
+    {
+        public int? AccountId { get; set; }
+    }
+}

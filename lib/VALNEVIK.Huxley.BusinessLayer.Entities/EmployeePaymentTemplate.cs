@@ -1,0 +1,17 @@
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using System;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// EmployeePaymentTemplate
+    /// </summary>
+    public class EmployeePaymentTemplate : EntityBase, ISAPIEmployeePaymentTemplate
+    {
+        public ISAPIEmployeePaymentTemplate Clone()
+        {
+            return CloneAs<ISAPIEmployeePaymentTemplate>();
+        }
+    }
+}

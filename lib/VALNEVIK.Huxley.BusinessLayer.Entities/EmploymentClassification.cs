@@ -1,0 +1,17 @@
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using System;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// EmploymentClassification
+    /// </summary>
+    public class EmploymentClassification : EntityBase, ISAPIEmploymentClassification
+    {
+        public ISAPIEmploymentClassification Clone()
+        {
+            return CloneAs<ISAPIEmploymentClassification>();
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using System;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// HourlyGroupPayrollCategory
+    /// </summary>
+    public class HourlyGroupPayrollCategory : PayrollCategoryBase, ISAPIHourlyGroupPayrollCategory
+    {
+        public ISAPIHourlyGroupPayrollCategory Clone()
+        {
+            return CloneAs<ISAPIHourlyGroupPayrollCategory>();
+        }
+
+        public const string GrossHoursCalcKey = "GrossHours";
+
+        public const string FederalHoursCalcKey = "FederalHours";
+
+        public string GroupCalculatorKey { get; set; }
+    }
+}

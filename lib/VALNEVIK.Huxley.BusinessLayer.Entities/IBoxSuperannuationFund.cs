@@ -1,0 +1,17 @@
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using System;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// IBoxSuperannuationFund
+    /// </summary>
+    public class IBoxSuperannuationFund : EntityBase, ISAPIIBoxSuperannuationFund
+    {
+        public ISAPIIBoxSuperannuationFund Clone()
+        {
+            return CloneAs<ISAPIIBoxSuperannuationFund>();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using System;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// PaySuperannuationEvent
+    /// </summary>
+    public class PaySuperannuationEvent : EntityBase, ISAPIPaySuperannuationEvent
+    {
+        public ISAPIPaySuperannuationEvent Clone()
+        {
+            return CloneAs<ISAPIPaySuperannuationEvent>();
+        }
+    }
+}

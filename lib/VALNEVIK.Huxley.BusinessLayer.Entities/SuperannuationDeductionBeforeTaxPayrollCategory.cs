@@ -1,0 +1,17 @@
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using System;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// SuperannuationDeductionBeforeTaxPayrollCategory
+    /// </summary>
+    public class SuperannuationDeductionBeforeTaxPayrollCategory : AccountPayrollCategoryBase, ISAPISuperannuationDeductionBeforeTaxPayrollCategory
+    {
+        public ISAPISuperannuationDeductionBeforeTaxPayrollCategory Clone()
+        {
+            return CloneAs<ISAPISuperannuationDeductionBeforeTaxPayrollCategory>();
+        }
+    }
+}

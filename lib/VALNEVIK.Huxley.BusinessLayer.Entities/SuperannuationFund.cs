@@ -1,0 +1,17 @@
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using System;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// SuperannuationFund
+    /// </summary>
+    public class SuperannuationFund : EntityBase, ISAPISuperannuationFund
+    {
+        public ISAPISuperannuationFund Clone()
+        {
+            return CloneAs<ISAPISuperannuationFund>();
+        }
+    }
+}

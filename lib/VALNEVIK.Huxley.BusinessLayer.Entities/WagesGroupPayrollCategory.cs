@@ -1,0 +1,23 @@
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using System;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// WagesGroupPayrollCategory
+    /// </summary>
+    public class WagesGroupPayrollCategory : PayrollCategoryBase, ISAPIWagesGroupPayrollCategory
+    {
+        public ISAPIWagesGroupPayrollCategory Clone()
+        {
+            return CloneAs<ISAPIWagesGroupPayrollCategory>();
+        }
+
+        public const string GrossWagesCalcKey = "GrossWages";
+
+        public const string FederalWagesCalcKey = "FederalWages";
+
+        public string GroupCalculatorKey { get; set; }
+    }
+}
