@@ -1,0 +1,6 @@
+namespace VALNEVIK.Huxley.API.Core
+{
+    public interface IBusinessObject : IDomainObject
+    {
+    }
+}

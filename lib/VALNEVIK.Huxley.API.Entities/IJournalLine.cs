@@ -1,0 +1,26 @@
+using System;
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities
+{
+    public interface IJournalLine : IBusinessObject
+    {
+        int Id { get; }
+
+        int? AccountId { get; set; }
+
+        int? JobId { get; set; }
+
+        bool IsCredit { get; set; }
+
+        IMutableAmount Amount { get; }
+
+        bool Cleared { get; set; }
+
+        DateTime? ReconciledDate { get; set; }
+
+        string Description { get; set; }
+
+        IJournalTransaction JournalParent { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>A posted journal transaction: balanced debit and credit lines of one business event.</summary>
+    public interface IJournalTransaction : IAggregateRoot
+    {
+        int Id { get; }
+
+        DateTime? DateOccurred { get; set; }
+
+        string Description { get; set; }
+
+        string EventIdentifier { get; set; }
+
+        SourceJournalType SourceJournalType { get; set; }
+
+        IList<IJournalLine> JournalLines { get; }
+    }
+}

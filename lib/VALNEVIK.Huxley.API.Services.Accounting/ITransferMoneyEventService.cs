@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+
+namespace VALNEVIK.Huxley.API.Services.Accounting
+{
+    public interface ITransferMoneyEventService : IBusinessObjectService<ITransferMoneyEvent>
+    {
+        ITransferMoneyEvent GetReversal(ITransferMoneyEvent originalEvent);
+
+        string GetNextEventId();
+    }
+}
