@@ -1,3 +1,4 @@
+using System;
 using VALNEVIK.Huxley.API.Configuration;
 
 namespace VALNEVIK.Huxley.API.Core
@@ -5,8 +6,10 @@ namespace VALNEVIK.Huxley.API.Core
     /// <summary>
     /// An open company file: the application that opened it and the profile of the product it was made for.
     /// </summary>
-    public interface ICompanyFile
+    public interface ICompanyFile : IDisposable
     {
+        ICompanyFileCulture Culture { get; }
+
         IApplication Application { get; }
 
         IProductProfile ProductProfile { get; }

@@ -26,6 +26,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 
         public IProductProfile ProductProfile { get; set; }
 
+        public ICompanyFileCulture Culture => new CompanyFileCulture(ProductProfile?.ComplianceRegion ?? ComplianceRegion.Undefined);
+
         public RepositoryFactory RepositoryFactory { get; }
 
         public IUnitOfWork GetNewUnitOfWork(bool readOnly = false)

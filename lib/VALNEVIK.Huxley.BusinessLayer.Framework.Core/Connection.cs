@@ -1,5 +1,6 @@
 using System.Data.Common;
 using Microsoft.Data.Sqlite;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.Services.API.Core;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
@@ -32,6 +33,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         }
 
         public DbTransaction CurrentTransaction { get; set; }
+
+        public DatabaseType DatabaseType => DatabaseType.SqlCe;
 
         public void Close()
         {

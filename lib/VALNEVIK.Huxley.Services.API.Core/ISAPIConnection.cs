@@ -12,5 +12,7 @@ namespace VALNEVIK.Huxley.Services.API.Core
         DbConnection DbConnection { get; }
 
         DbTransaction CurrentTransaction { get; set; }
+
+        DatabaseType DatabaseType { get; }
     }
 }

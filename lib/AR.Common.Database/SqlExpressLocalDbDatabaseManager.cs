@@ -1,0 +1,15 @@
+namespace AR.Common.Database
+{
+    /// <summary>
+    /// Connections to a local company file (SQLite stands in for the engine).
+    /// </summary>
+    public class SqlExpressLocalDbDatabaseManager : DatabaseManagerBase
+    {
+        public SqlExpressLocalDbDatabaseManager(string filePath)
+        {
+            FilePath = filePath;
+        }
+
+        public string FilePath { get; }
+    }
+}

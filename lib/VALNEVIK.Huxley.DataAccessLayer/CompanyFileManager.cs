@@ -1,0 +1,252 @@
+using System;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+
+namespace VALNEVIK.Huxley.DataAccessLayer
+{
+    /// <summary>
+    /// Makes a local company file: a SQLite database whose schema is the data context's model, stamped with
+    /// the schema version and feature set it was made with. Reference data arrives as data tables whose
+    /// columns are named after the entity's properties; each row becomes a record, numbered in row order.
+    /// </summary>
+    public abstract class CompanyFileManager : ICompanyFileManager
+    {
+        private bool _foreignKeysDisabled;
+
+        protected CompanyFileManager(string filePath)
+        {
+            FilePath = filePath;
+        }
+
+        public string FilePath { get; }
+
+        public bool DatabaseExists()
+        {
+            return File.Exists(FilePath);
+        }
+
+        public void CreateDatabase(Version applicationVersion, int featureSetMask)
+        {
+            var connection = new Connection(FilePath);
+            try
+            {
+                using (var context = new HuxleyDataContext(connection, false))
+                {
+                    context.Database.EnsureCreated();
+                    context.Set<DbVersionInfo>().Add(new DbVersionInfo
+                    {
+                        SchemaMajorVersion = DatabaseSchemaVersion.Current,
+                        SchemaMinorVersion = 0,
+                        ApplicationVersion = (applicationVersion ?? new Version(0, 0)).ToString(),
+                        FeatureSetMask = featureSetMask,
+                        DateCreated = DateTime.Now
+                    });
+                    context.SaveChanges();
+                }
+            }
+            finally
+            {
+                connection.Close();
+            }
+        }
+
+        public void DisableFKConstraints()
+        {
+            _foreignKeysDisabled = true;
+        }
+
+        public void EnableFKConstraints()
+        {
+            _foreignKeysDisabled = false;
+            InsertFKConstraints();
+        }
+
+        /// <summary>
+        /// The tables carry their foreign keys from creation; this checks that the data written meets them.
+        /// </summary>
+        public void InsertFKConstraints()
+        {
+            if (_foreignKeysDisabled)
+            {
+                return;
+            }
+            var connection = new Connection(FilePath);
+            try
+            {
+                using (var command = connection.DbConnection.CreateCommand())
+                {
+                    command.CommandText = "PRAGMA foreign_key_check";
+                    using (var reader = command.ExecuteReader())
+                    {
+                        if (reader.Read())
+                        {
+                            throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture,
+                                "Record {0} of table {1} refers to a missing record of table {2}",
+                                reader.GetValue(1), reader.GetString(0), reader.GetString(2)));
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                connection.Close();
+            }
+        }
+
+        public void MarkAsReadOnly()
+        {
+            File.SetAttributes(FilePath, File.GetAttributes(FilePath) | FileAttributes.ReadOnly);
+        }
+
+        public void InsertAccounts(DataTable accounts)
+        {
+            InsertRows("Account", accounts);
+        }
+
+        public void InsertTaxCodes(DataTable taxCodes)
+        {
+            InsertRows("TaxCode", taxCodes);
+        }
+
+        public void InsertCompanySettings(DataTable companySettings)
+        {
+            InsertRows("CompanySettings", companySettings);
+        }
+
+        public void InsertCompanyPreferences(DataTable companyPreferences)
+        {
+            InsertRows("CompanyPreferences", companyPreferences);
+        }
+
+        public void InsertCompanySendEmailProfile(DataTable companySendEmailProfile)
+        {
+            InsertRows("CompanySendEmailProfile", companySendEmailProfile);
+        }
+
+        public void MoveTempFileToFinalLocation(string tempFilePath, string finalFilePath)
+        {
+            File.Move(tempFilePath, finalFilePath);
+        }
+
+        public void RenameCompanyFile(string filePath, string newFilePath)
+        {
+            File.Move(filePath, newFilePath);
+        }
+
+        public void CleanUpTempFile(string tempFilePath)
+        {
+            if (!string.IsNullOrEmpty(tempFilePath) && File.Exists(tempFilePath))
+            {
+                File.Delete(tempFilePath);
+            }
+        }
+
+        /// <summary>
+        /// A file made by this build already has the current schema; a file of another schema version
+        /// cannot be brought up to it.
+        /// </summary>
+        public void RunUpgradeProcess(string filePath, int targetSchemaVersion)
+        {
+            var connection = new Connection(filePath);
+            try
+            {
+                using (var context = new HuxleyDataContext(connection, true))
+                {
+                    var current = context.Set<DbVersionInfo>().OrderByDescending(v => v.RecordID).First().SchemaMajorVersion;
+                    if (current != targetSchemaVersion)
+                    {
+                        throw new NotSupportedException(string.Format(CultureInfo.InvariantCulture,
+                            "A company file of schema version {0} cannot be upgraded to {1}", current, targetSchemaVersion));
+                    }
+                }
+            }
+            finally
+            {
+                connection.Close();
+            }
+        }
+
+        private void InsertRows(string tableName, DataTable rows)
+        {
+            var connection = new Connection(FilePath);
+            try
+            {
+                using (var context = new HuxleyDataContext(connection, false))
+                {
+                    var entityType = context.Model.GetEntityTypes().FirstOrDefault(t => t.GetTableName() == tableName)
+                        ?? throw new InvalidOperationException("The company file has no table " + tableName);
+                    var properties = entityType.GetProperties()
+                        .Where(p => p.PropertyInfo != null && p.PropertyInfo.CanWrite)
+                        .ToDictionary(p => p.Name, StringComparer.OrdinalIgnoreCase);
+                    var columns = rows.Columns.Cast<DataColumn>()
+                        .Where(c => properties.ContainsKey(c.ColumnName))
+                        .ToList();
+                    var hasKey = columns.Any(c => string.Equals(c.ColumnName, nameof(EntityBase.RecordID), StringComparison.OrdinalIgnoreCase));
+                    var nextId = 1 + ((IQueryable<EntityBase>)context.GetType().GetMethod(nameof(DbContext.Set), Type.EmptyTypes)
+                        .MakeGenericMethod(entityType.ClrType).Invoke(context, null))
+                        .Select(e => e.RecordID).AsEnumerable().DefaultIfEmpty(0).Max();
+                    foreach (DataRow row in rows.Rows)
+                    {
+                        var entity = (EntityBase)Activator.CreateInstance(entityType.ClrType);
+                        foreach (var column in columns)
+                        {
+                            var property = properties[column.ColumnName].PropertyInfo;
+                            property.SetValue(entity, ConvertValue(row[column], property.PropertyType));
+                        }
+                        if (!hasKey)
+                        {
+                            entity.RecordID = nextId++;
+                        }
+                        context.Add(entity);
+                    }
+                    context.SaveChanges();
+                }
+            }
+            finally
+            {
+                connection.Close();
+            }
+        }
+
+        private static object ConvertValue(object value, Type type)
+        {
+            var underlying = Nullable.GetUnderlyingType(type) ?? type;
+            var isNullable = !type.IsValueType || underlying != type;
+            if (value == null || value == DBNull.Value || (value is string empty && empty.Length == 0 && underlying != typeof(string)))
+            {
+                return isNullable ? null : Activator.CreateInstance(type);
+            }
+            if (underlying.IsInstanceOfType(value))
+            {
+                return value;
+            }
+            var text = value as string;
+            if (underlying.IsEnum)
+            {
+                return text != null
+                    ? Enum.Parse(underlying, text, true)
+                    : Enum.ToObject(underlying, Convert.ChangeType(value, Enum.GetUnderlyingType(underlying), CultureInfo.InvariantCulture));
+            }
+            if (underlying == typeof(bool) && text != null)
+            {
+                return text == "1" || (text != "0" && bool.Parse(text));
+            }
+            if (underlying == typeof(Guid))
+            {
+                return Guid.Parse(text ?? value.ToString());
+            }
+            if (underlying == typeof(DateTime) && text != null)
+            {
+                return DateTime.Parse(text, CultureInfo.InvariantCulture);
+            }
+            return Convert.ChangeType(value, underlying, CultureInfo.InvariantCulture);
+        }
+    }
+}
