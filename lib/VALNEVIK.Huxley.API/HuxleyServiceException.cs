@@ -1,0 +1,15 @@
+using System;
+
+namespace VALNEVIK.Huxley.API
+{
+    /// <summary>
+    /// An error a service raises about the work it was asked to do, with its code.
+    /// </summary>
+    public class HuxleyServiceException : HuxleyApplicationException
+    {
+        public HuxleyServiceException(ExceptionCodes code)
+            : base(code)
+        {
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+
+namespace VALNEVIK.Huxley.Utilities
+{
+    /// <summary>
+    /// Money rounding: halves go away from zero, and local currency keeps two decimal places.
+    /// </summary>
+    public static class RoundingUtility
+    {
+        private const int LocalCurrencyDecimalPlaces = 2;
+
+        public static decimal Round(decimal amount, int decimalPlaces)
+        {
+            return Math.Round(amount, decimalPlaces, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>
+        /// Drops the digits beyond the given decimal places (towards zero): 12.79 to 0 places gives 12.
+        /// </summary>
+        public static decimal Truncate(decimal amount, int decimalPlaces)
+        {
+            var factor = 1m;
+            for (var i = 0; i < decimalPlaces; i++)
+            {
+                factor *= 10m;
+            }
+            return Math.Truncate(amount * factor) / factor;
+        }
+
+        public static decimal Abs(decimal amount)
+        {
+            return Math.Abs(amount);
+        }
+
+        public static decimal RoundLocalCurrency(this decimal amount)
+        {
+            return Round(amount, LocalCurrencyDecimalPlaces);
+        }
+    }
+}
