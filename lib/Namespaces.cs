@@ -21,3 +21,4 @@ namespace VALNEVIK.Huxley.Services.API.Sales { }
 namespace VALNEVIK.Huxley.Services.API.Validation.ServiceStateValidators { }
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation { }
 namespace VALNEVIK.Huxley.Utilities.Context { }
+namespace VALNEVIK.Huxley.Services.Core.Data { }
