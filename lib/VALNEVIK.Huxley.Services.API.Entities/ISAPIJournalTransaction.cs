@@ -5,5 +5,10 @@ namespace VALNEVIK.Huxley.Services.API.Entities
 {
     public interface ISAPIJournalTransaction : IJournalTransaction, ICloneable<ISAPIJournalTransaction>
     {
+        IBusinessEventBase BusinessEvent { get; set; }
+
+        int? BusinessEventID { get; set; }
+
+        JStatus EntryStatus { get; set; }
     }
 }
