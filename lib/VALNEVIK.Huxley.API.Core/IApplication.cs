@@ -1,3 +1,6 @@
+using System;
+using VALNEVIK.Huxley.API.Configuration;
+
 namespace VALNEVIK.Huxley.API.Core
 {
     /// <summary>
@@ -6,5 +9,15 @@ namespace VALNEVIK.Huxley.API.Core
     public interface IApplication
     {
         T CreateService<T>(ICompanyFile companyFile) where T : class;
+
+        IConfigurationSettings ConfigurationSettings { get; }
+
+        Version Version { get; }
+
+        ICompanyFile GetCompanyFile(IConnection connection);
+
+        ICompanyFile GetCompanyFileWithFileKeyData(IConnection connection);
+
+        CompanyFileUsabilityInfo CompanyFileCanBeUsed(long companyFileFeatureSetMask, long applicationFeatureSetMask);
     }
 }

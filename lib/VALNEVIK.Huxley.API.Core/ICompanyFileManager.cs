@@ -11,7 +11,7 @@ namespace VALNEVIK.Huxley.API.Core
     {
         bool DatabaseExists();
 
-        void CreateDatabase(Version applicationVersion, int featureSetMask);
+        void CreateDatabase(Version applicationVersion, long featureSetMask);
 
         void DisableFKConstraints();
 

@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using VALNEVIK.Huxley.API.Configuration;
+using System.Data.Common;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.Repositories;
+using VALNEVIK.Huxley.Services.API.Core;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 {
@@ -38,6 +41,69 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
                 .ToList());
 
         public Version Version => typeof(Application).Assembly.GetName().Version;
+
+        public ConfigurationSettings Settings { get; } = new ConfigurationSettings();
+
+        IConfigurationSettings IApplication.ConfigurationSettings => Settings;
+
+        /// <summary>
+        /// Opens a company file on the connection, with the product profile that its licence records (none
+        /// yet while the file is being made).
+        /// </summary>
+        public ICompanyFile GetCompanyFile(IConnection connection)
+        {
+            var sapiConnection = (ISAPIConnection)connection;
+            return new CompanyFile(this, sapiConnection, ReadProductProfile(sapiConnection));
+        }
+
+        /// <summary>
+        /// Opens a company file on the connection together with its key data, which the file's keys derive from.
+        /// </summary>
+        public ICompanyFile GetCompanyFileWithFileKeyData(IConnection connection)
+        {
+            var companyFile = (CompanyFile)GetCompanyFile(connection);
+            using (var uow = companyFile.GetNewUnitOfWork(true))
+            {
+                companyFile.FileKeyData = new FileProfileRepository().GetCompanyFileKeyData(uow);
+            }
+            return companyFile;
+        }
+
+        /// <summary>
+        /// A company file can be used when this application has every feature that the file uses.
+        /// </summary>
+        public CompanyFileUsabilityInfo CompanyFileCanBeUsed(long companyFileFeatureSetMask, long applicationFeatureSetMask)
+        {
+            return new CompanyFileUsabilityInfo(
+                (companyFileFeatureSetMask & ~applicationFeatureSetMask) == 0,
+                applicationFeatureSetMask,
+                companyFileFeatureSetMask);
+        }
+
+        private static IProductProfile ReadProductProfile(ISAPIConnection connection)
+        {
+            using (var command = connection.DbConnection.CreateCommand())
+            {
+                command.Transaction = connection.CurrentTransaction;
+                command.CommandText = "SELECT ComplianceRegion, ProductCode, IsEducation FROM Licence WHERE EXISTS "
+                    + "(SELECT 1 FROM sqlite_master WHERE type = 'table' AND name = 'Licence') ORDER BY RecordID LIMIT 1";
+                try
+                {
+                    using (var reader = command.ExecuteReader())
+                    {
+                        if (reader.Read())
+                        {
+                            return new ProductProfile((ComplianceRegion)reader.GetInt32(0), (ProductCode)reader.GetInt32(1), reader.GetBoolean(2));
+                        }
+                    }
+                }
+                catch (DbException)
+                {
+                    // A file without a licence table has no profile yet.
+                }
+            }
+            return new ProductProfile();
+        }
 
         public T CreateService<T>(ICompanyFile companyFile) where T : class
         {

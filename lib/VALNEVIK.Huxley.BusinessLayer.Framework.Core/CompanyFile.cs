@@ -4,6 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 {
@@ -29,6 +30,16 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         public ICompanyFileCulture Culture => new CompanyFileCulture(ProductProfile?.ComplianceRegion ?? ComplianceRegion.Undefined);
 
         public RepositoryFactory RepositoryFactory { get; }
+
+        /// <summary>
+        /// The file's key data (set when the file is opened with it); the database keys derive from it.
+        /// </summary>
+        public ISAPIFileKeyData FileKeyData { get; set; }
+
+        /// <summary>
+        /// The id of the file's data in the cloud (empty for a file that was never online).
+        /// </summary>
+        public Guid CloudDataFileGuid { get; set; }
 
         public IUnitOfWork GetNewUnitOfWork(bool readOnly = false)
         {

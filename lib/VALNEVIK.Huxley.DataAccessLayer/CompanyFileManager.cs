@@ -32,7 +32,7 @@ namespace VALNEVIK.Huxley.DataAccessLayer
             return File.Exists(FilePath);
         }
 
-        public void CreateDatabase(Version applicationVersion, int featureSetMask)
+        public void CreateDatabase(Version applicationVersion, long featureSetMask)
         {
             var connection = new Connection(FilePath);
             try
@@ -45,7 +45,7 @@ namespace VALNEVIK.Huxley.DataAccessLayer
                         SchemaMajorVersion = DatabaseSchemaVersion.Current,
                         SchemaMinorVersion = 0,
                         ApplicationVersion = (applicationVersion ?? new Version(0, 0)).ToString(),
-                        FeatureSetMask = featureSetMask,
+                        FeatureSetMask = (int)featureSetMask,
                         DateCreated = DateTime.Now
                     });
                     context.SaveChanges();

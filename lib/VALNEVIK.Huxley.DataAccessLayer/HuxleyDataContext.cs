@@ -4,6 +4,7 @@ using System.Linq;
 using Microsoft.EntityFrameworkCore;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer.Data;
 using VALNEVIK.Huxley.Services.API.Core;
 
 namespace VALNEVIK.Huxley.DataAccessLayer
@@ -14,7 +15,7 @@ namespace VALNEVIK.Huxley.DataAccessLayer
     /// All the contexts of a company file share its connection, and join the transaction that a
     /// HuxleyTransactionScope holds on it.
     /// </summary>
-    public class HuxleyDataContext : DbContext, IUnitOfWork
+    public class HuxleyDataContext : DbContext, IUnitOfWork, IDataContext
     {
         private static readonly Type[] EntityTypes = typeof(EntityBase).Assembly.GetTypes()
             .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && typeof(EntityBase).IsAssignableFrom(t))

@@ -1,6 +1,8 @@
+using System;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.Core
 {
@@ -16,5 +18,9 @@ namespace VALNEVIK.Huxley.Services.API.Core
         IUnitOfWork GetNewUnitOfWork(bool readOnly = false);
 
         IUnitOfWork GetSummaryDataSession(bool readOnly = false);
+
+        ISAPIFileKeyData FileKeyData { get; }
+
+        Guid CloudDataFileGuid { get; }
     }
 }

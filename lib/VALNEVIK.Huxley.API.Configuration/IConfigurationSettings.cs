@@ -1,0 +1,32 @@
+namespace VALNEVIK.Huxley.API.Configuration
+{
+    /// <summary>
+    /// The host's settings that the services read through IApplication.ConfigurationSettings.
+    /// </summary>
+    public interface IConfigurationSettings
+    {
+        string ActivationServiceUrl { get; }
+
+        bool SqlExpressAllowed { get; }
+
+        long FeatureSetMask { get; }
+
+        bool EnforcePremiumFeatureSubscriptions { get; }
+
+        string PlatformApiHostName { get; }
+
+        string SmeGatewayResource { get; }
+
+        string SmePlatformPublicApiClientId { get; }
+
+        string SmePlatformPublicApiClientSecret { get; }
+
+        IIdamConfigurationSettings IdamConfigurationSettings { get; }
+
+        string PopeyeApiDeveloperKey { get; }
+
+        string PopeyeApiUrl { get; }
+
+        bool PopeyeInvoiceNotifications { get; }
+    }
+}

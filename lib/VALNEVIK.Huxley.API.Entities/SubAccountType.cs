@@ -1,0 +1,38 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    public enum SubAccountType
+    {
+        Assets,
+        Bank,
+        BankAccount,
+        BankAccounts,
+        BankBalance,
+        BankParent,
+        CashAssets,
+        CostOfSales,
+        Credit,
+        CreditCard,
+        CurrencyGainOrLoss,
+        CurrentLiabilities,
+        Discount,
+        DrawingsOrDividends,
+        Equity,
+        Expense,
+        FixedAssets,
+        GstParent,
+        Income,
+        Liabilities,
+        LinesOfCredit,
+        LongTermDebt,
+        OtherAssets,
+        OtherCurrentLiability,
+        OtherExpense,
+        OtherLiabilities,
+        OtherLiability,
+        PPSLandAndBuildings,
+        ShareholdersEquity,
+        TaxAccount,
+        TermLiabilities,
+        Unknown
+    }
+}

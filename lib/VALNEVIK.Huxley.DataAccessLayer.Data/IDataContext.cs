@@ -1,0 +1,11 @@
+using System;
+
+namespace VALNEVIK.Huxley.DataAccessLayer.Data
+{
+    /// <summary>
+    /// A session on a company file's database.
+    /// </summary>
+    public interface IDataContext : IDisposable
+    {
+    }
+}
