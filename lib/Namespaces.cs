@@ -2,3 +2,4 @@
 namespace VALNEVIK.Huxley.DataAccessLayer.Data { }
 namespace VALNEVIK.Huxley.ProductManagement.Tp.Access { }
 namespace VALNEVIK.Huxley.ServiceModel.Core { }
+namespace VALNEVIK.Huxley.API.Entities.Miscellaneous { }

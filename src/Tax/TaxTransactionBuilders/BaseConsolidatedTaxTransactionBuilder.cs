@@ -230,7 +230,7 @@ namespace VALNEVIK.Huxley.Services.Tax.TaxTransactionBuilders
         /// <returns>
         /// A decimal value of the consolidated rate.
         /// </returns>
-        protected decimal GetConsolidatedRateExcludingTaxTypes(ITaxCode taxCode, DateTime lookupDate, TaxCodeType[] excludeTaxTypes)
+        protected decimal GetConsolidatedRateExcludingTaxTypes(ITaxCode taxCode, DateTime lookupDate, params TaxCodeType[] excludeTaxTypes)
         {
             decimal consolidateRate = 0.0m;
 

@@ -16,6 +16,14 @@ namespace VALNEVIK.Huxley.Services.Tax.TaxTransactionBuilders
         public ConsolidatedThresholdTaxTransactionBuilder(ICompanyFile companyFile) : base(companyFile) { }
 
         /// <summary>
+        /// Not supported by this consolidated builder, as by its sibling builders.
+        /// </summary>
+        public override ITaxTransactionComponent CreateTaxTransactionComponent(ISAPITaxTransaction taxTransaction, ITaxCode taxCode, DateTime lookupDate, decimal taxExclusiveAmount, bool isCollected, decimal quantity, IForeignCurrencyDetails foreignCurrencyDetails)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
         /// Calculates consolidated tax codes that contain threshold tax codes
         /// </summary>
         /// <param name="consolidatedTaxCode">The consolidated tax code.</param>

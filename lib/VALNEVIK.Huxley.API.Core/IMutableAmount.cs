@@ -1,0 +1,7 @@
+namespace VALNEVIK.Huxley.API.Core
+{
+    public interface IMutableAmount : IAmount
+    {
+        new decimal Value { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace VALNEVIK.Huxley.API.Core
+{
+    /// <summary>An amount whose value is read from and written to its owner's storage.</summary>
+    public class MutableAmount : IMutableAmount
+    {
+        private readonly Func<decimal> _get;
+        private readonly Action<decimal> _set;
+
+        public MutableAmount(Func<decimal> get, Action<decimal> set)
+        {
+            _get = get;
+            _set = set;
+        }
+
+        public decimal Value
+        {
+            get { return _get(); }
+            set { _set(value); }
+        }
+
+        public decimal ValueInLocalCurrency => _get();
+    }
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>
+    /// A tax code: its rate (a percentage), the builder that calculates it, how its tax is rounded, and for
+    /// a consolidated code the child codes it is made of.
+    /// </summary>
+    public interface ITaxCode : IAggregateRoot
+    {
+        int Id { get; }
+
+        TaxCodeType CodeType { get; }
+
+        double Rate { get; set; }
+
+        decimal Threshold { get; set; }
+
+        decimal ThresholdRate { get; set; }
+
+        string CalculationMethod { get; set; }
+
+        string RoundingMethod { get; set; }
+
+        TransactionType CollectedBehaviour { get; }
+
+        TransactionType PayedBehaviour { get; }
+
+        int? CollectedAccountId { get; set; }
+
+        int? PaidAccountId { get; set; }
+
+        List<ITaxCode> ChildrenCalculationCollection { get; }
+    }
+}

@@ -1,0 +1,16 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>
+    /// What a tax code does with its tax on the collected (sale) or paid (purchase) side: none; collected
+    /// into or claimed from its linked account; withheld from the payment; expensed with the line; or
+    /// settled after the event.
+    /// </summary>
+    public enum TransactionType
+    {
+        None = 0,
+        Collected = 1,
+        Payed = 2,
+        Expensed = 3,
+        PostEvent = 4
+    }
+}

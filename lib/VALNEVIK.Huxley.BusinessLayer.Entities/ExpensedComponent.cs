@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// Tax that is not claimed: it is expensed with the line itself, so it has no account of its own.
+    /// </summary>
+    public class ExpensedComponent : TaxTransactionComponent, ISAPIExpensedComponent
+    {
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// A tax code. The kind (TaxCodeType) and the collected and paid behaviours are stored as numbers; the
+    /// child codes of a consolidated code are loaded into ChildrenCalculationCollection.
+    /// </summary>
+    public class TaxCode : EntityBase, ISAPITaxCode
+    {
+        public string Code { get; set; }
+
+        public string Description { get; set; }
+
+        public short TaxCodeType { get; set; }
+
+        public double Rate { get; set; }
+
+        public bool IncludeInGstReturn { get; set; }
+
+        public string CalculationMethod { get; set; }
+
+        public int CollectedBehaviour { get; set; }
+
+        public int PayedBehaviour { get; set; }
+
+        public string RoundingMethod { get; set; }
+
+        public decimal Threshold { get; set; }
+
+        public decimal ThresholdRate { get; set; }
+
+        public bool IsSystem { get; set; }
+
+        public int? CollectedAccountId { get; set; }
+
+        public int? PaidAccountId { get; set; }
+
+        [NotMapped]
+        public List<ITaxCode> ChildrenCalculationCollection { get; set; } = new List<ITaxCode>();
+
+        [NotMapped]
+        public global::VALNEVIK.Huxley.API.Entities.TaxCodeType CodeType => (global::VALNEVIK.Huxley.API.Entities.TaxCodeType)TaxCodeType;
+
+        [NotMapped]
+        public bool IsWithholding => CodeType == global::VALNEVIK.Huxley.API.Entities.TaxCodeType.Withholding;
+
+        TransactionType ITaxCode.CollectedBehaviour => (TransactionType)CollectedBehaviour;
+
+        TransactionType ITaxCode.PayedBehaviour => (TransactionType)PayedBehaviour;
+
+        /// <summary>
+        /// The rate (a percentage) that applies on the date.
+        /// </summary>
+        public decimal GetRateByDateTime(DateTime date)
+        {
+            return (decimal)Rate;
+        }
+
+        public ISAPITaxCode Clone()
+        {
+            return CloneAs<ISAPITaxCode>();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.Services.API.Entities
+{
+    /// <summary>
+    /// A tax transaction component of the kind ClaimableComponent holds.
+    /// </summary>
+    public interface ISAPIClaimableComponent : ISAPITaxTransactionComponent
+    {
+    }
+}

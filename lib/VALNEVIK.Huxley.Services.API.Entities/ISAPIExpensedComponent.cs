@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.Services.API.Entities
+{
+    /// <summary>
+    /// A tax transaction component of the kind ExpensedComponent holds.
+    /// </summary>
+    public interface ISAPIExpensedComponent : ISAPITaxTransactionComponent
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.Services.API.Entities
+{
+    /// <summary>
+    /// A tax transaction component of the kind PostEventComponent holds.
+    /// </summary>
+    public interface ISAPIPostEventComponent : ISAPITaxTransactionComponent
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+
+namespace VALNEVIK.Huxley.Services.API.Entities
+{
+    /// <summary>
+    /// The service side of a sale line that carries an amount and its tax.
+    /// </summary>
+    public interface ISAPISaleEventFinancialLine : IBusinessEventLine
+    {
+        ITaxTransaction TaxTransaction { get; set; }
+
+        bool IsTaxBasePrice { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.Services.API.Entities
+{
+    /// <summary>
+    /// A tax transaction component of the kind WithheldComponent holds.
+    /// </summary>
+    public interface ISAPIWithheldComponent : ISAPITaxTransactionComponent
+    {
+    }
+}

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using Xunit;
+
+namespace Huxley.Services.Tests
+{
+    public class TaxServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private static readonly DateTime Date = new DateTime(2026, 7, 1);
+        private readonly ITaxService _service;
+
+        public TaxServiceTests(TestCompanyFile file)
+        {
+            _service = file.Application.CreateService<ITaxService>(file.CompanyFile);
+        }
+
+        private static TaxCode Code(int id, double rate, string method = "BasicProportional", string rounding = "RoundMoney",
+            TaxCodeType type = TaxCodeType.GST)
+        {
+            return new TaxCode { Id = id, Code = "T" + id, Rate = rate, CalculationMethod = method, RoundingMethod = rounding,
+                TaxCodeType = (short)type, CollectedBehaviour = 1, PayedBehaviour = 1 };
+        }
+
+        private static ITaxTransactionComponent Single(ITaxTransaction transaction)
+        {
+            return Assert.Single(transaction.Component);
+        }
+
+        [Fact]
+        public void CreateTaxTransaction_AddsTaxToAnExclusiveAmountAndTakesItOutOfAnInclusiveOne()
+        {
+            var gst = Code(1, 10);
+
+            var exclusive = Single(_service.CreateTaxTransaction(gst, Date, 100m, true, true));
+            var inclusive = Single(_service.CreateTaxTransaction(gst, Date, 110m, false, true));
+
+            Assert.Equal(10m, exclusive.Amount.Value);
+            Assert.Equal(100m, exclusive.TaxBasisAmount.Value);
+            Assert.Equal(10m, inclusive.Amount.Value, 10);
+            Assert.Equal(100m, inclusive.TaxBasisAmount.Value, 10);
+            Assert.IsType<ClaimableComponent>(exclusive);
+        }
+
+        [Fact]
+        public void CreateTaxTransaction_ConsolidatedCodeHasAComponentPerChildCode()
+        {
+            var consolidated = Code(10, 0, "BasicConsolidated", type: TaxCodeType.Consolidated);
+            consolidated.ChildrenCalculationCollection.Add(Code(11, 10));
+            consolidated.ChildrenCalculationCollection.Add(Code(12, 5));
+
+            var transaction = _service.CreateTaxTransaction(consolidated, Date, 115m, false, true);
+
+            Assert.Equal(new[] { 10m, 5m }, transaction.Component.Select(c => decimal.Round(c.Amount.Value, 10)));
+            Assert.Equal(new[] { 11, 12 }, transaction.Component.Select(c => c.TaxCodeId));
+        }
+
+        [Theory]
+        [InlineData(70000, 5946)]
+        [InlineData(50000, 0)]
+        public void CreateTaxTransaction_ThresholdCodeTaxesOnlyThePartAboveTheThreshold(decimal exclusiveAmount, decimal tax)
+        {
+            var luxury = Code(20, 33, "ProportionalThreshold", type: TaxCodeType.Threshold);
+            luxury.Threshold = 57180m;
+            luxury.ThresholdRate = 10m;
+
+            var component = Single(_service.CreateTaxTransaction(luxury, Date, exclusiveAmount, true, false));
+
+            Assert.Equal(tax, decimal.Round(component.Amount.Value, 2));
+        }
+
+        [Fact]
+        public void CreateTaxTransaction_UnknownCalculationMethodIsRefused()
+        {
+            var ex = Assert.Throws<HuxleyApplicationException>(() => _service.CreateTaxTransaction(Code(30, 10, "NoSuchMethod"), Date, 100m, true));
+
+            Assert.Equal(ExceptionCodes.TaxTransactionBuilderMissing, ex.Code);
+        }
+
+        private List<ITaxTransactionComponent> SpreadOverLines(TaxCode code, params decimal[] amounts)
+        {
+            var lines = amounts.Select((a, i) => new LineData(i, 0, a, 1m, null)).ToList();
+            for (var i = 0; i < lines.Count; i++)
+            {
+                var transaction = _service.CreateTaxTransactionForLineTaxExclusive(lines, i, Date, true, code, null);
+                lines[i] = new LineData(i, 0, amounts[i], 1m, transaction);
+            }
+            return lines.Select(l => Single(l.TaxTransaction)).ToList();
+        }
+
+        [Fact]
+        public void ForLineTaxExclusive_RoundingOfTheRunningTotalLandsOnTheCurrentLine()
+        {
+            var taxes = SpreadOverLines(Code(40, 10), 3.33m, 3.33m, 3.33m);
+
+            Assert.Equal(new[] { 0.33m, 0.34m, 0.33m }, taxes.Select(c => c.Amount.Value));
+            Assert.Equal(3.33m, taxes[1].TaxBasisAmount.Value);
+        }
+
+        [Fact]
+        public void ForLineTaxExclusive_TruncateCutsTheTotalBeforeAndTheTaxAfter()
+        {
+            var taxes = SpreadOverLines(Code(41, 10, rounding: "Truncate"), 199.99m);
+
+            Assert.Equal(19m, taxes[0].Amount.Value);
+        }
+
+        [Fact]
+        public void ForLineTaxExclusive_UnknownRoundingMethodIsRefused()
+        {
+            var ex = Assert.Throws<HuxleyApplicationException>(() => SpreadOverLines(Code(42, 10, rounding: "Sideways"), 10m));
+
+            Assert.Equal(ExceptionCodes.RoundingCalculatorMissing, ex.Code);
+        }
+
+        [Fact]
+        public void ForLineTaxInclusive_TakesTheTaxOutOfTheInclusiveAmount()
+        {
+            var lines = new List<LineData> { new LineData(0, 0, 0m, 1m, null) };
+
+            var component = Single(_service.CreateTaxTransactionForLineTaxInclusive(lines, 0, Date, true, Code(43, 10), 110m, null));
+
+            Assert.Equal(10m, component.Amount.Value);
+            Assert.Equal(100m, component.TaxBasisAmount.Value, 10);
+        }
+
+        [Fact]
+        public void ForLineTaxBasis_TaxesTheGivenBasis()
+        {
+            var lines = new List<LineData> { new LineData(0, 0, 500m, 1m, null) { IsTaxBasisLine = true } };
+
+            var component = Single(_service.CreateTaxTransactionForLineTaxBasis(lines, 0, Date, true, Code(44, 10), 80m, null));
+
+            Assert.Equal(8m, component.Amount.Value);
+            Assert.Equal(80m, component.TaxBasisAmount.Value);
+        }
+
+        [Fact]
+        public void ForLine_ALineNumberOutsideTheLinesIsRefused()
+        {
+            var lines = new List<LineData> { new LineData(0, 0, 10m, 1m, null) };
+
+            Assert.Throws<ArgumentException>(() => _service.CreateTaxTransactionForLineTaxExclusive(lines, 1, Date, true, Code(45, 10), null));
+        }
+    }
+}
