@@ -2,6 +2,7 @@
 namespace VALNEVIK.Huxley.DataAccessLayer.Data { }
 namespace VALNEVIK.Huxley.ProductManagement.Tp.Access { }
 namespace VALNEVIK.Huxley.ServiceModel.Core { }
+namespace VALNEVIK.Huxley.API.Entities.Miscellaneous { }
 namespace VALNEVIK.Huxley.BusinessLayer.Helpers.Legacy { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services { }
 namespace VALNEVIK.Huxley.Core.Validation { }
