@@ -24,6 +24,7 @@ namespace VALNEVIK.Huxley.Core.Context { }
 namespace VALNEVIK.Huxley.Services.API.Queries.Card { }
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services { }
 namespace Huxley.VersionIndependent.Utilities { }
+namespace VALNEVIK.Huxley.API.Entities.Miscellaneous { }
 namespace VALNEVIK.Huxley.BusinessLayer.Helpers.Legacy { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services { }
 namespace VALNEVIK.Huxley.Core.Validation { }
@@ -45,3 +46,19 @@ namespace VALNEVIK.Huxley.Services.API.Validation.ServiceStateValidators { }
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation { }
 namespace VALNEVIK.Huxley.Utilities.Context { }
 namespace VALNEVIK.Huxley.Services.Core.Data { }
+namespace VALNEVIK.Huxley.API.Enums { }
+namespace VALNEVIK.Huxley.API.Services.CompanyFile { }
+namespace VALNEVIK.Huxley.API.Services.Forms { }
+namespace VALNEVIK.Huxley.BusinessLayer.API.EntityFactories { }
+namespace VALNEVIK.Huxley.BusinessLayer.EntityFactories { }
+namespace VALNEVIK.Huxley.Core.Configuration { }
+namespace VALNEVIK.Huxley.Core.Core { }
+namespace VALNEVIK.Huxley.Services.API.Configuration { }
+namespace VALNEVIK.Huxley.Utilities.ARLive.Account { }
+namespace VALNEVIK.Huxley.Utilities.Cryptography { }
+namespace VALNEVIK.Huxley.Utilities.FileSystem { }
+namespace VALNEVIK.Huxley.VersionIndependent.Utilities { }
+namespace VALNEVIK.Huxley.VersionIndependent.Utilities.ErrorManagement { }
+namespace VALNEVIK.Huxley.VersionIndependent.Utilities.Logging { }
+namespace VALNEVIK.Huxley.VersionIndependent.Utilities.SQL { }
+namespace VALNEVIK.Huxley.Services.Core.DatabaseKey { }
