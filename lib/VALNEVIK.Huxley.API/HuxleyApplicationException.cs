@@ -24,6 +24,11 @@ namespace VALNEVIK.Huxley.API
             Code = code;
         }
 
+        public HuxleyApplicationException(string message, Exception innerException)
+            : this(ExceptionCodes.ApplicationError, message, innerException)
+        {
+        }
+
         public HuxleyApplicationException(ExceptionCodes code, string message, Exception innerException)
             : base(message, innerException)
         {
