@@ -45,7 +45,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 
         public T CreateService<T>(ICompanyFile companyFile) where T : class
         {
-            var candidates = Registrations.Value.Where(r => r.Key.IsClass && r.Value.RegisteredType == typeof(T)).ToList();
+            // A class registered for T that does not implement it (a placeholder of another profile) cannot be handed out.
+            var candidates = Registrations.Value.Where(r => r.Key.IsClass && r.Value.RegisteredType == typeof(T) && typeof(T).IsAssignableFrom(r.Key)).ToList();
             if (candidates.Count == 0)
             {
                 candidates = Registrations.Value.Where(r => typeof(T).IsAssignableFrom(r.Key)).ToList();

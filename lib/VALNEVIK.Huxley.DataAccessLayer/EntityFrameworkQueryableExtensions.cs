@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using Microsoft.EntityFrameworkCore.Query;
+using EF = Microsoft.EntityFrameworkCore.EntityFrameworkQueryableExtensions;
+
+namespace VALNEVIK.Huxley.DataAccessLayer
+{
+    /// <summary>
+    /// The data layer's Include and ThenInclude: EF Core's eager loading of navigations.
+    /// </summary>
+    public static class EntityFrameworkQueryableExtensions
+    {
+        public static IQueryable<TEntity> Include<TEntity>(this IQueryable<TEntity> source, string navigationPropertyPath)
+            where TEntity : class
+        {
+            return EF.Include(source, navigationPropertyPath);
+        }
+
+        public static IIncludableQueryable<TEntity, TProperty> Include<TEntity, TProperty>(this IQueryable<TEntity> source,
+            Expression<Func<TEntity, TProperty>> navigationPropertyPath)
+            where TEntity : class
+        {
+            return EF.Include(source, navigationPropertyPath);
+        }
+
+        public static IIncludableQueryable<TEntity, TProperty> ThenInclude<TEntity, TPreviousProperty, TProperty>(
+            this IIncludableQueryable<TEntity, IEnumerable<TPreviousProperty>> source,
+            Expression<Func<TPreviousProperty, TProperty>> navigationPropertyPath)
+            where TEntity : class
+        {
+            return EF.ThenInclude(source, navigationPropertyPath);
+        }
+
+        public static IIncludableQueryable<TEntity, TProperty> ThenInclude<TEntity, TPreviousProperty, TProperty>(
+            this IIncludableQueryable<TEntity, TPreviousProperty> source,
+            Expression<Func<TPreviousProperty, TProperty>> navigationPropertyPath)
+            where TEntity : class
+        {
+            return EF.ThenInclude(source, navigationPropertyPath);
+        }
+    }
+}
