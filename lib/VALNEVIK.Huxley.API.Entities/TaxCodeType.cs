@@ -68,6 +68,7 @@ namespace VALNEVIK.Huxley.API.Entities
         Superset = 43,
         AccountLinkedType = 44,
         TaxCode = 45,
-        OldValue = 46
+        OldValue = 46,
+        Part_31_305_312
     }
 }
