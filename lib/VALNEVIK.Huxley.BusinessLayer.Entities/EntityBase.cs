@@ -22,6 +22,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         /// <summary>
         /// A shallow copy, which the services save in place of the caller's instance.
         /// </summary>
+        /// <summary>A copy of this entity that is not yet stored (no key); see RepositoryBase.GetDuplicateItem.</summary>
+        public virtual EntityBase Duplicate()
+        {
+            var copy = (EntityBase)MemberwiseClone();
+            copy.RecordID = 0;
+            return copy;
+        }
+
         protected T CloneAs<T>()
         {
             return (T)MemberwiseClone();

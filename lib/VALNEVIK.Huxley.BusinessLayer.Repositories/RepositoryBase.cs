@@ -27,6 +27,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return new TEntity();
         }
 
+        /// <summary>A new, unsaved copy of the item (the entity's Duplicate).</summary>
+        public virtual TINT GetDuplicateItem(TINT item)
+        {
+            return (TINT)(object)((TEntity)item).Duplicate();
+        }
+
         public IQueryable<TINT> GetAllItemsE(IUnitOfWork uow)
         {
             return Table(uow);
@@ -48,7 +54,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).Any(e => e.RecordID == id);
         }
 
-        public TINT GetItemById(IUnitOfWork uow, int id)
+        public virtual TINT GetItemById(IUnitOfWork uow, int id)
         {
             return Table(uow).FirstOrDefault(e => e.RecordID == id);
         }

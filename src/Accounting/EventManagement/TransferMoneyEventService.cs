@@ -30,7 +30,7 @@ using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
 using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.Sales;
 using VALNEVIK.Huxley.ServiceModel;
-using ServiceBase = VALNEVIK.Huxley.BusinessLayer.Framework.EntityServices.ServiceBase;
+using ServiceBase = VALNEVIK.Huxley.BusinessLayer.Framework.Core.ServiceBase;
 
 namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 {

@@ -1,0 +1,11 @@
+namespace VALNEVIK.Huxley.API.Enums
+{
+    public enum PreferencesWarnForDuplicateOnPurchasesAction
+    {
+        NoWarning = 0,
+        WarnBeforeSaving = 1,
+        WarnBeforeSavingPromptToChange = 2,
+        WarnAfterSaving = 3,
+        WarnAfterSavingPromptToChange = 4
+    }
+}

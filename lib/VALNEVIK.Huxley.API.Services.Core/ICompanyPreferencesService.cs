@@ -1,0 +1,9 @@
+using VALNEVIK.Huxley.API.Entities;
+
+namespace VALNEVIK.Huxley.API.Services.Core
+{
+    public interface ICompanyPreferencesService : IService
+    {
+        ICompanyPreferences GetPreferences();
+    }
+}

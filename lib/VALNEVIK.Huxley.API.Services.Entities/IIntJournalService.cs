@@ -1,0 +1,8 @@
+using VALNEVIK.Huxley.API.Services.Accounting;
+
+namespace VALNEVIK.Huxley.API.Services.Entities
+{
+    public interface IIntJournalService : IJournalService
+    {
+    }
+}

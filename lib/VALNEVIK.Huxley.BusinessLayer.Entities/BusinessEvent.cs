@@ -1,0 +1,71 @@
+using System;
+using System.ComponentModel.DataAnnotations.Schema;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.Services.API.Events;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// The common part of every business event (one row in BusinessEvent; each kind of event adds its own
+    /// table). A duplicate remembers the event it was made from, so that Reverse can point back at it.
+    /// </summary>
+    public class BusinessEvent : EntityBase, ISAPIBusinessEvent
+    {
+        private DateTime? _firstLoadedDateOccurred;
+
+        public string EventId { get; set; }
+
+        public DateTime DateOccurred { get; set; }
+
+        public string Memo { get; set; }
+
+        public bool IsReversal { get; set; }
+
+        public int? ReversalBusinessEventId { get; set; }
+
+        public int? SourceTemplateId { get; set; }
+
+        public bool IsFinanciallyEditable { get; set; } = true;
+
+        public bool IsFinanciallyDeletable { get; set; } = true;
+
+        [NotMapped]
+        public bool IsNew => RecordID == 0;
+
+        [NotMapped]
+        public int? DuplicatedFromId { get; private set; }
+
+        /// <summary>The date the event had when it was read from the company file (its date when new).</summary>
+        [NotMapped]
+        public DateTime FirstLoadedDateOccurred
+        {
+            get { return _firstLoadedDateOccurred ?? DateOccurred; }
+        }
+
+        /// <summary>Remembers the date read from the file; called once when the event is loaded.</summary>
+        public void MarkLoaded()
+        {
+            if (_firstLoadedDateOccurred == null)
+            {
+                _firstLoadedDateOccurred = DateOccurred;
+            }
+        }
+
+        public override EntityBase Duplicate()
+        {
+            var copy = (BusinessEvent)base.Duplicate();
+            copy.DuplicatedFromId = RecordID;
+            copy._firstLoadedDateOccurred = null;
+            copy.IsFinanciallyEditable = true;
+            copy.IsFinanciallyDeletable = true;
+            return copy;
+        }
+
+        /// <summary>Makes this (duplicated) event the reversal of the event it was made from.</summary>
+        public virtual void Reverse()
+        {
+            IsReversal = true;
+            ReversalBusinessEventId = DuplicatedFromId;
+        }
+    }
+}

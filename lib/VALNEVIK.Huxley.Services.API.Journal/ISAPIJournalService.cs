@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.Services.API.Journal
+{
+    /// <summary>The journal inside the services: building, consolidating, posting, deleting and auditing transactions.</summary>
+    public interface ISAPIJournalService : IIntJournalService
+    {
+        IJournalLine GetNewJournalLine(int accountId, decimal amount, decimal amountForeign, bool isCredit, int? jobId, string description, decimal? unitCount = null);
+
+        IJournalLine GetNewNormalizedJournalLine(int accountId, decimal amount, decimal amountForeign, bool isCredit, int? jobId = null, string description = null, decimal? unitCount = null);
+
+        IEnumerable<IJournalTransaction> GetTransactionsByEvent(IDataSession ds, int businessEventId);
+
+        void ConsolidateLinesIntoTransaction(IJournalTransaction transaction, IEnumerable<IJournalLine> newLines);
+
+        void ConsolidateLinesInTransaction(IJournalTransaction transaction);
+
+        void ConsolidateLineIntoTransaction(IJournalTransaction journalTransaction, IJournalLine journalLine);
+
+        void ConsolidateLineIntoTransaction(IJournalTransaction journalTransaction, IJournalLine journalLine, bool consolidate);
+
+        void ConsolidateLinesIntoJournalLines(IList<IJournalLine> journalLines, IEnumerable<IJournalLine> newLines);
+
+        void ConsolidateLineIntoJournalLines(IList<IJournalLine> journalLines, IJournalLine journalLine, bool consolidate);
+
+        void AddLinesIntoTransaction(IJournalTransaction journalTransaction, IEnumerable<IJournalLine> journalLines);
+
+        void AddLineIntoTransaction(IJournalTransaction journalTransaction, IJournalLine journalLine);
+
+        IJournalTransaction InsertTransaction(IDataSession dataSession, IJournalTransaction transaction, bool postToAccounts, IList<ISAPIJournalTransaction> deletedTransactions, bool isSystemAdjustment);
+
+        void DeleteTransaction(IDataSession dataSession, IJournalTransaction deleteItem, bool isSystemDelete);
+
+        void PostRetainedEarnings(IDataSession dataSession, IJournalTransaction transaction);
+
+        int? AuditJournalTransactionCreationEdit(IDataSession dataSession, IJournalTransaction insertedTransaction, IJournalTransaction deletedTransaction);
+
+        int? AuditJournalTransactionReversalDelete(IDataSession dataSession, IJournalTransaction insertedTransaction, IJournalTransaction deletedTransaction, bool isSystemDelete);
+    }
+}
