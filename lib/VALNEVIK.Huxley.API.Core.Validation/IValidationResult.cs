@@ -11,7 +11,7 @@ namespace VALNEVIK.Huxley.API.Core.Validation
 
         Severity Severity { get; }
 
-        object BusinessObject { get; }
+        object BusinessObject { get; set; }
 
         string PropertyName { get; }
 

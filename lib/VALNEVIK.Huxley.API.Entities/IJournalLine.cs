@@ -15,6 +15,10 @@ namespace VALNEVIK.Huxley.API.Entities
 
         IMutableAmount Amount { get; }
 
+        decimal AmountForeign { get; set; }
+
+        decimal? UnitCount { get; set; }
+
         bool Cleared { get; set; }
 
         DateTime? ReconciledDate { get; set; }

@@ -25,6 +25,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? SourceTemplateId { get; set; }
 
+    public int? ConnectedBusinessEventId { get; set; }
+
         public bool IsFinanciallyEditable { get; set; } = true;
 
         public bool IsFinanciallyDeletable { get; set; } = true;

@@ -46,6 +46,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             return new HuxleyDataContext((ISAPIConnection)Connection, readOnly);
         }
 
+        public IUnitOfWork GetNewDataSession(bool readOnly = false)
+        {
+            return GetNewUnitOfWork(readOnly);
+        }
+
         public IUnitOfWork GetSummaryDataSession(bool readOnly = false)
         {
             return GetNewUnitOfWork(readOnly);

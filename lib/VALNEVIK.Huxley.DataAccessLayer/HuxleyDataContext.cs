@@ -15,7 +15,7 @@ namespace VALNEVIK.Huxley.DataAccessLayer
     /// All the contexts of a company file share its connection, and join the transaction that a
     /// HuxleyTransactionScope holds on it.
     /// </summary>
-    public class HuxleyDataContext : DbContext, IUnitOfWork, IDataContext
+    public class HuxleyDataContext : DbContext, IUnitOfWork, IDataContext, VALNEVIK.Huxley.DataAccessLayer.Data.ISubmittableContext
     {
         private static readonly Type[] EntityTypes = typeof(EntityBase).Assembly.GetTypes()
             .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && typeof(EntityBase).IsAssignableFrom(t))

@@ -19,6 +19,8 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         IUnitOfWork GetSummaryDataSession(bool readOnly = false);
 
+        IUnitOfWork GetNewDataSession(bool readOnly = false);
+
         ISAPIFileKeyData FileKeyData { get; }
 
         Guid CloudDataFileGuid { get; }

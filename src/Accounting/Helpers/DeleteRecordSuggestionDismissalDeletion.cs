@@ -1,6 +1,7 @@
 using System.Linq;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
 
 namespace VALNEVIK.Huxley.Services.Accounting.Helpers
 {
