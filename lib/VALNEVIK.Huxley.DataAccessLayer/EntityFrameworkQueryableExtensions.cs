@@ -8,17 +8,18 @@ using EF = Microsoft.EntityFrameworkCore.EntityFrameworkQueryableExtensions;
 namespace VALNEVIK.Huxley.DataAccessLayer
 {
     /// <summary>
-    /// The data layer's Include and ThenInclude: EF Core's eager loading of navigations.
+    /// The data layer's Include and ThenInclude: EF Core's eager loading of navigations. Plain static methods, not
+    /// extensions, so that they never compete with EF Core's own in a file that imports both namespaces.
     /// </summary>
     public static class EntityFrameworkQueryableExtensions
     {
-        public static IQueryable<TEntity> Include<TEntity>(this IQueryable<TEntity> source, string navigationPropertyPath)
+        public static IQueryable<TEntity> Include<TEntity>(IQueryable<TEntity> source, string navigationPropertyPath)
             where TEntity : class
         {
             return EF.Include(source, navigationPropertyPath);
         }
 
-        public static IIncludableQueryable<TEntity, TProperty> Include<TEntity, TProperty>(this IQueryable<TEntity> source,
+        public static IIncludableQueryable<TEntity, TProperty> Include<TEntity, TProperty>(IQueryable<TEntity> source,
             Expression<Func<TEntity, TProperty>> navigationPropertyPath)
             where TEntity : class
         {
@@ -26,7 +27,7 @@ namespace VALNEVIK.Huxley.DataAccessLayer
         }
 
         public static IIncludableQueryable<TEntity, TProperty> ThenInclude<TEntity, TPreviousProperty, TProperty>(
-            this IIncludableQueryable<TEntity, IEnumerable<TPreviousProperty>> source,
+            IIncludableQueryable<TEntity, IEnumerable<TPreviousProperty>> source,
             Expression<Func<TPreviousProperty, TProperty>> navigationPropertyPath)
             where TEntity : class
         {
@@ -34,7 +35,7 @@ namespace VALNEVIK.Huxley.DataAccessLayer
         }
 
         public static IIncludableQueryable<TEntity, TProperty> ThenInclude<TEntity, TPreviousProperty, TProperty>(
-            this IIncludableQueryable<TEntity, TPreviousProperty> source,
+            IIncludableQueryable<TEntity, TPreviousProperty> source,
             Expression<Func<TPreviousProperty, TProperty>> navigationPropertyPath)
             where TEntity : class
         {
