@@ -1,6 +1,13 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.Services.API.Core;
+
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
-    public interface ISAPIPurchaseEventService
+    public interface ISAPIPurchaseEventService : IIntPurchaseEventService, ISAPIEventManagementService<IPurchaseEvent>
     {
+        /// <summary>The first of the given event ids that no purchase uses yet, or null.</summary>
+        string GetFirstAvailableEventIdOrNull(List<string> eventIds);
     }
 }

@@ -1,0 +1,7 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>A sale (invoice) to a customer.</summary>
+    public interface ISaleEvent : IBaseTransferEvent
+    {
+    }
+}

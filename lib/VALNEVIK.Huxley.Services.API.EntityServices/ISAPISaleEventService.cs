@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.Services.API.Core;
+
+namespace VALNEVIK.Huxley.Services.API.EntityServices
+{
+    public interface ISAPISaleEventService : IIntSaleEventService, ISAPIEventManagementService<ISaleEvent>
+    {
+        /// <summary>The first of the given event ids that no sale uses yet, or null.</summary>
+        string GetFirstAvailableEventIdOrNull(List<string> eventIds);
+    }
+}
