@@ -1,3 +1,5 @@
+using System;
+
 namespace VALNEVIK.Huxley.API.Configuration
 {
     /// <summary>
@@ -8,6 +10,12 @@ namespace VALNEVIK.Huxley.API.Configuration
         string ActivationServiceUrl { get; }
 
         bool SqlExpressAllowed { get; }
+
+        TimeSpan LoginSessionExpiryInterval { get; }
+
+        string CoreServicesApiUrl { get; }
+
+        string CoreServicesApiCertificateThumbprint { get; }
 
         long FeatureSetMask { get; }
 

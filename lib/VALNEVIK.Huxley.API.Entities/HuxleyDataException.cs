@@ -15,5 +15,10 @@ namespace VALNEVIK.Huxley.API.Entities
             : base(code, message)
         {
         }
+
+        public HuxleyDataException(ExceptionCodes code, string format, params object[] args)
+            : base(code, string.Format(format, args))
+        {
+        }
     }
 }

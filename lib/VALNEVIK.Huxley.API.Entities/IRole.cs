@@ -5,5 +5,7 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IRole : IAggregateRoot
     {
         int Id { get; }
+
+        string Name { get; }
     }
 }

@@ -128,6 +128,8 @@ namespace VALNEVIK.Huxley.API
         ValidationFailedInvalidBusinessObjectInstance,
         ValueOverMaxLength,
         VoucherLineNotFound,
-        VoucherNotFound
+        VoucherNotFound,
+        SessionTimeout,
+        DataChangedConflict
     }
 }

@@ -21,6 +21,17 @@ namespace VALNEVIK.Huxley.API
         {
         }
 
+        public HuxleyValidationException(IEnumerable<IValidationResult> results, string message)
+            : base(ExceptionCodes.ValidationFailed, message)
+        {
+            Results = results.ToList();
+        }
+
+        public HuxleyValidationException(IValidationResult result, string message)
+            : this(new[] { result }, message)
+        {
+        }
+
         public IEnumerable<IValidationResult> Results { get; }
     }
 }

@@ -1,10 +1,15 @@
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class Role : EntityBase, ISAPIRole
     {
+        public string Name { get; set; }
+
+        public SystemRoleId? SystemRoleId { get; set; }
+
         public ISAPIRole Clone()
         {
             return CloneAs<ISAPIRole>();

@@ -1,6 +1,8 @@
 using System;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Security;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Core;
@@ -41,7 +43,37 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         /// </summary>
         public Guid CloudDataFileGuid { get; set; }
 
-        public IUnitOfWork GetNewUnitOfWork(bool readOnly = false)
+        public Guid? LoginSessionId { get; private set; }
+
+        public string LoginUserName { get; private set; }
+
+        public ILoginSession LoginSession { get; private set; }
+
+        public IUser CurrentUser => LoginSession?.User;
+
+        public string UserAuthenticationId { get; set; }
+
+        public bool IsOnlineFile => CloudDataFileGuid != Guid.Empty;
+
+        public ILicence Licence { get; set; }
+
+        public IUserEntitlements UserEntitlements { get; set; }
+
+        public void SetLoginSession(ILoginSession session)
+        {
+            LoginSession = session;
+        }
+
+        public void SetLoginSession(Guid sessionId, string userName)
+        {
+            LoginSessionId = sessionId == Guid.Empty ? (Guid?)null : sessionId;
+            LoginUserName = userName;
+        }
+
+        /// <summary>
+        /// A new unit of work on the file's database (the in-memory handle is the same database connection).
+        /// </summary>
+        public IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool useInMemoryHandle = false)
         {
             return new HuxleyDataContext((ISAPIConnection)Connection, readOnly);
         }

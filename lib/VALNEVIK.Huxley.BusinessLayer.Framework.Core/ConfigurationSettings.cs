@@ -1,3 +1,4 @@
+using System;
 using VALNEVIK.Huxley.API.Configuration;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
@@ -10,6 +11,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         public string ActivationServiceUrl { get; set; } = "https://activation.invalid/activate";
 
         public bool SqlExpressAllowed { get; set; }
+
+        /// <summary>
+        /// How long a login session lasts unused.
+        /// </summary>
+        public TimeSpan LoginSessionExpiryInterval { get; set; } = TimeSpan.FromMinutes(20);
+
+        public string CoreServicesApiUrl { get; set; } = "https://coreservices.invalid/";
+
+        public string CoreServicesApiCertificateThumbprint { get; set; }
 
         public long FeatureSetMask { get; set; }
 

@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
@@ -6,5 +10,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
     public class RoleRepository : RepositoryBase<Role, ISAPIRole>, IRoleRepository
     {
+        /// <summary>
+        /// The roles that stand for the product's own (system) roles given.
+        /// </summary>
+        public IEnumerable<ISAPIRole> GetRoleIdsBySystemRoleId(IUnitOfWork uow, IEnumerable<SystemRoleId> systemRoleIds)
+        {
+            var ids = systemRoleIds.Cast<SystemRoleId?>().ToList();
+            return Table(uow).Where(r => ids.Contains(r.SystemRoleId)).ToList();
+        }
     }
 }

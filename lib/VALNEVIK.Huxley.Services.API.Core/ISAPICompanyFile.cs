@@ -1,5 +1,7 @@
 using System;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Security;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -15,7 +17,7 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         RepositoryFactory RepositoryFactory { get; }
 
-        IUnitOfWork GetNewUnitOfWork(bool readOnly = false);
+        IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool useInMemoryHandle = false);
 
         IUnitOfWork GetSummaryDataSession(bool readOnly = false);
 
@@ -24,5 +26,23 @@ namespace VALNEVIK.Huxley.Services.API.Core
         ISAPIFileKeyData FileKeyData { get; }
 
         Guid CloudDataFileGuid { get; }
+
+        Guid? LoginSessionId { get; }
+
+        ILoginSession LoginSession { get; }
+
+        IUser CurrentUser { get; }
+
+        string UserAuthenticationId { get; }
+
+        bool IsOnlineFile { get; }
+
+        ILicence Licence { get; }
+
+        IUserEntitlements UserEntitlements { get; }
+
+        void SetLoginSession(ILoginSession session);
+
+        void SetLoginSession(Guid sessionId, string userName);
     }
 }

@@ -1,13 +1,12 @@
-using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.Entities
 {
-    public interface ISAPIUser : IUser, IAggregateRoot
+    public interface ISAPIUser : IUser, ICloneable<ISAPIUser>
     {
-        string UserName { get; set; }
+        new string UserName { get; set; }
 
-        IList<int> RoleIds { get; }
+        string MydotIdentity { get; set; }
     }
 }

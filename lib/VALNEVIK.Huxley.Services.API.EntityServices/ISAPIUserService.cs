@@ -6,10 +6,8 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     /// <summary>
     /// The service side of the user service.
     /// </summary>
-    public interface ISAPIUserService
+    public interface ISAPIUserService : VALNEVIK.Huxley.API.Services.Entities.IUserService
     {
-        ILoginSession Login(string username, string password);
-
         ILoginSession Login(string username, string password, Guid? sessionId);
 
         ILoginSession LoginWithMydot(string myDotUsername);

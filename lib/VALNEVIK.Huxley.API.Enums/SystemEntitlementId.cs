@@ -1,0 +1,10 @@
+namespace VALNEVIK.Huxley.API.Enums
+{
+    /// <summary>
+    /// The entitlements that the product itself defines.
+    /// </summary>
+    public enum SystemEntitlementId
+    {
+        UserAccess = 1
+    }
+}

@@ -1,0 +1,13 @@
+namespace VALNEVIK.Huxley.API
+{
+    /// <summary>
+    /// The login session has expired or no longer exists.
+    /// </summary>
+    public class HuxleySessionTimeoutException : HuxleyApplicationException
+    {
+        public HuxleySessionTimeoutException()
+            : base(ExceptionCodes.SessionTimeout)
+        {
+        }
+    }
+}
