@@ -2,3 +2,5 @@
 namespace VALNEVIK.Huxley.DataAccessLayer.Data { }
 namespace VALNEVIK.Huxley.ProductManagement.Tp.Access { }
 namespace VALNEVIK.Huxley.ServiceModel.Core { }
+namespace VALNEVIK.Huxley.Services.API.ValidationService { }
+namespace VALNEVIK.Huxley.Validation { }

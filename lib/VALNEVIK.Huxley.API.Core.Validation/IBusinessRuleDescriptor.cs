@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace VALNEVIK.Huxley.API.Core.Validation
 {
@@ -16,5 +17,9 @@ namespace VALNEVIK.Huxley.API.Core.Validation
         Severity Severity { get; }
 
         string Message { get; }
+
+        string RuleName { get; }
+
+        IEnumerable<VALNEVIK.Huxley.ValidationFramework.RuleParameter> Parameters { get; }
     }
 }

@@ -8,5 +8,9 @@ namespace VALNEVIK.Huxley.API.Core
     public interface IDataSession : IDisposable
     {
         bool SubmitChanges();
+
+        Memoizer Memoizer { get; }
+
+        bool IsCloseAYearPairollFlow { get; set; }
     }
 }

@@ -45,6 +45,7 @@ namespace VALNEVIK.Huxley.API
         CoreServicesApiSubscriptionAlreadyExistsError,
         CoreServicesApiUnreachableError,
         CoreServicesException,
+        CriticalServiceCreatingFailed,
         Data_RequiredParameterMissing,
         DatabaseDocumentNotFound,
         DomainObjectValidationManagerNotFound,

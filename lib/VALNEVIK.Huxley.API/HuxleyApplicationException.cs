@@ -31,5 +31,7 @@ namespace VALNEVIK.Huxley.API
         }
 
         public ExceptionCodes Code { get; }
+
+        public ExceptionCodes ExceptionCode => Code;
     }
 }

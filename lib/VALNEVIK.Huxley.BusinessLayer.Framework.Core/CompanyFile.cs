@@ -1,7 +1,9 @@
 using System;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.EntityFactories;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Core;
 
@@ -18,6 +20,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             Connection = connection;
             ProductProfile = productProfile;
             RepositoryFactory = new RepositoryFactory();
+            AggregateFactoryFactory = new AggregateFactoryFactory(productProfile);
         }
 
         public IApplication Application { get; }
@@ -28,9 +31,16 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 
         public RepositoryFactory RepositoryFactory { get; }
 
+        public IAggregateFactoryFactory AggregateFactoryFactory { get; }
+
         public IUnitOfWork GetNewUnitOfWork(bool readOnly = false)
         {
             return new HuxleyDataContext((ISAPIConnection)Connection, readOnly);
+        }
+
+        public IDataSession GetNewDataSession()
+        {
+            return GetNewUnitOfWork();
         }
 
         public IUnitOfWork GetSummaryDataSession(bool readOnly = false)

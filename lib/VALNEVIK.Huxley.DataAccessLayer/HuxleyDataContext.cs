@@ -2,6 +2,7 @@ using System;
 using System.Data.Common;
 using System.Linq;
 using Microsoft.EntityFrameworkCore;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.Core;
@@ -36,6 +37,10 @@ namespace VALNEVIK.Huxley.DataAccessLayer
         public bool ReadOnly { get; }
 
         public DbConnection Connection => _connection.DbConnection;
+
+        public Memoizer Memoizer { get; } = new Memoizer();
+
+        public bool IsCloseAYearPairollFlow { get; set; }
 
         public Table<T> GetTable<T>() where T : class
         {

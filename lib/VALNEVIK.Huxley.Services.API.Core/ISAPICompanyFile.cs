@@ -1,4 +1,5 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 
@@ -7,11 +8,13 @@ namespace VALNEVIK.Huxley.Services.API.Core
     /// <summary>
     /// The service side of a company file: units of work on its database and the repositories that work in them.
     /// </summary>
-    public interface ISAPICompanyFile : ICompanyFile
+    public interface ISAPICompanyFile : IIntCompanyFile
     {
         IConnection Connection { get; }
 
         RepositoryFactory RepositoryFactory { get; }
+
+        IAggregateFactoryFactory AggregateFactoryFactory { get; }
 
         IUnitOfWork GetNewUnitOfWork(bool readOnly = false);
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core.Validation;
 
 namespace VALNEVIK.Huxley.ValidationFramework
@@ -15,6 +16,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
             Code = rule.Code;
             Severity = rule.Severity;
             Message = rule.Message;
+            RuleName = rule.RuleName;
+            Parameters = rule.Parameters;
         }
 
         public Type EntityType { get; }
@@ -26,5 +29,9 @@ namespace VALNEVIK.Huxley.ValidationFramework
         public Severity Severity { get; }
 
         public string Message { get; }
+
+        public string RuleName { get; }
+
+        public IEnumerable<RuleParameter> Parameters { get; }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core.Validation;
 
 namespace VALNEVIK.Huxley.ValidationFramework
@@ -15,5 +16,9 @@ namespace VALNEVIK.Huxley.ValidationFramework
         Severity Severity { get; }
 
         string Message { get; }
+
+        string RuleName { get; }
+
+        IEnumerable<RuleParameter> Parameters { get; }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Core.Validation;
@@ -10,6 +11,11 @@ namespace VALNEVIK.Huxley.ValidationFramework
     public interface IValidationManager
     {
         IEnumerable<IBusinessRule> Rules { get; }
+
+        /// <summary>
+        /// The type whose rules this manager runs.
+        /// </summary>
+        Type Type { get; }
 
         IEnumerable<IValidationResult> ValidateObject(IDomainObject domainObject, IDataSession session, object context);
 

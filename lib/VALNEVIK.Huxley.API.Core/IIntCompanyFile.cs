@@ -1,0 +1,10 @@
+namespace VALNEVIK.Huxley.API.Core
+{
+    /// <summary>
+    /// The internal side of a company file: new data sessions on its database.
+    /// </summary>
+    public interface IIntCompanyFile : ICompanyFile
+    {
+        IDataSession GetNewDataSession();
+    }
+}

@@ -1,0 +1,38 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Services.Core;
+
+namespace VALNEVIK.Huxley.Services.API.Validation
+{
+    /// <summary>
+    /// What the rules of one validation run share: the company file, the objects already read (by type and id),
+    /// and values cached under a key.
+    /// </summary>
+    public interface IValidationContext
+    {
+        IIntCompanyFile CompanyFile { get; }
+
+        IApplication Application { get; }
+
+        bool IgnoreWarnings { get; set; }
+
+        TEntity GetObjectById<TService, TEntity>(IDataSession dataSession, int id)
+            where TService : class, IIntBusinessObjectService<TEntity>
+            where TEntity : class, IAggregateRoot;
+
+        bool ItemExists<TService, TEntity>(IDataSession dataSession, int id)
+            where TService : class, IIntBusinessObjectService<TEntity>
+            where TEntity : class, IAggregateRoot;
+
+        T GetService<T>() where T : class;
+
+        bool TryGetFromCache(string key, out object value);
+
+        bool TryGetFromCache<T>(string key, out T value);
+
+        void SaveInCache(string key, object value);
+
+        void InjectObjectIntoContext(object entity);
+
+        void InjectObjectExistsIntoContext<TEntity>(int id, bool exists);
+    }
+}

@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core.Validation;
+
+namespace VALNEVIK.Huxley.ValidationFramework
+{
+    /// <summary>
+    /// One rule of a type: the test that its handler runs on an object, the property it is about, and the code,
+    /// severity and message of a breach. Its parameters (bounds, patterns) are named values the test reads.
+    /// </summary>
+    public class BusinessRule : IBusinessRule
+    {
+        private readonly List<RuleParameter> _parameters = new List<RuleParameter>();
+
+        public BusinessRule(BusinessRuleHandler handler, string propertyName, string messageTemplate)
+            : this(handler, Severity.Error, propertyName, messageTemplate)
+        {
+        }
+
+        public BusinessRule(BusinessRuleHandler handler, Severity severity, string propertyName, string messageTemplate,
+            RuleType ruleType = RuleType.Default, ValidationCodes validationCode = ValidationCodes.Success,
+            bool exitOnFail = false, bool allowSaveToContinue = false)
+        {
+            Handler = handler;
+            Severity = severity;
+            PropertyName = propertyName;
+            Message = messageTemplate;
+            RuleType = ruleType;
+            ValidationCode = validationCode;
+            ExitOnFail = exitOnFail || ruleType == RuleType.RuleBreakStopsValidation;
+            AllowSaveToContinue = allowSaveToContinue;
+        }
+
+        public BusinessRuleHandler Handler { get; }
+
+        public string PropertyName { get; }
+
+        public Severity Severity { get; }
+
+        public string Message { get; }
+
+        public RuleType RuleType { get; }
+
+        /// <summary>
+        /// The code a breach carries when the test sets none of its own; Success when the rule gives none.
+        /// </summary>
+        public ValidationCodes ValidationCode { get; }
+
+        public ValidationCodes Code => ValidationCode;
+
+        /// <summary>
+        /// A breach of this rule ends the validation of the object.
+        /// </summary>
+        public bool ExitOnFail { get; }
+
+        public bool AllowSaveToContinue { get; }
+
+        /// <summary>
+        /// The property and the test: "CardImage_ImageMaxLength".
+        /// </summary>
+        public string RuleName => PropertyName + "_" + Handler?.Method.Name;
+
+        public IEnumerable<RuleParameter> Parameters => _parameters;
+
+        public BusinessRule AddParameter(string name, string value)
+        {
+            _parameters.Add(new RuleParameter(name, value));
+            return this;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace VALNEVIK.Huxley.ValidationFramework
+{
+    /// <summary>
+    /// The parameters of the rules whose bounds are not in their messages, by the interface the rule collection
+    /// is for and the rule's name (property and test).
+    /// </summary>
+    public static class BusinessRuleParameters
+    {
+        private static readonly Dictionary<string, RuleParameter[]> Parameters = new Dictionary<string, RuleParameter[]>
+        {
+            { "ICard.CardImage_ImageMaxLength", new[] { new RuleParameter("MaxLength", "200000") } },
+            { "IItem.ItemImage_ImageMaxLength", new[] { new RuleParameter("MaxLength", "200000") } },
+        };
+
+        public static IEnumerable<RuleParameter> For(Type type, string ruleName)
+        {
+            return Parameters.TryGetValue(type.Name + "." + ruleName, out var parameters)
+                ? parameters
+                : Enumerable.Empty<RuleParameter>();
+        }
+    }
+}

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.Validation;
+
+namespace VALNEVIK.Huxley.ValidationFramework
+{
+    /// <summary>
+    /// The shared state of one validation run on a company file: objects read once by type and id (and whether
+    /// they exist), the services created, and values the rules cache under a key.
+    /// </summary>
+    public class ValidationContext : IValidationContext
+    {
+        private readonly Dictionary<Tuple<Type, int>, object> _objects = new Dictionary<Tuple<Type, int>, object>();
+        private readonly Dictionary<Tuple<Type, int>, bool> _exists = new Dictionary<Tuple<Type, int>, bool>();
+        private readonly Dictionary<Type, object> _services = new Dictionary<Type, object>();
+        private readonly Dictionary<string, object> _cache = new Dictionary<string, object>();
+
+        public ValidationContext(IIntCompanyFile companyFile)
+        {
+            CompanyFile = companyFile;
+        }
+
+        public IIntCompanyFile CompanyFile { get; }
+
+        public IApplication Application => CompanyFile?.Application;
+
+        public bool IgnoreWarnings { get; set; }
+
+        public TEntity GetObjectById<TService, TEntity>(IDataSession dataSession, int id)
+            where TService : class, IIntBusinessObjectService<TEntity>
+            where TEntity : class, IAggregateRoot
+        {
+            var key = Tuple.Create(typeof(TEntity), id);
+            if (_objects.TryGetValue(key, out var known))
+            {
+                return (TEntity)known;
+            }
+            var service = GetService<TService>();
+            var entity = service is ISAPIBusinessObjectService<TEntity> sapiService && dataSession != null
+                ? sapiService.GetItemById(dataSession, id)
+                : service.GetItemById(id);
+            _objects[key] = entity;
+            _exists[key] = entity != null;
+            return entity;
+        }
+
+        public bool ItemExists<TService, TEntity>(IDataSession dataSession, int id)
+            where TService : class, IIntBusinessObjectService<TEntity>
+            where TEntity : class, IAggregateRoot
+        {
+            var key = Tuple.Create(typeof(TEntity), id);
+            if (_exists.TryGetValue(key, out var exists))
+            {
+                return exists;
+            }
+            return GetObjectById<TService, TEntity>(dataSession, id) != null;
+        }
+
+        public T GetService<T>() where T : class
+        {
+            if (!_services.TryGetValue(typeof(T), out var service))
+            {
+                service = Application.CreateService<T>(CompanyFile);
+                _services[typeof(T)] = service;
+            }
+            return (T)service;
+        }
+
+        public bool TryGetFromCache(string key, out object value)
+        {
+            return _cache.TryGetValue(key, out value);
+        }
+
+        public bool TryGetFromCache<T>(string key, out T value)
+        {
+            if (_cache.TryGetValue(key, out var cached) && cached is T typed)
+            {
+                value = typed;
+                return true;
+            }
+            value = default(T);
+            return false;
+        }
+
+        public void SaveInCache(string key, object value)
+        {
+            _cache[key] = value;
+        }
+
+        /// <summary>
+        /// Makes an object already at hand the answer to GetObjectById for each entity interface it implements.
+        /// </summary>
+        public void InjectObjectIntoContext(object entity)
+        {
+            var idProperty = entity?.GetType().GetProperty("Id");
+            if (idProperty == null || !(idProperty.GetValue(entity) is int id))
+            {
+                return;
+            }
+            foreach (var face in entity.GetType().GetInterfaces())
+            {
+                if (typeof(IAggregateRoot).IsAssignableFrom(face))
+                {
+                    _objects[Tuple.Create(face, id)] = entity;
+                    _exists[Tuple.Create(face, id)] = true;
+                }
+            }
+        }
+
+        public void InjectObjectExistsIntoContext<TEntity>(int id, bool exists)
+        {
+            _exists[Tuple.Create(typeof(TEntity), id)] = exists;
+        }
+    }
+}
