@@ -1,7 +1,9 @@
+using System;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.Core
 {
@@ -19,5 +21,9 @@ namespace VALNEVIK.Huxley.Services.API.Core
         IUnitOfWork GetNewUnitOfWork(bool readOnly = false);
 
         IUnitOfWork GetSummaryDataSession(bool readOnly = false);
+
+        ISAPIFileKeyData FileKeyData { get; }
+
+        Guid CloudDataFileGuid { get; }
     }
 }
