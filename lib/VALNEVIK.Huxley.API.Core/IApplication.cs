@@ -7,7 +7,7 @@ namespace VALNEVIK.Huxley.API.Core
     /// </summary>
     public interface IApplication
     {
-        T CreateService<T>(ICompanyFile companyFile) where T : class;
+        T CreateService<T>(ICompanyFile companyFile);
 
         IConfigurationSettings ConfigurationSettings { get; }
     }

@@ -31,5 +31,11 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
         int? ActivePayRunId { get; set; }
 
         SuperRateAssistantState SuperRateAssistantExecutionState { get; set; }
+
+        int RoundNetPay { get; set; }
+
+        string WithholdingPayerNumber { get; set; }
+
+        int? ActiveStatePayrollTaxRecordId { get; set; }
     }
 }

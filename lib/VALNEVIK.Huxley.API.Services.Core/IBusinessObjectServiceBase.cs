@@ -10,6 +10,8 @@ namespace VALNEVIK.Huxley.API.Services.Core
     {
         int ItemCount();
 
+        bool ItemExists(int id);
+
         void DeleteItem(int itemToDelete);
 
         bool DeleteItem(int itemId, out IEnumerable<IValidationResult> results);

@@ -14,5 +14,9 @@ namespace VALNEVIK.Huxley.API.Services.Validation
         IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot entity);
 
         IEnumerable<IValidationResult> ValidateAggregate(IDataSession ds, IAggregateRoot entity);
+
+        IEnumerable<IBusinessRuleDescriptor> GetInterfaceValidationRules(Type t);
+
+        IEnumerable<IBusinessRuleDescriptor> GetAllValidationRules();
     }
 }

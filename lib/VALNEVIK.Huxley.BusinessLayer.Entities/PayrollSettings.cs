@@ -35,5 +35,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public int? ActivePayRunId { get; set; }
 
         public SuperRateAssistantState SuperRateAssistantExecutionState { get; set; }
+
+        public int RoundNetPay { get; set; }
+
+        public string WithholdingPayerNumber { get; set; }
+
+        public int? ActiveStatePayrollTaxRecordId { get; set; }
     }
 }

@@ -43,7 +43,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 
         IConfigurationSettings IApplication.ConfigurationSettings => Settings;
 
-        public T CreateService<T>(ICompanyFile companyFile) where T : class
+        public T CreateService<T>(ICompanyFile companyFile)
         {
             var candidates = Registrations.Value.Where(r => r.Key.IsClass && r.Value.RegisteredType == typeof(T)).ToList();
             if (candidates.Count == 0)

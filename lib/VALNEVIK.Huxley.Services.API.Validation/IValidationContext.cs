@@ -16,14 +16,14 @@ namespace VALNEVIK.Huxley.Services.API.Validation
         bool IgnoreWarnings { get; set; }
 
         TEntity GetObjectById<TService, TEntity>(IDataSession dataSession, int id)
-            where TService : class, IIntBusinessObjectService<TEntity>
+            where TService : IIntBusinessObjectService<TEntity>
             where TEntity : class, IAggregateRoot;
 
         bool ItemExists<TService, TEntity>(IDataSession dataSession, int id)
-            where TService : class, IIntBusinessObjectService<TEntity>
+            where TService : IIntBusinessObjectService<TEntity>
             where TEntity : class, IAggregateRoot;
 
-        T GetService<T>() where T : class;
+        T GetService<T>();
 
         bool TryGetFromCache(string key, out object value);
 

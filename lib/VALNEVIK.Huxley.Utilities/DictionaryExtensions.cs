@@ -22,5 +22,14 @@ namespace VALNEVIK.Huxley.Utilities
             }
             return value;
         }
+
+        /// <summary>
+        /// The value under the key, or the type's default when there is none.
+        /// </summary>
+        public static TValue GetValueElseDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            TValue value;
+            return dictionary.TryGetValue(key, out value) ? value : default(TValue);
+        }
     }
 }

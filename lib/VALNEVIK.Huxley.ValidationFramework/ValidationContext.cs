@@ -30,7 +30,7 @@ namespace VALNEVIK.Huxley.ValidationFramework
         public bool IgnoreWarnings { get; set; }
 
         public TEntity GetObjectById<TService, TEntity>(IDataSession dataSession, int id)
-            where TService : class, IIntBusinessObjectService<TEntity>
+            where TService : IIntBusinessObjectService<TEntity>
             where TEntity : class, IAggregateRoot
         {
             var key = Tuple.Create(typeof(TEntity), id);
@@ -48,7 +48,7 @@ namespace VALNEVIK.Huxley.ValidationFramework
         }
 
         public bool ItemExists<TService, TEntity>(IDataSession dataSession, int id)
-            where TService : class, IIntBusinessObjectService<TEntity>
+            where TService : IIntBusinessObjectService<TEntity>
             where TEntity : class, IAggregateRoot
         {
             var key = Tuple.Create(typeof(TEntity), id);
@@ -59,7 +59,7 @@ namespace VALNEVIK.Huxley.ValidationFramework
             return GetObjectById<TService, TEntity>(dataSession, id) != null;
         }
 
-        public T GetService<T>() where T : class
+        public T GetService<T>()
         {
             if (!_services.TryGetValue(typeof(T), out var service))
             {

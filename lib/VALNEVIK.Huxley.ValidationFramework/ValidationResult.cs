@@ -7,8 +7,12 @@ namespace VALNEVIK.Huxley.ValidationFramework
     /// </summary>
     public class ValidationResult : IValidationResult
     {
+        /// <summary>
+        /// A result of Error severity until told otherwise.
+        /// </summary>
         public ValidationResult()
         {
+            Severity = Severity.Error;
         }
 
         public ValidationResult(ValidationCodes code, Severity severity = Severity.Error)

@@ -183,6 +183,10 @@ public class ValidationService : Service, ISAPIValidationService
         // The factory returns null when no validator is registered for any of the entity's
         // interfaces.
         ISAPIAggregateValidator validator = GetAggregateValidator(entity, companyFile);
+        if (validator == null)
+        {
+            return new ValidationService(companyFile).Validate(entity, companyFile, dataSession, context);
+        }
 
         // Validators that accept a context receive the shared one; plain validators are called
         // without it and cannot see it.

@@ -89,7 +89,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         /// <summary>
         /// The rule's own code wins unless it is 0; then the general fallback code is used.
         /// </summary>
-        private static VALNEVIK.Huxley.API.ValidationCodes SetResultCode(VALNEVIK.Huxley.API.ValidationCodes newCode, VALNEVIK.Huxley.API.ValidationCodes orginalCode)
+        private static ValidationCodes SetResultCode(ValidationCodes newCode, ValidationCodes orginalCode)
         {
             return newCode != 0 ? newCode : orginalCode;
         }
