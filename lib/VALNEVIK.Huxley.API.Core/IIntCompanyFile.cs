@@ -1,3 +1,5 @@
+using VALNEVIK.Huxley.BusinessLayer.Core;
+
 namespace VALNEVIK.Huxley.API.Core
 {
     /// <summary>
@@ -5,6 +7,6 @@ namespace VALNEVIK.Huxley.API.Core
     /// </summary>
     public interface IIntCompanyFile : ICompanyFile
     {
-        IDataSession GetNewDataSession();
+        IUnitOfWork GetNewDataSession(bool readOnly = false);
     }
 }

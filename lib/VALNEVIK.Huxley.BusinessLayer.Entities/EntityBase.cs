@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Entities;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
@@ -20,8 +21,22 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         }
 
         /// <summary>
+        /// Not yet stored: no record id given by the database.
+        /// </summary>
+        [NotMapped]
+        public bool IsNew => RecordID == 0;
+
+        /// <summary>
         /// A shallow copy, which the services save in place of the caller's instance.
         /// </summary>
+        /// <summary>A copy of this entity that is not yet stored (no key); see RepositoryBase.GetDuplicateItem.</summary>
+        public virtual EntityBase Duplicate()
+        {
+            var copy = (EntityBase)MemberwiseClone();
+            copy.RecordID = 0;
+            return copy;
+        }
+
         protected T CloneAs<T>()
         {
             return (T)MemberwiseClone();

@@ -50,9 +50,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             return new HuxleyDataContext((ISAPIConnection)Connection, readOnly);
         }
 
-        public IDataSession GetNewDataSession()
+        public IUnitOfWork GetNewDataSession(bool readOnly = false)
         {
-            return GetNewUnitOfWork();
+            return GetNewUnitOfWork(readOnly);
         }
 
         public IUnitOfWork GetSummaryDataSession(bool readOnly = false)
