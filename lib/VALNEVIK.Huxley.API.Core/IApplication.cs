@@ -1,3 +1,4 @@
+using System;
 using VALNEVIK.Huxley.API.Configuration;
 
 namespace VALNEVIK.Huxley.API.Core
@@ -10,5 +11,13 @@ namespace VALNEVIK.Huxley.API.Core
         T CreateService<T>(ICompanyFile companyFile) where T : class;
 
         IConfigurationSettings ConfigurationSettings { get; }
+
+        Version Version { get; }
+
+        ICompanyFile GetCompanyFile(IConnection connection);
+
+        ICompanyFile GetCompanyFileWithFileKeyData(IConnection connection);
+
+        CompanyFileUsabilityInfo CompanyFileCanBeUsed(long companyFileFeatureSetMask, long applicationFeatureSetMask);
     }
 }
