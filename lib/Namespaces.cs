@@ -44,3 +44,4 @@ namespace VALNEVIK.Huxley.VersionIndependent.Utilities.ErrorManagement { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.Logging { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.SQL { }
 namespace VALNEVIK.Huxley.Services.Core.DatabaseKey { }
+namespace VALNEVIK.Huxley.Shared.Extensions { }

@@ -13,5 +13,10 @@ namespace VALNEVIK.Huxley.API.Core
         IApplication Application { get; }
 
         IProductProfile ProductProfile { get; }
+
+        /// <summary>
+        /// The file's financial-year settings, read afresh on each call.
+        /// </summary>
+        IAccountingProperties AccountingProperties { get; }
     }
 }

@@ -31,6 +31,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 
         public RepositoryFactory RepositoryFactory { get; }
 
+        public IAccountingProperties AccountingProperties
+        {
+            get
+            {
+                using (var uow = GetNewUnitOfWork(true))
+                {
+                    return new VALNEVIK.Huxley.BusinessLayer.Repositories.AccountingPropertiesRepository().GetAccountingProperties((VALNEVIK.Huxley.DataAccessLayer.Data.IDataContext)uow);
+                }
+            }
+        }
+
         /// <summary>
         /// The file's key data (set when the file is opened with it); the database keys derive from it.
         /// </summary>
@@ -41,9 +52,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         /// </summary>
         public Guid CloudDataFileGuid { get; set; }
 
-        public IUnitOfWork GetNewUnitOfWork(bool readOnly = false)
+        /// <summary>
+        /// A new unit of work; callers name the read-only flag readOnly or isReadOnly.
+        /// </summary>
+        public IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false)
         {
-            return new HuxleyDataContext((ISAPIConnection)Connection, readOnly);
+            return new HuxleyDataContext((ISAPIConnection)Connection, readOnly || isReadOnly);
         }
 
         public IUnitOfWork GetSummaryDataSession(bool readOnly = false)

@@ -15,7 +15,7 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         RepositoryFactory RepositoryFactory { get; }
 
-        IUnitOfWork GetNewUnitOfWork(bool readOnly = false);
+        IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false);
 
         IUnitOfWork GetSummaryDataSession(bool readOnly = false);
 
