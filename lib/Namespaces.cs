@@ -63,3 +63,4 @@ namespace VALNEVIK.Huxley.VersionIndependent.Utilities.Logging { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.SQL { }
 namespace VALNEVIK.Huxley.Services.Core.DatabaseKey { }
 namespace VALNEVIK.Huxley.Shared.Extensions { }
+namespace VALNEVIK.Huxley.Services.API { }

@@ -1,0 +1,7 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    public interface ICompanyPropertyBool : ICompanyProperty
+    {
+        bool Value { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    public interface ICompanyPropertyFloat : ICompanyProperty
+    {
+        float Value { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    public interface ICompanyPropertyInt : ICompanyProperty
+    {
+        int Value { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    public interface ICompanyPropertyString : ICompanyProperty
+    {
+        string Value { get; set; }
+    }
+}
