@@ -13,7 +13,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
     /// <summary>
     /// The company properties, whatever their value type.
     /// </summary>
-    public class CompanyPropertyRepository : ICompanyPropertyRepository
+    public class CompanyPropertyRepository : RepositoryBase<CompanyProperty, ISAPICompanyProperty>, ICompanyPropertyRepository, IRepository<ISAPICompanyProperty>
     {
         private static Table<CompanyProperty> Table(IUnitOfWork uow)
         {
@@ -55,63 +55,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return new CompanyPropertyFloat { Name = name, Value = value };
         }
 
-        public ISAPICompanyProperty GetNewItem()
-        {
-            return new CompanyPropertyString();
-        }
-
-        public IQueryable<ISAPICompanyProperty> GetAllItemsE(IUnitOfWork uow)
-        {
-            return Table(uow);
-        }
-
-        public IEnumerable<ISAPICompanyProperty> GetMultipleItemsById(IUnitOfWork uow, IEnumerable<int> ids)
-        {
-            var list = ids.ToList();
-            return Table(uow).Where(p => list.Contains(p.RecordID));
-        }
-
-        public int ItemCount(VALNEVIK.Huxley.API.Core.IDataSession ds)
-        {
-            return ((HuxleyDataContext)ds).GetTable<CompanyProperty>().Count();
-        }
-
-        public bool ItemExists(IUnitOfWork uow, int id)
-        {
-            return Table(uow).Any(p => p.RecordID == id);
-        }
-
-        public ISAPICompanyProperty GetItemById(IUnitOfWork uow, int id)
-        {
-            return Table(uow).FirstOrDefault(p => p.RecordID == id);
-        }
-
-        public ISAPICompanyProperty GetItemById(IUnitOfWork uow, bool attachToContext, int id)
-        {
-            return GetItemById(uow, id);
-        }
-
         /// <summary>
         /// Attaching a property that has a record id marks it changed, so SubmitChanges writes it.
         /// </summary>
-        public void Attach(IUnitOfWork uow, ISAPICompanyProperty item)
+        public new void Attach(IUnitOfWork uow, ISAPICompanyProperty item)
         {
             ((HuxleyDataContext)uow).Update((CompanyProperty)item);
-        }
-
-        public void Insert(IUnitOfWork uow, ISAPICompanyProperty item)
-        {
-            Table(uow).InsertOnSubmit((CompanyProperty)item);
-        }
-
-        public void Update(IUnitOfWork uow, ISAPICompanyProperty item)
-        {
-            ((HuxleyDataContext)uow).Update((CompanyProperty)item);
-        }
-
-        public void Delete(IUnitOfWork uow, ISAPICompanyProperty item)
-        {
-            Table(uow).DeleteOnSubmit((CompanyProperty)item);
         }
     }
 }
