@@ -18,7 +18,7 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         IAggregateFactoryFactory AggregateFactoryFactory { get; }
 
-        IUnitOfWork GetNewUnitOfWork(bool readOnly = false);
+        IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false);
 
         IUnitOfWork GetSummaryDataSession(bool readOnly = false);
 
