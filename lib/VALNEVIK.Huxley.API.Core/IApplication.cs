@@ -5,6 +5,6 @@ namespace VALNEVIK.Huxley.API.Core
     /// </summary>
     public interface IApplication
     {
-        T CreateService<T>(ICompanyFile companyFile) where T : class;
+        T CreateService<T>(ICompanyFile companyFile);
     }
 }

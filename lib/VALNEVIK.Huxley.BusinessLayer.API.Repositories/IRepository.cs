@@ -12,6 +12,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     {
         T GetNewItem();
 
+        T GetDuplicateItem(T item);
+
         IQueryable<T> GetAllItemsE(IUnitOfWork uow);
 
         IEnumerable<T> GetMultipleItemsById(IUnitOfWork uow, IEnumerable<int> ids);

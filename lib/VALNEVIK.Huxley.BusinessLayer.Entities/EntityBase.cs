@@ -26,5 +26,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             return (T)MemberwiseClone();
         }
+
+        /// <summary>
+        /// A copy that is not saved yet (no record id); entities with child lists copy them too.
+        /// </summary>
+        public virtual EntityBase Duplicate()
+        {
+            var copy = (EntityBase)MemberwiseClone();
+            copy.RecordID = 0;
+            return copy;
+        }
     }
 }

@@ -39,7 +39,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 
         public Version Version => typeof(Application).Assembly.GetName().Version;
 
-        public T CreateService<T>(ICompanyFile companyFile) where T : class
+        public T CreateService<T>(ICompanyFile companyFile)
         {
             var candidates = Registrations.Value.Where(r => r.Key.IsClass && r.Value.RegisteredType == typeof(T)).ToList();
             if (candidates.Count == 0)

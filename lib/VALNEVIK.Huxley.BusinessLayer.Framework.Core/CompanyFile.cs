@@ -33,9 +33,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             return new HuxleyDataContext((ISAPIConnection)Connection, readOnly);
         }
 
-        public IUnitOfWork GetSummaryDataSession(bool readOnly = false)
+        public IUnitOfWork GetSummaryDataSession(bool queryDatabase = false)
         {
-            return GetNewUnitOfWork(readOnly);
+            return GetNewUnitOfWork();
         }
 
         public void Dispose()

@@ -27,6 +27,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return new TEntity();
         }
 
+        public virtual TINT GetDuplicateItem(TINT item)
+        {
+            return (TINT)(object)((EntityBase)(object)item).Duplicate();
+        }
+
         public IQueryable<TINT> GetAllItemsE(IUnitOfWork uow)
         {
             return Table(uow);
@@ -63,12 +68,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             ((HuxleyDataContext)uow).Attach((TEntity)item);
         }
 
-        public void Insert(IUnitOfWork uow, TINT item)
+        public virtual void Insert(IUnitOfWork uow, TINT item)
         {
             Table(uow).InsertOnSubmit((TEntity)item);
         }
 
-        public void Update(IUnitOfWork uow, TINT item)
+        public virtual void Update(IUnitOfWork uow, TINT item)
         {
             ((HuxleyDataContext)uow).Update((TEntity)item);
         }

@@ -15,6 +15,6 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         IUnitOfWork GetNewUnitOfWork(bool readOnly = false);
 
-        IUnitOfWork GetSummaryDataSession(bool readOnly = false);
+        IUnitOfWork GetSummaryDataSession(bool queryDatabase = false);
     }
 }

@@ -11,5 +11,23 @@ namespace VALNEVIK.Huxley.Utilities
         {
             return DateTime.Now;
         }
+
+        /// <summary>
+        /// Today's date (no time of day) as the services record it.
+        /// </summary>
+        public static DateTime TodayForServices()
+        {
+            return NowForServices().Date;
+        }
+
+        public static bool IsLastDayInMonth(DateTime date)
+        {
+            return date.Day == DateTime.DaysInMonth(date.Year, date.Month);
+        }
+
+        public static DateTime GetLastDayOfThisMonth(DateTime date)
+        {
+            return new DateTime(date.Year, date.Month, DateTime.DaysInMonth(date.Year, date.Month), date.Hour, date.Minute, date.Second, date.Kind);
+        }
     }
 }

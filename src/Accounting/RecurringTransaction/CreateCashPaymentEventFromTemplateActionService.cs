@@ -22,7 +22,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.RecurringTransaction
     /// </summary>
     [RegisterProfiledType(typeof (ICreateCashPaymentEventFromTemplateActionService), ProductCode.Huxley, ComplianceRegion.NotApplicable)]
     [EndpointContract(typeof(ICreateCashPaymentEventFromTemplateActionService))]
-    public class CreateCashPaymentEventFromTemplateActionService : ActionServiceBase<ICreateCashPaymentEventFromTemplateAction, API.ISAPICreateCashPaymentEventFromTemplateAction>,
+    public class CreateCashPaymentEventFromTemplateActionService : ActionServiceBase<ICreateCashPaymentEventFromTemplateAction, API.Entities.ISAPICreateCashPaymentEventFromTemplateAction>,
         ISAPICreateCashPaymentEventFromTemplateActionService
     {
         #region Constructor

@@ -22,7 +22,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.RecurringTransaction
     /// </summary>
     [RegisterProfiledType(typeof (ICreateCashReceiptEventFromTemplateActionService), ProductCode.Huxley, ComplianceRegion.NotApplicable)]
     [EndpointContract(typeof (ICreateCashReceiptEventFromTemplateActionService))]
-    public class CreateCashReceiptEventFromTemplateActionService : ActionServiceBase<ICreateCashReceiptEventFromTemplateAction, API.ISAPICreateCashReceiptEventFromTemplateAction>,
+    public class CreateCashReceiptEventFromTemplateActionService : ActionServiceBase<ICreateCashReceiptEventFromTemplateAction, API.Entities.ISAPICreateCashReceiptEventFromTemplateAction>,
         ISAPICreateCashReceiptEventFromTemplateActionService
     {
         #region Constructor

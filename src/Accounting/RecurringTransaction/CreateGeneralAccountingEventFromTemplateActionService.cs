@@ -22,7 +22,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.RecurringTransaction
     /// </summary>
     [RegisterProfiledType(typeof(ICreateGeneralAccountingEventFromTemplateActionService), ProductCode.Huxley, ComplianceRegion.NotApplicable)]
     [EndpointContract(typeof(ICreateGeneralAccountingEventFromTemplateActionService))]
-    public class CreateGeneralAccountingEventFromTemplateActionService : ActionServiceBase<ICreateGeneralAccountingEventFromTemplateAction, API.ISAPICreateGeneralAccountingEventFromTemplateAction>, 
+    public class CreateGeneralAccountingEventFromTemplateActionService : ActionServiceBase<ICreateGeneralAccountingEventFromTemplateAction, API.Entities.ISAPICreateGeneralAccountingEventFromTemplateAction>, 
         ISAPICreateGeneralAccountingEventFromTemplateActionService
     {
         #region Constructor

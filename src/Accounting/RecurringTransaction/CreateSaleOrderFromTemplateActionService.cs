@@ -26,24 +26,24 @@ namespace VALNEVIK.Huxley.Services.Accounting.RecurringTransaction
 
         public ISaleOrder PerformAction(IDataSession ds, ICreateSaleOrderFromTemplateAction action, DateTime dateOccured)
         {
-            IEnumerable<API.Core.Validation.IValidationResult> resultSetLocal;
+            IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> resultSetLocal;
             // The overload without an out parameter passes true, so warnings are ignored and only
             // errors stop the insert; the results are discarded.
             return PerformAction(ds, action, dateOccured, out resultSetLocal, true);
         }
 
-        public ISaleOrder PerformAction(IDataSession ds, ICreateSaleOrderFromTemplateAction action, DateTime dateOccured, out IEnumerable<API.Core.Validation.IValidationResult> validationResults)
+        public ISaleOrder PerformAction(IDataSession ds, ICreateSaleOrderFromTemplateAction action, DateTime dateOccured, out IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> validationResults)
         {
             // Callers that receive the results pass false, so warnings are not ignored here.
             return PerformAction(ds, action, dateOccured, out validationResults, false);
         }
 
-        private ISaleOrder PerformAction(IDataSession ds, ICreateSaleOrderFromTemplateAction action, DateTime dateOccured, out IEnumerable<API.Core.Validation.IValidationResult> validationResults, bool ignoreWarnings)
+        private ISaleOrder PerformAction(IDataSession ds, ICreateSaleOrderFromTemplateAction action, DateTime dateOccured, out IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> validationResults, bool ignoreWarnings)
         {
             return InsertItem<ISaleOrder, ISAPISaleOrderService>(ds, action, dateOccured, out validationResults, ignoreWarnings);
         }
 
-        public override bool ValidateAction(IDataSession ds, ICreateSaleOrderFromTemplateAction action, DateTime dateOccured, out IEnumerable<API.Core.Validation.IValidationResult> results)
+        public override bool ValidateAction(IDataSession ds, ICreateSaleOrderFromTemplateAction action, DateTime dateOccured, out IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> results)
         {
             return Validate<ISaleOrder, ISAPISaleOrderService>(ds, action, dateOccured, out results);
         }

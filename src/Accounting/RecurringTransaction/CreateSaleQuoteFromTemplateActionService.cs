@@ -26,25 +26,25 @@ namespace VALNEVIK.Huxley.Services.Accounting.RecurringTransaction
 
         public ISaleQuote PerformAction(IDataSession ds, ICreateSaleQuoteFromTemplateAction action, DateTime dateOccured)
         {
-            IEnumerable<API.Core.Validation.IValidationResult> resultSetLocal;
+            IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> resultSetLocal;
             // Warnings are ignored on this path and the validation results are thrown away; only
             // errors stop the insert.
             return PerformAction(ds, action, dateOccured, out resultSetLocal, true);
         }
 
-        public ISaleQuote PerformAction(IDataSession ds, ICreateSaleQuoteFromTemplateAction action, DateTime dateOccured, out IEnumerable<API.Core.Validation.IValidationResult> validationResults)
+        public ISaleQuote PerformAction(IDataSession ds, ICreateSaleQuoteFromTemplateAction action, DateTime dateOccured, out IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> validationResults)
         {
             // Passing false means warnings are not ignored, and the caller gets the full result
             // set.
             return PerformAction(ds, action, dateOccured, out validationResults, false);
         }
 
-        private ISaleQuote PerformAction(IDataSession ds, ICreateSaleQuoteFromTemplateAction action, DateTime dateOccured, out IEnumerable<API.Core.Validation.IValidationResult> validationResults, bool ignoreWarnings)
+        private ISaleQuote PerformAction(IDataSession ds, ICreateSaleQuoteFromTemplateAction action, DateTime dateOccured, out IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> validationResults, bool ignoreWarnings)
         {
             return InsertItem<ISaleQuote, ISAPISaleQuoteService>(ds, action, dateOccured, out validationResults, ignoreWarnings);
         }
 
-        public override bool ValidateAction(IDataSession ds, ICreateSaleQuoteFromTemplateAction action, DateTime dateOccurred, out IEnumerable<API.Core.Validation.IValidationResult> validationResults)
+        public override bool ValidateAction(IDataSession ds, ICreateSaleQuoteFromTemplateAction action, DateTime dateOccurred, out IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> validationResults)
         {
             return Validate<ISaleQuote, ISAPISaleQuoteService>(ds, action, dateOccurred, out validationResults);
         }

@@ -25,26 +25,26 @@ namespace VALNEVIK.Huxley.Services.Accounting.RecurringTransaction
 
         public IBusinessEventBase PerformAction(IDataSession ds, ICreateTransferMoneyFromTemplateAction action, DateTime dateOccured)
         {
-            IEnumerable<API.Core.Validation.IValidationResult> resultSetLocal;
+            IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> resultSetLocal;
             // Warnings are ignored here and the results are dropped, so only errors block the
             // transfer.
             return PerformAction(ds, action, dateOccured, out resultSetLocal, true);
         }
 
-        public IBusinessEventBase PerformAction(IDataSession ds, ICreateTransferMoneyFromTemplateAction action, DateTime dateOccured, out IEnumerable<API.Core.Validation.IValidationResult> validationResults)
+        public IBusinessEventBase PerformAction(IDataSession ds, ICreateTransferMoneyFromTemplateAction action, DateTime dateOccured, out IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> validationResults)
         {
             // Warnings are not ignored on this path, and the results go back to the caller.
             return PerformAction(ds, action, dateOccured, out validationResults, false);
         }
 
-        private IBusinessEventBase PerformAction(IDataSession ds, ICreateTransferMoneyFromTemplateAction action, DateTime dateOccured, out IEnumerable<API.Core.Validation.IValidationResult> validationResults, bool ignoreWarnings)
+        private IBusinessEventBase PerformAction(IDataSession ds, ICreateTransferMoneyFromTemplateAction action, DateTime dateOccured, out IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> validationResults, bool ignoreWarnings)
         {
             // The insert is typed as ITransferMoneyEvent, and the result is returned through the
             // wider IBusinessEventBase.
             return InsertItem<ITransferMoneyEvent, ISAPITransferMoneyEventService>(ds, action, dateOccured, out validationResults, ignoreWarnings);
         }
 
-        public override bool ValidateAction(IDataSession ds, ICreateTransferMoneyFromTemplateAction action, DateTime dateOccurred, out IEnumerable<API.Core.Validation.IValidationResult> validationResults)
+        public override bool ValidateAction(IDataSession ds, ICreateTransferMoneyFromTemplateAction action, DateTime dateOccurred, out IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> validationResults)
         {
             return Validate<ITransferMoneyEvent, ISAPITransferMoneyEventService>(ds, action, dateOccurred, out validationResults);
         }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using System.ServiceModel;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.RecurringTransaction;

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>
+    /// Prompts the user to create a SaleQuote transaction from a template when its schedule falls due.
+    /// </summary>
+    public interface IPromptUserToCreateSaleQuoteFromTemplateAction : ICreateFromTemplateAction
+    {
+    }
+}

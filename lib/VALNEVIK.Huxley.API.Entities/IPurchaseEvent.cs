@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>
+    /// A purchase (bill).
+    /// </summary>
+    public interface IPurchaseEvent : IBaseTransferEvent
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>
+    /// A sale (invoice).
+    /// </summary>
+    public interface ISaleEvent : IBaseTransferEvent
+    {
+    }
+}

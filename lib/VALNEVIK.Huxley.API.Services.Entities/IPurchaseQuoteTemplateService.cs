@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+
+namespace VALNEVIK.Huxley.API.Services.Entities
+{
+    /// <summary>
+    /// The PurchaseQuote templates of a company file.
+    /// </summary>
+    public interface IPurchaseQuoteTemplateService : IBusinessObjectService<IPurchaseQuoteTemplate>
+    {
+    }
+}

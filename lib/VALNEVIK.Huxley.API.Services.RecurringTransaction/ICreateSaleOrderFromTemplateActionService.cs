@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+
+namespace VALNEVIK.Huxley.API.Services.RecurringTransaction
+{
+    /// <summary>
+    /// The actions that create a SaleOrder transaction from a template.
+    /// </summary>
+    public interface ICreateSaleOrderFromTemplateActionService : IBusinessObjectService<ICreateSaleOrderFromTemplateAction>
+    {
+    }
+}

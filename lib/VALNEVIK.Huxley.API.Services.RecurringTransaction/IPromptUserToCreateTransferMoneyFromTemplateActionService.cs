@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+
+namespace VALNEVIK.Huxley.API.Services.RecurringTransaction
+{
+    /// <summary>
+    /// The actions that prompt the user to create a TransferMoney transaction from a template.
+    /// </summary>
+    public interface IPromptUserToCreateTransferMoneyFromTemplateActionService : IBusinessObjectService<IPromptUserToCreateTransferMoneyFromTemplateAction>
+    {
+    }
+}

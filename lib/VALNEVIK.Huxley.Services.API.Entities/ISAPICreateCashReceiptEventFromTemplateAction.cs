@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+
+namespace VALNEVIK.Huxley.Services.API.Entities
+{
+    /// <summary>
+    /// The service side of CreateCashReceiptEventFromTemplateAction.
+    /// </summary>
+    public interface ISAPICreateCashReceiptEventFromTemplateAction : ICreateCashReceiptEventFromTemplateAction, ICloneable<ISAPICreateCashReceiptEventFromTemplateAction>
+    {
+    }
+}

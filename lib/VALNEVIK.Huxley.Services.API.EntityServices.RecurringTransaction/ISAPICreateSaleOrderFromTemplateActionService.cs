@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.RecurringTransaction;
+
+namespace VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction
+{
+    /// <summary>
+    /// The service side of the create-SaleOrder action service: creating the transaction for a date.
+    /// </summary>
+    public interface ISAPICreateSaleOrderFromTemplateActionService : ICreateSaleOrderFromTemplateActionService, ISAPIActionServiceBase<ICreateSaleOrderFromTemplateAction>
+    {
+        ISaleOrder PerformAction(IDataSession ds, ICreateSaleOrderFromTemplateAction action, DateTime dateOccurred);
+
+        ISaleOrder PerformAction(IDataSession ds, ICreateSaleOrderFromTemplateAction action, DateTime dateOccurred, out IEnumerable<IValidationResult> validationResults);
+    }
+}

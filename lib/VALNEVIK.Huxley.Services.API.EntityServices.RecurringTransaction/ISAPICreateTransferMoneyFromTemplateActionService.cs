@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.RecurringTransaction;
+
+namespace VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction
+{
+    /// <summary>
+    /// The service side of the create-TransferMoney action service: creating the transaction for a date.
+    /// </summary>
+    public interface ISAPICreateTransferMoneyFromTemplateActionService : ICreateTransferMoneyFromTemplateActionService, ISAPIActionServiceBase<ICreateTransferMoneyFromTemplateAction>
+    {
+        IBusinessEventBase PerformAction(IDataSession ds, ICreateTransferMoneyFromTemplateAction action, DateTime dateOccurred);
+
+        IBusinessEventBase PerformAction(IDataSession ds, ICreateTransferMoneyFromTemplateAction action, DateTime dateOccurred, out IEnumerable<IValidationResult> validationResults);
+    }
+}

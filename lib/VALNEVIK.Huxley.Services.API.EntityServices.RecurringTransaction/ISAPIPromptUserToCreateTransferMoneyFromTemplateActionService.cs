@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.RecurringTransaction;
+
+namespace VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction
+{
+    /// <summary>
+    /// The service side of the prompt-to-create-TransferMoney action service.
+    /// </summary>
+    public interface ISAPIPromptUserToCreateTransferMoneyFromTemplateActionService : IPromptUserToCreateTransferMoneyFromTemplateActionService, ISAPIActionServiceBase<IPromptUserToCreateTransferMoneyFromTemplateAction>
+    {
+    }
+}

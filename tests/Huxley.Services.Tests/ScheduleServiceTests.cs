@@ -1,0 +1,51 @@
+using System;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.RecurringTransaction;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
+using Xunit;
+
+namespace Huxley.Services.Tests
+{
+    public class ScheduleServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private static readonly DateTime Today = new DateTime(2026, 3, 10);
+
+        private readonly TestCompanyFile _file;
+
+        public ScheduleServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        private static PeriodicSchedule Schedule(string name, DateTime nextDue, RepetitionType recurrence, int? remaining = null, DateTime? endDate = null, ScheduleFrequency frequency = ScheduleFrequency.Monthly)
+        {
+            return new PeriodicSchedule
+            {
+                Name = name, Frequency = frequency, Recurrence = recurrence, StartDate = nextDue, NextDueDate = nextDue,
+                RemainingTimes = remaining, EndDate = endDate
+            };
+        }
+
+        [Fact]
+        public void GetDueRecurringTransactionsCount_CountsOnlySchedulesDueWithRepeatsOrTimeLeft()
+        {
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<PeriodicSchedule>().InsertAllOnSubmit(new[]
+                {
+                    Schedule("due, two left", Today.AddDays(-3), RepetitionType.RepeatXTimes, remaining: 2),
+                    Schedule("due, none left", Today.AddDays(-3), RepetitionType.RepeatXTimes, remaining: 0),
+                    Schedule("due, ended", Today.AddDays(-3), RepetitionType.RepeatUntilDate, endDate: Today.AddDays(-1)),
+                    Schedule("not due yet", Today.AddDays(1), RepetitionType.RepeatXTimes, remaining: 2),
+                    Schedule("one time", Today, RepetitionType.NoRepeat, frequency: ScheduleFrequency.OneTime),
+                });
+                uow.SubmitChanges();
+            }
+
+            var service = _file.Application.CreateService<IPeriodicScheduleService>(_file.CompanyFile);
+
+            Assert.Equal(1, service.GetDueRecurringTransactionsCount(Today, 1, null));
+        }
+    }
+}
