@@ -1,10 +1,7 @@
 namespace VALNEVIK.Huxley.API.Core
 {
-    /// <summary>
-    /// An amount that is read and written through its owner.
-    /// </summary>
-    public interface IMutableAmount
+    public interface IMutableAmount : IAmount
     {
-        decimal Value { get; set; }
+        new decimal Value { get; set; }
     }
 }
