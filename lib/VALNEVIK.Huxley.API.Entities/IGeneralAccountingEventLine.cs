@@ -1,12 +1,10 @@
-using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.API;
 
 namespace VALNEVIK.Huxley.API.Entities
 {
-    /// <summary>
-    /// A line of a general journal entry.
-    /// </summary>
-    public interface IGeneralAccountingEventLine
+    /// <summary>A line of a general journal entry.</summary>
+    public interface IGeneralAccountingEventLine : IFinanceLine
     {
-        IMutableAmount Amount { get; }
+        decimal? UnitCount { get; set; }
     }
 }

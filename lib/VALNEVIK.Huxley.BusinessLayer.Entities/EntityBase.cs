@@ -20,22 +20,20 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             set { RecordID = value; }
         }
 
+        /// <summary>A copy of this entity that is not yet stored (no key); see RepositoryBase.GetDuplicateItem.</summary>
+        public virtual EntityBase Duplicate()
+        {
+            var copy = (EntityBase)MemberwiseClone();
+            copy.RecordID = 0;
+            return copy;
+        }
+
         /// <summary>
         /// A shallow copy, which the services save in place of the caller's instance.
         /// </summary>
         protected T CloneAs<T>()
         {
             return (T)MemberwiseClone();
-        }
-
-        /// <summary>
-        /// A copy that is not saved yet (no record id); entities with child lists copy them too.
-        /// </summary>
-        public virtual EntityBase Duplicate()
-        {
-            var copy = (EntityBase)MemberwiseClone();
-            copy.RecordID = 0;
-            return copy;
         }
     }
 }
