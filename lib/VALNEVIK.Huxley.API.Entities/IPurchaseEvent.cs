@@ -1,8 +1,6 @@
 namespace VALNEVIK.Huxley.API.Entities
 {
-    /// <summary>
-    /// A purchase (bill).
-    /// </summary>
+    /// <summary>A purchase (bill) from a supplier.</summary>
     public interface IPurchaseEvent : IBaseTransferEvent
     {
     }

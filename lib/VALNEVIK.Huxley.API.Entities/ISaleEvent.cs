@@ -1,8 +1,6 @@
 namespace VALNEVIK.Huxley.API.Entities
 {
-    /// <summary>
-    /// A sale (invoice).
-    /// </summary>
+    /// <summary>A sale (invoice) to a customer.</summary>
     public interface ISaleEvent : IBaseTransferEvent
     {
     }
