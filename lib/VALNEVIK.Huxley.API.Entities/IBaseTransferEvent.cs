@@ -1,7 +1,14 @@
+using VALNEVIK.Huxley.API.Core;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
-    /// <summary>An event that moves value between the business and a card (customer or supplier): sales and purchases.</summary>
+    /// <summary>
+    /// A business event that moves an amount, with its tax.
+    /// </summary>
     public interface IBaseTransferEvent : IBusinessEventBase
     {
+        IMutableAmount Amount { get; }
+
+        IMutableAmount EffectiveTaxAmount { get; }
     }
 }
