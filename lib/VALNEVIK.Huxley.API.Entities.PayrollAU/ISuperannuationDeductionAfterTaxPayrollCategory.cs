@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using System;
 using VALNEVIK.Huxley.API.Core;
 
@@ -6,8 +7,10 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     /// <summary>
     /// SuperannuationDeductionAfterTaxPayrollCategory
     /// </summary>
-    public interface ISuperannuationDeductionAfterTaxPayrollCategory : IPayrollCategory
+    public interface ISuperannuationDeductionAfterTaxPayrollCategory : ISuperannuationDeductionPayrollCategory
     {
         int Id { get; }
+
+        SuperDeductionAfterTaxContributionBasis ContributionBasis { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using System;
 using VALNEVIK.Huxley.API.Core;
 
@@ -6,8 +7,10 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     /// <summary>
     /// SuperannuationDeductionBeforeTaxPayrollCategory
     /// </summary>
-    public interface ISuperannuationDeductionBeforeTaxPayrollCategory : IPayrollCategory
+    public interface ISuperannuationDeductionBeforeTaxPayrollCategory : ISuperannuationDeductionPayrollCategory
     {
         int Id { get; }
+
+        SuperDeductionBeforeTaxContributionBasis ContributionBasis { get; set; }
     }
 }

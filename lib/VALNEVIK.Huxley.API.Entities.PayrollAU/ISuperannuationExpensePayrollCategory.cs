@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using System;
 using VALNEVIK.Huxley.API.Core;
 
@@ -6,8 +7,12 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     /// <summary>
     /// SuperannuationExpensePayrollCategory
     /// </summary>
-    public interface ISuperannuationExpensePayrollCategory : IPayrollCategory
+    public interface ISuperannuationExpensePayrollCategory : ISuperannuationPayrollCategory
     {
         int Id { get; }
+
+        ExpensePayrollCategoryContributionBasis ContributionBasis { get; set; }
+
+        int? ExpenseAccountId { get; set; }
     }
 }

@@ -5,7 +5,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     /// <summary>
     /// SuperannuationDeductionAfterTaxPayrollCategory
     /// </summary>
-    public interface ISuperannuationDeductionAfterTaxPayrollCategoryRepository : IRepository<ISAPISuperannuationDeductionAfterTaxPayrollCategory>
+    public interface ISuperannuationDeductionAfterTaxPayrollCategoryRepository : ISuperannuationPayrollCategoryRepository<ISAPISuperannuationDeductionAfterTaxPayrollCategory>
     {
     }
 }

@@ -5,7 +5,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     /// <summary>
     /// SuperannuationDeductionBeforeTaxPayrollCategory
     /// </summary>
-    public interface ISuperannuationDeductionBeforeTaxPayrollCategoryRepository : IRepository<ISAPISuperannuationDeductionBeforeTaxPayrollCategory>
+    public interface ISuperannuationDeductionBeforeTaxPayrollCategoryRepository : ISuperannuationPayrollCategoryRepository<ISAPISuperannuationDeductionBeforeTaxPayrollCategory>
     {
     }
 }

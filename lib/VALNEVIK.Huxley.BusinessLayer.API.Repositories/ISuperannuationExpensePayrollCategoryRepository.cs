@@ -1,3 +1,6 @@
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Core;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
@@ -5,7 +8,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     /// <summary>
     /// SuperannuationExpensePayrollCategory
     /// </summary>
-    public interface ISuperannuationExpensePayrollCategoryRepository : IRepository<ISAPISuperannuationExpensePayrollCategory>
+    public interface ISuperannuationExpensePayrollCategoryRepository : ISuperannuationPayrollCategoryRepository<ISAPISuperannuationExpensePayrollCategory>
     {
+        IEnumerable<ISuperannuationExpensePayrollCategory> GetSuperannuationGuaranteeCategories(IDataSession ds);
     }
 }

@@ -7,7 +7,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// HourlyGroupPayrollCategory
     /// </summary>
-    public class HourlyGroupPayrollCategory : PayrollCategoryBase, ISAPIHourlyGroupPayrollCategory
+    public class HourlyGroupPayrollCategory : PayrollCategory, ISAPIHourlyGroupPayrollCategory
     {
         public ISAPIHourlyGroupPayrollCategory Clone()
         {

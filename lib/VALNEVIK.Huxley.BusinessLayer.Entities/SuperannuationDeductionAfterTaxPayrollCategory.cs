@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
@@ -7,11 +8,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// SuperannuationDeductionAfterTaxPayrollCategory
     /// </summary>
-    public class SuperannuationDeductionAfterTaxPayrollCategory : AccountPayrollCategoryBase, ISAPISuperannuationDeductionAfterTaxPayrollCategory
+    public class SuperannuationDeductionAfterTaxPayrollCategory : SuperannuationPayrollCategoryBase, ISAPISuperannuationDeductionAfterTaxPayrollCategory
     {
         public ISAPISuperannuationDeductionAfterTaxPayrollCategory Clone()
         {
             return CloneAs<ISAPISuperannuationDeductionAfterTaxPayrollCategory>();
         }
+
+        public SuperDeductionAfterTaxContributionBasis ContributionBasis { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
@@ -7,11 +8,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// SuperannuationDeductionBeforeTaxPayrollCategory
     /// </summary>
-    public class SuperannuationDeductionBeforeTaxPayrollCategory : AccountPayrollCategoryBase, ISAPISuperannuationDeductionBeforeTaxPayrollCategory
+    public class SuperannuationDeductionBeforeTaxPayrollCategory : SuperannuationPayrollCategoryBase, ISAPISuperannuationDeductionBeforeTaxPayrollCategory
     {
         public ISAPISuperannuationDeductionBeforeTaxPayrollCategory Clone()
         {
             return CloneAs<ISAPISuperannuationDeductionBeforeTaxPayrollCategory>();
         }
+
+        public SuperDeductionBeforeTaxContributionBasis ContributionBasis { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
@@ -7,11 +8,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// SuperannuationExpensePayrollCategory
     /// </summary>
-    public class SuperannuationExpensePayrollCategory : AccountPayrollCategoryBase, ISAPISuperannuationExpensePayrollCategory
+    public class SuperannuationExpensePayrollCategory : SuperannuationPayrollCategoryBase, ISAPISuperannuationExpensePayrollCategory
     {
         public ISAPISuperannuationExpensePayrollCategory Clone()
         {
             return CloneAs<ISAPISuperannuationExpensePayrollCategory>();
         }
+
+        public ExpensePayrollCategoryContributionBasis ContributionBasis { get; set; }
+
+        public int? ExpenseAccountId { get; set; }
+
+        SuperannuationCalculationBasis ISAPISuperannuationExpensePayrollCategory.ContributionBasis => CalculationBasis;
     }
 }

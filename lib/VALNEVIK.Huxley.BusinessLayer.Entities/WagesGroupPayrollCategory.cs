@@ -7,7 +7,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// WagesGroupPayrollCategory
     /// </summary>
-    public class WagesGroupPayrollCategory : PayrollCategoryBase, ISAPIWagesGroupPayrollCategory
+    public class WagesGroupPayrollCategory : PayrollCategory, ISAPIWagesGroupPayrollCategory
     {
         public ISAPIWagesGroupPayrollCategory Clone()
         {

@@ -7,7 +7,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
     /// <summary>
     /// SuperannuationDeductionAfterTaxPayrollCategory
     /// </summary>
-    public class SuperannuationDeductionAfterTaxPayrollCategoryRepository : RepositoryBase<SuperannuationDeductionAfterTaxPayrollCategory, ISAPISuperannuationDeductionAfterTaxPayrollCategory>, ISuperannuationDeductionAfterTaxPayrollCategoryRepository
+    public class SuperannuationDeductionAfterTaxPayrollCategoryRepository : SuperannuationPayrollCategoryRepositoryBase<SuperannuationDeductionAfterTaxPayrollCategory, ISAPISuperannuationDeductionAfterTaxPayrollCategory>, ISuperannuationDeductionAfterTaxPayrollCategoryRepository
     {
     }
 }

@@ -7,7 +7,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
     /// <summary>
     /// SuperannuationDeductionBeforeTaxPayrollCategory
     /// </summary>
-    public class SuperannuationDeductionBeforeTaxPayrollCategoryRepository : RepositoryBase<SuperannuationDeductionBeforeTaxPayrollCategory, ISAPISuperannuationDeductionBeforeTaxPayrollCategory>, ISuperannuationDeductionBeforeTaxPayrollCategoryRepository
+    public class SuperannuationDeductionBeforeTaxPayrollCategoryRepository : SuperannuationPayrollCategoryRepositoryBase<SuperannuationDeductionBeforeTaxPayrollCategory, ISAPISuperannuationDeductionBeforeTaxPayrollCategory>, ISuperannuationDeductionBeforeTaxPayrollCategoryRepository
     {
     }
 }

@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
     /// <summary>
     /// The service side of superannuationDeductionAfterTaxPayrollCategory
     /// </summary>
-    public interface ISAPISuperannuationDeductionAfterTaxPayrollCategory : ISuperannuationDeductionAfterTaxPayrollCategory, ICloneable<ISAPISuperannuationDeductionAfterTaxPayrollCategory>
+    public interface ISAPISuperannuationDeductionAfterTaxPayrollCategory : ISuperannuationDeductionAfterTaxPayrollCategory, ICloneable<ISAPISuperannuationDeductionAfterTaxPayrollCategory>, ISAPISuperannuationPayrollCategory
     {
     }
 }

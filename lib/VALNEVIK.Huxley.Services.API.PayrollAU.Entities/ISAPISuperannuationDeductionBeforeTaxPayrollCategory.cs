@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
     /// <summary>
     /// The service side of superannuationDeductionBeforeTaxPayrollCategory
     /// </summary>
-    public interface ISAPISuperannuationDeductionBeforeTaxPayrollCategory : ISuperannuationDeductionBeforeTaxPayrollCategory, ICloneable<ISAPISuperannuationDeductionBeforeTaxPayrollCategory>
+    public interface ISAPISuperannuationDeductionBeforeTaxPayrollCategory : ISuperannuationDeductionBeforeTaxPayrollCategory, ICloneable<ISAPISuperannuationDeductionBeforeTaxPayrollCategory>, ISAPISuperannuationPayrollCategory
     {
     }
 }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 
@@ -6,7 +7,11 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
     /// <summary>
     /// The service side of superannuationExpensePayrollCategory
     /// </summary>
-    public interface ISAPISuperannuationExpensePayrollCategory : ISuperannuationExpensePayrollCategory, ICloneable<ISAPISuperannuationExpensePayrollCategory>
+    public interface ISAPISuperannuationExpensePayrollCategory : ISuperannuationExpensePayrollCategory, ICloneable<ISAPISuperannuationExpensePayrollCategory>, ISAPISuperannuationPayrollCategory
     {
+        /// <summary>
+        /// The calculation basis that the super rate change compares with Salary.
+        /// </summary>
+        new SuperannuationCalculationBasis ContributionBasis { get; }
     }
 }

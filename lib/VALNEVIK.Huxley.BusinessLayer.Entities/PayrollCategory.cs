@@ -4,9 +4,10 @@ using VALNEVIK.Huxley.API.Enums;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// The columns that every payroll category table has.
+    /// The columns that every payroll category has. Each kind of payroll category is a table of its own that
+    /// extends this one, so a payroll category id is unique over all the kinds.
     /// </summary>
-    public abstract class PayrollCategoryBase : EntityBase
+    public class PayrollCategory : EntityBase
     {
         public string Description { get; set; }
 

@@ -1,0 +1,11 @@
+namespace VALNEVIK.Huxley.API.Enums.Payroll
+{
+    /// <summary>
+    /// The kind of payroll category an employer expense exempts.
+    /// </summary>
+    public enum ExpenseExemptPayrollCategoryType
+    {
+        Wage = 0,
+        WageCategory = 0,
+    }
+}

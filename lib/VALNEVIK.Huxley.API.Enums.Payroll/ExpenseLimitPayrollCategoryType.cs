@@ -1,0 +1,11 @@
+namespace VALNEVIK.Huxley.API.Enums.Payroll
+{
+    /// <summary>
+    /// The kind of payroll category an employer expense limit is a percentage of.
+    /// </summary>
+    public enum ExpenseLimitPayrollCategoryType
+    {
+        Wage = 0,
+        WagesGroup,
+    }
+}

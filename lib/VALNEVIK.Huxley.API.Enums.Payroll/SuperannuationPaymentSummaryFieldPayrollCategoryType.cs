@@ -1,0 +1,12 @@
+namespace VALNEVIK.Huxley.API.Enums.Payroll
+{
+    /// <summary>
+    /// The kind of superannuation category a payment summary field adds up.
+    /// </summary>
+    public enum SuperannuationPaymentSummaryFieldPayrollCategoryType
+    {
+        SupExpRepI = 0,
+        SupRemRepI,
+        DeRepI,
+    }
+}

@@ -1,0 +1,11 @@
+using VALNEVIK.Huxley.API.Enums.Payroll;
+
+namespace VALNEVIK.Huxley.API.ValueObjects
+{
+    /// <summary>
+    /// A reference to a payroll category of the kinds that SuperannuationPaymentSummaryFieldPayrollCategoryType names.
+    /// </summary>
+    public interface ISuperannuationPaymentSummaryFieldPayrollCategoryRef : IPayrollCategoryRef<SuperannuationPaymentSummaryFieldPayrollCategoryType>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Enums.Payroll;
+using VALNEVIK.Huxley.API.ValueObjects;
+
+namespace VALNEVIK.Huxley.BusinessLayer.ValueObjects
+{
+    /// <summary>
+    /// A reference to a payroll category of the kinds that StandardPaymentSummaryFieldPayrollCategoryType names.
+    /// </summary>
+    public class StandardPaymentSummaryFieldPayrollCategoryRefVO : PayrollCategoryRefVO<StandardPaymentSummaryFieldPayrollCategoryType>, IStandardPaymentSummaryFieldPayrollCategoryRef
+    {
+    }
+}

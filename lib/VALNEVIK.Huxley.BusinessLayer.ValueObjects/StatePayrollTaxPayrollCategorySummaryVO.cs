@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Enums.Payroll;
+using VALNEVIK.Huxley.API.ValueObjects;
+
+namespace VALNEVIK.Huxley.BusinessLayer.ValueObjects
+{
+    /// <summary>
+    /// A payroll category that a statePayrollTax category may list, with its name.
+    /// </summary>
+    public class StatePayrollTaxPayrollCategorySummaryVO : PayrollCategorySummaryVO<StatePayrollTaxPayrollCategoryType>, IStatePayrollTaxPayrollCategorySummary
+    {
+    }
+}
