@@ -1,3 +1,5 @@
+using VALNEVIK.Huxley.API.ValueObjects;
+using System.Collections.Generic;
 using System;
 using VALNEVIK.Huxley.API.Core;
 
@@ -9,5 +11,7 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     public interface IStatePayrollTax : IAggregateRoot
     {
         int Id { get; }
+
+        IList<IStatePayrollTaxPayrollCategoryRef> TaxablePayrollCategories { get; }
     }
 }

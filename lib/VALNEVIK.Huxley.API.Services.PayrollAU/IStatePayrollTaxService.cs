@@ -1,3 +1,5 @@
+using VALNEVIK.Huxley.API.ValueObjects;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.Core;
 
@@ -8,5 +10,8 @@ namespace VALNEVIK.Huxley.API.Services.PayrollAU
     /// </summary>
     public interface IStatePayrollTaxService : IBusinessObjectService<IStatePayrollTax>
     {
+        IStatePayrollTaxPayrollCategoryRef GetNewStatePayrollTaxPayrollCategoryRef();
+
+        IEnumerable<IStatePayrollTaxPayrollCategorySummary> GetAllAllowableTaxablePayrollCategories();
     }
 }

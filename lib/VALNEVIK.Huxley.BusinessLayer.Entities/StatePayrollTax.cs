@@ -1,3 +1,8 @@
+using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
+using VALNEVIK.Huxley.API.ValueObjects;
+using VALNEVIK.Huxley.API.Enums;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
@@ -12,6 +17,20 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public ISAPIStatePayrollTax Clone()
         {
             return CloneAs<ISAPIStatePayrollTax>();
+        }
+
+        private readonly List<IStatePayrollTaxPayrollCategoryRef> taxableRefs = new List<IStatePayrollTaxPayrollCategoryRef>();
+
+        [NotMapped]
+        public IList<IStatePayrollTaxPayrollCategoryRef> TaxablePayrollCategories => taxableRefs;
+
+        /// <summary>
+        /// The taxable payroll categories as the text column keeps them.
+        /// </summary>
+        public string TaxablePayrollCategoryRefs
+        {
+            get { return PayrollCategoryRefText.Write(taxableRefs); }
+            set { PayrollCategoryRefText.Read<StatePayrollTaxPayrollCategoryType, StatePayrollTaxPayrollCategoryRefVO, IStatePayrollTaxPayrollCategoryRef>(value, taxableRefs); }
         }
     }
 }

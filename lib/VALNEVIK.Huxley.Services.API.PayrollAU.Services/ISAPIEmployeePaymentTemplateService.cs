@@ -11,5 +11,6 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     /// </summary>
     public interface ISAPIEmployeePaymentTemplateService : IIntEmployeePaymentTemplateService, ISAPIBusinessObjectService<IEmployeePaymentTemplate>
     {
+        bool HasReferenceToTaxPayrollCategory(IDataSession ds, int taxPayrollCategoryId);
     }
 }

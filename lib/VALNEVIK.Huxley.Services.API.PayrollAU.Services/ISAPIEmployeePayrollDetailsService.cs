@@ -19,5 +19,25 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool HasReferencedToSuperannuationFund(IDataSession ds, int superannuationFundId);
 
         void RemoveSuperannuationFundReferenced(IDataSession ds, int superannuationFundId);
+
+        bool HasReferenceToSuperannuationPayrollCategory(IDataSession ds, int superannuationPayrollCategoryId);
+
+        bool HasReferenceToDeductionPayrollCategory(IDataSession ds, int deductionPayrollCategoryId);
+
+        void ChangeDeductionLineToUserDefineLine(IDataSession ds, int deductionPayrollCategoryId);
+
+        void ChangeUserDefinedLineToDeductionLine(IDataSession ds, int deductionPayrollCategoryId);
+
+        void ChangeSuperannuationExpenseToUserDefineLine(IDataSession ds, int payrollCategoryId);
+
+        void ChangeUserDefineToSuperannuationExpenseLine(IDataSession ds, int payrollCategoryId);
+
+        void ChangeSuperannuationDeductionBeforeTaxToUserDefineLine(IDataSession ds, int payrollCategoryId);
+
+        void ChangeUserDefineToSuperannuationDeductionBeforeTaxLine(IDataSession ds, int payrollCategoryId);
+
+        void ChangeSuperannuationDeductionAfterTaxToUserDefineLine(IDataSession ds, int payrollCategoryId);
+
+        void ChangeUserDefineToSuperannuationDeductionAfterTaxLine(IDataSession ds, int payrollCategoryId);
     }
 }

@@ -11,5 +11,8 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     /// </summary>
     public interface ISAPIExpensePayrollCategoryService : IIntExpensePayrollCategoryService, ISAPIBusinessObjectService<IExpensePayrollCategory>
     {
+        bool HasReferenceToDeductionPayrollCategory(IDataSession session, int deductionPayrollCategoryId);
+
+        bool HasReferenceToSuperannuationPayrollCategory(IDataSession session, int superannuationPayrollCategoryId);
     }
 }

@@ -11,5 +11,10 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     /// </summary>
     public interface ISAPIStatePayrollTaxService : IIntStatePayrollTaxService, ISAPIBusinessObjectService<IStatePayrollTax>
     {
+        void RemoveTaxableWagesPayrollCategory(IDataSession ds, int wagesPayrollCategoryId);
+
+        void RemoveTaxableDeductionPayrollCategory(IDataSession ds, int deductionPayrollCategoryId);
+
+        void RemoveTaxableSuperannuationPayrollCategory(IDataSession ds, int superPayrollCategoryId);
     }
 }

@@ -11,5 +11,14 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     /// </summary>
     public interface ISAPISuperannuationExpensePayrollCategoryService : IIntSuperannuationExpensePayrollCategoryService, ISAPIBusinessObjectService<ISuperannuationExpensePayrollCategory>
     {
+        bool HasReferenceToDeductionPayrollCategory(IDataSession session, int deductionPayrollCategoryId);
+
+        bool HasReferenceToHourlyWagesPayrollCategory(IDataSession session, int hourlyPayrollCategoryId);
+
+        bool HasReferenceToSalaryWagesPayrollCategory(IDataSession session, int salaryPayrollCategoryId);
+
+        bool HasReferenceToSuperannuationPayrollCategory(IDataSession session, int superannuationPayrollCategoryId);
+
+        bool IsAccountReferenced(IDataSession session, int accountId);
     }
 }

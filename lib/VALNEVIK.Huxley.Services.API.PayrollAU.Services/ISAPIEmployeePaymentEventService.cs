@@ -1,0 +1,15 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Services.PayrollAU;
+
+namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
+{
+    /// <summary>
+    /// The service side of the employee payments.
+    /// </summary>
+    public interface ISAPIEmployeePaymentEventService : IEmployeePaymentEventService
+    {
+        bool HasReferenceToSuperannuationPayrollCategory(IDataSession ds, int superannuationPayrollCategoryId);
+
+        bool HasReferenceToDeductionPayrollCategory(IDataSession ds, int deductionPayrollCategoryId);
+    }
+}
