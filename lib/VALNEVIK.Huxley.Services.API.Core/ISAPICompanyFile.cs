@@ -15,9 +15,11 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         RepositoryFactory RepositoryFactory { get; }
 
-        IUnitOfWork GetNewUnitOfWork(bool readOnly = false);
+        IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false);
 
         IUnitOfWork GetSummaryDataSession(bool readOnly = false);
+
+        IUnitOfWork GetNewDataSession(bool readOnly = false);
 
         ISAPIFileKeyData FileKeyData { get; }
 
