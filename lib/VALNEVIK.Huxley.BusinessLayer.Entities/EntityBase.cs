@@ -26,9 +26,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public bool IsNew => RecordID == 0;
 
-        /// <summary>
-        /// A shallow copy, which the services save in place of the caller's instance.
-        /// </summary>
         /// <summary>A copy of this entity that is not yet stored (no key); see RepositoryBase.GetDuplicateItem.</summary>
         public virtual EntityBase Duplicate()
         {
@@ -37,6 +34,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             return copy;
         }
 
+        /// <summary>
+        /// A shallow copy, which the services save in place of the caller's instance.
+        /// </summary>
         protected T CloneAs<T>()
         {
             return (T)MemberwiseClone();

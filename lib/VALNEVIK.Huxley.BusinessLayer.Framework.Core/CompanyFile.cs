@@ -70,9 +70,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             return GetNewUnitOfWork(readOnly);
         }
 
-        public IUnitOfWork GetSummaryDataSession(bool readOnly = false)
+        public IUnitOfWork GetSummaryDataSession(bool queryDatabase = false)
         {
-            return GetNewUnitOfWork(readOnly);
+            return GetNewUnitOfWork();
         }
 
         public void Dispose()

@@ -20,7 +20,7 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false);
 
-        IUnitOfWork GetSummaryDataSession(bool readOnly = false);
+        IUnitOfWork GetSummaryDataSession(bool queryDatabase = false);
 
         IUnitOfWork GetNewDataSession(bool readOnly = false);
 
