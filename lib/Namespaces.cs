@@ -62,3 +62,6 @@ namespace VALNEVIK.Huxley.VersionIndependent.Utilities.ErrorManagement { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.Logging { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.SQL { }
 namespace VALNEVIK.Huxley.Services.Core.DatabaseKey { }
+namespace VALNEVIK.Huxley.API.Security.Licensing { }
+namespace VALNEVIK.Huxley.Services.API.ServicesFactories { }
+namespace VALNEVIK.Huxley.Utilities.Sequences { }

@@ -1,6 +1,23 @@
+using System;
+using VALNEVIK.Huxley.API.Enums;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
+    /// <summary>The company file's preferences.</summary>
     public interface ICompanyPreferences
     {
+        bool LockPeriods { get; }
+
+        DateTime? LockDate { get; }
+
+        bool ChangeableTransactions { get; }
+
+        bool WarnDuplicateInvoice { get; }
+
+        PreferencesWarnForDuplicateOnSaleAction DuplicateSaleWarningType { get; }
+
+        bool WarnDuplicatePO { get; }
+
+        PreferencesWarnForDuplicateOnPurchasesAction DuplicatePurchaseWarningType { get; }
     }
 }

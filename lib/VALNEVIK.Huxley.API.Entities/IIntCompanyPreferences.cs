@@ -1,22 +1,6 @@
-using System;
-using VALNEVIK.Huxley.API.Enums;
-
 namespace VALNEVIK.Huxley.API.Entities
 {
     public interface IIntCompanyPreferences : ICompanyPreferences
     {
-        bool LockPeriods { get; }
-
-        DateTime? LockDate { get; }
-
-        bool ChangeableTransactions { get; }
-
-        bool WarnDuplicateInvoice { get; }
-
-        PreferencesWarnForDuplicateOnSaleAction DuplicateSaleWarningType { get; }
-
-        bool WarnDuplicatePO { get; }
-
-        PreferencesWarnForDuplicateOnPurchasesAction DuplicatePurchaseWarningType { get; }
     }
 }

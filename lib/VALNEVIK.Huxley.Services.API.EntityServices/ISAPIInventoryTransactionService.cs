@@ -7,6 +7,7 @@ using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.Services.API.Events;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {

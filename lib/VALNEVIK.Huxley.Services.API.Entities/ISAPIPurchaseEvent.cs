@@ -1,6 +1,0 @@
-namespace VALNEVIK.Huxley.Services.API.Entities
-{
-    public interface ISAPIPurchaseEvent
-    {
-    }
-}

@@ -1,0 +1,8 @@
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.Services.API.OrderQuotes
+{
+    public interface ISAPISaleOrder : IAggregateRoot
+    {
+    }
+}
