@@ -20,9 +20,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             set { RecordID = value; }
         }
 
-        /// <summary>
-        /// A shallow copy, which the services save in place of the caller's instance.
-        /// </summary>
         /// <summary>A copy of this entity that is not yet stored (no key); see RepositoryBase.GetDuplicateItem.</summary>
         public virtual EntityBase Duplicate()
         {
@@ -31,6 +28,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             return copy;
         }
 
+        /// <summary>
+        /// A shallow copy, which the services save in place of the caller's instance.
+        /// </summary>
         protected T CloneAs<T>()
         {
             return (T)MemberwiseClone();
