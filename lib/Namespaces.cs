@@ -79,6 +79,9 @@ namespace VALNEVIK.Huxley.VersionIndependent.Utilities.ErrorManagement { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.Logging { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.SQL { }
 namespace VALNEVIK.Huxley.Services.Core.DatabaseKey { }
+namespace VALNEVIK.Huxley.API.Security.Licensing { }
+namespace VALNEVIK.Huxley.Services.API.ServicesFactories { }
+namespace VALNEVIK.Huxley.Utilities.Sequences { }
 namespace VALNEVIK.Huxley.BusinessLayer.Utilities { }
 namespace VALNEVIK.Huxley.Shared.Extensions { }
 namespace VALNEVIK.Huxley.Services.API { }
