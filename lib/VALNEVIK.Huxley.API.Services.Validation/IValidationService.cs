@@ -16,5 +16,7 @@ namespace VALNEVIK.Huxley.API.Services.Validation
         IEnumerable<IValidationResult> ValidateAggregate(IDataSession ds, IAggregateRoot entity);
 
         IEnumerable<IBusinessRuleDescriptor> GetInterfaceValidationRules(Type t);
+
+        IEnumerable<IBusinessRuleDescriptor> GetAllValidationRules();
     }
 }

@@ -21,8 +21,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         }
 
         /// <summary>
-        /// A shallow copy, which the services save in place of the caller's instance.
+        /// Not yet stored: no record id given by the database.
         /// </summary>
+        [NotMapped]
+        public bool IsNew => RecordID == 0;
+
         /// <summary>A copy of this entity that is not yet stored (no key); see RepositoryBase.GetDuplicateItem.</summary>
         public virtual EntityBase Duplicate()
         {
@@ -31,6 +34,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             return copy;
         }
 
+        /// <summary>
+        /// A shallow copy, which the services save in place of the caller's instance.
+        /// </summary>
         protected T CloneAs<T>()
         {
             return (T)MemberwiseClone();

@@ -105,7 +105,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             return new ProductProfile();
         }
 
-        public T CreateService<T>(ICompanyFile companyFile) where T : class
+        public T CreateService<T>(ICompanyFile companyFile)
         {
             // A class registered for T that does not implement it (a placeholder of another profile) cannot be handed out.
             var candidates = Registrations.Value.Where(r => r.Key.IsClass && r.Value.RegisteredType == typeof(T) && typeof(T).IsAssignableFrom(r.Key)).ToList();

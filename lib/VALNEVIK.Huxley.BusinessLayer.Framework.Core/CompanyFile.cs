@@ -3,7 +3,9 @@ using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Security;
+using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.EntityFactories;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -21,6 +23,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             Connection = connection;
             ProductProfile = productProfile;
             RepositoryFactory = new RepositoryFactory();
+            AggregateFactoryFactory = new AggregateFactoryFactory(productProfile);
         }
 
         public IApplication Application { get; }
@@ -32,6 +35,19 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         public ICompanyFileCulture Culture => new CompanyFileCulture(ProductProfile?.ComplianceRegion ?? ComplianceRegion.Undefined);
 
         public RepositoryFactory RepositoryFactory { get; }
+
+        public IAggregateFactoryFactory AggregateFactoryFactory { get; }
+
+        public IAccountingProperties AccountingProperties
+        {
+            get
+            {
+                using (var uow = GetNewUnitOfWork(true))
+                {
+                    return new VALNEVIK.Huxley.BusinessLayer.Repositories.AccountingPropertiesRepository().GetAccountingProperties((VALNEVIK.Huxley.DataAccessLayer.Data.IDataContext)uow);
+                }
+            }
+        }
 
         /// <summary>
         /// The file's key data (set when the file is opened with it); the database keys derive from it.
@@ -71,11 +87,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         }
 
         /// <summary>
-        /// A new unit of work on the file's database (the in-memory handle is the same database connection).
+        /// A new unit of work; callers name the read-only flag readOnly or isReadOnly (the in-memory handle is the
+        /// same database connection).
         /// </summary>
-        public IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool useInMemoryHandle = false)
+        public IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false, bool useInMemoryHandle = false)
         {
-            return new HuxleyDataContext((ISAPIConnection)Connection, readOnly);
+            return new HuxleyDataContext((ISAPIConnection)Connection, readOnly || isReadOnly);
         }
 
         public IUnitOfWork GetNewDataSession(bool readOnly = false)
@@ -83,9 +100,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             return GetNewUnitOfWork(readOnly);
         }
 
-        public IUnitOfWork GetSummaryDataSession(bool readOnly = false)
+        public IUnitOfWork GetSummaryDataSession(bool queryDatabase = false)
         {
-            return GetNewUnitOfWork(readOnly);
+            return GetNewUnitOfWork();
         }
 
         public void Dispose()

@@ -2,6 +2,7 @@ using System;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Security;
+using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -11,15 +12,17 @@ namespace VALNEVIK.Huxley.Services.API.Core
     /// <summary>
     /// The service side of a company file: units of work on its database and the repositories that work in them.
     /// </summary>
-    public interface ISAPICompanyFile : ICompanyFile
+    public interface ISAPICompanyFile : IIntCompanyFile
     {
         IConnection Connection { get; }
 
         RepositoryFactory RepositoryFactory { get; }
 
-        IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool useInMemoryHandle = false);
+        IAggregateFactoryFactory AggregateFactoryFactory { get; }
 
-        IUnitOfWork GetSummaryDataSession(bool readOnly = false);
+        IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false, bool useInMemoryHandle = false);
+
+        IUnitOfWork GetSummaryDataSession(bool queryDatabase = false);
 
         IUnitOfWork GetNewDataSession(bool readOnly = false);
 
