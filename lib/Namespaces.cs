@@ -9,7 +9,6 @@ namespace VALNEVIK.Huxley.API.Services.EventTemplates { }
 namespace VALNEVIK.Huxley.API.Services.PayrollAU { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Security { }
 namespace VALNEVIK.Huxley.Core { }
-namespace VALNEVIK.Huxley.DataAccessLayer.Utilities { }
 namespace VALNEVIK.Huxley.Services.API.Core.Validation { }
 namespace VALNEVIK.Huxley.Services.API.Events { }
 namespace VALNEVIK.Huxley.Services.API.PayrollAU { }
@@ -162,3 +161,6 @@ namespace VALNEVIK.Huxley.Presentation.API.PresentationEntities { }
 namespace VALNEVIK.Huxley.Services.Rules.PeriodicValue.Entities { }
 namespace VALNEVIK.Huxley.ApplicationServices.API.EntityServices.JobCaching { }
 namespace VALNEVIK.Huxley.Services.Rules.PeriodicValue.Entities.AccountBudget { }
+namespace VALNEVIK.Huxley.ProductManagement.Core { }
+namespace VALNEVIK.Huxley.ProductManagement.Tp.Common { }
+namespace VALNEVIK.Huxley.API.PeriodicValueCollections { }

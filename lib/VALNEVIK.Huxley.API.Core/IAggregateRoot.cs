@@ -5,5 +5,7 @@ namespace VALNEVIK.Huxley.API.Core
     /// </summary>
     public interface IAggregateRoot : IDomainObject
     {
+        /// <summary>True until the aggregate has been saved.</summary>
+        bool IsNew { get; }
     }
 }

@@ -8,7 +8,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     /// <summary>
     /// Reads and writes one kind of aggregate in a unit of work.
     /// </summary>
-    public interface IRepository<T>
+    public interface IRepository<T> : IRepositoryBase
     {
         T GetNewItem();
 

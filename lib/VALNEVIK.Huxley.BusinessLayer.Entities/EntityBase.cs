@@ -8,7 +8,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// Base of the entity classes that the data context maps: the record id is the key of each table, and the
     /// API's Id is the same value.
     /// </summary>
-    public abstract class EntityBase
+    public abstract class EntityBase : VALNEVIK.Huxley.API.Core.IEntity
     {
         [Key]
         public int RecordID { get; set; }
@@ -18,6 +18,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             get { return RecordID; }
             set { RecordID = value; }
+        }
+
+        [NotMapped]
+        public bool IsNew
+        {
+            get { return RecordID == 0; }
         }
 
         /// <summary>

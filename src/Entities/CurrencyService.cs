@@ -174,7 +174,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 
                 // Each currency is built through GetNewItem, so it starts with the service's
                 // default values before the XML fields are applied.
-                IEnumerable<ICurrency> xmlCurrencies = GetXmlUtil().LoadEntities<ISAPICurrency, ICurrency>( root: root, ctorCallBack: () => GetNewItem() as ISAPICurrency );
+                IEnumerable<ICurrency> xmlCurrencies = GetXmlUtil().LoadEntities<ISAPICurrency, ICurrency>( root, () => GetNewItem() as ISAPICurrency );
 
                 //Write Currency to store
                 InsertItems( xmlCurrencies );
