@@ -8,10 +8,10 @@ namespace VALNEVIK.Huxley.API.Core
         private readonly Func<decimal> _get;
         private readonly Action<decimal> _set;
 
-        public MutableAmount(Func<decimal> get, Action<decimal> set)
+        public MutableAmount(Func<decimal> getter, Action<decimal> setter)
         {
-            _get = get;
-            _set = set;
+            _get = getter;
+            _set = setter;
         }
 
         public decimal Value

@@ -15,9 +15,9 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         RepositoryFactory RepositoryFactory { get; }
 
-        IUnitOfWork GetNewUnitOfWork(bool readOnly = false);
+        IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false);
 
-        IUnitOfWork GetSummaryDataSession(bool readOnly = false);
+        IUnitOfWork GetSummaryDataSession(bool queryDatabase = false);
 
         IUnitOfWork GetNewDataSession(bool readOnly = false);
 
