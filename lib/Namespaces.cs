@@ -2,6 +2,8 @@
 namespace VALNEVIK.Huxley.DataAccessLayer.Data { }
 namespace VALNEVIK.Huxley.ProductManagement.Tp.Access { }
 namespace VALNEVIK.Huxley.ServiceModel.Core { }
+namespace VALNEVIK.Huxley.Services.API.ValidationService { }
+namespace VALNEVIK.Huxley.Validation { }
 namespace VALNEVIK.Huxley.Services.Integration { }
 namespace VALNEVIK.Huxley.Services.Integration.Resources.Exceptions { }
 namespace VALNEVIK.Huxley.API.DAO { }
@@ -58,6 +60,9 @@ namespace VALNEVIK.Huxley.Services.API.Validation.ServiceStateValidators { }
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation { }
 namespace VALNEVIK.Huxley.Utilities.Context { }
 namespace VALNEVIK.Huxley.Services.Core.Data { }
+namespace VALNEVIK.Huxley.Services.API.ValueObjects { }
+namespace VALNEVIK.Huxley.Fluent { }
+namespace VALNEVIK.Huxley.Core.Extensions { }
 namespace VALNEVIK.Huxley.API.Enums { }
 namespace VALNEVIK.Huxley.API.Services.CompanyFile { }
 namespace VALNEVIK.Huxley.API.Services.Forms { }
@@ -105,6 +110,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Queries { }
 namespace VALNEVIK.Huxley.BusinessLayer.SaleOrderCaching { }
 namespace VALNEVIK.Huxley.BusinessLayer.Security { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.Core { }
+namespace VALNEVIK.Huxley.API.Security.Licensing { }
+namespace VALNEVIK.Huxley.Services.API.ServicesFactories { }
+namespace VALNEVIK.Huxley.Utilities.Sequences { }
 namespace VALNEVIK.Huxley.BusinessLayer.Utilities { }
 namespace VALNEVIK.Huxley.Core.Events { }
 namespace VALNEVIK.Huxley.Core.Observers { }
@@ -129,7 +137,6 @@ namespace VALNEVIK.Huxley.Services.API.Queries.Job { }
 namespace VALNEVIK.Huxley.Services.API.Queries.JobBalance { }
 namespace VALNEVIK.Huxley.Services.API.Queries.JobRegister { }
 namespace VALNEVIK.Huxley.Services.API.TimeBilling { }
-namespace VALNEVIK.Huxley.Services.API.ValueObjects { }
 namespace VALNEVIK.Huxley.Services.Drafts { }
 namespace VALNEVIK.Huxley.Services.Entities.EntityServices { }
 namespace VALNEVIK.Huxley.Services.Entities.Validation { }

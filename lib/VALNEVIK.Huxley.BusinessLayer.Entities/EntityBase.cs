@@ -20,11 +20,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             set { RecordID = value; }
         }
 
+        /// <summary>
+        /// Not yet stored: no record id given by the database.
+        /// </summary>
         [NotMapped]
-        public bool IsNew
-        {
-            get { return RecordID == 0; }
-        }
+        public bool IsNew => RecordID == 0;
 
         /// <summary>A copy of this entity that is not yet stored (no key); see RepositoryBase.GetDuplicateItem.</summary>
         public virtual EntityBase Duplicate()

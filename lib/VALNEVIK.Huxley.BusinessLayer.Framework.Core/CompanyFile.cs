@@ -1,7 +1,9 @@
 using System;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.EntityFactories;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -19,6 +21,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             Connection = connection;
             ProductProfile = productProfile;
             RepositoryFactory = new RepositoryFactory();
+            AggregateFactoryFactory = new AggregateFactoryFactory(productProfile);
         }
 
         public IApplication Application { get; }
@@ -30,6 +33,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         public ICompanyFileCulture Culture => new CompanyFileCulture(ProductProfile?.ComplianceRegion ?? ComplianceRegion.Undefined);
 
         public RepositoryFactory RepositoryFactory { get; }
+
+        public IAggregateFactoryFactory AggregateFactoryFactory { get; }
 
         public IAccountingProperties AccountingProperties
         {

@@ -1,5 +1,6 @@
 using System;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -9,11 +10,13 @@ namespace VALNEVIK.Huxley.Services.API.Core
     /// <summary>
     /// The service side of a company file: units of work on its database and the repositories that work in them.
     /// </summary>
-    public interface ISAPICompanyFile : ICompanyFile
+    public interface ISAPICompanyFile : IIntCompanyFile
     {
         IConnection Connection { get; }
 
         RepositoryFactory RepositoryFactory { get; }
+
+        IAggregateFactoryFactory AggregateFactoryFactory { get; }
 
         IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false);
 
