@@ -1,9 +1,14 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
 
 namespace VALNEVIK.Huxley.API.Entities
 {
     public interface IAccount : IAggregateRoot
     {
         int Id { get; }
+
+        string AccountName { get; set; }
+
+        IAccountBankDetail BankingDetails { get; set; }
     }
 }

@@ -7,6 +7,6 @@ namespace VALNEVIK.Huxley.API.Services.Core
     {
         IAccountingProperties GetAccountingProperties();
 
-        void UpdateAccountingProperties(DateTime convertDate, int lastFiscalMonth, int currentFiscalYear, DateTime? lastRolloverDate);
+        void UpdateAccountingProperties(DateTime convertDate, int lastFiscalMonth, int currentFiscalYear, DateTime? lastRolloverDate = null);
     }
 }

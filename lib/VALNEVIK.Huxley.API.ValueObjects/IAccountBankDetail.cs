@@ -2,5 +2,8 @@ namespace VALNEVIK.Huxley.API.ValueObjects
 {
     public interface IAccountBankDetail
     {
+        bool CreateBankFile { get; set; }
+
+        bool IncludeSelfBalancingTransaction { get; set; }
     }
 }

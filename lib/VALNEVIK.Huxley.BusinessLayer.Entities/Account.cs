@@ -1,10 +1,61 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class Account : EntityBase, ISAPIAccount
     {
+        public string Identifier { get; set; }
+
+        public string AccountName { get; set; }
+
+        public int AccountNumber { get; set; }
+
+        public short AcctType { get; set; }
+
+        public short SubAcctType { get; set; }
+
+        public int ChartLevel { get; set; }
+
+        public bool IsHeader { get; set; }
+
+        public int? ParentPtr { get; set; }
+
+        public int? TaxCodeRecordId { get; set; }
+
+        [NotMapped]
+        public int? TaxCodeId
+        {
+            get { return TaxCodeRecordId; }
+            set { TaxCodeRecordId = value; }
+        }
+
+        public short ClassificationForStatementOfCashFlow { get; set; }
+
+        public bool IsVisible { get; set; } = true;
+
+        public bool IsSystem { get; set; }
+
+        public bool IsImmutable { get; set; }
+
+        public bool PostingDisabled { get; set; }
+
+        public bool ReportSubtotal { get; set; }
+
+        public string AccountDescription { get; set; }
+
+        public int? ForeignCurrencyId { get; set; }
+
+        public AccountBankDetail AccountBankDetail { get; set; }
+
+        IAccountBankDetail IAccount.BankingDetails
+        {
+            get { return AccountBankDetail; }
+            set { AccountBankDetail = (AccountBankDetail)value; }
+        }
+
         public ISAPIAccount Clone()
         {
             return CloneAs<ISAPIAccount>();

@@ -9,6 +9,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     {
         public string Name { get; set; }
 
+        public int Type { get; set; }
+
         public ISAPICompanyProperty Clone()
         {
             return CloneAs<ISAPICompanyProperty>();

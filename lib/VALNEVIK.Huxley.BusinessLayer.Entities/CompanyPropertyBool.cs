@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -5,5 +6,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     public class CompanyPropertyBool : CompanyProperty, ICompanyPropertyBool
     {
         public bool Value { get; set; }
+
+        [NotMapped]
+        public bool ValueBool
+        {
+            get { return Value; }
+            set { Value = value; }
+        }
     }
 }

@@ -9,6 +9,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// </summary>
     public class EmploymentClassification : EntityBase, ISAPIEmploymentClassification
     {
+        public string Description { get; set; }
+
         public ISAPIEmploymentClassification Clone()
         {
             return CloneAs<ISAPIEmploymentClassification>();
