@@ -8,5 +8,9 @@ namespace VALNEVIK.Huxley.API.Core
     public interface IIntCompanyFile : ICompanyFile
     {
         IUnitOfWork GetNewDataSession(bool readOnly = false);
+
+        IAccountingProperties AccountingProperties { get; }
+
+        VALNEVIK.Huxley.API.Entities.IUser CurrentUser { get; }
     }
 }

@@ -9,5 +9,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     /// </summary>
     public interface ISAPITransferMoneyTemplateService : ITransferMoneyTemplateService, ISAPIBusinessObjectService<ITransferMoneyEventTemplate>
     {
+        /// <summary>Stores the transfer as the new content of the template it came from.</summary>
+        void Save2Template(VALNEVIK.Huxley.API.Core.IDataSession ds, VALNEVIK.Huxley.Services.API.Events.ISAPITransferMoneyEvent transferMoneyEvent);
     }
 }
