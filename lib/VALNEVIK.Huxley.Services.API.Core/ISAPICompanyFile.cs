@@ -1,5 +1,7 @@
 using System;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Security;
 using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
@@ -18,7 +20,7 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         IAggregateFactoryFactory AggregateFactoryFactory { get; }
 
-        IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false);
+        IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false, bool useInMemoryHandle = false);
 
         IUnitOfWork GetSummaryDataSession(bool queryDatabase = false);
 
@@ -27,5 +29,23 @@ namespace VALNEVIK.Huxley.Services.API.Core
         ISAPIFileKeyData FileKeyData { get; }
 
         Guid CloudDataFileGuid { get; }
+
+        Guid? LoginSessionId { get; }
+
+        ILoginSession LoginSession { get; }
+
+        IUser CurrentUser { get; }
+
+        string UserAuthenticationId { get; }
+
+        bool IsOnlineFile { get; }
+
+        ILicence Licence { get; }
+
+        IUserEntitlements UserEntitlements { get; }
+
+        void SetLoginSession(ILoginSession session);
+
+        void SetLoginSession(Guid sessionId, string userName);
     }
 }
