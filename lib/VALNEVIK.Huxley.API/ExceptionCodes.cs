@@ -129,6 +129,8 @@ namespace VALNEVIK.Huxley.API
         ValidationFailedInvalidBusinessObjectInstance,
         ValueOverMaxLength,
         VoucherLineNotFound,
-        VoucherNotFound
+        VoucherNotFound,
+        SessionTimeout,
+        DataChangedConflict
     }
 }

@@ -8,7 +8,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// Base of the entity classes that the data context maps: the record id is the key of each table, and the
     /// API's Id is the same value.
     /// </summary>
-    public abstract class EntityBase
+    public abstract class EntityBase : VALNEVIK.Huxley.API.Core.IEntity
     {
         [Key]
         public int RecordID { get; set; }
