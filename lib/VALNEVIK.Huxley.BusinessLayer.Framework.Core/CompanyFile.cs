@@ -95,9 +95,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             return new HuxleyDataContext((ISAPIConnection)Connection, readOnly || isReadOnly);
         }
 
-        /// <summary>The user logged on to the file (set by the login).</summary>
-        public VALNEVIK.Huxley.API.Entities.IUser CurrentUser { get; set; }
-
         public IUnitOfWork GetNewDataSession(bool readOnly = false)
         {
             return GetNewUnitOfWork(readOnly);
