@@ -9,5 +9,7 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     public interface ISuperannuationFund : IAggregateRoot
     {
         int Id { get; }
+
+        string Description { get; set; }
     }
 }

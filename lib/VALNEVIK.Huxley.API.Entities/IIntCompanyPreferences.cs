@@ -2,5 +2,14 @@ namespace VALNEVIK.Huxley.API.Entities
 {
     public interface IIntCompanyPreferences : ICompanyPreferences
     {
+        bool UseAlphaAccountIdentifier { get; set; }
+
+        bool AutoApproveBankFeedMatches { get; set; }
+
+        bool AutoAllocateBankFeedInvoiceBill { get; set; }
+
+        bool UseHybridLayout { get; set; }
+
+        bool TaxablePaymentsReporting { get; set; }
     }
 }

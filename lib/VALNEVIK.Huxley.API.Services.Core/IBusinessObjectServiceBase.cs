@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.API.Services.Core
     /// <summary>
     /// What every business-object service does whatever its type: count and delete by id.
     /// </summary>
-    public interface IBusinessObjectServiceBase : IService, IValidator
+    public interface IBusinessObjectServiceBase : IService, IValidator, IDeletingService
     {
         int ItemCount();
 

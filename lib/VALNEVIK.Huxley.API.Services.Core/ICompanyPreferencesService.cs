@@ -5,5 +5,7 @@ namespace VALNEVIK.Huxley.API.Services.Core
     public interface ICompanyPreferencesService : IService
     {
         ICompanyPreferences GetPreferences();
+
+        void SetPreferences(ICompanyPreferences companyPreferences);
     }
 }

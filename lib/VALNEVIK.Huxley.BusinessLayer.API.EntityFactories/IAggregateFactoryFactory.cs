@@ -9,5 +9,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.EntityFactories
     public interface IAggregateFactoryFactory
     {
         IEnumerable<IAggregateFactoryBase> GetAllFactories();
+
+        IAggregateFactory<T> GetAggregateFactory<T>() where T : class;
     }
 }

@@ -9,6 +9,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// </summary>
     public class SuperannuationFund : EntityBase, ISAPISuperannuationFund
     {
+        public string Description { get; set; }
+
         public ISAPISuperannuationFund Clone()
         {
             return CloneAs<ISAPISuperannuationFund>();

@@ -40,6 +40,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? PaidAccountId { get; set; }
 
+        public TaxCodeCollectedAccount TaxCodeCollectedAccount { get; set; }
+
+        public TaxCodePaidAccount TaxCodePaidAccount { get; set; }
+
         [NotMapped]
         public List<ITaxCode> ChildrenCalculationCollection { get; set; } = new List<ITaxCode>();
 

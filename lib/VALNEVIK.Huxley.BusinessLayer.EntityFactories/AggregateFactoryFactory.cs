@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
@@ -27,6 +28,19 @@ namespace VALNEVIK.Huxley.BusinessLayer.EntityFactories
         public IEnumerable<IAggregateFactoryBase> GetAllFactories()
         {
             return Factories;
+        }
+
+        /// <summary>
+        /// The factory of the entity class that implements T.
+        /// </summary>
+        public IAggregateFactory<T> GetAggregateFactory<T>() where T : class
+        {
+            var itemType = Factories.Select(f => f.GetItemType(typeof(T), false)).FirstOrDefault(t => t != null);
+            if (itemType == null)
+            {
+                throw new HuxleyApplicationException(ExceptionCodes.CriticalServiceCreatingFailed, "No entity implements " + typeof(T));
+            }
+            return new AggregateFactory<T>(itemType);
         }
     }
 }

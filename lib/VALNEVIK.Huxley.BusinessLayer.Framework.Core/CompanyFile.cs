@@ -3,6 +3,7 @@ using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Security;
+using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.EntityFactories;
@@ -74,6 +75,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         public ILicence Licence { get; set; }
 
         public IUserEntitlements UserEntitlements { get; set; }
+
+        public void UpdateAccountingProperties(DateTime conversionMonth, int lastFinancialMonth, int currentFinancialYear)
+        {
+            Application.CreateService<IAccountingPropertiesService>(this).UpdateAccountingProperties(conversionMonth, lastFinancialMonth, currentFinancialYear);
+        }
 
         public void SetLoginSession(ILoginSession session)
         {

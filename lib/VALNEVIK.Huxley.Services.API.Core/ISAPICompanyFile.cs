@@ -44,6 +44,8 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         IUserEntitlements UserEntitlements { get; }
 
+        void UpdateAccountingProperties(DateTime conversionMonth, int lastFinancialMonth, int currentFinancialYear);
+
         void SetLoginSession(ILoginSession session);
 
         void SetLoginSession(Guid sessionId, string userName);

@@ -11,5 +11,6 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     /// </summary>
     public interface ISAPISuperannuationFundService : IIntSuperannuationFundService, ISAPIBusinessObjectService<ISuperannuationFund>
     {
+        ISAPISuperannuationFund GetNewSystemItem();
     }
 }

@@ -482,7 +482,7 @@ namespace VALNEVIK.Huxley.Services.Core
 
             var listOfSimpleEntities = XDocument.Load(new StringReader(newCompanyFileData)).Element(tagName);
 
-            return GetXmlUtil().LoadEntities(listOfSimpleEntities, newItem);
+            return GetXmlUtil().LoadEntities<TISAPIInterface, TInterface>(listOfSimpleEntities, newItem);
         }
 
         private Dictionary<int, TInterface> PreCacheSimpleEntities<TISAPIInterface, TInterface, TService>(
@@ -523,7 +523,7 @@ namespace VALNEVIK.Huxley.Services.Core
                     {
                         id = int.Parse(item.Attribute("id").Value, currentCulture.NumberFormat);
                         entity = GetXmlUtil()
-                            .LoadEntity(item, () => { return GetNewItem<TISAPIInterface, TInterface, TService>(companyFile); });
+                            .LoadEntity<TISAPIInterface, TInterface>(item, () => { return GetNewItem<TISAPIInterface, TInterface, TService>(companyFile); });
                         dic.Add(id, entity);
                     }
                 }
@@ -943,7 +943,7 @@ namespace VALNEVIK.Huxley.Services.Core
                 // The ACL is captured from the original path before the rename. It is then applied
                 // to the upgraded file with inheritance turned back on, so the new file gets the
                 // old permissions.
-                FileSecurity accessControl = File.GetAccessControl(absoluteFilePath);
+                FileSecurity accessControl = new FileInfo(absoluteFilePath).GetAccessControl();
 
                 companyFileManager.RenameCompanyFile(absoluteFilePath, fullPath);
 
@@ -951,7 +951,7 @@ namespace VALNEVIK.Huxley.Services.Core
                     .MoveTempFileToFinalLocation(fileNameToUpgrade, absoluteFilePath);
 
                 accessControl.SetAccessRuleProtection(false, true);
-                File.SetAccessControl(absoluteFilePath, accessControl);
+                new FileInfo(absoluteFilePath).SetAccessControl(accessControl);
             }
             catch (IOException ex)
             {
@@ -1149,7 +1149,7 @@ namespace VALNEVIK.Huxley.Services.Core
                                 try
                                 {
                                     var tempVal = sqlDataReader.GetValue(sqlDataReader.GetOrdinal("FeatureSetMask"));
-                                    featureSetMask = tempVal != DBNull.Value ? ((int) tempVal) : 0;
+                                    featureSetMask = tempVal != DBNull.Value ? Convert.ToInt32(tempVal) : 0;
                                 }
                                 catch (IndexOutOfRangeException)
                                 {

@@ -10,6 +10,7 @@ namespace VALNEVIK.Huxley.Services.Core.DatabaseKey
     {
         Default = 0,
         JournalData = 1,
+        One = JournalData,
         LongForm = 2
     }
 

@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>
+    /// The company file's settings.
+    /// </summary>
+    public interface ICompanySettings : IDomainObject
+    {
+        int Id { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    public interface IIntCompanySettings : ICompanySettings
+    {
+        bool ExcludeARLForms { get; set; }
+    }
+}

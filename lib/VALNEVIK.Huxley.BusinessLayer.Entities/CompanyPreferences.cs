@@ -1,0 +1,72 @@
+using System;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// The company's preferences: period locking, duplicate warnings, the subjects of the emails it sends, and
+    /// the tax codes that new customers and suppliers start with (one record).
+    /// </summary>
+    public class CompanyPreferences : EntityBase, ISAPICompanyPreferences
+    {
+        public bool LockPeriods { get; set; }
+
+        public DateTime? LockDate { get; set; }
+
+        public bool ChangeableTransactions { get; set; }
+
+        public bool WarnDuplicateInvoice { get; set; }
+
+        public PreferencesWarnForDuplicateOnSaleAction DuplicateSaleWarningType { get; set; }
+
+        public bool WarnDuplicatePO { get; set; }
+
+        public PreferencesWarnForDuplicateOnPurchasesAction DuplicatePurchaseWarningType { get; set; }
+
+        public bool UseAlphaAccountIdentifier { get; set; }
+
+        public bool AutoApproveBankFeedMatches { get; set; }
+
+        public bool AutoAllocateBankFeedInvoiceBill { get; set; }
+
+        public bool UseHybridLayout { get; set; }
+
+        public bool TaxablePaymentsReporting { get; set; }
+
+        public string DefaultSaleInvoiceEmailSubject { get; set; }
+
+        public string DefaultSaleQuoteEmailSubject { get; set; }
+
+        public string DefaultSaleOrderEmailSubject { get; set; }
+
+        public string DefaultPurchaseInvoiceEmailSubject { get; set; }
+
+        public string DefaultPurchaseQuoteEmailSubject { get; set; }
+
+        public string DefaultPurchaseOrderEmailSubject { get; set; }
+
+        public string DefaultStatementEmailSubject { get; set; }
+
+        public string DefaultRemitEmailSubject { get; set; }
+
+        public string DefaultPaySlipEmailSubject { get; set; }
+
+        public string DefaultReceiptEmailSubject { get; set; }
+
+        public int? DefaultCustomerTaxStatusTaxCodeId { get; set; }
+
+        public int? DefaultSupplierTaxStatusTaxCodeId { get; set; }
+
+        public int? DefaultCustomerFreightTaxCodeId { get; set; }
+
+        public int? DefaultSupplierFreightTaxCodeId { get; set; }
+
+        public int? DefaultCustomerPriceLevelId { get; set; }
+
+        public ISAPICompanyPreferences Clone()
+        {
+            return CloneAs<ISAPICompanyPreferences>();
+        }
+    }
+}
