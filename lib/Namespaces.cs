@@ -62,3 +62,5 @@ namespace VALNEVIK.Huxley.VersionIndependent.Utilities.ErrorManagement { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.Logging { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.SQL { }
 namespace VALNEVIK.Huxley.Services.Core.DatabaseKey { }
+namespace VALNEVIK.Huxley.Services.API.EventManagement { }
+namespace VALNEVIK.Huxley.Services.EntityServices { }

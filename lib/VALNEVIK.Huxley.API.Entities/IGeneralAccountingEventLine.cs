@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.API;
 
 namespace VALNEVIK.Huxley.API.Entities
@@ -6,5 +7,11 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IGeneralAccountingEventLine : IFinanceLine
     {
         decimal? UnitCount { get; set; }
+
+        new int? AccountId { get; set; }
+
+        new IMutableAmount Amount { get; }
+
+        bool IsCredit { get; set; }
     }
 }

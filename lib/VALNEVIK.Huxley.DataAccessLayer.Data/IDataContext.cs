@@ -1,4 +1,5 @@
 using System;
+using System.Data.Common;
 
 namespace VALNEVIK.Huxley.DataAccessLayer.Data
 {
@@ -7,5 +8,6 @@ namespace VALNEVIK.Huxley.DataAccessLayer.Data
     /// </summary>
     public interface IDataContext : IDisposable
     {
+        DbConnection Connection { get; }
     }
 }

@@ -8,5 +8,13 @@ namespace VALNEVIK.Huxley.Utilities
         {
             return id <= 0;
         }
+
+        /// <summary>
+        /// An id that is not set, or not yet given by the database.
+        /// </summary>
+        public static bool IsNew(this int? id)
+        {
+            return !id.HasValue || id.Value <= 0;
+        }
     }
 }

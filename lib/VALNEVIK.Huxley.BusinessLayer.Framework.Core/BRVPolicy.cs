@@ -1,0 +1,40 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using System.Reflection;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.Services.API.Configuration;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
+{
+    /// <summary>
+    /// The business-rule values of a company file, read from its data model: "X_StringMaxLength" of a type
+    /// is the MaxLength of property X on the entity class that implements that interface.
+    /// </summary>
+    public class BRVPolicy : ISAPIBRVPolicy
+    {
+        private const string StringMaxLengthSuffix = "_StringMaxLength";
+
+        public BRVRuleInfo GetRuleInfo(string ruleName, string typeName)
+        {
+            if (ruleName == null || !ruleName.EndsWith(StringMaxLengthSuffix, StringComparison.Ordinal))
+            {
+                return null;
+            }
+
+            var propertyName = ruleName.Substring(0, ruleName.Length - StringMaxLengthSuffix.Length);
+            var property = typeof(EntityBase).Assembly.GetTypes()
+                .Where(t => typeof(EntityBase).IsAssignableFrom(t) && !t.IsAbstract && t.GetInterfaces().Any(i => i.Name == typeName))
+                .Select(t => t.GetProperty(propertyName))
+                .FirstOrDefault(p => p?.GetCustomAttribute<MaxLengthAttribute>() != null);
+            if (property == null)
+            {
+                return null;
+            }
+
+            var info = new BRVRuleInfo { RuleName = ruleName, TypeName = typeName };
+            info.Parameters.Add(new BRVRuleParameter { Name = "MaxLength", Value = property.GetCustomAttribute<MaxLengthAttribute>().Length });
+            return info;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+
+namespace VALNEVIK.Huxley.Services.API.EntityFinancial
+{
+    /// <summary>
+    /// Keeps a job's cached activity totals in step with what is posted to it.
+    /// </summary>
+    public interface ISAPIJobFinancialService : IService
+    {
+        void AddToCaches(IDataSession ds, IJob job, int accountId, DateTime transactionDate, decimal amount, bool is13Period);
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.Events;
+
+namespace VALNEVIK.Huxley.Services.API.EntityServices
+{
+    /// <summary>
+    /// The service side of general journal entries, with the end of year adjustments the program keeps.
+    /// </summary>
+    public interface ISAPIGeneralAccountingEventService : ISAPIBusinessObjectService<IGeneralAccountingEvent>
+    {
+        IGeneralAccountingEventLine GetLine();
+
+        IGeneralAccountingEvent PostEndOfYearAdjustment(IDataSession dataSession, IGeneralAccountingEvent gae);
+
+        IGeneralAccountingEvent UpdateEndOfYearAdjustment(IDataSession dataSession, IGeneralAccountingEvent gae);
+
+        IEnumerable<ISAPIGeneralAccountingEvent> GetEndOfYearAdjustmentTransactions(IDataSession uow, DateTime startingDate, params string[] memos);
+    }
+}
