@@ -69,12 +69,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             ((HuxleyDataContext)uow).Attach((TEntity)item);
         }
 
-        public void Insert(IUnitOfWork uow, TINT item)
+        public virtual void Insert(IUnitOfWork uow, TINT item)
         {
             Table(uow).InsertOnSubmit((TEntity)item);
         }
 
-        public void Update(IUnitOfWork uow, TINT item)
+        public virtual void Update(IUnitOfWork uow, TINT item)
         {
             ((HuxleyDataContext)uow).Update((TEntity)item);
         }
