@@ -18,5 +18,13 @@ namespace VALNEVIK.Huxley.API.Entities
         SourceJournalType SourceJournalType { get; set; }
 
         IList<IJournalLine> JournalLines { get; }
+
+        int? BusinessEventId { get; }
+
+        int? ForeignCurrencyId { get; set; }
+
+        bool Is13Period { get; set; }
+
+        bool IsPostedToAccounts { get; }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.Queries.JournalTransaction;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
@@ -23,5 +24,25 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         IEnumerable<IJournalTransaction> GetItemsById(IUnitOfWork uow, IEnumerable<int> ids);
 
         DateTime? GetPreviousReconciledDate(IUnitOfWork uow, int accountId, DateTime currentReconciledDate);
+
+        TimeSpan GetJournalTransactionsPeriod(IUnitOfWork uow);
+
+        IEnumerable<ISAPIJournalTransaction> GetItems(IUnitOfWork uow, JournalTransactionQuery query);
+
+        bool HasJournalTransactionsReferenceAccountId(IUnitOfWork uow, JournalTransactionQuery query);
+
+        void ResetReconciliationDate(IUnitOfWork uow, int accountId, DateTime reconciliationDate);
+
+        IEnumerable<ISAPIJournalTransaction> GetJournalTransactionByJobId(IUnitOfWork uow, int jobId);
+
+        int GetJournalTransactionByJobIdCount(IUnitOfWork uow, int jobId);
+
+        bool HasReferenceToJob(IUnitOfWork uow, int jobId);
+
+        IEnumerable<ISAPIJournalTransaction> GetJournalTransactionsByCardId(IUnitOfWork uow, int cardId);
+
+        IEnumerable<ISAPIJournalTransaction> GetJournalTransactionsByBusinessEventIds(IUnitOfWork uow, int[] businessEventIds);
+
+        void UpdateJournalLinesClearStatus(IUnitOfWork uow, int[] journalLineIds, bool isCleared);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
@@ -11,7 +12,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     {
         private MutableAmount _amount;
 
-        public int? AccountId { get; set; }
+        public int? AccountRecordId { get; set; }
+
+        [NotMapped]
+        public int? AccountId
+        {
+            get { return AccountRecordId; }
+            set { AccountRecordId = value; }
+        }
 
         public int? JobId { get; set; }
 
@@ -28,6 +36,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public DateTime? ReconciledDate { get; set; }
 
+        [MaxLength(255)]
         public string Description { get; set; }
 
         public int? JournalTransactionID { get; set; }
@@ -39,6 +48,16 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public IMutableAmount Amount
         {
             get { return _amount ?? (_amount = new MutableAmount(() => AmountValue, v => AmountValue = v)); }
+        }
+
+        /// <summary>
+        /// An unsaved copy whose amount is its own.
+        /// </summary>
+        public override EntityBase Duplicate()
+        {
+            var copy = (JournalLine)base.Duplicate();
+            copy._amount = null;
+            return copy;
         }
 
         [NotMapped]

@@ -25,7 +25,40 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public JStatus EntryStatus { get; set; }
 
+        [NotMapped]
+        public SourceJournalType JournalType
+        {
+            get { return SourceJournalType; }
+            set { SourceJournalType = value; }
+        }
+
+        public DateTime? DatePosted { get; set; }
+
+        [NotMapped]
+        public bool IsPostedToAccounts => DatePosted.HasValue;
+
+        public int? ForeignCurrencyId { get; set; }
+
+        public bool Is13Period { get; set; }
+
+        public int? CardId { get; set; }
+
+        public int AuditOperationType { get; set; }
+
+        public int? GroupId { get; set; }
+
+        public Guid SessionId { get; set; }
+
+        public int UserId { get; set; }
+
+        public DateTime AuditDateOccurred { get; set; }
+
+        public byte[] RowHash { get; set; }
+
         public int? BusinessEventID { get; set; }
+
+        [NotMapped]
+        public int? BusinessEventId => BusinessEventID;
 
         [ForeignKey(nameof(BusinessEventID))]
         public BusinessEvent BusinessEvent { get; set; }
@@ -43,6 +76,30 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public IList<IJournalLine> JournalLines
         {
             get { return _journalLines ?? (_journalLines = JournalLine.Cast<IJournalLine>().ToList()); }
+        }
+
+        /// <summary>
+        /// An unsaved copy with copies of the lines (so that reversing the copy leaves the original alone).
+        /// </summary>
+        public override EntityBase Duplicate()
+        {
+            var copy = (JournalTransaction)base.Duplicate();
+            copy._journalLines = null;
+            copy.JournalLine = JournalLines.Cast<JournalLine>().Select(l => (JournalLine)l.Duplicate()).ToList();
+            foreach (var line in copy.JournalLine)
+            {
+                line.JournalTransaction = copy;
+                line.JournalTransactionID = null;
+            }
+            return copy;
+        }
+
+        public void Reverse()
+        {
+            foreach (var line in JournalLines)
+            {
+                line.IsCredit = !line.IsCredit;
+            }
         }
 
         public ISAPIJournalTransaction Clone()

@@ -8,6 +8,7 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Queries.JournalTransaction;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Entities;
 
@@ -39,7 +40,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public decimal GetUnReconciledTotal(IUnitOfWork uow, int accountId)
         {
             var lines = ((HuxleyDataContext)uow).Set<JournalLine>()
-                .Where(l => l.AccountId == accountId && !l.Cleared && l.JournalTransaction.EntryStatus != JStatus.Voided)
+                .Where(l => l.AccountRecordId == accountId && !l.Cleared && l.JournalTransaction.EntryStatus != JStatus.Voided)
                 .Select(l => new { l.IsCredit, l.AmountValue })
                 .ToList();
             return lines.Sum(l => l.IsCredit ? -l.AmountValue : l.AmountValue);
@@ -63,7 +64,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
                 .Append(t.EventIdentifier).Append('|').Append(t.EntryStatus).Append('|').Append(t.BusinessEventID);
             foreach (var l in t.JournalLine.OrderBy(l => l.RecordID))
             {
-                text.Append('|').Append(l.AccountId).Append(',').Append(l.JobId).Append(',').Append(l.IsCredit)
+                text.Append('|').Append(l.AccountRecordId).Append(',').Append(l.JobId).Append(',').Append(l.IsCredit)
                     .Append(',').Append(l.AmountValue).Append(',').Append(l.Cleared).Append(',').Append(l.ReconciledDate);
             }
             return SHA256.HashData(Encoding.UTF8.GetBytes(text.ToString()));
@@ -80,9 +81,83 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             var date = currentReconciledDate.Date;
             return ((HuxleyDataContext)uow).Set<JournalLine>()
-                .Where(l => l.AccountId == accountId && l.ReconciledDate != null && l.ReconciledDate < date)
+                .Where(l => l.AccountRecordId == accountId && l.ReconciledDate != null && l.ReconciledDate < date)
                 .Select(l => l.ReconciledDate)
                 .Max();
+        }
+
+        /// <summary>
+        /// The time from the earliest to the latest dated transaction (zero when there are none).
+        /// </summary>
+        public TimeSpan GetJournalTransactionsPeriod(IUnitOfWork uow)
+        {
+            var dates = Table(uow).Where(t => t.DateOccurred != null).Select(t => t.DateOccurred.Value).ToList();
+            return dates.Count == 0 ? TimeSpan.Zero : dates.Max() - dates.Min();
+        }
+
+        public IEnumerable<ISAPIJournalTransaction> GetItems(IUnitOfWork uow, JournalTransactionQuery query)
+        {
+            return query.Apply(WithLines(uow)).ToList();
+        }
+
+        public bool HasJournalTransactionsReferenceAccountId(IUnitOfWork uow, JournalTransactionQuery query)
+        {
+            return query.Apply(Table(uow)).Any();
+        }
+
+        /// <summary>
+        /// Clears the reconciliation of the account's lines reconciled on that date (saved on submit).
+        /// </summary>
+        public void ResetReconciliationDate(IUnitOfWork uow, int accountId, DateTime reconciliationDate)
+        {
+            var date = reconciliationDate.Date;
+            var next = date.AddDays(1);
+            foreach (var line in Lines(uow).Where(l => l.AccountRecordId == accountId && l.ReconciledDate >= date && l.ReconciledDate < next))
+            {
+                line.ReconciledDate = null;
+            }
+        }
+
+        public IEnumerable<ISAPIJournalTransaction> GetJournalTransactionByJobId(IUnitOfWork uow, int jobId)
+        {
+            return WithLines(uow).Where(t => t.JournalLine.Any(l => l.JobId == jobId)).ToList();
+        }
+
+        public int GetJournalTransactionByJobIdCount(IUnitOfWork uow, int jobId)
+        {
+            return Table(uow).Count(t => t.JournalLine.Any(l => l.JobId == jobId));
+        }
+
+        public bool HasReferenceToJob(IUnitOfWork uow, int jobId)
+        {
+            return Lines(uow).Any(l => l.JobId == jobId);
+        }
+
+        public IEnumerable<ISAPIJournalTransaction> GetJournalTransactionsByCardId(IUnitOfWork uow, int cardId)
+        {
+            return WithLines(uow).Where(t => t.CardId == cardId).ToList();
+        }
+
+        public IEnumerable<ISAPIJournalTransaction> GetJournalTransactionsByBusinessEventIds(IUnitOfWork uow, int[] businessEventIds)
+        {
+            var ids = businessEventIds.Cast<int?>().ToList();
+            return WithLines(uow).Where(t => ids.Contains(t.BusinessEventID)).ToList();
+        }
+
+        /// <summary>
+        /// Marks the lines cleared or not (saved on submit).
+        /// </summary>
+        public void UpdateJournalLinesClearStatus(IUnitOfWork uow, int[] journalLineIds, bool isCleared)
+        {
+            foreach (var line in Lines(uow).Where(l => journalLineIds.Contains(l.RecordID)))
+            {
+                line.Cleared = isCleared;
+            }
+        }
+
+        private static DbSet<JournalLine> Lines(IUnitOfWork uow)
+        {
+            return ((HuxleyDataContext)uow).Set<JournalLine>();
         }
     }
 }

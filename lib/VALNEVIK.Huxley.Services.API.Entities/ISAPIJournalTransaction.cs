@@ -1,3 +1,4 @@
+using System;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 
@@ -10,5 +11,26 @@ namespace VALNEVIK.Huxley.Services.API.Entities
         int? BusinessEventID { get; set; }
 
         JStatus EntryStatus { get; set; }
+
+        SourceJournalType JournalType { get; set; }
+
+        DateTime? DatePosted { get; set; }
+
+        int AuditOperationType { get; set; }
+
+        int? GroupId { get; set; }
+
+        Guid SessionId { get; set; }
+
+        int UserId { get; set; }
+
+        DateTime AuditDateOccurred { get; set; }
+
+        byte[] RowHash { get; set; }
+
+        /// <summary>
+        /// Turns the transaction into its reversal: every debit becomes a credit and every credit a debit.
+        /// </summary>
+        void Reverse();
     }
 }

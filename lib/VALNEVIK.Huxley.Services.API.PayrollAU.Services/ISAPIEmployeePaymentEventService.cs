@@ -1,4 +1,5 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
 
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
@@ -11,5 +12,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool HasReferenceToSuperannuationPayrollCategory(IDataSession ds, int superannuationPayrollCategoryId);
 
         bool HasReferenceToDeductionPayrollCategory(IDataSession ds, int deductionPayrollCategoryId);
+
+        IEmployeePaymentEvent GetItemById(int id);
     }
 }

@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+
+namespace VALNEVIK.Huxley.API.Services.Accounting
+{
+    /// <summary>
+    /// The events that receives payment of customer invoices.
+    /// </summary>
+    public interface IReceivePaymentEventService : IBusinessObjectService<IReceivePaymentEvent>
+    {
+    }
+}
