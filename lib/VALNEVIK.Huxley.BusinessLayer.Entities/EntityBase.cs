@@ -8,7 +8,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// Base of the entity classes that the data context maps: the record id is the key of each table, and the
     /// API's Id is the same value.
     /// </summary>
-    public abstract class EntityBase
+    public abstract class EntityBase : VALNEVIK.Huxley.API.Core.IEntity
     {
         [Key]
         public int RecordID { get; set; }
@@ -19,6 +19,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             get { return RecordID; }
             set { RecordID = value; }
         }
+
+        /// <summary>
+        /// Not yet stored: no record id given by the database.
+        /// </summary>
+        [NotMapped]
+        public bool IsNew => RecordID == 0;
 
         /// <summary>A copy of this entity that is not yet stored (no key); see RepositoryBase.GetDuplicateItem.</summary>
         public virtual EntityBase Duplicate()

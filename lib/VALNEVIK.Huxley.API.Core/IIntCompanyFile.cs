@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.BusinessLayer.Core;
+
+namespace VALNEVIK.Huxley.API.Core
+{
+    /// <summary>
+    /// The internal side of a company file: new data sessions on its database.
+    /// </summary>
+    public interface IIntCompanyFile : ICompanyFile
+    {
+        IUnitOfWork GetNewDataSession(bool readOnly = false);
+    }
+}
