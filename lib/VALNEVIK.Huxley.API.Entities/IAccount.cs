@@ -5,5 +5,7 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IAccount : IAggregateRoot
     {
         int Id { get; }
+
+        bool IsCredit { get; }
     }
 }

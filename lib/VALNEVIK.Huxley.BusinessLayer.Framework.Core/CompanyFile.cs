@@ -1,6 +1,9 @@
 using System;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.ApplicationServices.Container.API;
 using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.EntityFactories;
@@ -56,6 +59,30 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         /// The id of the file's data in the cloud (empty for a file that was never online).
         /// </summary>
         public Guid CloudDataFileGuid { get; set; }
+
+        /// <summary>
+        /// The default accounts service of this file.
+        /// </summary>
+        public IDefaultAccountSettingsService DefaultAccountSettingsService => Application.CreateService<IDefaultAccountSettingsService>(this);
+
+        /// <summary>
+        /// The business-rule values, read from the data model.
+        /// </summary>
+        public IBRVPolicy BRVPolicy { get; } = new BRVPolicy();
+
+        /// <summary>
+        /// The login session and user working on the file (none until someone logs in).
+        /// </summary>
+        public Guid? LoginSessionId { get; set; }
+
+        public IUser CurrentUser { get; set; }
+
+        /// <summary>
+        /// The host's services for this file (none unless the host registers some).
+        /// </summary>
+        public IContainer Container { get; set; }
+
+        public ISAPILicence Licence { get; set; }
 
         /// <summary>
         /// A new unit of work; callers name the read-only flag readOnly or isReadOnly.

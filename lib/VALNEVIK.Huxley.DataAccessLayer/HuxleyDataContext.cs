@@ -48,6 +48,19 @@ namespace VALNEVIK.Huxley.DataAccessLayer
             return new Table<T>(Set<T>());
         }
 
+        /// <summary>
+        /// What the next submit will insert, update and delete, from the change tracker.
+        /// </summary>
+        public ChangeSet GetChangeSet()
+        {
+            ChangeTracker.DetectChanges();
+            var entries = ChangeTracker.Entries().ToList();
+            return new ChangeSet(
+                entries.Where(e => e.State == EntityState.Added).Select(e => e.Entity).ToList(),
+                entries.Where(e => e.State == EntityState.Modified).Select(e => e.Entity).ToList(),
+                entries.Where(e => e.State == EntityState.Deleted).Select(e => e.Entity).ToList());
+        }
+
         public bool SubmitChanges()
         {
             SaveChanges();

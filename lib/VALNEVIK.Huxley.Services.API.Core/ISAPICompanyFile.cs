@@ -1,5 +1,9 @@
 using System;
+using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.ApplicationServices.Container.API;
 using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
@@ -27,5 +31,17 @@ namespace VALNEVIK.Huxley.Services.API.Core
         ISAPIFileKeyData FileKeyData { get; }
 
         Guid CloudDataFileGuid { get; }
+
+        IDefaultAccountSettingsService DefaultAccountSettingsService { get; }
+
+        IBRVPolicy BRVPolicy { get; }
+
+        Guid? LoginSessionId { get; }
+
+        IUser CurrentUser { get; }
+
+        IContainer Container { get; }
+
+        ISAPILicence Licence { get; }
     }
 }

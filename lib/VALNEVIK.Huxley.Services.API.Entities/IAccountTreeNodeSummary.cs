@@ -2,5 +2,6 @@ namespace VALNEVIK.Huxley.Services.API.Entities
 {
     public interface IAccountTreeNodeSummary
     {
+        int Id { get; }
     }
 }

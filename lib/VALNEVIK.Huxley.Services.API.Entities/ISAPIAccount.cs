@@ -1,3 +1,4 @@
+using System;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 
@@ -5,5 +6,12 @@ namespace VALNEVIK.Huxley.Services.API.Entities
 {
     public interface ISAPIAccount : IAccount, ICloneable<ISAPIAccount>
     {
+        string Identifier { get; set; }
+
+        AccountType AccountType { get; set; }
+
+        SubAccountType SubType { get; set; }
+
+        DateTime? LastReconcileDate { get; set; }
     }
 }

@@ -40,6 +40,8 @@ using VALNEVIK.Huxley.Utilities;
 using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.VersionIndependent.Utilities.Logging;
 using System.Linq.Expressions;
+using HuxleyDataContext = VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext;
+using ISAPIValidationService = VALNEVIK.Huxley.Services.API.Validation.ISAPIValidationService;
 
 namespace VALNEVIK.Huxley.Services.Journal
 {
@@ -611,7 +613,7 @@ namespace VALNEVIK.Huxley.Services.Journal
                 {
                     // The event is emitted only after SubmitChanges, so it never describes a
                     // change that failed to save.
-                    _reconciliationEventService.TryEmitReconciledEvent(sapiAccount);
+                    _reconciliationEventService.TryEmitReconciledEvent(new[] { sapiAccount });
                 }
             }
         }

@@ -161,7 +161,7 @@ namespace VALNEVIK.Huxley.Services.Journal
         /// This function will update the end of year memorised transaction based on changes to the journal being added and deleted.
         /// It is assumed that when called, the new transaction will already be present in the Database
         /// </summary>
-        public void UpdateEofyAdjustmentTransaction(IDataSession dataSession, ISAPIJournalTransaction addedTransaction, ISAPIJournalTransaction deletedTransaction)
+        public void UpdateEofyAdjustmentTransaction(IDataSession dataSession, ISAPIJournalTransaction addedTransaction, ISAPIJournalTransaction deletedTransaction = null)
         {
             // Stays true only when both journals give a nonzero amount on the same date, so one
             // combined change covers both.
