@@ -4,6 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.ApplicationServices.Container.API;
+using VALNEVIK.Huxley.API.Security;
 using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
@@ -22,7 +23,7 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         IAggregateFactoryFactory AggregateFactoryFactory { get; }
 
-        IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false);
+        IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false, bool useInMemoryHandle = false);
 
         IUnitOfWork GetSummaryDataSession(bool queryDatabase = false);
 
@@ -36,12 +37,24 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         IBRVPolicy BRVPolicy { get; }
 
+        IContainer Container { get; }
+
         Guid? LoginSessionId { get; }
+
+        ILoginSession LoginSession { get; }
 
         IUser CurrentUser { get; }
 
-        IContainer Container { get; }
+        string UserAuthenticationId { get; }
 
-        ISAPILicence Licence { get; }
+        bool IsOnlineFile { get; }
+
+        ILicence Licence { get; }
+
+        IUserEntitlements UserEntitlements { get; }
+
+        void SetLoginSession(ILoginSession session);
+
+        void SetLoginSession(Guid sessionId, string userName);
     }
 }
