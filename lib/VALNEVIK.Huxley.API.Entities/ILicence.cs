@@ -9,6 +9,6 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         string SerialNumber { get; }
 
-        Guid DataFileGuid { get; }
+        Guid? DataFileGuid { get; }
     }
 }

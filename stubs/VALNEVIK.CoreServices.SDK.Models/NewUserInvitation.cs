@@ -11,7 +11,7 @@ namespace VALNEVIK.CoreServices.SDK.Models
     {
         public string SerialNumber { get; set; }
 
-        public Guid DataFileGuid { get; set; }
+        public Guid? DataFileGuid { get; set; }
 
         public string InviterUserId { get; set; }
 
