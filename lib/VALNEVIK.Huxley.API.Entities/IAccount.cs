@@ -1,4 +1,5 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
 
 namespace VALNEVIK.Huxley.API.Entities
 {
@@ -7,5 +8,9 @@ namespace VALNEVIK.Huxley.API.Entities
         int Id { get; }
 
         bool IsCredit { get; }
+
+        string AccountName { get; set; }
+
+        IAccountBankDetail BankingDetails { get; set; }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -9,9 +10,66 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     {
         public string Identifier { get; set; }
 
-        public AccountType AccountType { get; set; }
+        public string AccountName { get; set; }
 
-        public SubAccountType SubType { get; set; }
+        public int AccountNumber { get; set; }
+
+        public short AcctType { get; set; }
+
+        public short SubAcctType { get; set; }
+
+        public int ChartLevel { get; set; }
+
+        public bool IsHeader { get; set; }
+
+        public int? ParentPtr { get; set; }
+
+        public int? TaxCodeRecordId { get; set; }
+
+        [NotMapped]
+        public int? TaxCodeId
+        {
+            get { return TaxCodeRecordId; }
+            set { TaxCodeRecordId = value; }
+        }
+
+        public short ClassificationForStatementOfCashFlow { get; set; }
+
+        public bool IsVisible { get; set; } = true;
+
+        public bool IsSystem { get; set; }
+
+        public bool IsImmutable { get; set; }
+
+        public bool PostingDisabled { get; set; }
+
+        public bool ReportSubtotal { get; set; }
+
+        public string AccountDescription { get; set; }
+
+        public int? ForeignCurrencyId { get; set; }
+
+        public AccountBankDetail AccountBankDetail { get; set; }
+
+        IAccountBankDetail IAccount.BankingDetails
+        {
+            get { return AccountBankDetail; }
+            set { AccountBankDetail = (AccountBankDetail)value; }
+        }
+
+        [NotMapped]
+        public AccountType AccountType
+        {
+            get { return (AccountType)AcctType; }
+            set { AcctType = (short)value; }
+        }
+
+        [NotMapped]
+        public SubAccountType SubType
+        {
+            get { return (SubAccountType)SubAcctType; }
+            set { SubAcctType = (short)value; }
+        }
 
         public DateTime? LastReconcileDate { get; set; }
 
@@ -38,6 +96,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                 }
             }
         }
+
         public ISAPIAccount Clone()
         {
             return CloneAs<ISAPIAccount>();

@@ -22,7 +22,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// </summary>
         public IEnumerable<int> GetProfitAndLossAccountIds(IUnitOfWork uow)
         {
-            return Table(uow).Where(a => ProfitAndLossTypes.Contains(a.AccountType)).Select(a => a.RecordID).ToList();
+            var types = ProfitAndLossTypes.Select(t => (short)t).ToList();
+            return Table(uow).Where(a => types.Contains(a.AcctType)).Select(a => a.RecordID).ToList();
         }
 
         public IEnumerable<IAccountTreeNodeSummary> GetAccountTreeSummary(IUnitOfWork uow)
