@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
@@ -38,6 +39,42 @@ namespace VALNEVIK.Huxley.Services.API.Journal
         void PostRetainedEarnings(IDataSession dataSession, IJournalTransaction transaction);
 
         int? AuditJournalTransactionCreationEdit(IDataSession dataSession, IJournalTransaction insertedTransaction, IJournalTransaction deletedTransaction);
+
+        decimal GetUnReconciledTotal(IDataSession ds, int accountId);
+
+        IEnumerable<IJournalTransaction> GetAllTransactions(IDataSession dataSession);
+
+        IEnumerable<ISAPIJournalTransaction> GetJournalTransactionsByJobId(IDataSession ds, int jobId);
+
+        int GetJournalTransactionsByJobIdCount(IDataSession ds, int jobId);
+
+        IEnumerable<ISAPIJournalTransaction> GetJournalTransactionsByCardId(IDataSession ds, int cardId);
+
+        IEnumerable<ISAPIJournalTransaction> GetJournalTransactionsByAccountId(IDataSession ds, int accountId);
+
+        bool HasJournalTransactionsReferenceAccountId(IDataSession ds, int accountId);
+
+        bool HasReferenceToJob(IDataSession session, int jobId);
+
+        void RemoveJobReferencedByJournalTransactions(IDataSession ds, int jobId);
+
+        void UpdateJournalLinesClearStatus(IDataSession ds, IEnumerable<IJournalTransaction> journalTransactions);
+
+        void UpdateJournalLinesClearStatus(IDataSession ds, int[] journalLineIds, bool isCleared);
+
+        void PostTransaction(IDataSession dataSession, IJournalTransaction journalTransaction);
+
+        IJournalTransactionLine GetNewJournalTransactionLine();
+
+        IJournalTransactionLine GetNewJournalTransactionLine(IJournalTransactionLineSummary summary);
+
+        IEnumerable<IJournalTransactionLine> GetNewJournalTransactionLine(IEnumerable<IJournalTransactionLineSummary> summaries);
+
+        int GetLastItemId(IDataSession dataSession);
+
+        byte[] GetItemRowHash(IDataSession dataSession, int recordId);
+
+        void AuditJournalTransaction(IDataSession dataSession, IJournalTransaction insertedTransaction, SecurityAuditJournalTransactionOperationType auditChangeType, int? groupId);
 
         int? AuditJournalTransactionReversalDelete(IDataSession dataSession, IJournalTransaction insertedTransaction, IJournalTransaction deletedTransaction, bool isSystemDelete);
     }

@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
+using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.Services.API.Journal;
+using VALNEVIK.Huxley.Services.Journal;
+using Xunit;
+
+namespace Huxley.Services.Tests.Journal
+{
+    public class JournalServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+        private readonly ISAPIJournalService _service;
+
+        public JournalServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+            _service = (ISAPIJournalService)file.Application.CreateService<IJournalService>(file.CompanyFile);
+            using var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork();
+            if (!uow.GetTable<AccountingProperties>().Any())
+            {
+                // Financial year 2027 ends in June: it starts on 1 July 2026.
+                uow.GetTable<AccountingProperties>().InsertOnSubmit(new AccountingProperties { CurrentFiscalYear = 2027, LastFiscalMonth = 6, NumberPeriods = 12 });
+                uow.SubmitChanges();
+            }
+        }
+
+        private int NewAccount()
+        {
+            using var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork();
+            var account = new Account { Identifier = Guid.NewGuid().ToString("N").Substring(0, 8), AccountName = "Test" };
+            uow.GetTable<Account>().InsertOnSubmit(account);
+            uow.SubmitChanges();
+            return account.Id;
+        }
+
+        private IJournalTransaction Post(DateTime date, params (int? account, decimal amount, bool credit)[] lines)
+        {
+            using var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork();
+            var businessEvent = new BusinessEvent { EventId = "GJ" + Guid.NewGuid().ToString("N").Substring(0, 6), DateOccurred = date };
+            uow.GetTable<BusinessEvent>().InsertOnSubmit(businessEvent);
+            uow.SubmitChanges();
+
+            var transaction = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, date);
+            transaction.BusinessEventID = businessEvent.Id;
+            foreach (var (account, amount, credit) in lines)
+            {
+                var line = _service.GetNewJournalLine();
+                line.AccountId = account;
+                line.Amount.Value = amount;
+                line.IsCredit = credit;
+                _service.AddLineIntoTransaction(transaction, line);
+            }
+            var inserted = _service.InsertTransaction(uow, transaction, false, null, false);
+            uow.SubmitChanges();
+            return inserted;
+        }
+
+        [Fact]
+        public void InsertTransaction_StoresTheTransactionWithItsLinesUnderItsEvent()
+        {
+            Assert.IsType<JournalService>(_service);
+            var bank = NewAccount();
+            var sales = NewAccount();
+
+            var inserted = (ISAPIJournalTransaction)Post(new DateTime(2026, 8, 3), (bank, 110m, false), (sales, 110m, true));
+
+            var found = Assert.Single(_service.GetTransactionsByEvent(inserted.BusinessEventID.Value));
+            Assert.Equal(new[] { (bank, false), (sales, true) }, found.JournalLines.Select(l => (l.AccountId.Value, l.IsCredit)));
+            Assert.All(found.JournalLines, l => Assert.Equal(110m, l.Amount.Value));
+            Assert.Equal((int)SecurityAuditJournalTransactionOperationType.InsertJournalTransaction, ((ISAPIJournalTransaction)found).AuditOperationType);
+        }
+
+        [Fact]
+        public void ConsolidateLinesIntoTransaction_NetsLinesOfTheSameAccountAndJobAndDropsZeroes()
+        {
+            var transaction = _service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, new DateTime(2026, 8, 1));
+            _service.ConsolidateLinesIntoTransaction(transaction, new[]
+            {
+                _service.GetNewJournalLine(1, 100m, 0m, false, null, "Rent"),
+                _service.GetNewJournalLine(1, 30m, 0m, true, null, "Refund"),
+                _service.GetNewJournalLine(1, 20m, 0m, false, 7, "Job rent"),
+                _service.GetNewJournalLine(2, 50m, 0m, false, null, null),
+                _service.GetNewJournalLine(2, 50m, 0m, true, null, null),
+                _service.GetNewJournalLine(1, 150m, 0m, true, null, null)
+            });
+
+            Assert.Equal(2, transaction.JournalLines.Count);
+            var rent = transaction.JournalLines[0];
+            Assert.Equal((80m, true, "Rent; Refund"), (rent.Amount.Value, rent.IsCredit, rent.Description));
+            Assert.Equal(7, transaction.JournalLines[1].JobId);
+        }
+
+        [Fact]
+        public void GetNewNormalizedJournalLine_TurnsANegativeAmountIntoTheOtherSide()
+        {
+            var line = _service.GetNewNormalizedJournalLine(1, -20m, -5m, false);
+
+            Assert.Equal((20m, 5m, true), (line.Amount.Value, line.AmountForeign, line.IsCredit));
+        }
+
+        [Fact]
+        public void FindTransactionsByAccount_KeepsTheAccountsTransactionsWithinTheDates()
+        {
+            var bank = NewAccount();
+            var other = NewAccount();
+            Post(new DateTime(2026, 9, 1), (bank, 10m, false), (other, 10m, true));
+            Post(new DateTime(2026, 9, 15), (bank, 20m, false), (other, 20m, true));
+            Post(new DateTime(2026, 9, 15), (other, 30m, false), (other, 30m, true));
+
+            var found = _service.FindTransactionsByAccount(bank, new DateTime(2026, 9, 10), new DateTime(2026, 9, 30), null);
+
+            Assert.Equal(20m, Assert.Single(found).JournalLines[0].Amount.Value);
+            Assert.Equal(2, _service.FindTransactionsByAccount(bank, null, null, SourceJournalType.GeneralJournal).Count());
+        }
+
+        [Fact]
+        public void ClearStatusAndUnreconciled_FollowTheLinesOfTheAccount()
+        {
+            var bank = NewAccount();
+            var sales = NewAccount();
+            var first = Post(new DateTime(2026, 10, 1), (bank, 100m, false), (sales, 100m, true));
+            Post(new DateTime(2026, 10, 20), (bank, 40m, true), (sales, 40m, false));
+
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                Assert.Equal(60m, _service.GetUnReconciledTotal(ds, bank));
+            }
+            _service.UpdateJournalLinesClearStatus(new[] { first.JournalLines[0].Id }, true);
+
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                Assert.Equal(-40m, _service.GetUnReconciledTotal(ds, bank));
+            }
+            Assert.Single(_service.FindUnreconciledTransactions(bank, new DateTime(2026, 10, 10)));
+            Assert.Equal(2, _service.FindUnreconciledTransactions(bank, null).Count());
+        }
+
+        [Fact]
+        public void DeleteTransaction_VoidsTheOriginalAndPostsItsReversalInTheSameGroup()
+        {
+            var original = (ISAPIJournalTransaction)Post(new DateTime(2026, 11, 2), (null, 75m, false), (null, 75m, true));
+
+            using (var ds = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var stored = _service.GetTransactionsByEvent(ds, original.BusinessEventID.Value).Single();
+                _service.DeleteTransaction(ds, stored, false);
+                ds.SubmitChanges();
+            }
+
+            var all = _service.GetTransactionsByEvent(original.BusinessEventID.Value).Cast<ISAPIJournalTransaction>().ToList();
+            Assert.Equal(new[] { JStatus.Voided, JStatus.Reversal }, all.Select(t => t.EntryStatus));
+            var reversal = all[1];
+            Assert.Equal(new[] { true, false }, reversal.JournalLines.Select(l => l.IsCredit));
+            Assert.Equal(original.Id, reversal.GroupId);
+            Assert.Equal((int)SecurityAuditJournalTransactionOperationType.ReverseJournalTransaction, reversal.AuditOperationType);
+        }
+
+        [Fact]
+        public void AuditJournalTransactionCreationEdit_EditsJoinTheGroupOfTheFirstTransaction()
+        {
+            var first = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, DateTime.Today);
+            ((JournalTransaction)first).Id = 41;
+            var second = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, DateTime.Today);
+            var third = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, DateTime.Today);
+
+            Assert.Null(_service.AuditJournalTransactionCreationEdit(null, first, null));
+            Assert.Equal(41, _service.AuditJournalTransactionCreationEdit(null, second, first));
+            ((JournalTransaction)second).Id = 42;
+            Assert.Equal(41, _service.AuditJournalTransactionCreationEdit(null, third, second));
+            Assert.Equal((int)SecurityAuditJournalTransactionOperationType.EditJournalTransaction, third.AuditOperationType);
+        }
+
+        [Theory]
+        [InlineData(2026, 6, 30, true)]
+        [InlineData(2026, 7, 1, false)]
+        public void PreviousFinancialYearHelper_ADateBeforeTheStartOfTheYearIsInThePreviousYear(int year, int month, int day, bool previous)
+        {
+            var transaction = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, new DateTime(year, month, day));
+
+            Assert.Equal(previous, new PreviousFinancialYearHelper(_file.CompanyFile).IsInPreviousFinancialYear(transaction));
+        }
+    }
+}
