@@ -64,3 +64,9 @@ namespace VALNEVIK.Huxley.VersionIndependent.Utilities.SQL { }
 namespace VALNEVIK.Huxley.Services.Core.DatabaseKey { }
 namespace VALNEVIK.Huxley.Shared.Extensions { }
 namespace VALNEVIK.Huxley.Services.API { }
+namespace VALNEVIK.Activation.API.Batch { }
+namespace VALNEVIK.Huxley.BusinessLayer.Helpers.FileHelper { }
+namespace VALNEVIK.Huxley.Utilities.Threading { }
+namespace VALNEVIK.Huxley.Services.Core.Properties { }
+namespace VALNEVIK.Huxley.API.Security { }
+namespace VALNEVIK.Huxley.API.System { }

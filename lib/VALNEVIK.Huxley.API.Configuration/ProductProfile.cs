@@ -21,5 +21,7 @@ namespace VALNEVIK.Huxley.API.Configuration
         public ProductCode ProductCode { get; set; }
 
         public bool IsTrial { get; set; }
+
+        public ProductLevel Level { get; set; }
     }
 }

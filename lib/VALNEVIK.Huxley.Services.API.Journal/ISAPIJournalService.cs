@@ -39,6 +39,21 @@ namespace VALNEVIK.Huxley.Services.API.Journal
 
         int? AuditJournalTransactionCreationEdit(IDataSession dataSession, IJournalTransaction insertedTransaction, IJournalTransaction deletedTransaction);
 
+        /// <summary>
+        /// The number of journal transactions in the file.
+        /// </summary>
+        int ItemCount();
+
+        /// <summary>
+        /// The record id of the last journal transaction, 0 when there is none.
+        /// </summary>
+        int GetLastItemId(IDataSession dataSession);
+
+        /// <summary>
+        /// A hash of the journal transaction row's content; it changes when the row changes.
+        /// </summary>
+        byte[] GetItemRowHash(IDataSession dataSession, int recordId);
+
         int? AuditJournalTransactionReversalDelete(IDataSession dataSession, IJournalTransaction insertedTransaction, IJournalTransaction deletedTransaction, bool isSystemDelete);
     }
 }

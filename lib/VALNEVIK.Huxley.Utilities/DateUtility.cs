@@ -11,5 +11,10 @@ namespace VALNEVIK.Huxley.Utilities
         {
             return DateTime.Now;
         }
+
+        public static DateTime TodayForServices()
+        {
+            return NowForServices().Date;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 
@@ -9,6 +10,16 @@ namespace VALNEVIK.Huxley.VersionIndependent.Utilities.Logging
         public static ILogger GetCurrentClassLogger()
         {
             var type = new StackFrame(1, false).GetMethod()?.DeclaringType;
+            return new Logger(type?.FullName ?? "Huxley");
+        }
+
+        /// <summary>
+        /// A logger named after loggerType, or after the calling class when loggerType is null.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static ILogger GetCurrentClassLogger(Type loggerType)
+        {
+            var type = loggerType ?? new StackFrame(1, false).GetMethod()?.DeclaringType;
             return new Logger(type?.FullName ?? "Huxley");
         }
 

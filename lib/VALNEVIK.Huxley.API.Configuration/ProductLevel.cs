@@ -1,0 +1,8 @@
+namespace VALNEVIK.Huxley.API.Configuration
+{
+    public enum ProductLevel
+    {
+        Standard = 0,
+        Lite = 1
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALNEVIK.Huxley.API.MSuper
+{
+    public interface ILiveServiceRegisterStatus
+    {
+        LiveSuperRegisterEnum LiveSuperServiceRegisterStatus { get; }
+    }
+}

@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Services.Core;
+
+namespace VALNEVIK.Huxley.API.Services.BankFeeds
+{
+    public interface IBankFeedAccountService : IService
+    {
+        /// <summary>
+        /// True when any account of the file is linked to a bank feed.
+        /// </summary>
+        bool IsBankFeedsSetup();
+    }
+}
