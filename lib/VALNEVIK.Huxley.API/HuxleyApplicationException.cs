@@ -36,5 +36,7 @@ namespace VALNEVIK.Huxley.API
         }
 
         public ExceptionCodes Code { get; }
+
+        public ExceptionCodes ExceptionCode => Code;
     }
 }
