@@ -8,5 +8,7 @@ namespace VALNEVIK.Huxley.API.Configuration
         ComplianceRegion ComplianceRegion { get; }
 
         ProductCode ProductCode { get; }
+
+        ProductLevel Level { get; }
     }
 }

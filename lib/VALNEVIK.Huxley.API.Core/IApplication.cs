@@ -12,6 +12,13 @@ namespace VALNEVIK.Huxley.API.Core
 
         IConfigurationSettings ConfigurationSettings { get; }
 
+        VALNEVIK.Huxley.API.Security.Licensing.IApplicationLicence Licence { get; }
+
+        /// <summary>
+        /// Seconds to wait for the activation server.
+        /// </summary>
+        int ActivationServiceTimeout { get; }
+
         Version Version { get; }
 
         ICompanyFile GetCompanyFile(IConnection connection);

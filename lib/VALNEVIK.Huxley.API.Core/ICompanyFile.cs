@@ -1,5 +1,7 @@
 using System;
 using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Security.Licensing;
 
 namespace VALNEVIK.Huxley.API.Core
 {
@@ -18,5 +20,15 @@ namespace VALNEVIK.Huxley.API.Core
         /// The file's financial-year settings, read afresh on each call.
         /// </summary>
         IAccountingProperties AccountingProperties { get; }
+
+        /// <summary>
+        /// The licence the file runs under (worked out once; RefreshLicence works it out again).
+        /// </summary>
+        ICompanyFileLicence Licence { get; }
+
+        /// <summary>
+        /// The file's company details, null when none are stored.
+        /// </summary>
+        ICompany Company { get; }
     }
 }

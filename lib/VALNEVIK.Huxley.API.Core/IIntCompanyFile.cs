@@ -8,5 +8,10 @@ namespace VALNEVIK.Huxley.API.Core
     public interface IIntCompanyFile : ICompanyFile
     {
         IUnitOfWork GetNewDataSession(bool readOnly = false);
+
+        /// <summary>
+        /// True for a file kept by the cloud file service.
+        /// </summary>
+        bool IsOnlineFile { get; }
     }
 }

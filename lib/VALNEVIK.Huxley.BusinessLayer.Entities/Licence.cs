@@ -50,7 +50,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             {
                 ProductCode = value?.ProductCode ?? ProductCode.Undefined;
                 ComplianceRegion = value?.ComplianceRegion ?? ComplianceRegion.Undefined;
-                ProductLevel = (value as ProductProfile)?.Level ?? ProductLevel.Standard;
+                ProductLevel = value?.Level ?? ProductLevel.Standard;
             }
         }
 

@@ -46,6 +46,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 
         IConfigurationSettings IApplication.ConfigurationSettings => Settings;
 
+        public ApplicationLicence Licence { get; } = new ApplicationLicence();
+
+        VALNEVIK.Huxley.API.Security.Licensing.IApplicationLicence IApplication.Licence => Licence;
+
+        public int ActivationServiceTimeout { get; set; } = 60;
+
         /// <summary>
         /// Opens a company file on the connection, with the product profile that its licence records (none
         /// yet while the file is being made).

@@ -36,6 +36,34 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 
         public IAggregateFactoryFactory AggregateFactoryFactory { get; }
 
+        private VALNEVIK.Huxley.API.Security.Licensing.ICompanyFileLicence _licence;
+
+        public VALNEVIK.Huxley.API.Security.Licensing.ICompanyFileLicence Licence => _licence ?? RefreshLicence();
+
+        /// <summary>
+        /// Works the licence out again from the stored licence row (through the licence service).
+        /// </summary>
+        public VALNEVIK.Huxley.API.Security.Licensing.ICompanyFileLicence RefreshLicence()
+        {
+            _licence = Application.CreateService<VALNEVIK.Huxley.API.Services.CompanyFile.ILicenceService>(this).GetCompanyFileLicence();
+            return _licence;
+        }
+
+        public VALNEVIK.Huxley.API.Entities.ICompany Company
+        {
+            get
+            {
+                using (var uow = GetNewUnitOfWork(true))
+                {
+                    return System.Linq.Enumerable.FirstOrDefault(RepositoryFactory.GetRepository<ISAPICompany>().GetAllItemsE(uow));
+                }
+            }
+        }
+
+        public VALNEVIK.Huxley.API.Entities.IUser CurrentUser { get; set; }
+
+        public bool IsOnlineFile => CloudDataFileGuid != Guid.Empty;
+
         public IAccountingProperties AccountingProperties
         {
             get

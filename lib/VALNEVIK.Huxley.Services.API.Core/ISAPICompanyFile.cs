@@ -27,5 +27,9 @@ namespace VALNEVIK.Huxley.Services.API.Core
         ISAPIFileKeyData FileKeyData { get; }
 
         Guid CloudDataFileGuid { get; }
+
+        VALNEVIK.Huxley.API.Entities.IUser CurrentUser { get; }
+
+        VALNEVIK.Huxley.API.Security.Licensing.ICompanyFileLicence RefreshLicence();
     }
 }

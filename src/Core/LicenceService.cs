@@ -738,7 +738,7 @@ namespace VALNEVIK.Huxley.Services.Core
             var verifiedLoken = _licenceBuilder.GetVerifiedLoken(serialNumber, CompanyFile.Licence, activationResponse.Loken, true, true);
             // Confirmation also requires the loken to belong to this data file. The GUID is
             // compared only when the licence has one, while the id is always compared.
-            this.ValidateConfirmationLoken(CompanyFile.Licence, verifiedLoken);
+            ValidateConfirmationLoken(CompanyFile.Licence, verifiedLoken);
 
             this.ValidateFingerprint(verifiedLoken.Fingerprint);
             this.SaveLoken(verifiedLoken, activationResponse.Loken);
