@@ -13,5 +13,8 @@ namespace VALNEVIK.Huxley.API.Core
         /// True for a file kept by the cloud file service.
         /// </summary>
         bool IsOnlineFile { get; }
+        IAccountingProperties AccountingProperties { get; }
+
+        VALNEVIK.Huxley.API.Entities.IUser CurrentUser { get; }
     }
 }
