@@ -7,6 +7,8 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         int Id { get; }
 
+        bool IsCredit { get; }
+
         string AccountName { get; set; }
 
         IAccountBankDetail BankingDetails { get; set; }

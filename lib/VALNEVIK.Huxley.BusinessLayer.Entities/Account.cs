@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.ValueObjects;
@@ -5,7 +6,7 @@ using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
-    public class Account : EntityBase, ISAPIAccount
+    public class Account : EntityBase, ISAPIAccount, IAccountTreeNodeSummary
     {
         public string Identifier { get; set; }
 
@@ -54,6 +55,46 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             get { return AccountBankDetail; }
             set { AccountBankDetail = (AccountBankDetail)value; }
+        }
+
+        [NotMapped]
+        public AccountType AccountType
+        {
+            get { return (AccountType)AcctType; }
+            set { AcctType = (short)value; }
+        }
+
+        [NotMapped]
+        public SubAccountType SubType
+        {
+            get { return (SubAccountType)SubAcctType; }
+            set { SubAcctType = (short)value; }
+        }
+
+        public DateTime? LastReconcileDate { get; set; }
+
+        /// <summary>
+        /// Whether the account grows with credits (liabilities, equity, income) rather than debits.
+        /// </summary>
+        [NotMapped]
+        public bool IsCredit
+        {
+            get
+            {
+                switch (AccountType)
+                {
+                    case AccountType.Liability:
+                    case AccountType.CreditCard:
+                    case AccountType.Equity:
+                    case AccountType.Income:
+                    case AccountType.Revenue:
+                    case AccountType.OtherIncome:
+                    case AccountType.OtherRevenue:
+                        return true;
+                    default:
+                        return false;
+                }
+            }
         }
 
         public ISAPIAccount Clone()

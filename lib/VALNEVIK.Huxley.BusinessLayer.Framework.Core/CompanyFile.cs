@@ -2,6 +2,8 @@ using System;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.ApplicationServices.Container.API;
 using VALNEVIK.Huxley.API.Security;
 using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
@@ -108,6 +110,21 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             LoginSessionId = sessionId == Guid.Empty ? (Guid?)null : sessionId;
             LoginUserName = userName;
         }
+
+        /// <summary>
+        /// The default accounts service of this file.
+        /// </summary>
+        public IDefaultAccountSettingsService DefaultAccountSettingsService => Application.CreateService<IDefaultAccountSettingsService>(this);
+
+        /// <summary>
+        /// The business-rule values, read from the data model.
+        /// </summary>
+        public IBRVPolicy BRVPolicy { get; } = new BRVPolicy();
+
+        /// <summary>
+        /// The host's services for this file (none unless the host registers some).
+        /// </summary>
+        public IContainer Container { get; set; }
 
         /// <summary>
         /// A new unit of work; callers name the read-only flag readOnly or isReadOnly (the in-memory handle is the

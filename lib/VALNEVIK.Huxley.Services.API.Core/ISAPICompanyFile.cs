@@ -1,6 +1,9 @@
 using System;
+using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.ApplicationServices.Container.API;
 using VALNEVIK.Huxley.API.Security;
 using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
@@ -29,6 +32,12 @@ namespace VALNEVIK.Huxley.Services.API.Core
         ISAPIFileKeyData FileKeyData { get; }
 
         Guid CloudDataFileGuid { get; }
+
+        IDefaultAccountSettingsService DefaultAccountSettingsService { get; }
+
+        IBRVPolicy BRVPolicy { get; }
+
+        IContainer Container { get; }
 
         Guid? LoginSessionId { get; }
 
