@@ -70,11 +70,22 @@ namespace VALNEVIK.Huxley.Services.API.Journal
 
         IEnumerable<IJournalTransactionLine> GetNewJournalTransactionLine(IEnumerable<IJournalTransactionLineSummary> summaries);
 
+        void AuditJournalTransaction(IDataSession dataSession, IJournalTransaction insertedTransaction, SecurityAuditJournalTransactionOperationType auditChangeType, int? groupId);
+
+        /// <summary>
+        /// The number of journal transactions in the file.
+        /// </summary>
+        int ItemCount();
+
+        /// <summary>
+        /// The record id of the last journal transaction, 0 when there is none.
+        /// </summary>
         int GetLastItemId(IDataSession dataSession);
 
+        /// <summary>
+        /// A hash of the journal transaction row's content; it changes when the row changes.
+        /// </summary>
         byte[] GetItemRowHash(IDataSession dataSession, int recordId);
-
-        void AuditJournalTransaction(IDataSession dataSession, IJournalTransaction insertedTransaction, SecurityAuditJournalTransactionOperationType auditChangeType, int? groupId);
 
         int? AuditJournalTransactionReversalDelete(IDataSession dataSession, IJournalTransaction insertedTransaction, IJournalTransaction deletedTransaction, bool isSystemDelete);
     }
