@@ -79,6 +79,8 @@ namespace VALNEVIK.Huxley.VersionIndependent.Utilities.ErrorManagement { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.Logging { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.SQL { }
 namespace VALNEVIK.Huxley.Services.Core.DatabaseKey { }
+namespace VALNEVIK.Huxley.Services.API.EventManagement { }
+namespace VALNEVIK.Huxley.Services.EntityServices { }
 namespace VALNEVIK.CoreServices.SDK { }
 namespace VALNEVIK.CoreServices.SDK.Enums { }
 namespace VALNEVIK.CoreServices.SDK.Exceptions { }
@@ -198,3 +200,9 @@ namespace VALNEVIK.Huxley.ProductManagement.Tp.Common { }
 namespace VALNEVIK.Huxley.API.PeriodicValueCollections { }
 namespace VALNEVIK.Huxley.Shared.Extensions { }
 namespace VALNEVIK.Huxley.Services.API { }
+namespace VALNEVIK.Activation.API.Batch { }
+namespace VALNEVIK.Huxley.BusinessLayer.Helpers.FileHelper { }
+namespace VALNEVIK.Huxley.Utilities.Threading { }
+namespace VALNEVIK.Huxley.Services.Core.Properties { }
+namespace VALNEVIK.Huxley.API.Security { }
+namespace VALNEVIK.Huxley.API.System { }

@@ -2,6 +2,8 @@ using System;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.ApplicationServices.Container.API;
 using VALNEVIK.Huxley.API.Security;
 using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
@@ -39,6 +41,31 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 
         public IAggregateFactoryFactory AggregateFactoryFactory { get; }
 
+        private VALNEVIK.Huxley.API.Security.Licensing.ICompanyFileLicence _licence;
+
+        public VALNEVIK.Huxley.API.Security.Licensing.ICompanyFileLicence Licence => _licence ?? RefreshLicence();
+
+        /// <summary>
+        /// Works the licence out again from the stored licence row (through the licence service).
+        /// </summary>
+        public VALNEVIK.Huxley.API.Security.Licensing.ICompanyFileLicence RefreshLicence()
+        {
+            _licence = Application.CreateService<VALNEVIK.Huxley.API.Services.CompanyFile.ILicenceService>(this).GetCompanyFileLicence();
+            return _licence;
+        }
+
+        public VALNEVIK.Huxley.API.Entities.ICompany Company
+        {
+            get
+            {
+                using (var uow = GetNewUnitOfWork(true))
+                {
+                    return System.Linq.Enumerable.FirstOrDefault(RepositoryFactory.GetRepository<ISAPICompany>().GetAllItemsE(uow));
+                }
+            }
+        }
+
+
         public IAccountingProperties AccountingProperties
         {
             get
@@ -72,8 +99,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 
         public bool IsOnlineFile => CloudDataFileGuid != Guid.Empty;
 
-        public ILicence Licence { get; set; }
-
         public IUserEntitlements UserEntitlements { get; set; }
 
         public void UpdateAccountingProperties(DateTime conversionMonth, int lastFinancialMonth, int currentFinancialYear)
@@ -91,6 +116,21 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             LoginSessionId = sessionId == Guid.Empty ? (Guid?)null : sessionId;
             LoginUserName = userName;
         }
+
+        /// <summary>
+        /// The default accounts service of this file.
+        /// </summary>
+        public IDefaultAccountSettingsService DefaultAccountSettingsService => Application.CreateService<IDefaultAccountSettingsService>(this);
+
+        /// <summary>
+        /// The business-rule values, read from the data model.
+        /// </summary>
+        public IBRVPolicy BRVPolicy { get; } = new BRVPolicy();
+
+        /// <summary>
+        /// The host's services for this file (none unless the host registers some).
+        /// </summary>
+        public IContainer Container { get; set; }
 
         /// <summary>
         /// A new unit of work; callers name the read-only flag readOnly or isReadOnly (the in-memory handle is the
