@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.API.Services.Entities
+{
+    public interface IBASLinkOptionsService : IService
+    {
+        IBASLinkOptions GetNewBASLinkOptions();
+
+        IBASLinkOptions GetBASLinkOptions();
+
+        IBASLinkOptions SetBASLinkOptions(IBASLinkOptions options);
+
+        IEnumerable<IValidationResult> Validate(object entity);
+
+        IEnumerable<IValidationResult> Validate(object entity, String propertyName);
+
+        IEnumerable<IBusinessRuleDescriptor> GetValidationRules(Type t);
+
+        IEnumerable<IValidationResult> Validate(object entity, IEnumerable<string> propertyNames);
+    }
+}

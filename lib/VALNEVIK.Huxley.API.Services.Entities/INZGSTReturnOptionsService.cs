@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.API.Services.Entities
+{
+    public interface INZGSTReturnOptionsService : IService
+    {
+        INZGSTReturnOptions GetNewNZGSTReturnOptions();
+
+        INZGSTReturnOptions GetNZGSTReturnOptions();
+
+        INZGSTReturnOptions SetNZGSTReturnOptions(INZGSTReturnOptions options);
+
+        IEnumerable<IValidationResult> Validate(object entity);
+
+        IEnumerable<IValidationResult> Validate(object entity, string propertyName);
+
+        IEnumerable<IBusinessRuleDescriptor> GetValidationRules(System.Type t);
+
+        IEnumerable<IValidationResult> Validate(object entity, IEnumerable<string> propertyNames);
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.Services.API.EntityServices
+{
+    public interface ISAPIAccountBudgetService : IIntAccountBudgetService, ISAPIBusinessObjectService<IAccountBudget>
+    {
+        IEnumerable<IAccountBudget> GetItemsByAccountId(IDataSession ds, int accountId);
+
+        bool HasNonZeroBudget(IDataSession ds, int accountId);
+    }
+}
