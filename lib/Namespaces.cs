@@ -94,7 +94,6 @@ namespace VALNEVIK.Huxley.Utilities.Extensions.String { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.Context { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.Extensions { }
 namespace VALNEVIK.Huxley.API.ApplicationServices { }
-namespace VALNEVIK.Huxley.API.AuditHistory { }
 namespace VALNEVIK.Huxley.API.Caching { }
 namespace VALNEVIK.Huxley.API.Entities.GeneralLedger { }
 namespace VALNEVIK.Huxley.API.Entities.ProfitSplit { }
@@ -103,7 +102,6 @@ namespace VALNEVIK.Huxley.API.Entities.TimeBilling { }
 namespace VALNEVIK.Huxley.API.Enums.Localization { }
 namespace VALNEVIK.Huxley.API.ServiceModel { }
 namespace VALNEVIK.Huxley.API.Services.Combine { }
-namespace VALNEVIK.Huxley.API.Services.Entities.AccountRegisterKey { }
 namespace VALNEVIK.Huxley.API.Services.OrderQuote { }
 namespace VALNEVIK.Huxley.API.Services.TimeBilling { }
 namespace VALNEVIK.Huxley.ApplicationServices { }

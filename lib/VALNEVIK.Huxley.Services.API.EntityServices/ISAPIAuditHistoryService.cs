@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.AuditHistory;
 using System;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums;
 using System;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;

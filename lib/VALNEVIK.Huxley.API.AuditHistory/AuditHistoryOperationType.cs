@@ -1,0 +1,8 @@
+namespace VALNEVIK.Huxley.API.AuditHistory
+{
+    public enum AuditHistoryOperationType
+    {
+        Create,
+        Update
+    }
+}

@@ -1,0 +1,33 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    public enum ClosedVoucherUpdateType
+    {
+        Add,
+        AddNewPayment,
+        AddOrUpdate,
+        All,
+        AverageDaysAndDebtOnly,
+        AverageDaysOnly,
+        ConsiderClosedVoucherTerm,
+        Delete,
+        Deletion,
+        Edit,
+        IgnoreAndConsiderClosedVoucherTerm,
+        IgnoreClosedVoucherTerm,
+        Insert,
+        InsertionNoDate,
+        NewPayment,
+        NewPaymentDueDateBasedOnPaymentDateEntered,
+        NewPaymentVariableDueDateBasedOnPaymentDateEntered,
+        None,
+        PaidToDateRecalculated,
+        PaymentApplied,
+        PaymentUpdated,
+        Remove,
+        ReverseAndDelete,
+        Update,
+        UpdateDaysOverdue,
+        UpdateDaysToPay,
+        UpdateDaysToPayAndOverdue
+    }
+}

@@ -1,0 +1,10 @@
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Repositories
+{
+    public class BASLinkOptionsRepository : RepositoryBase<BASLinkOptions, ISAPIBASLinkOptions>, IBASLinkOptionsRepository
+    {
+    }
+}
