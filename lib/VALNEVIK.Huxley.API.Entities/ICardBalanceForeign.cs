@@ -5,5 +5,11 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface ICardBalanceForeign : IAggregateRoot
     {
         int Id { get; }
+
+        int CardId { get; set; }
+
+        int CurrencyId { get; set; }
+
+        decimal CurrentBalance { get; set; }
     }
 }

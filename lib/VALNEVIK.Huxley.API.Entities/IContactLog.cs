@@ -1,3 +1,4 @@
+using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities
@@ -5,5 +6,15 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IContactLog : IAggregateRoot
     {
         int Id { get; }
+
+        int CardId { get; set; }
+
+        DateTime ContactDate { get; set; }
+
+        string Notes { get; set; }
+
+        string ContactName { get; set; }
+
+
     }
 }

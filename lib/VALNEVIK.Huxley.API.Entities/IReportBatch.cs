@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities
@@ -5,5 +6,9 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IReportBatch : IAggregateRoot
     {
         int Id { get; }
+
+        string BatchName { get; set; }
+
+        ICollection<IReportBatchLine> Lines { get; }
     }
 }

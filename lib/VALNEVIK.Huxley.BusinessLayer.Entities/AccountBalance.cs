@@ -5,6 +5,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class AccountBalance : EntityBase, ISAPIAccountBalance
     {
+        public int AccountId { get; set; }
+
+        public decimal CurrentBalance { get; set; }
+
+        public decimal CurrentBalanceForeign { get; set; }
+
+        public int? ForeignCurrencyId { get; set; }
+
         public ISAPIAccountBalance Clone()
         {
             return CloneAs<ISAPIAccountBalance>();

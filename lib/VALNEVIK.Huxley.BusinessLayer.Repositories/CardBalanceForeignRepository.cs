@@ -1,3 +1,8 @@
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Core;
+using System.Linq;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -6,5 +11,25 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
     public class CardBalanceForeignRepository : RepositoryBase<CardBalanceForeign, ISAPICardBalanceForeign>, ICardBalanceForeignRepository
     {
+        public IEnumerable<ISAPICardBalanceForeign> GetItemByCardId(IUnitOfWork uow, int cardId)
+        {
+            return Table(uow).Where(b => b.CardId == cardId);
+        }
+
+        public ISAPICardBalanceForeign GetOrCreateItemByCardIdAndCurrencyId(IUnitOfWork uow, int cardId, int currencyId)
+        {
+            var balance = Table(uow).FirstOrDefault(b => b.CardId == cardId && b.CurrencyId == currencyId);
+            if (balance == null)
+            {
+                balance = new CardBalanceForeign { CardId = cardId, CurrencyId = currencyId };
+                Table(uow).InsertOnSubmit(balance);
+            }
+            return balance;
+        }
+
+        public ISAPICardBalanceForeign GetNewItem(int currencyId, int cardId)
+        {
+            return new CardBalanceForeign { CardId = cardId, CurrencyId = currencyId };
+        }
     }
 }

@@ -15,5 +15,9 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         void HandleNewEmploymentClassifications(IDataSession ds, int[] employmentClassificationIds);
 
         void RemoveReferenceToEmploymentClassificationForAllFilters(IDataSession ds, int employmentClassificationId);
+
+        void RemoveReferenceToCustomListValueIdForAllFilters(IDataSession dataSession, int valueId);
+
+        void HandleNewCustomListValues(IDataSession dataSession, int[] customListValueIds);
     }
 }

@@ -10,6 +10,7 @@ using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
 using VALNEVIK.Huxley.Services.Core;
 using VALNEVIK.Huxley.Services.Drafts.Helpers;
+using VALNEVIK.Huxley.ServiceModel;
 using VALNEVIK.Huxley.ValidationFramework;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,7 @@ using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.API.Services.Entities
 {
-    public interface IDocumentService : IBusinessObjectService<IDocument>
+    public interface IInTrayService : IBusinessObjectService<IDocument>
     {
 
     }

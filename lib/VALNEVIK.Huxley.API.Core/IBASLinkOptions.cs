@@ -1,6 +1,5 @@
-using VALNEVIK.Huxley.API.Core;
 
-namespace VALNEVIK.Huxley.API.Entities
+namespace VALNEVIK.Huxley.API.Core
 {
     public interface IBASLinkOptions : IAggregateRoot
     {
