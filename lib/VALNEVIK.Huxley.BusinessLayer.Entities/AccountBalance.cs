@@ -9,13 +9,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public decimal CurrentBalance { get; set; }
 
-        public decimal CurrentBalanceForeign { get; set; }
-
         public int? ForeignCurrencyId { get; set; }
 
         public ISAPIAccountBalance Clone()
         {
             return CloneAs<ISAPIAccountBalance>();
         }
+
+        public decimal CurrentBalanceForeign { get; set; }
     }
 }
