@@ -5,5 +5,9 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IAccountBudget : IAggregateRoot
     {
         int Id { get; }
+
+        int Year { get; set; }
+
+        int AccountId { get; set; }
     }
 }

@@ -5,5 +5,11 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IAccountRegister : IAggregateRoot
     {
         int Id { get; }
+
+        int Month { get; set; }
+
+        int Year { get; set; }
+
+        int AccountId { get; set; }
     }
 }

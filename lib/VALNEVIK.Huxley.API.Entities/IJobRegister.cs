@@ -5,5 +5,13 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IJobRegister : IAggregateRoot
     {
         int Id { get; }
+
+        int Month { get; set; }
+
+        int Year { get; set; }
+
+        int AccountId { get; set; }
+
+        int JobId { get; set; }
     }
 }

@@ -1,8 +1,9 @@
+using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 {
-    public interface IAccountBudgetRepository : IRepository<ISAPIAccountBudget>
+    public interface IAccountBudgetRepository : IPeriodicValueRepository<ISAPIAccountBudget, AccountBudgetKey>
     {
     }
 }

@@ -1,8 +1,9 @@
+using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 {
-    public interface IJobRegisterRepository : IRepository<ISAPIJobRegister>
+    public interface IJobRegisterRepository : IPeriodicValueRepository<ISAPIJobRegister, JobRegisterKey>
     {
     }
 }

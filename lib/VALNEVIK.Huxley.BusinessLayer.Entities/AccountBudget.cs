@@ -4,6 +4,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class AccountBudget : EntityBase, ISAPIAccountBudget
     {
+        public int Year { get; set; }
+
+        public int AccountId { get; set; }
+
         public ISAPIAccountBudget Clone()
         {
             return CloneAs<ISAPIAccountBudget>();

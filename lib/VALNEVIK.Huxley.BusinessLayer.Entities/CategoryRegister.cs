@@ -4,6 +4,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class CategoryRegister : EntityBase, ISAPICategoryRegister
     {
+        public int Month { get; set; }
+
+        public int Year { get; set; }
+
+        public int AccountId { get; set; }
+
+        public int CategoryId { get; set; }
+
         public ISAPICategoryRegister Clone()
         {
             return CloneAs<ISAPICategoryRegister>();

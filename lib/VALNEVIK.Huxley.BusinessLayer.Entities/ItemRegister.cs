@@ -4,6 +4,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class ItemRegister : EntityBase, ISAPIItemRegister
     {
+        public int Month { get; set; }
+
+        public int Year { get; set; }
+
+        public int ItemId { get; set; }
+
         public ISAPIItemRegister Clone()
         {
             return CloneAs<ISAPIItemRegister>();

@@ -4,6 +4,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class JobBalance : EntityBase, ISAPIJobBalance
     {
+        public int AccountId { get; set; }
+
+        public int JobId { get; set; }
+
         public ISAPIJobBalance Clone()
         {
             return CloneAs<ISAPIJobBalance>();

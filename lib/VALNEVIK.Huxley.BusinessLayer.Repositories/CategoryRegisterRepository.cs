@@ -1,10 +1,18 @@
+using VALNEVIK.Huxley.API.Services.Entities;
+using System.Linq.Expressions;
+using System;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
-    public class CategoryRegisterRepository : RepositoryBase<CategoryRegister, ISAPICategoryRegister>, ICategoryRegisterRepository
+    public class CategoryRegisterRepository : PeriodicValueRepositoryBase<CategoryRegister, ISAPICategoryRegister, CategoryRegisterKey>, ICategoryRegisterRepository
     {
+        protected override Expression<Func<CategoryRegister, bool>> KeyFilter(CategoryRegisterKey key)
+        {
+            return e => e.CategoryId == key.CategoryId && e.AccountId == key.AccountId && e.Year == key.Year && e.Month == key.Month;
+        }
+
     }
 }
