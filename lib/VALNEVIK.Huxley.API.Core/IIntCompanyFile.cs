@@ -9,6 +9,10 @@ namespace VALNEVIK.Huxley.API.Core
     {
         IUnitOfWork GetNewDataSession(bool readOnly = false);
 
+        /// <summary>
+        /// True for a file kept by the cloud file service.
+        /// </summary>
+        bool IsOnlineFile { get; }
         IAccountingProperties AccountingProperties { get; }
 
         VALNEVIK.Huxley.API.Entities.IUser CurrentUser { get; }

@@ -49,7 +49,7 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         bool IsOnlineFile { get; }
 
-        ILicence Licence { get; }
+        VALNEVIK.Huxley.API.Security.Licensing.ICompanyFileLicence RefreshLicence();
 
         IUserEntitlements UserEntitlements { get; }
 
