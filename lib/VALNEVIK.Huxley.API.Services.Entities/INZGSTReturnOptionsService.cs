@@ -20,7 +20,7 @@ namespace VALNEVIK.Huxley.API.Services.Entities
 
         IEnumerable<IValidationResult> Validate(object entity, string propertyName);
 
-        IEnumerable<IBusinessRuleDescriptor> GetValidationRules(System.Type t);
+        IEnumerable<IBusinessRuleDescriptor> GetValidationRules(Type t);
 
         IEnumerable<IValidationResult> Validate(object entity, IEnumerable<string> propertyNames);
     }
