@@ -8,7 +8,8 @@ using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.API.Services.Entities
 {
-    public interface IIntDocumentService : IDocumentService, IIntBusinessObjectService<IDocument>
+    public interface IJobRegisterService : IBusinessObjectService<IJobRegister>
     {
+
     }
 }

@@ -1,0 +1,16 @@
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    public class JobBalance : EntityBase, ISAPIJobBalance
+    {
+        public int AccountId { get; set; }
+
+        public int JobId { get; set; }
+
+        public ISAPIJobBalance Clone()
+        {
+            return CloneAs<ISAPIJobBalance>();
+        }
+    }
+}
