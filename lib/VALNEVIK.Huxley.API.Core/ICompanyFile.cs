@@ -16,6 +16,8 @@ namespace VALNEVIK.Huxley.API.Core
 
         IProductProfile ProductProfile { get; }
 
+        VALNEVIK.Huxley.API.Services.Core.IDefaultAccountSettingsService DefaultAccountSettingsService { get; }
+
         /// <summary>
         /// The file's financial-year settings, read afresh on each call.
         /// </summary>

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities;
 
@@ -9,5 +10,9 @@ namespace VALNEVIK.Huxley.API.Services.Core
     public interface IDefaultAccountSettingsService : IService
     {
         IEnumerable<IDefaultAccountSetting> GetDefaultAccounts();
+
+        void UpdateOrInsertDefaultAccount(DefaultAccountSettingType defaultAccountSettingType, int? accointId);
+
+        void InitializeDefaultAccounts(IEnumerable<IDefaultAccountSetting> defaultAccounts);
     }
 }

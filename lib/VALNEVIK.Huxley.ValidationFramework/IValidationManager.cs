@@ -12,6 +12,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
     {
         IEnumerable<IBusinessRule> Rules { get; }
 
+        void AddBusinessRule(IBusinessRule rule);
+
         /// <summary>
         /// The type whose rules this manager runs.
         /// </summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.Services.API.Configuration;
 using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.Services.API.Validation;
 
@@ -22,6 +23,17 @@ namespace VALNEVIK.Huxley.ValidationFramework
             CompanyFile = companyFile;
         }
 
+        /// <summary>
+        /// A manager for objects that belong to no company file (settings of a file yet to be made), whose rules
+        /// take their values from the policy.
+        /// </summary>
+        public ValidationManager(ISAPIBRVPolicy policy)
+        {
+            Policy = policy;
+        }
+
+        public ISAPIBRVPolicy Policy { get; }
+
         public ICompanyFile CompanyFile { get; }
 
         public IEnumerable<IBusinessRule> Rules => _rules;
@@ -32,6 +44,11 @@ namespace VALNEVIK.Huxley.ValidationFramework
         /// Adds the rules, each with the parameters that the rule parameters give its type and name (when the rule
         /// carries none of its own).
         /// </summary>
+        public void AddBusinessRule(IBusinessRule rule)
+        {
+            AddBusinessRules(new[] { rule });
+        }
+
         public void AddBusinessRules(IEnumerable<IBusinessRule> rules)
         {
             foreach (var rule in rules)
