@@ -58,7 +58,6 @@ namespace VALNEVIK.Huxley.Services.API.Journal { }
 namespace VALNEVIK.Huxley.Services.API.Sales { }
 namespace VALNEVIK.Huxley.Services.API.Validation.ServiceStateValidators { }
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation { }
-namespace VALNEVIK.Huxley.Utilities.Context { }
 namespace VALNEVIK.Huxley.Services.Core.Data { }
 namespace VALNEVIK.Huxley.Services.API.ValueObjects { }
 namespace VALNEVIK.Huxley.Fluent { }

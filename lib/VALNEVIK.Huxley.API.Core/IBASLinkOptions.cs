@@ -1,8 +1,20 @@
-
 namespace VALNEVIK.Huxley.API.Core
 {
-    public interface IBASLinkOptions : IAggregateRoot
+    /// <summary>
+    /// The options a company file keeps for its business activity statements: GST-free rates and instalments.
+    /// </summary>
+    public interface IBASLinkOptions
     {
-        int Id { get; }
+        double GSTFreeSalesRate { get; set; }
+
+        double GSTFreePurchasesRate { get; set; }
+
+        decimal GSTInstalmentAmount { get; set; }
+
+        double PAYGInstalmentRate { get; set; }
+
+        decimal PAYGInstalmentAmount { get; set; }
+
+        decimal FBTInstalmentAmount { get; set; }
     }
 }

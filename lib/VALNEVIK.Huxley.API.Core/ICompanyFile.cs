@@ -30,5 +30,7 @@ namespace VALNEVIK.Huxley.API.Core
         /// The file's company details, null when none are stored.
         /// </summary>
         ICompany Company { get; }
+
+        IConnection Connection { get; }
     }
 }

@@ -1,8 +1,12 @@
+using System;
 
 namespace VALNEVIK.Huxley.API.Core
 {
-    public interface INZGSTReturnOptions : IAggregateRoot
+    /// <summary>
+    /// The options a company file keeps for its GST returns (New Zealand).
+    /// </summary>
+    public interface INZGSTReturnOptions
     {
-        int Id { get; }
+        DateTime? LastReportingDate { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
@@ -5,6 +6,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class BusinessEventLifeTimeEvent : EntityBase, ISAPIBusinessEventLifeTimeEvent
     {
+        public int BusinessEventId { get; set; }
+
+        public string Content { get; set; }
+
+        public string Type { get; set; }
+
+        public DateTime OccurredAt { get; set; }
+
         public ISAPIBusinessEventLifeTimeEvent Clone()
         {
             return CloneAs<ISAPIBusinessEventLifeTimeEvent>();

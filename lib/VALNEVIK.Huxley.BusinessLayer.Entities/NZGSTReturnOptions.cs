@@ -1,13 +1,13 @@
-using VALNEVIK.Huxley.API.Entities;
-using VALNEVIK.Huxley.Services.API.Entities;
+using System;
+using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
-    public class NZGSTReturnOptions : EntityBase, ISAPINZGSTReturnOptions
+    /// <summary>
+    /// The GST return options of a company file (one record).
+    /// </summary>
+    public class NZGSTReturnOptions : EntityBase, INZGSTReturnOptions
     {
-        public ISAPINZGSTReturnOptions Clone()
-        {
-            return CloneAs<ISAPINZGSTReturnOptions>();
-        }
+        public DateTime? LastReportingDate { get; set; }
     }
 }

@@ -13,5 +13,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     public interface ISAPIItemRegisterService : IIntItemRegisterService, ISAPIBusinessObjectService<IItemRegister>
     {
         IItemRegister GetOrCreateNewItem(IDataSession ds, int itemId, DateTime dateOccurred);
+
+        IEnumerable<IItemRegister> GetItemRegisterByItemId(IDataSession ds, int itemId);
     }
 }

@@ -1,4 +1,4 @@
-namespace VALNEVIK.Huxley.Utilities
+namespace VALNEVIK.Huxley.Utilities.Context
 {
     /// <summary>Helpers on record ids.</summary>
     public static class IdExtensions

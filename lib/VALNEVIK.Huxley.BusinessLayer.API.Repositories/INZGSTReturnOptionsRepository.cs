@@ -1,8 +1,0 @@
-using VALNEVIK.Huxley.Services.API.Entities;
-
-namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
-{
-    public interface INZGSTReturnOptionsRepository : IRepository<ISAPINZGSTReturnOptions>
-    {
-    }
-}

@@ -1,9 +1,0 @@
-using VALNEVIK.Huxley.API.Core;
-using VALNEVIK.Huxley.API.Entities;
-
-namespace VALNEVIK.Huxley.Services.API.Entities
-{
-    public interface ISAPIBASLinkOptions : IBASLinkOptions, ICloneable<ISAPIBASLinkOptions>
-    {
-    }
-}
