@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Accounting;
@@ -9,6 +10,7 @@ using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.Journal;
 using VALNEVIK.Huxley.Services.Journal;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.Journal
@@ -42,6 +44,11 @@ namespace Huxley.Services.Tests.Journal
 
         private IJournalTransaction Post(DateTime date, params (int? account, decimal amount, bool credit)[] lines)
         {
+            return Post(date, null, lines);
+        }
+
+        private IJournalTransaction Post(DateTime date, int? jobId, params (int? account, decimal amount, bool credit)[] lines)
+        {
             using var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork();
             var businessEvent = new BusinessEvent { EventId = "GJ" + Guid.NewGuid().ToString("N").Substring(0, 6), DateOccurred = date };
             uow.GetTable<BusinessEvent>().InsertOnSubmit(businessEvent);
@@ -55,6 +62,7 @@ namespace Huxley.Services.Tests.Journal
                 line.AccountId = account;
                 line.Amount.Value = amount;
                 line.IsCredit = credit;
+                line.JobId = jobId;
                 _service.AddLineIntoTransaction(transaction, line);
             }
             var inserted = _service.InsertTransaction(uow, transaction, false, null, false);
@@ -185,6 +193,33 @@ namespace Huxley.Services.Tests.Journal
             var transaction = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, new DateTime(year, month, day));
 
             Assert.Equal(previous, new PreviousFinancialYearHelper(_file.CompanyFile).IsInPreviousFinancialYear(transaction));
+        }
+
+        [Fact]
+        public void JobReferences_AreFoundAndCanBeRemoved()
+        {
+            Post(new DateTime(2026, 12, 1), 901, (NewAccount(), 5m, false), (NewAccount(), 5m, true));
+
+            Assert.Single(_service.GetJournalTransactionsByJobId(901));
+            using (var ds = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                Assert.True(_service.HasReferenceToJob(ds, 901));
+                _service.RemoveJobReferencedByJournalTransactions(ds, 901);
+                ds.SubmitChanges();
+            }
+            Assert.Empty(_service.GetJournalTransactionsByJobId(901));
+        }
+
+        [Fact]
+        public void ValidateReconcile_RefusesAnAncientDateAndWarnsOfAFutureOne()
+        {
+            var ex = Assert.Throws<HuxleyValidationException>(() => _service.ValidateReconcile(new DateTime(1700, 1, 1), out _));
+            Assert.Equal(ValidationCodes.InvalidReconciliationDate, Assert.Single(ex.Results).Code);
+
+            _service.ValidateReconcile(DateTime.Today.AddDays(1), out var results);
+            Assert.Equal(ValidationCodes.ReconcileDateIsInFuture, Assert.Single(results).Code);
+            _service.ValidateReconcile(DateTime.Today, out results);
+            Assert.Empty(results);
         }
     }
 }

@@ -101,12 +101,15 @@ namespace Huxley.Services.Tests
             Assert.Equal(3.33m, taxes[1].TaxBasisAmount.Value);
         }
 
-        [Fact]
-        public void ForLineTaxExclusive_TruncateCutsTheTotalBeforeAndTheTaxAfter()
+        [Theory]
+        [InlineData("RoundMoney", 3.335, 0.33)]
+        [InlineData("Truncate", 199.99, 19)]
+        [InlineData("RoundDownNearestDollar", 126, 13)]
+        public void ForLineTaxExclusive_TheCodesRoundingMethodRoundsTheTax(string rounding, decimal amount, decimal tax)
         {
-            var taxes = SpreadOverLines(Code(41, 10, rounding: "Truncate"), 199.99m);
+            var taxes = SpreadOverLines(Code(41, 10, rounding: rounding), amount);
 
-            Assert.Equal(19m, taxes[0].Amount.Value);
+            Assert.Equal(tax, taxes[0].Amount.Value);
         }
 
         [Fact]
@@ -145,6 +148,56 @@ namespace Huxley.Services.Tests
             var lines = new List<LineData> { new LineData(0, 0, 10m, 1m, null) };
 
             Assert.Throws<ArgumentException>(() => _service.CreateTaxTransactionForLineTaxExclusive(lines, 1, Date, true, Code(45, 10), null));
+        }
+
+        [Fact]
+        public void CreateTaxTransaction_ConsolidatedThresholdCodeTakesBothTaxesOutOfTheInclusivePrice()
+        {
+            var luxury = Code(50, 33, "ProportionalThreshold", type: TaxCodeType.Threshold);
+            luxury.Threshold = 57180m;
+            luxury.ThresholdRate = 10m;
+            var consolidated = Code(51, 0, "ConsolidatedThreshold", type: TaxCodeType.Consolidated);
+            consolidated.ChildrenCalculationCollection.Add(Code(52, 10));
+            consolidated.ChildrenCalculationCollection.Add(luxury);
+
+            var components = _service.CreateTaxTransaction(consolidated, Date, 80000m, false, true).Component.ToList();
+
+            Assert.Equal(new[] { 6793.99m, 5266.15m }, components.Select(c => decimal.Round(c.Amount.Value, 2)));
+            Assert.Equal(80000m, decimal.Round(components[0].TaxBasisAmount.Value + components.Sum(c => c.Amount.Value), 2));
+        }
+
+        [Fact]
+        public void CreateTaxTransaction_WithholdingCodeWithholdsFromThePaymentAtANegativeRate()
+        {
+            var withholding = Code(60, 46.5, type: TaxCodeType.Withholding);
+            withholding.PayedBehaviour = (int)TransactionType.Payed;
+
+            var component = Single(_service.CreateTaxTransaction(withholding, Date, 535m, false, false));
+
+            Assert.IsType<WithheldComponent>(component);
+            Assert.Equal(1000m, decimal.Round(component.TaxBasisAmount.Value, 2));
+            Assert.Equal(465m, decimal.Round(component.Amount.Value, 2));
+        }
+
+        [Fact]
+        public void CreateTaxTransaction_PostEventTaxIsAddedOnTopOfThePrice()
+        {
+            var postEvent = Code(70, 10, "PostEventProportional");
+            postEvent.CollectedBehaviour = (int)TransactionType.PostEvent;
+
+            var component = Single(_service.CreateTaxTransaction(postEvent, Date, 100m, false, true));
+
+            Assert.IsType<PostEventComponent>(component);
+            Assert.Equal((10m, 100m), (component.Amount.Value, component.TaxBasisAmount.Value));
+        }
+
+        [Fact]
+        public void CreateTaxTransaction_NoBehaviourOnTheSideMeansNoTax()
+        {
+            var salesOnly = Code(80, 10);
+            salesOnly.PayedBehaviour = (int)TransactionType.None;
+
+            Assert.Empty(_service.CreateTaxTransaction(salesOnly, Date, 100m, true, false).Component);
         }
     }
 }
