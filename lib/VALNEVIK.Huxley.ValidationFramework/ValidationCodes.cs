@@ -6,6 +6,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
     public enum ValidationCodes
     {
         Success = 0,
+        /// <summary>No code set: the check passed (the same value as Success).</summary>
+        NotSet = Success,
         ABNBranchIsInvalid,
         ABNNotValid,
         APIActivitySlipActivityTypeNotHourlyForTimesheetActivitySlip,
@@ -780,7 +782,6 @@ namespace VALNEVIK.Huxley.ValidationFramework
         NotFoundDeleteValidation,
         NotInventoriedItem,
         NotLinkedToEmployeeCategory,
-        NotSet,
         NullValueNotSupported,
         OneLayoutTypeExceedAllowedNumber,
         OnlyCanHaveOneLocalCharityTaxInOrder,
