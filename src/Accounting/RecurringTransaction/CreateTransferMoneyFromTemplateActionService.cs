@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;
