@@ -202,18 +202,14 @@ namespace VALNEVIK.Huxley.API.Compliance { }
 namespace VALNEVIK.Huxley.API.Dynamic.Repositories { }
 namespace VALNEVIK.Huxley.API.Entities.Query { }
 namespace VALNEVIK.Huxley.API.Entities.Search { }
-namespace VALNEVIK.Huxley.API.Entities.TimeBilling { }
 namespace VALNEVIK.Huxley.API.Repositories { }
 namespace VALNEVIK.Huxley.API.Repositories.OPF { }
 namespace VALNEVIK.Huxley.API.Services.Core.Validation { }
 namespace VALNEVIK.Huxley.API.Services.Exceptions { }
 namespace VALNEVIK.Huxley.API.Services.Help { }
 namespace VALNEVIK.Huxley.API.Services.Ledger { }
-namespace VALNEVIK.Huxley.API.Services.OrderQuote { }
 namespace VALNEVIK.Huxley.API.Services.People { }
-namespace VALNEVIK.Huxley.API.Services.TimeBilling { }
 namespace VALNEVIK.Huxley.BusinessLayer.Decorators { }
-namespace VALNEVIK.Huxley.BusinessLayer.Enum { }
 namespace VALNEVIK.Huxley.BusinessLayer.Exceptions { }
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Repositories { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEventTemplate { }
@@ -230,7 +226,6 @@ namespace VALNEVIK.Huxley.Services.API.Queries.BusinessEventTemplate { }
 namespace VALNEVIK.Huxley.Services.API.Queries.Common { }
 namespace VALNEVIK.Huxley.Services.API.Queries.PurchaseOrder { }
 namespace VALNEVIK.Huxley.Services.API.Queries.SaleOrder { }
-namespace VALNEVIK.Huxley.Services.API.TimeBilling { }
 namespace VALNEVIK.Huxley.Utilities.Diagnostics { }
 namespace VALNEVIK.Huxley.VersionIndependent.TypeSystem { }
 namespace VALNEVIK.Activation.Contract.API.Entities { }

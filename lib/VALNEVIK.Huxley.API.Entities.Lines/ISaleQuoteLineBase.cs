@@ -1,11 +1,15 @@
+using System;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.BusinessLayer.API;
 
 namespace VALNEVIK.Huxley.API.Entities.Lines
 {
     /// <summary>
-    /// A line of a sale quote.
+    /// A line of a SaleQuote.
     /// </summary>
-    public interface ISaleQuoteLineBase : IDomainObject
+    public interface ISaleQuoteLineBase : IOrderVoucherLineBase
     {
 
     }

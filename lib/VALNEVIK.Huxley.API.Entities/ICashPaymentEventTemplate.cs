@@ -1,16 +1,17 @@
+using System;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.Lines;
 
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
     /// A template that CashPaymentEvent transactions are made from.
     /// </summary>
-    public interface ICashPaymentEventTemplate : IAggregateRoot
+    public interface ICashPaymentEventTemplate : IBusinessEventTemplate
     {
-        int Id { get; }
-
-        string Name { get; set; }
-
         IMutableAmount Amount { get; }
+
+        IList<ICashPaymentEventLineTemplate> Lines { get; }
     }
 }

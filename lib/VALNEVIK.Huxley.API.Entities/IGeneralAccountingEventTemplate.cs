@@ -1,14 +1,15 @@
+using System;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.Lines;
 
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
     /// A template that GeneralAccountingEvent transactions are made from.
     /// </summary>
-    public interface IGeneralAccountingEventTemplate : IAggregateRoot
+    public interface IGeneralAccountingEventTemplate : IBusinessEventTemplate
     {
-        int Id { get; }
-
-        string Name { get; set; }
+        IList<IGeneralAccountingEventLineTemplate> Lines { get; }
     }
 }

@@ -1,17 +1,16 @@
 using System;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Enums;
 
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
     /// A purchase order.
     /// </summary>
-    public interface IPurchaseOrder : IAggregateRoot
+    public interface IPurchaseOrder : IOrderVoucher<IPurchaseOrderLineBase>
     {
-        int Id { get; }
-
-        IMutableAmount Amount { get; }
-
-        IMutableAmount EffectiveTaxAmount { get; }
+        int? SourceTemplateId { get; set; }
     }
 }

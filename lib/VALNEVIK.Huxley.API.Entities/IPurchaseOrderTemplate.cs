@@ -1,16 +1,17 @@
+using System;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.Lines;
 
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
     /// A template that PurchaseOrder transactions are made from.
     /// </summary>
-    public interface IPurchaseOrderTemplate : IAggregateRoot
+    public interface IPurchaseOrderTemplate : IBusinessEventTemplate
     {
-        int Id { get; }
-
-        string Name { get; set; }
-
         IMutableAmount Amount { get; }
+
+        IList<IPurchaseOrderLineTemplateBase> Lines { get; }
     }
 }

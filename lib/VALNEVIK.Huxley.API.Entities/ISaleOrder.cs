@@ -1,17 +1,16 @@
 using System;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Enums;
 
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
     /// A sale order.
     /// </summary>
-    public interface ISaleOrder : IAggregateRoot
+    public interface ISaleOrder : IOrderVoucher<ISaleOrderLineBase>
     {
-        int Id { get; }
-
-        IMutableAmount Amount { get; }
-
-        IMutableAmount EffectiveTaxAmount { get; }
+        int? SourceTemplateId { get; set; }
     }
 }

@@ -1,17 +1,26 @@
 using System;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Enums;
 
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
     /// A sale quote.
     /// </summary>
-    public interface ISaleQuote : IAggregateRoot
+    public interface ISaleQuote : IVoucher<ISaleQuoteLineBase>
     {
-        int Id { get; }
+        int? CardId { get; set; }
+
+        string EventId { get; set; }
+
+        DateTime DateOccurred { get; set; }
 
         IMutableAmount Amount { get; }
 
         IMutableAmount EffectiveTaxAmount { get; }
+
+        int? SourceTemplateId { get; set; }
     }
 }

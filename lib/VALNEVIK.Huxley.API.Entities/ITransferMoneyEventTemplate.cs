@@ -1,16 +1,15 @@
+using System;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.Lines;
 
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
     /// A template that TransferMoney transactions are made from.
     /// </summary>
-    public interface ITransferMoneyEventTemplate : IAggregateRoot
+    public interface ITransferMoneyEventTemplate : IBusinessEventTemplate
     {
-        int Id { get; }
-
-        string Name { get; set; }
-
         decimal Amount { get; set; }
     }
 }

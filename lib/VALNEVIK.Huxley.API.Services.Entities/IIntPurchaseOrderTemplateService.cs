@@ -1,10 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Entities.Query;
+using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.API.Services.OrderQuote;
+using VALNEVIK.Huxley.BusinessLayer.API;
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.BusinessLayer.Queries;
+using VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEventTemplate;
+using VALNEVIK.Huxley.ServiceModel;
+using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.Services.API.OrderQuotes;
+using VALNEVIK.Huxley.Services.API.Queries.BusinessEventTemplate;
+using VALNEVIK.Huxley.Services.API.Templates;
+using VALNEVIK.Huxley.Services.API.Validation;
+using VALNEVIK.Huxley.Services.Core;
+using VALNEVIK.Huxley.Services.Tax;
+using VALNEVIK.Huxley.Utilities;
 
 namespace VALNEVIK.Huxley.API.Services.Entities
 {
     /// <summary>
-    /// The published side of the PurchaseOrder template service.
+    /// The published side of the PurchaseOrderTemplate service.
     /// </summary>
     public interface IIntPurchaseOrderTemplateService : IPurchaseOrderTemplateService, IIntBusinessObjectService<IPurchaseOrderTemplate>
     {

@@ -1,12 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.API.Services.EventTemplates;
+using VALNEVIK.Huxley.BusinessLayer.API;
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEventTemplate;
+using VALNEVIK.Huxley.ServiceModel;
+using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.Services.API.Events;
+using VALNEVIK.Huxley.Services.API.Templates;
+using VALNEVIK.Huxley.Services.Accounting.Core;
 
 namespace VALNEVIK.Huxley.API.Services.EventTemplates
 {
     /// <summary>
-    /// The CashPaymentEvent templates of a company file.
+    /// The CashPaymentEventTemplate service.
     /// </summary>
-    public interface ICashPaymentEventTemplateService : IBusinessObjectService<ICashPaymentEventTemplate>
+    public interface ICashPaymentEventTemplateService : IEventTemplateService<ICashPaymentEventTemplate, ICashPaymentEvent>
     {
+        ICashPaymentEventLineTemplate GetNewLine();
+
+        ICashPaymentEventFinanceChargeLineTemplate GetNewFinanceChargeLine();
     }
 }

@@ -33,5 +33,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         void Update(IUnitOfWork uow, T item);
 
         void Delete(IUnitOfWork uow, T item);
+
+        IEnumerable<T> GetItems(IDataSession ds, IExecutableQuery<T> query);
+
+        int GetItemCount(IDataSession ds, IExecutableQuery<T> query);
+
+        bool HasAnyItems(IDataSession ds, IExecutableQuery<T> query);
     }
 }

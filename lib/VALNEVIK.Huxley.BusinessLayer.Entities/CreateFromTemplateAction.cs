@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// An action that creates a transaction from a template, or prompts the user to; the kinds derive from it.
     /// </summary>
-    public class CreateFromTemplateAction : ActionBase, ISAPICreateFromTemplateAction
+    public class CreateFromTemplateAction : Action, ISAPICreateFromTemplateAction
     {
         public int TemplateId { get; set; }
 
@@ -22,12 +22,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public string CustomNumber { get; set; }
 
         /// <summary>
-        /// The links of the schedules that run this action.
-        /// </summary>
-        [ForeignKey(nameof(Entities.ScheduleAction.ActionId))]
-        public List<ScheduleAction> ScheduleAction { get; set; } = new List<ScheduleAction>();
-
-        /// <summary>
         /// The kind of transaction that the action makes.
         /// </summary>
         [NotMapped]
@@ -36,13 +30,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         ISAPICreateFromTemplateAction ICloneable<ISAPICreateFromTemplateAction>.Clone()
         {
             return CloneAs<ISAPICreateFromTemplateAction>();
-        }
-
-        public override EntityBase Duplicate()
-        {
-            var copy = (CreateFromTemplateAction)base.Duplicate();
-            copy.ScheduleAction = new List<ScheduleAction>();
-            return copy;
         }
     }
 }

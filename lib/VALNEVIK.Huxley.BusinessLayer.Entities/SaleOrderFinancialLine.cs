@@ -17,5 +17,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public ITaxTransaction TaxTransaction { get; set; }
 
         public bool IsTaxBasePrice { get; set; }
+
+        public string Description { get; set; }
     }
 }

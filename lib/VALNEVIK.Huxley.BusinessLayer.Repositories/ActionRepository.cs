@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
     /// <summary>
     /// The actions of every kind.
     /// </summary>
-    public class ActionRepository : RepositoryBase<ActionBase, ISAPIAction>
+    public class ActionRepository : RepositoryBase<Action, ISAPIAction>
     {
     }
 }

@@ -13,7 +13,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
     /// A repository over one table: TEntity is the mapped class, TINT the service-side interface that the
     /// services work with.
     /// </summary>
-    public class RepositoryBase<TEntity, TINT> : IRepository<TINT>
+    public class RepositoryBase<TEntity, TINT> : IQueryableRepository<TINT>
         where TEntity : EntityBase, TINT, new()
         where TINT : class
     {
@@ -31,6 +31,21 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public virtual TINT GetDuplicateItem(TINT item)
         {
             return (TINT)(object)((TEntity)item).Duplicate();
+        }
+
+        public IEnumerable<TINT> GetItems(IDataSession ds, IExecutableQuery<TINT> query)
+        {
+            return query.Execute(ds, Table(ds).AsEnumerable().Cast<TINT>());
+        }
+
+        public int GetItemCount(IDataSession ds, IExecutableQuery<TINT> query)
+        {
+            return GetItems(ds, query).Count();
+        }
+
+        public bool HasAnyItems(IDataSession ds, IExecutableQuery<TINT> query)
+        {
+            return GetItems(ds, query).Any();
         }
 
         public IQueryable<TINT> GetAllItemsE(IUnitOfWork uow)

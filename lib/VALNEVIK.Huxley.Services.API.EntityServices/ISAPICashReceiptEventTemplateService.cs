@@ -1,13 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Services;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.API.Services.EventTemplates;
+using VALNEVIK.Huxley.BusinessLayer.API;
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEventTemplate;
+using VALNEVIK.Huxley.ServiceModel;
 using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.Services.API.Events;
+using VALNEVIK.Huxley.Services.API.Queries.BusinessEventTemplate;
+using VALNEVIK.Huxley.Services.API.Templates;
+using VALNEVIK.Huxley.Services.Accounting.Core;
+using VALNEVIK.Huxley.API.Services.EventTemplates;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
     /// <summary>
-    /// The service side of the CashReceiptEvent template service.
+    /// The service side of the CashReceiptEventTemplate service.
     /// </summary>
-    public interface ISAPICashReceiptEventTemplateService : ICashReceiptEventTemplateService, ISAPIBusinessObjectService<ICashReceiptEventTemplate>
+    public interface ISAPICashReceiptEventTemplateService : IIntCashReceiptEventTemplateService, ISAPIEventTemplateService<ICashReceiptEventTemplate, ICashReceiptEvent>
     {
+        void Save2Template(IDataSession ds, ISAPICashReceiptEvent actualEvent);
+
+        IEnumerable<ISAPICashReceiptEventTemplate> GetCashReceiptEventTemplatesByAccount(IDataSession dataSession, int accountId);
+
+        IEnumerable<ISAPICashReceiptEventTemplate> GetGroupWithUndepositedFundsTemplates(IDataSession dataSession);
+
+        IEnumerable<ISAPICashReceiptEventTemplate> GetCashReceiptEventTemplatesByPaymentMethodId(IDataSession dataSession, int paymentMethodId);
+
+        void RemoveJobReferencedByEvents(IDataSession ds, int jobId);
+
+        bool HasEventsReferenceCategoryId(IDataSession ds, int categoryId);
+
+        bool HasReferenceAccountId(IDataSession ds, int accountId);
+
+        bool HasReferenceJobId(IDataSession ds, int jobId);
+
+        bool HasReferenceCardId(IDataSession ds, int cardId);
+
+        bool HasReferenceTaxCodeId(IDataSession ds, int taxCodeId);
+
+        void RemoveCategoryReferencedByEvents(IDataSession ds, int categoryId);
+
+        ICashReceiptEventTemplate UpdateItem(IDataSession ds, ICashReceiptEventTemplate template);
     }
 }

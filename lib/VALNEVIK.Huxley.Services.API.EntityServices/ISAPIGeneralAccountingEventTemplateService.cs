@@ -1,13 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.API.Services.EventTemplates;
+using VALNEVIK.Huxley.BusinessLayer.API;
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEventTemplate;
+using VALNEVIK.Huxley.ServiceModel;
 using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.Services.API.Events;
+using VALNEVIK.Huxley.Services.API.Queries.BusinessEventTemplate;
+using VALNEVIK.Huxley.Services.API.Templates;
+using VALNEVIK.Huxley.Services.API.Validation;
+using VALNEVIK.Huxley.Services.Accounting.Core;
+using VALNEVIK.Huxley.API.Services.EventTemplates;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
     /// <summary>
-    /// The service side of the GeneralAccountingEvent template service.
+    /// The service side of the GeneralAccountingEventTemplate service.
     /// </summary>
-    public interface ISAPIGeneralAccountingEventTemplateService : IGeneralAccountingEventTemplateService, ISAPIBusinessObjectService<IGeneralAccountingEventTemplate>
+    public interface ISAPIGeneralAccountingEventTemplateService : IIntGeneralAccountingEventTemplateService, ISAPIEventTemplateService<IGeneralAccountingEventTemplate, IGeneralAccountingEvent>
     {
+        void Save2Template( IDataSession ds, ISAPIGeneralAccountingEvent actualEvent);
+
+        void RemoveJobReferencedByEvents(IDataSession ds, int jobId);
+
+        bool HasEventsReferenceCategoryId(IDataSession ds, int categoryId);
+
+        bool HasReferenceAccountId(IDataSession ds, int accountId);
+
+        bool HasReferenceJobId(IDataSession ds, int jobId);
+
+        bool HasReferenceTaxCodeId(IDataSession ds, int taxCodeId);
+
+        void RemoveCategoryReferencedByEvents(IDataSession ds, int categoryId);
     }
 }

@@ -1,8 +1,12 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.OrderQuotes
 {
-    public interface ISAPISaleOrder : IAggregateRoot
+    /// <summary>
+    /// The service side of a SaleOrder.
+    /// </summary>
+    public interface ISAPISaleOrder : ISaleOrder, ICloneable<ISAPISaleOrder>
     {
     }
 }

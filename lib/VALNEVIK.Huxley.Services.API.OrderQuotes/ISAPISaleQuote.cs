@@ -1,8 +1,12 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.OrderQuotes
 {
-    public interface ISAPISaleQuote : IAggregateRoot
+    /// <summary>
+    /// The service side of a SaleQuote.
+    /// </summary>
+    public interface ISAPISaleQuote : ISaleQuote, ICloneable<ISAPISaleQuote>
     {
     }
 }

@@ -16,7 +16,6 @@ using System.Linq;
 
 using System;
 
-using VALNEVIK.Huxley.BusinessLayer.Enum;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.API.Entities.Search;
 using VALNEVIK.Huxley.BusinessLayer.Core;

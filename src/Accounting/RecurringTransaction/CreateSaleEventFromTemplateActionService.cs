@@ -15,7 +15,6 @@ using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
 using VALNEVIK.Huxley.Services.API.Entities;
 using System.Linq;
 
-using VALNEVIK.Huxley.BusinessLayer.Enum;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Utilities;

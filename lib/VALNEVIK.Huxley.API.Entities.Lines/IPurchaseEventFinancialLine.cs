@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.API.Entities.Lines
+{
+    /// <summary>
+    /// PurchaseEventFinancialLine.
+    /// </summary>
+    public interface IPurchaseEventFinancialLine
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.BusinessLayer.API;
+
+namespace VALNEVIK.Huxley.API.Entities.Lines
+{
+    /// <summary>
+    /// A header line of a PurchaseQuote.
+    /// </summary>
+    public interface IPurchaseQuoteHeaderLine : IPurchaseQuoteLineBase
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.API.Entities.Lines
+{
+    /// <summary>
+    /// SaleEventFinancialLine.
+    /// </summary>
+    public interface ISaleEventFinancialLine
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.BusinessLayer.API;
+
+namespace VALNEVIK.Huxley.API.Entities.Lines
+{
+    /// <summary>
+    /// A line of a SaleQuote template with an amount, an account and a tax code.
+    /// </summary>
+    public interface ISaleQuoteFinancialLineTemplate : ISaleQuoteLineTemplateBase, IFinanceTaxCodeLine
+    {
+        int? AccountId { get; set; }
+
+        int? JobId { get; set; }
+
+        IMutableAmount Amount { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.API.Entities.TimeBilling
+{
+    /// <summary>
+    /// ActivitySlipTransaction.
+    /// </summary>
+    public interface IActivitySlipTransaction
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.BusinessLayer.API;
+
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>
+    /// A line of a CashReceiptEvent template.
+    /// </summary>
+    public interface ICashReceiptEventLineTemplate : IDomainObject, IFinanceTaxCodeLine
+    {
+        int? AccountId { get; set; }
+
+        int? JobId { get; set; }
+
+        string Description { get; set; }
+
+        IMutableAmount Amount { get; }
+    }
+}

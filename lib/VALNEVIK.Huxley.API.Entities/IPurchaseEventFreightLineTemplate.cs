@@ -1,0 +1,20 @@
+using System;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.BusinessLayer.API;
+
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>
+    /// A freight line of a PurchaseEvent template.
+    /// </summary>
+    public interface IPurchaseEventFreightLineTemplate : IPurchaseEventLineTemplate, IFinanceTaxCodeLine
+    {
+        int? AccountId { get; set; }
+
+        int? JobId { get; set; }
+
+        IMutableAmount Amount { get; }
+    }
+}

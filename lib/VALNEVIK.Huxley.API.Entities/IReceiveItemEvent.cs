@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>
+    /// ReceiveItemEvent.
+    /// </summary>
+    public interface IReceiveItemEvent
+    {
+    }
+}

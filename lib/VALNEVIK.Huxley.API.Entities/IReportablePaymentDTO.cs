@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>
+    /// ReportablePaymentDTO.
+    /// </summary>
+    public interface IReportablePaymentDTO
+    {
+    }
+}

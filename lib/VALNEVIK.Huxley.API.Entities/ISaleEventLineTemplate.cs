@@ -1,0 +1,16 @@
+using System;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.BusinessLayer.API;
+
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>
+    /// A line of a SaleEvent template.
+    /// </summary>
+    public interface ISaleEventLineTemplate : IDomainObject
+    {
+        string Description { get; set; }
+    }
+}

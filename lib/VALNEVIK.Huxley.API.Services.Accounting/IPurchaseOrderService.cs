@@ -1,0 +1,107 @@
+using Microsoft.EntityFrameworkCore;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Compliance;
+using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.API.Services.OrderQuote;
+using VALNEVIK.Huxley.API.Services.RecurringTransaction;
+using VALNEVIK.Huxley.BusinessLayer.API;
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Utilities;
+using VALNEVIK.Huxley.BusinessLayer.Queries.PurchaseOrder;
+using VALNEVIK.Huxley.BusinessLayer.Utilities;
+using VALNEVIK.Huxley.Core;
+using VALNEVIK.Huxley.DataAccessLayer.Data;
+using VALNEVIK.Huxley.ServiceModel;
+using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
+using VALNEVIK.Huxley.Services.API.Events;
+using VALNEVIK.Huxley.Services.API.OrderQuotes;
+using VALNEVIK.Huxley.Services.API.Queries.PurchaseOrder;
+using VALNEVIK.Huxley.Services.API.Templates;
+using VALNEVIK.Huxley.Services.API.Validation;
+using VALNEVIK.Huxley.Services.Accounting.Core;
+using VALNEVIK.Huxley.Services.Accounting.Helpers;
+using VALNEVIK.Huxley.Utilities;
+using VALNEVIK.Huxley.Utilities.Context;
+using VALNEVIK.Huxley.ValidationFramework;
+
+namespace VALNEVIK.Huxley.API.Services.Accounting
+{
+    /// <summary>
+    /// The PurchaseOrder service.
+    /// </summary>
+    public interface IPurchaseOrderService : IBusinessObjectService<IPurchaseOrder>
+    {
+        IPurchaseOrderLine GetNewLine();
+
+        IPurchaseOrderItemLine GetNewItemLine();
+
+        IPurchaseOrderFinancialLine GetNewFinancialLine();
+
+        IPurchaseOrderFreightLine GetNewFreightLine();
+
+        IPurchaseOrderMiscellaneousLine GetNewMiscellaneousLine();
+
+        IPurchaseOrderProfessionalLine GetNewProfessionalLine();
+
+        IPurchaseOrderSubTotalLine GetNewSubTotalLine();
+
+        IPurchaseOrderHeaderLine GetNewHeaderLine();
+
+        IPurchaseOrderAdjustmentLine GetNewAdjustmentLine();
+
+        string GetNextEventId();
+
+        string GetNextMiscEventId();
+
+        IPurchaseOrderTemplate CreateTemplateFromEvent(IPurchaseOrder actualEvent);
+
+        IPurchaseOrder GetPurchaseOrder(IPurchaseQuote source);
+
+        IPurchaseOrder GetPurchaseOrder(IEnumerable<int> itemIds);
+
+        IPurchaseOrder GetPurchaseOrder(ISaleQuote source);
+
+        IPurchaseOrder GetPurchaseOrder(ISaleOrder source);
+
+        IEnumerable<IPurchaseOrder> GetPurchaseOrders(int? cardId, DateTime from, DateTime to);
+
+        IPurchaseOrder GetPurchaseOrdersByBackOrderPurchaseEventId(int purchaseEventId);
+
+        bool IsPurchaseOrderItemLayout(int purchaseEventId);
+
+        IPurchaseOrder GetReversal(IPurchaseOrder originalEvent);
+
+        IPurchaseOrder GetDuplicatePOWithoutRI(IPurchaseOrder purchaseOrder);
+
+        IPurchaseOrder SetTax(IPurchaseOrder purchaseOrder, int lineIndex, ITaxCode taxCode);
+
+        IPurchaseOrder SetTax(IPurchaseOrder purchaseOrder, int lineIndex, ITaxCode taxCode, decimal taxInclusiveAmount);
+
+        IPurchaseOrder SetTaxLocally(IPurchaseOrder purchaseOrder, int lineIndex, ITaxCode taxCode, IDictionary<int, ITaxCode> taxCodeMetaData);
+
+        IPurchaseOrder SetTaxLocally(IPurchaseOrder purchaseOrder, int lineIndex, ITaxCode taxCode, decimal taxInclusiveAmount, IDictionary<int, ITaxCode> taxCodeMetaData);
+
+        void UpdateDocumentAction(IEnumerable<int> ids, DocumentAction documentActionPerformed);
+
+        void ReverseAndCreateNewReceiveItemEvent(IPurchaseOrder purchaseOrderEvent);
+
+        void UpdateReportableStatus(IEnumerable<IReportablePaymentDTO> reportablePayments);
+    }
+}

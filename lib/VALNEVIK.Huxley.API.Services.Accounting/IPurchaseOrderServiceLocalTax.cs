@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.API.Services.Accounting
+{
+    /// <summary>
+    /// PurchaseOrderServiceLocalTax.
+    /// </summary>
+    public interface IPurchaseOrderServiceLocalTax
+    {
+    }
+}

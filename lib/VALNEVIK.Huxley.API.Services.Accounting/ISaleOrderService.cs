@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Entities.TimeBilling;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.API.Services.RecurringTransaction;
+using VALNEVIK.Huxley.API.Services.TimeBilling;
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Exceptions;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Utilities;
+using VALNEVIK.Huxley.BusinessLayer.Queries.SaleOrder;
+using VALNEVIK.Huxley.BusinessLayer.Utilities;
+using VALNEVIK.Huxley.DataAccessLayer.Data;
+using VALNEVIK.Huxley.ServiceModel;
+using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
+using VALNEVIK.Huxley.Services.API.Events;
+using VALNEVIK.Huxley.Services.API.OrderQuotes;
+using VALNEVIK.Huxley.Services.API.Queries.SaleOrder;
+using VALNEVIK.Huxley.Services.API.TimeBilling;
+using VALNEVIK.Huxley.Services.API.Validation;
+using VALNEVIK.Huxley.Services.Accounting.Core;
+using VALNEVIK.Huxley.Utilities;
+using VALNEVIK.Huxley.ValidationFramework;
+using VALNEVIK.Huxley.VersionIndependent.TypeSystem;
+using VALNEVIK.Huxley.VersionIndependent.Utilities;
+using VALNEVIK.Huxley.VersionIndependent.Utilities.Reflection;
+
+namespace VALNEVIK.Huxley.API.Services.Accounting
+{
+    /// <summary>
+    /// The SaleOrder service.
+    /// </summary>
+    public interface ISaleOrderService : IBusinessObjectService<ISaleOrder>
+    {
+        ISaleOrderLine GetNewLine();
+
+        ISaleOrderItemLine GetNewItemLine();
+
+        ISaleOrderFreightLine GetNewFreightLine();
+
+        ISaleOrderSubTotalLine GetNewSubTotalLine();
+
+        ISaleOrderHeaderLine GetNewHeaderLine();
+
+        ISaleOrderTimeBillingLine GetNewTimeBillingLine();
+
+        ISaleOrderAdjustmentLine GetNewAdjustmentLine();
+
+        ISaleOrderMiscellaneousLine GetNewMiscellaneousLine();
+
+        ISaleOrderProfessionalLine GetNewProfessionalLine();
+
+        string GetNextEventId();
+
+        string GetNextMiscEventId();
+
+        ISaleOrder GetSaleOrder(ISaleQuote sourceQuote);
+
+        IEnumerable<ISaleOrder> GetSaleOrders(int? cardId, DateTime @from, DateTime to);
+
+        ISaleOrder GetSaleOrdersByBackOrderSaleEventId(int saleEventId);
+
+        ISaleOrder SetTaxLocally( ISaleOrder saleOrder, int lineIndex, ITaxCode taxCode, IDictionary<int, ITaxCode> taxCodeMetaData);
+
+        ISaleOrder SetTaxLocally( ISaleOrder saleOrder, int lineIndex, ITaxCode taxCode, decimal taxInclusiveAmount, IDictionary<int, ITaxCode> taxCodeMetaData);
+
+        ISaleOrder SetTax(ISaleOrder saleOrder, int lineIndex, ITaxCode taxCode);
+
+        ISaleOrder SetTax(ISaleOrder saleOrder, int lineIndex, ITaxCode taxCode, decimal taxInclusiveAmount);
+
+        ISaleOrder SetTaxBasePriceLocally( ISaleOrder saleOrder, int lineIndex, ITaxCode taxCode, decimal taxBasisAmount, IDictionary<int, ITaxCode> taxCodeMetaData);
+
+        ISaleOrder SetTaxBasePrice( ISaleOrder saleOrder, int lineIndex, ITaxCode taxCode, decimal taxBasisAmount);
+
+        void UpdateDocumentAction(IEnumerable<int> ids, DocumentAction documentActionPerformed);
+
+        IEnumerable<ISaleOrder> InsertItemsWithActivitySlipTransactions( IEnumerable<ISaleOrder> items, IEnumerable<IActivitySlipTransaction> slipTransactions, out IEnumerable<IValidationResult> validationResults);
+
+        IEnumerable<ISaleOrder> InsertItemsWithActivitySlipTransactions( IEnumerable<ISaleOrder> items, IEnumerable<IActivitySlipTransaction> slipTransactions);
+    }
+}

@@ -1,0 +1,15 @@
+using VALNEVIK.Huxley.BusinessLayer.Queries;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEventTemplate
+{
+    /// <summary>
+    /// The records with the account (on the record or one of its lines).
+    /// </summary>
+    public class CashPaymentEventTemplateAccountIdCriterion : PropertyCriterion
+    {
+        public CashPaymentEventTemplateAccountIdCriterion(int accountId)
+            : base("AccountId", accountId, true)
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using VALNEVIK.Huxley.BusinessLayer.Queries;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEventTemplate
+{
+    /// <summary>
+    /// The records with the card.
+    /// </summary>
+    public class CashPaymentTemplateCardIdCriterion : PropertyCriterion
+    {
+        public CashPaymentTemplateCardIdCriterion(int cardId)
+            : base("CardId", cardId, false)
+        {
+        }
+    }
+}

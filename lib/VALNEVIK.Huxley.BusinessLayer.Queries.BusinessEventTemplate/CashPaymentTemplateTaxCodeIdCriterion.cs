@@ -1,0 +1,15 @@
+using VALNEVIK.Huxley.BusinessLayer.Queries;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEventTemplate
+{
+    /// <summary>
+    /// The records with the taxcode (on the record or one of its lines).
+    /// </summary>
+    public class CashPaymentTemplateTaxCodeIdCriterion : PropertyCriterion
+    {
+        public CashPaymentTemplateTaxCodeIdCriterion(int taxCodeId)
+            : base("TaxCodeId", taxCodeId, true)
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using VALNEVIK.Huxley.BusinessLayer.Queries;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEventTemplate
+{
+    /// <summary>
+    /// The records with the shippingmethod.
+    /// </summary>
+    public class PurchaseEventTemplateShippingMethodIdCriterion : PropertyCriterion
+    {
+        public PurchaseEventTemplateShippingMethodIdCriterion(int shippingMethodId)
+            : base("ShippingMethodId", shippingMethodId, false)
+        {
+        }
+    }
+}

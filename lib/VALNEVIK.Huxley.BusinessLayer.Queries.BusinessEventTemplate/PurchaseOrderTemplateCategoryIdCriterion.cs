@@ -1,0 +1,15 @@
+using VALNEVIK.Huxley.BusinessLayer.Queries;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEventTemplate
+{
+    /// <summary>
+    /// The records with the category.
+    /// </summary>
+    public class PurchaseOrderTemplateCategoryIdCriterion : PropertyCriterion
+    {
+        public PurchaseOrderTemplateCategoryIdCriterion(int categoryId)
+            : base("CategoryId", categoryId, false)
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using VALNEVIK.Huxley.BusinessLayer.Queries;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEventTemplate
+{
+    /// <summary>
+    /// The records with the referralsource.
+    /// </summary>
+    public class SaleOrderTemplateReferralSourceIdCriterion : PropertyCriterion
+    {
+        public SaleOrderTemplateReferralSourceIdCriterion(int referralSourceId)
+            : base("ReferralSourceId", referralSourceId, false)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.Services.API.Entities
+{
+    /// <summary>
+    /// SAPISaleLineProjection.
+    /// </summary>
+    public interface ISAPISaleLineProjection
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.Services.API.EntityServices
+{
+    /// <summary>
+    /// SAPIActivitySlipTransactionService.
+    /// </summary>
+    public interface ISAPIActivitySlipTransactionService
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.Services.API.EntityServices
+{
+    /// <summary>
+    /// SAPIReceiveItemEventService.
+    /// </summary>
+    public interface ISAPIReceiveItemEventService
+    {
+    }
+}

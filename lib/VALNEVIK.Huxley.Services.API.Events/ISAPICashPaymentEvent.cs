@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.Services.API.Events
+{
+    /// <summary>
+    /// SAPICashPaymentEvent.
+    /// </summary>
+    public interface ISAPICashPaymentEvent
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.Services.API.Events
+{
+    /// <summary>
+    /// SAPICashReceiptEvent.
+    /// </summary>
+    public interface ISAPICashReceiptEvent
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.Services.API.Events
+{
+    /// <summary>
+    /// SAPIGeneralAccountingEvent.
+    /// </summary>
+    public interface ISAPIGeneralAccountingEvent
+    {
+    }
+}

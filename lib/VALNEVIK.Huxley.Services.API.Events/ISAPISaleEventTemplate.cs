@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+
+namespace VALNEVIK.Huxley.Services.API.Events
+{
+    /// <summary>
+    /// The service side of SaleEventTemplate.
+    /// </summary>
+    public interface ISAPISaleEventTemplate : ISaleEventTemplate, ICloneable<ISAPISaleEventTemplate>
+    {
+    }
+}

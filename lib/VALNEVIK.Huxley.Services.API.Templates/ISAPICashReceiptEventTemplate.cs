@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+
+namespace VALNEVIK.Huxley.Services.API.Templates
+{
+    /// <summary>
+    /// The service side of CashReceiptEventTemplate.
+    /// </summary>
+    public interface ISAPICashReceiptEventTemplate : ICashReceiptEventTemplate, ICloneable<ISAPICashReceiptEventTemplate>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+
+namespace VALNEVIK.Huxley.Services.API.Templates
+{
+    /// <summary>
+    /// The service side of GeneralAccountingEventTemplate.
+    /// </summary>
+    public interface ISAPIGeneralAccountingEventTemplate : IGeneralAccountingEventTemplate, ICloneable<ISAPIGeneralAccountingEventTemplate>
+    {
+    }
+}
