@@ -79,6 +79,8 @@ namespace VALNEVIK.Huxley.VersionIndependent.Utilities.ErrorManagement { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.Logging { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.SQL { }
 namespace VALNEVIK.Huxley.Services.Core.DatabaseKey { }
+namespace VALNEVIK.Huxley.Services.API.EventManagement { }
+namespace VALNEVIK.Huxley.Services.EntityServices { }
 namespace VALNEVIK.CoreServices.SDK { }
 namespace VALNEVIK.CoreServices.SDK.Enums { }
 namespace VALNEVIK.CoreServices.SDK.Exceptions { }
@@ -255,3 +257,8 @@ namespace VALNEVIK.Huxley.Services.ReportBuilder { }
 namespace VALNEVIK.Huxley.Utilities.Authorization { }
 namespace VALNEVIK.Huxley.VersionIndependent.Utilities.Reflection { }
 namespace VALNEVIK.CompanyFileSchema { }
+namespace VALNEVIK.Activation.API.Batch { }
+namespace VALNEVIK.Huxley.BusinessLayer.Helpers.FileHelper { }
+namespace VALNEVIK.Huxley.Utilities.Threading { }
+namespace VALNEVIK.Huxley.Services.Core.Properties { }
+namespace VALNEVIK.Huxley.API.System { }

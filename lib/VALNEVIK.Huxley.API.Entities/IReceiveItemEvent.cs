@@ -1,9 +1,9 @@
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
-    /// ReceiveItemEvent.
+    /// The business event that receives ordered items.
     /// </summary>
-    public interface IReceiveItemEvent
+    public interface IReceiveItemEvent : IBusinessEventBase
     {
     }
 }

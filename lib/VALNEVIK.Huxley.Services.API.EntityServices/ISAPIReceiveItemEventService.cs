@@ -1,9 +1,11 @@
+using VALNEVIK.Huxley.API.Services.Accounting;
+
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
     /// <summary>
-    /// SAPIReceiveItemEventService.
+    /// The service side of the events that receives ordered items.
     /// </summary>
-    public interface ISAPIReceiveItemEventService
+    public interface ISAPIReceiveItemEventService : IReceiveItemEventService
     {
     }
 }

@@ -46,7 +46,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     /// </summary>
     public interface ISAPISaleQuoteTemplateService : IIntSaleQuoteTemplateService, ISAPIBusinessObjectService<ISaleQuoteTemplate>
     {
-        void Save2Template(IDataSession ds, Services.API.OrderQuotes.ISAPISaleQuote saleQuote);
+        void Save2Template(IDataSession ds, VALNEVIK.Huxley.Services.API.OrderQuotes.ISAPISaleQuote saleQuote);
 
         IEnumerable<ISAPISaleQuoteTemplate> GetSaleQuoteTemplatesByCard(IDataSession dataSession, int cardId);
 

@@ -1,9 +1,12 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+
 namespace VALNEVIK.Huxley.Services.API.Events
 {
     /// <summary>
-    /// SAPIGeneralAccountingEvent.
+    /// The service side of a general journal entry.
     /// </summary>
-    public interface ISAPIGeneralAccountingEvent
+    public interface ISAPIGeneralAccountingEvent : IGeneralAccountingEvent, ICloneable<ISAPIGeneralAccountingEvent>
     {
     }
 }
