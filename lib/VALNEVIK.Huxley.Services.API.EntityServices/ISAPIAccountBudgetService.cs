@@ -10,8 +10,10 @@ using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
-    public interface ISAPIDocumentService : IIntDocumentService, ISAPIBusinessObjectService<IDocument>
+    public interface ISAPIAccountBudgetService : IIntAccountBudgetService, ISAPIBusinessObjectService<IAccountBudget>
     {
+        IEnumerable<IAccountBudget> GetItemsByAccountId(IDataSession ds, int accountId);
 
+        bool HasNonZeroBudget(IDataSession ds, int accountId);
     }
 }

@@ -8,8 +8,7 @@ using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.API.Services.Entities
 {
-    public interface IDocumentService : IBusinessObjectService<IDocument>
+    public interface IIntAccountBudgetService : IAccountBudgetService, IIntBusinessObjectService<IAccountBudget>
     {
-
     }
 }
