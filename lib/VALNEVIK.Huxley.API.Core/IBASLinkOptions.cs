@@ -1,0 +1,8 @@
+
+namespace VALNEVIK.Huxley.API.Core
+{
+    public interface IBASLinkOptions : IAggregateRoot
+    {
+        int Id { get; }
+    }
+}
