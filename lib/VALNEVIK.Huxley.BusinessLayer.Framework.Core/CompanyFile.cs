@@ -5,6 +5,7 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.ApplicationServices.Container.API;
 using VALNEVIK.Huxley.API.Security;
+using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.EntityFactories;
@@ -99,6 +100,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         public bool IsOnlineFile => CloudDataFileGuid != Guid.Empty;
 
         public IUserEntitlements UserEntitlements { get; set; }
+
+        public void UpdateAccountingProperties(DateTime conversionMonth, int lastFinancialMonth, int currentFinancialYear)
+        {
+            Application.CreateService<IAccountingPropertiesService>(this).UpdateAccountingProperties(conversionMonth, lastFinancialMonth, currentFinancialYear);
+        }
 
         public void SetLoginSession(ILoginSession session)
         {

@@ -1,0 +1,8 @@
+
+namespace VALNEVIK.Huxley.API.Core
+{
+    public interface INZGSTReturnOptions : IAggregateRoot
+    {
+        int Id { get; }
+    }
+}
