@@ -9,6 +9,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool IsCredit { get; }
 
+        string Identifier { get; set; }
+
         string AccountName { get; set; }
 
         IAccountBankDetail BankingDetails { get; set; }

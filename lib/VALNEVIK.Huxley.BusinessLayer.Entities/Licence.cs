@@ -20,6 +20,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string ProductVersionText { get; set; }
 
+        public int VersionMajor { get; set; }
+
+        public int VersionMinor { get; set; }
+
         public DateTime NextCheckDate { get; set; }
 
         public DateTime? LastCheckDate { get; set; }
@@ -58,7 +62,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public Version ProductVersion
         {
             get { return string.IsNullOrEmpty(ProductVersionText) ? null : Version.Parse(ProductVersionText); }
-            set { ProductVersionText = value?.ToString(); }
+            set
+            {
+                ProductVersionText = value?.ToString();
+                VersionMajor = value?.Major ?? 0;
+                VersionMinor = value?.Minor ?? 0;
+            }
         }
     }
 }
