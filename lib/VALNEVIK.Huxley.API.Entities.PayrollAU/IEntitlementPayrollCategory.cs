@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.ValueObjects;
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using System;
 using VALNEVIK.Huxley.API.Core;
 
@@ -9,5 +12,23 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     public interface IEntitlementPayrollCategory : IPayrollCategory
     {
         int Id { get; }
+
+        EntitlementCalculationBasis CalculationBasis { get; set; }
+
+        decimal CalculationBasisPercentage { get; set; }
+
+        decimal CalculationBasisHours { get; set; }
+
+        PayrollLimitBasisPeriod CalculationBasisPeriod { get; set; }
+
+        IEntitlementCalculationBasisPayrollCategoryRef CalculationBasisPayrollCategory { get; set; }
+
+        bool EndYearCarryOverEntitlement { get; set; }
+
+        bool PrintOnPayAdvice { get; set; }
+
+        string PayslipName { get; set; }
+
+        IList<IEntitlementExemptPayrollCategoryRef> ExemptPayrollCategories { get; }
     }
 }

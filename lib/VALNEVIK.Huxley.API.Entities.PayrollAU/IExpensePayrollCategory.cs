@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.ValueObjects;
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using System;
 using VALNEVIK.Huxley.API.Core;
 
@@ -9,5 +12,13 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     public interface IExpensePayrollCategory : IPayrollCategory
     {
         int Id { get; }
+
+        ExpenseCalculationBasis CalculationBasis { get; set; }
+
+        IExpenseCalculationBasisPayrollCategoryRef CalculationBasisPayrollCategory { get; set; }
+
+        IExpenseLimitPayrollCategoryRef LimitPayrollCategory { get; set; }
+
+        IList<IExpenseExemptPayrollCategoryRef> ExemptWagesPayrollCategories { get; }
     }
 }

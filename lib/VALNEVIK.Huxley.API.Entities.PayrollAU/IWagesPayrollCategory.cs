@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.ValueObjects;
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using System;
 using VALNEVIK.Huxley.API.Core;
 
@@ -9,5 +12,19 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     public interface IWagesPayrollCategory : IPayrollCategory
     {
         int Id { get; }
+
+        WagePayrollCategoryType WageType { get; set; }
+
+        HourlyWagesPayRate PayRate { get; set; }
+
+        decimal PayRateMultiplier { get; set; }
+
+        decimal FixedHourlyPayRate { get; set; }
+
+        bool IsExcludedFromSuperGuarantee { get; set; }
+
+        string PayslipName { get; set; }
+
+        IList<IWagesExemptPayrollCategoryRef> ExemptPayrollCategories { get; }
     }
 }

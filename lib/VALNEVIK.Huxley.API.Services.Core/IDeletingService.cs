@@ -1,3 +1,5 @@
+using VALNEVIK.Huxley.API.Core.Validation;
+using System.Collections.Generic;
 namespace VALNEVIK.Huxley.API.Services.Core
 {
     /// <summary>
@@ -6,5 +8,7 @@ namespace VALNEVIK.Huxley.API.Services.Core
     public interface IDeletingService
     {
         void DeleteItem(int itemToDelete);
+
+        bool DeleteItem(int itemToDelete, out IEnumerable<IValidationResult> results);
     }
 }

@@ -1,3 +1,12 @@
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+using VALNEVIK.Huxley.Services.Core;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.ServiceModel;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.API.Services.PayrollAU;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.Core;
 
@@ -8,5 +17,8 @@ namespace VALNEVIK.Huxley.API.Services.PayrollAU
     /// </summary>
     public interface IWagesGroupPayrollCategoryService : IBusinessObjectService<IWagesGroupPayrollCategory>
     {
+        VALNEVIK.Huxley.API.Entities.PayrollAU.IWagesGroupPayrollCategory GetNewSystemItem();
+
+        VALNEVIK.Huxley.API.Entities.PayrollAU.IWagesGroupPayrollCategory GetDefaultGrossWagesGroup();
     }
 }

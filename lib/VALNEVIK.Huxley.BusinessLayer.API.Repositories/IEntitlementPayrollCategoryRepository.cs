@@ -1,11 +1,27 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 {
     /// <summary>
-    /// EntitlementPayrollCategory
+    /// The entitlement payroll categories of a company file.
     /// </summary>
     public interface IEntitlementPayrollCategoryRepository : IRepository<ISAPIEntitlementPayrollCategory>
     {
+        bool IsAccountReferenced(IDataSession ds, int accountId);
+
+        bool HasReferenceToHourlyWagesPayrollCategory(IDataSession ds, int hourlyWagesPayrollCategoryId);
+
+        bool HasReferenceToSalaryWagesPayrollCategory(IDataSession ds, int salaryWagesPayrollCategoryId);
+
+        bool HasReferenceToDeductionPayrollCategory(IDataSession ds, int deductionPayrollCategoryId);
+
+        bool HasReferenceToSuperannuationPayrollCategory(IDataSession ds, int superannuationPayrollCategoryId);
+
+        IEnumerable<IEntitlementExemptPayrollCategorySummary> GetAllAllowableExemptions(IDataSession ds);
+
+        IEnumerable<ISAPIEntitlementPayrollCategory> GetEntitlementByExemptionHourly(IDataSession ds, IEntitlementExemptPayrollCategoryRef exemption);
     }
 }

@@ -1,11 +1,35 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 {
     /// <summary>
-    /// WagesPayrollCategory
+    /// The wages payroll categories of a company file.
     /// </summary>
     public interface IWagesPayrollCategoryRepository : IRepository<ISAPIWagesPayrollCategory>
     {
+        bool IsAccountReferenced(IDataSession ds, int accountId);
+
+        bool HasReferenceToHourlyWagesPayrollCategory(IDataSession ds, int hourlyWagesPayrollCategoryId);
+
+        bool HasReferenceToSalaryWagesPayrollCategory(IDataSession ds, int salaryWagesPayrollCategoryId);
+
+        bool HasReferenceToDeductionPayrollCategory(IDataSession ds, int deductionPayrollCategoryId);
+
+        bool HasReferenceToSuperannuationPayrollCategory(IDataSession ds, int superannuationPayrollCategoryId);
+
+        IEnumerable<IWagesExemptPayrollCategorySummary> GetAllAllowableExemptions(IDataSession ds);
+
+        IEnumerable<ISAPIWagesPayrollCategory> GetAllHourlyWages(IDataSession ds);
+
+        IEnumerable<ISAPIWagesPayrollCategory> GetHourlyWagesByExemptionTax(IDataSession ds, IWagesExemptPayrollCategoryRef exemption);
+
+        IEnumerable<ISAPIWagesPayrollCategory> GetWagesByExemptionDeduction(IDataSession ds, IWagesExemptPayrollCategoryRef exemption);
+
+        ISAPIWagesPayrollCategory GetNewHourlyWagesItem();
+
+        ISAPIWagesPayrollCategory GetNewSystemItem(bool salaryWagesPayrollCategory);
     }
 }

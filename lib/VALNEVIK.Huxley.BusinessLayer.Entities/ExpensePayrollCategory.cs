@@ -1,3 +1,8 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.ValueObjects;
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
@@ -12,6 +17,37 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public ISAPIExpensePayrollCategory Clone()
         {
             return CloneAs<ISAPIExpensePayrollCategory>();
+        }
+
+        private readonly List<IExpenseExemptPayrollCategoryRef> exemptWagesPayrollCategoriesList = new List<IExpenseExemptPayrollCategoryRef>();
+
+        public ExpenseCalculationBasis CalculationBasis { get; set; }
+
+        [NotMapped]
+        public IExpenseCalculationBasisPayrollCategoryRef CalculationBasisPayrollCategory { get; set; }
+
+        public string CalculationBasisPayrollCategoryRef
+        {
+            get { return PayrollCategoryRefText.WriteOne(CalculationBasisPayrollCategory); }
+            set { CalculationBasisPayrollCategory = PayrollCategoryRefText.ReadOne<ExpenseCalculationBasisPayrollCategoryType, ExpenseCalculationBasisPayrollCategoryRefVO>(value); }
+        }
+
+        [NotMapped]
+        public IExpenseLimitPayrollCategoryRef LimitPayrollCategory { get; set; }
+
+        public string LimitPayrollCategoryRef
+        {
+            get { return PayrollCategoryRefText.WriteOne(LimitPayrollCategory); }
+            set { LimitPayrollCategory = PayrollCategoryRefText.ReadOne<ExpenseLimitPayrollCategoryType, ExpenseLimitPayrollCategoryRefVO>(value); }
+        }
+
+        [NotMapped]
+        public IList<IExpenseExemptPayrollCategoryRef> ExemptWagesPayrollCategories => exemptWagesPayrollCategoriesList;
+
+        public string ExemptWagesPayrollCategoriesRefs
+        {
+            get { return PayrollCategoryRefText.Write(exemptWagesPayrollCategoriesList); }
+            set { PayrollCategoryRefText.Read<ExpenseExemptPayrollCategoryType, ExpenseExemptPayrollCategoryRefVO, IExpenseExemptPayrollCategoryRef>(value, exemptWagesPayrollCategoriesList); }
         }
     }
 }

@@ -1,13 +1,37 @@
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Enums.Payroll;
+using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
     /// <summary>
-    /// DeductionPayrollCategory
+    /// The deduction payroll categories of a company file.
     /// </summary>
-    public class DeductionPayrollCategoryRepository : RepositoryBase<DeductionPayrollCategory, ISAPIDeductionPayrollCategory>, IDeductionPayrollCategoryRepository
+    public class DeductionPayrollCategoryRepository : AccountPayrollCategoryRepositoryBase<DeductionPayrollCategory, ISAPIDeductionPayrollCategory>, IDeductionPayrollCategoryRepository
     {
+        protected override IEnumerable<IPayrollCategoryRef> References(DeductionPayrollCategory c)
+        {
+            return new IPayrollCategoryRef[] { c.CalculationBasisPayrollCategory, c.LimitPayrollCategory }.Concat(c.ExemptTaxpayrollCategories);
+        }
+
+        /// <summary>
+        /// A deduction may be exempt from taxes.
+        /// </summary>
+        public IEnumerable<IDeductionExemptPayrollCategorySummary> GetAllAllowableExemptions(IDataSession ds)
+        {
+            return Summaries<TaxPayrollCategory, IDeductionExemptPayrollCategorySummary>(ds, c => new DeductionExemptPayrollCategorySummaryVO { PayrollCategoryId = c.RecordID, PayrollCategoryTypeEnum = DeductionExemptPayrollCategoryType.Tax, Description = c.Description });
+        }
+
+        public IEnumerable<ISAPIDeductionPayrollCategory> GetDeductionByExemptionTax(IDataSession ds, IDeductionExemptPayrollCategoryRef exemption)
+        {
+            return Referring(ds, exemption);
+        }
     }
 }

@@ -1,13 +1,37 @@
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Enums.Payroll;
+using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
     /// <summary>
-    /// ExpensePayrollCategory
+    /// The expense payroll categories of a company file.
     /// </summary>
-    public class ExpensePayrollCategoryRepository : RepositoryBase<ExpensePayrollCategory, ISAPIExpensePayrollCategory>, IExpensePayrollCategoryRepository
+    public class ExpensePayrollCategoryRepository : AccountPayrollCategoryRepositoryBase<ExpensePayrollCategory, ISAPIExpensePayrollCategory>, IExpensePayrollCategoryRepository
     {
+        protected override IEnumerable<IPayrollCategoryRef> References(ExpensePayrollCategory c)
+        {
+            return new IPayrollCategoryRef[] { c.CalculationBasisPayrollCategory, c.LimitPayrollCategory }.Concat(c.ExemptWagesPayrollCategories);
+        }
+
+        /// <summary>
+        /// An employer expense may leave out wages categories.
+        /// </summary>
+        public IEnumerable<IExpenseExemptPayrollCategorySummary> GetAllAllowableExemptions(IDataSession ds)
+        {
+            return Summaries<WagesPayrollCategory, IExpenseExemptPayrollCategorySummary>(ds, c => new ExpenseExemptPayrollCategorySummaryVO { PayrollCategoryId = c.RecordID, PayrollCategoryTypeEnum = ExpenseExemptPayrollCategoryType.Wage, Description = c.Description });
+        }
+
+        public IEnumerable<ISAPIExpensePayrollCategory> GetExpenseByExemptionWages(IDataSession ds, IExpenseExemptPayrollCategoryRef exemption)
+        {
+            return Referring(ds, exemption);
+        }
     }
 }

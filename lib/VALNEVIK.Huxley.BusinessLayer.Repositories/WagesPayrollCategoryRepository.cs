@@ -1,13 +1,67 @@
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Enums.Payroll;
+using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
     /// <summary>
-    /// WagesPayrollCategory
+    /// The wages payroll categories of a company file.
     /// </summary>
-    public class WagesPayrollCategoryRepository : RepositoryBase<WagesPayrollCategory, ISAPIWagesPayrollCategory>, IWagesPayrollCategoryRepository
+    public class WagesPayrollCategoryRepository : AccountPayrollCategoryRepositoryBase<WagesPayrollCategory, ISAPIWagesPayrollCategory>, IWagesPayrollCategoryRepository
     {
+        protected override IEnumerable<IPayrollCategoryRef> References(WagesPayrollCategory c)
+        {
+            return c.ExemptPayrollCategories;
+        }
+
+        /// <summary>
+        /// A wages category may be exempt from taxes and deductions.
+        /// </summary>
+        public IEnumerable<IWagesExemptPayrollCategorySummary> GetAllAllowableExemptions(IDataSession ds)
+        {
+            return Summaries<TaxPayrollCategory, IWagesExemptPayrollCategorySummary>(ds, c => new WagesExemptPayrollCategorySummaryVO { PayrollCategoryId = c.RecordID, PayrollCategoryTypeEnum = WagesExemptPayrollCategoryType.Tax, Description = c.Description })
+                .Concat(Summaries<DeductionPayrollCategory, IWagesExemptPayrollCategorySummary>(ds, c => new WagesExemptPayrollCategorySummaryVO { PayrollCategoryId = c.RecordID, PayrollCategoryTypeEnum = WagesExemptPayrollCategoryType.Deduction, Description = c.Description }))
+                .ToList();
+        }
+
+        public IEnumerable<ISAPIWagesPayrollCategory> GetAllHourlyWages(IDataSession ds)
+        {
+            return Table(ds).Where(w => w.WageType == WagePayrollCategoryType.Hourly).ToList();
+        }
+
+        public IEnumerable<ISAPIWagesPayrollCategory> GetHourlyWagesByExemptionTax(IDataSession ds, IWagesExemptPayrollCategoryRef exemption)
+        {
+            return Referring(ds, exemption).Where(w => w.WageType == WagePayrollCategoryType.Hourly).ToList();
+        }
+
+        public IEnumerable<ISAPIWagesPayrollCategory> GetWagesByExemptionDeduction(IDataSession ds, IWagesExemptPayrollCategoryRef exemption)
+        {
+            return Referring(ds, exemption);
+        }
+
+        public ISAPIWagesPayrollCategory GetNewHourlyWagesItem()
+        {
+            return new WagesPayrollCategory { WageType = WagePayrollCategoryType.Hourly, PayRateMultiplier = 1m };
+        }
+
+        /// <summary>
+        /// A wages category that the company file makes: a salary one, or an hourly one paid at the employee's rate.
+        /// </summary>
+        public ISAPIWagesPayrollCategory GetNewSystemItem(bool salaryWagesPayrollCategory)
+        {
+            return new WagesPayrollCategory
+            {
+                IsSystem = true,
+                WageType = salaryWagesPayrollCategory ? WagePayrollCategoryType.Salary : WagePayrollCategoryType.Hourly,
+                PayRateMultiplier = 1m
+            };
+        }
     }
 }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 
@@ -8,5 +9,6 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
     /// </summary>
     public interface ISAPIDeductionPayrollCategory : IDeductionPayrollCategory, ICloneable<ISAPIDeductionPayrollCategory>
     {
+        DeductionCalculationBasis OriginalCalculationBasis { get; }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 
@@ -8,5 +9,9 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
     /// </summary>
     public interface ISAPIEmployeePayrollDetails : IEmployeePayrollDetails, ICloneable<ISAPIEmployeePayrollDetails>
     {
+        /// <summary>
+        /// The standard pay lines as they were read from the company file.
+        /// </summary>
+        IEnumerable<IEmployeePayrollDetailsLineBase> InitialLoadedLines { get; }
     }
 }

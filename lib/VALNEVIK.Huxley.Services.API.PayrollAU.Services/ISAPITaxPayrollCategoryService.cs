@@ -1,3 +1,16 @@
+using VALNEVIK.Huxley.ValidationFramework;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
+using VALNEVIK.Huxley.ServiceModel;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API;
+using System.Linq;
+using System.Collections.Generic;
+using System;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
@@ -11,5 +24,6 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     /// </summary>
     public interface ISAPITaxPayrollCategoryService : IIntTaxPayrollCategoryService, ISAPIBusinessObjectService<ITaxPayrollCategory>
     {
+        bool IsAccountReferenced(IDataSession session, int accountId);
     }
 }

@@ -11,5 +11,13 @@ namespace VALNEVIK.Huxley.Utilities
         {
             return DateTime.Now;
         }
+
+        /// <summary>
+        /// The payroll year a date falls in, named by the calendar year in which it ends on 30 June.
+        /// </summary>
+        public static int GetPayrollYear(DateTime date)
+        {
+            return date.Month >= 7 ? date.Year + 1 : date.Year;
+        }
     }
 }

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
-using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 
-namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
+namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
     /// The superannuation category services call the reference checks on their Repository property: these

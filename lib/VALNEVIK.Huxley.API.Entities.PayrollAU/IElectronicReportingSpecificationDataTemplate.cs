@@ -1,0 +1,21 @@
+using VALNEVIK.Huxley.API.ValueObjects;
+using System.Collections.Generic;
+using System;
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>
+    /// ElectronicReportingSpecificationDataTemplate
+    /// </summary>
+    public interface IElectronicReportingSpecificationDataTemplate : IAggregateRoot
+    {
+        int Id { get; }
+
+        IList<IReportablePaymentSummaryField> Lines { get; }
+
+        IPaymentSummaryCompanyDetails CompanyDetails { get; set; }
+
+        IPaymentSummaryCompanyContactDetails ContactDetails { get; set; }
+    }
+}

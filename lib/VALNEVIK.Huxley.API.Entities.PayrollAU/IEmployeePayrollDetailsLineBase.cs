@@ -1,0 +1,10 @@
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>
+    /// A line of an employee's standard pay.
+    /// </summary>
+    public interface IEmployeePayrollDetailsLineBase
+    {
+        int Id { get; }
+    }
+}

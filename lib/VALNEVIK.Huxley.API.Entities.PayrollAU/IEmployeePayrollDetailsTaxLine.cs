@@ -1,0 +1,10 @@
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>
+    /// The tax line of the standard pay.
+    /// </summary>
+    public interface IEmployeePayrollDetailsTaxLine : IEmployeePayrollDetailsLineBase
+    {
+        int TaxPayrollCategoryId { get; set; }
+    }
+}

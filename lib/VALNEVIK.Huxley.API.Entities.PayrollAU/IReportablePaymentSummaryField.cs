@@ -1,0 +1,14 @@
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>
+    /// A field of the payment summary that an electronic reporting template reports.
+    /// </summary>
+    public interface IReportablePaymentSummaryField
+    {
+        int Id { get; }
+
+        string Name { get; set; }
+
+        string GeneratedDescription { get; set; }
+    }
+}

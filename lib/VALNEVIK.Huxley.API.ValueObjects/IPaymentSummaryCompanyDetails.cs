@@ -1,0 +1,18 @@
+namespace VALNEVIK.Huxley.API.ValueObjects
+{
+    /// <summary>
+    /// The payer's name and address on the payment summaries.
+    /// </summary>
+    public interface IPaymentSummaryCompanyDetails
+    {
+        string CompanyName { get; set; }
+
+        string StreetAddress1 { get; set; }
+
+        string City { get; set; }
+
+        string State { get; set; }
+
+        string Postcode { get; set; }
+    }
+}

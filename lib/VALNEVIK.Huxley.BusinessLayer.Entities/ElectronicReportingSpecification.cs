@@ -1,0 +1,23 @@
+using System;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// ElectronicReportingSpecification
+    /// </summary>
+    public class ElectronicReportingSpecification : EntityBase, ISAPIElectronicReportingSpecification
+    {
+        public ISAPIElectronicReportingSpecification Clone()
+        {
+            return CloneAs<ISAPIElectronicReportingSpecification>();
+        }
+
+        public int ElectronicReportingSpecificationDataTemplateId { get; set; }
+
+        public string Version { get; set; }
+
+        public DateTime EffectiveDate { get; set; }
+    }
+}

@@ -1,0 +1,51 @@
+using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
+using VALNEVIK.Huxley.API.ValueObjects;
+using System.Text.Json;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Collections.Generic;
+using System;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// ElectronicReportingSpecificationDataTemplate
+    /// </summary>
+    public class ElectronicReportingSpecificationDataTemplate : EntityBase, ISAPIElectronicReportingSpecificationDataTemplate
+    {
+        public ISAPIElectronicReportingSpecificationDataTemplate Clone()
+        {
+            return CloneAs<ISAPIElectronicReportingSpecificationDataTemplate>();
+        }
+
+        public List<PaymentSummaryField> Fields { get; set; } = new List<PaymentSummaryField>();
+
+        [NotMapped]
+        public IList<IReportablePaymentSummaryField> Lines => new InterfaceList<IReportablePaymentSummaryField, PaymentSummaryField>(Fields);
+
+        [NotMapped]
+        public IPaymentSummaryCompanyDetails CompanyDetails { get; set; }
+
+        [NotMapped]
+        public IPaymentSummaryCompanyContactDetails ContactDetails { get; set; }
+
+        /// <summary>
+        /// The company details as the text column keeps them.
+        /// </summary>
+        public string CompanyDetailsData
+        {
+            get { return CompanyDetails == null ? null : JsonSerializer.Serialize((PaymentSummaryCompanyDetailsVO)CompanyDetails); }
+            set { CompanyDetails = value == null ? null : JsonSerializer.Deserialize<PaymentSummaryCompanyDetailsVO>(value); }
+        }
+
+        /// <summary>
+        /// The contact details as the text column keeps them.
+        /// </summary>
+        public string ContactDetailsData
+        {
+            get { return ContactDetails == null ? null : JsonSerializer.Serialize((PaymentSummaryCompanyContactDetailsVO)ContactDetails); }
+            set { ContactDetails = value == null ? null : JsonSerializer.Deserialize<PaymentSummaryCompanyContactDetailsVO>(value); }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using VALNEVIK.Huxley.API.ValueObjects;
+
+namespace VALNEVIK.Huxley.BusinessLayer.ValueObjects
+{
+    /// <summary>
+    /// The payer's name and address on the payment summaries.
+    /// </summary>
+    public class PaymentSummaryCompanyDetailsVO : IPaymentSummaryCompanyDetails
+    {
+        public string CompanyName { get; set; }
+
+        public string StreetAddress1 { get; set; }
+
+        public string City { get; set; }
+
+        public string State { get; set; }
+
+        public string Postcode { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+
+namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
+{
+    /// <summary>
+    /// The service side of a superannuation payment summary field.
+    /// </summary>
+    public interface ISAPISuperannuationPaymentSummaryField : ISuperannuationPaymentSummaryField
+    {
+    }
+}
