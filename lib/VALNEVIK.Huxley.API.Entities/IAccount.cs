@@ -1,9 +1,16 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
 
 namespace VALNEVIK.Huxley.API.Entities
 {
     public interface IAccount : IAggregateRoot
     {
         int Id { get; }
+
+        bool IsCredit { get; }
+
+        string AccountName { get; set; }
+
+        IAccountBankDetail BankingDetails { get; set; }
     }
 }

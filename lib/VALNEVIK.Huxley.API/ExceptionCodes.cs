@@ -45,6 +45,7 @@ namespace VALNEVIK.Huxley.API
         CoreServicesApiSubscriptionAlreadyExistsError,
         CoreServicesApiUnreachableError,
         CoreServicesException,
+        CriticalServiceCreatingFailed,
         Data_RequiredParameterMissing,
         DatabaseDocumentNotFound,
         DomainObjectValidationManagerNotFound,
@@ -128,6 +129,8 @@ namespace VALNEVIK.Huxley.API
         ValidationFailedInvalidBusinessObjectInstance,
         ValueOverMaxLength,
         VoucherLineNotFound,
-        VoucherNotFound
+        VoucherNotFound,
+        SessionTimeout,
+        DataChangedConflict
     }
 }

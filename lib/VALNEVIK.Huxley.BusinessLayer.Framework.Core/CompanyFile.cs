@@ -1,7 +1,13 @@
 using System;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.ApplicationServices.Container.API;
+using VALNEVIK.Huxley.API.Security;
+using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.EntityFactories;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -19,6 +25,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             Connection = connection;
             ProductProfile = productProfile;
             RepositoryFactory = new RepositoryFactory();
+            AggregateFactoryFactory = new AggregateFactoryFactory(productProfile);
         }
 
         public IApplication Application { get; }
@@ -30,6 +37,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         public ICompanyFileCulture Culture => new CompanyFileCulture(ProductProfile?.ComplianceRegion ?? ComplianceRegion.Undefined);
 
         public RepositoryFactory RepositoryFactory { get; }
+
+        public IAggregateFactoryFactory AggregateFactoryFactory { get; }
 
         public IAccountingProperties AccountingProperties
         {
@@ -52,10 +61,53 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         /// </summary>
         public Guid CloudDataFileGuid { get; set; }
 
+        public Guid? LoginSessionId { get; private set; }
+
+        public string LoginUserName { get; private set; }
+
+        public ILoginSession LoginSession { get; private set; }
+
+        public IUser CurrentUser => LoginSession?.User;
+
+        public string UserAuthenticationId { get; set; }
+
+        public bool IsOnlineFile => CloudDataFileGuid != Guid.Empty;
+
+        public ILicence Licence { get; set; }
+
+        public IUserEntitlements UserEntitlements { get; set; }
+
+        public void SetLoginSession(ILoginSession session)
+        {
+            LoginSession = session;
+        }
+
+        public void SetLoginSession(Guid sessionId, string userName)
+        {
+            LoginSessionId = sessionId == Guid.Empty ? (Guid?)null : sessionId;
+            LoginUserName = userName;
+        }
+
         /// <summary>
-        /// A new unit of work; callers name the read-only flag readOnly or isReadOnly.
+        /// The default accounts service of this file.
         /// </summary>
-        public IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false)
+        public IDefaultAccountSettingsService DefaultAccountSettingsService => Application.CreateService<IDefaultAccountSettingsService>(this);
+
+        /// <summary>
+        /// The business-rule values, read from the data model.
+        /// </summary>
+        public IBRVPolicy BRVPolicy { get; } = new BRVPolicy();
+
+        /// <summary>
+        /// The host's services for this file (none unless the host registers some).
+        /// </summary>
+        public IContainer Container { get; set; }
+
+        /// <summary>
+        /// A new unit of work; callers name the read-only flag readOnly or isReadOnly (the in-memory handle is the
+        /// same database connection).
+        /// </summary>
+        public IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false, bool useInMemoryHandle = false)
         {
             return new HuxleyDataContext((ISAPIConnection)Connection, readOnly || isReadOnly);
         }
@@ -65,9 +117,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             return GetNewUnitOfWork(readOnly);
         }
 
-        public IUnitOfWork GetSummaryDataSession(bool readOnly = false)
+        public IUnitOfWork GetSummaryDataSession(bool queryDatabase = false)
         {
-            return GetNewUnitOfWork(readOnly);
+            return GetNewUnitOfWork();
         }
 
         public void Dispose()

@@ -2,6 +2,7 @@ using System;
 using System.Data.Common;
 using System.Linq;
 using Microsoft.EntityFrameworkCore;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer.Data;
@@ -38,9 +39,26 @@ namespace VALNEVIK.Huxley.DataAccessLayer
 
         public DbConnection Connection => _connection.DbConnection;
 
+        public Memoizer Memoizer { get; } = new Memoizer();
+
+        public bool IsCloseAYearPairollFlow { get; set; }
+
         public Table<T> GetTable<T>() where T : class
         {
             return new Table<T>(Set<T>());
+        }
+
+        /// <summary>
+        /// What the next submit will insert, update and delete, from the change tracker.
+        /// </summary>
+        public ChangeSet GetChangeSet()
+        {
+            ChangeTracker.DetectChanges();
+            var entries = ChangeTracker.Entries().ToList();
+            return new ChangeSet(
+                entries.Where(e => e.State == EntityState.Added).Select(e => e.Entity).ToList(),
+                entries.Where(e => e.State == EntityState.Modified).Select(e => e.Entity).ToList(),
+                entries.Where(e => e.State == EntityState.Deleted).Select(e => e.Entity).ToList());
         }
 
         public bool SubmitChanges()
