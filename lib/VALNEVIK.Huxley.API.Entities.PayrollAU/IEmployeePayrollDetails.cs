@@ -1,7 +1,7 @@
-using System.Collections.Generic;
-using VALNEVIK.Huxley.API.Entities;
 using System;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.API.Enums.Payroll;
-using System;
-using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
@@ -30,5 +28,7 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
         string PayslipName { get; set; }
 
         IList<IEntitlementExemptPayrollCategoryRef> ExemptPayrollCategories { get; }
+
+        IList<int> LinkedWagesCategoryIds { get; }
     }
 }

@@ -12,5 +12,7 @@ namespace VALNEVIK.Huxley.API.Entities
         string AccountName { get; set; }
 
         IAccountBankDetail BankingDetails { get; set; }
+
+        AccountType AccountType { get; }
     }
 }

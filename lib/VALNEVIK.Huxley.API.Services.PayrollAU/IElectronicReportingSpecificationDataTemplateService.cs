@@ -1,6 +1,6 @@
-using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
 
 namespace VALNEVIK.Huxley.API.Services.PayrollAU
 {

@@ -1,4 +1,4 @@
-using VALNEVIK.Huxley.API.Enums.Payroll;
+using VALNEVIK.Huxley.API.Enums;
 
 namespace VALNEVIK.Huxley.API.ValueObjects
 {

@@ -1,5 +1,5 @@
-using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
-using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories

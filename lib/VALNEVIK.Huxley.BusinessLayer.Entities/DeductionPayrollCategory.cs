@@ -1,10 +1,8 @@
-using System.ComponentModel.DataAnnotations.Schema;
-using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
 using System.Collections.Generic;
-using VALNEVIK.Huxley.API.ValueObjects;
+using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Enums.Payroll;
-using VALNEVIK.Huxley.API.Entities.PayrollAU;
-using System;
+using VALNEVIK.Huxley.API.ValueObjects;
+using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities

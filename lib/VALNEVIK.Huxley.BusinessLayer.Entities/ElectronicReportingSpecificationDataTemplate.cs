@@ -1,10 +1,9 @@
-using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
-using VALNEVIK.Huxley.API.ValueObjects;
-using System.Text.Json;
-using System.ComponentModel.DataAnnotations.Schema;
 using System.Collections.Generic;
-using System;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Text.Json;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.ValueObjects;
+using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities

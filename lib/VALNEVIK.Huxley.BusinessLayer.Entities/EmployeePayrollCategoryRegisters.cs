@@ -1,5 +1,4 @@
-using System;
-using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -13,5 +12,20 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             return CloneAs<ISAPIEmployeePayrollCategoryRegisters>();
         }
+
+        public int EmployeePayrollDetailsId { get; set; }
+
+        public int PayrollCategoryId { get; set; }
+
+        public int Year { get; set; }
+
+        public int Month { get; set; }
+
+        public decimal Amount { get; set; }
+
+        public decimal Hours { get; set; }
+
+        [NotMapped]
+        public bool IsNew => RecordID == 0;
     }
 }

@@ -1,10 +1,9 @@
-using System.ComponentModel.DataAnnotations.Schema;
-using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
-using System.Collections.Generic;
-using VALNEVIK.Huxley.API.ValueObjects;
-using VALNEVIK.Huxley.API.Enums.Payroll;
-using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using VALNEVIK.Huxley.API.Enums.Payroll;
+using VALNEVIK.Huxley.API.ValueObjects;
+using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -72,6 +71,25 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             get { return PayrollCategoryRefText.Write(exemptPayrollCategoriesList); }
             set { PayrollCategoryRefText.Read<EntitlementExemptPayrollCategoryType, EntitlementExemptPayrollCategoryRefVO, IEntitlementExemptPayrollCategoryRef>(value, exemptPayrollCategoriesList); }
+        }
+
+        /// <summary>
+        /// The wages categories that pay this entitlement out.
+        /// </summary>
+        [NotMapped]
+        public IList<int> LinkedWagesCategoryIds { get; } = new List<int>();
+
+        public string LinkedWagesCategoryIdsData
+        {
+            get { return string.Join(",", LinkedWagesCategoryIds); }
+            set
+            {
+                LinkedWagesCategoryIds.Clear();
+                foreach (var id in (value ?? string.Empty).Split(',', System.StringSplitOptions.RemoveEmptyEntries))
+                {
+                    LinkedWagesCategoryIds.Add(int.Parse(id));
+                }
+            }
         }
     }
 }

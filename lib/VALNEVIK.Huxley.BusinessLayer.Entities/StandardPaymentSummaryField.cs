@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.ValueObjects;
-using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 

@@ -33,12 +33,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return (TINT)(object)((TEntity)item).Duplicate();
         }
 
-        public IQueryable<TINT> GetAllItemsE(IUnitOfWork uow)
+        public virtual IQueryable<TINT> GetAllItemsE(IUnitOfWork uow)
         {
             return Table(uow);
         }
 
-        public IEnumerable<TINT> GetMultipleItemsById(IUnitOfWork uow, IEnumerable<int> ids)
+        public virtual IEnumerable<TINT> GetMultipleItemsById(IUnitOfWork uow, IEnumerable<int> ids)
         {
             var list = ids.ToList();
             return Table(uow).Where(e => list.Contains(e.RecordID));
@@ -59,7 +59,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).FirstOrDefault(e => e.RecordID == id);
         }
 
-        public TINT GetItemById(IUnitOfWork uow, bool attachToContext, int id)
+        public virtual TINT GetItemById(IUnitOfWork uow, bool attachToContext, int id)
         {
             return attachToContext ? GetItemById(uow, id) : Table(uow).AsNoTracking().FirstOrDefault(e => e.RecordID == id);
         }

@@ -43,5 +43,7 @@ namespace VALNEVIK.Huxley.Services.API.Core
         bool DeleteItem(IDataSession ds, T item);
 
         bool DeleteItem(IDataSession ds, T item, out IEnumerable<IValidationResult> validationResults);
+
+        bool ItemExists(IDataSession ds, int id);
     }
 }

@@ -14,5 +14,9 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool HasReferenceToDeductionPayrollCategory(IDataSession ds, int deductionPayrollCategoryId);
 
         IEmployeePaymentEvent GetItemById(int id);
+
+        bool HasReferenceToEmployee(IDataSession ds, int employeeId);
+
+        bool HasReferenceToHourlyPayrollCategory(IDataSession ds, int hourlyPayrollCategoryId);
     }
 }

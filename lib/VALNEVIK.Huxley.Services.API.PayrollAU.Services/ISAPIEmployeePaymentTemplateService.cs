@@ -12,5 +12,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     public interface ISAPIEmployeePaymentTemplateService : IIntEmployeePaymentTemplateService, ISAPIBusinessObjectService<IEmployeePaymentTemplate>
     {
         bool HasReferenceToTaxPayrollCategory(IDataSession ds, int taxPayrollCategoryId);
+
+        bool HasReferenceToEmployee(IDataSession ds, int employeeId);
     }
 }

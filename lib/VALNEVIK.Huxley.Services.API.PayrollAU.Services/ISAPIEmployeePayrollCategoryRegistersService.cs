@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
 
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
@@ -9,5 +11,9 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     public interface ISAPIEmployeePayrollCategoryRegistersService : IEmployeePayrollCategoryRegistersService
     {
         bool HasReferenceToPayrollCategory(IDataSession ds, int payrollCategoryId);
+
+        IEnumerable<IEmployeePayrollCategoryRegisters> GetRegistersByEmployeePayrollDetails(IDataSession ds, IEnumerable<int> employeePayrollDetailsIds);
+
+        bool DeleteItem(IDataSession ds, IEmployeePayrollCategoryRegisters item);
     }
 }

@@ -1,19 +1,7 @@
-using VALNEVIK.Huxley.ValidationFramework;
-using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
-using VALNEVIK.Huxley.ServiceModel;
-using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
-using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
-using VALNEVIK.Huxley.API.Services.Entities;
-using VALNEVIK.Huxley.API.Entities;
-using VALNEVIK.Huxley.API.Core.Validation;
-using VALNEVIK.Huxley.API.Configuration;
-using VALNEVIK.Huxley.API;
-using System.Linq;
-using System.Collections.Generic;
-using System;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 
@@ -17,6 +18,22 @@ namespace VALNEVIK.Huxley.Utilities
             {
                 action(item);
             }
+        }
+
+        /// <summary>
+        /// Reads the sequence into a list now (while its data session is open); no sequence gives an empty list.
+        /// </summary>
+        public static List<T> ToListWithCheck<T>(this IEnumerable<T> source)
+        {
+            return source == null ? new List<T>() : source.ToList();
+        }
+
+        /// <summary>
+        /// Whether the sequence has no items; no sequence counts as empty.
+        /// </summary>
+        public static bool IsEmpty<T>(this IEnumerable<T> source)
+        {
+            return source == null || !source.Any();
         }
     }
 }

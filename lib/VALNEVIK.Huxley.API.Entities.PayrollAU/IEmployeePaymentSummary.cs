@@ -1,0 +1,16 @@
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>
+    /// EmployeePaymentSummary
+    /// </summary>
+    public interface IEmployeePaymentSummary : IAggregateRoot
+    {
+        int Id { get; }
+
+        int EmployeePayrollDetailsId { get; set; }
+
+        int PaymentSummarySessionId { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>
+    /// TaxTable
+    /// </summary>
+    public interface ITaxTable : IAggregateRoot
+    {
+        int Id { get; }
+
+        string Description { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>
+    /// TimesheetEntry
+    /// </summary>
+    public interface ITimesheetEntry : IAggregateRoot
+    {
+        int Id { get; }
+    }
+}

@@ -1,0 +1,18 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.TimeBilling;
+using VALNEVIK.Huxley.API.Services.TimeBilling;
+using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.TimeBilling;
+
+namespace VALNEVIK.Huxley.Services.API.TimeBilling.Services
+{
+    /// <summary>
+    /// The service side of the ActivitySlip service.
+    /// </summary>
+    public interface ISAPIActivitySlipService : IIntActivitySlipService, ISAPIBusinessObjectService<IActivitySlip>
+    {
+        bool HasReferenceToPayrollCategoryForEmployee(IDataSession ds, int employeeId, int payrollCategoryId);
+
+        bool HasReferenceToHourlyWagesPayrollCategory(IDataSession ds, int hourlyWagesPayrollCategoryId);
+    }
+}
