@@ -83,13 +83,18 @@ namespace Huxley.Services.Tests
 
         private List<ITaxTransactionComponent> SpreadOverLines(TaxCode code, params decimal[] amounts)
         {
+            return SpreadTransactions(code, amounts).Select(Single).ToList();
+        }
+
+        private List<ITaxTransaction> SpreadTransactions(TaxCode code, params decimal[] amounts)
+        {
             var lines = amounts.Select((a, i) => new LineData(i, 0, a, 1m, null)).ToList();
             for (var i = 0; i < lines.Count; i++)
             {
                 var transaction = _service.CreateTaxTransactionForLineTaxExclusive(lines, i, Date, true, code, null);
                 lines[i] = new LineData(i, 0, amounts[i], 1m, transaction);
             }
-            return lines.Select(l => Single(l.TaxTransaction)).ToList();
+            return lines.Select(l => l.TaxTransaction).ToList();
         }
 
         [Fact]
@@ -198,6 +203,32 @@ namespace Huxley.Services.Tests
             salesOnly.PayedBehaviour = (int)TransactionType.None;
 
             Assert.Empty(_service.CreateTaxTransaction(salesOnly, Date, 100m, true, false).Component);
+        }
+
+        [Fact]
+        public void ForLineTaxExclusive_EachChildOfAConsolidatedCodeKeepsItsOwnRunningRounding()
+        {
+            var consolidated = Code(90, 0, "BasicConsolidated", type: TaxCodeType.Consolidated);
+            consolidated.ChildrenCalculationCollection.Add(Code(91, 10));
+            consolidated.ChildrenCalculationCollection.Add(Code(92, 5));
+
+            var transactions = SpreadTransactions(consolidated, 3.33m, 3.33m, 3.33m);
+
+            Assert.Equal(new[] { 0.33m, 0.34m, 0.33m }, transactions.Select(t => t.Component.Single(c => c.TaxCodeId == 91).Amount.Value));
+            Assert.Equal(new[] { 0.17m, 0.16m, 0.17m }, transactions.Select(t => t.Component.Single(c => c.TaxCodeId == 92).Amount.Value));
+        }
+
+        [Fact]
+        public void CreateTaxTransaction_ConsolidatedPostEventCodeLeavesNonTaxableChildrenInThePrice()
+        {
+            var consolidated = Code(95, 0, "ConsolidatedPostEvent", type: TaxCodeType.Consolidated);
+            consolidated.ChildrenCalculationCollection.Add(Code(96, 10));
+            consolidated.ChildrenCalculationCollection.Add(Code(97, 5, type: TaxCodeType.NonTaxable));
+
+            var components = _service.CreateTaxTransaction(consolidated, Date, 110m, false, true).Component.ToList();
+
+            Assert.Equal(new[] { 10m, 5m }, components.Select(c => decimal.Round(c.Amount.Value, 10)));
+            Assert.All(components, c => Assert.Equal(100m, decimal.Round(c.TaxBasisAmount.Value, 10)));
         }
     }
 }
