@@ -1,6 +1,9 @@
 using System;
+using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.ApplicationServices.Container.API;
 using VALNEVIK.Huxley.API.Security;
 using VALNEVIK.Huxley.BusinessLayer.API.EntityFactories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
@@ -30,6 +33,12 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         Guid CloudDataFileGuid { get; }
 
+        IDefaultAccountSettingsService DefaultAccountSettingsService { get; }
+
+        IBRVPolicy BRVPolicy { get; }
+
+        IContainer Container { get; }
+
         Guid? LoginSessionId { get; }
 
         ILoginSession LoginSession { get; }
@@ -40,7 +49,7 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         bool IsOnlineFile { get; }
 
-        ILicence Licence { get; }
+        VALNEVIK.Huxley.API.Security.Licensing.ICompanyFileLicence RefreshLicence();
 
         IUserEntitlements UserEntitlements { get; }
 
