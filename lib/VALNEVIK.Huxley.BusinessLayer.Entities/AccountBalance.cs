@@ -15,5 +15,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             return CloneAs<ISAPIAccountBalance>();
         }
+
+        public decimal CurrentBalanceForeign { get; set; }
     }
 }
