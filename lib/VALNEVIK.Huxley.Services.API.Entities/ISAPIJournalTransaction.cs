@@ -12,6 +12,11 @@ namespace VALNEVIK.Huxley.Services.API.Entities
 
         JStatus EntryStatus { get; set; }
 
+        /// <summary>
+        /// The card (customer, supplier, employee) of the transaction's event, if any.
+        /// </summary>
+        int? CardId { get; set; }
+
         SourceJournalType JournalType { get; set; }
 
         DateTime? DatePosted { get; set; }

@@ -49,6 +49,11 @@ namespace Huxley.Services.Tests.Journal
 
         private IJournalTransaction Post(DateTime date, int? jobId, params (int? account, decimal amount, bool credit)[] lines)
         {
+            return Post(date, jobId, null, lines);
+        }
+
+        private IJournalTransaction Post(DateTime date, int? jobId, int? cardId, params (int? account, decimal amount, bool credit)[] lines)
+        {
             using var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork();
             var businessEvent = new BusinessEvent { EventId = "GJ" + Guid.NewGuid().ToString("N").Substring(0, 6), DateOccurred = date };
             uow.GetTable<BusinessEvent>().InsertOnSubmit(businessEvent);
@@ -56,6 +61,7 @@ namespace Huxley.Services.Tests.Journal
 
             var transaction = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, date);
             transaction.BusinessEventID = businessEvent.Id;
+            transaction.CardId = cardId;
             foreach (var (account, amount, credit) in lines)
             {
                 var line = _service.GetNewJournalLine();
@@ -220,6 +226,19 @@ namespace Huxley.Services.Tests.Journal
             Assert.Equal(ValidationCodes.ReconcileDateIsInFuture, Assert.Single(results).Code);
             _service.ValidateReconcile(DateTime.Today, out results);
             Assert.Empty(results);
+        }
+
+        [Fact]
+        public void TransactionsOfACardAndOfAnAccount_AreFound()
+        {
+            var account = NewAccount();
+            Post(new DateTime(2026, 12, 5), null, 501, (account, 8m, false), (NewAccount(), 8m, true));
+
+            using var ds = _file.CompanyFile.GetNewUnitOfWork(true);
+            Assert.Single(_service.GetJournalTransactionsByCardId(ds, 501));
+            Assert.Empty(_service.GetJournalTransactionsByCardId(ds, 502));
+            Assert.Single(_service.GetJournalTransactionsByAccountId(ds, account));
+            Assert.True(_service.HasJournalTransactionsReferenceAccountId(ds, account));
         }
     }
 }
