@@ -260,3 +260,4 @@ namespace VALNEVIK.Huxley.BusinessLayer.Helpers.FileHelper { }
 namespace VALNEVIK.Huxley.Utilities.Threading { }
 namespace VALNEVIK.Huxley.Services.Core.Properties { }
 namespace VALNEVIK.Huxley.API.System { }
+namespace VALNEVIK.Huxley.Utilities.Sets { }

@@ -2,5 +2,8 @@ namespace VALNEVIK.Huxley.API.Entities
 {
     public interface IAccountPair
     {
+        int PrimaryAccountId { get; }
+
+        int SecondaryAccountId { get; }
     }
 }

@@ -10,6 +10,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// </summary>
     public class CompanyPreferences : EntityBase, ISAPICompanyPreferences
     {
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public bool IsNew => RecordID == 0;
+
         public bool LockPeriods { get; set; }
 
         public DateTime? LockDate { get; set; }

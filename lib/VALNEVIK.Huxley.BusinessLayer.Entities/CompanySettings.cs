@@ -9,6 +9,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// </summary>
     public class CompanySettings : EntityBase, ISAPICompanySettings
     {
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public bool IsNew => RecordID == 0;
+
         public bool CoInfo { get; set; }
 
         public bool GLLinks { get; set; }

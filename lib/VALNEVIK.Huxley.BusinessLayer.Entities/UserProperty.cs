@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.Services.API.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// A named value kept for a user.
+    /// A user property; each value type is a table of its own beside this one (UserPropertyInt...).
     /// </summary>
     public class UserProperty : EntityBase, ISAPIUserProperty
     {
@@ -11,6 +11,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string Name { get; set; }
 
-        public string Value { get; set; }
+        public ISAPIUserProperty Clone()
+        {
+            return CloneAs<ISAPIUserProperty>();
+        }
     }
 }

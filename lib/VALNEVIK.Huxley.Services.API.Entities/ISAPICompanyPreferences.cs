@@ -5,5 +5,6 @@ namespace VALNEVIK.Huxley.Services.API.Entities
 {
     public interface ISAPICompanyPreferences : IIntCompanyPreferences, IAggregateRoot, ICloneable<ISAPICompanyPreferences>
     {
+        bool IsNew { get; }
     }
 }

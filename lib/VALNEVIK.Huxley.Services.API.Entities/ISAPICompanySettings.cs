@@ -5,5 +5,10 @@ namespace VALNEVIK.Huxley.Services.API.Entities
 {
     public interface ISAPICompanySettings : IIntCompanySettings, IAggregateRoot, ICloneable<ISAPICompanySettings>
     {
+        bool IsNew { get; }
+
+        int? DefaultCustomerAccountRecordId { get; set; }
+
+        int? DefaultSupplierAccountRecordId { get; set; }
     }
 }

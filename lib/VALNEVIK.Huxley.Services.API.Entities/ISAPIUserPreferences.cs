@@ -1,14 +1,10 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.Entities
 {
-    /// <summary>
-    /// A user's own preferences; new until saved.
-    /// </summary>
-    public interface ISAPIUserPreferences : IAggregateRoot
+    public interface ISAPIUserPreferences : IUserPreferences, IAggregateRoot, ICloneable<ISAPIUserPreferences>
     {
-        int UserId { get; set; }
-
         bool IsNew { get; }
     }
 }

@@ -1,16 +1,9 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.Entities
 {
-    /// <summary>
-    /// A named value kept for a user.
-    /// </summary>
-    public interface ISAPIUserProperty : IAggregateRoot
+    public interface ISAPIUserProperty : IUserProperty, ICloneable<ISAPIUserProperty>
     {
-        int UserId { get; set; }
-
-        string Name { get; set; }
-
-        string Value { get; set; }
     }
 }

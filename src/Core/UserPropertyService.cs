@@ -12,6 +12,7 @@ namespace VALNEVIK.Huxley.Services.Core
     using VALNEVIK.Huxley.ServiceModel;
     using VALNEVIK.Huxley.Services.API.EntityServices;
     using VALNEVIK.Huxley.Services.API.Entities;
+    using VALNEVIK.Huxley.Services.API.Core;
     using API = VALNEVIK.Huxley.API;
 
     /// <summary>

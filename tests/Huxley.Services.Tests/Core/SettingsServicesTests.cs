@@ -60,5 +60,63 @@ namespace Huxley.Services.Tests.Core
             Assert.True(((ICompanyPropertyBool)service.GetPropertyByName("StpPhase2")).Value);
             Assert.Equal(4, ((ICompanyPropertyInt)service.GetAllProperties().Single(p => p.Name == "Count")).Value);
         }
+    
+
+        [Fact]
+        public void UserPreferences_NewUserGetsDefaults_SavedValuesAreKept()
+        {
+            var service = Service<IUserPreferencesService>();
+
+            var preferences = service.GetPreferences(7);
+            Assert.True(preferences.ShowCurrencySymbols);
+            Assert.True(preferences.PromptForDataBackupOnClose);
+            preferences.ShowCurrencySymbols = false;
+            service.SetPreferences(preferences);
+            var saved = service.GetPreferences(7);
+            saved.UseEasyFill = false;
+            service.SetPreferences(saved);
+
+            var read = service.GetPreferences(7);
+            Assert.False(read.ShowCurrencySymbols);
+            Assert.False(read.UseEasyFill);
+            Assert.True(service.GetPreferences(8).UseEasyFill);
+        }
+
+        [Fact]
+        public void UserProperties_AreKeptPerUserWithTheirType()
+        {
+            var service = Service<IUserPropertyService>();
+
+            service.InsertProperties(new IUserProperty[] { service.GetNewUserPropertyInt("Columns", 1, 5), service.GetNewUserPropertyString("Columns", 2, "wide") });
+            var columns = (IUserPropertyInt)service.GetPropertyByUserAndName(1, "Columns");
+            columns.Value = 6;
+            service.UpdateProperty(columns);
+
+            Assert.Equal(6, ((IUserPropertyInt)service.GetPropertyByUserAndName(1, "Columns")).Value);
+            Assert.Equal("wide", ((IUserPropertyString)service.GetAllProperties(2).Single()).Value);
+            Assert.Null(service.GetPropertyByUserAndName(3, "Columns"));
+        }
+
+        [Fact]
+        public void CompanyPreferencesAndSettings_AreSavedAndReadBack()
+        {
+            var preferencesService = Service<ICompanyPreferencesService>();
+            var settingsService = Service<ICompanySettingsService>();
+
+            var preferences = (VALNEVIK.Huxley.BusinessLayer.Entities.CompanyPreferences)preferencesService.GetPreferences();
+            preferences.LockPeriods = true;
+            preferencesService.SetPreferences(preferences);
+            var settings = (VALNEVIK.Huxley.BusinessLayer.Entities.CompanySettings)settingsService.GetSettings();
+            settings.DefaultCustomerAccountRecordId = 12;
+            settingsService.SetSettings(settings);
+            settings = (VALNEVIK.Huxley.BusinessLayer.Entities.CompanySettings)settingsService.GetSettings();
+            settings.DefaultSupplierAccountRecordId = 13;
+            settingsService.SetSettings(settings);
+
+            Assert.True(preferencesService.GetPreferences().LockPeriods);
+            var read = (VALNEVIK.Huxley.BusinessLayer.Entities.CompanySettings)settingsService.GetSettings();
+            Assert.Equal(12, read.DefaultCustomerAccountRecordId);
+            Assert.Equal(13, read.DefaultSupplierAccountRecordId);
+        }
     }
 }

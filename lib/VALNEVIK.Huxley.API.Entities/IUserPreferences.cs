@@ -1,0 +1,30 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>
+    /// How one user likes the product to behave.
+    /// </summary>
+    public interface IUserPreferences
+    {
+        int UserId { get; set; }
+
+        bool ShowCurrencySymbols { get; set; }
+
+        bool UseEasyFill { get; set; }
+
+        bool UseExpandableEntryFields { get; set; }
+
+        bool EnterEmulatesTab { get; set; }
+
+        bool WarnIfCustomerHasOutstandingCredit { get; set; }
+
+        bool WarnIfSupplierOwesMe { get; set; }
+
+        bool PromptForDataBackupOnClose { get; set; }
+
+        bool WarnBeforeRecordingPostDatedTransactions { get; set; }
+
+        bool ShowFieldHelp { get; set; }
+
+        bool PromptForOldTaxTables { get; set; }
+    }
+}
