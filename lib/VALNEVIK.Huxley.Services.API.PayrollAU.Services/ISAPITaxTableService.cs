@@ -1,3 +1,4 @@
+using System;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
 using VALNEVIK.Huxley.Services.API.Core;
@@ -10,5 +11,8 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     /// </summary>
     public interface ISAPITaxTableService : IIntTaxTableService, ISAPIBusinessObjectService<ITaxTable>
     {
+        DateTime? LoadTaxTableForDate(DateTime date, bool retrieveTaxTableDataIfUnavailable = true);
+
+        bool TryLoadTaxTable(DateTime date, out DateTime? revisionDate);
     }
 }

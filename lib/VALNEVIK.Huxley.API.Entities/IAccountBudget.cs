@@ -1,0 +1,13 @@
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities
+{
+    public interface IAccountBudget : IAggregateRoot
+    {
+        int Id { get; }
+
+        int Year { get; set; }
+
+        int AccountId { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities
+{
+    public interface IItemRegister : IAggregateRoot
+    {
+        int Id { get; }
+
+        int Month { get; set; }
+
+        int Year { get; set; }
+
+        int ItemId { get; set; }
+    }
+}
