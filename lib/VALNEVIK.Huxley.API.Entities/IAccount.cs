@@ -14,5 +14,7 @@ namespace VALNEVIK.Huxley.API.Entities
         string AccountName { get; set; }
 
         IAccountBankDetail BankingDetails { get; set; }
+
+        AccountType AccountType { get; }
     }
 }

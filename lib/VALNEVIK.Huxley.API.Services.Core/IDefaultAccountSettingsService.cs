@@ -11,6 +11,8 @@ namespace VALNEVIK.Huxley.API.Services.Core
     {
         IEnumerable<IDefaultAccountSetting> GetDefaultAccounts();
 
+        IDefaultAccountSetting GetDefaultAccount(DefaultAccountSettingType defaultAccountSettingType);
+
         void UpdateOrInsertDefaultAccount(DefaultAccountSettingType defaultAccountSettingType, int? accointId);
 
         void InitializeDefaultAccounts(IEnumerable<IDefaultAccountSetting> defaultAccounts);

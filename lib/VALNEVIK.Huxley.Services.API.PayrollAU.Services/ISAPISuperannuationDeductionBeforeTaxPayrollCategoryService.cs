@@ -20,5 +20,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool HasReferenceToSuperannuationPayrollCategory(IDataSession session, int superannuationPayrollCategoryId);
 
         bool IsAccountReferenced(IDataSession session, int accountId);
+
+        void RemoveSuperExpenseWagesExemption(IDataSession ds, int wagePayrollCategoryId);
     }
 }

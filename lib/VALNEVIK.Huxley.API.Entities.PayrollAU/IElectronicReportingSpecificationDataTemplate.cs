@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
+
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>
+    /// ElectronicReportingSpecificationDataTemplate
+    /// </summary>
+    public interface IElectronicReportingSpecificationDataTemplate : IAggregateRoot
+    {
+        int Id { get; }
+
+        IList<IReportablePaymentSummaryField> Lines { get; }
+
+        IPaymentSummaryCompanyDetails CompanyDetails { get; set; }
+
+        IPaymentSummaryCompanyContactDetails ContactDetails { get; set; }
+    }
+}
