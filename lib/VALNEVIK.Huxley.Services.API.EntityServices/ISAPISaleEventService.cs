@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
@@ -7,6 +8,8 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
     public interface ISAPISaleEventService : IIntSaleEventService, ISAPIEventManagementService<ISaleEvent>
     {
+        bool HasEventsReferenceShippingMethodId(IDataSession ds, int shippingMethodId);
+
         /// <summary>The first of the given event ids that no sale uses yet, or null.</summary>
         string GetFirstAvailableEventIdOrNull(List<string> eventIds);
     }
