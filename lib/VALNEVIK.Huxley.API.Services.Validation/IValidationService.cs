@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.Services.API.Validation;
 
 namespace VALNEVIK.Huxley.API.Services.Validation
 {
@@ -18,5 +19,19 @@ namespace VALNEVIK.Huxley.API.Services.Validation
         IEnumerable<IBusinessRuleDescriptor> GetInterfaceValidationRules(Type t);
 
         IEnumerable<IBusinessRuleDescriptor> GetAllValidationRules();
+
+        IEnumerable<IValidationResult> Validate(IDomainObject entity, ICompanyFile companyFile, IDataSession dataSession);
+
+        IEnumerable<IValidationResult> Validate(IDomainObject entity, ICompanyFile companyFile, IDataSession dataSession, IValidationContext context);
+
+        IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot entity, bool validateWholeAggregate, ICompanyFile companyFile, IDataSession dataSession);
+
+        IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot entity, bool validateWholeAggregate, ICompanyFile companyFile, IDataSession dataSession, IValidationContext context);
+
+        IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot aggregateRoot, IDataSession dataSession, IValidationContext context);
+
+        IEnumerable<IValidationResult> ValidateAggregate(IDataSession ds, IAggregateRoot entity, IValidationContext context);
+
+        IValidationContext CreateContext(bool ignoreWarnings);
     }
 }

@@ -10,18 +10,5 @@ namespace VALNEVIK.Huxley.Services.API.Validation
     /// </summary>
     public interface ISAPIValidationService : IValidationService
     {
-        IEnumerable<IValidationResult> Validate(IDomainObject entity, ICompanyFile companyFile, IDataSession dataSession);
-
-        IEnumerable<IValidationResult> Validate(IDomainObject entity, ICompanyFile companyFile, IDataSession dataSession, IValidationContext context);
-
-        IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot entity, bool validateWholeAggregate, ICompanyFile companyFile, IDataSession dataSession);
-
-        IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot entity, bool validateWholeAggregate, ICompanyFile companyFile, IDataSession dataSession, IValidationContext context);
-
-        IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot aggregateRoot, IDataSession dataSession, IValidationContext context);
-
-        IEnumerable<IValidationResult> ValidateAggregate(IDataSession ds, IAggregateRoot entity, IValidationContext context);
-
-        IValidationContext CreateContext(bool ignoreWarnings);
     }
 }

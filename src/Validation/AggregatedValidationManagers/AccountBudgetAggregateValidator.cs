@@ -14,9 +14,9 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
     public class AccountBudgetAggregateValidator : ISAPIAggregateValidator
     {
 
-        private readonly API.Core.ICompanyFile _companyFile;
+        private readonly VALNEVIK.Huxley.API.Core.ICompanyFile _companyFile;
 
-        public AccountBudgetAggregateValidator(API.Core.ICompanyFile companyFile)
+        public AccountBudgetAggregateValidator(VALNEVIK.Huxley.API.Core.ICompanyFile companyFile)
         {
             _companyFile = companyFile;
         }
@@ -25,9 +25,9 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
         /// A fresh service is created for each call. The results come back exactly as the service
         /// returns them, with no filtering or copying.
         /// </summary>
-        public IEnumerable<API.Core.Validation.IValidationResult> ValidateAggregate(API.Core.IAggregateRoot aggregateRoot, API.Core.IDataSession dataSession)
+        public IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> ValidateAggregate(VALNEVIK.Huxley.API.Core.IAggregateRoot aggregateRoot, VALNEVIK.Huxley.API.Core.IDataSession dataSession)
         {
-            return _companyFile.Application.CreateService<API.Services.Validation.IValidationService>(_companyFile).ValidateAggregate(aggregateRoot, false, _companyFile,
+            return _companyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(_companyFile).ValidateAggregate(aggregateRoot, false, _companyFile,
                 dataSession);
         }
     }

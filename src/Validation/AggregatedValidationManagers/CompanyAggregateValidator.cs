@@ -13,9 +13,9 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
     [RegisterAggregateValidator(typeof(ISAPICompany))]
     public class CompanyAggregateValidator : ISAPIAggregateValidator
     {
-        private API.Core.ICompanyFile _companyFile;
+        private VALNEVIK.Huxley.API.Core.ICompanyFile _companyFile;
 
-        public CompanyAggregateValidator(API.Core.ICompanyFile companyFile)
+        public CompanyAggregateValidator(VALNEVIK.Huxley.API.Core.ICompanyFile companyFile)
         {
             _companyFile = companyFile;
         }
@@ -24,9 +24,9 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
         /// The service is created per call from the company file. The root goes in uncast, so any
         /// aggregate type is accepted at this point.
         /// </summary>
-        public IEnumerable<API.Core.Validation.IValidationResult> ValidateAggregate(API.Core.IAggregateRoot aggregateRoot, API.Core.IDataSession dataSession)
+        public IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> ValidateAggregate(VALNEVIK.Huxley.API.Core.IAggregateRoot aggregateRoot, VALNEVIK.Huxley.API.Core.IDataSession dataSession)
         {
-            return _companyFile.Application.CreateService<API.Services.Validation.IValidationService>(_companyFile).ValidateAggregate(
+            return _companyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(_companyFile).ValidateAggregate(
                 aggregateRoot, false, _companyFile, dataSession);
         }
     }

@@ -16,14 +16,14 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
     public class CompanyPreferencesAggregateValidator : ISAPIAggregateValidator
     {
 
-        private API.Core.ICompanyFile _companyFile;
+        private VALNEVIK.Huxley.API.Core.ICompanyFile _companyFile;
 
-        public CompanyPreferencesAggregateValidator(API.Core.ICompanyFile companyFile)
+        public CompanyPreferencesAggregateValidator(VALNEVIK.Huxley.API.Core.ICompanyFile companyFile)
         {
             _companyFile = companyFile;
         }
 
-        public IEnumerable<API.Core.Validation.IValidationResult> ValidateAggregate(API.Core.IAggregateRoot aggregateRoot, API.Core.IDataSession dataSession)
+        public IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> ValidateAggregate(VALNEVIK.Huxley.API.Core.IAggregateRoot aggregateRoot, VALNEVIK.Huxley.API.Core.IDataSession dataSession)
         {
             // An explicit cast throws InvalidCastException if the root is not an
             // ICompanyPreferences. A null root passes the cast as null.
@@ -31,7 +31,7 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
             
             // This calls Validate, not ValidateAggregate, so no flag is passed. Switching the call
             // would change which overload is resolved.
-            return _companyFile.Application.CreateService<API.Services.Validation.IValidationService>(_companyFile).Validate(sapiCompanyPrefs, _companyFile, dataSession);
+            return _companyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(_companyFile).Validate(sapiCompanyPrefs, _companyFile, dataSession);
         }
     }
 }

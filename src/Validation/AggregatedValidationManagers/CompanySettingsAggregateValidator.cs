@@ -14,14 +14,14 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
     [RegisterAggregateValidator(typeof(ISAPICompanySettings))]
     public class CompanySettingsAggregateValidator : ISAPIAggregateValidator
     {
-        private API.Core.ICompanyFile _companyFile;
+        private VALNEVIK.Huxley.API.Core.ICompanyFile _companyFile;
 
-        public CompanySettingsAggregateValidator(API.Core.ICompanyFile companyFile)
+        public CompanySettingsAggregateValidator(VALNEVIK.Huxley.API.Core.ICompanyFile companyFile)
         {
             _companyFile = companyFile;
         }
 
-        public IEnumerable<API.Core.Validation.IValidationResult> ValidateAggregate(API.Core.IAggregateRoot aggregateRoot, API.Core.IDataSession dataSession)
+        public IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> ValidateAggregate(VALNEVIK.Huxley.API.Core.IAggregateRoot aggregateRoot, VALNEVIK.Huxley.API.Core.IDataSession dataSession)
         {
             // The cast throws InvalidCastException for any other record type. A null root passes
             // through as null.
@@ -29,7 +29,7 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
 
             // The static type ICompanySettings decides which Validate overload is chosen. Removing
             // the cast could bind to a different overload.
-            return _companyFile.Application.CreateService<API.Services.Validation.IValidationService>(_companyFile).Validate(sapiCompanySettings, _companyFile, dataSession);
+            return _companyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(_companyFile).Validate(sapiCompanySettings, _companyFile, dataSession);
         }
     }
 }

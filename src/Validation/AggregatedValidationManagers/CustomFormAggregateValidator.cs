@@ -14,20 +14,20 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
     [RegisterAggregateValidator(typeof(ISAPICustomForm))]
     public class CustomFormAggregateValidator : ISAPIAggregateValidator
     {
-        private readonly API.Core.ICompanyFile _companyFile;
+        private readonly VALNEVIK.Huxley.API.Core.ICompanyFile _companyFile;
 
-        public CustomFormAggregateValidator(API.Core.ICompanyFile companyFile)
+        public CustomFormAggregateValidator(VALNEVIK.Huxley.API.Core.ICompanyFile companyFile)
         {
             _companyFile = companyFile;
         }
-        public IEnumerable<API.Core.Validation.IValidationResult> ValidateAggregate(IAggregateRoot aggregateRoot, IDataSession dataSession)
+        public IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> ValidateAggregate(IAggregateRoot aggregateRoot, IDataSession dataSession)
         {
             // The cast throws InvalidCastException if the root does not implement that
             // ICustomForm. A null root passes through as null.
             var sapiCustomForm = (ICustomForm) aggregateRoot;
             // The typed argument can bind ValidateAggregate to a different overload than the
             // uncast root would. Keep the cast if the call changes.
-            return _companyFile.Application.CreateService<API.Services.Validation.IValidationService>(_companyFile)
+            return _companyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(_companyFile)
                 .ValidateAggregate(sapiCustomForm, false, _companyFile, dataSession);
         }
     }

@@ -14,21 +14,21 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
     [RegisterAggregateValidator(typeof(ISAPICustomReport))]
     public class CustomReportAggregateValidator : ISAPIAggregateValidator
     {
-        private readonly API.Core.ICompanyFile _companyFile;
+        private readonly VALNEVIK.Huxley.API.Core.ICompanyFile _companyFile;
 
-        public CustomReportAggregateValidator(API.Core.ICompanyFile companyFile)
+        public CustomReportAggregateValidator(VALNEVIK.Huxley.API.Core.ICompanyFile companyFile)
         {
             _companyFile = companyFile;
         }
 
-        public IEnumerable<API.Core.Validation.IValidationResult> ValidateAggregate(IAggregateRoot aggregateRoot, IDataSession dataSession)
+        public IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> ValidateAggregate(IAggregateRoot aggregateRoot, IDataSession dataSession)
         {
             // The cast throws InvalidCastException for any root that is not an ICustomReport. A
             // null root passes through as null.
             var sapiCustomReport = (ICustomReport)aggregateRoot;
             // The static type ICustomReport can select a different ValidateAggregate overload.
             // Removing the cast may change which validation runs.
-            return _companyFile.Application.CreateService<API.Services.Validation.IValidationService>(_companyFile)
+            return _companyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(_companyFile)
                 .ValidateAggregate(sapiCustomReport, false, _companyFile, dataSession);
         }
     }

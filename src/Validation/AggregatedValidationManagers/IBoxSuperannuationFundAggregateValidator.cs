@@ -13,9 +13,9 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
     [RegisterAggregateValidator(typeof(ISAPIIBoxSuperannuationFund))]
     public class IBoxSuperannuationFundAggregateValidator : ISAPIAggregateValidator
     {
-        private readonly API.Core.ICompanyFile _companyFile;
+        private readonly VALNEVIK.Huxley.API.Core.ICompanyFile _companyFile;
 
-        public IBoxSuperannuationFundAggregateValidator(API.Core.ICompanyFile companyFile)
+        public IBoxSuperannuationFundAggregateValidator(VALNEVIK.Huxley.API.Core.ICompanyFile companyFile)
         {
             _companyFile = companyFile;
         }
@@ -24,10 +24,10 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
         /// This is a pass-through: the service is created per call, and the uncast root and false
         /// flag go straight to ValidateAggregate.
         /// </summary>
-        public IEnumerable<API.Core.Validation.IValidationResult> ValidateAggregate(IAggregateRoot aggregateRoot,
+        public IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> ValidateAggregate(IAggregateRoot aggregateRoot,
             IDataSession dataSession)
         {
-            return _companyFile.Application.CreateService<API.Services.Validation.IValidationService>(_companyFile)
+            return _companyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(_companyFile)
                 .ValidateAggregate(aggregateRoot, false, _companyFile, dataSession);
         }
     }

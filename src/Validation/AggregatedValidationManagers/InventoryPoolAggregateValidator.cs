@@ -14,20 +14,20 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
     public class InventoryPoolAggregateValidator : ISAPIAggregateValidator
     {
 
-        private readonly API.Core.ICompanyFile _companyFile;
+        private readonly VALNEVIK.Huxley.API.Core.ICompanyFile _companyFile;
 
-        public InventoryPoolAggregateValidator(API.Core.ICompanyFile companyFile)
+        public InventoryPoolAggregateValidator(VALNEVIK.Huxley.API.Core.ICompanyFile companyFile)
         {
             _companyFile = companyFile;
         }
 
-        public IEnumerable<IValidationResult> ValidateAggregate(API.Core.IAggregateRoot aggregateRoot, API.Core.IDataSession dataSession)
+        public IEnumerable<IValidationResult> ValidateAggregate(VALNEVIK.Huxley.API.Core.IAggregateRoot aggregateRoot, VALNEVIK.Huxley.API.Core.IDataSession dataSession)
         {
             List<IValidationResult> validationResults = new List<IValidationResult>();
 
             // AddRange walks this sequence immediately. Any deferred work in the service therefore
             // runs here, and a null sequence would throw ArgumentNullException.
-            IEnumerable<IValidationResult> entityValidationResults = _companyFile.Application.CreateService<API.Services.Validation.IValidationService>(_companyFile).ValidateAggregate(aggregateRoot, false, _companyFile, dataSession);
+            IEnumerable<IValidationResult> entityValidationResults = _companyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(_companyFile).ValidateAggregate(aggregateRoot, false, _companyFile, dataSession);
 
             validationResults.AddRange(entityValidationResults);
 

@@ -13,9 +13,9 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
     [RegisterAggregateValidator(typeof (ISAPIItemRegister))]
     public class ItemRegisterAggregateValidator : ISAPIAggregateValidator
     {
-        private readonly API.Core.ICompanyFile _companyFile;
+        private readonly VALNEVIK.Huxley.API.Core.ICompanyFile _companyFile;
 
-        public ItemRegisterAggregateValidator(API.Core.ICompanyFile companyFile)
+        public ItemRegisterAggregateValidator(VALNEVIK.Huxley.API.Core.ICompanyFile companyFile)
         {
             _companyFile = companyFile;
         }
@@ -24,9 +24,9 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
         /// A fresh service is created for each call. The results come back exactly as the service
         /// returns them, with no filtering or copying.
         /// </summary>
-        public IEnumerable<API.Core.Validation.IValidationResult> ValidateAggregate(IAggregateRoot aggregateRoot, IDataSession dataSession)
+        public IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> ValidateAggregate(IAggregateRoot aggregateRoot, IDataSession dataSession)
         {
-            return _companyFile.Application.CreateService<API.Services.Validation.IValidationService>(_companyFile).ValidateAggregate(aggregateRoot, false, _companyFile, dataSession);
+            return _companyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(_companyFile).ValidateAggregate(aggregateRoot, false, _companyFile, dataSession);
         }
     }
 }

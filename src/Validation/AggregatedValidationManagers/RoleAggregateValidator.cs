@@ -14,9 +14,9 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
     [RegisterAggregateValidator(typeof(ISAPIRole))]
     public class RoleAggregateValidator : ISAPIAggregateValidator
     {
-        private readonly API.Core.ICompanyFile _CompanyFile;
+        private readonly VALNEVIK.Huxley.API.Core.ICompanyFile _CompanyFile;
 
-        public RoleAggregateValidator(API.Core.ICompanyFile companyFile)
+        public RoleAggregateValidator(VALNEVIK.Huxley.API.Core.ICompanyFile companyFile)
         {
             _CompanyFile = companyFile;
         }
@@ -25,9 +25,9 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
         /// Validate is used here, so no flag is passed. The root stays typed as IAggregateRoot,
         /// which decides the overload that is chosen.
         /// </summary>
-        public IEnumerable<IValidationResult> ValidateAggregate(API.Core.IAggregateRoot aggregateRoot, API.Core.IDataSession dataSession)
+        public IEnumerable<IValidationResult> ValidateAggregate(VALNEVIK.Huxley.API.Core.IAggregateRoot aggregateRoot, VALNEVIK.Huxley.API.Core.IDataSession dataSession)
         {
-            return _CompanyFile.Application.CreateService<API.Services.Validation.IValidationService>(_CompanyFile).Validate(aggregateRoot, _CompanyFile,
+            return _CompanyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(_CompanyFile).Validate(aggregateRoot, _CompanyFile,
                 dataSession);
         }
     }

@@ -15,9 +15,9 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
     [RegisterAggregateValidator(typeof(ISAPIUnitOfMeasure))]
     public class UnitOfMeasureAggregateValidator : ISAPIAggregateValidator
     {
-        private API.Core.ICompanyFile _companyFile;
+        private VALNEVIK.Huxley.API.Core.ICompanyFile _companyFile;
 
-        public UnitOfMeasureAggregateValidator(API.Core.ICompanyFile companyFile)
+        public UnitOfMeasureAggregateValidator(VALNEVIK.Huxley.API.Core.ICompanyFile companyFile)
         {
             _companyFile = companyFile;
         }
@@ -26,9 +26,9 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
         /// A new service is created on every call and nothing is cached. The false flag is passed
         /// unchanged, the same as in most sibling validators.
         /// </summary>
-        public IEnumerable<API.Core.Validation.IValidationResult> ValidateAggregate(API.Core.IAggregateRoot aggregateRoot, API.Core.IDataSession dataSession)
+        public IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> ValidateAggregate(VALNEVIK.Huxley.API.Core.IAggregateRoot aggregateRoot, VALNEVIK.Huxley.API.Core.IDataSession dataSession)
         {
-            return _companyFile.Application.CreateService<API.Services.Validation.IValidationService>(_companyFile).ValidateAggregate(aggregateRoot, false, _companyFile, dataSession);
+            return _companyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(_companyFile).ValidateAggregate(aggregateRoot, false, _companyFile, dataSession);
         }
     }
 }

@@ -2,7 +2,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 {
     using VALNEVIK.Huxley.API.Entities;
     using VALNEVIK.Huxley.API.Enums;
-    using VALNEVIK.Huxley.API.ValidationCodes;
+    using VALNEVIK.Huxley.ValidationFramework;
     using VALNEVIK.Huxley.ValidationFramework;
     using VALNEVIK.Huxley.Services.API.Entities;
     using VALNEVIK.Huxley.Services.API.EntityServices;

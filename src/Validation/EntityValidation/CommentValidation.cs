@@ -2,7 +2,7 @@ using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
-using VALNEVIK.Huxley.API.ValidationCodes;
+using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.ValidationFramework;
 
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation

@@ -1,7 +1,7 @@
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
-using VALNEVIK.Huxley.API.ValidationCodes;
+using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.Entities;

@@ -1,6 +1,6 @@
 using System;
 using VALNEVIK.Huxley.API.Entities;
-using VALNEVIK.Huxley.API.ValidationCodes;
+using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.ValidationFramework;
 
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Extensions;
-using VALNEVIK.Huxley.API.ValidationCodes;
+using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.Core;
 using VALNEVIK.Huxley.Core.Logging;
 using VALNEVIK.Huxley.Services.API.Entities;

@@ -1,6 +1,6 @@
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Entities;
-using VALNEVIK.Huxley.API.ValidationCodes;
+using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.ValidationFramework;
 using System;
 using System.Linq;

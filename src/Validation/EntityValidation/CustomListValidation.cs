@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VALNEVIK.Huxley.API.ValidationCodes;
+using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.ValidationFramework;
 
 using VALNEVIK.Huxley.API.Entities;

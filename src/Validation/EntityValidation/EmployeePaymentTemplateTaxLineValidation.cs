@@ -20,7 +20,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 return true;
             }
 
-            args.Result.Code = API.ValidationCodes.PayrollTaxPayrollCategoryNotFound;
+            args.Result.Code = ValidationCodes.PayrollTaxPayrollCategoryNotFound;
             return false;
         }
     }

@@ -35,7 +35,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 return true;
             }
 
-            args.Result.Code = API.ValidationCodes.PayrollWagePayrollCategoryPayrollEmployeeSalaryWageCategoryNotValid;
+            args.Result.Code = ValidationCodes.PayrollWagePayrollCategoryPayrollEmployeeSalaryWageCategoryNotValid;
             return false;
         }
     }

@@ -18,7 +18,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             // validation code specific to employee payroll details.
             if (!EntityValidation.EntityIdExists<ISAPITaxPayrollCategory>(args.CompanyFile, args.DataSession as IUnitOfWork, line.TaxPayrollCategoryId))
             {
-                args.Result.Code = API.ValidationCodes.PayrollTaxesAgainstEmployeePayrollDetailsTaxPayrollCategoryNotFound;
+                args.Result.Code = ValidationCodes.PayrollTaxesAgainstEmployeePayrollDetailsTaxPayrollCategoryNotFound;
                 return false;
             }
 

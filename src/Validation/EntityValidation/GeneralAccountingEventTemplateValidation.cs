@@ -29,13 +29,13 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 							{
 								if (taxCode.CodeType == VALNEVIK.Huxley.API.Entities.TaxCodeType.UseTax || taxCode.CodeType == VALNEVIK.Huxley.API.Entities.TaxCodeType.IncomeTax)
 								{
-									args.Result.Code = VALNEVIK.Huxley.API.ValidationCodes.TaxNotAppliedToReceivableOrPayableAccount;
+									args.Result.Code = ValidationCodes.TaxNotAppliedToReceivableOrPayableAccount;
 									return false;
 								}
 							}
 							else if (taxCode.CodeType == VALNEVIK.Huxley.API.Entities.TaxCodeType.FuelTax)
 							{
-								args.Result.Code = VALNEVIK.Huxley.API.ValidationCodes.TaxNotAppliedToReceivableOrPayableAccount;
+								args.Result.Code = ValidationCodes.TaxNotAppliedToReceivableOrPayableAccount;
 								return false;
 							}
 						}
@@ -69,7 +69,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 				// 110.005 fail.
 				if (totalDebits != totalCredits)
 				{
-					args.Result.Code = VALNEVIK.Huxley.API.ValidationCodes.StockMovementAndExpenseDifferent;
+					args.Result.Code = ValidationCodes.StockMovementAndExpenseDifferent;
 					return false;
 				}
 			}

@@ -32,19 +32,19 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
                 if (inventoryItem == null)
                 {
-                    args.Result.Code = VALNEVIK.Huxley.API.ValidationCodes.ItemDoesNotExist;
+                    args.Result.Code = ValidationCodes.ItemDoesNotExist;
                     return false;
                 }
 
                 if (!inventoryItem.IsInventoried)
                 {
-                    args.Result.Code = VALNEVIK.Huxley.API.ValidationCodes.NotInventoriedItem;
+                    args.Result.Code = ValidationCodes.NotInventoriedItem;
                     return false;
                 }
             }
             else
             {
-                args.Result.Code = VALNEVIK.Huxley.API.ValidationCodes.PropertyIsMissing;
+                args.Result.Code = ValidationCodes.PropertyIsMissing;
                 return false;
             }
 

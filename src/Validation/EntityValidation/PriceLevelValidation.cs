@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using VALNEVIK.Huxley.API.ValidationCodes;
+using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.ValidationFramework;
 
 using VALNEVIK.Huxley.API.Entities;

@@ -52,7 +52,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 // itself as a duplicate.
                 if (repo.IsDuplicatePurchaseEvent((BusinessLayer.Core.IUnitOfWork)uow, item.EventId, null, (int?)item.Id, originatingQuoteId))
                 {
-                    args.Result.Code = API.ValidationCodes.ERR_BUSINESSTRANS_EQUALEVENTSOURCE;
+                    args.Result.Code = ValidationCodes.ERR_BUSINESSTRANS_EQUALEVENTSOURCE;
                     return false;
                 }
             }
@@ -79,7 +79,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             // A card id that resolves to no card fails with the same mismatch code as a
             // non-supplier card.
-            args.Result.Code = API.ValidationCodes.ERR_CARDTYPE_CARDTYPEMISMATCH;
+            args.Result.Code = ValidationCodes.ERR_CARDTYPE_CARDTYPEMISMATCH;
             return false;
         }
 
@@ -106,7 +106,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                     string poNumberOut = string.Empty;
                     if (_quoteRepository.IsDuplicateSupplierInvoice(uow, item.CardId.Value, item.ReferenceForCard, item.Id, out poNumberOut))
                     {
-                        args.Result.Code = API.ValidationCodes.ERR_BUSINESSTRANS_EQUALREF;
+                        args.Result.Code = ValidationCodes.ERR_BUSINESSTRANS_EQUALREF;
                         // The second parameter is the order number the repository reports as
                         // already holding this invoice number, for use in the message.
                         args.Result.Parameters = new object[] { item.ReferenceForCard, poNumberOut};
@@ -180,7 +180,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                                                 // a code at rate 0 passes.
                                                 if (taxCode.Rate != taxCodeMinRate)
                                                 {
-                                                    args.Result.Code = API.ValidationCodes.ERR_BUSINESSTRANS_TAXESAUTHORITYIDENTIFICATIONNUMBERREQUIRED;
+                                                    args.Result.Code = ValidationCodes.ERR_BUSINESSTRANS_TAXESAUTHORITYIDENTIFICATIONNUMBERREQUIRED;
                                                     return false;
                                                 }
                                             }
@@ -210,7 +210,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 if (freightLines.Count() > 1)
                 {
-                    args.Result.Code = API.ValidationCodes.ERR_PURCHASEORDER_FREIGHT_MORE_THAN_ONE_LINE;
+                    args.Result.Code = ValidationCodes.ERR_PURCHASEORDER_FREIGHT_MORE_THAN_ONE_LINE;
                     return false;
                 }
             }
@@ -238,7 +238,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                     // the order fails only when the total goes above the limit.
                     if (supplier.BuyingDetails.CreditLimit.Value < (balance != null ? balance.CurrentBalance : 0) + item.Amount.Value + item.EffectiveTaxAmount.Value)
                     {
-                        args.Result.Code = API.ValidationCodes.ERR_BUSINESSTRANS_TOTALEXCEEDSCREDITLIMIT;
+                        args.Result.Code = ValidationCodes.ERR_BUSINESSTRANS_TOTALEXCEEDSCREDITLIMIT;
                         return false;
                     }
                 }
@@ -276,7 +276,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             // More than one layout type in use fails. An order with no financial lines passes.
             if (layoutTypes.Where(t => t).Count() > 1)
             {
-                args.Result.Code = API.ValidationCodes.ERR_PURCHASEORDER_MIXING_LAYOUT_TYPES;
+                args.Result.Code = ValidationCodes.ERR_PURCHASEORDER_MIXING_LAYOUT_TYPES;
                 return false;
             }
 
@@ -291,7 +291,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 if (!item.CategoryId.HasValue)
                 {
-                    args.Result.Code = API.ValidationCodes.ERR_BUSTRANS_CATEGORY_REQIRED;
+                    args.Result.Code = ValidationCodes.ERR_BUSTRANS_CATEGORY_REQIRED;
                     return false;
                 }
             }
@@ -325,7 +325,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                     {
                         // A card that is present but not a supplier fails, and its type is passed
                         // as the message parameter.
-                        args.Result.Code = API.ValidationCodes.ERR_TAX_CODE_ABN_REQUIRED;
+                        args.Result.Code = ValidationCodes.ERR_TAX_CODE_ABN_REQUIRED;
                         args.Result.Parameters = new object[] { card.Type };
                         return false;
                     }
@@ -334,7 +334,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             // Reached when reporting is on and the card id is missing or does not resolve to a
             // card.
-            args.Result.Code = API.ValidationCodes.ERR_TAX_REPORTABLE_CARD_REQUIRED;
+            args.Result.Code = ValidationCodes.ERR_TAX_REPORTABLE_CARD_REQUIRED;
             return false;
         }
         

@@ -23,7 +23,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                                         item.UnitAmount.Value * (discountAmount / hundredPercent)));
                 if (expectedLine != item.Amount.Value)
                 {
-                    args.Result.Code = API.ValidationCodes.ERR_LINE_TOTAL_OUT_OF_BALANCE;
+                    args.Result.Code = ValidationCodes.ERR_LINE_TOTAL_OUT_OF_BALANCE;
                     return false;
                 }
             }

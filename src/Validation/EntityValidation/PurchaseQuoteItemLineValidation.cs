@@ -40,7 +40,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             // An out-of-balance line reports ERR_OFX_BALANCEOUT, not the line-total code that the
             // template rule uses.
-            args.Result.Code = API.ValidationCodes.ERR_OFX_BALANCEOUT;
+            args.Result.Code = ValidationCodes.ERR_OFX_BALANCEOUT;
             return false;
         }
     }

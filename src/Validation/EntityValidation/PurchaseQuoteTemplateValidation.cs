@@ -30,7 +30,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 if (!item.CategoryId.HasValue)
                 {
-                    args.Result.Code = API.ValidationCodes.ERR_BUSTRANS_CATEGORY_REQIRED;
+                    args.Result.Code = ValidationCodes.ERR_BUSTRANS_CATEGORY_REQIRED;
                     return false;
                 }
             }
@@ -48,7 +48,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 if (freightLines.Count() > 1)
                 {
-                    args.Result.Code = API.ValidationCodes.ERR_PURCHASEORDER_FREIGHT_MORE_THAN_ONE_LINE;
+                    args.Result.Code = ValidationCodes.ERR_PURCHASEORDER_FREIGHT_MORE_THAN_ONE_LINE;
                     return false;
                 }
             }
@@ -85,7 +85,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             // Using more than one layout type fails; a template with no financial lines passes.
             if (layoutTypes.Where(t => t).Count() > 1)
             {
-                args.Result.Code = API.ValidationCodes.ERR_PURCHASEORDER_MIXING_LAYOUT_TYPES;
+                args.Result.Code = ValidationCodes.ERR_PURCHASEORDER_MIXING_LAYOUT_TYPES;
                 return false;
             }
 

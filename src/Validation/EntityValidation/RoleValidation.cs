@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
-using VALNEVIK.Huxley.API.ValidationCodes;
+using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.ValidationFramework;
 

@@ -110,7 +110,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 			// A new template, when user preferences exclude items on time billing invoices, treats
 			// time billing as a layout of its own. In every other case time billing lines share a
 			// layout with item lines.
-			if (!includeTimeBillingItems && ((API.Core.IBusinessObject)businessObject).IsNew)
+			if (!includeTimeBillingItems && ((VALNEVIK.Huxley.API.Core.IBusinessObject)businessObject).IsNew)
 			{
 				linesPerLayout.Add(hasTimeSharingLines);
 				// A hybrid layout lets item and plain lines share one layout.

@@ -20,7 +20,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             var schedule = (ISchedule)businessObject;
             if (schedule.Actions.Count != 1)
             {
-                args.Result.Code = Huxley.API.ValidationCodes.CreateScheduleFromTemplateMustHaveExactlyOneAction;
+                args.Result.Code = ValidationCodes.CreateScheduleFromTemplateMustHaveExactlyOneAction;
                 return false;
             }
 
@@ -44,7 +44,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 {
                     if (service.GetItemById(id) == null)
                     {
-                        args.Result.Code = Huxley.API.ValidationCodes.CreateScheduleFromTemplateInvalidActionId;
+                        args.Result.Code = ValidationCodes.CreateScheduleFromTemplateInvalidActionId;
                         return false;
                     }
                 }

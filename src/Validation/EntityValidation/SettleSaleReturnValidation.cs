@@ -17,7 +17,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         /// </summary>
         public static bool ValidationAmountCantBeGreaterThanSaleAmount(object businessObject, BusinessRuleArgs args)
         {
-            var companyFile = (API.Core.ISAPICompanyFile)args.CompanyFile;
+            var companyFile = (VALNEVIK.Huxley.API.Core.ISAPICompanyFile)args.CompanyFile;
             var salesReturnSettleToSalesEvent = (ISettleSaleReturnToSaleEventLine)businessObject;
 
             var saleEvent =
@@ -27,7 +27,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (saleEvent != null
                 && salesReturnSettleToSalesEvent.Amount.Value > saleEvent.Amount.Value)
             {
-                args.Result.Code = Huxley.API.ValidationCodes.SaleReturnSettleAmountGreaterThatSaleAmount;
+                args.Result.Code = ValidationCodes.SaleReturnSettleAmountGreaterThatSaleAmount;
                 return false;
             }
 
@@ -41,7 +41,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         public static bool ValidateSaleEventIdExists(object businessObject, BusinessRuleArgs args)
         {
             var settleSaleReturnEvent = (ISettleSaleReturnEvent)businessObject;
-            var companyFile = args.CompanyFile as API.Core.ISAPICompanyFile;
+            var companyFile = args.CompanyFile as VALNEVIK.Huxley.API.Core.ISAPICompanyFile;
             
             if (!settleSaleReturnEvent.SaleEventId.HasValue)
             {
@@ -53,7 +53,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             if (saleEvent == null)
             {
-                args.Result.Code = Huxley.API.ValidationCodes.SaleReturnSettleInvalidSaleEventId;
+                args.Result.Code = ValidationCodes.SaleReturnSettleInvalidSaleEventId;
                 return false;
             }
 

@@ -1,4 +1,4 @@
-using VALNEVIK.Huxley.API.ValidationCodes;
+using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.ValidationFramework;
 
 using VALNEVIK.Huxley.API.Entities;

@@ -16,11 +16,11 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         {
             var priceMatrixLine = (ISoldItemPriceMatrixLine)businessObject;
 
-            var priceLevel = args.Context.GetObjectById<API.EntityServices.ISAPIPriceLevelService, IPriceLevel>(args.DataSession, priceMatrixLine.PriceLevelId);
+            var priceLevel = args.Context.GetObjectById<VALNEVIK.Huxley.Services.API.EntityServices.ISAPIPriceLevelService, IPriceLevel>(args.DataSession, priceMatrixLine.PriceLevelId);
 
             if (priceLevel == null)
             {
-                args.Result.Code = Huxley.API.ValidationCodes.InclusivePriceLevelIdNotFound;
+                args.Result.Code = ValidationCodes.InclusivePriceLevelIdNotFound;
                 return false;
             }
 

@@ -22,15 +22,15 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             var item = (ISoldItem)businessObject;
             if (!item.SellTaxCodeId.HasValue)
             {
-                args.Result.Code = Huxley.API.ValidationCodes.InclusiveSoldItemSellTaxCodeRequired;
+                args.Result.Code = ValidationCodes.InclusiveSoldItemSellTaxCodeRequired;
                 return false;
             }
             
-            var taxCode = args.Context.GetObjectById<API.EntityServices.ISAPITaxCodeService, ITaxCode>(args.DataSession, item.SellTaxCodeId.Value);
+            var taxCode = args.Context.GetObjectById<VALNEVIK.Huxley.Services.API.EntityServices.ISAPITaxCodeService, ITaxCode>(args.DataSession, item.SellTaxCodeId.Value);
 
             if (taxCode == null)
             {
-                args.Result.Code = Huxley.API.ValidationCodes.InclusiveSoldItemSellTaxCodeRequired;
+                args.Result.Code = ValidationCodes.InclusiveSoldItemSellTaxCodeRequired;
                 return false;
             }
 
@@ -38,7 +38,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (taxCode.CodeType == Huxley.API.Entities.TaxCodeType.GST ||
                 taxCode.CodeType == Huxley.API.Entities.TaxCodeType.VAT)
             {
-                args.Result.Code = Huxley.API.ValidationCodes.InclusiveSoldItemSellTaxCodeInvalidType;
+                args.Result.Code = ValidationCodes.InclusiveSoldItemSellTaxCodeInvalidType;
                 return false;
             }
 
@@ -51,7 +51,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             // Catches integer values cast into the enum that match no declared member.
             if (!System.Enum.IsDefined(typeof(CalculateSalesTaxOn), item.CalcSalesTaxOn))
             {
-                args.Result.Code = Huxley.API.ValidationCodes.InclusiveSoldItemInvalidCalcSaleTaxOn;
+                args.Result.Code = ValidationCodes.InclusiveSoldItemInvalidCalcSaleTaxOn;
                 return false;
             }
 
@@ -69,18 +69,18 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 if (!item.TaxBasisPriceLevelId.HasValue)
                 {
-                    args.Result.Code = Huxley.API.ValidationCodes.InclusiveSoldItemRelatedPriceLevelIdMustBeSet;
+                    args.Result.Code = ValidationCodes.InclusiveSoldItemRelatedPriceLevelIdMustBeSet;
                     return false;
                 }
-                else if (!args.Context.ItemExists<API.EntityServices.ISAPIPriceLevelService, IPriceLevel>(args.DataSession, item.TaxBasisPriceLevelId.Value))
+                else if (!args.Context.ItemExists<VALNEVIK.Huxley.Services.API.EntityServices.ISAPIPriceLevelService, IPriceLevel>(args.DataSession, item.TaxBasisPriceLevelId.Value))
                 {
-                    args.Result.Code = Huxley.API.ValidationCodes.InclusiveSoldItemRelatedPriceLevelIdDoesNotExist;
+                    args.Result.Code = ValidationCodes.InclusiveSoldItemRelatedPriceLevelIdDoesNotExist;
                     return false;
                 }
             }
             else if (item.TaxBasisPriceLevelId.HasValue)
             {
-                args.Result.Code = Huxley.API.ValidationCodes.InclusiveSoldItemCantSetRelatedPriceLevelId;
+                args.Result.Code = ValidationCodes.InclusiveSoldItemCantSetRelatedPriceLevelId;
                 return false;
             }
 
@@ -107,7 +107,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                                         .GroupBy(l => l.PriceLevelId)
                                         .Count() > maxDuplicatesAllowed)
             {
-                args.Result.Code = Huxley.API.ValidationCodes.GreaterThanMaxAllowedDuplicateQuantities;
+                args.Result.Code = ValidationCodes.GreaterThanMaxAllowedDuplicateQuantities;
                 return false;
             }
             
@@ -150,7 +150,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 // Validate default quantity 
                 if (grouped.Where(l => l.Key >= 0).ElementAt(0).Key != defaultPriceLevel)
                 {
-                    args.Result.Code = Huxley.API.ValidationCodes.PriceMatrixDefaultQtyRuleViolation;
+                    args.Result.Code = ValidationCodes.PriceMatrixDefaultQtyRuleViolation;
                     return false;
                 }
 
@@ -158,7 +158,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 // which fails when MAX is 2.
                 if (grouped.Count() > maxPriceLevels)
                 {
-                    args.Result.Code = Huxley.API.ValidationCodes.PriceMatrixTooManyPriceLevels;
+                    args.Result.Code = ValidationCodes.PriceMatrixTooManyPriceLevels;
                     return false;
                 }
             }
@@ -172,14 +172,14 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         /// </summary>
         public static bool ValidateSellUnitMeasure(object businessObject, BusinessRuleArgs args)
         {
-            var soldItem = businessObject as API.Entities.ISAPISoldItem;
+            var soldItem = businessObject as VALNEVIK.Huxley.API.Entities.ISAPISoldItem;
             if (soldItem != null && !soldItem.IsNew && soldItem.TrackedSellingUnitOfMeasure != soldItem.SellingUnitOfMeasure)
             {
-                if (args.ValidationContextTransactionExists<API.EntityServices.ISAPIItemService, IItem>(
+                if (args.ValidationContextTransactionExists<VALNEVIK.Huxley.Services.API.EntityServices.ISAPIItemService, IItem>(
                     args.DataSession,
                     soldItem.ItemId))
                 {
-                    args.Result.Code = Huxley.API.ValidationCodes.InclusiveSoldItemCantChangeSellUnitAfterSale;
+                    args.Result.Code = ValidationCodes.InclusiveSoldItemCantChangeSellUnitAfterSale;
                     return false;
                 }
             }
@@ -192,7 +192,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         /// </summary>
         public static bool EditNumItemsSellUnitHasSales(object businessObject, BusinessRuleArgs args)
         {
-            var soldItem = businessObject as API.Entities.ISAPISoldItem;
+            var soldItem = businessObject as VALNEVIK.Huxley.API.Entities.ISAPISoldItem;
             if (soldItem != null && !soldItem.IsNew)
             {
                 var trackedNumberItemsPerSellingUnit = soldItem.TrackedNumberItemsPerSellingUnit;
@@ -200,11 +200,11 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 
                 if (trackedNumberItemsPerSellingUnit != numberItemsPerSellingUnit)
                 {
-                    if (args.ValidationContextTransactionExists<API.EntityServices.ISAPIItemService, IItem>(
+                    if (args.ValidationContextTransactionExists<VALNEVIK.Huxley.Services.API.EntityServices.ISAPIItemService, IItem>(
                         args.DataSession,
                         soldItem.ItemId))
                     {
-                        args.Result.Code = Huxley.API.ValidationCodes.ChangeSellUnitNumber;
+                        args.Result.Code = ValidationCodes.ChangeSellUnitNumber;
                         return false;
                     }
                 }

@@ -33,7 +33,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                     if (schedule.SubPeriodNextDue > schedule.NextDueDate || 
                         schedule.SubPeriodNextDue <= availableNextDate)
                     {
-                        args.Result.Code = Huxley.API.ValidationCodes.NextSubPeriodDueWithinAdvancedDaysSuggested;
+                        args.Result.Code = ValidationCodes.NextSubPeriodDueWithinAdvancedDaysSuggested;
                         return false;
                     }
                 }
@@ -43,7 +43,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                     if (schedule.SubPeriodNextDue > schedule.NextDueDate2 || 
                         schedule.SubPeriodNextDue <= availableNextDate)
                     {
-                        args.Result.Code = Huxley.API.ValidationCodes.NextSubPeriodDueWithinAdvancedDaysSuggested;
+                        args.Result.Code = ValidationCodes.NextSubPeriodDueWithinAdvancedDaysSuggested;
                         return false;
                     }
                 }
@@ -60,7 +60,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             var schedule = (ISubPeriodicSchedule)businessObject;
             if (schedule.SubPeriodFrequency != ScheduleFrequency.Daily)
             {
-                args.Result.Code = Huxley.API.ValidationCodes.OnlyDailySubPeriodicAllowed;
+                args.Result.Code = ValidationCodes.OnlyDailySubPeriodicAllowed;
                 return false;
             }
 
@@ -94,7 +94,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                         action.GetType() != typeof(PromptUserToCreateSaleQuoteFromTemplateAction) &&
                         action.GetType() != typeof(PromptUserToCreateMoneyTransferEventFromTemplateAction))
                     {
-                        args.Result.Code = Huxley.API.ValidationCodes.OnlyPromptUserActionsAllowed;
+                        args.Result.Code = ValidationCodes.OnlyPromptUserActionsAllowed;
                         return false;
                     }
                 }

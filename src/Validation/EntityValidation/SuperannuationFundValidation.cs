@@ -39,7 +39,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (foundSuperannuationFund != null
                 && foundSuperannuationFund.Id != superannuationFund.Id)
             {
-                args.Result.Code = Huxley.API.ValidationCodes.SuperFundNameExists;
+                args.Result.Code = ValidationCodes.SuperFundNameExists;
                 return false;
             }
             return true;

@@ -25,13 +25,13 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             ISuperannuationPayrollCategory superannuationPayrollCategoryFromDB = null;
             IDataSession dataSession = args.DataSession;
             
-            var companyFile = args.CompanyFile as API.Core.ISAPICompanyFile;
+            var companyFile = args.CompanyFile as VALNEVIK.Huxley.API.Core.ISAPICompanyFile;
                 
             if (superannuationPayrollCategory is ISuperannuationDeductionBeforeTaxPayrollCategory)
             {
                 superannuationPayrollCategoryFromDB =
                     ((ISuperannuationDeductionBeforeTaxPayrollCategoryRepository)companyFile.RepositoryFactory
-                    .GetRepository<API.PayrollAU.Entities.ISAPISuperannuationDeductionBeforeTaxPayrollCategory>())
+                    .GetRepository<VALNEVIK.Huxley.Services.API.PayrollAU.Entities.ISAPISuperannuationDeductionBeforeTaxPayrollCategory>())
                     .GetSuperannuationPayrollCategoryByName(dataSession,
                                                             superannuationPayrollCategory.Description);
 
@@ -40,7 +40,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 superannuationPayrollCategoryFromDB =
                     ((ISuperannuationDeductionAfterTaxPayrollCategoryRepository)companyFile.RepositoryFactory
-                               .GetRepository<API.PayrollAU.Entities.ISAPISuperannuationDeductionAfterTaxPayrollCategory>())
+                               .GetRepository<VALNEVIK.Huxley.Services.API.PayrollAU.Entities.ISAPISuperannuationDeductionAfterTaxPayrollCategory>())
                                .GetSuperannuationPayrollCategoryByName(dataSession,
                                                                        superannuationPayrollCategory.Description);
 
@@ -49,7 +49,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 superannuationPayrollCategoryFromDB =
                     ((ISuperannuationExpensePayrollCategoryRepository)companyFile.RepositoryFactory
-                               .GetRepository<API.PayrollAU.Entities.ISAPISuperannuationExpensePayrollCategory>())
+                               .GetRepository<VALNEVIK.Huxley.Services.API.PayrollAU.Entities.ISAPISuperannuationExpensePayrollCategory>())
                                .GetSuperannuationPayrollCategoryByName(dataSession,
                                                                        superannuationPayrollCategory.Description);
 
@@ -59,7 +59,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (superannuationPayrollCategoryFromDB != null
                 && superannuationPayrollCategoryFromDB.Id != superannuationPayrollCategory.Id)
             {
-                args.Result.Code = Huxley.API.ValidationCodes.SuperPayrollCategoryNameNotUnique;
+                args.Result.Code = ValidationCodes.SuperPayrollCategoryNameNotUnique;
                 return false;
             }
 
@@ -82,7 +82,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 return true;
             }
 
-            args.Result.Code = Huxley.API.ValidationCodes.SuperPayrollCategoryCalculationBasisPayrollCategoryIdInvalid;
+            args.Result.Code = ValidationCodes.SuperPayrollCategoryCalculationBasisPayrollCategoryIdInvalid;
             return false;
         }
 
@@ -101,7 +101,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 return true;
             }
 
-            args.Result.Code = Huxley.API.ValidationCodes.SuperPayrollCategoryLimitPayrollCategoryIdInvalid;
+            args.Result.Code = ValidationCodes.SuperPayrollCategoryLimitPayrollCategoryIdInvalid;
             return false;
         }
 
@@ -114,35 +114,35 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         {
             if (payrollCategory.PayrollCategoryTypeEnumAsInt == (int) PayrollCategoryTypeIdEnum.WagesId)
             {
-                if (EntityValidation.EntityIdExists<API.PayrollAU.Entities.ISAPIWagesPayrollCategory>(companyFile, uow, payrollCategory.PayrollCategoryId))
+                if (EntityValidation.EntityIdExists<VALNEVIK.Huxley.Services.API.PayrollAU.Entities.ISAPIWagesPayrollCategory>(companyFile, uow, payrollCategory.PayrollCategoryId))
                 {
                     return true;
                 }
             }
             else if (payrollCategory.PayrollCategoryTypeEnumAsInt == (int) PayrollCategoryTypeIdEnum.DeductionId)
             {
-                if (EntityValidation.EntityIdExists<API.PayrollAU.Entities.ISAPIDeductionPayrollCategory>(companyFile, uow, payrollCategory.PayrollCategoryId))
+                if (EntityValidation.EntityIdExists<VALNEVIK.Huxley.Services.API.PayrollAU.Entities.ISAPIDeductionPayrollCategory>(companyFile, uow, payrollCategory.PayrollCategoryId))
                 {
                     return true;
                 }
             }
             else if (payrollCategory.PayrollCategoryTypeEnumAsInt == (int) PayrollCategoryTypeIdEnum.SuperannuationDeductionBeforeTaxesId)
             {
-                if (EntityValidation.EntityIdExists<API.PayrollAU.Entities.ISAPISuperannuationDeductionBeforeTaxPayrollCategory>(companyFile, uow, payrollCategory.PayrollCategoryId))
+                if (EntityValidation.EntityIdExists<VALNEVIK.Huxley.Services.API.PayrollAU.Entities.ISAPISuperannuationDeductionBeforeTaxPayrollCategory>(companyFile, uow, payrollCategory.PayrollCategoryId))
                 {
                     return true;
                 }
             }
             else if (payrollCategory.PayrollCategoryTypeEnumAsInt == (int) PayrollCategoryTypeIdEnum.SuperannuationDeductionAfterTaxesId)
             {
-                if (EntityValidation.EntityIdExists<API.PayrollAU.Entities.ISAPISuperannuationDeductionAfterTaxPayrollCategory>(companyFile, uow, payrollCategory.PayrollCategoryId))
+                if (EntityValidation.EntityIdExists<VALNEVIK.Huxley.Services.API.PayrollAU.Entities.ISAPISuperannuationDeductionAfterTaxPayrollCategory>(companyFile, uow, payrollCategory.PayrollCategoryId))
                 {
                     return true;
                 }
             }
             else if (payrollCategory.PayrollCategoryTypeEnumAsInt == (int) PayrollCategoryTypeIdEnum.WagesGroupId)
             {
-                if (EntityValidation.EntityIdExists<API.PayrollAU.Entities.ISAPIWagesGroupPayrollCategory>(companyFile, uow, payrollCategory.PayrollCategoryId))
+                if (EntityValidation.EntityIdExists<VALNEVIK.Huxley.Services.API.PayrollAU.Entities.ISAPIWagesGroupPayrollCategory>(companyFile, uow, payrollCategory.PayrollCategoryId))
                 {
                     return true;
                 }

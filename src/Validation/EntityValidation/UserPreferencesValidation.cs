@@ -22,7 +22,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             else
             {
-                args.Result.Code = VALNEVIK.Huxley.API.ValidationCodes.ENTITY_UserDoesNotExist;
+                args.Result.Code = ValidationCodes.ENTITY_UserDoesNotExist;
                 return false;
             }
         }

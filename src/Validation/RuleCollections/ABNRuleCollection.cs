@@ -18,8 +18,8 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
         {
             // The message describes the expected grouping, but the pattern itself is supplied by
             // the framework.
-            base.Add(new BusinessRule(CommonBusinessRules.RegularExpressionMatch, API.Core.Validation.Severity.Error, PROPERTY_NUMBER, "Number should be in XX XXX XXX XXX format.", API.Core.Validation.RuleType.ServerOnly, API.ValidationCodes.ABNNotValid));
-            base.Add(new BusinessRule(CommonBusinessRules.RegularExpressionMatch, API.Core.Validation.Severity.Error, PROPERTY_BRANCH, "Branch format is invalid.", API.Core.Validation.RuleType.ServerOnly, API.ValidationCodes.ABNBranchIsInvalid));
+            base.Add(new BusinessRule(CommonBusinessRules.RegularExpressionMatch, VALNEVIK.Huxley.API.Core.Validation.Severity.Error, PROPERTY_NUMBER, "Number should be in XX XXX XXX XXX format.", VALNEVIK.Huxley.API.Core.Validation.RuleType.ServerOnly, ValidationCodes.ABNNotValid));
+            base.Add(new BusinessRule(CommonBusinessRules.RegularExpressionMatch, VALNEVIK.Huxley.API.Core.Validation.Severity.Error, PROPERTY_BRANCH, "Branch format is invalid.", VALNEVIK.Huxley.API.Core.Validation.RuleType.ServerOnly, ValidationCodes.ABNBranchIsInvalid));
         }
     }
 }

@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
     /// Each string property gets a length check and a format check. The user ID gets only a format
     /// check.
     /// </summary>
-    public class AccountBankDetailRuleCollection : RuleCollection<API.ValueObjects.IAccountBankDetail>
+    public class AccountBankDetailRuleCollection : RuleCollection<VALNEVIK.Huxley.API.ValueObjects.IAccountBankDetail>
     {
         private const string PROPERTY_COMPANY_TRADING_NAME = "CompanyTradingName";
         private const string PROPERTY_BANK_CODE = "BankCode";

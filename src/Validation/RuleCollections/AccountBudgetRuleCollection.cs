@@ -5,16 +5,16 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
     using API = VALNEVIK.Huxley.API;
     using VALNEVIK.Huxley.Services.Validation.EntityValidation;
 
-    public class AccountBudgetRuleCollection : RuleCollection<API.Entities.IAccountBudget>
+    public class AccountBudgetRuleCollection : RuleCollection<VALNEVIK.Huxley.API.Entities.IAccountBudget>
     {
         /// <summary>
         /// Property names are taken from lambdas, so a rename is caught at compile time, unlike the
         /// string constants used in other collections.
         /// </summary>
-        private static readonly string PROPERTY_ACCOUNTID = VALNEVIK.Huxley.Utilities.Reflection.ObjectDescriber.GetName<API.Entities.IAccountBudget, int>(r => r.AccountId);
-        private static readonly string PROPERTY_YEAR = VALNEVIK.Huxley.Utilities.Reflection.ObjectDescriber.GetName<API.Entities.IAccountBudget, int>(r => r.Year);
-        private static readonly string PROPERTY_MONTH = VALNEVIK.Huxley.Utilities.Reflection.ObjectDescriber.GetName<API.Entities.IAccountBudget, int>(r => r.Month);
-        private static readonly string PROPERTY_AMOUNT = VALNEVIK.Huxley.Utilities.Reflection.ObjectDescriber.GetName<API.Entities.IAccountBudget, decimal>(r => r.Amount);
+        private static readonly string PROPERTY_ACCOUNTID = VALNEVIK.Huxley.Utilities.Reflection.ObjectDescriber.GetName<VALNEVIK.Huxley.API.Entities.IAccountBudget, int>(r => r.AccountId);
+        private static readonly string PROPERTY_YEAR = VALNEVIK.Huxley.Utilities.Reflection.ObjectDescriber.GetName<VALNEVIK.Huxley.API.Entities.IAccountBudget, int>(r => r.Year);
+        private static readonly string PROPERTY_MONTH = VALNEVIK.Huxley.Utilities.Reflection.ObjectDescriber.GetName<VALNEVIK.Huxley.API.Entities.IAccountBudget, int>(r => r.Month);
+        private static readonly string PROPERTY_AMOUNT = VALNEVIK.Huxley.Utilities.Reflection.ObjectDescriber.GetName<VALNEVIK.Huxley.API.Entities.IAccountBudget, decimal>(r => r.Amount);
 
         public AccountBudgetRuleCollection()
             : base()

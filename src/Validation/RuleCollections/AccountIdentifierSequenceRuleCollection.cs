@@ -22,18 +22,18 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
         public AccountIdentifierSequenceRuleCollection()
             : base()
         {
-            this.Add(new BusinessRule(AccountIdentifierSequenceValidation.AccountIdIsBankType, API.Core.Validation.Severity.Error, PROPERTY_ACCOUNT_ID, "AccountId must be Bank type only.", API.Core.Validation.RuleType.ServerOnly));
+            this.Add(new BusinessRule(AccountIdentifierSequenceValidation.AccountIdIsBankType, VALNEVIK.Huxley.API.Core.Validation.Severity.Error, PROPERTY_ACCOUNT_ID, "AccountId must be Bank type only.", VALNEVIK.Huxley.API.Core.Validation.RuleType.ServerOnly));
             // The message states a 5-character limit, but the actual limit is set by the
             // framework's StringMaxLength settings.
-            this.Add( new BusinessRule(CommonBusinessRules.StringMaxLength, API.Core.Validation.Severity.Error, PROPERTY_PREFIX, "Prefix should not have more than 5 characters.", API.Core.Validation.RuleType.ServerOnly));
-            this.Add(new BusinessRule(AccountIdentifierSequenceValidation.TypeIsBankAccount, API.Core.Validation.Severity.Error, PROPERTY_TYPE, "EventType must be BankAccount only.", API.Core.Validation.RuleType.ServerOnly));
-            this.Add(new BusinessRule(CommonBusinessRules.LongMinValue, API.Core.Validation.Severity.Error, PROPERTY_MAX_VALUE, "You must enter a positive value.", API.Core.Validation.RuleType.ServerOnly));
+            this.Add( new BusinessRule(CommonBusinessRules.StringMaxLength, VALNEVIK.Huxley.API.Core.Validation.Severity.Error, PROPERTY_PREFIX, "Prefix should not have more than 5 characters.", VALNEVIK.Huxley.API.Core.Validation.RuleType.ServerOnly));
+            this.Add(new BusinessRule(AccountIdentifierSequenceValidation.TypeIsBankAccount, VALNEVIK.Huxley.API.Core.Validation.Severity.Error, PROPERTY_TYPE, "EventType must be BankAccount only.", VALNEVIK.Huxley.API.Core.Validation.RuleType.ServerOnly));
+            this.Add(new BusinessRule(CommonBusinessRules.LongMinValue, VALNEVIK.Huxley.API.Core.Validation.Severity.Error, PROPERTY_MAX_VALUE, "You must enter a positive value.", VALNEVIK.Huxley.API.Core.Validation.RuleType.ServerOnly));
             // The message states 9999999999999, which is 13 nines.
-            this.Add(new BusinessRule(CommonBusinessRules.LongMaxValue, API.Core.Validation.Severity.Error, PROPERTY_MAX_VALUE, "Max Value should not be more than 9999999999999.", API.Core.Validation.RuleType.ServerOnly));
+            this.Add(new BusinessRule(CommonBusinessRules.LongMaxValue, VALNEVIK.Huxley.API.Core.Validation.Severity.Error, PROPERTY_MAX_VALUE, "Max Value should not be more than 9999999999999.", VALNEVIK.Huxley.API.Core.Validation.RuleType.ServerOnly));
             // A null FormatSpecifier fails before the length check, even though both rules use the
             // length message.
-            this.Add(new BusinessRule(CommonBusinessRules.StringNotNull, API.Core.Validation.Severity.Error, PROPERTY_FORMAT_SPECIFIER, "Format Specifier should not have more than 8 characters.", API.Core.Validation.RuleType.ServerOnly));
-            this.Add(new BusinessRule(CommonBusinessRules.StringMaxLength, API.Core.Validation.Severity.Error, PROPERTY_FORMAT_SPECIFIER, "Format Specifier should not have more than 8 characters.", API.Core.Validation.RuleType.ServerOnly));
+            this.Add(new BusinessRule(CommonBusinessRules.StringNotNull, VALNEVIK.Huxley.API.Core.Validation.Severity.Error, PROPERTY_FORMAT_SPECIFIER, "Format Specifier should not have more than 8 characters.", VALNEVIK.Huxley.API.Core.Validation.RuleType.ServerOnly));
+            this.Add(new BusinessRule(CommonBusinessRules.StringMaxLength, VALNEVIK.Huxley.API.Core.Validation.Severity.Error, PROPERTY_FORMAT_SPECIFIER, "Format Specifier should not have more than 8 characters.", VALNEVIK.Huxley.API.Core.Validation.RuleType.ServerOnly));
         }
     }
 }

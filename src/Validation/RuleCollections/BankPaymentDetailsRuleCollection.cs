@@ -28,7 +28,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
                         PROPERTY_BANK_NUMBER,
                         "BankNumber should be in 999-999 format.",
                         RuleType.Rule,
-                        Huxley.API.ValidationCodes.BankNumberFormatIsInvalid,
+                        ValidationCodes.BankNumberFormatIsInvalid,
                         false
             ));
 
@@ -40,7 +40,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
                         PROPERTY_ACCOUNT_NUMBER,
                         "AccountNumber format is invalid.",
                         RuleType.Rule,
-                        Huxley.API.ValidationCodes.AccountNumberIsInvalid,
+                        ValidationCodes.AccountNumberIsInvalid,
                         false
             ));
 

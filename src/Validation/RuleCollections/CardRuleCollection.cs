@@ -69,7 +69,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             Add(new BusinessRule(CardValidation.CustomFieldValuesNoDuplicateIndex, Huxley.API.Core.Validation.Severity.Error, PROPERTY_CUSTOM_FIELD_VALUES, "CustomFieldValues should not have duplicate index.", Huxley.API.Core.Validation.RuleType.ACCOUNT_RIGHT));
             // Unlike the other rules, this one passes an explicit validation code and a trailing
             // false flag, so callers can recognise an oversized image by its code.
-            Add(new BusinessRule(CardValidation.ImageMaxLength, Huxley.API.Core.Validation.Severity.Error, PROPERTY_CARD_IMAGE, "The card image file size is too big.", Huxley.API.Core.Validation.RuleType.ACCOUNT_RIGHT, Huxley.API.ValidationCodes.FILE_TOO_LARGE, false));
+            Add(new BusinessRule(CardValidation.ImageMaxLength, Huxley.API.Core.Validation.Severity.Error, PROPERTY_CARD_IMAGE, "The card image file size is too big.", Huxley.API.Core.Validation.RuleType.ACCOUNT_RIGHT, ValidationCodes.FILE_TOO_LARGE, false));
 
         }
     }

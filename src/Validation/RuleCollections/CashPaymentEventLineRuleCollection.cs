@@ -22,7 +22,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             // TaxTypesIncompatible against TaxCodeId.
             Add(new BusinessRule(TaxableLineValidation.ValidationPurchaseTaxCodeType, Severity.Error, PROPERTY_TAXCODEID,
                 "TaxCodeId should not be LCT type.",
-                API.Core.Validation.RuleType.Error, ValidationCodes.TaxTypesIncompatible));
+                VALNEVIK.Huxley.API.Core.Validation.RuleType.Error, ValidationCodes.TaxTypesIncompatible));
             
             Add(new BusinessRule(CommonBusinessRules.DecimalPrecision, Severity.Error, PROPERTY_AMOUNT, "Amount decimal precision is incorrect."));
         }

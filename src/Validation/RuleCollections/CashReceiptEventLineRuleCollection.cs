@@ -23,7 +23,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             // the message text.
             Add(new BusinessRule(TaxableLineValidation.ValidationTaxCodeType, Severity.Error, PROPERTY_TAXCODEID,
                 "Import Duty and Input taxed are invalid tax types for deposits.",
-                API.Core.Validation.RuleType.Error, ValidationCodes.TaxTypesIncompatible));
+                VALNEVIK.Huxley.API.Core.Validation.RuleType.Error, ValidationCodes.TaxTypesIncompatible));
 
             Add(new BusinessRule(CommonBusinessRules.DecimalPrecision, Severity.Error, PROPERTY_AMOUNT, "Amount Decimal Precision is incorrect"));
         }

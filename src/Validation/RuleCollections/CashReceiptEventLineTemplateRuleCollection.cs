@@ -22,7 +22,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             // on deposit lines, though both report TaxTypesIncompatible with the same message.
             Add(new BusinessRule(FinanceTaxCodeLineValidation.ValidationTaxCodeType, Severity.Error, PROPERTY_TAXCODEID,
                 "Import Duty and Input taxed are invalid tax types for deposits.",
-                API.Core.Validation.RuleType.Error, ValidationCodes.TaxTypesIncompatible));
+                VALNEVIK.Huxley.API.Core.Validation.RuleType.Error, ValidationCodes.TaxTypesIncompatible));
 
             Add(new BusinessRule(CommonBusinessRules.DecimalPrecision, Severity.Error, PROPERTY_AMOUNT, "Amount decimal precision is incorrect."));
         }

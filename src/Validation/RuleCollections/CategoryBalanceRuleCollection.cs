@@ -8,14 +8,14 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
     /// <summary>
     /// Rule collection for the Category Balance entity
     /// </summary>
-    public class CategoryBalanceRuleCollection : RuleCollection<API.Entities.ICategoryBalance>
+    public class CategoryBalanceRuleCollection : RuleCollection<VALNEVIK.Huxley.API.Entities.ICategoryBalance>
     {
         /// <summary>
         /// Property names are taken from lambdas, so renaming AccountId or CategoryId keeps these
         /// keys correct.
         /// </summary>
-        private static readonly string PROPERTY_ACCOUNTID = VALNEVIK.Huxley.Utilities.Reflection.ObjectDescriber.GetName<API.Entities.ICategoryBalance, int>(r => r.AccountId);
-        private static readonly string PROPERTY_CATEGORYID = VALNEVIK.Huxley.Utilities.Reflection.ObjectDescriber.GetName<API.Entities.ICategoryBalance, int>(r => r.CategoryId);
+        private static readonly string PROPERTY_ACCOUNTID = VALNEVIK.Huxley.Utilities.Reflection.ObjectDescriber.GetName<VALNEVIK.Huxley.API.Entities.ICategoryBalance, int>(r => r.AccountId);
+        private static readonly string PROPERTY_CATEGORYID = VALNEVIK.Huxley.Utilities.Reflection.ObjectDescriber.GetName<VALNEVIK.Huxley.API.Entities.ICategoryBalance, int>(r => r.CategoryId);
 
         public CategoryBalanceRuleCollection()
             : base()

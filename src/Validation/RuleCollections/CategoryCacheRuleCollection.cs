@@ -8,7 +8,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
     /// <summary>
     /// This collection has no rules, so every ICategoryCache passes validation.
     /// </summary>
-    public class CategoryCacheRuleCollection : RuleCollection<API.Entities.ICategoryCache>
+    public class CategoryCacheRuleCollection : RuleCollection<VALNEVIK.Huxley.API.Entities.ICategoryCache>
     {
         public CategoryCacheRuleCollection() : base()
         {

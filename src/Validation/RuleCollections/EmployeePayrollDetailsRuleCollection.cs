@@ -2,12 +2,12 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
 {
     using System;
     using System.Collections.Generic;
-    using API.Entities.PayrollAU;
+    using VALNEVIK.Huxley.API.Entities.PayrollAU;
     using API.Core;
-    using API.Core.Validation;
+    using VALNEVIK.Huxley.API.Core.Validation;
     using API.Entities;
     using Core;
-    using ValidationCodes = API.ValidationCodes;
+    using ValidationCodes = VALNEVIK.Huxley.ValidationFramework.ValidationCodes;
 
     using VALNEVIK.Huxley.IAPI.Business.PayrollAU;
     using VALNEVIK.Huxley.IAPI.Business.PayrollAU.UIDCards;

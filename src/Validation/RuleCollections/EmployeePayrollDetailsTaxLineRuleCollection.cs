@@ -22,7 +22,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
         {
             Add(new BusinessRule(
                 EmployeePayrollDetailsTaxLineValidation.ValidateTaxCategoryExists,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_TAXPAYROLL_CATEGORYID,
                 "Tax Category does not exist."));
         }

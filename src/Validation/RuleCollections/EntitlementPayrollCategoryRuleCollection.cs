@@ -35,19 +35,19 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             // raise either message but not both.
             Add(new BusinessRule(
                 CommonBusinessRules.IntegerMinValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CALCULATION_BASIS,
                 "Calculation basis value should be greater than or equal to 0."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.IntegerMaxValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CALCULATION_BASIS,
                 "Calculation basis value is greater than the maximum allowed value."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalMinValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CALCULATION_BASIS_PERCENTAGE,
                 "Percent should not be less than 0%."));
 
@@ -55,66 +55,66 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             // rule, so the two must be kept in step.
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalMaxValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CALCULATION_BASIS_PERCENTAGE,
                 "Percent should not be greater than 999.9999%."));
 
             // Precision 5 here matches the five-digit precision the hours rule also states.
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalPrecision,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CALCULATION_BASIS_PERCENTAGE,
                 "Percent precision is 5."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.IntegerMinValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CALCULATION_BASIS_PERIOD,
                 "Calculation basis period value should be greater than or equal to 0."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.IntegerMaxValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CALCULATION_BASIS_PERIOD,
                 "Calculation basis period value is greater than the maximum allowed value."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalMinValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CALCULATION_BASIS_HOUR,
                 "Calculation basis hours should not be less than 0."));
 
             // Hours have a lower bound but no maximum rule, unlike the percentage.
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalPrecision,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CALCULATION_BASIS_HOUR,
                 "Calculation basis hours precision is 5."));
 
             // Each ID in the linked wages list must refer to an existing payroll category.
             Add(new BusinessRule(
                 EntitlementPayrollCategoryValidation.ValidLinkedPayrollCategories,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_LINKED_CATEGORY_IDS,
                 "Linked Payroll Category does not exist."));
 
             Add(new BusinessRule(
                 EntitlementPayrollCategoryValidation.ValidCalculationBasisPayrollCategory,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CALCULATION_BASIS_PAYROLL_CATEGORY,
                 "Calculation Basis Payroll Category does not exist."));
 
             // Two entitlements may not share a description.
             Add(new BusinessRule(
                 EntitlementPayrollCategoryValidation.ValidateNameUniqueForCategory,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_DESCRIPTION,
                 "An entitlement with this name already exists."));
            
             // Every exempt category must be an hourly wages category, not just any wages category.
             Add(new BusinessRule(
                 EntitlementPayrollCategoryValidation.ValidateExemptListAreValidHourlyWagesCategories,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_ExemptPayrollCategories,
                 "Exemption type in entitlement category must be of type hourly wages categories"));
         }

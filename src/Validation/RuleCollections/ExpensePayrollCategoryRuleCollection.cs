@@ -36,31 +36,31 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             // Min and max share one message, so the user sees the same text whichever bound fails.
             Add(new BusinessRule(
                 CommonBusinessRules.IntegerMinValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CalculationBasis,
                 "Calculation basis value is not in the range."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.IntegerMaxValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CalculationBasis,
                 "Calculation basis value is not in the range."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.IntegerMinValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CalculationBasisPeriod,
                 "Calculation basis period value is not in the range."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.IntegerMaxValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CalculationBasisPeriod,
                 "Calculation basis period value is not in the range."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalMinValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CalculationBasisPercentage,
                 "Percent may not be less than 0%."));
 
@@ -68,19 +68,19 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             // from its own DecimalMaxValue rule.
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalMaxValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CalculationBasisPercentage,
                 "Percent may not be greater than 1000%."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalPrecision,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CalculationBasisPercentage,
                 "Percent precision is 5."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalMinValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CalculationBasisAmount,
                 "Calculation basis amount may not be less than 0."));
 
@@ -88,75 +88,75 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             // 12.345 as a percent passes.
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalPrecision,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CalculationBasisAmount,
                 "Calculation precision is 2."));
 
             // Limit type gets the same integer range checks as calculation basis.
             Add(new BusinessRule(
                 CommonBusinessRules.IntegerMinValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_LimitType,
                 "Limit type value is not in the range."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.IntegerMaxValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_LimitType,
                 "Limit type value is not in the range."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.IntegerMinValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_LimitBasisPeriod,
                 "Limit basis period value is not in the range."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.IntegerMaxValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_LimitBasisPeriod,
                 "Limit basis period value is not in the range."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalMinValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_LimitPercentage,
                 "Percent may not be less than 0%."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalMaxValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_LimitPercentage,
                 "Percent may not be greater than 1000%."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalPrecision,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_LimitPercentage,
                 "Percent precision is 5."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalMinValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_LimitAmount,
                 "Limit amount may not be less than 0."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalPrecision,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_LimitAmount,
                 "Limit precision is 2."));
 
             // Threshold has a lower bound and precision but no upper bound.
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalMinValue,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_Threshold,
                 "Threshold amount may not be less than 0."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.DecimalPrecision,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_Threshold,
                 "Threshold precision is 2."));
 
@@ -164,20 +164,20 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             // the text is shown to users as is.
             Add(new BusinessRule(
                 ExpensePayrollCategoryValidation.ValidateNameUnique,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_Description,
                 "You already have a deduction category with this name."));
 
             // Unlike entitlements, any wages category may be exempt here, not only hourly ones.
             Add(new BusinessRule(
                 ExpensePayrollCategoryValidation.ValidateExemptListAreValidWagesCategory,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_ExemptWagesPayrollCategories,
                 "Exemption type in expense category must be all of wages category"));
 
             Add(new BusinessRule(
                 ExpensePayrollCategoryValidation.ValidCalculationBasisPayrollCategory,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_CALCULATION_BASIS_PAYROLL_CATEGORY,
                 "Calculation Basis Payroll Category does not exist."));
 
@@ -185,7 +185,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             // either can fail alone.
             Add(new BusinessRule(
                 ExpensePayrollCategoryValidation.ValidLimitPayrollCategory,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_LIMIT_PAYROLL_CATEGORY,
                 "Limit Payroll Category does not exist."));
 
@@ -193,13 +193,13 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             // failure is an error.
             Add(new BusinessRule(
                 CommonBusinessRules.ForeignKeyRequired,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_ACCOUNT_ID,
                 "Payable Account Id does not exist."));
 
             Add(new BusinessRule(
                 CommonBusinessRules.ForeignKeyRequired,
-                API.Core.Validation.Severity.Error,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
                 PROPERTY_EXPENSE_ACCOUNT_ID,
                 "Expense Account Id does not exist."));
 
@@ -207,7 +207,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             // save.
             Add(new BusinessRule(
                 ExpensePayrollCategoryValidation.IsLiabilityAccount,
-                API.Core.Validation.Severity.Warning,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Warning,
                 PROPERTY_ACCOUNT_ID,
                 "The account for accrued employer expenses is usually a liability account."));
 
@@ -215,7 +215,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             // still allowed.
             Add(new BusinessRule(
                 ExpensePayrollCategoryValidation.IsExpenseAccount,
-                API.Core.Validation.Severity.Warning,
+                VALNEVIK.Huxley.API.Core.Validation.Severity.Warning,
                 PROPERTY_EXPENSE_ACCOUNT_ID,
                 "The account for employer expenses paid is usually an expense account."));
         }

@@ -1,6 +1,6 @@
 using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities.Lines;
-using VALNEVIK.Huxley.API.ValidationCodes;
+using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.Services.Validation.Core;
 using VALNEVIK.Huxley.Services.Validation.EntityValidation;
 using VALNEVIK.Huxley.Services.Validation.Resources;

@@ -5,7 +5,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
     using VALNEVIK.Huxley.API.Core.Validation;
     using VALNEVIK.Huxley.API.Repository;
     using VALNEVIK.Huxley.API.Services.Tax;
-    using VALNEVIK.Huxley.API.ValidationCodes;
+    using VALNEVIK.Huxley.ValidationFramework;
     using VALNEVIK.Huxley.Services.API.Validation;
     using VALNEVIK.Huxley.Services.Validation.Core;
     using VALNEVIK.Huxley.Services.Validation.EntityValidation;

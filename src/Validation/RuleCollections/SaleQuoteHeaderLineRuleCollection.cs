@@ -12,7 +12,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
     using VALNEVIK.Huxley.API.Services;
     using VALNEVIK.Huxley.API.Services.Currency;
     using VALNEVIK.Huxley.API.Services.Tax;
-    using VALNEVIK.Huxley.API.ValidationCodes;
+    using VALNEVIK.Huxley.ValidationFramework;
     using VALNEVIK.Huxley.Services.Validation;
     using VALNEVIK.Huxley.Services.Validation.Core;
     using VALNEVIK.Huxley.Services.Validation.EntityValidation;

@@ -14,7 +14,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
         /// The contribution basis is an enum, but its range is checked with integer min and max
         /// rules, so an undefined cast value gets flagged.
         /// </summary>
-        private static readonly string PROPERTY_CONTRIBUTION_BASIS = ObjectDescriber.GetName<ISuperannuationDeductionAfterTaxPayrollCategory, API.Enums.Payroll.SuperDeductionAfterTaxContributionBasis>( b => b.ContributionBasis );
+        private static readonly string PROPERTY_CONTRIBUTION_BASIS = ObjectDescriber.GetName<ISuperannuationDeductionAfterTaxPayrollCategory, VALNEVIK.Huxley.API.Enums.Payroll.SuperDeductionAfterTaxContributionBasis>( b => b.ContributionBasis );
         /// <summary>
         /// The name comes from the shared base interface, so it is the same key that the base
         /// collection's required-account rule uses.

@@ -14,7 +14,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
         /// The enum is checked by integer min and max rules, so a cast value outside the defined
         /// members fails the range.
         /// </summary>
-        private static readonly string PROPERTY_CONTRIBUTION_BASIS = ObjectDescriber.GetName<ISuperannuationDeductionBeforeTaxPayrollCategory, API.Enums.Payroll.SuperDeductionBeforeTaxContributionBasis>( b => b.ContributionBasis );
+        private static readonly string PROPERTY_CONTRIBUTION_BASIS = ObjectDescriber.GetName<ISuperannuationDeductionBeforeTaxPayrollCategory, VALNEVIK.Huxley.API.Enums.Payroll.SuperDeductionBeforeTaxContributionBasis>( b => b.ContributionBasis );
         /// <summary>
         /// The name comes from the shared base interface, matching the key the base collection's
         /// required-account rule uses.

@@ -2,7 +2,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
 {
     using VALNEVIK.Huxley.API.Core.Validation;
     using VALNEVIK.Huxley.API.Entities;
-    using VALNEVIK.Huxley.API.ValidationCodes;
+    using VALNEVIK.Huxley.ValidationFramework;
     using VALNEVIK.Huxley.Services.Validation.Core;
     using VALNEVIK.Huxley.Services.Validation.EntityValidation;
     using VALNEVIK.Huxley.ValidationFramework;

@@ -1,0 +1,12 @@
+namespace VALNEVIK.Huxley.ValidationFramework
+{
+    /// <summary>
+    /// When a rule test applies.
+    /// </summary>
+    public enum EntityValidationTypes
+    {
+        General,
+        New,
+        Save
+    }
+}
