@@ -8,6 +8,8 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         bool LockPeriods { get; }
 
+        bool UseMultiCurrency { get; }
+
         DateTime? LockDate { get; }
 
         bool ChangeableTransactions { get; }

@@ -97,6 +97,35 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             }
         }
 
+        /// <summary>
+        /// Whether the account belongs to the profit and loss (income, cost of sales and expense accounts) rather
+        /// than the balance sheet.
+        /// </summary>
+        [NotMapped]
+        public bool IsProfitAndLossAccount
+        {
+            get
+            {
+                switch (AccountType)
+                {
+                    case AccountType.Income:
+                    case AccountType.Revenue:
+                    case AccountType.OtherIncome:
+                    case AccountType.OtherRevenue:
+                    case AccountType.Cost:
+                    case AccountType.CostOfGoodsSold:
+                    case AccountType.CostOfSale:
+                    case AccountType.CostOfSales:
+                    case AccountType.DirectCost:
+                    case AccountType.Expense:
+                    case AccountType.OtherExpense:
+                        return true;
+                    default:
+                        return false;
+                }
+            }
+        }
+
         public ISAPIAccount Clone()
         {
             return CloneAs<ISAPIAccount>();

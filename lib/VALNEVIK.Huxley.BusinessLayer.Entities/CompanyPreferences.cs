@@ -15,6 +15,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool LockPeriods { get; set; }
 
+        public bool UseMultiCurrency { get; set; }
+
         public DateTime? LockDate { get; set; }
 
         public bool ChangeableTransactions { get; set; }

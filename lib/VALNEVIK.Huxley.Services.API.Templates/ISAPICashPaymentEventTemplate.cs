@@ -8,5 +8,9 @@ namespace VALNEVIK.Huxley.Services.API.Templates
     /// </summary>
     public interface ISAPICashPaymentEventTemplate : ICashPaymentEventTemplate, ICloneable<ISAPICashPaymentEventTemplate>
     {
+        /// <summary>
+        /// The bank account the template's transactions use.
+        /// </summary>
+        int? AccountId { get; set; }
     }
 }

@@ -8,5 +8,9 @@ namespace VALNEVIK.Huxley.Services.API.Templates
     /// </summary>
     public interface ISAPICashReceiptEventTemplate : ICashReceiptEventTemplate, ICloneable<ISAPICashReceiptEventTemplate>
     {
+        /// <summary>
+        /// The bank account the template's transactions use.
+        /// </summary>
+        int? AccountId { get; set; }
     }
 }

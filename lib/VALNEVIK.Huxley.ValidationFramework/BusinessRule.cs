@@ -61,6 +61,21 @@ namespace VALNEVIK.Huxley.ValidationFramework
 
         public IEnumerable<RuleParameter> Parameters => _parameters;
 
+        public IEnumerable<IValidationResult> ValidateRule(object businessObject, VALNEVIK.Huxley.API.Core.ICompanyFile companyFile, VALNEVIK.Huxley.API.Core.IDataSession dataSession)
+        {
+            var args = new BusinessRuleArgs(this, companyFile, dataSession, new ValidationContext(companyFile as VALNEVIK.Huxley.API.Core.IIntCompanyFile)) { BusinessObject = businessObject };
+            args.Result.BusinessObject = businessObject;
+            if (Handler(businessObject, args))
+            {
+                args.Result.Code = ValidationCodes.Undefined;
+            }
+            else if (args.Result.Code == ValidationCodes.Success)
+            {
+                args.Result.Code = ValidationCode;
+            }
+            return new IValidationResult[] { args.Result };
+        }
+
         public BusinessRule AddParameter(string name, string value)
         {
             _parameters.Add(new RuleParameter(name, value));

@@ -20,5 +20,10 @@ namespace VALNEVIK.Huxley.ValidationFramework
         string RuleName { get; }
 
         IEnumerable<RuleParameter> Parameters { get; }
+
+        /// <summary>
+        /// Runs the rule on the object: one result, with the Undefined code when the rule passes.
+        /// </summary>
+        IEnumerable<IValidationResult> ValidateRule(object businessObject, VALNEVIK.Huxley.API.Core.ICompanyFile companyFile, VALNEVIK.Huxley.API.Core.IDataSession dataSession);
     }
 }

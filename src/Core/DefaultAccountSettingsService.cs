@@ -139,7 +139,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
     {
         // The caller's data session is cast to the business-layer unit of work. Any IDataSession
         // passed here must be one, or the cast throws InvalidCastException.
-        return DefaultAccountSettingsRepository.GetDefaultAccounts((BusinessLayer.IUnitOfWork)ds);
+        return DefaultAccountSettingsRepository.GetDefaultAccounts((BusinessLayer.Core.IUnitOfWork)ds);
     }
 
     public IDefaultAccountSetting GetDefaultAccount(DefaultAccountSettingType defaultAccountSettingType)
@@ -152,7 +152,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
 
     public bool IsDefaultAccount(IDataSession ds, int accountId)
     {
-        return DefaultAccountSettingsRepository.IsDefaultAccount((BusinessLayer.IUnitOfWork)ds, accountId);
+        return DefaultAccountSettingsRepository.IsDefaultAccount((BusinessLayer.Core.IUnitOfWork)ds, accountId);
     }
 
     /// <summary>
@@ -272,18 +272,18 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
         }
     }
 
-    private void UpdateItemsWithNoValidation(BusinessLayer.IUnitOfWork uow, IEnumerable<IDefaultAccountSetting> defaultAccounts)
+    private void UpdateItemsWithNoValidation(BusinessLayer.Core.IUnitOfWork uow, IEnumerable<IDefaultAccountSetting> defaultAccounts)
     {
         // The foreach casts each element to the concrete business-layer DefaultAccountSetting. A
         // different IDefaultAccountSetting implementation throws InvalidCastException partway
         // through the loop.
-        foreach (BusinessLayer.DefaultAccountSetting defaultAccountSetting in defaultAccounts)
+        foreach (BusinessLayer.Core.DefaultAccountSetting defaultAccountSetting in defaultAccounts)
         {
             UpdateItemWithNoValidation(uow, defaultAccountSetting);
         }
     }
 
-    private void UpdateItemWithNoValidation(BusinessLayer.IUnitOfWork uow, IDefaultAccountSetting defaultAccountSetting)
+    private void UpdateItemWithNoValidation(BusinessLayer.Core.IUnitOfWork uow, IDefaultAccountSetting defaultAccountSetting)
     {
         DefaultAccountSettingsRepository.UpdateItem(uow, defaultAccountSetting);
     }
@@ -295,7 +295,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
     public void InitializeDefaultAccounts(IEnumerable<IDefaultAccountSetting> defaultAccounts)
     {
         // init all default accounts as if it were new
-        foreach (BusinessLayer.DefaultAccountSetting defaultAccountSetting in defaultAccounts)
+        foreach (BusinessLayer.Core.DefaultAccountSetting defaultAccountSetting in defaultAccounts)
         {
             // Validate(object) opens a separate unit of work for the checks. Rules that compare
             // against stored settings therefore see what earlier iterations of this loop have
@@ -483,7 +483,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
         BusinessRuleArgs e)
     {
         var accountSetting = (IDefaultAccountSetting)businessObject;
-        var uow = (BusinessLayer.IUnitOfWork)e.DataSession;
+        var uow = (BusinessLayer.Core.IUnitOfWork)e.DataSession;
 
         // The cash-purchase and cash-sale settings cannot be changed once stored. HasChanged
         // compares against the stored value through the rule's data session.
@@ -502,7 +502,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
         BusinessRuleArgs e)
     {
         var accountSetting = (IDefaultAccountSetting)businessObject;
-        var uow = (BusinessLayer.IUnitOfWork)e.DataSession;
+        var uow = (BusinessLayer.Core.IUnitOfWork)e.DataSession;
 
         // This uses the same condition as TestAccountIdNonEditable but reports a separate code.
         // Both codes are waived during InitializeDefaultAccounts.
@@ -521,7 +521,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
         BusinessRuleArgs e)
     {
         var accountSetting = (IDefaultAccountSetting)businessObject;
-        var uow = (BusinessLayer.IUnitOfWork)e.DataSession;
+        var uow = (BusinessLayer.Core.IUnitOfWork)e.DataSession;
 
         // A set account id always passes. Only a null id can fail, and only for the listed setting
         // types, plus the Australian-only types on the VALNEVIKEssentialsSmallBusiness product
@@ -559,7 +559,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
     private bool TestMustBeBankOrCreditCard(object businessObject, BusinessRuleArgs e)
     {
         var accountSetting = (IDefaultAccountSetting)businessObject;
-        var uow = (BusinessLayer.IUnitOfWork)e.DataSession;
+        var uow = (BusinessLayer.Core.IUnitOfWork)e.DataSession;
 
         // A null account id is left to TestAccountNotBlank. A missing account (GetAccount returns
         // null) also passes here and is left to the AccountIdExists rule.
@@ -587,7 +587,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
     private bool TestMustBeEquity(object businessObject, BusinessRuleArgs e)
     {
         var accountSetting = (IDefaultAccountSetting)businessObject;
-        var uow = (BusinessLayer.IUnitOfWork)e.DataSession;
+        var uow = (BusinessLayer.Core.IUnitOfWork)e.DataSession;
 
         if (accountSetting.AccountId != null && MustBeEquityTypes.Contains(accountSetting.SettingType))
         {
@@ -717,7 +717,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
 
     private bool TestHistoricalAccountBalanceSheet(object businessObject, BusinessRuleArgs e)
     {
-        var uow = (BusinessLayer.IUnitOfWork)e.DataSession;
+        var uow = (BusinessLayer.Core.IUnitOfWork)e.DataSession;
         var accountSetting = (IDefaultAccountSetting)businessObject;
 
         if (accountSetting.SettingType == DefaultAccountSettingType.HistoricalAccount)
@@ -741,7 +741,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
 
     private bool TestHistoricalAccountAssetLiability(object businessObject, BusinessRuleArgs e)
     {
-        var uow = (BusinessLayer.IUnitOfWork)e.DataSession;
+        var uow = (BusinessLayer.Core.IUnitOfWork)e.DataSession;
         var accountSetting = (IDefaultAccountSetting)businessObject;
 
         if (accountSetting.SettingType == DefaultAccountSettingType.HistoricalAccount)
@@ -769,7 +769,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
     private bool TestUndepositedFundsChanged(object businessObject, BusinessRuleArgs e)
     {
         var accountSetting = (IDefaultAccountSetting)businessObject;
-        var uow = (BusinessLayer.IUnitOfWork)e.DataSession;
+        var uow = (BusinessLayer.Core.IUnitOfWork)e.DataSession;
 
         // This warning fires whenever the stored undeposited-funds account differs.
         // UpdateDefaultAccounts then re-points the receipt templates.
@@ -786,7 +786,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
     private bool TestElectronicPaymentChanged(object businessObject, BusinessRuleArgs e)
     {
         var accountSetting = (IDefaultAccountSetting)businessObject;
-        var uow = (BusinessLayer.IUnitOfWork)e.DataSession;
+        var uow = (BusinessLayer.Core.IUnitOfWork)e.DataSession;
 
         // This warning fires whenever the stored electronic-payments account differs.
         // UpdateDefaultAccounts then re-points the payment templates.
@@ -836,7 +836,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
 
     private bool AccountIdsCannotBeSame(IDefaultAccountSetting accountSettingA, DefaultAccountSettingType accountSettingBType, BusinessRuleArgs e, ValidationCodes code)
     {
-        var uow = (BusinessLayer.IUnitOfWork)e.DataSession;
+        var uow = (BusinessLayer.Core.IUnitOfWork)e.DataSession;
 
         // The other setting is read from the store through the rule's session. Two values changed
         // together in one batch are each compared with the other's old value. Two null account ids
@@ -854,7 +854,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
     private bool TestLiabilityAccountCustomerDepositsHasOrderPayments(object businessObject, BusinessRuleArgs e)
     {
         var accountSetting = (IDefaultAccountSetting)businessObject;
-        var uow = (BusinessLayer.IUnitOfWork)e.DataSession;
+        var uow = (BusinessLayer.Core.IUnitOfWork)e.DataSession;
 
         // This only blocks clearing the account (a null id) after a change. Re-pointing to another
         // account is not checked here.
@@ -901,7 +901,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
         AccountType accountType,
         ValidationCodes code)
     {
-        var uow = (BusinessLayer.IUnitOfWork)e.DataSession;
+        var uow = (BusinessLayer.Core.IUnitOfWork)e.DataSession;
         var accountSetting = (IDefaultAccountSetting)businessObject;
 
         // This passes when the setting type does not match, the id is null, or the account cannot
@@ -932,7 +932,7 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
         DefaultAccountSettingType settingType,
         ValidationCodes code)
     {
-        var uow = (BusinessLayer.IUnitOfWork)e.DataSession;
+        var uow = (BusinessLayer.Core.IUnitOfWork)e.DataSession;
         var accountSetting = (IDefaultAccountSetting)businessObject;
 
         if (accountSetting.SettingType == settingType)
@@ -1046,14 +1046,14 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
     #region Validation helper methods
 
     private IEnumerable<IValidationResult> GetValidationResults(
-        BusinessLayer.IUnitOfWork uow,
+        BusinessLayer.Core.IUnitOfWork uow,
         IEnumerable<IDefaultAccountSetting> defaultAccounts)
     {
         var errors = new List<IValidationResult>();
 
         // Like UpdateItemsWithNoValidation, this casts each element to the concrete business-layer
         // type. Results from all items are gathered before the caller filters for errors.
-        foreach (BusinessLayer.DefaultAccountSetting item in defaultAccounts)
+        foreach (BusinessLayer.Core.DefaultAccountSetting item in defaultAccounts)
         {
             errors.AddRange(Validate(uow, item, string.Empty));
         }

@@ -1,0 +1,12 @@
+namespace VALNEVIK.Huxley.API.Core
+{
+    /// <summary>
+    /// Where a sale order stands.
+    /// </summary>
+    public enum SaleOrderStatus
+    {
+        Open = 0,
+        Unfilled = 1,
+        ToBeBackOrdered = 2
+    }
+}
