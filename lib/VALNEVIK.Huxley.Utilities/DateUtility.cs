@@ -13,6 +13,14 @@ namespace VALNEVIK.Huxley.Utilities
         }
 
         /// <summary>
+        /// The payroll year a date falls in, named by the calendar year in which it ends on 30 June.
+        /// </summary>
+        public static int GetPayrollYear(DateTime date)
+        {
+            return date.Month >= 7 ? date.Year + 1 : date.Year;
+        }
+
+        /// <summary>
         /// Today's date (no time of day) as the services record it.
         /// </summary>
         public static DateTime TodayForServices()
