@@ -66,7 +66,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         IBusinessEventBase ISAPIJournalTransaction.BusinessEvent
         {
             get { return BusinessEvent; }
-            set { BusinessEvent = (BusinessEvent)value; }
+            set
+            {
+                BusinessEvent = (BusinessEvent)value;
+                if (value == null)
+                {
+                    // Detaching a journal from its event clears the link itself, loaded or not.
+                    BusinessEventID = null;
+                }
+            }
         }
 
         [InverseProperty(nameof(Entities.JournalLine.JournalTransaction))]

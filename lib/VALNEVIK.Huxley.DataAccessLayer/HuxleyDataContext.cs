@@ -73,6 +73,9 @@ namespace VALNEVIK.Huxley.DataAccessLayer
             {
                 modelBuilder.Entity(type).ToTable(type.Name);
             }
+
+            // What an entity type needs beyond the conventions (an aggregate's parts loaded with it...).
+            modelBuilder.ApplyConfigurationsFromAssembly(typeof(EntityBase).Assembly);
         }
     }
 }

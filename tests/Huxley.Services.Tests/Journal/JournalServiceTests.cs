@@ -157,23 +157,23 @@ namespace Huxley.Services.Tests.Journal
         }
 
         [Fact]
-        public void DeleteTransaction_VoidsTheOriginalAndPostsItsReversalInTheSameGroup()
+        public void DeleteTransaction_VoidsAndDetachesTheOriginalAndPostsItsReversalInTheSameGroup()
         {
             var original = (ISAPIJournalTransaction)Post(new DateTime(2026, 11, 2), (null, 75m, false), (null, 75m, true));
+            var eventId = original.BusinessEventID.Value;
 
             using (var ds = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
-                var stored = _service.GetTransactionsByEvent(ds, original.BusinessEventID.Value).Single();
-                _service.DeleteTransaction(ds, stored, false);
+                _service.DeleteTransaction(ds, _service.GetTransactionsByEvent(ds, eventId).Single(), false);
                 ds.SubmitChanges();
             }
 
-            var all = _service.GetTransactionsByEvent(original.BusinessEventID.Value).Cast<ISAPIJournalTransaction>().ToList();
-            Assert.Equal(new[] { JStatus.Voided, JStatus.Reversal }, all.Select(t => t.EntryStatus));
-            var reversal = all[1];
+            Assert.Empty(_service.GetTransactionsByEvent(eventId));
+            var group = _service.GetAllTransactions().Cast<ISAPIJournalTransaction>().Where(t => t.Id == original.Id || t.GroupId == original.Id).ToList();
+            Assert.Equal(new[] { JStatus.Voided, JStatus.Reversal }, group.Select(t => t.EntryStatus));
+            var reversal = group[1];
             Assert.Equal(new[] { true, false }, reversal.JournalLines.Select(l => l.IsCredit));
-            Assert.Equal(original.Id, reversal.GroupId);
-            Assert.Equal((int)SecurityAuditJournalTransactionOperationType.ReverseJournalTransaction, reversal.AuditOperationType);
+            Assert.Equal((int)SecurityAuditJournalTransactionOperationType.DeleteJournalTransaction, reversal.AuditOperationType);
         }
 
         [Fact]
