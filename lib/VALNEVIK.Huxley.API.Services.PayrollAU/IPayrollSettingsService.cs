@@ -1,5 +1,8 @@
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+using VALNEVIK.Huxley.Utilities;
 
 namespace VALNEVIK.Huxley.API.Services.PayrollAU
 {
@@ -10,5 +13,11 @@ namespace VALNEVIK.Huxley.API.Services.PayrollAU
     {
 
         IPayrollSettings GetPayrollSettings();
+
+        IPayrollSettings InsertDefaultPayrollSettings();
+
+        bool PayrollLinkedAccountsExist();
+
+        IPayrollSettings InsertPayrollSettingsAndSystemPayrollCategories(IPayrollSettings settings);
     }
 }
