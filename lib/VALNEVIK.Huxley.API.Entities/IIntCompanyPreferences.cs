@@ -11,5 +11,13 @@ namespace VALNEVIK.Huxley.API.Entities
         bool UseHybridLayout { get; set; }
 
         bool TaxablePaymentsReporting { get; set; }
+
+        int? DefaultCustomerTaxStatusTaxCodeId { get; }
+
+        int? DefaultCustomerFreightTaxCodeId { get; }
+
+        int? DefaultSupplierTaxStatusTaxCodeId { get; }
+
+        int? DefaultSupplierFreightTaxCodeId { get; }
     }
 }

@@ -2,5 +2,6 @@ namespace VALNEVIK.Huxley.API.Entities
 {
     public interface ISupplier
     {
+        ISupplierBuyingDetails BuyingDetails { get; }
     }
 }

@@ -13,6 +13,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         TaxCodeType CodeType { get; }
 
+        IEnumerable<int> Children { get; }
+
         double Rate { get; set; }
 
         decimal Threshold { get; set; }

@@ -5,6 +5,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class Item : EntityBase, ISAPIItem
     {
+        public bool IsSold { get; set; }
+
+        public bool IsPurchased { get; set; }
+
         public ISAPIItem Clone()
         {
             return CloneAs<ISAPIItem>();

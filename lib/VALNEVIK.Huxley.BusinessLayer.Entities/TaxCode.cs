@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -39,6 +40,19 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public int? CollectedAccountId { get; set; }
 
         public int? PaidAccountId { get; set; }
+
+        /// <summary>
+        /// For a consolidated code, the codes it is made of.
+        /// </summary>
+        public List<ConsolidatedTaxCode> ConsolidatedChildren { get; set; } = new List<ConsolidatedTaxCode>();
+
+        /// <summary>
+        /// The consolidated codes that this code is part of.
+        /// </summary>
+        public List<ConsolidatedTaxCode> ConsolidatedTaxCode { get; set; } = new List<ConsolidatedTaxCode>();
+
+        [NotMapped]
+        public IEnumerable<int> Children => ConsolidatedChildren.Select(c => c.ChildTaxCodeId).ToList();
 
         public TaxCodeCollectedAccount TaxCodeCollectedAccount { get; set; }
 

@@ -9,6 +9,8 @@ namespace VALNEVIK.Huxley.Services.API.Entities
     /// </summary>
     public interface ISAPITaxCode : ITaxCode, ICloneable<ISAPITaxCode>
     {
+        string Code { get; set; }
+
         bool IsWithholding { get; }
 
         decimal GetRateByDateTime(DateTime date);

@@ -1,0 +1,10 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Services.TimeBilling;
+
+namespace VALNEVIK.Huxley.Services.API.EntityServices
+{
+    public interface ISAPIActivityService : IActivityService
+    {
+        bool IsTaxCodeReferenced(IDataSession ds, int taxCodeId);
+    }
+}
