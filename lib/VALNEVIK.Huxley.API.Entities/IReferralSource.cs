@@ -5,5 +5,7 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IReferralSource : IAggregateRoot
     {
         int Id { get; }
+
+        string Description { get; set; }
     }
 }

@@ -5,6 +5,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class PaymentMethod : EntityBase, ISAPIPaymentMethod
     {
+        public string Description { get; set; }
+
         public ISAPIPaymentMethod Clone()
         {
             return CloneAs<ISAPIPaymentMethod>();

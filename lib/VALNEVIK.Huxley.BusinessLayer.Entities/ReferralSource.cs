@@ -5,6 +5,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class ReferralSource : EntityBase, ISAPIReferralSource
     {
+        public string Description { get; set; }
+
         public ISAPIReferralSource Clone()
         {
             return CloneAs<ISAPIReferralSource>();

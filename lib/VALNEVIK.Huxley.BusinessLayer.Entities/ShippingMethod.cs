@@ -5,6 +5,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class ShippingMethod : EntityBase, ISAPIShippingMethod
     {
+        public string Description { get; set; }
+
         public ISAPIShippingMethod Clone()
         {
             return CloneAs<ISAPIShippingMethod>();

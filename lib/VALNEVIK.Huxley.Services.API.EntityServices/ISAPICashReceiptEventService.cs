@@ -1,3 +1,6 @@
+using VALNEVIK.Huxley.Services.API.Events;
+using VALNEVIK.Huxley.API.Core;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Services.Accounting;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
@@ -7,5 +10,6 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     /// </summary>
     public interface ISAPICashReceiptEventService : ICashReceiptService
     {
+        IEnumerable<ISAPICashReceiptEvent> GetCashReceiptEventByPaymentMethodId(IDataSession ds, int paymentMethodId);
     }
 }

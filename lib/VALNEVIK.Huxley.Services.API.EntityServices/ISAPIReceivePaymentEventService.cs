@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Services.Accounting;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
@@ -7,5 +8,6 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     /// </summary>
     public interface ISAPIReceivePaymentEventService : IReceivePaymentEventService
     {
+        bool HasEventsReferencePaymentMethodId(IDataSession ds, int paymentMethodId);
     }
 }
