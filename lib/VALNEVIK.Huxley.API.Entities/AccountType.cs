@@ -23,7 +23,6 @@ namespace VALNEVIK.Huxley.API.Entities
         OtherRevenue,
         Revenue,
         TimeBilling,
-        ToString,
         Unknown
     }
 }

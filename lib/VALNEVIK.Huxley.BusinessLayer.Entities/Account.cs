@@ -6,8 +6,13 @@ using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
-    public class Account : EntityBase, ISAPIAccount, IAccountTreeNodeSummary
+    public class Account : EntityBase, ISAPIAccount, IAccountTreeNodeSummary, IOriginalValueTracking
     {
+        public Account()
+        {
+            AcceptOriginalValues();
+        }
+
         public string Identifier { get; set; }
 
         public string AccountName { get; set; }
@@ -95,6 +100,119 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                         return false;
                 }
             }
+        }
+
+        [NotMapped]
+        public int Level
+        {
+            get { return ChartLevel; }
+            set { ChartLevel = value; }
+        }
+
+        [NotMapped]
+        public int? ParentAccountId
+        {
+            get { return ParentPtr; }
+            set { ParentPtr = value; }
+        }
+
+        public decimal? OpeningBalance { get; set; }
+
+        public decimal OpeningBalanceForeign { get; set; }
+
+        /// <summary>
+        /// The opening balance carried over from a converted company file.
+        /// </summary>
+        public decimal ConversionOpeningBalance { get; set; }
+
+        /// <summary>
+        /// Only detail accounts take postings.
+        /// </summary>
+        [NotMapped]
+        public bool IsPostable
+        {
+            get { return !IsHeader && !PostingDisabled; }
+        }
+
+        [NotMapped]
+        public bool IsProfitAndLossAccount
+        {
+            get
+            {
+                switch (AccountType)
+                {
+                    case AccountType.Income:
+                    case AccountType.Revenue:
+                    case AccountType.CostOfSales:
+                    case AccountType.CostOfSale:
+                    case AccountType.CostOfGoodsSold:
+                    case AccountType.Cost:
+                    case AccountType.DirectCost:
+                    case AccountType.Expense:
+                    case AccountType.OtherIncome:
+                    case AccountType.OtherRevenue:
+                    case AccountType.OtherExpense:
+                        return true;
+                    default:
+                        return false;
+                }
+            }
+        }
+
+        [NotMapped]
+        public bool IsBalanceSheetAccount
+        {
+            get { return !IsProfitAndLossAccount; }
+        }
+
+        [NotMapped]
+        public TrackingReference<string> TrackedIdentifier { get; private set; }
+
+        [NotMapped]
+        public TrackingReference<bool> TrackedIsHeader { get; private set; }
+
+        [NotMapped]
+        public TrackingReference<int?> TrackedParentId { get; private set; }
+
+        [NotMapped]
+        public TrackingReference<int?> TrackedCurrencyId { get; private set; }
+
+        [NotMapped]
+        public TrackingReference<SubAccountType> TrackedSubType { get; private set; }
+
+        [NotMapped]
+        public TrackingReference<decimal> TrackedOpeningBalance { get; private set; }
+
+        [NotMapped]
+        public TrackingReference<decimal> TrackedOpeningBalanceForeign { get; private set; }
+
+        /// <summary>
+        /// A stored header account that is now being saved as a detail account.
+        /// </summary>
+        [NotMapped]
+        public bool IsSwitchedFromHeaderAccount
+        {
+            get { return !IsNew && TrackedIsHeader != null && TrackedIsHeader.Value && !IsHeader; }
+        }
+
+        /// <summary>
+        /// Adds an amount to the opening balance: a credit amount raises the balance of a credit account and
+        /// lowers that of a debit account, and the other way round for a debit amount.
+        /// </summary>
+        public void AddToOpenBalance(decimal amount, bool isCredit)
+        {
+            OpeningBalance = (OpeningBalance ?? 0m) + (isCredit == IsCredit ? amount : -amount);
+        }
+
+        public void AcceptOriginalValues()
+        {
+            TrackedIdentifier = new TrackingReference<string>(Identifier);
+            TrackedIsHeader = new TrackingReference<bool>(IsHeader);
+            TrackedParentId = new TrackingReference<int?>(ParentAccountId);
+            TrackedCurrencyId = new TrackingReference<int?>(ForeignCurrencyId);
+            TrackedSubType = new TrackingReference<SubAccountType>(SubType);
+            TrackedOpeningBalance = new TrackingReference<decimal>(OpeningBalance ?? 0m);
+            TrackedOpeningBalanceForeign = new TrackingReference<decimal>(OpeningBalanceForeign);
         }
 
         public ISAPIAccount Clone()

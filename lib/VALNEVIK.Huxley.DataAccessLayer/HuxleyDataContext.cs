@@ -33,6 +33,14 @@ namespace VALNEVIK.Huxley.DataAccessLayer
             {
                 Database.UseTransaction(connection.CurrentTransaction);
             }
+            // A record read from the database keeps the values it was read with (its Tracked... properties).
+            ChangeTracker.Tracked += (sender, e) =>
+            {
+                if (e.FromQuery && e.Entry.Entity is IOriginalValueTracking tracking)
+                {
+                    tracking.AcceptOriginalValues();
+                }
+            };
         }
 
         public bool ReadOnly { get; }

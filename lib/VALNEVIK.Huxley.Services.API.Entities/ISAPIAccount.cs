@@ -4,14 +4,27 @@ using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.Entities
 {
+    /// <summary>
+    /// The service side of an account: the values it was read with, to see what a save changes.
+    /// </summary>
     public interface ISAPIAccount : IAccount, ICloneable<ISAPIAccount>
     {
-        string Identifier { get; set; }
+        TrackingReference<string> TrackedIdentifier { get; }
 
-        AccountType AccountType { get; set; }
+        TrackingReference<bool> TrackedIsHeader { get; }
 
-        SubAccountType SubType { get; set; }
+        TrackingReference<int?> TrackedParentId { get; }
 
-        DateTime? LastReconcileDate { get; set; }
+        TrackingReference<int?> TrackedCurrencyId { get; }
+
+        TrackingReference<SubAccountType> TrackedSubType { get; }
+
+        TrackingReference<decimal> TrackedOpeningBalance { get; }
+
+        TrackingReference<decimal> TrackedOpeningBalanceForeign { get; }
+
+        bool IsSwitchedFromHeaderAccount { get; }
+
+        void AddToOpenBalance(decimal amount, bool isCredit);
     }
 }

@@ -5,5 +5,6 @@ namespace VALNEVIK.Huxley.Services.API.Entities
 {
     public interface ISAPIJobBudget : IJobBudget, ICloneable<ISAPIJobBudget>
     {
+        IAmount FirstLoadedBudget { get; }
     }
 }

@@ -62,5 +62,30 @@ namespace Huxley.Services.Tests.Entities
 
             Assert.Equal(new[] { 2, 4 }, registers.Select(r => ((ItemRegister)r).Month));
         }
+
+        [Fact]
+        public void JobBudgets_AreFoundByJobAndAccount()
+        {
+            var service = Service<IJobBudgetService>();
+            var budget = (JobBudget)service.GetNewJobBudget(5, 600);
+            budget.Budget.Value = 2500m;
+            Seed(budget, new JobBudget { JobId = 6, AccountId = 600 });
+
+            Assert.Equal(2500m, ((VALNEVIK.Huxley.Services.API.Entities.ISAPIJobBudget)service.GetJobBudgetByJobAndAccountId(5, 600)).Budget.Value);
+            Assert.Single(service.GetJobBudgetsByJobId(5));
+        }
+
+        [Fact]
+        public void ShippingMethod_IsFoundByItsDescription()
+        {
+            Seed(new ShippingMethod { Description = "Courier" });
+
+            var service = (VALNEVIK.Huxley.Services.API.EntityServices.ISAPIShippingMethodService)Service<IShippingMethodService>();
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                Assert.NotNull(service.GetShippingMethodByDescription(ds, " Courier "));
+                Assert.Null(service.GetShippingMethodByDescription(ds, "Air"));
+            }
+        }
     }
 }
