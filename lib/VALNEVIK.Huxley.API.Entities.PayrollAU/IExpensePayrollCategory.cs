@@ -1,5 +1,6 @@
-using System;
-using VALNEVIK.Huxley.API.Core;
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Enums.Payroll;
+using VALNEVIK.Huxley.API.ValueObjects;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
@@ -9,5 +10,13 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     public interface IExpensePayrollCategory : IPayrollCategory
     {
         int Id { get; }
+
+        ExpenseCalculationBasis CalculationBasis { get; set; }
+
+        IExpenseCalculationBasisPayrollCategoryRef CalculationBasisPayrollCategory { get; set; }
+
+        IExpenseLimitPayrollCategoryRef LimitPayrollCategory { get; set; }
+
+        IList<IExpenseExemptPayrollCategoryRef> ExemptWagesPayrollCategories { get; }
     }
 }

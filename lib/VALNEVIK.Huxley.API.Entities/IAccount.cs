@@ -14,6 +14,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string Identifier { get; set; }
 
+        string Identifier { get; set; }
+
         string AccountName { get; set; }
 
         int AccountNumber { get; set; }
@@ -51,5 +53,7 @@ namespace VALNEVIK.Huxley.API.Entities
         bool IsBalanceSheetAccount { get; }
 
         IAccountBankDetail BankingDetails { get; set; }
+
+        AccountType AccountType { get; }
     }
 }

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
@@ -5,9 +8,13 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
     /// <summary>
-    /// TaxPayrollCategory
+    /// The tax payroll categories of a company file.
     /// </summary>
-    public class TaxPayrollCategoryRepository : RepositoryBase<TaxPayrollCategory, ISAPITaxPayrollCategory>, ITaxPayrollCategoryRepository
+    public class TaxPayrollCategoryRepository : AccountPayrollCategoryRepositoryBase<TaxPayrollCategory, ISAPITaxPayrollCategory>, ITaxPayrollCategoryRepository
     {
+        protected override IEnumerable<IPayrollCategoryRef> References(TaxPayrollCategory c)
+        {
+            return Enumerable.Empty<IPayrollCategoryRef>();
+        }
     }
 }

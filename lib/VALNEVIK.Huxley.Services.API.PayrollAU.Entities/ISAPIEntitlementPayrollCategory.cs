@@ -1,5 +1,6 @@
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Enums.Payroll;
 
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
@@ -8,5 +9,6 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
     /// </summary>
     public interface ISAPIEntitlementPayrollCategory : IEntitlementPayrollCategory, ICloneable<ISAPIEntitlementPayrollCategory>
     {
+        EntitlementCalculationBasis OriginalCalculationBasis { get; }
     }
 }

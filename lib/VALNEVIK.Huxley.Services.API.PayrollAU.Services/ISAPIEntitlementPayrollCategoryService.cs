@@ -11,5 +11,10 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     /// </summary>
     public interface ISAPIEntitlementPayrollCategoryService : IIntEntitlementPayrollCategoryService, ISAPIBusinessObjectService<IEntitlementPayrollCategory>
     {
+        bool HasReferenceToHourlyWagesPayrollCategory(IDataSession session, int hourlyWagesPayrollCategoryId);
+
+        void RemoveEntitlementWagesExemption(IDataSession ds, int hourlyWagesPayrollCategoryId);
+
+        bool IsAccountReferenced(IDataSession ds, int accountId);
     }
 }

@@ -1,6 +1,9 @@
+using System.Diagnostics.CodeAnalysis;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Extensions;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
@@ -20,5 +23,11 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool HasReferenceToSuperannuationPayrollCategory(IDataSession session, int superannuationPayrollCategoryId);
 
         bool IsAccountReferenced(IDataSession session, int accountId);
+
+        void AddSuperGuaranteeWagesExemption(IDataSession ds, int wagePayrollCategoryId);
+
+        void RemoveSuperGuaranteeWagesExemption(IDataSession ds, int wagePayrollCategoryId);
+
+        void RemoveSuperExpenseWagesExemption(IDataSession ds, int wagePayrollCategoryId);
     }
 }
