@@ -14,8 +14,6 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string Identifier { get; set; }
 
-        string Identifier { get; set; }
-
         string AccountName { get; set; }
 
         int AccountNumber { get; set; }
@@ -53,7 +51,5 @@ namespace VALNEVIK.Huxley.API.Entities
         bool IsBalanceSheetAccount { get; }
 
         IAccountBankDetail BankingDetails { get; set; }
-
-        AccountType AccountType { get; }
     }
 }
