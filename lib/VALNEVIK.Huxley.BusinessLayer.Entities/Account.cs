@@ -134,6 +134,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             get { return !IsHeader && !PostingDisabled; }
         }
 
+        /// <summary>
+        /// Whether the account belongs to the profit and loss (income, cost of sales and expense accounts) rather
+        /// than the balance sheet.
+        /// </summary>
         [NotMapped]
         public bool IsProfitAndLossAccount
         {
