@@ -32,7 +32,7 @@ namespace VALNEVIK.Huxley.Services.API.Journal
 
         void AddLineIntoTransaction(IJournalTransaction journalTransaction, IJournalLine journalLine);
 
-        IJournalTransaction InsertTransaction(IDataSession dataSession, IJournalTransaction transaction, bool postToAccounts, IList<ISAPIJournalTransaction> deletedTransactions, bool isSystemAdjustment);
+        IJournalTransaction InsertTransaction(IDataSession dataSession, IJournalTransaction transaction, bool postToAccounts, IList<ISAPIJournalTransaction> deletedTransactions, bool allowZeroTotal = false);
 
         void DeleteTransaction(IDataSession dataSession, IJournalTransaction deleteItem, bool isSystemDelete);
 
