@@ -8,6 +8,8 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
     public interface ISAPISaleEventService : IIntSaleEventService, ISAPIEventManagementService<ISaleEvent>
     {
+        bool HasEventsReferenceShippingMethodId(IDataSession ds, int shippingMethodId);
+
         /// <summary>The first of the given event ids that no sale uses yet, or null.</summary>
         string GetFirstAvailableEventIdOrNull(List<string> eventIds);
 
