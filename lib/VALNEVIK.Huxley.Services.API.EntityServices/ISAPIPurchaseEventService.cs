@@ -12,7 +12,5 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 
         /// <summary>The first of the given event ids that no purchase uses yet, or null.</summary>
         string GetFirstAvailableEventIdOrNull(List<string> eventIds);
-
-        bool HasEventsReferenceShippingMethodId(IDataSession ds, int shippingMethodId);
     }
 }

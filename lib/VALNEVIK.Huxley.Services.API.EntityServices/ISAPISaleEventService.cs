@@ -13,8 +13,6 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         /// <summary>The first of the given event ids that no sale uses yet, or null.</summary>
         string GetFirstAvailableEventIdOrNull(List<string> eventIds);
 
-        bool HasEventsReferenceShippingMethodId(IDataSession ds, int shippingMethodId);
-
         bool HasEventsReferenceReferralSourceId(IDataSession ds, int referralSourceId);
     }
 }
