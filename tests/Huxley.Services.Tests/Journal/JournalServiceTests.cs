@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -239,6 +241,26 @@ namespace Huxley.Services.Tests.Journal
             Assert.Empty(_service.GetJournalTransactionsByCardId(ds, 502));
             Assert.Single(_service.GetJournalTransactionsByAccountId(ds, account));
             Assert.True(_service.HasJournalTransactionsReferenceAccountId(ds, account));
+        }
+
+        [Fact]
+        public void PostRetainedEarnings_NeedsAnEventAndALineOnTheRetainedEarningsAccount()
+        {
+            var retainedEarnings = NewAccount();
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = DefaultAccountSettingType.RetainedEarningsAccountId, AccountId = retainedEarnings });
+                uow.SubmitChanges();
+            }
+            var transaction = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, new DateTime(2026, 7, 1));
+            _service.AddLineIntoTransaction(transaction, _service.GetNewJournalLine(NewAccount(), 10m, 0m, true, null, null));
+
+            using var ds = _file.CompanyFile.GetNewUnitOfWork();
+            var noEvent = Assert.Throws<HuxleyApplicationException>(() => _service.PostRetainedEarnings(ds, transaction));
+            Assert.Equal(ExceptionCodes.MissingInterTransactionalRelationship, noEvent.Code);
+            transaction.BusinessEventID = 1;
+            var noAccount = Assert.Throws<HuxleyValidationException>(() => _service.PostRetainedEarnings(ds, transaction));
+            Assert.Equal(ValidationCodes.RetainedEarningsAccountIsMissing, Assert.Single(noAccount.Results).Code);
         }
     }
 }
