@@ -365,3 +365,7 @@ namespace VALNEVIK.Huxley.API.HuxleyRecord.Validation { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.PayrollAU.WagesGroupPayrollCategoryCalculatorKeys { }
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Services.Validation { }
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Services.Validation.Result { }
+namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService { }
+namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayCategoryRegisterService { }
+namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayrollDetailService { }
+namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePaymentEventService { }

@@ -7,7 +7,7 @@ namespace VALNEVIK.Huxley.API.Core.Validation
     /// </summary>
     public interface IValidationResult
     {
-        ValidationCodes Code { get; }
+        VALNEVIK.Huxley.ValidationFramework.ValidationCodes Code { get; }
 
         Severity Severity { get; }
 

@@ -7,6 +7,6 @@ namespace VALNEVIK.Huxley.API.Core.Validation
     /// </summary>
     public static class ValidationResultCodes
     {
-        public const ValidationCodes Success = ValidationCodes.Success;
+        public const VALNEVIK.Huxley.ValidationFramework.ValidationCodes Success = VALNEVIK.Huxley.ValidationFramework.ValidationCodes.Success;
     }
 }

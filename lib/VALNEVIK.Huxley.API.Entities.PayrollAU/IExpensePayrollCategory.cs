@@ -18,5 +18,7 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
         IExpenseLimitPayrollCategoryRef LimitPayrollCategory { get; set; }
 
         IList<IExpenseExemptPayrollCategoryRef> ExemptWagesPayrollCategories { get; }
+
+        int? ExpenseAccountId { get; set; }
     }
 }

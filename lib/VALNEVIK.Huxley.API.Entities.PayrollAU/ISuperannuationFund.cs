@@ -10,5 +10,15 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
         int Id { get; }
 
         string Description { get; set; }
+
+        bool IsSystem { get; set; }
+
+        string ContactPhoneNumber { get; set; }
+
+        string EmployerMembershipNumber { get; set; }
+
+        string Website { get; set; }
+
+        int? IBoxSuperannuationFundId { get; set; }
     }
 }

@@ -7,5 +7,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     /// </summary>
     public interface ISuperannuationFundRepository : IRepository<ISAPISuperannuationFund>
     {
+        ISAPISuperannuationFund GetNewSystemItem();
     }
 }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Enums.Payroll;
@@ -47,5 +48,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             get { return PayrollCategoryRefText.Write(exemptWagesPayrollCategoriesList); }
             set { PayrollCategoryRefText.Read<ExpenseExemptPayrollCategoryType, ExpenseExemptPayrollCategoryRefVO, IExpenseExemptPayrollCategoryRef>(value, exemptWagesPayrollCategoriesList); }
         }
+
+        public int? ExpenseAccountId { get; set; }
     }
 }

@@ -13,5 +13,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             return CloneAs<ISAPISuperannuationFund>();
         }
+
+        public bool IsSystem { get; set; }
+
+        public string ContactPhoneNumber { get; set; }
+
+        public string EmployerMembershipNumber { get; set; }
+
+        public string Website { get; set; }
+
+        public int? IBoxSuperannuationFundId { get; set; }
     }
 }

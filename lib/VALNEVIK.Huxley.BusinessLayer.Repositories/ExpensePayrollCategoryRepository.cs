@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums;
 using System.Collections.Generic;
 using System.Linq;
 using VALNEVIK.Huxley.API.Core;

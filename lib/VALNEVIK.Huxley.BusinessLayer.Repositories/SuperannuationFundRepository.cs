@@ -9,5 +9,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
     /// </summary>
     public class SuperannuationFundRepository : RepositoryBase<SuperannuationFund, ISAPISuperannuationFund>, ISuperannuationFundRepository
     {
+        /// <summary>
+        /// A fund that the company file makes, which cannot be deleted.
+        /// </summary>
+        public ISAPISuperannuationFund GetNewSystemItem()
+        {
+            return new SuperannuationFund { IsSystem = true };
+        }
     }
 }

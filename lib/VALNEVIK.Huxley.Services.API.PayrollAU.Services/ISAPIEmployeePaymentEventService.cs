@@ -18,5 +18,9 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool HasReferenceToEmployee(IDataSession ds, int employeeId);
 
         bool HasReferenceToHourlyPayrollCategory(IDataSession ds, int hourlyPayrollCategoryId);
+
+        bool HasReferenceToEntitlementPayrollCategory(IDataSession ds, int entitlementPayrollCategoryId);
+
+        bool HasReferenceToExpensePayrollCategory(IDataSession ds, int expensePayrollCategoryId);
     }
 }

@@ -11,5 +11,6 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     /// </summary>
     public interface ISAPIPaySuperannuationEventService : IIntPaySuperannuationEventService, ISAPIBusinessObjectService<IPaySuperannuationEvent>
     {
+        bool HasReferenceToSuperFund(IDataSession ds, int superannuationFundId);
     }
 }

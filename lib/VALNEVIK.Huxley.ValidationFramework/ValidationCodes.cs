@@ -1138,6 +1138,10 @@ namespace VALNEVIK.Huxley.ValidationFramework
         WarnTransactionNoJobAssigned,
         WarningAdjustingItemRegisters,
         WarningLocationInventoriedItemExists,
-        WarningLocationIsNotAssignedToInventoriedItem
+        WarningLocationIsNotAssignedToInventoriedItem,
+        EntitlementPayCatDelete_OkWithReferencesToCalcBasis,
+        EntitlementPayCatDelete_OkWithReferencesToStdPay,
+        EntitlementPayCat_UpdateAMountNowReferencedByStdPay,
+        EntitlementPayCat_UpdateAmountCanNoLongerReferenceStdPay
     }
 }

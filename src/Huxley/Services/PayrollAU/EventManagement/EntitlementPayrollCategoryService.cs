@@ -94,9 +94,9 @@ namespace Huxley.Services.PayrollAU.EventManagement
                     // means standard pay can no longer use the calculated amount. Moving away from
                     // it means standard pay now picks up the calculated amount.
                     if (entity.CalculationBasis == EntitlementCalculationBasis.UserDefined)
-                        results.Add(new ValidationResult { BusinessObject = entity, Code = ValidationCodes.PayrollESP.EntitlementPayCat_UpdateAmountCanNoLongerReferenceStdPay, Severity = Severity.Informational });
+                        results.Add(new ValidationResult { BusinessObject = entity, Code = PayrollESP.EntitlementPayCat_UpdateAmountCanNoLongerReferenceStdPay, Severity = Severity.Informational });
                     else
-                        results.Add(new ValidationResult { BusinessObject = entity, Code = ValidationCodes.PayrollESP.EntitlementPayCat_UpdateAMountNowReferencedByStdPay, Severity = Severity.Informational });
+                        results.Add(new ValidationResult { BusinessObject = entity, Code = PayrollESP.EntitlementPayCat_UpdateAMountNowReferencedByStdPay, Severity = Severity.Informational });
                 }
             }
             return results;
@@ -153,7 +153,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
             }
             else if (IsReferencedByStandardPay(ds, itemToDelete))
             {
-                results.Add(new ValidationResult { BusinessObject = itemToDelete, Code = ValidationCodes.PayrollESP.EntitlementPayCatDelete_OkWithReferencesToStdPay, Severity = Severity.Warning });
+                results.Add(new ValidationResult { BusinessObject = itemToDelete, Code = PayrollESP.EntitlementPayCatDelete_OkWithReferencesToStdPay, Severity = Severity.Warning });
             }
             return results;
         }

@@ -54,8 +54,8 @@ namespace Huxley.Services.PayrollAU.EventManagement
                 ret.Add(new VALNEVIK.Huxley.ValidationFramework.ValidationResult()
                 {
                     BusinessObject = itemToDelete,
-                    Code = API.ValidationCodes.SuperannuationFund_Delete_ReferencedByDefaultSuperFund_ErrorMessageProvider,
-                    Severity = API.Core.Validation.Severity.Error
+                    Code = VALNEVIK.Huxley.ValidationFramework.ValidationCodes.SuperannuationFund_Delete_ReferencedByDefaultSuperFund_ErrorMessageProvider,
+                    Severity = VALNEVIK.Huxley.API.Core.Validation.Severity.Error
                 });
             }
             else if (IsReferencedByPaySuperannuationEntries(ds, itemToDelete))
@@ -63,8 +63,8 @@ namespace Huxley.Services.PayrollAU.EventManagement
                 ret.Add(new VALNEVIK.Huxley.ValidationFramework.ValidationResult()
                 {
                     BusinessObject = itemToDelete,
-                    Code = API.ValidationCodes.SuperannuationFund_Delete_ReferencedByPayTransactions_ErrorMessageProvider,
-                    Severity = API.Core.Validation.Severity.Error
+                    Code = VALNEVIK.Huxley.ValidationFramework.ValidationCodes.SuperannuationFund_Delete_ReferencedByPayTransactions_ErrorMessageProvider,
+                    Severity = VALNEVIK.Huxley.API.Core.Validation.Severity.Error
                 });
             }
 
@@ -75,8 +75,8 @@ namespace Huxley.Services.PayrollAU.EventManagement
                 ret.Add(new VALNEVIK.Huxley.ValidationFramework.ValidationResult()
                 {
                     BusinessObject = itemToDelete,
-                    Code = API.ValidationCodes.SuperannuationFund_Delete_ReferencedByCardPayrollDetails_HardWarningMessageProvider,
-                    Severity = API.Core.Validation.Severity.Warning
+                    Code = VALNEVIK.Huxley.ValidationFramework.ValidationCodes.SuperannuationFund_Delete_ReferencedByCardPayrollDetails_HardWarningMessageProvider,
+                    Severity = VALNEVIK.Huxley.API.Core.Validation.Severity.Warning
                 });
             }
 
@@ -86,8 +86,8 @@ namespace Huxley.Services.PayrollAU.EventManagement
                 ret.Add(new VALNEVIK.Huxley.ValidationFramework.ValidationResult()
                 {
                     BusinessObject = itemToDelete,
-                    Code = API.ValidationCodes.SuperannuationFund_Delete_SystemFund_ErrorMessageProvider,
-                    Severity = API.Core.Validation.Severity.Error
+                    Code = VALNEVIK.Huxley.ValidationFramework.ValidationCodes.SuperannuationFund_Delete_SystemFund_ErrorMessageProvider,
+                    Severity = VALNEVIK.Huxley.API.Core.Validation.Severity.Error
                 });
             }
 

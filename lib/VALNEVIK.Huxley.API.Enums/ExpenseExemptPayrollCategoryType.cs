@@ -1,4 +1,5 @@
-namespace VALNEVIK.Huxley.API.Enums.Payroll
+using VALNEVIK.Huxley.API.Enums;
+namespace VALNEVIK.Huxley.API.Enums
 {
     /// <summary>
     /// The kind of payroll category an employer expense exempts.

@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Enums.Payroll;
+using VALNEVIK.Huxley.API.Services.PayrollAU;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
+using Xunit;
+
+namespace Huxley.Services.Tests.PayrollAU
+{
+    public class PayrollCategoryServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public PayrollCategoryServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        private T Service<T>() where T : class
+        {
+            return (T)(object)_file.Application.CreateService<T>(_file.CompanyFile);
+        }
+
+        [Fact]
+        public void PayrollSettings_PointToTheGrossWagesGroup_AndThereIsOnlyOne()
+        {
+            var wagesGroups = Service<IWagesGroupPayrollCategoryService>();
+            var grossWages = wagesGroups.GetNewSystemItem();
+            grossWages.Description = "Gross Wages";
+            grossWages = wagesGroups.InsertItem(grossWages);
+
+            var settingsService = Service<IPayrollSettingsService>();
+            var settings = settingsService.GetNewItem();
+            Assert.Equal(38m, settings.HoursInWorkWeek);
+            settings.CurrentYear = 2027;
+            settings.DefaultGrossWagesPayrollCategoryId = grossWages.Id;
+            settingsService.InsertItem(settings);
+
+            Assert.Equal("Gross Wages", wagesGroups.GetDefaultGrossWagesGroup().Description);
+            Assert.Equal(2027, settingsService.GetPayrollSettings().CurrentYear);
+            var refused = Assert.Throws<HuxleyApplicationException>(() => settingsService.InsertItem(settingsService.GetNewItem()));
+            Assert.IsType<NotSupportedException>(refused.InnerException);
+        }
+
+        [Fact]
+        public void Deduction_KeepsItsReferences_AndRemovingItTakesItOffTheWagesExemptions()
+        {
+            var deductions = Service<IDeductionPayrollCategoryService>();
+            IDeductionPayrollCategory deduction = new DeductionPayrollCategory { Description = "Union Fee" };
+            var basis = deductions.GetNewDeductionCalculationBasisPayrollCategoryRef();
+            basis.PayrollCategoryTypeEnum = DeductionCalculationBasisPayrollCategoryType.WagesGroup;
+            basis.PayrollCategoryId = 4242;
+            deduction.CalculationBasisPayrollCategory = basis;
+            deduction.CalculationBasis = DeductionCalculationBasis.PercentageOfThisTypeOfWages;
+            deduction = deductions.InsertItem(deduction);
+
+            var read = deductions.GetItemById(deduction.Id);
+            Assert.Equal(4242, read.CalculationBasisPayrollCategory.PayrollCategoryId);
+            Assert.Equal(DeductionCalculationBasisPayrollCategoryType.WagesGroup, read.CalculationBasisPayrollCategory.PayrollCategoryTypeEnum);
+            Assert.Null(read.LimitPayrollCategory);
+
+            var wagesService = Service<IWagesPayrollCategoryService>();
+            var wages = wagesService.GetNewHourlyWagesItem();
+            wages.Description = "Overtime";
+            var exemption = wagesService.GetNewWagesExemptPayrollCategoryRef();
+            exemption.PayrollCategoryTypeEnum = WagesExemptPayrollCategoryType.Deduction;
+            exemption.PayrollCategoryId = deduction.Id;
+            wages.ExemptPayrollCategories.Add(exemption);
+            wages = wagesService.InsertItem(wages);
+            Assert.Single(wagesService.GetItemById(wages.Id).ExemptPayrollCategories);
+
+            using (var uow = _file.CompanyFile.GetNewUnitOfWork())
+            {
+                ((ISAPIWagesPayrollCategoryService)wagesService).RemoveWagesDeductionExemption(uow, deduction.Id);
+                uow.SubmitChanges();
+            }
+
+            Assert.Empty(wagesService.GetItemById(wages.Id).ExemptPayrollCategories);
+        }
+    }
+}
