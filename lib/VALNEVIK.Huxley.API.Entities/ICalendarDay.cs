@@ -1,3 +1,4 @@
+using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities
@@ -5,5 +6,9 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface ICalendarDay : IAggregateRoot
     {
         int Id { get; }
+
+        DateTime CalendarDate { get; set; }
+
+        bool IsWorkingDay { get; set; }
     }
 }

@@ -3,5 +3,19 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IIntCompanySettings : ICompanySettings
     {
         bool ExcludeARLForms { get; set; }
+
+        bool IsSundayBusinessDay { get; set; }
+
+        bool IsMondayBusinessDay { get; set; }
+
+        bool IsTuesdayBusinessDay { get; set; }
+
+        bool IsWednesdayBusinessDay { get; set; }
+
+        bool IsThursdayBusinessDay { get; set; }
+
+        bool IsFridayBusinessDay { get; set; }
+
+        bool IsSaturdayBusinessDay { get; set; }
     }
 }

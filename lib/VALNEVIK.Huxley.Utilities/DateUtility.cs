@@ -33,6 +33,11 @@ namespace VALNEVIK.Huxley.Utilities
             return date.Day == DateTime.DaysInMonth(date.Year, date.Month);
         }
 
+        public static DateTime GetFirstDayOfThisMonth(DateTime date)
+        {
+            return new DateTime(date.Year, date.Month, 1, 0, 0, 0, date.Kind);
+        }
+
         public static DateTime GetLastDayOfThisMonth(DateTime date)
         {
             return new DateTime(date.Year, date.Month, DateTime.DaysInMonth(date.Year, date.Month), date.Hour, date.Minute, date.Second, date.Kind);

@@ -22,6 +22,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 	using VALNEVIK.Huxley.Services.API.Entities;
 	using VALNEVIK.Huxley.Utilities;
 	using VALNEVIK.Huxley.Utilities.Context;
+	using ISAPIValidationService = VALNEVIK.Huxley.Services.API.Validation.ISAPIValidationService;
 
 	/// <summary>
 	/// The endpoint contract is the internal interface, not the registered ICalendarDayService.
