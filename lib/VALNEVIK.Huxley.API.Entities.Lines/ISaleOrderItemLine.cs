@@ -11,6 +11,16 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// </summary>
     public interface ISaleOrderItemLine : ISaleOrderFinancialLine
     {
+        decimal UnitCount { get; set; }
 
+        IMutableAmount UnitAmount { get; }
+
+        decimal? UnitAmountInclusive { get; set; }
+
+        int? ItemId { get; set; }
+
+        int? LocationId { get; set; }
+
+        decimal PercentDiscount { get; set; }
     }
 }

@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// <summary>
     /// A line of a SaleOrder.
     /// </summary>
-    public interface ISaleOrderLineBase : IOrderVoucherLineBase
+    public interface ISaleOrderLineBase : IOrderVoucherLineBase, IBusinessEventLine
     {
 
     }

@@ -11,6 +11,10 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// </summary>
     public interface ISaleOrderTimeBillingLine : ISaleOrderFinancialLine
     {
+        decimal UnitCount { get; set; }
 
+        IMutableAmount UnitAmount { get; }
+
+        decimal? UnitAmountInclusive { get; set; }
     }
 }

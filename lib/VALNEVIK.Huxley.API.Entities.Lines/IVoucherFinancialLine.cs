@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// <summary>
     /// A line of an order or a quote with an amount, an account and a tax code.
     /// </summary>
-    public interface IVoucherFinancialLine : IOrderVoucherLineBase
+    public interface IVoucherFinancialLine : IOrderVoucherLineBase, IAmountsLine
     {
         int? AccountId { get; set; }
 
@@ -17,6 +17,6 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
 
         int? TaxCodeId { get; set; }
 
-        IMutableAmount Amount { get; }
+        ITaxTransaction TaxTransaction { get; set; }
     }
 }

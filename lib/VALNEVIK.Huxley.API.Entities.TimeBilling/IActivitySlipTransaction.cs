@@ -1,9 +1,12 @@
+using VALNEVIK.Huxley.API.Core;
+
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling
 {
     /// <summary>
-    /// ActivitySlipTransaction.
+    /// An activity slip transaction: time or activity billed on a sale.
     /// </summary>
-    public interface IActivitySlipTransaction
+    public interface IActivitySlipTransaction : IAggregateRoot
     {
+        int Id { get; }
     }
 }

@@ -19,5 +19,9 @@ namespace VALNEVIK.Huxley.API.Entities
         bool WarnDuplicatePO { get; }
 
         PreferencesWarnForDuplicateOnPurchasesAction DuplicatePurchaseWarningType { get; }
+
+        bool SeparateSalesIdentifiers { get; }
+
+        bool LinkQuoteToInvoice { get; }
     }
 }

@@ -11,5 +11,9 @@ namespace VALNEVIK.Huxley.API.Entities
         bool UseHybridLayout { get; set; }
 
         bool TaxablePaymentsReporting { get; set; }
+
+        bool AutoLogForSales { get; set; }
+
+        bool DeleteInvoiceQuote { get; set; }
     }
 }

@@ -2,5 +2,6 @@ namespace VALNEVIK.Huxley.API.Entities
 {
     public interface IInventoriedItem
     {
+        int? DefaultSellLocationId { get; set; }
     }
 }

@@ -25,13 +25,11 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>
     /// An order: a document of lines for a card, numbered in the sequence of its kind.
     /// </summary>
-    public interface IOrderVoucher<TLine> : IVoucher<TLine>, IOrderVoucher
+    public interface IOrderVoucher<TLine> : IVoucher<TLine>, IOrderVoucher, IBaseTransferEventBase
     {
         int? CardId { get; set; }
 
         string EventId { get; set; }
-
-        DateTime DateOccurred { get; set; }
 
         IMutableAmount Amount { get; }
 

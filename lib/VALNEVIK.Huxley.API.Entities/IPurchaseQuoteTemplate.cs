@@ -13,5 +13,13 @@ namespace VALNEVIK.Huxley.API.Entities
         IMutableAmount Amount { get; }
 
         IList<IPurchaseQuoteLineTemplateBase> Lines { get; }
+
+        int? CardId { get; set; }
+
+        int? CategoryId { get; set; }
+
+        int? ShippingMethodId { get; set; }
+
+        bool TaxInclusiveAmounts { get; set; }
     }
 }

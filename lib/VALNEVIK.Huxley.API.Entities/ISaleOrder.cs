@@ -12,5 +12,15 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface ISaleOrder : IOrderVoucher<ISaleOrderLineBase>
     {
         int? SourceTemplateId { get; set; }
+
+        int? ActivitySlipTransactionId { get; set; }
+
+        bool IsForeignSale { get; }
+
+        int? CategoryId { get; set; }
+
+        int? OriginatingQuoteId { get; set; }
+
+        int? BackOrderedEventId { get; set; }
     }
 }

@@ -15,8 +15,6 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string EventId { get; set; }
 
-        DateTime DateOccurred { get; set; }
-
         IMutableAmount Amount { get; }
 
         IMutableAmount EffectiveTaxAmount { get; }

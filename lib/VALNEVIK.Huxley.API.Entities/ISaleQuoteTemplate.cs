@@ -13,5 +13,17 @@ namespace VALNEVIK.Huxley.API.Entities
         IMutableAmount Amount { get; }
 
         IList<ISaleQuoteLineTemplateBase> Lines { get; }
+
+        int? CardId { get; set; }
+
+        int? CategoryId { get; set; }
+
+        int? ShippingMethodId { get; set; }
+
+        bool TaxInclusiveAmounts { get; set; }
+
+        int? ReferralSourceId { get; set; }
+
+        int? SalesPersonId { get; set; }
     }
 }

@@ -32,5 +32,7 @@ namespace VALNEVIK.Huxley.API.Entities
         int? PaidAccountId { get; set; }
 
         List<ITaxCode> ChildrenCalculationCollection { get; }
+
+        IEnumerable<int> Children { get; }
     }
 }

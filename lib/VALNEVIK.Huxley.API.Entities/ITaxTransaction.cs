@@ -18,5 +18,9 @@ namespace VALNEVIK.Huxley.API.Entities
         DateTime Date { get; set; }
 
         IEnumerable<ITaxTransactionComponent> Component { get; }
+
+        IMutableAmount EffectiveTaxAmount { get; }
+
+        decimal EffectiveTaxAmountForeign { get; }
     }
 }

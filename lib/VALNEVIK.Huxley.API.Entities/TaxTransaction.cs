@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -37,5 +38,20 @@ namespace VALNEVIK.Huxley.API.Entities
                 component.SetAggregateRoot(aggregateRoot);
             }
         }
+
+        /// <summary>
+        /// The tax of the transaction: the sum of its components (set on a single component, which then takes it).
+        /// </summary>
+        [NotMapped]
+        public IMutableAmount EffectiveTaxAmount => new MutableAmount(() => Component.Sum(c => c.Amount), v =>
+        {
+            if (Component.Count == 1)
+            {
+                Component[0].Amount = v;
+            }
+        });
+
+        [NotMapped]
+        public decimal EffectiveTaxAmountForeign => Component.Sum(c => c.AmountForeign);
     }
 }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities;
 
@@ -9,5 +10,7 @@ namespace VALNEVIK.Huxley.API.Services.Core
     public interface IDefaultAccountSettingsService : IService
     {
         IEnumerable<IDefaultAccountSetting> GetDefaultAccounts();
+
+        IDefaultAccountSetting GetDefaultAccount(DefaultAccountSettingType settingType);
     }
 }

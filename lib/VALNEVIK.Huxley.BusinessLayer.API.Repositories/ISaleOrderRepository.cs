@@ -1,12 +1,57 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.OrderQuotes;
+using VALNEVIK.Huxley.Services.API.Templates;
 using VALNEVIK.Huxley.Utilities.Sequences;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 {
+    /// <summary>
+    /// The sale orders of a company file: new orders and lines, orders made from templates and quotes, and the
+    /// orders that refer to other records.
+    /// </summary>
     public interface ISaleOrderRepository : IRepository<ISAPISaleOrder>
     {
-        /// <summary>The id of the latest order whose id carries a running number, or null.</summary>
         IEventIdentifier GetMostRecentValidDisplayID(IUnitOfWork uow);
+
+        ISaleOrderLine GetNewLine();
+
+        ISaleOrderItemLine GetNewItemLine();
+
+        ISaleOrderFreightLine GetNewFreightLine();
+
+        ISaleOrderSubTotalLine GetNewSubTotalLine();
+
+        ISaleOrderHeaderLine GetNewHeaderLine();
+
+        ISaleOrderTimeBillingLine GetNewTimeBillingLine();
+
+        ISaleOrderAdjustmentLine GetNewAdjustmentLine();
+
+        ISaleOrderMiscellaneousLine GetNewMiscellaneousLine();
+
+        ISaleOrderProfessionalLine GetNewProfessionalLine();
+
+        ISaleOrder GetNewItem(ISAPISaleOrderTemplate template);
+
+        ISaleOrder GetSaleOrder(ISAPISaleQuote sourceQuote);
+
+        IEnumerable<ISAPISaleOrder> GetOrdersByOriginatingQuoteId(IUnitOfWork uow, int quoteId);
+
+        IEnumerable<ISAPISaleOrder> GetSaleOrdersByBackOrderSaleEventId(IUnitOfWork uow, int saleEventId);
+
+        IEnumerable<ISAPISaleOrder> GetSaleOrdersByJobId(IUnitOfWork uow, int jobId);
+
+        int GetSaleOrdersByJobIdCount(IUnitOfWork uow, int jobId);
+
+        IEnumerable<ISAPISaleLineProjection> GetSaleOrderLines(IUnitOfWork uow, int saleOrderId);
+
+        void RemoveSaleOrderTemplateReferenceBySourceTemplateId(IUnitOfWork uow, int sourceTemplateId);
+
+        void UpdateDocumentAction(IUnitOfWork uow, IEnumerable<int> eventIds, DocumentAction documentActionPerformed);
     }
 }

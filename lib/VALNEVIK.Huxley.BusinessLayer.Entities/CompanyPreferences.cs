@@ -68,5 +68,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             return CloneAs<ISAPICompanyPreferences>();
         }
+
+        public bool SeparateSalesIdentifiers { get; set; }
+
+        public bool LinkQuoteToInvoice { get; set; }
+
+        public bool AutoLogForSales { get; set; }
+
+        public bool DeleteInvoiceQuote { get; set; }
     }
 }

@@ -3,11 +3,20 @@ using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
-    public class Item : EntityBase, ISAPIItem
+    public class Item : EntityBase, ISAPIItem, IInventoriedItem
     {
         public ISAPIItem Clone()
         {
             return CloneAs<ISAPIItem>();
         }
+
+        public bool IsInventoried { get; set; }
+
+        public int? DefaultSellLocationId { get; set; }
+
+        /// <summary>
+        /// An inventoried item keeps its inventory settings on itself.
+        /// </summary>
+        IInventoriedItem ISAPIItem.InventoriedItem => IsInventoried ? this : null;
     }
 }

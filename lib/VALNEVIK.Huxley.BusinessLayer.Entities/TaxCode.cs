@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -69,5 +70,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             return CloneAs<ISAPITaxCode>();
         }
+
+        IEnumerable<int> ITaxCode.Children => ChildrenCalculationCollection.Select(c => c.Id);
     }
 }

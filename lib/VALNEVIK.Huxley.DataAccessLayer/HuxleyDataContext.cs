@@ -73,6 +73,16 @@ namespace VALNEVIK.Huxley.DataAccessLayer
             {
                 modelBuilder.Entity(type).ToTable(type.Name);
             }
+            foreach (var type in EntityTypes)
+            {
+                foreach (var property in type.GetProperties().Where(p => p.IsDefined(typeof(IncludeWithParentAttribute), true)))
+                {
+                    if (property.DeclaringType == type || !EntityTypes.Contains(property.DeclaringType))
+                    {
+                        modelBuilder.Entity(type).Navigation(property.Name).AutoInclude();
+                    }
+                }
+            }
         }
     }
 }

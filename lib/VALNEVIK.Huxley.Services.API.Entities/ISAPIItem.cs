@@ -5,5 +5,8 @@ namespace VALNEVIK.Huxley.Services.API.Entities
 {
     public interface ISAPIItem : IItem, ICloneable<ISAPIItem>
     {
+        bool IsInventoried { get; }
+
+        IInventoriedItem InventoriedItem { get; }
     }
 }

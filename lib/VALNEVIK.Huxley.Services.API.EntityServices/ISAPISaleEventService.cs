@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
@@ -9,5 +10,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     {
         /// <summary>The first of the given event ids that no sale uses yet, or null.</summary>
         string GetFirstAvailableEventIdOrNull(List<string> eventIds);
+
+        void DeleteQuoteReferences(IDataSession ds, int quoteId);
     }
 }

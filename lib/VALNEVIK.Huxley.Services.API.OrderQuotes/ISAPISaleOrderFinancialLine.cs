@@ -10,6 +10,6 @@ namespace VALNEVIK.Huxley.Services.API.OrderQuotes
     {
         ITaxTransaction TaxTransaction { get; set; }
 
-        bool IsTaxBasePrice { get; }
+        bool IsTaxBasePrice { get; set; }
     }
 }

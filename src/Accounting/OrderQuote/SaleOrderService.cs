@@ -1133,7 +1133,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.OrderQuote
 					new ValidationResult
 					{
 						BusinessObject = itemToInsert,
-						Code = VALNEVIK.Huxley.API.ValidationCodes.TransactionCannotUseTaxCodeWithNoClaimAccount,
+						Code = VALNEVIK.Huxley.ValidationFramework.ValidationCodes.TransactionCannotUseTaxCodeWithNoClaimAccount,
 						Severity = VALNEVIK.Huxley.API.Core.Validation.Severity.Error,
 						PropertyName = "TaxCodeId"
 					});
