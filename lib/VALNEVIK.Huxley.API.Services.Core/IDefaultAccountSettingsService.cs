@@ -11,6 +11,10 @@ namespace VALNEVIK.Huxley.API.Services.Core
     {
         IEnumerable<IDefaultAccountSetting> GetDefaultAccounts();
 
-        IDefaultAccountSetting GetDefaultAccount(DefaultAccountSettingType settingType);
+        IDefaultAccountSetting GetDefaultAccount(DefaultAccountSettingType defaultAccountSettingType);
+
+        void UpdateOrInsertDefaultAccount(DefaultAccountSettingType defaultAccountSettingType, int? accointId);
+
+        void InitializeDefaultAccounts(IEnumerable<IDefaultAccountSetting> defaultAccounts);
     }
 }

@@ -1,85 +1,57 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// A list of entities seen as a list of one of their interfaces: what is added must be of the entity class.
+    /// A list of an entity's mapped children seen through their interface: what is added must be one of the
+    /// entity's own classes.
     /// </summary>
     public class InterfaceList<TInterface, TEntity> : IList<TInterface>
-        where TEntity : class, TInterface
+        where TEntity : TInterface
     {
-        private readonly List<TEntity> _items;
+        private readonly IList<TEntity> items;
 
-        public InterfaceList(List<TEntity> items)
+        public InterfaceList(IList<TEntity> items)
         {
-            _items = items;
+            this.items = items;
         }
 
         public TInterface this[int index]
         {
-            get { return _items[index]; }
-            set { _items[index] = (TEntity)value; }
+            get { return items[index]; }
+            set { items[index] = (TEntity)value; }
         }
 
-        public int Count => _items.Count;
+        public int Count => items.Count;
 
         public bool IsReadOnly => false;
 
-        public void Add(TInterface item)
-        {
-            _items.Add((TEntity)item);
-        }
+        public void Add(TInterface item) => items.Add((TEntity)item);
 
-        public void Clear()
-        {
-            _items.Clear();
-        }
+        public void Clear() => items.Clear();
 
-        public bool Contains(TInterface item)
-        {
-            return item is TEntity entity && _items.Contains(entity);
-        }
+        public bool Contains(TInterface item) => item is TEntity entity && items.Contains(entity);
 
         public void CopyTo(TInterface[] array, int arrayIndex)
         {
-            for (var i = 0; i < _items.Count; i++)
+            foreach (var item in items)
             {
-                array[arrayIndex + i] = _items[i];
+                array[arrayIndex++] = item;
             }
         }
 
-        public IEnumerator<TInterface> GetEnumerator()
-        {
-            foreach (var item in _items)
-            {
-                yield return item;
-            }
-        }
+        public IEnumerator<TInterface> GetEnumerator() => items.Cast<TInterface>().GetEnumerator();
 
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
+        public int IndexOf(TInterface item) => item is TEntity entity ? items.IndexOf(entity) : -1;
 
-        public int IndexOf(TInterface item)
-        {
-            return item is TEntity entity ? _items.IndexOf(entity) : -1;
-        }
+        public void Insert(int index, TInterface item) => items.Insert(index, (TEntity)item);
 
-        public void Insert(int index, TInterface item)
-        {
-            _items.Insert(index, (TEntity)item);
-        }
+        public bool Remove(TInterface item) => item is TEntity entity && items.Remove(entity);
 
-        public bool Remove(TInterface item)
-        {
-            return item is TEntity entity && _items.Remove(entity);
-        }
+        public void RemoveAt(int index) => items.RemoveAt(index);
 
-        public void RemoveAt(int index)
-        {
-            _items.RemoveAt(index);
-        }
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

@@ -1,8 +1,13 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+using VALNEVIK.Huxley.Utilities;
 
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
 {
@@ -39,5 +44,33 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         void ChangeSuperannuationDeductionAfterTaxToUserDefineLine(IDataSession ds, int payrollCategoryId);
 
         void ChangeUserDefineToSuperannuationDeductionAfterTaxLine(IDataSession ds, int payrollCategoryId);
+
+        void DeleteItem(int itemToDelete);
+
+        bool DeleteItem(int itemToDelete, out IEnumerable<IValidationResult> results);
+
+        IEmployeePayrollDetails GetEmployeePayrollDetailsByEmployee(IDataSession dataSession, int employeeId);
+
+        bool HasReferenceToEntitlementPayrollCategory(IDataSession session, int entitlementPayrollCategoryId);
+
+        bool HasReferenceToWagesPayrollCategory(IDataSession session, int wagesPayrollCategoryId);
+
+        void RemoveReferencedEntitlementAccruals(IDataSession ds, int entitlementPayrollCategoryId);
+
+        bool HasReferenceToExpensePayrollCategory(IDataSession session, int expensePayrollCategoryId);
+
+        void RemoveJobReferenced(IDataSession ds, int jobId);
+
+        bool HasReferenceToAccount(IDataSession session, int accountId);
+
+        bool HasReferencedToCategory(IDataSession session, int categoryId);
+
+        void RemoveCategoryReferenced(IDataSession ds, int categoryId);
+
+        void ChangeEntitlementLineToUserDefineLine(IDataSession ds, int entitlementPayrollCategoryId);
+
+        void ChangeUserDefinedLineToEntitlementLine(IDataSession ds, int entitlementPayrollCategoryId);
+
+        IEnumerable<IEmployeePayrollDetails> GetItemsByTaxTable(IDataSession ds, int taxTableId);
     }
 }

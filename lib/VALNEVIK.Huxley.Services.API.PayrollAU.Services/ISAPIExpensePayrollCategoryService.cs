@@ -14,5 +14,13 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool HasReferenceToDeductionPayrollCategory(IDataSession session, int deductionPayrollCategoryId);
 
         bool HasReferenceToSuperannuationPayrollCategory(IDataSession session, int superannuationPayrollCategoryId);
+
+        bool HasReferenceToHourlyWagesPayrollCategory(IDataSession session, int hourlyWagesPayrollCategoryId);
+
+        bool HasReferenceToSalaryWagesPayrollCategory(IDataSession session, int salaryWagesPayrollCategoryId);
+
+        void RemoveExpenseWagesExemption(IDataSession ds, int salaryWagesPayrollCategoryId);
+
+        bool IsAccountReferenced(IDataSession session, int accountId);
     }
 }
