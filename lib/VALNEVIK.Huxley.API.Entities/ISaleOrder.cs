@@ -22,5 +22,7 @@ namespace VALNEVIK.Huxley.API.Entities
         int? OriginatingQuoteId { get; set; }
 
         int? BackOrderedEventId { get; set; }
+
+        SaleOrderStatus Status { get; set; }
     }
 }

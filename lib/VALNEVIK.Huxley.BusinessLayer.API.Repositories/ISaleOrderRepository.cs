@@ -53,5 +53,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         void RemoveSaleOrderTemplateReferenceBySourceTemplateId(IUnitOfWork uow, int sourceTemplateId);
 
         void UpdateDocumentAction(IUnitOfWork uow, IEnumerable<int> eventIds, DocumentAction documentActionPerformed);
+
+        /// <summary>
+        /// True when any order with that status has a payment (deposit) recorded against it.
+        /// </summary>
+        bool HasOrdersWithPayments(IUnitOfWork uow, VALNEVIK.Huxley.API.Core.SaleOrderStatus status);
     }
 }

@@ -118,5 +118,16 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         /// What was last done with the order's document (printed, emailed).
         /// </summary>
         public DocumentAction? DocumentActionPerformed { get; set; }
+
+        /// <summary>
+        /// The order's status (a SaleOrderStatus), as stored.
+        /// </summary>
+        public int Status { get; set; }
+
+        SaleOrderStatus ISaleOrder.Status
+        {
+            get { return (SaleOrderStatus)Status; }
+            set { Status = (int)value; }
+        }
     }
 }

@@ -27,5 +27,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             copy.SaleOrderId = 0;
             return copy;
         }
+
+        /// <summary>
+        /// The order the line is on.
+        /// </summary>
+        public SaleOrder SaleOrder { get; set; }
     }
 }

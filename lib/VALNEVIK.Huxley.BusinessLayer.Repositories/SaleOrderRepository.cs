@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -155,6 +156,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
                     financial.TaxAmount = financial.EffectiveTax;
                 }
             }
+        }
+
+        /// <summary>
+        /// True when an order with the status has been paid on (a customer deposit).
+        /// </summary>
+        public bool HasOrdersWithPayments(IUnitOfWork uow, SaleOrderStatus status)
+        {
+            var value = (int)status;
+            return Table(uow).Where(o => o.Status == value).AsEnumerable().Any(o => o.PaidToDateValue != 0);
         }
     }
 }

@@ -83,6 +83,10 @@ namespace VALNEVIK.Huxley.DataAccessLayer
                     }
                 }
             }
+
+
+            // What an entity type needs beyond the conventions (an aggregate's parts loaded with it...).
+            modelBuilder.ApplyConfigurationsFromAssembly(typeof(EntityBase).Assembly);
         }
     }
 }
