@@ -14,5 +14,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         string GetFirstAvailableEventIdOrNull(List<string> eventIds);
 
         void DeleteQuoteReferences(IDataSession ds, int quoteId);
+
+        bool HasEventsReferenceReferralSourceId(IDataSession ds, int referralSourceId);
     }
 }
