@@ -15,5 +15,12 @@ namespace VALNEVIK.Huxley.API.Entities
         bool AutoLogForSales { get; set; }
 
         bool DeleteInvoiceQuote { get; set; }
+        int? DefaultCustomerTaxStatusTaxCodeId { get; }
+
+        int? DefaultCustomerFreightTaxCodeId { get; }
+
+        int? DefaultSupplierTaxStatusTaxCodeId { get; }
+
+        int? DefaultSupplierFreightTaxCodeId { get; }
     }
 }

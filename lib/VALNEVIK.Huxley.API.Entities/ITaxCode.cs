@@ -13,6 +13,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         TaxCodeType CodeType { get; }
 
+        IEnumerable<int> Children { get; }
+
         double Rate { get; set; }
 
         decimal Threshold { get; set; }
@@ -33,6 +35,5 @@ namespace VALNEVIK.Huxley.API.Entities
 
         List<ITaxCode> ChildrenCalculationCollection { get; }
 
-        IEnumerable<int> Children { get; }
     }
 }

@@ -1,6 +1,7 @@
 using System.Linq;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -41,6 +42,19 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? PaidAccountId { get; set; }
 
+        /// <summary>
+        /// For a consolidated code, the codes it is made of.
+        /// </summary>
+        public List<ConsolidatedTaxCode> ConsolidatedChildren { get; set; } = new List<ConsolidatedTaxCode>();
+
+        /// <summary>
+        /// The consolidated codes that this code is part of.
+        /// </summary>
+        public List<ConsolidatedTaxCode> ConsolidatedTaxCode { get; set; } = new List<ConsolidatedTaxCode>();
+
+        [NotMapped]
+        public IEnumerable<int> Children => ConsolidatedChildren.Select(c => c.ChildTaxCodeId).ToList();
+
         public TaxCodeCollectedAccount TaxCodeCollectedAccount { get; set; }
 
         public TaxCodePaidAccount TaxCodePaidAccount { get; set; }
@@ -71,6 +85,5 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             return CloneAs<ISAPITaxCode>();
         }
 
-        IEnumerable<int> ITaxCode.Children => ChildrenCalculationCollection.Select(c => c.Id);
     }
 }

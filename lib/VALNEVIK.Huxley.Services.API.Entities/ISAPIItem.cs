@@ -8,5 +8,8 @@ namespace VALNEVIK.Huxley.Services.API.Entities
         bool IsInventoried { get; }
 
         IInventoriedItem InventoriedItem { get; }
+        bool IsSold { get; }
+
+        bool IsPurchased { get; }
     }
 }
