@@ -18,5 +18,13 @@ namespace VALNEVIK.Huxley.API.Entities
         DateTime Date { get; set; }
 
         IEnumerable<ITaxTransactionComponent> Component { get; }
+
+        /// <summary>
+        /// The tax that changes what is paid for the line: the components' tax, less what is withheld, leaving out
+        /// tax settled after the event. Line amount plus effective tax is the tax inclusive amount.
+        /// </summary>
+        IAmount EffectiveTaxAmount { get; }
+
+        decimal EffectiveTaxAmountForeign { get; }
     }
 }

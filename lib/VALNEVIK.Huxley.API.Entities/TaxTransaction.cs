@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -24,10 +25,22 @@ namespace VALNEVIK.Huxley.API.Entities
         [NotMapped]
         public IAggregateRoot AggregateRoot { get; private set; }
 
+        [NotMapped]
+        public IAmount EffectiveTaxAmount => new ComputedAmount(() => EffectiveTax(c => c.Amount));
+
+        [NotMapped]
+        public decimal EffectiveTaxAmountForeign => EffectiveTax(c => c.AmountForeign);
+
         IEnumerable<ITaxTransactionComponent> ITaxTransaction.Component => Component;
 
         ICollection<ISAPITaxTransactionComponent> ISAPITaxTransaction.Component =>
             new InterfaceCollection<ISAPITaxTransactionComponent, TaxTransactionComponent>(Component);
+
+        private decimal EffectiveTax(Func<TaxTransactionComponent, decimal> amount)
+        {
+            return Component.Where(c => !(c is ISAPIPostEventComponent))
+                .Sum(c => c is ISAPIWithheldComponent ? -amount(c) : amount(c));
+        }
 
         public void SetAggregateRoot(IAggregateRoot aggregateRoot)
         {

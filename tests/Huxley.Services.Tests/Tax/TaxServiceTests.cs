@@ -177,9 +177,11 @@ namespace Huxley.Services.Tests
             var withholding = Code(60, 46.5, type: TaxCodeType.Withholding);
             withholding.PayedBehaviour = (int)TransactionType.Payed;
 
-            var component = Single(_service.CreateTaxTransaction(withholding, Date, 535m, false, false));
+            var transaction = _service.CreateTaxTransaction(withholding, Date, 535m, false, false);
+            var component = Single(transaction);
 
             Assert.IsType<WithheldComponent>(component);
+            Assert.Equal(-465m, decimal.Round(transaction.EffectiveTaxAmount.Value, 2));
             Assert.Equal(1000m, decimal.Round(component.TaxBasisAmount.Value, 2));
             Assert.Equal(465m, decimal.Round(component.Amount.Value, 2));
         }
@@ -190,9 +192,11 @@ namespace Huxley.Services.Tests
             var postEvent = Code(70, 10, "PostEventProportional");
             postEvent.CollectedBehaviour = (int)TransactionType.PostEvent;
 
-            var component = Single(_service.CreateTaxTransaction(postEvent, Date, 100m, false, true));
+            var transaction = _service.CreateTaxTransaction(postEvent, Date, 100m, false, true);
+            var component = Single(transaction);
 
             Assert.IsType<PostEventComponent>(component);
+            Assert.Equal(0m, transaction.EffectiveTaxAmount.Value);
             Assert.Equal((10m, 100m), (component.Amount.Value, component.TaxBasisAmount.Value));
         }
 
