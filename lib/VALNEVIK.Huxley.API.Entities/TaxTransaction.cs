@@ -2,6 +2,7 @@ using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -25,10 +26,22 @@ namespace VALNEVIK.Huxley.API.Entities
         [NotMapped]
         public IAggregateRoot AggregateRoot { get; private set; }
 
+        [NotMapped]
+        public IAmount EffectiveTaxAmount => new ComputedAmount(() => EffectiveTax(c => c.Amount));
+
+        [NotMapped]
+        public decimal EffectiveTaxAmountForeign => EffectiveTax(c => c.AmountForeign);
+
         IEnumerable<ITaxTransactionComponent> ITaxTransaction.Component => Component;
 
         ICollection<ISAPITaxTransactionComponent> ISAPITaxTransaction.Component =>
             new InterfaceCollection<ISAPITaxTransactionComponent, TaxTransactionComponent>(Component);
+
+        private decimal EffectiveTax(Func<TaxTransactionComponent, decimal> amount)
+        {
+            return Component.Where(c => !(c is ISAPIPostEventComponent))
+                .Sum(c => c is ISAPIWithheldComponent ? -amount(c) : amount(c));
+        }
 
         public void SetAggregateRoot(IAggregateRoot aggregateRoot)
         {
@@ -39,19 +52,5 @@ namespace VALNEVIK.Huxley.API.Entities
             }
         }
 
-        /// <summary>
-        /// The tax of the transaction: the sum of its components (set on a single component, which then takes it).
-        /// </summary>
-        [NotMapped]
-        public IMutableAmount EffectiveTaxAmount => new MutableAmount(() => Component.Sum(c => c.Amount), v =>
-        {
-            if (Component.Count == 1)
-            {
-                Component[0].Amount = v;
-            }
-        });
-
-        [NotMapped]
-        public decimal EffectiveTaxAmountForeign => Component.Sum(c => c.AmountForeign);
     }
 }
