@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Events;
@@ -37,6 +38,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public int? DuplicatedFromId { get; private set; }
 
+        /// <summary>
+        /// The journal transactions of the event; a journal given this event joins the list, so that it is
+        /// saved with the event.
+        /// </summary>
+        [InverseProperty(nameof(JournalTransaction.BusinessEvent))]
+        public List<JournalTransaction> JournalTransactions { get; set; } = new List<JournalTransaction>();
+
         /// <summary>The date the event had when it was read from the company file (its date when new).</summary>
         [NotMapped]
         public DateTime FirstLoadedDateOccurred
@@ -58,6 +66,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             var copy = (BusinessEvent)base.Duplicate();
             copy.DuplicatedFromId = RecordID;
             copy._firstLoadedDateOccurred = null;
+            copy.JournalTransactions = new List<JournalTransaction>();
             copy.IsFinanciallyEditable = true;
             copy.IsFinanciallyDeletable = true;
             return copy;

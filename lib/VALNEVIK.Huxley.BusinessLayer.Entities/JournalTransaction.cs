@@ -74,6 +74,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                     // Detaching a journal from its event clears the link itself, loaded or not.
                     BusinessEventID = null;
                 }
+                else if (!BusinessEvent.JournalTransactions.Contains(this))
+                {
+                    // The event carries its journals, so inserting the event inserts them too.
+                    BusinessEvent.JournalTransactions.Add(this);
+                }
             }
         }
 

@@ -262,5 +262,24 @@ namespace Huxley.Services.Tests.Journal
             var noAccount = Assert.Throws<HuxleyValidationException>(() => _service.PostRetainedEarnings(ds, transaction));
             Assert.Equal(ValidationCodes.RetainedEarningsAccountIsMissing, Assert.Single(noAccount.Results).Code);
         }
+
+        [Fact]
+        public void InsertTransaction_AJournalOfANewEventIsSavedWithTheEvent()
+        {
+            var businessEvent = new BusinessEvent { EventId = "GJ-NEW", DateOccurred = new DateTime(2026, 8, 20) };
+            var transaction = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, businessEvent.DateOccurred);
+            transaction.BusinessEvent = businessEvent;
+            _service.AddLineIntoTransaction(transaction, _service.GetNewJournalLine(NewAccount(), 12m, 0m, false, null, null));
+            _service.AddLineIntoTransaction(transaction, _service.GetNewJournalLine(NewAccount(), 12m, 0m, true, null, null));
+
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                Assert.Same(transaction, _service.InsertTransaction(uow, transaction, false, null));
+                uow.GetTable<BusinessEvent>().InsertOnSubmit(businessEvent);
+                uow.SubmitChanges();
+            }
+
+            Assert.Equal(2, Assert.Single(_service.GetTransactionsByEvent(businessEvent.Id)).JournalLines.Count);
+        }
     }
 }
