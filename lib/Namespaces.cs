@@ -337,7 +337,6 @@ namespace VALNEVIK.Activation.API.Batch { }
 namespace VALNEVIK.Huxley.BusinessLayer.Helpers.FileHelper { }
 namespace VALNEVIK.Huxley.Utilities.Threading { }
 namespace VALNEVIK.Huxley.Services.Core.Properties { }
-namespace VALNEVIK.Huxley.API.System { }
 namespace VALNEVIK.Huxley.Utilities.Sets { }
 namespace VALNEVIK.Huxley.Services.API.Yodley { }
 namespace VALNEVIK.Huxley.Services.API.YodleyOAuth { }

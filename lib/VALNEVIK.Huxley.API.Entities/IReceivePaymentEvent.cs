@@ -5,5 +5,6 @@ namespace VALNEVIK.Huxley.API.Entities
     /// </summary>
     public interface IReceivePaymentEvent : IBusinessEventBase
     {
+        global::System.Collections.Generic.IList<VALNEVIK.Huxley.API.Entities.Lines.IReceivePaymentEventLine> Lines { get; }
     }
 }

@@ -12,6 +12,22 @@ namespace VALNEVIK.Huxley.Utilities
         /// <summary>
         /// Runs the action on each item in turn.
         /// </summary>
+        /// <summary>
+        /// The items, each turned into a result (a Select that is read at once).
+        /// </summary>
+        public static IEnumerable<TResult> Map<T, TResult>(this IEnumerable<T> items, Func<T, TResult> map)
+        {
+            return items.Select(map).ToList();
+        }
+
+        /// <summary>
+        /// The items that pass the test (a Where that is read at once).
+        /// </summary>
+        public static IEnumerable<T> Filter<T>(this IEnumerable<T> items, Func<T, bool> test)
+        {
+            return items.Where(test).ToList();
+        }
+
         public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
         {
             foreach (var item in items)

@@ -1142,6 +1142,9 @@ namespace VALNEVIK.Huxley.ValidationFramework
         EntitlementPayCatDelete_OkWithReferencesToCalcBasis,
         EntitlementPayCatDelete_OkWithReferencesToStdPay,
         EntitlementPayCat_UpdateAMountNowReferencedByStdPay,
-        EntitlementPayCat_UpdateAmountCanNoLongerReferenceStdPay
+        EntitlementPayCat_UpdateAmountCanNoLongerReferenceStdPay,
+
+        /// <summary>The email would exceed what the file may send (email limit).</summary>
+        EmailLimitExceeded
     }
 }

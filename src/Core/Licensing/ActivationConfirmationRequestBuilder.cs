@@ -2,7 +2,6 @@ using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
-using VALNEVIK.Huxley.API.System;
 using VALNEVIK.Huxley.BusinessLayer.Helpers.FileHelper;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Utilities;

@@ -1,0 +1,10 @@
+namespace VALNEVIK.Huxley.API.Entities.Lines
+{
+    /// <summary>
+    /// A line of a customer payment that pays a sale (invoice).
+    /// </summary>
+    public interface IReceivePaymentToSaleEventLine : IReceivePaymentEventLine
+    {
+        int SaleEventId { get; }
+    }
+}
