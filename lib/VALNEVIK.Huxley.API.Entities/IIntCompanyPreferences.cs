@@ -12,6 +12,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool TaxablePaymentsReporting { get; set; }
 
+        bool AutoLogForSales { get; set; }
+
+        bool DeleteInvoiceQuote { get; set; }
         int? DefaultCustomerTaxStatusTaxCodeId { get; }
 
         int? DefaultCustomerFreightTaxCodeId { get; }

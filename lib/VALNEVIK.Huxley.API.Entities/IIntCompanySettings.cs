@@ -17,5 +17,6 @@ namespace VALNEVIK.Huxley.API.Entities
         bool IsFridayBusinessDay { get; set; }
 
         bool IsSaturdayBusinessDay { get; set; }
+        int LastSaleInvoiceNumber { get; set; }
     }
 }
