@@ -58,8 +58,21 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public TaxCodePaidAccount TaxCodePaidAccount { get; set; }
 
+        private List<ITaxCode> _childrenCalculationCollection;
+
+        /// <summary>
+        /// The child codes themselves (those of ConsolidatedChildren that were read with the code).
+        /// </summary>
         [NotMapped]
-        public List<ITaxCode> ChildrenCalculationCollection { get; set; } = new List<ITaxCode>();
+        public List<ITaxCode> ChildrenCalculationCollection
+        {
+            get
+            {
+                return _childrenCalculationCollection ?? (_childrenCalculationCollection =
+                    ConsolidatedChildren.Where(c => c.Child != null).Select(c => (ITaxCode)c.Child).ToList());
+            }
+            set { _childrenCalculationCollection = value; }
+        }
 
         [NotMapped]
         public global::VALNEVIK.Huxley.API.Entities.TaxCodeType CodeType => (global::VALNEVIK.Huxley.API.Entities.TaxCodeType)TaxCodeType;
