@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Core;
 
 namespace VALNEVIK.Huxley.Services.API.Validation
@@ -14,6 +16,18 @@ namespace VALNEVIK.Huxley.Services.API.Validation
         IApplication Application { get; }
 
         bool IgnoreWarnings { get; set; }
+
+        /// <summary>
+        /// The company file's preferences, read once for the run.
+        /// </summary>
+        ICompanyPreferences Preferences { get; }
+
+        IAccountingProperties AccountingProperties { get; }
+
+        /// <summary>
+        /// The company file's default (linked) accounts, read once for the run.
+        /// </summary>
+        IEnumerable<IDefaultAccountSetting> DefaultAccounts { get; }
 
         TEntity GetObjectById<TService, TEntity>(IDataSession dataSession, int id)
             where TService : IIntBusinessObjectService<TEntity>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.Validation;
@@ -28,6 +29,17 @@ namespace VALNEVIK.Huxley.ValidationFramework
         public IApplication Application => CompanyFile?.Application;
 
         public bool IgnoreWarnings { get; set; }
+
+        private ICompanyPreferences _preferences;
+        private IAccountingProperties _accountingProperties;
+        private List<IDefaultAccountSetting> _defaultAccounts;
+
+        public ICompanyPreferences Preferences => _preferences ?? (_preferences = GetService<ICompanyPreferencesService>().GetPreferences());
+
+        public IAccountingProperties AccountingProperties => _accountingProperties ?? (_accountingProperties = CompanyFile.AccountingProperties);
+
+        public IEnumerable<IDefaultAccountSetting> DefaultAccounts =>
+            _defaultAccounts ?? (_defaultAccounts = new List<IDefaultAccountSetting>(GetService<IDefaultAccountSettingsService>().GetDefaultAccounts()));
 
         public TEntity GetObjectById<TService, TEntity>(IDataSession dataSession, int id)
             where TService : IIntBusinessObjectService<TEntity>
