@@ -80,7 +80,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             if (primaryType != secondaryType)
             {
-                args.Result.Code = ValidationCode.CardsMustBeSameType;
+                args.Result.Code = ValidationCodes.CardsMustBeSameType;
                 return false;
             }
 
@@ -105,7 +105,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             if (primaryType == CompatibleCardTypes.Employee || secondaryType == CompatibleCardTypes.Employee)
             {
-                args.Result.Code = ValidationCode.CannotCombineEmployeeCardFiles;
+                args.Result.Code = ValidationCodes.CannotCombineEmployeeCardFiles;
                 return false;
             }
 
@@ -127,7 +127,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             if (primaryCard != null && secondaryCard != null && primaryCard.Id == secondaryCard.Id)
             {
-                args.Result.Code = ValidationCode.CannotCombineCardPairWithSelf;
+                args.Result.Code = ValidationCodes.CannotCombineCardPairWithSelf;
                 return false;
             }
 
@@ -143,7 +143,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             if (primaryCard != null && !primaryCard.IsVisible)
             {
-                args.Result.Code = ValidationCode.CannotCombineInactiveCard;
+                args.Result.Code = ValidationCodes.CannotCombineInactiveCard;
                 return false;
             }
 
@@ -171,17 +171,17 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                     if (primaryCustomer.SellingDetails.IncomeAccountId != secondaryCustomer.SellingDetails.IncomeAccountId
                         && primaryCustomer.SellingDetails.TaxCodeId != secondaryCustomer.SellingDetails.TaxCodeId)
                     {
-                        args.Result.Code = ValidationCode.CannotCombineCardsWithDifferentAccountAndTaxCode;
+                        args.Result.Code = ValidationCodes.CannotCombineCardsWithDifferentAccountAndTaxCode;
                         return false;
                     }
                     else if (primaryCustomer.SellingDetails.IncomeAccountId != secondaryCustomer.SellingDetails.IncomeAccountId)
                     {
-                        args.Result.Code = ValidationCode.CannotCombineCardsWithDifferentIncomeAccount;
+                        args.Result.Code = ValidationCodes.CannotCombineCardsWithDifferentIncomeAccount;
                         return false;
                     }
                     else if (primaryCustomer.SellingDetails.TaxCodeId != secondaryCustomer.SellingDetails.TaxCodeId)
                     {
-                        args.Result.Code = ValidationCode.CannotCombineCardsWithDifferentTaxCode;
+                        args.Result.Code = ValidationCodes.CannotCombineCardsWithDifferentTaxCode;
                         return false;
                     }
 
@@ -196,19 +196,19 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                         && primarySupplier.BuyingDetails.TaxCodeId !=
                         secondarySupplier.BuyingDetails.TaxCodeId)
                     {
-                        args.Result.Code = ValidationCode.CannotCombineCardsWithDifferentExpenseAccountAndTaxCode;
+                        args.Result.Code = ValidationCodes.CannotCombineCardsWithDifferentExpenseAccountAndTaxCode;
                         return false;
                     }
                     else if (primarySupplier.BuyingDetails.ExpenseAccountId !=
                         secondarySupplier.BuyingDetails.ExpenseAccountId)
                     {
-                        args.Result.Code = ValidationCode.CannotCombineCardsWithDifferentExpenseAccount;
+                        args.Result.Code = ValidationCodes.CannotCombineCardsWithDifferentExpenseAccount;
                         return false;
                     }
                     else if (primarySupplier.BuyingDetails.TaxCodeId !=
                              secondarySupplier.BuyingDetails.TaxCodeId)
                     {
-                        args.Result.Code = ValidationCode.CannotCombineCardsWithDifferentTaxCode;
+                        args.Result.Code = ValidationCodes.CannotCombineCardsWithDifferentTaxCode;
                         return false;
                     }
                 }

@@ -26,7 +26,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             if (duplicateComment != null && duplicateComment.Id != comment.Id)
             {
-                e.Result.Code = ValidationCode.DuplicateComment;
+                e.Result.Code = ValidationCodes.DuplicateComment;
                 return false;
             }
 

@@ -55,7 +55,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 // it on never costs a lookup.
                 if (businessEntity.TrackCategories == false && ((ISAPICategoryService)e.CompanyFile.Application.CreateService<ICategoryService>(e.CompanyFile)).GetCategoryCount(e.DataSession) > 0)
                 {
-                    e.Result.Code = ValidationCode.CategoryDisableWarning;
+                    e.Result.Code = ValidationCodes.CategoryDisableWarning;
                     return false;
                 }
             }
@@ -77,10 +77,10 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 switch (ValidCustomerTaxCode(taxCode, args))
                 {
                     case CustomerTaxValidation.InputTax:
-                        args.Result.Code = ValidationCode.CustomerCannotHaveInvalidTaxCode;
+                        args.Result.Code = ValidationCodes.CustomerCannotHaveInvalidTaxCode;
                         return false;
                     case CustomerTaxValidation.ImportDuty:
-                        args.Result.Code = ValidationCode.CustomerCannotHaveInvalidDuty;
+                        args.Result.Code = ValidationCodes.CustomerCannotHaveInvalidDuty;
                         return false;
                     default:
                         return true;
@@ -89,7 +89,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             // A null lookup means the stored id matches no tax code, which is reported as not
             // found rather than as passing.
-            args.Result.Code = ValidationCode.ItemNotFound;
+            args.Result.Code = ValidationCodes.ItemNotFound;
             return false;
         }
         /// <summary>
@@ -104,14 +104,14 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 if (ValidSupplierTaxCode(taxCode, args) == SupplierTaxValidation.LCT)
                 {
-                    args.Result.Code = ValidationCode.SupplierCannotHaveInvalidTaxCode;
+                    args.Result.Code = ValidationCodes.SupplierCannotHaveInvalidTaxCode;
                     return false;
                 }
                 return true;
             }
 
             // invalid tax code id
-            args.Result.Code = ValidationCode.ItemNotFound;
+            args.Result.Code = ValidationCodes.ItemNotFound;
             return false;
         }       
         /// <summary>
@@ -133,7 +133,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
                 if (hasNegativeInventory || hasOpenInventoryPool)
                 {
-                    e.Result.Code = ValidationCode.CannotLockPeriodWithNegativeInvOrOpenInvPool;
+                    e.Result.Code = ValidationCodes.CannotLockPeriodWithNegativeInvOrOpenInvPool;
                     return false;
                 }
             }
@@ -153,10 +153,10 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 switch (ValidCustomerTaxCode(taxCode, args))
                 {
                     case CustomerTaxValidation.InputTax:
-                        args.Result.Code = ValidationCode.CustomerFreightCannotHaveInvalidTaxCode;
+                        args.Result.Code = ValidationCodes.CustomerFreightCannotHaveInvalidTaxCode;
                         return false;
                     case CustomerTaxValidation.ImportDuty:
-                        args.Result.Code = ValidationCode.CustomerFreightCannotHaveInvalidDuty;
+                        args.Result.Code = ValidationCodes.CustomerFreightCannotHaveInvalidDuty;
                         return false;
                     default:
                         return true;
@@ -164,7 +164,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
 
             }
-            args.Result.Code = ValidationCode.ItemNotFound;
+            args.Result.Code = ValidationCodes.ItemNotFound;
             return false;
         }
         
@@ -181,14 +181,14 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 if (ValidSupplierTaxCode(taxCode, args) == SupplierTaxValidation.LCT)
                 {
-                    args.Result.Code = ValidationCode.SupplierFreightCannotHaveInvalidTaxCode;
+                    args.Result.Code = ValidationCodes.SupplierFreightCannotHaveInvalidTaxCode;
                     return false;
                 }
                 return true;
             }
 
             // invalid tax code id
-            args.Result.Code = ValidationCode.ItemNotFound;
+            args.Result.Code = ValidationCodes.ItemNotFound;
             return false;
         }
 
@@ -264,11 +264,11 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 {
                     if (companyPreference.TrackCompanyPreferences.Value.UseTimesheetsAction == PreferencesUseTimesheetsAction.NotSet)
                     {
-                        e.Result.Code = ValidationCode.UseTimesheetsWarning;
+                        e.Result.Code = ValidationCodes.UseTimesheetsWarning;
                     }
                     else
                     {
-                        e.Result.Code = ValidationCode.UseTimesheetsAndActionWarning;
+                        e.Result.Code = ValidationCodes.UseTimesheetsAndActionWarning;
                     }
                     return false;
                 }
@@ -288,7 +288,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 if (companyPreference.UseTimesheetsAction == PreferencesUseTimesheetsAction.Copy)
                 {
-                    e.Result.Code = ValidationCode.UseTimesheetActionWarning;
+                    e.Result.Code = ValidationCodes.UseTimesheetActionWarning;
                     return false;
                 }
             }
@@ -308,7 +308,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 if (companyPreference.DaysInFirstAgePeriod >= companyPreference.DaysInSecondAgePeriod ||
                     companyPreference.DaysInSecondAgePeriod >= companyPreference.DaysInThirdAgePeriod)
                 {
-                    e.Result.Code = ValidationCode.InvalidDailyAgeRange;
+                    e.Result.Code = ValidationCodes.InvalidDailyAgeRange;
                     return false;
                 }
             }
@@ -321,7 +321,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         /// </summary>
         public static bool ValidateEmailVariables(object businessObject, BusinessRuleArgs e)
         {
-            var account = (string)(Utilities.GetPropertyValue(businessObject, e.Rule.PropertyName)); ;
+            var account = (string)(ValidationFramework.Utilities.GetPropertyValue(businessObject, e.Rule.PropertyName)); ;
 
             if (string.IsNullOrWhiteSpace(account))
             {
@@ -340,7 +340,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 return true;
             }
 
-            e.Result.Code = ValidationCode.InvalidEmailVariables;
+            e.Result.Code = ValidationCodes.InvalidEmailVariables;
             return false;
         }
     }

@@ -20,7 +20,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             }
             else
             {
-                e.Result.Code = ValidationCode.ContainsInvalidTrademarks;
+                e.Result.Code = ValidationCodes.ContainsInvalidTrademarks;
                 return false;
             }
         }
@@ -39,7 +39,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             if (payeeNumber.Length != 8 || !ValidMod10V01Checksum(payeeNumber))
             {
-                e.Result.Code = ValidationCode.PayeeNumberChecksumIsInvalid;
+                e.Result.Code = ValidationCodes.PayeeNumberChecksumIsInvalid;
                 return false;
             }
 

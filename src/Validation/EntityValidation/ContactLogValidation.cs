@@ -31,7 +31,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             // The limit itself is rejected: with a parameter of 100, 99 passes and 100 fails.
             if (contactLog.ElapseTime >= maximumValue)
             {
-                args.Result.Code = ValidationCode.LineOutOfRange;
+                args.Result.Code = ValidationCodes.LineOutOfRange;
                 return false;
             }
             return true;
@@ -44,7 +44,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             // rather than count as empty.
             if (contactLog.ElapseTime == 0 && contactLog.Notes.Length == 0 && contactLog.ContactName.Length == 0 && !contactLog.NextContactDate.HasValue)
             {
-                args.Result.Code = ValidationCode.AtLeastOneValueMustBeEntered;
+                args.Result.Code = ValidationCodes.AtLeastOneValueMustBeEntered;
                 return false;
             }
 
@@ -56,7 +56,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         /// </summary>
         public static bool CardIdExists(object entity, BusinessRuleArgs args)
         {
-            object cardId = Utilities.GetPropertyValue(entity, args.Rule.PropertyName);
+            object cardId = ValidationFramework.Utilities.GetPropertyValue(entity, args.Rule.PropertyName);
             int idValue = 0;
 
             if (cardId == null)
@@ -72,7 +72,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 // A rule that keeps the generic Invalid code reports KeyPropertyInvalid instead,
                 // so the result names the failing key.
-                args.Result.Code = args.Rule.ValidationCode == ValidationCode.Invalid ? ValidationCode.KeyPropertyInvalid : args.Rule.ValidationCode;
+                args.Result.Code = args.Rule.ValidationCode == ValidationCodes.Invalid ? ValidationCodes.KeyPropertyInvalid : args.Rule.ValidationCode;
                 return false;
             }
 

@@ -39,7 +39,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 // The same Id means the record found is the one being saved, so editing a field
                 // without moving its index is allowed.
-                e.Result.Code = ValidationCode.CustomFieldDuplicated;
+                e.Result.Code = ValidationCodes.CustomFieldDuplicated;
                 return false;
             }
 
@@ -73,7 +73,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (count > 0)
             {
                 // Two fields of one type named "Region" and "region" count as a clash.
-                e.Result.Code = ValidationCode.CustomFieldNameInUse;
+                e.Result.Code = ValidationCodes.CustomFieldNameInUse;
                 return false;
             }
 

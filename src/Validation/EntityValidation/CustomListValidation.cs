@@ -42,7 +42,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 // Only a list with a different Id at the same type and index is a duplicate, so
                 // re-saving a list passes.
-                e.Result.Code = ValidationCode.CustomListDuplicated;
+                e.Result.Code = ValidationCodes.CustomListDuplicated;
                 return false;
             }
 
@@ -74,7 +74,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (count > 0)
             {
                 // "Colour" and "COLOUR" on the same list type would fail here.
-                e.Result.Code = ValidationCode.CustomListNameInUse;
+                e.Result.Code = ValidationCodes.CustomListNameInUse;
                 return false;
             }
 

@@ -27,7 +27,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             //to see whether the custom list of the value exists
             if (customList == null)
             {
-                e.Result.Code = ValidationCode.CustomListValueInCustomList;
+                e.Result.Code = ValidationCodes.CustomListValueInCustomList;
                 return false;
             }
             return toReturn;
@@ -58,7 +58,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (count > 0)
             {
                 // The match is case sensitive, so "Red" and "red" may both exist in one list.
-                e.Result.Code = ValidationCode.CustomListValueExists;
+                e.Result.Code = ValidationCodes.CustomListValueExists;
                 return false;
             }
 

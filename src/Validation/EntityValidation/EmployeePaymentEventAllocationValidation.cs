@@ -21,7 +21,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             IEmployeePaymentEventAllocation entity = ((IEmployeePaymentEventAllocation)businessObject);
             if (entity.AllocationType == VALNEVIK.Huxley.API.Entities.AllocationType.Percentage && entity.AllocationAmount > 100)
             {
-                args.Result.Code = ValidationCode.EmployeePaymentAllocationExceedingMaximumAllowedPercentage;
+                args.Result.Code = ValidationCodes.EmployeePaymentAllocationExceedingMaximumAllowedPercentage;
                 validated = false;
             }
             return validated;
@@ -37,7 +37,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             IEmployeePaymentEventAllocation entity = ((IEmployeePaymentEventAllocation)businessObject);
             if (entity.BankingDetails == null)
             {
-                args.Result.Code = ValidationCode.EmployeePaymentAllocationBankingDetailsRequired;
+                args.Result.Code = ValidationCodes.EmployeePaymentAllocationBankingDetailsRequired;
                 validated = false;
             }
             return validated;
@@ -58,7 +58,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             var result = args.Result;
             if (string.IsNullOrEmpty(entity.BankingDetails.BankNumber))
             {
-                result.Code = ValidationCode.AccountBankingInformationRequired;
+                result.Code = ValidationCodes.AccountBankingInformationRequired;
                 result.PropertyName = "BankNumber";
                 validated = false;
             }
@@ -79,7 +79,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             var result = args.Result;
             if (string.IsNullOrEmpty(entity.BankingDetails.ABAAccountNumber))
             {
-                result.Code = ValidationCode.AccountBankingInformationRequired;
+                result.Code = ValidationCodes.AccountBankingInformationRequired;
                 result.PropertyName = "ABAAccountNumber";
                 validated = false;
             }
@@ -100,7 +100,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             var result = args.Result;
             if (string.IsNullOrEmpty(entity.BankingDetails.AccountName))
             {
-                result.Code = ValidationCode.AccountBankingInformationRequired;
+                result.Code = ValidationCodes.AccountBankingInformationRequired;
                 result.PropertyName = "AccountName";
                 validated = false;
             }

@@ -20,7 +20,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             IEmployeePaymentTemplateAllocation entity = ((IEmployeePaymentTemplateAllocation)businessObject);
             if (entity.AllocationType == VALNEVIK.Huxley.API.Entities.AllocationType.Percentage && entity.AllocationAmount > 100)
             {
-                args.Result.Code = ValidationCode.InvalidMaximumPercentageAmount;
+                args.Result.Code = ValidationCodes.InvalidMaximumPercentageAmount;
                 validated = false;
             }
             return validated;
@@ -36,7 +36,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             IEmployeePaymentTemplateAllocation entity = ((IEmployeePaymentTemplateAllocation)businessObject);
             if (entity.BankingDetails == null)
             {
-                args.Result.Code = ValidationCode.BankingDetailsRequired;
+                args.Result.Code = ValidationCodes.BankingDetailsRequired;
                 validated = false;
             }
             return validated;
@@ -56,7 +56,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             var result = args.Result;
             if (string.IsNullOrEmpty(entity.BankingDetails.BankNumber))
             {
-                result.Code = ValidationCode.BankingInformationRequired;
+                result.Code = ValidationCodes.BankingInformationRequired;
                 validated = false;
             }
             return validated;
@@ -77,7 +77,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             var result = args.Result;
             if (string.IsNullOrEmpty(entity.BankingDetails.ABAAccountNumber))
             {
-                result.Code = ValidationCode.EmployeePaymentTemplateAllocationAbaAccountNumberRequired;
+                result.Code = ValidationCodes.EmployeePaymentTemplateAllocationAbaAccountNumberRequired;
                 validated = false;
             }
             return validated;
@@ -94,7 +94,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             var result = args.Result;
             if (string.IsNullOrEmpty(entity.BankingDetails.AccountName))
             {
-                result.Code = ValidationCode.EmployeePaymentTemplateAllocationAccountNameRequired;
+                result.Code = ValidationCodes.EmployeePaymentTemplateAllocationAccountNameRequired;
                 validated = false;
             }
             return validated;

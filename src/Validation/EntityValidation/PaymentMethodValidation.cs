@@ -43,7 +43,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 // Validate existing dependancies on this payment method.
                 if (IsPaymentMethodUsed(e.CompanyFile, e.DataSession, paymentMethod.Id))
                 {
-                    e.Result.Code = ValidationCode.PaymentMethodDescriptionAlreadyUsed;
+                    e.Result.Code = ValidationCodes.PaymentMethodDescriptionAlreadyUsed;
                     toReturn = false;
                 }
             }
@@ -74,7 +74,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 if (IsPaymentMethodUsed(e.CompanyFile, e.DataSession, paymentMethod.Id))
                 {
-                    e.Result.Code = ValidationCode.PaymentMethodTypeAlreadyUsed;
+                    e.Result.Code = ValidationCodes.PaymentMethodTypeAlreadyUsed;
                     toReturn = false;
                 }
             }
@@ -111,7 +111,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 // Shares its code with the rename block, so callers see one code for both a clash
                 // and a blocked rename.
-                e.Result.Code = ValidationCode.PaymentMethodDescriptionAlreadyUsed;
+                e.Result.Code = ValidationCodes.PaymentMethodDescriptionAlreadyUsed;
                 return false;
 
             }

@@ -37,7 +37,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 // Another price level already uses this index; the one with the same Id is the
                 // record itself.
-                e.Result.Code = ValidationCode.DuplicatedPriceLevelError;
+                e.Result.Code = ValidationCodes.DuplicatedPriceLevelError;
                 toReturn = false;
             }
 
@@ -68,7 +68,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (count > 0)
             {
                 // "Retail" and "retail" on two price levels count as a clash.
-                e.Result.Code = ValidationCode.DuplicatedPriceLevelNameError;
+                e.Result.Code = ValidationCodes.DuplicatedPriceLevelNameError;
                 toReturn = false;
             }
 

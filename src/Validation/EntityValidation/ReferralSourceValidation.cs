@@ -32,7 +32,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             // passes.
             if (existingReferralSource != null && existingReferralSource.Id != referralSource.Id)
             {
-                e.Result.Code = ValidationCode.ReferralSourceDescriptionAlreadyUsed;
+                e.Result.Code = ValidationCodes.ReferralSourceDescriptionAlreadyUsed;
                 return false;
             }
             return true;
@@ -51,7 +51,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (!referralSource.IsNew && referralSource.Description != referralSource.TrackedDescription.Value
                 && referralSourceService.IsReferralSourceUsedOnSale(e.DataSession, referralSource.Id))
             {
-                e.Result.Code = ValidationCode.ReferralSourceDescriptionCannotChange;
+                e.Result.Code = ValidationCodes.ReferralSourceDescriptionCannotChange;
                 return false;
             }
             return true;

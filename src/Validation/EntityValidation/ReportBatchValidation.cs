@@ -32,7 +32,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             if (reportBatchRepository.IsNameUsedByOtherReportBatch(unitOfWork, reportBatch.Id, reportBatch.BatchName))
             {
-                args.Result.Code = ValidationCode.ReportBatchNameInUse;
+                args.Result.Code = ValidationCodes.ReportBatchNameInUse;
                 return false;
             }
 
@@ -53,7 +53,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             if (reportBatch.Lines == null || reportBatch.Lines.Count == 0)
             {
-                args.Result.Code = ValidationCode.ReportBatchLineMissing;
+                args.Result.Code = ValidationCodes.ReportBatchLineMissing;
                 return false;
             }
 

@@ -23,7 +23,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             // stored role with a null name would throw.
             if (existingRoles.Any(r => r.Name.Equals(role.Name, StringComparison.InvariantCultureIgnoreCase)))
             {
-                args.Result.Code = ValidationCode.RoleNameDuplicate;
+                args.Result.Code = ValidationCodes.RoleNameDuplicate;
                 return false;
             }
 
@@ -42,7 +42,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 if (!role.SystemRoleId.HasValue ||
                     !Enum.IsDefined(typeof (SystemRoleId), role.SystemRoleId.Value))
                 {
-                    e.Result.Code = ValidationCode.SystemRoleIdInvalid;
+                    e.Result.Code = ValidationCodes.SystemRoleIdInvalid;
                     return false;
                 }
             }
@@ -61,7 +61,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 if (role.SystemRoleId != null)
                 {
-                    e.Result.Code = ValidationCode.CannotChangeSystemRoleId;
+                    e.Result.Code = ValidationCodes.CannotChangeSystemRoleId;
                     return false;
                 }
             }

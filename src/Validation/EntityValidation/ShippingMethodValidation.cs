@@ -32,7 +32,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             // being saved.
             if (existingShippingMethod != null && existingShippingMethod.Id != shippingMethod.Id)
             {
-                e.Result.Code = ValidationCode.ShippingMethodDescriptionAlreadyUsed;
+                e.Result.Code = ValidationCodes.ShippingMethodDescriptionAlreadyUsed;
                 return false;
             }
             return true;
@@ -51,7 +51,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (!shippingMethod.IsNew && shippingMethod.Description != shippingMethod.TrackedDescription.Value
                 && shippingMethodService.IsShippingMethodUsedOnSaleOrPurchase(e.DataSession, shippingMethod.Id))
             {
-                e.Result.Code = ValidationCode.ShippingMethodDescriptionCannotChange;
+                e.Result.Code = ValidationCodes.ShippingMethodDescriptionCannotChange;
                 return false;
             }
             return true;

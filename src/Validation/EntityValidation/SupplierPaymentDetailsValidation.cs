@@ -24,7 +24,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 supplierPaymentDetails.RemittanceMethod == DocumentAction.EmailAndPrint) &&
                 string.IsNullOrEmpty(supplierPaymentDetails.Email))
             {
-                args.Result.Code = ValidationCode.SupplierEFTRemittanceRequiresEmail;
+                args.Result.Code = ValidationCodes.SupplierEFTRemittanceRequiresEmail;
                 return false;
             }
 

@@ -25,7 +25,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 {
                     if (existingUser.Id != user.Id)
                     {
-                        e.Result.Code = ValidationCode.UserNameExists;
+                        e.Result.Code = ValidationCodes.UserNameExists;
                         return false;
                     }
                 }
@@ -50,7 +50,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 {
                     if (existingUser.UserName != user.UserName)
                     {
-                        e.Result.Code = ValidationCode.UserNameCantBeChanged;
+                        e.Result.Code = ValidationCodes.UserNameCantBeChanged;
                         return false;
                     }
                 }

@@ -37,7 +37,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             PROPERTY_TAX_CODE_ID,
             "TaxCodeId should not be LCT type.",
             RuleType.Invariant,
-            ValidationCodeError.PurchaseTaxCodeTypeIsLCT));
+            ValidationCodes.PurchaseTaxCodeTypeIsLCT));
 
             // Only the line Amount is checked for precision here; the tax code and account have no
             // precision rule.

@@ -35,7 +35,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             PROPERTY_TAX_CODE_ID,
             "TaxCodeId should not be LCT type.",
             RuleType.Invariant,
-            ValidationCodeError.PurchaseTaxCodeTypeIsLCTTemplate));
+            ValidationCodes.PurchaseTaxCodeTypeIsLCTTemplate));
 
             // Same precision rule as on bills, applied to the template line Amount.
             Add(new BusinessRule(CommonBusinessRules.DecimalPrecision,

@@ -30,7 +30,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             PROPERTY_ITEM_ID,
             "The item needs to be of type buy or inventoried.",
             RuleType.Invariant,
-            ValidationCodeError.ItemIsNotPurchasable));
+            ValidationCodes.ItemIsNotPurchasable));
 
             // The balance check is reported against Amount although it compares the line total
             // with quantity, price and discount.

@@ -24,7 +24,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             PROPERTY_ITEM_ID,
             "The item needs to be of type buy or inventoried.",
             RuleType.Invariant,
-            ValidationCodeError.ItemIsNotPurchasableTemplate));
+            ValidationCodes.ItemIsNotPurchasableTemplate));
 
             // Uses the template balance validator, reported against Amount.
             Add(new BusinessRule(PurchaseEventItemLineTemplateValidation.ValidationItemLineTotalBalance,

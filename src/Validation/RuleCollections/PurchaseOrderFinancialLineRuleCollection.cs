@@ -35,7 +35,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             PROPERTY_TAX_CODE_ID,
             "TaxCodeId should not be LCT type.",
             RuleType.Invariant,
-            ValidationCodeError.PurchaseOrderTaxCodeTypeIsLCT));
+            ValidationCodes.PurchaseOrderTaxCodeTypeIsLCT));
 
             // Rounds out the same three financial line checks that bills use.
             Add(new BusinessRule(CommonBusinessRules.DecimalPrecision,

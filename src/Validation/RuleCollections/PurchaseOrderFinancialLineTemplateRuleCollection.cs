@@ -35,7 +35,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             PROPERTY_TAX_CODE_ID,
             "TaxCodeId should not be LCT type.",
             RuleType.Invariant,
-            ValidationCodeError.PurchaseOrderTaxCodeTypeIsLCTTemplate));
+            ValidationCodes.PurchaseOrderTaxCodeTypeIsLCTTemplate));
 
             Add(new BusinessRule(CommonBusinessRules.DecimalPrecision,
             Severity.Error,

@@ -23,7 +23,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             PROPERTY_ACCOUNT_ID,
             "Freight must use the Accounts Payable freight link account.",
             RuleType.Invariant,
-            ValidationCodeError.PurchaseOrderFreightAccountWasNotTheExpectedLinkAccountTemplate));
+            ValidationCodes.PurchaseOrderFreightAccountWasNotTheExpectedLinkAccountTemplate));
         }
     }
 }

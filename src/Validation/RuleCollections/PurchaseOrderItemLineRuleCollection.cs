@@ -24,7 +24,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             PROPERTY_ITEM_ID,
             "The item needs to be of type buy or inventoried.",
             RuleType.Invariant,
-            ValidationCodeError.PurchaseOrderItemIsNotPurchasable));
+            ValidationCodes.PurchaseOrderItemIsNotPurchasable));
 
             Add(new BusinessRule(PurchaseOrderItemLineValidation.ValidationItemLineTotalBalance,
             Severity.Error,

@@ -23,7 +23,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             PROPERTY_ITEM_ID,
             "The item needs to be of type buy or inventoried.",
             RuleType.Invariant,
-            ValidationCodeError.PurchaseOrderItemIsNotPurchasableTemplate));
+            ValidationCodes.PurchaseOrderItemIsNotPurchasableTemplate));
 
             // Uses the purchase order template balance validator.
             Add(new BusinessRule(PurchaseOrderItemLineTemplateValidation.ValidationItemLineTotalBalance,
