@@ -21,5 +21,9 @@ namespace VALNEVIK.Huxley.API.Entities
         bool WarnDuplicatePO { get; }
 
         PreferencesWarnForDuplicateOnPurchasesAction DuplicatePurchaseWarningType { get; }
+
+        bool SeparateSalesIdentifiers { get; }
+
+        bool LinkQuoteToInvoice { get; }
     }
 }

@@ -11,5 +11,16 @@ namespace VALNEVIK.Huxley.API.Entities
         bool UseHybridLayout { get; set; }
 
         bool TaxablePaymentsReporting { get; set; }
+
+        bool AutoLogForSales { get; set; }
+
+        bool DeleteInvoiceQuote { get; set; }
+        int? DefaultCustomerTaxStatusTaxCodeId { get; }
+
+        int? DefaultCustomerFreightTaxCodeId { get; }
+
+        int? DefaultSupplierTaxStatusTaxCodeId { get; }
+
+        int? DefaultSupplierFreightTaxCodeId { get; }
     }
 }

@@ -33,6 +33,14 @@ namespace VALNEVIK.Huxley.DataAccessLayer
             {
                 Database.UseTransaction(connection.CurrentTransaction);
             }
+            // A record read from the database keeps the values it was read with (its Tracked... properties).
+            ChangeTracker.Tracked += (sender, e) =>
+            {
+                if (e.FromQuery && e.Entry.Entity is IOriginalValueTracking tracking)
+                {
+                    tracking.AcceptOriginalValues();
+                }
+            };
         }
 
         public bool ReadOnly { get; }
@@ -73,6 +81,17 @@ namespace VALNEVIK.Huxley.DataAccessLayer
             {
                 modelBuilder.Entity(type).ToTable(type.Name);
             }
+            foreach (var type in EntityTypes)
+            {
+                foreach (var property in type.GetProperties().Where(p => p.IsDefined(typeof(IncludeWithParentAttribute), true)))
+                {
+                    if (property.DeclaringType == type || !EntityTypes.Contains(property.DeclaringType))
+                    {
+                        modelBuilder.Entity(type).Navigation(property.Name).AutoInclude();
+                    }
+                }
+            }
+
 
             // What an entity type needs beyond the conventions (an aggregate's parts loaded with it...).
             modelBuilder.ApplyConfigurationsFromAssembly(typeof(EntityBase).Assembly);

@@ -12,5 +12,9 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 
         /// <summary>The first of the given event ids that no sale uses yet, or null.</summary>
         string GetFirstAvailableEventIdOrNull(List<string> eventIds);
+
+        void DeleteQuoteReferences(IDataSession ds, int quoteId);
+
+        bool HasEventsReferenceReferralSourceId(IDataSession ds, int referralSourceId);
     }
 }
