@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -50,5 +51,6 @@ namespace VALNEVIK.Huxley.API.Entities
                 component.SetAggregateRoot(aggregateRoot);
             }
         }
+
     }
 }

@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
-    public class Item : EntityBase, ISAPIItem
+    public class Item : EntityBase, ISAPIItem, IInventoriedItem
     {
         public bool IsSold { get; set; }
 
@@ -13,5 +13,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             return CloneAs<ISAPIItem>();
         }
+
+        public bool IsInventoried { get; set; }
+
+        public int? DefaultSellLocationId { get; set; }
+
+        /// <summary>
+        /// An inventoried item keeps its inventory settings on itself.
+        /// </summary>
+        IInventoriedItem ISAPIItem.InventoriedItem => IsInventoried ? this : null;
     }
 }
