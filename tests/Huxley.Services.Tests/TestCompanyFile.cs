@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.API.Services.Helpers.NewCompanyFileService;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 using VALNEVIK.Huxley.DataAccessLayer;
 
@@ -25,6 +27,25 @@ namespace Huxley.Services.Tests
         public CompanyFile CompanyFile { get; }
 
         public string Path { get; }
+
+        /// <summary>
+        /// The settings of a new AU company file at the path, with the full accounts list.
+        /// </summary>
+        public static NewCompanyFileSettings NewSettings(string path)
+        {
+            return new NewCompanyFileSettings
+            {
+                FileLocation = CompanyFileLocation.LocalOnly,
+                DatabaseFileName = path,
+                Country = ComplianceRegion.AU,
+                ProductCode = (int)ProductCode.Huxley,
+                AccountsListType = (int)AccountsListType.FullGlobal,
+                CurrentFinancialYear = 2026,
+                LastFinancialMonth = 6,
+                ConversionMonth = new DateTime(2025, 7, 1),
+                CompanyName = "Test Company"
+            };
+        }
 
         public void Dispose()
         {
