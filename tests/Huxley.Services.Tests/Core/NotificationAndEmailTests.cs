@@ -82,3 +82,34 @@ namespace Huxley.Services.Tests.Core
         }
     }
 }
+
+namespace Huxley.Services.Tests.Core
+{
+    using System.Data;
+    using System.Xml.Linq;
+    using VALNEVIK.Huxley.Services.Core.SmartEmailPreferences;
+
+    public class SmartEmailPreferencesTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public SmartEmailPreferencesTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        [Fact]
+        public void Updater_SwitchesACloudFileToOnlineEmailWithProfileOne()
+        {
+            var preferences = XElement.Parse("<CompanyPreferences><DefaultSendEmailProfileId>0</DefaultSendEmailProfileId><IsOnlineEmail>false</IsOnlineEmail></CompanyPreferences>");
+            var setting = new SmartEmailPreferencesSetting { CompanyFile = _file.CompanyFile };
+            var updater = new SmartEmailPreferencesSettingUpdater();
+
+            Assert.Throws<ArgumentNullException>(() => updater.UpdateSmartEmailPreferencesSetting(true, preferences, setting));
+            setting.UpdateCompanyReferencesTable(preferences);
+
+            Assert.Equal("1", preferences.Element("DefaultSendEmailProfileId").Value);
+            Assert.Equal("true", preferences.Element("IsOnlineEmail").Value);
+        }
+    }
+}
