@@ -339,3 +339,7 @@ namespace VALNEVIK.Huxley.Utilities.Threading { }
 namespace VALNEVIK.Huxley.Services.Core.Properties { }
 namespace VALNEVIK.Huxley.API.System { }
 namespace VALNEVIK.Huxley.Utilities.Sets { }
+namespace VALNEVIK.Huxley.API.Lib.Collections { }
+namespace VALNEVIK.Huxley.API.Lib.Core { }
+namespace VALNEVIK.Huxley.API.Lib.DataAccess { }
+namespace VALNEVIK.Huxley.Services.Resources { }

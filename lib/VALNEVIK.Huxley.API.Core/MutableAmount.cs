@@ -21,5 +21,16 @@ namespace VALNEVIK.Huxley.API.Core
         }
 
         public decimal ValueInLocalCurrency => _get();
+
+    /// <summary>Amounts are equal when their values are.</summary>
+    public override bool Equals(object obj)
+    {
+        return obj is IAmount other && other.Value == Value;
+    }
+
+    public override int GetHashCode()
+    {
+        return Value.GetHashCode();
+    }
     }
 }

@@ -27,6 +27,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
     public int? ConnectedBusinessEventId { get; set; }
 
+    /// <summary>The journal transactions posted for the event; a new transaction joins the event through this list.</summary>
+    [InverseProperty(nameof(Entities.JournalTransaction.BusinessEvent))]
+    public System.Collections.Generic.List<JournalTransaction> JournalTransaction { get; set; } = new System.Collections.Generic.List<JournalTransaction>();
+
         public bool IsFinanciallyEditable { get; set; } = true;
 
         public bool IsFinanciallyDeletable { get; set; } = true;
@@ -58,6 +62,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             var copy = (BusinessEvent)base.Duplicate();
             copy.DuplicatedFromId = RecordID;
             copy._firstLoadedDateOccurred = null;
+        copy.JournalTransaction = new System.Collections.Generic.List<JournalTransaction>();
             copy.IsFinanciallyEditable = true;
             copy.IsFinanciallyDeletable = true;
             return copy;

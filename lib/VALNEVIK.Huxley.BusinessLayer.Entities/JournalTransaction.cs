@@ -66,7 +66,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         IBusinessEventBase ISAPIJournalTransaction.BusinessEvent
         {
             get { return BusinessEvent; }
-            set { BusinessEvent = (BusinessEvent)value; }
+            set
+        {
+            var businessEvent = (BusinessEvent)value;
+            BusinessEvent = businessEvent;
+            if (businessEvent != null && !businessEvent.JournalTransaction.Contains(this))
+            {
+                businessEvent.JournalTransaction.Add(this);
+            }
+        }
         }
 
         [InverseProperty(nameof(Entities.JournalLine.JournalTransaction))]

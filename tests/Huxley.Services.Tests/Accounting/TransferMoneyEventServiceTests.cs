@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using Xunit;
+
+namespace Huxley.Services.Tests.Accounting
+{
+    public class TransferMoneyEventServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public TransferMoneyEventServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        private ITransferMoneyEventService Service => _file.Application.CreateService<ITransferMoneyEventService>(_file.CompanyFile);
+
+        private ITransferMoneyEvent NewTransfer(string eventId)
+        {
+            var transfer = Service.GetNewItem();
+            transfer.EventId = eventId;
+            transfer.DateOccurred = new DateTime(2026, 3, 1);
+            transfer.FromAccountId = 11;
+            transfer.ToAccountId = 12;
+            transfer.Amount = 250m;
+            transfer.Memo = "to savings";
+            return transfer;
+        }
+
+        [Fact]
+        public void InsertItem_PostsABalancedBankingJournal_AndReversalSwapsTheSides()
+        {
+            var saved = Service.InsertItem(NewTransfer("TR0001"));
+
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
+            Assert.Equal(SourceJournalType.Banking, journal.SourceJournalType);
+            Assert.Equal("to savings", journal.Description);
+            Assert.Equal(250m, journal.JournalLines.Single(l => l.AccountId == 11 && l.IsCredit).Amount.Value);
+            Assert.Equal(250m, journal.JournalLines.Single(l => l.AccountId == 12 && !l.IsCredit).Amount.Value);
+
+            var reversal = Service.GetReversal(Service.GetItemById(saved.Id));
+            Assert.True(reversal.IsReversal);
+            Assert.Equal(12, reversal.FromAccountId);
+            Assert.Equal(11, reversal.ToAccountId);
+            Assert.Null(reversal.EventId);
+        }
+    }
+}
