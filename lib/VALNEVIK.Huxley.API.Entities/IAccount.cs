@@ -9,8 +9,12 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool IsCredit { get; }
 
+        string Identifier { get; set; }
+
         string AccountName { get; set; }
 
         IAccountBankDetail BankingDetails { get; set; }
+
+        AccountType AccountType { get; }
     }
 }

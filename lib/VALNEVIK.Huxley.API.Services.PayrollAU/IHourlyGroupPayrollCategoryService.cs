@@ -1,5 +1,7 @@
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.API.Services.PayrollAU
 {
@@ -8,5 +10,8 @@ namespace VALNEVIK.Huxley.API.Services.PayrollAU
     /// </summary>
     public interface IHourlyGroupPayrollCategoryService : IBusinessObjectService<IHourlyGroupPayrollCategory>
     {
+        IHourlyGroupPayrollCategory GetNewSystemItem();
+
+        IHourlyGroupPayrollCategory GetDefaultGrossHourlyGroup();
     }
 }
