@@ -9,6 +9,14 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool IsCredit { get; }
 
+        int? ForeignCurrencyId { get; set; }
+
+        int? ParentAccountId { get; set; }
+
+        bool IsProfitAndLossAccount { get; }
+
+        IMutableAmount OpeningBalance { get; }
+
         string Identifier { get; set; }
 
         string AccountName { get; set; }

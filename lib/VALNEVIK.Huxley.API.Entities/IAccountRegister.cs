@@ -11,5 +11,11 @@ namespace VALNEVIK.Huxley.API.Entities
         int Year { get; set; }
 
         int AccountId { get; set; }
+
+        IDecimalRegister Register { get; }
+
+        IDecimalRegister Register13Period { get; }
+
+        decimal? UnitCount { get; set; }
     }
 }

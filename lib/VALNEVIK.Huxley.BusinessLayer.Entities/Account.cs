@@ -6,7 +6,7 @@ using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
-    public class Account : EntityBase, ISAPIAccount, IAccountTreeNodeSummary
+    public class Account : EntityBase, ISAPIAccount
     {
         public string Identifier { get; set; }
 
@@ -95,6 +95,28 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                         return false;
                 }
             }
+        }
+
+        [NotMapped]
+        public int? ParentAccountId
+        {
+            get { return ParentPtr; }
+            set { ParentPtr = value; }
+        }
+
+        [NotMapped]
+        public bool IsProfitAndLossAccount => VALNEVIK.Huxley.BusinessLayer.Repositories.AccountRepository.IsProfitAndLossType(AccountType);
+
+        [Column("OpeningBalance")]
+        public decimal OpeningBalanceValue { get; set; }
+
+        [NotMapped]
+        public VALNEVIK.Huxley.API.Core.IMutableAmount OpeningBalance => new VALNEVIK.Huxley.API.Core.MutableAmount(() => OpeningBalanceValue, v => OpeningBalanceValue = v);
+
+        /// <summary>Adds the amount to the opening balance: up on the account's own side, down on the other.</summary>
+        public void AddToOpenBalance(decimal amount, bool isCreditAmount)
+        {
+            OpeningBalanceValue += IsCredit == isCreditAmount ? amount : -amount;
         }
 
         public ISAPIAccount Clone()

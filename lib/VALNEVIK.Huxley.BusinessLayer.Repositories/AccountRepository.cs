@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.EntityFrameworkCore;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
@@ -26,9 +29,34 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).Where(a => types.Contains(a.AcctType)).Select(a => a.RecordID).ToList();
         }
 
+        /// <summary>
+        /// The account tree: one node per account, linked to its parent, each able to name the company's
+        /// default accounts.
+        /// </summary>
         public IEnumerable<IAccountTreeNodeSummary> GetAccountTreeSummary(IUnitOfWork uow)
         {
-            return Table(uow).ToList();
+            var accounts = Table(uow).AsNoTracking().ToList();
+            var defaults = new Dictionary<DefaultAccountSettingType, IAccountTreeNodeSummary>();
+            var nodes = accounts.ToDictionary(a => a.RecordID, a => new AccountTreeNodeSummary(a.RecordID, a.IsCredit,
+                a.IsProfitAndLossAccount, a.ForeignCurrencyId != null, defaults));
+            foreach (var account in accounts.Where(a => a.ParentPtr != null && nodes.ContainsKey(a.ParentPtr.Value)))
+            {
+                nodes[account.RecordID].ParentAccount = nodes[account.ParentPtr.Value];
+            }
+            foreach (var setting in ((HuxleyDataContext)uow).Set<DefaultAccountSetting>().AsNoTracking().ToList())
+            {
+                if (setting.AccountId != null && nodes.ContainsKey(setting.AccountId.Value))
+                {
+                    defaults[setting.SettingType] = nodes[setting.AccountId.Value];
+                }
+            }
+            return nodes.Values.Cast<IAccountTreeNodeSummary>().ToList();
+        }
+
+        /// <summary>Whether accounts of this type close to earnings at the end of the year.</summary>
+        public static bool IsProfitAndLossType(AccountType type)
+        {
+            return ProfitAndLossTypes.Contains(type);
         }
     }
 }

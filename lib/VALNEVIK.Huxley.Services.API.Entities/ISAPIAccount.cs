@@ -8,6 +8,8 @@ namespace VALNEVIK.Huxley.Services.API.Entities
     {
         string Identifier { get; set; }
 
+        void AddToOpenBalance(decimal amount, bool isCreditAmount);
+
         AccountType AccountType { get; set; }
 
         SubAccountType SubType { get; set; }

@@ -1,0 +1,14 @@
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>The amounts of a period register: its activity, its adjustment and their total.</summary>
+    public interface IDecimalRegister
+    {
+        IMutableAmount Activity { get; }
+
+        IMutableAmount Adjustment { get; }
+
+        IAmount Value { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using VALNEVIK.Huxley.API.Entities;
+
+namespace VALNEVIK.Huxley.Services.API.ValueObjects
+{
+    public interface ISAPIDecimalRegister : IDecimalRegister
+    {
+        void AddActivity(decimal amount);
+    }
+}
