@@ -67,14 +67,19 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             get { return BusinessEvent; }
             set
-        {
-            var businessEvent = (BusinessEvent)value;
-            BusinessEvent = businessEvent;
-            if (businessEvent != null && !businessEvent.JournalTransaction.Contains(this))
             {
-                businessEvent.JournalTransaction.Add(this);
+                var businessEvent = (BusinessEvent)value;
+                BusinessEvent = businessEvent;
+                if (businessEvent == null)
+                {
+                    // Detaching a journal from its event clears the link itself, loaded or not.
+                    BusinessEventID = null;
+                }
+                else if (!businessEvent.JournalTransaction.Contains(this))
+                {
+                    businessEvent.JournalTransaction.Add(this);
+                }
             }
-        }
         }
 
         [InverseProperty(nameof(Entities.JournalLine.JournalTransaction))]
