@@ -14,5 +14,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         bool IsAccountCurrentBalanceZero(IUnitOfWork uow, int accountId);
 
+        /// <summary>Adds the amount to the current balance of each account of the hierarchy.</summary>
+        void UpdateAccountCurrentBalances(IUnitOfWork uow, IAccountHierarchy hierarchy, decimal amount);
+
     }
 }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
@@ -5,5 +6,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 {
     public interface IAccountBudgetRepository : IPeriodicValueRepository<ISAPIAccountBudget, AccountBudgetKey>
     {
+        /// <summary>Gives the target account a budget row for every year the source account has one.</summary>
+        void InsertDefaultRecordsForMissingPeriods(IUnitOfWork uow, int sourceAccountId, int targetAccountId);
+
+        /// <summary>Adds the budget amount to the account's budget of that month.</summary>
+        void UpdateAccountBudgets(IUnitOfWork uow, int accountId, IBudgetSummary budget);
     }
 }

@@ -9,5 +9,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         IEnumerable<int> GetProfitAndLossAccountIds(IUnitOfWork uow);
 
         IEnumerable<IAccountTreeNodeSummary> GetAccountTreeSummary(IUnitOfWork uow);
+
+        /// <summary>Adds the amount to the opening balance of each account of the hierarchy.</summary>
+        void UpdateOpeningBalances(IUnitOfWork uow, IAccountHierarchy hierarchy, decimal amount);
     }
 }

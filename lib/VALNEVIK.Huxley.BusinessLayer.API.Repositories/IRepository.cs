@@ -26,6 +26,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         T GetItemById(IUnitOfWork uow, bool attachToContext, int id);
 
+        T GetItemById(IUnitOfWork uow, int id, bool attachToContext);
+
         void Attach(IUnitOfWork uow, T item);
 
         void Insert(IUnitOfWork uow, T item);

@@ -8,6 +8,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int AccountId { get; set; }
 
+        public int Month { get; set; }
+
+        public decimal? Amount { get; set; }
+
         public ISAPIAccountBudget Clone()
         {
             return CloneAs<ISAPIAccountBudget>();

@@ -27,5 +27,19 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             // SQLite cannot compare decimals in SQL: the balances are read and compared here.
             return Table(uow).Where(b => b.AccountId == accountId).AsEnumerable().All(b => b.CurrentBalance == 0m && b.CurrentBalanceForeign == 0m);
         }
+
+        public void UpdateAccountCurrentBalances(IUnitOfWork uow, IAccountHierarchy hierarchy, decimal amount)
+        {
+            foreach (var accountId in hierarchy)
+            {
+                var balance = Table(uow).FirstOrDefault(b => b.AccountId == accountId);
+                if (balance == null)
+                {
+                    balance = new AccountBalance { AccountId = accountId };
+                    Table(uow).InsertOnSubmit(balance);
+                }
+                balance.CurrentBalance += amount;
+            }
+        }
     }
 }

@@ -1,3 +1,5 @@
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using System.Linq;
 using VALNEVIK.Huxley.API.Services.Entities;
 using System.Linq.Expressions;
 using System;
@@ -14,5 +16,29 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return e => e.AccountId == key.AccountId && e.Year == key.Year;
         }
 
+
+        public void InsertDefaultRecordsForMissingPeriods(IUnitOfWork uow, int sourceAccountId, int targetAccountId)
+        {
+            var target = Table(uow).Where(b => b.AccountId == targetAccountId).Select(b => new { b.Year, b.Month }).ToList();
+            foreach (var period in Table(uow).Where(b => b.AccountId == sourceAccountId).Select(b => new { b.Year, b.Month }).ToList())
+            {
+                if (!target.Contains(period))
+                {
+                    Table(uow).InsertOnSubmit(new AccountBudget { AccountId = targetAccountId, Year = period.Year, Month = period.Month });
+                }
+            }
+            uow.SubmitChanges();
+        }
+
+        public void UpdateAccountBudgets(IUnitOfWork uow, int accountId, IBudgetSummary budget)
+        {
+            var row = Table(uow).FirstOrDefault(b => b.AccountId == accountId && b.Year == budget.Year && b.Month == budget.Month);
+            if (row == null)
+            {
+                row = new AccountBudget { AccountId = accountId, Year = budget.Year, Month = budget.Month };
+                Table(uow).InsertOnSubmit(row);
+            }
+            row.Amount = (row.Amount ?? 0m) + (budget.Amount ?? 0m);
+        }
     }
 }

@@ -58,5 +58,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             return ProfitAndLossTypes.Contains(type);
         }
+
+        public void UpdateOpeningBalances(IUnitOfWork uow, IAccountHierarchy hierarchy, decimal amount)
+        {
+            var ids = hierarchy.ToList();
+            foreach (var account in Table(uow).Where(a => ids.Contains(a.RecordID)).ToList())
+            {
+                account.OpeningBalanceValue += amount;
+            }
+        }
     }
 }

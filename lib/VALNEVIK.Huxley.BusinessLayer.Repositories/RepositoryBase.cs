@@ -74,6 +74,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).FirstOrDefault(e => e.RecordID == id);
         }
 
+        public TINT GetItemById(IUnitOfWork uow, int id, bool attachToContext)
+        {
+            return GetItemById(uow, attachToContext, id);
+        }
+
         public virtual TINT GetItemById(IUnitOfWork uow, bool attachToContext, int id)
         {
             return attachToContext ? GetItemById(uow, id) : Table(uow).AsNoTracking().FirstOrDefault(e => e.RecordID == id);

@@ -12,6 +12,8 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
     public interface ISAPIJobCacheService : IIntJobCacheService, ISAPIBusinessObjectService<IJobCache>
     {
+        IJobCache GetItemByJobId(IDataSession ds, int jobId);
+
         void AddToCache(IDataSession ds, IJob job, int accountId, decimal amount, bool is13Period);
 
         void AddToIncome(IDataSession ds, IJob job, decimal amount, bool is13Period);

@@ -21,6 +21,7 @@ using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 using VALNEVIK.Huxley.Services.API.EntityFinancial;
 using VALNEVIK.Huxley.Services.API.ValueObjects;
 using VALNEVIK.Huxley.DataAccessLayer.Data;
+using VALNEVIK.Huxley.DataAccessLayer;
 
 namespace VALNEVIK.Huxley.Services.Accounting.EntityFinancial
 {
