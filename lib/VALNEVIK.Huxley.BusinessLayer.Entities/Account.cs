@@ -6,8 +6,13 @@ using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
-    public class Account : EntityBase, ISAPIAccount
+    public class Account : EntityBase, ISAPIAccount, IOriginalValueTracking
     {
+        public Account()
+        {
+            AcceptOriginalValues();
+        }
+
         public string Identifier { get; set; }
 
         public string AccountName { get; set; }
@@ -97,6 +102,44 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             }
         }
 
+        [NotMapped]
+        public int Level
+        {
+            get { return ChartLevel; }
+            set { ChartLevel = value; }
+        }
+
+        [NotMapped]
+        public int? ParentAccountId
+        {
+            get { return ParentPtr; }
+            set { ParentPtr = value; }
+        }
+
+        [Column("OpeningBalance")]
+        public decimal OpeningBalanceValue { get; set; }
+
+        /// <summary>The opening balance as the services change it (OpeningBalance.Value += ...).</summary>
+        [NotMapped]
+        public VALNEVIK.Huxley.API.Core.IMutableAmount OpeningBalance =>
+            new VALNEVIK.Huxley.API.Core.MutableAmount(() => OpeningBalanceValue, v => OpeningBalanceValue = v);
+
+        public decimal OpeningBalanceForeign { get; set; }
+
+        /// <summary>
+        /// The opening balance carried over from a converted company file.
+        /// </summary>
+        public decimal ConversionOpeningBalance { get; set; }
+
+        /// <summary>
+        /// Only detail accounts take postings.
+        /// </summary>
+        [NotMapped]
+        public bool IsPostable
+        {
+            get { return !IsHeader && !PostingDisabled; }
+        }
+
         /// <summary>
         /// Whether the account belongs to the profit and loss (income, cost of sales and expense accounts) rather
         /// than the balance sheet.
@@ -110,14 +153,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                 {
                     case AccountType.Income:
                     case AccountType.Revenue:
-                    case AccountType.OtherIncome:
-                    case AccountType.OtherRevenue:
-                    case AccountType.Cost:
-                    case AccountType.CostOfGoodsSold:
-                    case AccountType.CostOfSale:
                     case AccountType.CostOfSales:
+                    case AccountType.CostOfSale:
+                    case AccountType.CostOfGoodsSold:
+                    case AccountType.Cost:
                     case AccountType.DirectCost:
                     case AccountType.Expense:
+                    case AccountType.OtherIncome:
+                    case AccountType.OtherRevenue:
                     case AccountType.OtherExpense:
                         return true;
                     default:
@@ -127,22 +170,59 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         }
 
         [NotMapped]
-        public int? ParentAccountId
+        public bool IsBalanceSheetAccount
         {
-            get { return ParentPtr; }
-            set { ParentPtr = value; }
+            get { return !IsProfitAndLossAccount; }
         }
 
-        [Column("OpeningBalance")]
-        public decimal OpeningBalanceValue { get; set; }
+        [NotMapped]
+        public TrackingReference<string> TrackedIdentifier { get; private set; }
 
         [NotMapped]
-        public VALNEVIK.Huxley.API.Core.IMutableAmount OpeningBalance => new VALNEVIK.Huxley.API.Core.MutableAmount(() => OpeningBalanceValue, v => OpeningBalanceValue = v);
+        public TrackingReference<bool> TrackedIsHeader { get; private set; }
 
-        /// <summary>Adds the amount to the opening balance: up on the account's own side, down on the other.</summary>
-        public void AddToOpenBalance(decimal amount, bool isCreditAmount)
+        [NotMapped]
+        public TrackingReference<int?> TrackedParentId { get; private set; }
+
+        [NotMapped]
+        public TrackingReference<int?> TrackedCurrencyId { get; private set; }
+
+        [NotMapped]
+        public TrackingReference<SubAccountType> TrackedSubType { get; private set; }
+
+        [NotMapped]
+        public TrackingReference<decimal> TrackedOpeningBalance { get; private set; }
+
+        [NotMapped]
+        public TrackingReference<decimal> TrackedOpeningBalanceForeign { get; private set; }
+
+        /// <summary>
+        /// A stored header account that is now being saved as a detail account.
+        /// </summary>
+        [NotMapped]
+        public bool IsSwitchedFromHeaderAccount
         {
-            OpeningBalanceValue += IsCredit == isCreditAmount ? amount : -amount;
+            get { return !IsNew && TrackedIsHeader != null && TrackedIsHeader.Value && !IsHeader; }
+        }
+
+        /// <summary>
+        /// Adds an amount to the opening balance: a credit amount raises the balance of a credit account and
+        /// lowers that of a debit account, and the other way round for a debit amount.
+        /// </summary>
+        public void AddToOpenBalance(decimal amount, bool isCredit)
+        {
+            OpeningBalanceValue += isCredit == IsCredit ? amount : -amount;
+        }
+
+        public void AcceptOriginalValues()
+        {
+            TrackedIdentifier = new TrackingReference<string>(Identifier);
+            TrackedIsHeader = new TrackingReference<bool>(IsHeader);
+            TrackedParentId = new TrackingReference<int?>(ParentAccountId);
+            TrackedCurrencyId = new TrackingReference<int?>(ForeignCurrencyId);
+            TrackedSubType = new TrackingReference<SubAccountType>(SubType);
+            TrackedOpeningBalance = new TrackingReference<decimal>(OpeningBalanceValue);
+            TrackedOpeningBalanceForeign = new TrackingReference<decimal>(OpeningBalanceForeign);
         }
 
         public ISAPIAccount Clone()
