@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Events;
@@ -27,10 +28,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
     public int? ConnectedBusinessEventId { get; set; }
 
-    /// <summary>The journal transactions posted for the event; a new transaction joins the event through this list.</summary>
-    [InverseProperty(nameof(Entities.JournalTransaction.BusinessEvent))]
-    public System.Collections.Generic.List<JournalTransaction> JournalTransaction { get; set; } = new System.Collections.Generic.List<JournalTransaction>();
-
         public bool IsFinanciallyEditable { get; set; } = true;
 
         public bool IsFinanciallyDeletable { get; set; } = true;
@@ -40,6 +37,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         [NotMapped]
         public int? DuplicatedFromId { get; private set; }
+
+        /// <summary>
+        /// The journal transactions of the event; a journal given this event joins the list, so that it is
+        /// saved with the event.
+        /// </summary>
+        [InverseProperty(nameof(JournalTransaction.BusinessEvent))]
+        public List<JournalTransaction> JournalTransactions { get; set; } = new List<JournalTransaction>();
 
         /// <summary>The date the event had when it was read from the company file (its date when new).</summary>
         [NotMapped]
@@ -62,7 +66,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             var copy = (BusinessEvent)base.Duplicate();
             copy.DuplicatedFromId = RecordID;
             copy._firstLoadedDateOccurred = null;
-        copy.JournalTransaction = new System.Collections.Generic.List<JournalTransaction>();
+            copy.JournalTransactions = new List<JournalTransaction>();
             copy.IsFinanciallyEditable = true;
             copy.IsFinanciallyDeletable = true;
             return copy;

@@ -68,16 +68,16 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             get { return BusinessEvent; }
             set
             {
-                var businessEvent = (BusinessEvent)value;
-                BusinessEvent = businessEvent;
-                if (businessEvent == null)
+                BusinessEvent = (BusinessEvent)value;
+                if (value == null)
                 {
                     // Detaching a journal from its event clears the link itself, loaded or not.
                     BusinessEventID = null;
                 }
-                else if (!businessEvent.JournalTransaction.Contains(this))
+                else if (!BusinessEvent.JournalTransactions.Contains(this))
                 {
-                    businessEvent.JournalTransaction.Add(this);
+                    // The event carries its journals, so inserting the event inserts them too.
+                    BusinessEvent.JournalTransactions.Add(this);
                 }
             }
         }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -83,5 +84,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             return CloneAs<ISAPITaxCode>();
         }
+
     }
 }
