@@ -338,6 +338,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Helpers.FileHelper { }
 namespace VALNEVIK.Huxley.Utilities.Threading { }
 namespace VALNEVIK.Huxley.Services.Core.Properties { }
 namespace VALNEVIK.Huxley.Utilities.Sets { }
+namespace VALNEVIK.Huxley.API.Lib.Collections { }
+namespace VALNEVIK.Huxley.API.Lib.Core { }
+namespace VALNEVIK.Huxley.API.Lib.DataAccess { }
+namespace VALNEVIK.Huxley.Services.Resources { }
 namespace VALNEVIK.Huxley.Services.API.Yodley { }
 namespace VALNEVIK.Huxley.Services.API.YodleyOAuth { }
 namespace VALNEVIK.Huxley.Collaboration.Interfaces { }

@@ -40,7 +40,7 @@ namespace VALNEVIK.Huxley.API.Entities
 
         DateTime? LastReconcileDate { get; set; }
 
-        decimal? OpeningBalance { get; set; }
+        IMutableAmount OpeningBalance { get; }
 
         decimal OpeningBalanceForeign { get; set; }
 
