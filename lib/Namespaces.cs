@@ -387,3 +387,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayCategoryRegisterService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayrollDetailService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePaymentEventService { }
+namespace VALNEVIK.Huxley.Core.API { }
+namespace VALNEVIK.Huxley.Computer.API { }
+namespace VALNEVIK.Huxley.Utilities.Conversion { }
+namespace VALNEVIK.Huxley.BusinessLayer.FileUtilities { }
+namespace VALNEVIK.Huxley.BusinessLayer.Framework.Data { }

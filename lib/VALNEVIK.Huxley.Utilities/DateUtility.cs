@@ -23,6 +23,14 @@ namespace VALNEVIK.Huxley.Utilities
         /// <summary>
         /// Today's date (no time of day) as the services record it.
         /// </summary>
+        /// <summary>
+        /// The time on the client's clock.
+        /// </summary>
+        public static DateTime NowForClient()
+        {
+            return DateTime.Now;
+        }
+
         public static DateTime TodayForServices()
         {
             return NowForServices().Date;
