@@ -156,7 +156,6 @@ namespace VALNEVIK.Huxley.Services.Presentation { }
 namespace VALNEVIK.Huxley.Services.Rules { }
 namespace VALNEVIK.Huxley.Utilities.Attributes { }
 namespace VALNEVIK.Huxley.Utilities.Extensions { }
-namespace VALNEVIK.Huxley.Utilities.General { }
 namespace VALNEVIK.Huxley.API.ApplicationServices.CloudQueue { }
 namespace VALNEVIK.Huxley.ApplicationServices.API { }
 namespace VALNEVIK.Huxley.ApplicationServices.Container { }

@@ -1,3 +1,4 @@
+using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
@@ -8,5 +9,21 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     public interface ITimesheetEntry : IAggregateRoot
     {
         int Id { get; }
+
+        int EmployeeId { get; set; }
+
+        int HourlyWagesPayrollCategoryId { get; set; }
+
+        int? CustomerId { get; set; }
+
+        int? JobId { get; set; }
+
+        string Notes { get; set; }
+
+        DateTime Date { get; set; }
+
+        decimal Hours { get; set; }
+
+        decimal HoursPaid { get; set; }
     }
 }

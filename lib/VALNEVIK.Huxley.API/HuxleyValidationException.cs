@@ -33,5 +33,10 @@ namespace VALNEVIK.Huxley.API
         }
 
         public IEnumerable<IValidationResult> Results { get; }
+
+        /// <summary>
+        /// The same results, by the name some callers use.
+        /// </summary>
+        public IEnumerable<IValidationResult> ValidationResults => Results;
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -11,5 +12,21 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             return CloneAs<ISAPITimesheetEntry>();
         }
+
+        public int EmployeeId { get; set; }
+
+        public int HourlyWagesPayrollCategoryId { get; set; }
+
+        public int? CustomerId { get; set; }
+
+        public int? JobId { get; set; }
+
+        public string Notes { get; set; }
+
+        public DateTime Date { get; set; }
+
+        public decimal Hours { get; set; }
+
+        public decimal HoursPaid { get; set; }
     }
 }

@@ -22,5 +22,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool HasReferenceToEntitlementPayrollCategory(IDataSession ds, int entitlementPayrollCategoryId);
 
         bool HasReferenceToExpensePayrollCategory(IDataSession ds, int expensePayrollCategoryId);
+
+        bool HasReferenceToTimeSheetEntry(IDataSession ds, int timesheetEntryId);
     }
 }

@@ -1,3 +1,15 @@
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.ServiceModel;
+using System.Linq;
+using System.Collections.Generic;
+using System;
+using VALNEVIK.Huxley.Utilities.General;
+using VALNEVIK.Huxley.Services.Core;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
@@ -14,5 +26,13 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool HasReferenceToPayrollCategoryForEmployee(IDataSession ds, int employeeId, int payrollCategoryId);
 
         bool HasReferenceToHourlyWagesPayrollCategory(IDataSession ds, int hourlyWagesPayrollCategoryId);
+
+        IEnumerable<ITimesheetEntry> GetItemsByDateRange(IDataSession session, int employeeId, DateTime from, DateTime to);
+
+        bool HasReferenceToEmployee(IDataSession session, int cardId);
+
+        bool HasReferenceToCustomer(IDataSession ds, int customerId);
+
+        void RemoveJobReferences(IDataSession ds, int jobId);
     }
 }

@@ -27,13 +27,5 @@ namespace VALNEVIK.Huxley.Utilities
         {
             return source == null ? new List<T>() : source.ToList();
         }
-
-        /// <summary>
-        /// Whether the sequence has no items; no sequence counts as empty.
-        /// </summary>
-        public static bool IsEmpty<T>(this IEnumerable<T> source)
-        {
-            return source == null || !source.Any();
-        }
     }
 }

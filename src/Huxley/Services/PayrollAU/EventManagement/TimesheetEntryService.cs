@@ -52,7 +52,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
             
             if (IsReferencedByEmployeePaymentEvent(ds, itemToDelete))
             {
-                validationResults.Add(new VALNEVIK.Huxley.ValidationFramework.ValidationResult() { BusinessObject = itemToDelete, Code = ValidationCodes.UnableToDeleteTimesheetEntryReferenceExistsEmployeePaymentEvent, Severity = Severity.Error });
+                validationResults.Add(new VALNEVIK.Huxley.ValidationFramework.ValidationResult() { BusinessObject = itemToDelete, Code = VALNEVIK.Huxley.ValidationFramework.ValidationCodes.UnableToDeleteTimesheetEntryReferenceExistsEmployeePaymentEvent, Severity = Severity.Error });
             }
             
             return validationResults;

@@ -1,0 +1,23 @@
+using VALNEVIK.Huxley.API.ValueObjects;
+using System.Collections.Generic;
+using System;
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>
+    /// EmployeePayrollHistory
+    /// </summary>
+    public interface IEmployeePayrollHistory : IAggregateRoot
+    {
+        int Id { get; }
+
+        int EmployeeId { get; set; }
+
+        int PayrollYear { get; set; }
+
+        int PayrollPeriod { get; set; }
+
+        IDictionary<IEmployeePayrollHistoryIndex, decimal> Amount { get; }
+    }
+}

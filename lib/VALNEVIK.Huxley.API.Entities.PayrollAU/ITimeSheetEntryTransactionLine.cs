@@ -1,0 +1,14 @@
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>
+    /// The hours of one timesheet entry that a pay pays.
+    /// </summary>
+    public interface ITimeSheetEntryTransactionLine
+    {
+        int Id { get; }
+
+        int TimeSheetEntryId { get; set; }
+
+        decimal HoursPaid { get; set; }
+    }
+}

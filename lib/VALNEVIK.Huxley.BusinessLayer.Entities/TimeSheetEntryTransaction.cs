@@ -1,0 +1,24 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Collections.Generic;
+using System;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// TimeSheetEntryTransaction
+    /// </summary>
+    public class TimeSheetEntryTransaction : EntityBase, ISAPITimeSheetEntryTransaction
+    {
+        public ISAPITimeSheetEntryTransaction Clone()
+        {
+            return CloneAs<ISAPITimeSheetEntryTransaction>();
+        }
+
+        public List<TimeSheetEntryTransactionLine> TransactionLines { get; set; } = new List<TimeSheetEntryTransactionLine>();
+
+        [NotMapped]
+        public IList<ITimeSheetEntryTransactionLine> Lines => new InterfaceList<ITimeSheetEntryTransactionLine, TimeSheetEntryTransactionLine>(TransactionLines);
+    }
+}

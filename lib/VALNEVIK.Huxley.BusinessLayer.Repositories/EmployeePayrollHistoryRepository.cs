@@ -1,0 +1,13 @@
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Repositories
+{
+    /// <summary>
+    /// EmployeePayrollHistory
+    /// </summary>
+    public class EmployeePayrollHistoryRepository : RepositoryBase<EmployeePayrollHistory, ISAPIEmployeePayrollHistory>, IEmployeePayrollHistoryRepository
+    {
+    }
+}
