@@ -36,5 +36,7 @@ namespace VALNEVIK.Huxley.API.Configuration
         string PopeyeApiUrl { get; }
 
         bool PopeyeInvoiceNotifications { get; }
+
+        string TaxTableContainerUrl { get; }
     }
 }

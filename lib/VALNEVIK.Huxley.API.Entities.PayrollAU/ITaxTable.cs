@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
@@ -10,5 +12,9 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
         int Id { get; }
 
         string Description { get; set; }
+
+        DateTime RevisionDate { get; set; }
+
+        IList<ITaxTableLine> TaxLines { get; }
     }
 }

@@ -11,5 +11,10 @@ namespace VALNEVIK.Huxley.API
             : base(code)
         {
         }
+
+        public HuxleyServiceException(ExceptionCodes code, Exception innerException)
+            : base(code, innerException)
+        {
+        }
     }
 }

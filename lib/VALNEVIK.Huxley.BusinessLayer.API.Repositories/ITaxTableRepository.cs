@@ -1,3 +1,6 @@
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
@@ -7,5 +10,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     /// </summary>
     public interface ITaxTableRepository : IRepository<ISAPITaxTable>
     {
+        ITaxTableLine GetNewLine();
+
+        ITaxTable GetTaxTableByDescription(IUnitOfWork uow, string description, DateTime? revisionDate);
+
+        DateTime? GetRevisionDate(IUnitOfWork uow);
     }
 }

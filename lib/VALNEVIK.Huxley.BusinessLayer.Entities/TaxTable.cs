@@ -1,3 +1,7 @@
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using System;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -13,5 +17,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         }
 
         public string Description { get; set; }
+
+        public DateTime RevisionDate { get; set; }
+
+        public List<TaxTableLine> Lines { get; set; } = new List<TaxTableLine>();
+
+        [NotMapped]
+        public IList<ITaxTableLine> TaxLines => new InterfaceList<ITaxTableLine, TaxTableLine>(Lines);
     }
 }

@@ -40,5 +40,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         public string PopeyeApiUrl { get; set; } = "https://notifications.invalid/";
 
         public bool PopeyeInvoiceNotifications { get; set; }
+
+        /// <summary>
+        /// Where the tax-table blob store keeps the tax table files: a folder for the stand-in store.
+        /// </summary>
+        public string TaxTableContainerUrl { get; set; }
     }
 }

@@ -1,0 +1,29 @@
+using System;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// TaxTableData
+    /// </summary>
+    public class TaxTableData : EntityBase, ISAPITaxTableData
+    {
+        public ISAPITaxTableData Clone()
+        {
+            return CloneAs<ISAPITaxTableData>();
+        }
+
+        public DateTime RevisionDate { get; set; }
+
+        public int DataVersion { get; set; }
+
+        public int FormatVersion { get; set; }
+
+        public int MinProductMajorVersion { get; set; }
+
+        public int MinProductMinorVersion { get; set; }
+
+        public string Data { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+
+namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
+{
+    /// <summary>
+    /// The service side of taxTableData
+    /// </summary>
+    public interface ISAPITaxTableData : ITaxTableData, ICloneable<ISAPITaxTableData>
+    {
+    }
+}

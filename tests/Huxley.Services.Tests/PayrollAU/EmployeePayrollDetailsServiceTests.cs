@@ -1,0 +1,53 @@
+using System;
+using System.Linq;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Services.PayrollAU;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
+using Xunit;
+
+namespace Huxley.Services.Tests.PayrollAU
+{
+    public class EmployeePayrollDetailsServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public EmployeePayrollDetailsServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        [Fact]
+        public void StandardPay_IsSaved_AndAFundItUsesIsTakenOff()
+        {
+            var funds = _file.Application.CreateService<ISuperannuationFundService>(_file.CompanyFile);
+            var fund = funds.GetNewItem();
+            fund.Description = "Industry Fund";
+            fund = funds.InsertItem(fund);
+
+            var service = _file.Application.CreateService<IEmployeePayrollDetailsService>(_file.CompanyFile);
+            var details = service.GetNewItem();
+            details.EmployeeId = 901;
+            details.SuperannuationFundId = fund.Id;
+            var hourly = service.GetNewHourlyLine();
+            hourly.HourlyWagesPayrollCategoryId = 77;
+            hourly.Hours = 38m;
+            details.StandardPay.Add(hourly);
+            service.InsertItem(details);
+
+            var read = service.GetEmployeePayrollDetailsByEmployee(901);
+            var line = read.StandardPay.OfType<IEmployeePayrollDetailsHourlyWagesLine>().Single();
+            Assert.Equal(77, line.HourlyWagesPayrollCategoryId);
+            Assert.Equal(38m, line.Hours);
+            Assert.Equal(new[] { 901 }, service.GetEmployeesWithWagesDetailLine(service.GetNewBasicPayrollCategoryRefVO(77, PayrollCategoryType.Wages)));
+
+            using (var uow = _file.CompanyFile.GetNewUnitOfWork())
+            {
+                var sapi = (ISAPIEmployeePayrollDetailsService)service;
+                Assert.True(sapi.HasReferencedToSuperannuationFund(uow, fund.Id));
+                sapi.RemoveSuperannuationFundReferenced(uow, fund.Id);
+                uow.SubmitChanges();
+            }
+            Assert.Null(service.GetEmployeePayrollDetailsByEmployee(901).SuperannuationFundId);
+        }
+    }
+}
