@@ -34,5 +34,6 @@ namespace VALNEVIK.Huxley.API.Entities
         int? PaidAccountId { get; set; }
 
         List<ITaxCode> ChildrenCalculationCollection { get; }
+
     }
 }

@@ -6,7 +6,7 @@ using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
-    public class Account : EntityBase, ISAPIAccount, IAccountTreeNodeSummary, IOriginalValueTracking
+    public class Account : EntityBase, ISAPIAccount, IOriginalValueTracking
     {
         public Account()
         {
@@ -116,7 +116,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             set { ParentPtr = value; }
         }
 
-        public decimal? OpeningBalance { get; set; }
+        [Column("OpeningBalance")]
+        public decimal OpeningBalanceValue { get; set; }
+
+        /// <summary>The opening balance as the services change it (OpeningBalance.Value += ...).</summary>
+        [NotMapped]
+        public VALNEVIK.Huxley.API.Core.IMutableAmount OpeningBalance =>
+            new VALNEVIK.Huxley.API.Core.MutableAmount(() => OpeningBalanceValue, v => OpeningBalanceValue = v);
 
         public decimal OpeningBalanceForeign { get; set; }
 
@@ -205,7 +211,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         /// </summary>
         public void AddToOpenBalance(decimal amount, bool isCredit)
         {
-            OpeningBalance = (OpeningBalance ?? 0m) + (isCredit == IsCredit ? amount : -amount);
+            OpeningBalanceValue += isCredit == IsCredit ? amount : -amount;
         }
 
         public void AcceptOriginalValues()
@@ -215,7 +221,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             TrackedParentId = new TrackingReference<int?>(ParentAccountId);
             TrackedCurrencyId = new TrackingReference<int?>(ForeignCurrencyId);
             TrackedSubType = new TrackingReference<SubAccountType>(SubType);
-            TrackedOpeningBalance = new TrackingReference<decimal>(OpeningBalance ?? 0m);
+            TrackedOpeningBalance = new TrackingReference<decimal>(OpeningBalanceValue);
             TrackedOpeningBalanceForeign = new TrackingReference<decimal>(OpeningBalanceForeign);
         }
 

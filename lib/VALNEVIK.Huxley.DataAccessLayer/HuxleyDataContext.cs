@@ -81,6 +81,17 @@ namespace VALNEVIK.Huxley.DataAccessLayer
             {
                 modelBuilder.Entity(type).ToTable(type.Name);
             }
+            foreach (var type in EntityTypes)
+            {
+                foreach (var property in type.GetProperties().Where(p => p.IsDefined(typeof(IncludeWithParentAttribute), true)))
+                {
+                    if (property.DeclaringType == type || !EntityTypes.Contains(property.DeclaringType))
+                    {
+                        modelBuilder.Entity(type).Navigation(property.Name).AutoInclude();
+                    }
+                }
+            }
+
 
             // What an entity type needs beyond the conventions (an aggregate's parts loaded with it...).
             modelBuilder.ApplyConfigurationsFromAssembly(typeof(EntityBase).Assembly);
