@@ -43,21 +43,5 @@ namespace VALNEVIK.Huxley.Utilities
         {
             return source == null ? new List<T>() : source.ToList();
         }
-
-        /// <summary>
-        /// The items that pass the test.
-        /// </summary>
-        public static IEnumerable<T> Filter<T>(this IEnumerable<T> source, Func<T, bool> predicate)
-        {
-            return source.Where(predicate);
-        }
-
-        /// <summary>
-        /// Each item turned into a result.
-        /// </summary>
-        public static IEnumerable<TResult> Map<T, TResult>(this IEnumerable<T> source, Func<T, TResult> selector)
-        {
-            return source.Select(selector);
-        }
     }
 }
