@@ -156,7 +156,6 @@ namespace VALNEVIK.Huxley.Services.Presentation { }
 namespace VALNEVIK.Huxley.Services.Rules { }
 namespace VALNEVIK.Huxley.Utilities.Attributes { }
 namespace VALNEVIK.Huxley.Utilities.Extensions { }
-namespace VALNEVIK.Huxley.Utilities.General { }
 namespace VALNEVIK.Huxley.API.ApplicationServices.CloudQueue { }
 namespace VALNEVIK.Huxley.ApplicationServices.API { }
 namespace VALNEVIK.Huxley.ApplicationServices.Container { }
@@ -387,3 +386,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayCategoryRegisterService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayrollDetailService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePaymentEventService { }
+namespace VALNEVIK.Huxley.Core.API { }
+namespace VALNEVIK.Huxley.Computer.API { }
+namespace VALNEVIK.Huxley.Utilities.Conversion { }
+namespace VALNEVIK.Huxley.BusinessLayer.FileUtilities { }
+namespace VALNEVIK.Huxley.BusinessLayer.Framework.Data { }
