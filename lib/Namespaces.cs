@@ -391,3 +391,5 @@ namespace VALNEVIK.Huxley.Computer.API { }
 namespace VALNEVIK.Huxley.Utilities.Conversion { }
 namespace VALNEVIK.Huxley.BusinessLayer.FileUtilities { }
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Data { }
+namespace VALNEVIK.Huxley.API.Services.Helpers.SystemService { }
+namespace VALNEVIK.Huxley.DataAccessLayer.Validation { }

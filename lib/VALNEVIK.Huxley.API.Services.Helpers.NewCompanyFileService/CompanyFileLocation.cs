@@ -8,6 +8,8 @@ namespace VALNEVIK.Huxley.API.Services.Helpers.NewCompanyFileService
         LocalOnly,
         CloudAndLocal,
         CloudBasedOnly,
-        CloudOnly
+        CloudOnly,
+        Backup,
+        OnDesktop
     }
 }

@@ -131,6 +131,7 @@ namespace VALNEVIK.Huxley.API
         VoucherLineNotFound,
         VoucherNotFound,
         SessionTimeout,
-        DataChangedConflict
+        DataChangedConflict,
+        TypeNotValid
     }
 }

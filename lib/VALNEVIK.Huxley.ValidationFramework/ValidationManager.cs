@@ -32,6 +32,14 @@ namespace VALNEVIK.Huxley.ValidationFramework
             Policy = policy;
         }
 
+        /// <summary>
+        /// The same, for a policy as the policy manager hands it out.
+        /// </summary>
+        public ValidationManager(VALNEVIK.Huxley.API.Configuration.IBRVPolicy policy)
+            : this(policy as ISAPIBRVPolicy)
+        {
+        }
+
         public ISAPIBRVPolicy Policy { get; }
 
         public ICompanyFile CompanyFile { get; }
