@@ -387,3 +387,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayCategoryRegisterService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayrollDetailService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePaymentEventService { }
+namespace VALNEVIK.Huxley.API.Core.Validation.Services { }
+namespace VALNEVIK.Huxley.API.Services.Helpers.EventHelper { }
+namespace VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEvent { }
+namespace VALNEVIK.Huxley.BusinessLayer.ValidationFramework { }

@@ -1,9 +1,10 @@
 namespace VALNEVIK.Huxley.API.Entities
 {
-    /// <summary>
-    /// ReportablePaymentDTO.
-    /// </summary>
+    /// <summary>Whether a payment is to be reported (e.g. in the taxable payments report).</summary>
     public interface IReportablePaymentDTO
     {
+        int BusinessEventId { get; }
+
+        bool IsReportable { get; }
     }
 }

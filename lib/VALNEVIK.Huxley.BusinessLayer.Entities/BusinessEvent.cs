@@ -28,6 +28,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
     public int? ConnectedBusinessEventId { get; set; }
 
+    public bool IsReportable { get; set; }
+
         public bool IsFinanciallyEditable { get; set; } = true;
 
         public bool IsFinanciallyDeletable { get; set; } = true;

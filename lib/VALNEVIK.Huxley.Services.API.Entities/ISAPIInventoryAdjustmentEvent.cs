@@ -1,6 +1,8 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.Services.API.Entities
 {
-    public interface ISAPIInventoryAdjustmentEvent
+    public interface ISAPIInventoryAdjustmentEvent : IInventoryAdjustmentEvent, VALNEVIK.Huxley.Services.API.Events.ISAPIBusinessEvent, ICloneable<ISAPIInventoryAdjustmentEvent>
     {
     }
 }

@@ -10,7 +10,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     /// <summary>
     /// The service side of general journal entries, with the end of year adjustments the program keeps.
     /// </summary>
-    public interface ISAPIGeneralAccountingEventService : ISAPIBusinessObjectService<IGeneralAccountingEvent>
+    public interface ISAPIGeneralAccountingEventService : VALNEVIK.Huxley.API.Services.Accounting.IIntGeneralAccountingEventService, ISAPIEventManagementService<IGeneralAccountingEvent>
     {
         IGeneralAccountingEventLine GetLine();
 

@@ -1,9 +1,11 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.Services.API.Events
 {
     /// <summary>
     /// SAPICashReceiptEvent.
     /// </summary>
-    public interface ISAPICashReceiptEvent
+    public interface ISAPICashReceiptEvent : ICashReceiptEvent, ISAPIBaseTransferEvent, ICloneable<ISAPICashReceiptEvent>
     {
     }
 }

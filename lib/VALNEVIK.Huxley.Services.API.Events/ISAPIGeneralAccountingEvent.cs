@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.Services.API.Events
     /// <summary>
     /// The service side of a general journal entry.
     /// </summary>
-    public interface ISAPIGeneralAccountingEvent : IGeneralAccountingEvent, ICloneable<ISAPIGeneralAccountingEvent>
+    public interface ISAPIGeneralAccountingEvent : IGeneralAccountingEvent, ISAPIBusinessEvent, ICloneable<ISAPIGeneralAccountingEvent>
     {
     }
 }

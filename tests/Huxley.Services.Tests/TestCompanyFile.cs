@@ -14,7 +14,7 @@ namespace Huxley.Services.Tests
         public TestCompanyFile()
         {
             Application = new Application();
-            Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".hux");
+            Path = global::System.IO.Path.Combine(global::System.IO.Path.GetTempPath(), Guid.NewGuid() + ".hux");
             CompanyFile = new CompanyFile(Application, new Connection(Path), new ProductProfile(ComplianceRegion.AU, ProductCode.Huxley, false));
             using var uow = (HuxleyDataContext)CompanyFile.GetNewUnitOfWork();
             uow.Database.EnsureCreated();

@@ -19,7 +19,7 @@ namespace Huxley.Services.Tests.Core
         /// <summary>
         /// A sale that only has its unique id (the notification reads nothing else).
         /// </summary>
-        public class Sale : System.Reflection.DispatchProxy
+        public class Sale : global::System.Reflection.DispatchProxy
         {
             public Guid? Uid { get; private set; }
 
@@ -30,7 +30,7 @@ namespace Huxley.Services.Tests.Core
                 return sale;
             }
 
-            protected override object Invoke(System.Reflection.MethodInfo targetMethod, object[] args)
+            protected override object Invoke(global::System.Reflection.MethodInfo targetMethod, object[] args)
             {
                 return targetMethod.Name == "get_UID" ? Uid : null;
             }

@@ -144,7 +144,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
             }
         }
 
-        public override IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IBusinessRuleDescriptor> GetValidationRules(System.Type t)
+        public override IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IBusinessRuleDescriptor> GetValidationRules(global::System.Type t)
         {
             // Rules come from the shared validation service, read from the given type's interface,
             // rather than from the base service.
