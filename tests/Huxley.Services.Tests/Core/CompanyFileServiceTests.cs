@@ -26,7 +26,7 @@ namespace Huxley.Services.Tests.Core
         public LicensedCompanyFile()
         {
             Application = new Application();
-            Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".hux");
+            Path = global::System.IO.Path.Combine(global::System.IO.Path.GetTempPath(), Guid.NewGuid() + ".hux");
             new SQLCompactCompanyFileManager(Path).CreateDatabase(Application.Version, Application.Settings.FeatureSetMask);
             using (var noKeyFile = Application.GetCompanyFile(new Connection(Path)))
             {
