@@ -6,5 +6,7 @@ namespace VALNEVIK.Huxley.API.Core
     public interface IBusinessObject : IDomainObject
     {
         bool IsNew { get; }
+
+        int Id { get; }
     }
 }

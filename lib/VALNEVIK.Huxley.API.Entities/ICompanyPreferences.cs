@@ -25,5 +25,7 @@ namespace VALNEVIK.Huxley.API.Entities
         bool SeparateSalesIdentifiers { get; }
 
         bool LinkQuoteToInvoice { get; }
+
+        bool AutoLogForSales { get; }
     }
 }

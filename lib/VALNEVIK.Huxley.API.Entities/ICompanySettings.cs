@@ -8,5 +8,7 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface ICompanySettings : IDomainObject
     {
         int Id { get; }
+
+        int LastSaleInvoiceNumber { get; set; }
     }
 }

@@ -12,7 +12,6 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool TaxablePaymentsReporting { get; set; }
 
-        bool AutoLogForSales { get; set; }
 
         bool DeleteInvoiceQuote { get; set; }
         int? DefaultCustomerTaxStatusTaxCodeId { get; }

@@ -17,6 +17,5 @@ namespace VALNEVIK.Huxley.API.Entities
         bool IsFridayBusinessDay { get; set; }
 
         bool IsSaturdayBusinessDay { get; set; }
-        int LastSaleInvoiceNumber { get; set; }
     }
 }

@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>
     /// A sale quote.
     /// </summary>
-    public interface ISaleQuote : IVoucher<ISaleQuoteLineBase>
+    public interface ISaleQuote : IVoucher<ISaleQuoteLineBase>, IBusinessObject
     {
         int? CardId { get; set; }
 
@@ -20,5 +20,17 @@ namespace VALNEVIK.Huxley.API.Entities
         IMutableAmount EffectiveTaxAmount { get; }
 
         int? SourceTemplateId { get; set; }
+
+        new int Id { get; }
+
+        SaleQuoteStatus Status { get; set; }
+
+        int? ActivitySlipTransactionId { get; set; }
+
+        bool IsForeignSale { get; }
+
+        int? CategoryId { get; set; }
+
+        IdentifierSequenceEventType GetIdentifierSequenceEventType(bool separateSalesIdentifiers);
     }
 }

@@ -34,9 +34,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? CategoryId { get; set; }
 
-        public int? OriginatingQuoteId { get; set; }
 
-        public int? BackOrderedEventId { get; set; }
 
         public decimal PaidToDateValue { get; set; }
 
@@ -115,8 +113,30 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         }
 
         /// <summary>
-        /// What was last done with the order's document (printed, emailed).
+        /// What was last done with the quote's document (printed, emailed).
         /// </summary>
         public DocumentAction? DocumentActionPerformed { get; set; }
+
+        /// <summary>
+        /// The quote's status (a SaleQuoteStatus), as stored.
+        /// </summary>
+        public int Status { get; set; }
+
+        /// <summary>
+        /// The status the quote had before it was accepted.
+        /// </summary>
+        public int PreviousStatus { get; set; }
+
+        SaleQuoteStatus ISaleQuote.Status
+        {
+            get { return (SaleQuoteStatus)Status; }
+            set { Status = (int)value; }
+        }
+
+        public int? SalesPersonId { get; set; }
+
+        public int? ShippingMethodId { get; set; }
+
+        public int? ReferralSourceId { get; set; }
     }
 }

@@ -32,5 +32,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public int? LocationId { get; set; }
 
         public decimal PercentDiscount { get; set; }
+
+        public decimal? UnitAmountForeign { get; set; }
+
+        public decimal? UnitAmountInclusiveForeign { get; set; }
     }
 }

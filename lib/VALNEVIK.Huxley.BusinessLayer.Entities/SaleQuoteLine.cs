@@ -11,9 +11,20 @@ using VALNEVIK.Huxley.Services.API.OrderQuotes;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// A line of a SaleQuote with a description only.
+    /// A line of a SaleQuote with an amount and, when it is priced by the unit, its units and unit prices.
     /// </summary>
-    public class SaleQuoteLine : SaleQuoteLineBase, ISaleQuoteLine
+    public class SaleQuoteLine : SaleQuoteFinancialLine, ISaleQuoteLine
     {
+        public decimal? UnitCount { get; set; }
+
+        public decimal? UnitAmount { get; set; }
+
+        public decimal? UnitAmountForeign { get; set; }
+
+        public decimal? UnitAmountInclusive { get; set; }
+
+        public decimal? UnitAmountInclusiveForeign { get; set; }
+
+        public decimal? PercentDiscount { get; set; }
     }
 }

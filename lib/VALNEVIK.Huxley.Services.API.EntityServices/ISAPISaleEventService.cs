@@ -16,5 +16,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         void DeleteQuoteReferences(IDataSession ds, int quoteId);
 
         bool HasEventsReferenceReferralSourceId(IDataSession ds, int referralSourceId);
+
+        void DeleteActivitySlipTransactionReferences(IDataSession ds, int activitySlipTransactionId);
     }
 }

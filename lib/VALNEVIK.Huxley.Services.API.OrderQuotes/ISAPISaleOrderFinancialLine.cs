@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.Services.API.OrderQuotes
     /// <summary>
     /// The service side of a sale order line that carries an amount and its tax.
     /// </summary>
-    public interface ISAPISaleOrderFinancialLine : ISaleOrderLineBase
+    public interface ISAPISaleOrderFinancialLine : ISaleOrderFinancialLine
     {
         ITaxTransaction TaxTransaction { get; set; }
 

@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.Services.API.OrderQuotes
     /// <summary>
     /// The service side of a sale quote line that carries an amount and its tax.
     /// </summary>
-    public interface ISAPISaleQuoteFinancialLine : ISaleQuoteLineBase
+    public interface ISAPISaleQuoteFinancialLine : ISaleQuoteFinancialLine
     {
         ITaxTransaction TaxTransaction { get; set; }
 

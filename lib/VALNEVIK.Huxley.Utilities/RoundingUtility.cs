@@ -36,5 +36,13 @@ namespace VALNEVIK.Huxley.Utilities
         {
             return Round(amount, LocalCurrencyDecimalPlaces);
         }
+
+        /// <summary>
+        /// A unit price rounded to the places that unit prices keep (four).
+        /// </summary>
+        public static decimal RoundUnitAmount(decimal amount)
+        {
+            return Math.Round(amount, 4, MidpointRounding.AwayFromZero);
+        }
     }
 }
