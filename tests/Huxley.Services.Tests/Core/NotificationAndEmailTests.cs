@@ -85,8 +85,8 @@ namespace Huxley.Services.Tests.Core
 
 namespace Huxley.Services.Tests.Core
 {
-    using System.Data;
-    using System.Xml.Linq;
+    using global::System.Data;
+    using global::System.Xml.Linq;
     using VALNEVIK.Huxley.Services.Core.SmartEmailPreferences;
 
     public class SmartEmailPreferencesTests : IClassFixture<TestCompanyFile>
