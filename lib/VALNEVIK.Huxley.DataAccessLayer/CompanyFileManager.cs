@@ -13,11 +13,14 @@ namespace VALNEVIK.Huxley.DataAccessLayer
 {
     /// <summary>
     /// Makes a local company file: a SQLite database whose schema is the data context's model, stamped with
-    /// the schema version and feature set it was made with. Reference data arrives as data tables whose
-    /// columns are named after the entity's properties; each row becomes a record, numbered in row order.
+    /// the schema version and feature set it was made with, and holding the product's own (system) roles.
+    /// Reference data arrives as data tables whose columns are named after the entity's properties; each row
+    /// becomes a record, numbered in row order.
     /// </summary>
     public abstract class CompanyFileManager : ICompanyFileManager
     {
+        private const string AdministratorRoleName = "Administrator";
+
         private bool _foreignKeysDisabled;
 
         protected CompanyFileManager(string filePath)
@@ -48,6 +51,7 @@ namespace VALNEVIK.Huxley.DataAccessLayer
                         FeatureSetMask = (int)featureSetMask,
                         DateCreated = DateTime.Now
                     });
+                    context.Set<Role>().Add(new Role { Name = AdministratorRoleName, SystemRoleId = API.Enums.SystemRoleId.AdministratorRole });
                     context.SaveChanges();
                 }
             }
