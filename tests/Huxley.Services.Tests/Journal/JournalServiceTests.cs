@@ -35,11 +35,13 @@ namespace Huxley.Services.Tests.Journal
             }
         }
 
-        private int NewAccount()
+        private int NewAccount(AccountType type = AccountType.Asset)
         {
             using var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork();
-            var account = new Account { Identifier = Guid.NewGuid().ToString("N").Substring(0, 8), AccountName = "Test" };
+            var account = new Account { Identifier = Guid.NewGuid().ToString("N").Substring(0, 8), AccountName = "Test", AccountType = type };
             uow.GetTable<Account>().InsertOnSubmit(account);
+            uow.SubmitChanges();
+            uow.GetTable<AccountBalance>().InsertOnSubmit(new AccountBalance { AccountId = account.Id });
             uow.SubmitChanges();
             return account.Id;
         }
@@ -280,6 +282,37 @@ namespace Huxley.Services.Tests.Journal
             }
 
             Assert.Equal(2, Assert.Single(_service.GetTransactionsByEvent(businessEvent.Id)).JournalLines.Count);
+        }
+
+        [Fact]
+        public void InsertTransaction_PostedToAccountsMovesEachAccountsBalanceByItsNaturalSide()
+        {
+            var bank = NewAccount(AccountType.Asset);
+            var loan = NewAccount(AccountType.Liability);
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<AccountRegister>().InsertOnSubmit(new AccountRegister { AccountId = bank, Year = 2026, Month = 9 });
+                uow.GetTable<AccountRegister>().InsertOnSubmit(new AccountRegister { AccountId = loan, Year = 2026, Month = 9 });
+                uow.SubmitChanges();
+            }
+            var transaction = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, new DateTime(2026, 9, 9));
+            transaction.BusinessEventID = ((ISAPIJournalTransaction)Post(new DateTime(2026, 9, 9))).BusinessEventID;
+            _service.AddLineIntoTransaction(transaction, _service.GetNewJournalLine(bank, 500m, 0m, false, null, null));
+            _service.AddLineIntoTransaction(transaction, _service.GetNewJournalLine(loan, 500m, 0m, true, null, null));
+            _service.AddLineIntoTransaction(transaction, _service.GetNewJournalLine(loan, 20m, 0m, false, null, null));
+            _service.AddLineIntoTransaction(transaction, _service.GetNewJournalLine(bank, 20m, 0m, true, null, null));
+
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                _service.InsertTransaction(uow, transaction, true, null);
+                uow.SubmitChanges();
+            }
+
+            Assert.True(transaction.IsPostedToAccounts);
+            using var read = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork(true);
+            Assert.Equal(480m, read.GetTable<AccountBalance>().Single(b => b.AccountId == bank).CurrentBalance);
+            Assert.Equal(480m, read.GetTable<AccountBalance>().Single(b => b.AccountId == loan).CurrentBalance);
+            Assert.Equal(480m, read.GetTable<AccountRegister>().Single(r => r.AccountId == bank).Activity);
         }
     }
 }
