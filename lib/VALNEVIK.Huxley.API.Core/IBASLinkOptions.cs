@@ -3,7 +3,7 @@ namespace VALNEVIK.Huxley.API.Core
     /// <summary>
     /// The options a company file keeps for its business activity statements: GST-free rates and instalments.
     /// </summary>
-    public interface IBASLinkOptions
+    public interface IBASLinkOptions : IDomainObject
     {
         double GSTFreeSalesRate { get; set; }
 

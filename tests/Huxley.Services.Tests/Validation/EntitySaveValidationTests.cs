@@ -1,5 +1,8 @@
+using System.Linq;
 using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.API.Services.PayrollAU;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
@@ -32,6 +35,38 @@ namespace Huxley.Services.Tests.Validation
             var numeric = Assert.Throws<HuxleyValidationException>(() =>
                 service.InsertItem(new Currency { Code = "U5D", Name = "Numeric", ManualExchangeRate = 1, RetrievedExchangeRate = 1 }));
             Assert.Contains(numeric.Results, r => r.PropertyName == "Code" && r.Message == "Currency code cannot have numeric characters.");
+        }
+
+        [Fact]
+        public void BasLinkOptions_ARateOver100PercentIsRefused_AGoodOneIsSaved()
+        {
+            var service = _file.Application.CreateService<IBASLinkOptionsService>(_file.CompanyFile);
+            var options = service.GetNewBASLinkOptions();
+            options.GSTFreeSalesRate = 150;
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => service.SetBASLinkOptions(options));
+            Assert.Equal(ValidationCodes.ValueTooBig, refused.Results.Single().Code);
+
+            options.GSTFreeSalesRate = 12.5;
+            service.SetBASLinkOptions(options);
+            Assert.Equal(12.5, service.GetBASLinkOptions().GSTFreeSalesRate);
+        }
+
+        [Fact]
+        public void StatePayrollTax_ATaxableCategoryThatDoesNotExistIsRefused_OneWithoutIsSaved()
+        {
+            var service = _file.Application.CreateService<IStatePayrollTaxService>(_file.CompanyFile);
+            var tax = new StatePayrollTax();
+            var wages = service.GetNewStatePayrollTaxPayrollCategoryRef();
+            wages.PayrollCategoryTypeEnum = StatePayrollTaxPayrollCategoryType.Wage;
+            wages.PayrollCategoryId = 999;
+            tax.TaxablePayrollCategories.Add(wages);
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => service.InsertItem(tax));
+            Assert.Equal(ValidationCodes.PayrollCategoryDoesNotExist, refused.Results.Single().Code);
+
+            tax.TaxablePayrollCategories.Clear();
+            Assert.True(service.InsertItem(tax).Id > 0);
         }
     }
 }
