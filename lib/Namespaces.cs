@@ -156,7 +156,6 @@ namespace VALNEVIK.Huxley.Services.Presentation { }
 namespace VALNEVIK.Huxley.Services.Rules { }
 namespace VALNEVIK.Huxley.Utilities.Attributes { }
 namespace VALNEVIK.Huxley.Utilities.Extensions { }
-namespace VALNEVIK.Huxley.Utilities.General { }
 namespace VALNEVIK.Huxley.API.ApplicationServices.CloudQueue { }
 namespace VALNEVIK.Huxley.ApplicationServices.API { }
 namespace VALNEVIK.Huxley.ApplicationServices.Container { }
@@ -338,6 +337,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Helpers.FileHelper { }
 namespace VALNEVIK.Huxley.Utilities.Threading { }
 namespace VALNEVIK.Huxley.Services.Core.Properties { }
 namespace VALNEVIK.Huxley.Utilities.Sets { }
+namespace VALNEVIK.Huxley.API.Lib.Collections { }
+namespace VALNEVIK.Huxley.API.Lib.Core { }
+namespace VALNEVIK.Huxley.API.Lib.DataAccess { }
+namespace VALNEVIK.Huxley.Services.Resources { }
 namespace VALNEVIK.Huxley.Services.API.Yodley { }
 namespace VALNEVIK.Huxley.Services.API.YodleyOAuth { }
 namespace VALNEVIK.Huxley.Collaboration.Interfaces { }
