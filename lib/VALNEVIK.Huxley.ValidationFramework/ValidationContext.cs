@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.Validation;
 
@@ -50,10 +53,11 @@ namespace VALNEVIK.Huxley.ValidationFramework
             {
                 return (TEntity)known;
             }
-            var service = GetService<TService>();
-            var entity = service is ISAPIBusinessObjectService<TEntity> sapiService && dataSession != null
-                ? sapiService.GetItemById(dataSession, id)
-                : service.GetItemById(id);
+            var entity = TryGetService<TService>(out var service)
+                ? service is ISAPIBusinessObjectService<TEntity> sapiService && dataSession != null
+                    ? sapiService.GetItemById(dataSession, id)
+                    : service.GetItemById(id)
+                : Find<TEntity>(dataSession, id);
             _objects[key] = entity;
             _exists[key] = entity != null;
             return entity;
@@ -79,6 +83,44 @@ namespace VALNEVIK.Huxley.ValidationFramework
                 _services[typeof(T)] = service;
             }
             return (T)service;
+        }
+
+        /// <summary>
+        /// The service, when the application hands one out for this company file's profile.
+        /// </summary>
+        private bool TryGetService<T>(out T service)
+        {
+            try
+            {
+                service = GetService<T>();
+                return true;
+            }
+            catch (InvalidOperationException)
+            {
+                service = default(T);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Without a service, the stored entity of the class that implements TEntity, read in the session.
+        /// </summary>
+        private TEntity Find<TEntity>(IDataSession dataSession, int id) where TEntity : class
+        {
+            var entityType = typeof(EntityBase).Assembly.GetTypes()
+                .FirstOrDefault(t => t.IsClass && !t.IsAbstract && typeof(EntityBase).IsAssignableFrom(t) && typeof(TEntity).IsAssignableFrom(t));
+            if (entityType == null)
+            {
+                return null;
+            }
+            if (dataSession is HuxleyDataContext context)
+            {
+                return (TEntity)context.Find(entityType, id);
+            }
+            using (var session = (HuxleyDataContext)((ISAPICompanyFile)CompanyFile).GetNewUnitOfWork(true))
+            {
+                return (TEntity)session.Find(entityType, id);
+            }
         }
 
         public bool TryGetFromCache(string key, out object value)
