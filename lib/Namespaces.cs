@@ -397,3 +397,4 @@ namespace VALNEVIK.Huxley.BusinessLayer.FileUtilities { }
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Data { }
 namespace VALNEVIK.Huxley.API.Services.Helpers.SystemService { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Validation { }
+namespace VALNEVIK.Huxley.API.Services.SendToAccountant { }

@@ -4,6 +4,8 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         bool ExcludeARLForms { get; set; }
 
+        int? AOAccountantId { get; }
+
         bool IsSundayBusinessDay { get; set; }
 
         bool IsMondayBusinessDay { get; set; }

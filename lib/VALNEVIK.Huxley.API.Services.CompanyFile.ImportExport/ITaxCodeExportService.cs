@@ -1,0 +1,7 @@
+namespace VALNEVIK.Huxley.API.Services.CompanyFile.ImportExport
+{
+    public interface ITaxCodeExportService : IExportService
+    {
+        bool IsConsolidated { get; set; }
+    }
+}

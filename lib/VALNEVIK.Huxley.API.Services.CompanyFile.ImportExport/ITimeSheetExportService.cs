@@ -1,0 +1,6 @@
+namespace VALNEVIK.Huxley.API.Services.CompanyFile.ImportExport
+{
+    public interface ITimeSheetExportService : IExportService
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace VALNEVIK.Huxley.API.Services.Helpers.ImportExportService
+{
+    public enum DuplicateCheckMode
+    {
+        None,
+        Reject,
+        Update,
+        UpdateExisting
+    }
+}

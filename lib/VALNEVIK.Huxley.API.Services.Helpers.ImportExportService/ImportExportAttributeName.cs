@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.API.Services.Helpers.ImportExportService
+{
+    public enum ImportExportAttributeName
+    {
+        None,
+        Name,
+        Label
+    }
+}

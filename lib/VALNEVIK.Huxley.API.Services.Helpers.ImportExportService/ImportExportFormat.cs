@@ -1,0 +1,8 @@
+namespace VALNEVIK.Huxley.API.Services.Helpers.ImportExportService
+{
+    public enum ImportExportFormat
+    {
+        TabDelimited,
+        CommaSeparated
+    }
+}

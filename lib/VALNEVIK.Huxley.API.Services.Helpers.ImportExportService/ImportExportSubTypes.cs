@@ -1,0 +1,36 @@
+namespace VALNEVIK.Huxley.API.Services.Helpers.ImportExportService
+{
+    public enum ImportExportSubTypes
+    {
+        Empty,
+        AccountBudgets,
+        Activities,
+        ActivitiesDetails,
+        CardsContactsLogs,
+        CardsCustomer,
+        CardsEmployee,
+        CardsPersonal,
+        CardsSupplier,
+        CashPayments,
+        CashReceipts,
+        CustomListValues,
+        GeneralJournals,
+        GeneralLedgerAccounts,
+        InventoryAdjustments,
+        Items,
+        Jobs,
+        PurchaseResigerProfessionalInvoices,
+        PurchaseResigerProfessionalProforms,
+        PurchaseResigerServiceInvoices,
+        PurchaseResigerServiceProforms,
+        SaleProfessionalResigerInvoices,
+        SaleProfessionalResigerProforms,
+        SaleServiceResigerInvoices,
+        SaleServiceResigerProforms,
+        SaleTimeBillingInvoices,
+        TaxCodesConsolidated,
+        TaxCodesNotConsolidated,
+        TimeSheets,
+        TransactionJournals
+    }
+}

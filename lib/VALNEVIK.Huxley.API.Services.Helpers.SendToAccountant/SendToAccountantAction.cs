@@ -1,0 +1,8 @@
+namespace VALNEVIK.Huxley.API.Services.Helpers.SendToAccountant
+{
+    public enum SendToAccountantAction
+    {
+        Email,
+        Save
+    }
+}

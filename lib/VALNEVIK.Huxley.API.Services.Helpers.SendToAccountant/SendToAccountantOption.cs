@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.API.Services.Helpers.SendToAccountant
+{
+    public enum SendToAccountantOption
+    {
+        Unspecified,
+        BasData,
+        BasAndGlData
+    }
+}
