@@ -108,7 +108,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (schedule.Actions.Count > 0)
             {
                 var actionId = schedule.Actions.First();
-                var action = ((ISAPICompanyFile)cf).RepositoryFactory
+                var action = ((VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile)cf).RepositoryFactory
                                             .GetRepository<ISAPIAction>()
                                             .GetItemById(uow, actionId);
 
