@@ -1,18 +1,8 @@
-using VALNEVIK.Huxley.Services.Core;
-using VALNEVIK.Huxley.Services.API.Core;
-using VALNEVIK.Huxley.ServiceModel;
-using VALNEVIK.Huxley.API.ValueObjects;
-using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
-using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
-using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
-using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
-using VALNEVIK.Huxley.BusinessLayer.Entities;
-using VALNEVIK.Huxley.BusinessLayer.Core;
-using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
-using VALNEVIK.Huxley.API.Services.PayrollAU;
-using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.API.Services.PayrollAU
 {

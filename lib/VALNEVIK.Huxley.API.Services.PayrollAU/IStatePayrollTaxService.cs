@@ -1,7 +1,7 @@
-using VALNEVIK.Huxley.API.ValueObjects;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
 
 namespace VALNEVIK.Huxley.API.Services.PayrollAU
 {

@@ -1,3 +1,8 @@
+using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.API.Core;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
@@ -5,7 +10,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     /// <summary>
     /// EmployeePayrollCategoryRegisters
     /// </summary>
-    public interface IEmployeePayrollCategoryRegistersRepository : IRepository<ISAPIEmployeePayrollCategoryRegisters>
+    public interface IEmployeePayrollCategoryRegistersRepository : IPeriodicValueRepository<ISAPIEmployeePayrollCategoryRegisters, EmployeePayrollCategoryRegistersKey>
     {
+        IEnumerable<ISAPIEmployeePayrollCategoryRegisters> GetRegistersByEmployeePayrollDetails(IUnitOfWork uow, IEnumerable<int> employeePayrollDetailsIds);
+
+        IEnumerable<ISAPIEmployeePayrollCategoryRegisters> GetRegistersByEmployeePayrollDetailsAndYear(IUnitOfWork uow, int employeePayrollDetailsId, int year);
+
+        IEnumerable<ISAPIEmployeePayrollCategoryRegisters> GetRegistersByEmployeePayrollDetailsAndYear(IUnitOfWork uow, IEnumerable<int> employeePayrollDetailsIds, int year);
+
+        ISAPIEmployeePayrollCategoryRegisters GetNewItem(ISAPIEmployeePayrollCategoryRegisters registers, int employeePayrollDetailsId);
+
+        bool HasRegisters(IDataSession ds);
+
+        bool HasReferenceToPayrollCategory(IDataSession ds, int payrollCategoryId);
     }
 }

@@ -17,6 +17,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             ComplianceRegion = complianceRegion;
         }
 
+        /// <summary>
+        /// The same registration for classes that name the product and region "product" and "compliance".
+        /// </summary>
+        public RegisterProfiledTypeAttribute(Type registeredType, ComplianceRegion compliance, ProductCode product)
+            : this(registeredType, product, compliance)
+        {
+        }
+
         public Type RegisteredType { get; }
 
         public ProductCode ProductCode { get; }

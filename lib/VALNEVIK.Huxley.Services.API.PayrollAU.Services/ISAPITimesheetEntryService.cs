@@ -1,20 +1,12 @@
-using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
-using VALNEVIK.Huxley.API;
-using VALNEVIK.Huxley.ServiceModel;
-using System.Linq;
-using System.Collections.Generic;
 using System;
-using VALNEVIK.Huxley.Utilities.General;
-using VALNEVIK.Huxley.Services.Core;
-using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
-using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
-using VALNEVIK.Huxley.BusinessLayer.Core;
-using VALNEVIK.Huxley.API.Core.Validation;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+using VALNEVIK.Huxley.Utilities.General;
 
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
 {

@@ -49,5 +49,27 @@ namespace Huxley.Services.Tests.PayrollAU
             }
             Assert.Null(service.GetEmployeePayrollDetailsByEmployee(901).SuperannuationFundId);
         }
+
+        [Fact]
+        public void PayrollCategoryRegisters_AreFoundByEmployeeAndYear_AndNameTheirCategory()
+        {
+            var registers = _file.Application.CreateService<IEmployeePayrollCategoryRegistersService>(_file.CompanyFile);
+            var register = registers.GetNewItem();
+            register.EmployeePayrollDetailsId = 55;
+            register.PayrollCategoryId = 321;
+            register.Year = 2027;
+            register.Month = 3;
+            register.Amount = 1250.50m;
+            registers.InsertItem(register);
+
+            var sapi = (ISAPIEmployeePayrollCategoryRegistersService)registers;
+            Assert.Equal(1250.50m, sapi.GetRegistersByEmployeePayrollDetailsAndYear(55, 2027).Single().Amount);
+            Assert.Empty(sapi.GetRegistersByEmployeePayrollDetailsAndYear(55, 2026));
+            using (var uow = _file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                Assert.True(sapi.HasReferenceToPayrollCategory(uow, 321));
+                Assert.False(sapi.HasReferenceToPayrollCategory(uow, 322));
+            }
+        }
     }
 }

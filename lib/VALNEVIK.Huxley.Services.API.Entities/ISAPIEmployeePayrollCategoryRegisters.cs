@@ -1,7 +1,8 @@
+using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 
-namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
+namespace VALNEVIK.Huxley.Services.API.Entities
 {
     /// <summary>
     /// The service side of employeePayrollCategoryRegisters

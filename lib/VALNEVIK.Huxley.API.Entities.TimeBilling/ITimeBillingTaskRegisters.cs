@@ -1,0 +1,23 @@
+using System;
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities.TimeBilling
+{
+    /// <summary>
+    /// TimeBillingTaskRegisters
+    /// </summary>
+    public interface ITimeBillingTaskRegisters : IAggregateRoot
+    {
+        int Id { get; }
+
+        int TimeBillingTaskId { get; set; }
+
+        int Year { get; set; }
+
+        int Month { get; set; }
+
+        decimal Units { get; set; }
+
+        decimal Amount { get; set; }
+    }
+}

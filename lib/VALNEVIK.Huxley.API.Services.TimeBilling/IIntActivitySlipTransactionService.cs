@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Entities.TimeBilling;
+using VALNEVIK.Huxley.API.Services.Core;
+
+namespace VALNEVIK.Huxley.API.Services.TimeBilling
+{
+    /// <summary>
+    /// The published side of the ActivitySlipTransaction service.
+    /// </summary>
+    public interface IIntActivitySlipTransactionService : IActivitySlipTransactionService, IIntBusinessObjectService<IActivitySlipTransaction>
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using VALNEVIK.Huxley.API.Entities.TimeBilling;
+using VALNEVIK.Huxley.Services.API.TimeBilling;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// Activity
+    /// </summary>
+    public class Activity : EntityBase, ISAPIActivity
+    {
+        public ISAPIActivity Clone()
+        {
+            return CloneAs<ISAPIActivity>();
+        }
+    }
+}

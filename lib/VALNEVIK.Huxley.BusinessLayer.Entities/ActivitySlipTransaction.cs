@@ -1,0 +1,17 @@
+using System;
+using VALNEVIK.Huxley.API.Entities.TimeBilling;
+using VALNEVIK.Huxley.Services.API.TimeBilling;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// ActivitySlipTransaction
+    /// </summary>
+    public class ActivitySlipTransaction : EntityBase, ISAPIActivitySlipTransaction
+    {
+        public ISAPIActivitySlipTransaction Clone()
+        {
+            return CloneAs<ISAPIActivitySlipTransaction>();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using VALNEVIK.Huxley.API.Entities.TimeBilling;
+using VALNEVIK.Huxley.Services.API.TimeBilling;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// TimeBillingTaskRegisters
+    /// </summary>
+    public class TimeBillingTaskRegisters : EntityBase, ISAPITimeBillingTaskRegisters
+    {
+        public ISAPITimeBillingTaskRegisters Clone()
+        {
+            return CloneAs<ISAPITimeBillingTaskRegisters>();
+        }
+
+        public int TimeBillingTaskId { get; set; }
+
+        public int Year { get; set; }
+
+        public int Month { get; set; }
+
+        public decimal Units { get; set; }
+
+        public decimal Amount { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.TimeBilling;
+using VALNEVIK.Huxley.API.Services.TimeBilling;
+using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.TimeBilling;
+
+namespace VALNEVIK.Huxley.Services.API.EntityServices
+{
+    /// <summary>
+    /// The service side of the ActivityTransaction service.
+    /// </summary>
+    public interface ISAPIActivityTransactionService : IIntActivityTransactionService, ISAPIBusinessObjectService<IActivityTransaction>
+    {
+    }
+}

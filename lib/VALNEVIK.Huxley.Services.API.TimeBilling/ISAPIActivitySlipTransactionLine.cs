@@ -1,0 +1,11 @@
+using VALNEVIK.Huxley.API.Entities;
+
+namespace VALNEVIK.Huxley.Services.API.TimeBilling
+{
+    /// <summary>
+    /// The service side of an activity slip transaction line.
+    /// </summary>
+    public interface ISAPIActivitySlipTransactionLine : IActivitySlipTransactionLine
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.TimeBilling;
+
+namespace VALNEVIK.Huxley.Services.API.TimeBilling
+{
+    /// <summary>
+    /// The service side of timeBillingTaskRegisters
+    /// </summary>
+    public interface ISAPITimeBillingTaskRegisters : ITimeBillingTaskRegisters, ICloneable<ISAPITimeBillingTaskRegisters>
+    {
+    }
+}
