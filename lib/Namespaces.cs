@@ -129,7 +129,6 @@ namespace VALNEVIK.Huxley.Utilities.Sequences { }
 namespace VALNEVIK.Huxley.BusinessLayer.Utilities { }
 namespace VALNEVIK.Huxley.Core.Events { }
 namespace VALNEVIK.Huxley.Core.Observers { }
-namespace VALNEVIK.Huxley.DataAccessLayer.EFEntityConfigurations { }
 namespace VALNEVIK.Huxley.EntityFramework { }
 namespace VALNEVIK.Huxley.Extensions { }
 namespace VALNEVIK.Huxley.Presentation { }

@@ -6,6 +6,12 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         int Id { get; }
 
+        decimal OpeningBalance { get; set; }
+
+        decimal CurrentBalance { get; set; }
+
+        void AddToCurrentBalance(decimal amount);
+
         int AccountId { get; set; }
 
         int JobId { get; set; }

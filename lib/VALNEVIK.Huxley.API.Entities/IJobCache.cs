@@ -5,5 +5,31 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IJobCache : IAggregateRoot
     {
         int Id { get; }
+
+        int JobId { get; set; }
+
+        decimal Income { get; set; }
+
+        decimal Cost { get; set; }
+
+        decimal Expense { get; set; }
+
+        decimal Income13Period { get; set; }
+
+        decimal Cost13Period { get; set; }
+
+        decimal Expense13Period { get; set; }
+
+        void AddToIncome(decimal amount);
+
+        void AddToCost(decimal amount);
+
+        void AddToExpense(decimal amount);
+
+        void AddToIncome13Period(decimal amount);
+
+        void AddToCost13Period(decimal amount);
+
+        void AddToExpense13Period(decimal amount);
     }
 }
