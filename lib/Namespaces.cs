@@ -170,9 +170,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Card { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.CardRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Item { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.Job { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.JobBalance { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.JobRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Security.Authorisation { }
 namespace VALNEVIK.Huxley.BusinessLayer.Utilities.AuditHistory { }
 namespace VALNEVIK.Huxley.EntityFramework.Core { }
@@ -382,3 +379,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayCategoryRegisterService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayrollDetailService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePaymentEventService { }
+namespace VALNEVIK.Huxley.API.Lib.Core { }
+namespace VALNEVIK.Huxley.API.Lib.DataAccess { }
+namespace VALNEVIK.Huxley.API.Lib.Collections { }

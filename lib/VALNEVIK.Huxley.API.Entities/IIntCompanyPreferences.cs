@@ -19,5 +19,7 @@ namespace VALNEVIK.Huxley.API.Entities
         int? DefaultSupplierTaxStatusTaxCodeId { get; }
 
         int? DefaultSupplierFreightTaxCodeId { get; }
+
+        bool WarnTransactionNoJobAssigned { get; }
     }
 }

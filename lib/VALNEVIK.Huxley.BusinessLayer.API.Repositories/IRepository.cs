@@ -24,6 +24,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         T GetItemById(IUnitOfWork uow, int id);
 
+        T GetItemById(IDataSession ds, int id);
+
         T GetItemById(IUnitOfWork uow, bool attachToContext, int id);
 
         void Attach(IUnitOfWork uow, T item);

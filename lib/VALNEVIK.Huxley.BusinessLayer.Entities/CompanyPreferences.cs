@@ -73,5 +73,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             return CloneAs<ISAPICompanyPreferences>();
         }
+
+        public bool WarnTransactionNoJobAssigned { get; set; }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
@@ -9,8 +7,8 @@ using VALNEVIK.Huxley.Services.API.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// A job. The ids of its child jobs are kept with it (ChildJobIdList, which the job service maintains when a job
-    /// moves under another header); the values it was read with are kept to see what a save changes.
+    /// A job. The ids of its child jobs are read with it (the repository sets them); the values it was read with are
+    /// kept to see what a save changes.
     /// </summary>
     public class Job : EntityBase, ISAPIJob, IOriginalValueTracking
     {
@@ -18,7 +16,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         private bool _originalIsHeader;
         private double _originalPercentCompleted;
         private double _systemModifiedPercentComplete;
-        private IdCollection _childJobIds;
+        private List<int> _children = new List<int>();
+        private List<int> _childrenTracking;
 
         public string Identifier { get; set; }
 
@@ -46,27 +45,28 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public decimal CachedBudgetedAmountCompleted { get; set; }
 
-        /// <summary>
-        /// The ids of the child jobs, comma separated.
-        /// </summary>
-        public string ChildJobIdList { get; set; }
-
         [NotMapped]
         public IEnumerable<int> Children
         {
-            get { return ChildrenTrackingCollection.ToList(); }
+            get { return _children.ToList(); }
         }
 
         /// <summary>
-        /// The child job ids, to add or remove a child when a job moves under another header.
+        /// The child job ids as the service changes them while jobs move between headers (starting from the ids read).
         /// </summary>
         [NotMapped]
         public ICollection<int> ChildrenTrackingCollection
         {
-            get
-            {
-                return _childJobIds ?? (_childJobIds = new IdCollection(ChildJobIdList, ids => ChildJobIdList = ids));
-            }
+            get { return _childrenTracking ?? (_childrenTracking = _children.ToList()); }
+        }
+
+        /// <summary>
+        /// Sets the ids of the child jobs, as read from the store.
+        /// </summary>
+        public void SetChildren(IEnumerable<int> childJobIds)
+        {
+            _children = childJobIds.ToList();
+            _childrenTracking = null;
         }
 
         [NotMapped]
@@ -107,54 +107,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public ISAPIJob Clone()
         {
             var copy = (Job)CloneAs<ISAPIJob>();
-            copy._childJobIds = null;
+            copy._children = _children.ToList();
+            copy._childrenTracking = null;
             return copy;
-        }
-
-        /// <summary>
-        /// A list of ids that writes itself back to its comma-separated column on each change.
-        /// </summary>
-        private sealed class IdCollection : Collection<int>
-        {
-            private readonly Action<string> _write;
-
-            public IdCollection(string ids, Action<string> write)
-                : base((ids ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList())
-            {
-                _write = write;
-            }
-
-            protected override void InsertItem(int index, int item)
-            {
-                if (!Contains(item))
-                {
-                    base.InsertItem(index, item);
-                    Write();
-                }
-            }
-
-            protected override void RemoveItem(int index)
-            {
-                base.RemoveItem(index);
-                Write();
-            }
-
-            protected override void SetItem(int index, int item)
-            {
-                base.SetItem(index, item);
-                Write();
-            }
-
-            protected override void ClearItems()
-            {
-                base.ClearItems();
-                Write();
-            }
-
-            private void Write()
-            {
-                _write(Count == 0 ? null : string.Join(",", this));
-            }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
@@ -6,6 +7,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     public class JobCache : EntityBase, ISAPIJobCache
     {
         public int JobId { get; set; }
+
+        /// <summary>
+        /// The job, set when the cache is saved with a new job.
+        /// </summary>
+        [ForeignKey(nameof(JobId))]
+        public Job Job { get; set; }
 
         public decimal Income { get; set; }
 

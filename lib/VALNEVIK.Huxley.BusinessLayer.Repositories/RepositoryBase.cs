@@ -74,6 +74,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).FirstOrDefault(e => e.RecordID == id);
         }
 
+        /// <summary>The item in a data session (a unit of work).</summary>
+        public TINT GetItemById(IDataSession ds, int id)
+        {
+            return GetItemById((IUnitOfWork)ds, id);
+        }
+
         public virtual TINT GetItemById(IUnitOfWork uow, bool attachToContext, int id)
         {
             return attachToContext ? GetItemById(uow, id) : Table(uow).AsNoTracking().FirstOrDefault(e => e.RecordID == id);

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.Entities;
 namespace VALNEVIK.Huxley.Services.API.Core
 {
     /// <summary>What every event service offers inside the services: reversal, journal preview and the reference checks.</summary>
-    public interface ISAPIEventManagementService<TIEvent> : ISAPIBusinessObjectService<TIEvent>
+    public interface ISAPIEventManagementService<TIEvent> : ISAPIBusinessObjectService<TIEvent>, ISAPIEventManagementServiceBase
         where TIEvent : class, IBusinessEventBase
     {
         TIEvent GetReversal(TIEvent originalEvent);

@@ -11,5 +11,11 @@ namespace VALNEVIK.Huxley.Services.API.EntityFinancial
     public interface ISAPIJobFinancialService : IService
     {
         void AddToCaches(IDataSession ds, IJob job, int accountId, DateTime transactionDate, decimal amount, bool is13Period);
+
+        void DeleteCachesByJob(IDataSession ds, IJob job);
+
+        void AddCachesToParentJob(IDataSession ds, IJob childJob, IJob parentJob);
+
+        void SubtractCachesFromParentJob(IDataSession ds, IJob childJob, IJob parentJob);
     }
 }

@@ -23,5 +23,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         void AddCacheToParentJob(IDataSession ds, IJob childJob, IJob parentJob);
 
         void SubtractCacheFromParentJob(IDataSession ds, IJob childJob, IJob parentJob);
+
+        ISAPIJobCache GetItemByJobId(IDataSession ds, int jobId);
     }
 }

@@ -14,5 +14,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool HasReferenceToTaxPayrollCategory(IDataSession ds, int taxPayrollCategoryId);
 
         bool HasReferenceToEmployee(IDataSession ds, int employeeId);
+
+        bool HasReferenceToJob(IDataSession session, int jobId);
     }
 }

@@ -14,5 +14,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool HasReferenceToPayrollCategoryForEmployee(IDataSession ds, int employeeId, int payrollCategoryId);
 
         bool HasReferenceToHourlyWagesPayrollCategory(IDataSession ds, int hourlyWagesPayrollCategoryId);
+
+        void RemoveJobReferences(IDataSession ds, int jobId);
     }
 }

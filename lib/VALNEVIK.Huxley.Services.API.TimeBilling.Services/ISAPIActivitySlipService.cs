@@ -14,5 +14,9 @@ namespace VALNEVIK.Huxley.Services.API.TimeBilling.Services
         bool HasReferenceToPayrollCategoryForEmployee(IDataSession ds, int employeeId, int payrollCategoryId);
 
         bool HasReferenceToHourlyWagesPayrollCategory(IDataSession ds, int hourlyWagesPayrollCategoryId);
+
+        bool HasReferenceToJob(IDataSession ds, int jobId);
+
+        void RemoveJobReferences(IDataSession ds, int jobId);
     }
 }

@@ -24,7 +24,7 @@ namespace VALNEVIK.Huxley.Services.Entities
     /// </summary>
     [RegisterProfiledType(typeof(IJobBalanceService), ProductCode.Undefined, ComplianceRegion.AllRegion)]
     [EndpointContract(typeof(IIntJobBalanceService))]
-    public class JobBalanceService : PeriodicValueService<IJobBalance, ISAPIJobBalance, JobBalanceKey>, ISAPIJobBalanceService, IJobBalanceService
+    public partial class JobBalanceService : PeriodicValueService<IJobBalance, ISAPIJobBalance, JobBalanceKey>, ISAPIJobBalanceService, IJobBalanceService
     {
         /// <summary>
         /// Account types whose balances are tracked per job; accounts of any other type are

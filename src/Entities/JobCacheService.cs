@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API;
 using System;
 using System.Linq;
 using VALNEVIK.Huxley.API.Caching;
@@ -23,7 +24,7 @@ namespace VALNEVIK.Huxley.Services.Entities
     /// </summary>
     [RegisterProfiledType(typeof(IJobCacheService), ProductCode.Undefined, ComplianceRegion.AllRegion)]
     [EndpointContract(typeof(IIntJobCacheService))]
-    public class JobCacheService : BusinessObjectService<IJobCache, ISAPIJobCache>, ISAPIJobCacheService, IJobCacheService
+    public partial class JobCacheService : BusinessObjectService<IJobCache, ISAPIJobCache>, ISAPIJobCacheService, IJobCacheService
     {
         /// <summary>
         /// These three sets decide which cache total an account feeds. An account type in none of

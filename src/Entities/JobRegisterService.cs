@@ -178,7 +178,7 @@ namespace VALNEVIK.Huxley.Services.Entities
             }
 
             // Update
-            Update( ds: ds, itemsArg: new[] { target }, validation: true );
+            Update( ds, new[] { target }, true );
 
             // Find job and parent
             ISAPIJob job = JobRepository.GetItemById( ds, target.JobId );
