@@ -155,7 +155,6 @@ namespace VALNEVIK.Huxley.Services.Presentation { }
 namespace VALNEVIK.Huxley.Services.Rules { }
 namespace VALNEVIK.Huxley.Utilities.Attributes { }
 namespace VALNEVIK.Huxley.Utilities.Extensions { }
-namespace VALNEVIK.Huxley.Utilities.General { }
 namespace VALNEVIK.Huxley.API.ApplicationServices.CloudQueue { }
 namespace VALNEVIK.Huxley.ApplicationServices.API { }
 namespace VALNEVIK.Huxley.ApplicationServices.Container { }
@@ -334,6 +333,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Helpers.FileHelper { }
 namespace VALNEVIK.Huxley.Utilities.Threading { }
 namespace VALNEVIK.Huxley.Services.Core.Properties { }
 namespace VALNEVIK.Huxley.Utilities.Sets { }
+namespace VALNEVIK.Huxley.API.Lib.Collections { }
+namespace VALNEVIK.Huxley.API.Lib.Core { }
+namespace VALNEVIK.Huxley.API.Lib.DataAccess { }
+namespace VALNEVIK.Huxley.Services.Resources { }
 namespace VALNEVIK.Huxley.Services.API.Yodley { }
 namespace VALNEVIK.Huxley.Services.API.YodleyOAuth { }
 namespace VALNEVIK.Huxley.Collaboration.Interfaces { }
@@ -379,6 +382,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayCategoryRegisterService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayrollDetailService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePaymentEventService { }
-namespace VALNEVIK.Huxley.API.Lib.Core { }
-namespace VALNEVIK.Huxley.API.Lib.DataAccess { }
-namespace VALNEVIK.Huxley.API.Lib.Collections { }
+namespace VALNEVIK.Huxley.Core.API { }
+namespace VALNEVIK.Huxley.Computer.API { }
+namespace VALNEVIK.Huxley.Utilities.Conversion { }
+namespace VALNEVIK.Huxley.BusinessLayer.FileUtilities { }
+namespace VALNEVIK.Huxley.BusinessLayer.Framework.Data { }

@@ -11,6 +11,20 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// </summary>
     public interface ISaleQuoteItemLine : ISaleQuoteFinancialLine
     {
+        decimal UnitCount { get; set; }
 
+        IMutableAmount UnitAmount { get; }
+
+        decimal? UnitAmountInclusive { get; set; }
+
+        int? ItemId { get; set; }
+
+        int? LocationId { get; set; }
+
+        decimal PercentDiscount { get; set; }
+
+        decimal? UnitAmountForeign { get; set; }
+
+        decimal? UnitAmountInclusiveForeign { get; set; }
     }
 }

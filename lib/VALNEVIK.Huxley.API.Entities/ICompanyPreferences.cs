@@ -21,5 +21,11 @@ namespace VALNEVIK.Huxley.API.Entities
         bool WarnDuplicatePO { get; }
 
         PreferencesWarnForDuplicateOnPurchasesAction DuplicatePurchaseWarningType { get; }
+
+        bool SeparateSalesIdentifiers { get; }
+
+        bool LinkQuoteToInvoice { get; }
+
+        bool AutoLogForSales { get; }
     }
 }

@@ -12,6 +12,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool TaxablePaymentsReporting { get; set; }
 
+
+        bool DeleteInvoiceQuote { get; set; }
         int? DefaultCustomerTaxStatusTaxCodeId { get; }
 
         int? DefaultCustomerFreightTaxCodeId { get; }

@@ -9,18 +9,28 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>
     /// A sale quote.
     /// </summary>
-    public interface ISaleQuote : IVoucher<ISaleQuoteLineBase>
+    public interface ISaleQuote : IVoucher<ISaleQuoteLineBase>, IBusinessObject
     {
         int? CardId { get; set; }
 
         string EventId { get; set; }
-
-        DateTime DateOccurred { get; set; }
 
         IMutableAmount Amount { get; }
 
         IMutableAmount EffectiveTaxAmount { get; }
 
         int? SourceTemplateId { get; set; }
+
+        new int Id { get; }
+
+        SaleQuoteStatus Status { get; set; }
+
+        int? ActivitySlipTransactionId { get; set; }
+
+        bool IsForeignSale { get; }
+
+        int? CategoryId { get; set; }
+
+        IdentifierSequenceEventType GetIdentifierSequenceEventType(bool separateSalesIdentifiers);
     }
 }

@@ -74,6 +74,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).FirstOrDefault(e => e.RecordID == id);
         }
 
+        public TINT GetItemById(IUnitOfWork uow, int id, bool attachToContext)
+        {
+            return GetItemById(uow, attachToContext, id);
+        }
+
         /// <summary>The item in a data session (a unit of work).</summary>
         public TINT GetItemById(IDataSession ds, int id)
         {

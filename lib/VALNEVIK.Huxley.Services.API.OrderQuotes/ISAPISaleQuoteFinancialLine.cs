@@ -6,10 +6,10 @@ namespace VALNEVIK.Huxley.Services.API.OrderQuotes
     /// <summary>
     /// The service side of a sale quote line that carries an amount and its tax.
     /// </summary>
-    public interface ISAPISaleQuoteFinancialLine : ISaleQuoteLineBase
+    public interface ISAPISaleQuoteFinancialLine : ISaleQuoteFinancialLine
     {
         ITaxTransaction TaxTransaction { get; set; }
 
-        bool IsTaxBasePrice { get; }
+        bool IsTaxBasePrice { get; set; }
     }
 }

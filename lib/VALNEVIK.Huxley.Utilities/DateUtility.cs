@@ -23,6 +23,14 @@ namespace VALNEVIK.Huxley.Utilities
         /// <summary>
         /// Today's date (no time of day) as the services record it.
         /// </summary>
+        /// <summary>
+        /// The time on the client's clock.
+        /// </summary>
+        public static DateTime NowForClient()
+        {
+            return DateTime.Now;
+        }
+
         public static DateTime TodayForServices()
         {
             return NowForServices().Date;
@@ -31,6 +39,11 @@ namespace VALNEVIK.Huxley.Utilities
         public static bool IsLastDayInMonth(DateTime date)
         {
             return date.Day == DateTime.DaysInMonth(date.Year, date.Month);
+        }
+
+        public static DateTime GetFirstDayOfThisMonth(DateTime date)
+        {
+            return new DateTime(date.Year, date.Month, 1, 0, 0, 0, date.Kind);
         }
 
         public static DateTime GetLastDayOfThisMonth(DateTime date)
