@@ -382,8 +382,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayCategoryRegisterService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePayrollDetailService { }
 namespace VALNEVIK.Huxley.BusinessLayer.Services.EntityService.EmployeePaymentEventService { }
+namespace VALNEVIK.Huxley.API.Core.Validation.Services { }
+namespace VALNEVIK.Huxley.API.Services.Helpers.EventHelper { }
+namespace VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEvent { }
+namespace VALNEVIK.Huxley.BusinessLayer.ValidationFramework { }
 namespace VALNEVIK.Huxley.Core.API { }
 namespace VALNEVIK.Huxley.Computer.API { }
 namespace VALNEVIK.Huxley.Utilities.Conversion { }
 namespace VALNEVIK.Huxley.BusinessLayer.FileUtilities { }
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Data { }
+namespace VALNEVIK.Huxley.API.Services.Helpers.SystemService { }
+namespace VALNEVIK.Huxley.DataAccessLayer.Validation { }
