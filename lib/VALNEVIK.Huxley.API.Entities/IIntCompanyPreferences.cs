@@ -12,7 +12,6 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool TaxablePaymentsReporting { get; set; }
 
-        bool AutoLogForSales { get; set; }
 
         bool DeleteInvoiceQuote { get; set; }
         int? DefaultCustomerTaxStatusTaxCodeId { get; }
@@ -22,5 +21,7 @@ namespace VALNEVIK.Huxley.API.Entities
         int? DefaultSupplierTaxStatusTaxCodeId { get; }
 
         int? DefaultSupplierFreightTaxCodeId { get; }
+
+        bool WarnTransactionNoJobAssigned { get; }
     }
 }
