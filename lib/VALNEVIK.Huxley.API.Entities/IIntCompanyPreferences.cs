@@ -21,5 +21,7 @@ namespace VALNEVIK.Huxley.API.Entities
         int? DefaultSupplierTaxStatusTaxCodeId { get; }
 
         int? DefaultSupplierFreightTaxCodeId { get; }
+
+        bool WarnTransactionNoJobAssigned { get; }
     }
 }
