@@ -4,7 +4,7 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     /// A band of a tax scale: from the low end up to the high end of weekly earnings, the rate and the amount
     /// taken off.
     /// </summary>
-    public interface ITaxTableLine
+    public interface ITaxTableLine : VALNEVIK.Huxley.API.Core.IDomainObject
     {
         decimal LowEnd { get; set; }
 

@@ -3,7 +3,7 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     /// <summary>
     /// The hours of one timesheet entry that a pay pays.
     /// </summary>
-    public interface ITimeSheetEntryTransactionLine
+    public interface ITimeSheetEntryTransactionLine : VALNEVIK.Huxley.API.Core.IDomainObject
     {
         int Id { get; }
 

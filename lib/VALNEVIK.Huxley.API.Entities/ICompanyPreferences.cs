@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Enums;
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>The company file's preferences.</summary>
-    public interface ICompanyPreferences
+    public interface ICompanyPreferences : VALNEVIK.Huxley.API.Core.IDomainObject
     {
         bool LockPeriods { get; }
 

@@ -3,7 +3,7 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>
     /// How one user likes the product to behave.
     /// </summary>
-    public interface IUserPreferences
+    public interface IUserPreferences : VALNEVIK.Huxley.API.Core.IDomainObject
     {
         int UserId { get; set; }
 

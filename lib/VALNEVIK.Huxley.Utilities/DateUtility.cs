@@ -36,6 +36,14 @@ namespace VALNEVIK.Huxley.Utilities
             return NowForServices().Date;
         }
 
+        /// <summary>
+        /// The last day of the month.
+        /// </summary>
+        public static DateTime GetMonthEndDay(int year, int month)
+        {
+            return new DateTime(year, month, DateTime.DaysInMonth(year, month));
+        }
+
         public static bool IsLastDayInMonth(DateTime date)
         {
             return date.Day == DateTime.DaysInMonth(date.Year, date.Month);
