@@ -102,7 +102,6 @@ namespace VALNEVIK.Huxley.API.Entities.Subscription { }
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling { }
 namespace VALNEVIK.Huxley.API.Enums.Localization { }
 namespace VALNEVIK.Huxley.API.ServiceModel { }
-namespace VALNEVIK.Huxley.API.Services.Combine { }
 namespace VALNEVIK.Huxley.API.Services.OrderQuote { }
 namespace VALNEVIK.Huxley.API.Services.TimeBilling { }
 namespace VALNEVIK.Huxley.ApplicationServices { }
@@ -135,7 +134,6 @@ namespace VALNEVIK.Huxley.Presentation { }
 namespace VALNEVIK.Huxley.ServiceModel.DataContracts { }
 namespace VALNEVIK.Huxley.ServiceModel.ServiceControl { }
 namespace VALNEVIK.Huxley.Services.API.Caching { }
-namespace VALNEVIK.Huxley.Services.API.Combine { }
 namespace VALNEVIK.Huxley.Services.API.EntityFinancial { }
 namespace VALNEVIK.Huxley.Services.API.EntityOrderQuote { }
 namespace VALNEVIK.Huxley.Services.API.EntityTimeBilling { }
@@ -161,7 +159,6 @@ namespace VALNEVIK.Huxley.ApplicationServices.Container { }
 namespace VALNEVIK.Huxley.BusinessEventPublisher.API { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.BusinessProvidersApi.BusinessProviders { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Framework.Data { }
-namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs.Dapper { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs.PetaPoco { }
 namespace VALNEVIK.Huxley.BusinessLayer.EntityServices.Core { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountBudget { }

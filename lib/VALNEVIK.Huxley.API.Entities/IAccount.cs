@@ -16,7 +16,7 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string AccountName { get; set; }
 
-        int AccountNumber { get; set; }
+        long AccountNumber { get; set; }
 
         AccountType AccountType { get; set; }
 

@@ -44,5 +44,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         IEnumerable<ISAPIJournalTransaction> GetJournalTransactionsByBusinessEventIds(IUnitOfWork uow, int[] businessEventIds);
 
         void UpdateJournalLinesClearStatus(IUnitOfWork uow, int[] journalLineIds, bool isCleared);
+
+        decimal GetAccountTransactionTotal(IUnitOfWork uow, int accountId, DateTime fromDate, DateTime toDate);
     }
 }

@@ -7,5 +7,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Core
     /// </summary>
     public interface IUnitOfWork : IDataSession
     {
+        bool CachingEnabled { get; set; }
     }
 }

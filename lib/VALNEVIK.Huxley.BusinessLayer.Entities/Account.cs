@@ -17,7 +17,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string AccountName { get; set; }
 
-        public int AccountNumber { get; set; }
+        public long AccountNumber { get; set; }
 
         public short AcctType { get; set; }
 

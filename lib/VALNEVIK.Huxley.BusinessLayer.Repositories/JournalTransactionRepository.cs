@@ -46,6 +46,20 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return lines.Sum(l => l.IsCredit ? -l.AmountValue : l.AmountValue);
         }
 
+        /// <summary>
+        /// The net of an account's journal lines in the transactions that occurred between the dates (debits add,
+        /// credits subtract; voided transactions left out). SQLite cannot sum decimals: the lines are summed here.
+        /// </summary>
+        public decimal GetAccountTransactionTotal(IUnitOfWork uow, int accountId, DateTime fromDate, DateTime toDate)
+        {
+            var lines = ((HuxleyDataContext)uow).Set<JournalLine>()
+                .Where(l => l.AccountRecordId == accountId && l.JournalTransaction.EntryStatus != JStatus.Voided
+                    && l.JournalTransaction.DateOccurred >= fromDate && l.JournalTransaction.DateOccurred <= toDate)
+                .Select(l => new { l.IsCredit, l.AmountValue })
+                .ToList();
+            return lines.Sum(l => l.IsCredit ? -l.AmountValue : l.AmountValue);
+        }
+
         public int GetLastItemId(IUnitOfWork uow)
         {
             return Table(uow).Select(t => (int?)t.RecordID).Max() ?? 0;

@@ -49,6 +49,11 @@ namespace VALNEVIK.Huxley.DataAccessLayer
 
         public Memoizer Memoizer { get; } = new Memoizer();
 
+        /// <summary>
+        /// Whether reads of this session may be answered from what it has already read.
+        /// </summary>
+        public bool CachingEnabled { get; set; } = true;
+
         public bool IsCloseAYearPairollFlow { get; set; }
 
         public Table<T> GetTable<T>() where T : class

@@ -13,5 +13,15 @@ namespace VALNEVIK.Huxley.Services.API.EntityFinancial
     {
         void UpdateAccountFinancialInfo(IDataSession ds, IAccountTreeNodeSummary accountSummary, decimal amount, decimal? amountForeign,
             int? foreignCurrencyId, bool isCredit, DateTime dateOccurred, bool is13Period, bool updatePandLBalances, decimal? unitCount);
+
+        void OnOpeningBalanceUpdate(IDataSession dataSession, IAccount account, decimal amount, decimal amountForeign, bool pushChangeToTop);
+
+        void UpdateEquityHistoricalBalance(IDataSession dataSession, decimal balance);
+
+        void AddToParentOpeningBalance(IDataSession dataSession, IAccount account, decimal amount, bool isCreditAmount, bool pushChangeToTop);
+
+        void AddToAccountCurrentBalance(IDataSession dataSession, IAccount acct, decimal amount, decimal? amountForeign, bool isCreditAmount, bool pushChangeToTop);
+
+        void CombineAccounts(IDataSession ds, IAccountPair accountPair);
     }
 }

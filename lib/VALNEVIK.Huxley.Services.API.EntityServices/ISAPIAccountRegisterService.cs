@@ -35,5 +35,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         bool IsAccountRegisterTotalZero(IDataSession ds, int accountId);
 
         void CreateFutureEarningsAccountRegisters(IDataSession ds);
+
+        void Update(IDataSession ds, IEnumerable<IAccountRegister> items, bool performValidation = true);
     }
 }

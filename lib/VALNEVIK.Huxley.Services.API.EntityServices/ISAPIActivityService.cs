@@ -6,5 +6,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     public interface ISAPIActivityService : IActivityService
     {
         bool IsTaxCodeReferenced(IDataSession ds, int taxCodeId);
+
+        bool IsAccountReferenced(IDataSession ds, int accountId);
     }
 }

@@ -18,5 +18,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         bool HasEventsReferenceReferralSourceId(IDataSession ds, int referralSourceId);
 
         void DeleteActivitySlipTransactionReferences(IDataSession ds, int activitySlipTransactionId);
+
+        bool HasEventsReferenceAccountId(IDataSession ds, int accountId);
     }
 }

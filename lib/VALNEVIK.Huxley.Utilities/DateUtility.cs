@@ -41,6 +41,12 @@ namespace VALNEVIK.Huxley.Utilities
             return date.Day == DateTime.DaysInMonth(date.Year, date.Month);
         }
 
+        /// <summary>The last moment of the date's day.</summary>
+        public static DateTime GetEndOfDay(DateTime date)
+        {
+            return date.Date.AddDays(1).AddTicks(-1);
+        }
+
         public static DateTime GetFirstDayOfThisMonth(DateTime date)
         {
             return new DateTime(date.Year, date.Month, 1, 0, 0, 0, date.Kind);

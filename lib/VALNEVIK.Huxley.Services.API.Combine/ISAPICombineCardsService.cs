@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Services.Combine;
 using System;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
@@ -7,10 +8,10 @@ using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
-namespace VALNEVIK.Huxley.Services.API.EntityServices
+namespace VALNEVIK.Huxley.Services.API.Combine
 {
-    public interface ISAPICombineTaxCodesService : ICombineTaxCodesService
+    public interface ISAPICombineCardsService : ICombineCardsService
     {
-
+        void CombineCards(IDataSession ds, ICardPair cardPair);
     }
 }

@@ -6,15 +6,13 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
 
-namespace VALNEVIK.Huxley.API.Services.Entities
+namespace VALNEVIK.Huxley.API.Services.Combine
 {
-    public interface ICombineTaxCodesService : IService
+    public interface ICombineCardsService : IService
     {
-        ITaxCodePair GetNewTaxCodePair();
+        ICardPair GetNewCardPair();
 
-        bool CombineTaxCodes(ITaxCodePair taxCodePair);
-
-        bool CombineTaxCodes(ITaxCodePair taxCodePair, bool deleteSecondaryTaxCode);
+        void CombineCards(ICardPair cardPair);
 
         IEnumerable<IValidationResult> Validate(object entity);
 

@@ -6,13 +6,15 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
 
-namespace VALNEVIK.Huxley.API.Services.Entities
+namespace VALNEVIK.Huxley.API.Services.Combine
 {
-    public interface ICombineCardsService : IService
+    public interface ICombineAccountsService : IService
     {
-        ICardPair GetNewCardPair();
+        IAccountPair GetNewAccountPair();
 
-        void CombineCards(ICardPair cardPair);
+        bool CombineAccounts(IAccountPair accountPair);
+
+        bool CombineAccounts(IAccountPair accountPair, bool deleteSecondaryAccount);
 
         IEnumerable<IValidationResult> Validate(object entity);
 

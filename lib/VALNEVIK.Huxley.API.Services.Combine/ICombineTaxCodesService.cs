@@ -6,15 +6,15 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
 
-namespace VALNEVIK.Huxley.API.Services.Entities
+namespace VALNEVIK.Huxley.API.Services.Combine
 {
-    public interface ICombineAccountsService : IService
+    public interface ICombineTaxCodesService : IService
     {
-        IAccountPair GetNewAccountPair();
+        ITaxCodePair GetNewTaxCodePair();
 
-        bool CombineAccounts(IAccountPair accountPair);
+        bool CombineTaxCodes(ITaxCodePair taxCodePair);
 
-        bool CombineAccounts(IAccountPair accountPair, bool deleteSecondaryAccount);
+        bool CombineTaxCodes(ITaxCodePair taxCodePair, bool deleteSecondaryTaxCode);
 
         IEnumerable<IValidationResult> Validate(object entity);
 
