@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// EmployeePayrollCategoryRegisters
+    /// What an employee's payroll category came to in each month of a payroll year.
     /// </summary>
     public interface IEmployeePayrollCategoryRegisters : IAggregateRoot
     {
@@ -13,14 +15,12 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 
         int PayrollCategoryId { get; set; }
 
+        PayrollCategoryType PayrollCategoryType { get; set; }
+
         int Year { get; set; }
 
-        int Month { get; set; }
-
-        decimal Amount { get; set; }
-
-        decimal Hours { get; set; }
-
         bool IsNew { get; }
+
+        IList<IDecimalRegister> Registers { get; }
     }
 }

@@ -15,10 +15,20 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
     /// </summary>
     public class EmployeePayrollCategoryRegistersRepository : RepositoryBase<EmployeePayrollCategoryRegisters, ISAPIEmployeePayrollCategoryRegisters>, IEmployeePayrollCategoryRegistersRepository
     {
+        /// <summary>
+        /// The register of the key; a new, unsaved one when the category has none for the year yet.
+        /// </summary>
         public ISAPIEmployeePayrollCategoryRegisters GetItemByKey(IUnitOfWork uow, EmployeePayrollCategoryRegistersKey key)
         {
             return Table(uow).FirstOrDefault(r => r.EmployeePayrollDetailsId == key.EmployeePayrollDetailsId && r.PayrollCategoryId == key.PayrollCategoryId
-                && r.Year == key.Year && r.Month == key.Month);
+                    && r.PayrollCategoryType == key.PayrollCategoryType && r.Year == key.Year)
+                ?? new EmployeePayrollCategoryRegisters
+                {
+                    EmployeePayrollDetailsId = key.EmployeePayrollDetailsId,
+                    PayrollCategoryId = key.PayrollCategoryId,
+                    PayrollCategoryType = key.PayrollCategoryType,
+                    Year = key.Year
+                };
         }
 
         /// <summary>
@@ -58,15 +68,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// </summary>
         public ISAPIEmployeePayrollCategoryRegisters GetNewItem(ISAPIEmployeePayrollCategoryRegisters registers, int employeePayrollDetailsId)
         {
-            return new EmployeePayrollCategoryRegisters
-            {
-                EmployeePayrollDetailsId = employeePayrollDetailsId,
-                PayrollCategoryId = registers.PayrollCategoryId,
-                Year = registers.Year,
-                Month = registers.Month,
-                Amount = registers.Amount,
-                Hours = registers.Hours
-            };
+            var copy = (EmployeePayrollCategoryRegisters)((EmployeePayrollCategoryRegisters)registers).Clone();
+            copy.RecordID = 0;
+            copy.EmployeePayrollDetailsId = employeePayrollDetailsId;
+            return copy;
         }
 
         public bool HasRegisters(IDataSession ds)

@@ -247,16 +247,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         }
 
         /// <summary>
-        /// The registers of the employee's payroll details for the payroll year that starts on the given date.
+        /// The registers of the employee's payroll details for the payroll year (which starts on the given date).
         /// </summary>
         public IEnumerable<IEmployeePayrollCategoryRegisters> CalculatePayHistory(IDataSession ds, int employeeId, int payrollYear, DateTime payrollYearStart)
         {
             var context = (HuxleyDataContext)ds;
             var detailsIds = Table(ds).Where(e => e.EmployeeId == employeeId).Select(e => e.RecordID).ToList();
-            var end = payrollYearStart.AddYears(1);
-            return context.GetTable<EmployeePayrollCategoryRegisters>().Where(r => detailsIds.Contains(r.EmployeePayrollDetailsId)).ToList()
-                .Where(r => new DateTime(r.Year, r.Month, 1) >= payrollYearStart && new DateTime(r.Year, r.Month, 1) < end)
-                .ToList();
+            return context.GetTable<EmployeePayrollCategoryRegisters>().Where(r => detailsIds.Contains(r.EmployeePayrollDetailsId) && r.Year == payrollYear).ToList();
         }
 
         private static IQueryable<EmployeePayrollDetails> Details(IDataSession ds)

@@ -1,33 +1,34 @@
 using System;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
 
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
 {
     /// <summary>
-    /// Finds one payroll category register: the employee's payroll details, the payroll category, the year and
-    /// the month.
+    /// Finds one payroll category register: the payroll year, the employee's payroll details and the payroll
+    /// category with its kind.
     /// </summary>
     public sealed class EmployeePayrollCategoryRegistersKey : IEquatable<EmployeePayrollCategoryRegistersKey>
     {
-        public EmployeePayrollCategoryRegistersKey(int employeePayrollDetailsId, int payrollCategoryId, int year, int month)
+        public EmployeePayrollCategoryRegistersKey(int year, int employeePayrollDetailsId, int payrollCategoryId, PayrollCategoryType payrollCategoryType)
         {
+            Year = year;
             EmployeePayrollDetailsId = employeePayrollDetailsId;
             PayrollCategoryId = payrollCategoryId;
-            Year = year;
-            Month = month;
+            PayrollCategoryType = payrollCategoryType;
         }
+
+        public int Year { get; }
 
         public int EmployeePayrollDetailsId { get; }
 
         public int PayrollCategoryId { get; }
 
-        public int Year { get; }
-
-        public int Month { get; }
+        public PayrollCategoryType PayrollCategoryType { get; }
 
         public bool Equals(EmployeePayrollCategoryRegistersKey other)
         {
-            return other != null && EmployeePayrollDetailsId == other.EmployeePayrollDetailsId && PayrollCategoryId == other.PayrollCategoryId
-                && Year == other.Year && Month == other.Month;
+            return other != null && Year == other.Year && EmployeePayrollDetailsId == other.EmployeePayrollDetailsId
+                && PayrollCategoryId == other.PayrollCategoryId && PayrollCategoryType == other.PayrollCategoryType;
         }
 
         public override bool Equals(object obj)
@@ -37,7 +38,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
 
         public override int GetHashCode()
         {
-            return HashCode.Combine(EmployeePayrollDetailsId, PayrollCategoryId, Year, Month);
+            return HashCode.Combine(Year, EmployeePayrollDetailsId, PayrollCategoryId, PayrollCategoryType);
         }
     }
 }

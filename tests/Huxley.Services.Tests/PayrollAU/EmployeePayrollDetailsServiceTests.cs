@@ -3,6 +3,7 @@ using System.Linq;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
+using VALNEVIK.Huxley.Services.API.ValueObjects;
 using Xunit;
 
 namespace Huxley.Services.Tests.PayrollAU
@@ -51,19 +52,18 @@ namespace Huxley.Services.Tests.PayrollAU
         }
 
         [Fact]
-        public void PayrollCategoryRegisters_AreFoundByEmployeeAndYear_AndNameTheirCategory()
+        public void PayrollCategoryRegisters_KeepAMonthlyActivity_AndNameTheirCategory()
         {
             var registers = _file.Application.CreateService<IEmployeePayrollCategoryRegistersService>(_file.CompanyFile);
+            var sapi = (ISAPIEmployeePayrollCategoryRegistersService)registers;
             var register = registers.GetNewItem();
             register.EmployeePayrollDetailsId = 55;
             register.PayrollCategoryId = 321;
             register.Year = 2027;
-            register.Month = 3;
-            register.Amount = 1250.50m;
+            ((ISAPIDecimalRegister)register.Registers.ElementAt(2)).AddActivity(1250.50m);
             registers.InsertItem(register);
 
-            var sapi = (ISAPIEmployeePayrollCategoryRegistersService)registers;
-            Assert.Equal(1250.50m, sapi.GetRegistersByEmployeePayrollDetailsAndYear(55, 2027).Single().Amount);
+            Assert.Equal(1250.50m, sapi.GetRegistersByEmployeePayrollDetailsAndYear(55, 2027).Single().Registers.Sum(r => r.Value.Value));
             Assert.Empty(sapi.GetRegistersByEmployeePayrollDetailsAndYear(55, 2026));
             using (var uow = _file.CompanyFile.GetNewUnitOfWork(true))
             {
