@@ -8,5 +8,8 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     /// </summary>
     public interface IGeneralAccountingService : IBusinessObjectService<IGeneralAccountingEvent>
     {
+        IGeneralAccountingEvent GetReversal(IGeneralAccountingEvent originalEvent);
+
+        string GetNextEventId();
     }
 }

@@ -1,9 +1,11 @@
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.Services.API.Events;
+
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 {
-    /// <summary>
-    /// The repository of CashReceiptEvent records.
-    /// </summary>
-    public interface ICashReceiptEventRepository
+    public interface ICashReceiptEventRepository : IRepository<ISAPICashReceiptEvent>
     {
+        /// <summary>Whether the event's money has gone into a bank deposit (a deposit's line points at it).</summary>
+        bool IsIncludedInBankDeposit(IUnitOfWork uow, ISAPIBusinessEvent businessEvent);
     }
 }

@@ -5,14 +5,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.API
     /// <summary>A line of an event that posts to an account: account, job, description and amount.</summary>
     public interface IFinanceLine
     {
-        int? AccountId { get; }
+        int? AccountId { get; set; }
 
-        int? JobId { get; }
+        int? JobId { get; set; }
 
-        string Description { get; }
+        string Description { get; set; }
 
-        decimal? Amount { get; }
+        IMutableAmount Amount { get; }
 
-        decimal? AmountForeign { get; }
+        decimal? AmountForeign { get; set; }
     }
 }

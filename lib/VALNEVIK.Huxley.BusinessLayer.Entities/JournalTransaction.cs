@@ -39,6 +39,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? ForeignCurrencyId { get; set; }
 
+        public string ForeignCurrencyCode { get; set; }
+
         public bool Is13Period { get; set; }
 
         public int? CardId { get; set; }

@@ -136,7 +136,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         /// A new unit of work; callers name the read-only flag readOnly or isReadOnly (the in-memory handle is the
         /// same database connection).
         /// </summary>
-        public IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false, bool useInMemoryHandle = false)
+        public IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false, bool useInMemoryHandle = false, bool transacted = false)
         {
             return new HuxleyDataContext((ISAPIConnection)Connection, readOnly || isReadOnly);
         }

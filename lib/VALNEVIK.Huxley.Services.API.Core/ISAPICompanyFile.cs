@@ -23,7 +23,7 @@ namespace VALNEVIK.Huxley.Services.API.Core
 
         IAggregateFactoryFactory AggregateFactoryFactory { get; }
 
-        IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false, bool useInMemoryHandle = false);
+        IUnitOfWork GetNewUnitOfWork(bool readOnly = false, bool isReadOnly = false, bool useInMemoryHandle = false, bool transacted = false);
 
         IUnitOfWork GetSummaryDataSession(bool queryDatabase = false);
 

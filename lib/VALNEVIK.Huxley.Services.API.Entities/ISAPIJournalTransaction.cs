@@ -6,6 +6,8 @@ namespace VALNEVIK.Huxley.Services.API.Entities
 {
     public interface ISAPIJournalTransaction : IJournalTransaction, ICloneable<ISAPIJournalTransaction>
     {
+        string ForeignCurrencyCode { get; set; }
+
         IBusinessEventBase BusinessEvent { get; set; }
 
         int? BusinessEventID { get; set; }

@@ -3,10 +3,12 @@ using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.Events
 {
-    /// <summary>
-    /// The service side of a general journal entry.
-    /// </summary>
     public interface ISAPIGeneralAccountingEvent : IGeneralAccountingEvent, ISAPIBusinessEvent, ICloneable<ISAPIGeneralAccountingEvent>
     {
+        int? ReversedGeneralAccountingEventId { get; set; }
+
+        bool IsDeposited { get; set; }
+
+        int? CategoryId { get; set; }
     }
 }

@@ -1,0 +1,27 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.Services.API.Events;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>Money received into an account (a receipt or a bank deposit).</summary>
+    public class CashReceiptEvent : BusinessEvent, ISAPICashReceiptEvent
+    {
+        [Column("Amount")]
+        public decimal AmountValue { get; set; }
+
+        [Column("EffectiveTaxAmount")]
+        public decimal EffectiveTaxAmountValue { get; set; }
+
+        [NotMapped]
+        public IMutableAmount Amount => new MutableAmount(() => AmountValue, v => AmountValue = v);
+
+        [NotMapped]
+        public IMutableAmount EffectiveTaxAmount => new MutableAmount(() => EffectiveTaxAmountValue, v => EffectiveTaxAmountValue = v);
+
+        public ISAPICashReceiptEvent Clone()
+        {
+            return CloneAs<ISAPICashReceiptEvent>();
+        }
+    }
+}
