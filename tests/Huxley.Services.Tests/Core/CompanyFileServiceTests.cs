@@ -120,3 +120,21 @@ namespace Huxley.Services.Tests.Core
         }
     }
 }
+
+namespace Huxley.Services.Tests.Core
+{
+    public class NewDataManagerTests
+    {
+        [Fact]
+        public void GetObject_LooksFromTheProductToTheRoot()
+        {
+            var au = new VALNEVIK.Huxley.Services.Core.NewDataManager(new ProductProfile(ComplianceRegion.AU, ProductCode.Huxley, false));
+            Assert.Contains("<linkedAccounts>", (string)au.GetObject("LinkedAccount"));
+            Assert.Contains("<ChartOfAccounts>", (string)au.GetObject("Account"));
+            Assert.Contains("<reservedWords>", (string)au.GetObject("DatabaseName"));
+
+            var nz = new VALNEVIK.Huxley.Services.Core.NewDataManager(new ProductProfile(ComplianceRegion.NZ, ProductCode.Huxley, false));
+            Assert.Null(nz.GetObject("Account"));
+        }
+    }
+}
