@@ -11,5 +11,13 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface ITransferMoneyEventTemplate : IBusinessEventTemplate
     {
         decimal Amount { get; set; }
+
+        int? FromAccountId { get; set; }
+
+        int? ToAccountId { get; set; }
+
+        int? CategoryId { get; set; }
+
+        string Memo { get; set; }
     }
 }

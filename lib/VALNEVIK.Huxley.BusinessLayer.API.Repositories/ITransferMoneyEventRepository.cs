@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Entities;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.Services.API.Events;
@@ -9,5 +10,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         int ItemCountReferencedByCategory(IUnitOfWork uow, int categoryId);
 
         IEnumerable<ISAPITransferMoneyEvent> GetItemsByCategoryId(IUnitOfWork uow, int categoryId);
+
+        ITransferMoneyEvent GetNewItem(ITransferMoneyEventTemplate template);
     }
 }
