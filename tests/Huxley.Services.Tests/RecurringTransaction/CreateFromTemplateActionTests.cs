@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
+using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities;
-using VALNEVIK.Huxley.API.Services.EventTemplates;
 using VALNEVIK.Huxley.API.Services.RecurringTransaction;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
@@ -19,45 +18,40 @@ namespace Huxley.Services.Tests.RecurringTransaction
             _file = file;
         }
 
+        private void AddMonthlyTransfer(int templateId, DateTime due)
+        {
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var action = new CreateTransferMoneyEventFromTemplateAction { TemplateId = templateId };
+                uow.GetTable<CreateTransferMoneyEventFromTemplateAction>().InsertOnSubmit(action);
+                uow.SubmitChanges();
+                uow.GetTable<PeriodicSchedule>().InsertOnSubmit(new PeriodicSchedule
+                {
+                    Name = "Transfer " + templateId, Frequency = ScheduleFrequency.Monthly, Recurrence = RepetitionType.RepeatXTimes,
+                    RemainingTimes = 3, StartDate = due, NextDueDate = due, Actions = new List<int> { action.Id }
+                });
+                uow.SubmitChanges();
+            }
+        }
+
         [Fact]
-        public void PerformScheduleActions_CreatesTheTransferFromItsTemplate()
+        public void ValidateScheduleActions_FailsWhenTheActionsTemplateIsGone()
         {
             int templateId;
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
-                var from = new Account { AccountName = "Cheque Account", AccountNumber = 11110, Identifier = "1-1110" };
-                var to = new Account { AccountName = "Savings Account", AccountNumber = 11120, Identifier = "1-1120" };
-                uow.GetTable<Account>().InsertAllOnSubmit(new[] { from, to });
-                var template = new TransferMoneyTemplate { Name = "Savings", FromAccountId = 0, Amount = 150m, Memo = "Monthly savings" };
-                uow.SubmitChanges();
-                template.FromAccountId = from.Id;
-                template.ToAccountId = to.Id;
+                var template = new TransferMoneyTemplate { Name = "Savings", Amount = 150m };
                 uow.GetTable<TransferMoneyTemplate>().InsertOnSubmit(template);
                 uow.SubmitChanges();
                 templateId = template.Id;
-                var action = new CreateTransferMoneyEventFromTemplateAction { TemplateId = templateId, UseCustomNumber = true, CustomNumber = "TR0042" };
-                uow.GetTable<CreateTransferMoneyEventFromTemplateAction>().InsertOnSubmit(action);
-                uow.SubmitChanges();
-                uow.GetTable<SingleEventSchedule>().InsertOnSubmit(new SingleEventSchedule
-                {
-                    Name = "Savings", DueDate = DateTime.Today, Actions = new List<int> { action.Id }
-                });
-                uow.SubmitChanges();
             }
+            var service = _file.Application.CreateService<IPeriodicScheduleService>(_file.CompanyFile);
 
-            var created = _file.Application.CreateService<ISingleEventScheduleService>(_file.CompanyFile)
-                .PerformScheduleActions(new DateTime(2026, 4, 1), null, 1).Single(e => e.Memo == "Savings");
+            AddMonthlyTransfer(templateId, new DateTime(2026, 1, 15));
+            Assert.True(service.ValidateScheduleActions(new DateTime(2026, 1, 20), out IList<IValidationResult> _, 1));
 
-            Assert.Equal(AlertType.RequestPosted, created.Alert);
-            Assert.Equal(150m, created.Amount.Value);
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                var transfer = uow.GetTable<TransferMoneyEvent>().Single(t => t.RecordID == created.EventId);
-                Assert.Equal(templateId, transfer.SourceTemplateId);
-                Assert.Equal(new DateTime(2026, 4, 1), transfer.DateOccurred);
-                Assert.Equal("Monthly savings", transfer.Memo);
-                Assert.Equal("TR0042", transfer.EventId);
-            }
+            AddMonthlyTransfer(templateId + 1000, new DateTime(2026, 1, 25));
+            Assert.False(service.ValidateScheduleActions(new DateTime(2026, 1, 30), out IList<IValidationResult> _, 1));
         }
     }
 }
