@@ -129,7 +129,6 @@ namespace VALNEVIK.Huxley.Utilities.Sequences { }
 namespace VALNEVIK.Huxley.BusinessLayer.Utilities { }
 namespace VALNEVIK.Huxley.Core.Events { }
 namespace VALNEVIK.Huxley.Core.Observers { }
-namespace VALNEVIK.Huxley.DataAccessLayer.EFEntityConfigurations { }
 namespace VALNEVIK.Huxley.EntityFramework { }
 namespace VALNEVIK.Huxley.Extensions { }
 namespace VALNEVIK.Huxley.Presentation { }
@@ -170,9 +169,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Card { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.CardRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Item { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.Job { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.JobBalance { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.JobRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Security.Authorisation { }
 namespace VALNEVIK.Huxley.BusinessLayer.Utilities.AuditHistory { }
 namespace VALNEVIK.Huxley.EntityFramework.Core { }
@@ -395,3 +391,6 @@ namespace VALNEVIK.Huxley.Computer.API { }
 namespace VALNEVIK.Huxley.Utilities.Conversion { }
 namespace VALNEVIK.Huxley.BusinessLayer.FileUtilities { }
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Data { }
+namespace VALNEVIK.Huxley.API.Services.Helpers.SystemService { }
+namespace VALNEVIK.Huxley.DataAccessLayer.Validation { }
+namespace VALNEVIK.Huxley.API.Features.PayrollAU.GlobalSettings { }

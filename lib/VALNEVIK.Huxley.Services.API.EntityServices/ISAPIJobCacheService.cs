@@ -12,7 +12,6 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
     public interface ISAPIJobCacheService : IIntJobCacheService, ISAPIBusinessObjectService<IJobCache>
     {
-        IJobCache GetItemByJobId(IDataSession ds, int jobId);
 
         void AddToCache(IDataSession ds, IJob job, int accountId, decimal amount, bool is13Period);
 
@@ -25,5 +24,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         void AddCacheToParentJob(IDataSession ds, IJob childJob, IJob parentJob);
 
         void SubtractCacheFromParentJob(IDataSession ds, IJob childJob, IJob parentJob);
+
+        ISAPIJobCache GetItemByJobId(IDataSession ds, int jobId);
     }
 }
