@@ -81,5 +81,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public bool AutoLogForSales { get; set; }
 
         public bool DeleteInvoiceQuote { get; set; }
+
+        public bool WarnTransactionNoJobAssigned { get; set; }
     }
 }

@@ -79,6 +79,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return GetItemById(uow, attachToContext, id);
         }
 
+        /// <summary>The item in a data session (a unit of work).</summary>
+        public TINT GetItemById(IDataSession ds, int id)
+        {
+            return GetItemById((IUnitOfWork)ds, id);
+        }
+
         public virtual TINT GetItemById(IUnitOfWork uow, bool attachToContext, int id)
         {
             return attachToContext ? GetItemById(uow, id) : Table(uow).AsNoTracking().FirstOrDefault(e => e.RecordID == id);
