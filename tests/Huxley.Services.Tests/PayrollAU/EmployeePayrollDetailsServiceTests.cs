@@ -3,6 +3,7 @@ using System.Linq;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
+using VALNEVIK.Huxley.Services.API.ValueObjects;
 using Xunit;
 
 namespace Huxley.Services.Tests.PayrollAU
@@ -48,6 +49,27 @@ namespace Huxley.Services.Tests.PayrollAU
                 uow.SubmitChanges();
             }
             Assert.Null(service.GetEmployeePayrollDetailsByEmployee(901).SuperannuationFundId);
+        }
+
+        [Fact]
+        public void PayrollCategoryRegisters_KeepAMonthlyActivity_AndNameTheirCategory()
+        {
+            var registers = _file.Application.CreateService<IEmployeePayrollCategoryRegistersService>(_file.CompanyFile);
+            var sapi = (ISAPIEmployeePayrollCategoryRegistersService)registers;
+            var register = registers.GetNewItem();
+            register.EmployeePayrollDetailsId = 55;
+            register.PayrollCategoryId = 321;
+            register.Year = 2027;
+            ((ISAPIDecimalRegister)register.Registers.ElementAt(2)).AddActivity(1250.50m);
+            registers.InsertItem(register);
+
+            Assert.Equal(1250.50m, sapi.GetRegistersByEmployeePayrollDetailsAndYear(55, 2027).Single().Registers.Sum(r => r.Value.Value));
+            Assert.Empty(sapi.GetRegistersByEmployeePayrollDetailsAndYear(55, 2026));
+            using (var uow = _file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                Assert.True(sapi.HasReferenceToPayrollCategory(uow, 321));
+                Assert.False(sapi.HasReferenceToPayrollCategory(uow, 322));
+            }
         }
     }
 }
