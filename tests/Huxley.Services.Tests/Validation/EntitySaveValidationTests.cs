@@ -1,6 +1,9 @@
 using System.Linq;
 using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
@@ -67,6 +70,29 @@ namespace Huxley.Services.Tests.Validation
 
             tax.TaxablePayrollCategories.Clear();
             Assert.True(service.InsertItem(tax).Id > 0);
+        }
+
+        [Fact]
+        public void SuperannuationExpense_WarningsComeBackWithTheSavedItem_AMissingAccountIsRefused()
+        {
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<Account>().InsertOnSubmit(new Account { RecordID = 61, AccountName = "Super expense", AccountType = AccountType.Expense });
+                uow.SubmitChanges();
+            }
+            var service = _file.Application.CreateService<ISuperannuationExpensePayrollCategoryService>(_file.CompanyFile);
+            var category = new SuperannuationExpensePayrollCategory();
+            category.Description = "Employer super";
+            category.ExpenseAccountId = 61;
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => service.InsertItem(category));
+            Assert.Contains(refused.Results, r => r.PropertyName == "AccountId" && r.Code == ValidationCodes.RequiredField);
+
+            category.AccountId = 61;
+            var saved = service.InsertItem(category, out var results);
+            Assert.True(saved.Id > 0);
+            var warning = Assert.Single(results);
+            Assert.Equal((Severity.Warning, ValidationCodes.SuperannuationExpenseIsLiablityAccountValidationFailure), (warning.Severity, warning.Code));
         }
     }
 }
