@@ -394,3 +394,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Data { }
 namespace VALNEVIK.Huxley.API.Services.Helpers.SystemService { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Validation { }
 namespace VALNEVIK.Huxley.API.Features.PayrollAU.GlobalSettings { }
+namespace VALNEVIK.Huxley.API.Exceptions { }
+namespace VALNEVIK.Huxley.API.Services.System { }
+namespace VALNEVIK.Huxley.Services.API.BusinessEventServices.EventLifecycle { }
+namespace VALNEVIK.Huxley.Services.API.System { }
+namespace VALNEVIK.Huxley.Services.Drafts.Mapping.Lines { }
+namespace VALNEVIK.Huxley.VersionIndependent.BusinessLayer.Filters { }
