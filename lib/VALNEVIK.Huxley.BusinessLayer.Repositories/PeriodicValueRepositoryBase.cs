@@ -21,9 +21,38 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// </summary>
         protected abstract Expression<Func<TEntity, bool>> KeyFilter(TKey key);
 
+        /// <summary>
+        /// The record of the key: one this unit of work already holds (new ones included), else the stored one.
+        /// A unit of work that writes gets a new record for a key with none (saved by Update): a period with no
+        /// activity yet starts at zero. A read-only one gets null.
+        /// </summary>
         public TSapi GetItemByKey(IUnitOfWork uow, TKey key)
         {
-            return Table(uow).FirstOrDefault(KeyFilter(key));
+            var context = (HuxleyDataContext)uow;
+            var filter = KeyFilter(key);
+            return context.Set<TEntity>().Local.AsQueryable().FirstOrDefault(filter)
+                ?? Table(uow).FirstOrDefault(filter)
+                ?? (context.ReadOnly ? null : NewItemForKey(key));
+        }
+
+        /// <summary>
+        /// A new record carrying the key's values (properties of the same name; an enum month becomes its number).
+        /// </summary>
+        protected virtual TEntity NewItemForKey(TKey key)
+        {
+            var item = new TEntity();
+            foreach (var keyProperty in typeof(TKey).GetProperties())
+            {
+                var property = typeof(TEntity).GetProperty(keyProperty.Name);
+                if (property == null || !property.CanWrite)
+                {
+                    continue;
+                }
+                var value = keyProperty.GetValue(key);
+                var targetType = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                property.SetValue(item, value == null || targetType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, targetType));
+            }
+            return item;
         }
 
         public void Update(IDataSession ds, TSapi item)

@@ -289,12 +289,6 @@ namespace Huxley.Services.Tests.Journal
         {
             var bank = NewAccount(AccountType.Asset);
             var loan = NewAccount(AccountType.Liability);
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<AccountRegister>().InsertOnSubmit(new AccountRegister { AccountId = bank, Year = 2026, Month = 9 });
-                uow.GetTable<AccountRegister>().InsertOnSubmit(new AccountRegister { AccountId = loan, Year = 2026, Month = 9 });
-                uow.SubmitChanges();
-            }
             var transaction = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, new DateTime(2026, 9, 9));
             transaction.BusinessEventID = ((ISAPIJournalTransaction)Post(new DateTime(2026, 9, 9))).BusinessEventID;
             _service.AddLineIntoTransaction(transaction, _service.GetNewJournalLine(bank, 500m, 0m, false, null, null));
@@ -313,6 +307,35 @@ namespace Huxley.Services.Tests.Journal
             Assert.Equal(480m, read.GetTable<AccountBalance>().Single(b => b.AccountId == bank).CurrentBalance);
             Assert.Equal(480m, read.GetTable<AccountBalance>().Single(b => b.AccountId == loan).CurrentBalance);
             Assert.Equal(480m, read.GetTable<AccountRegister>().Single(r => r.AccountId == bank).Activity);
+        }
+
+        [Fact]
+        public void InsertTransaction_PostedToAccountsAddsJobLinesToTheJobByTheAccountsSide()
+        {
+            var income = NewAccount(AccountType.Income);
+            var bank = NewAccount(AccountType.Asset);
+            int jobId;
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var job = new Job { Identifier = "J" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "Fit-out" };
+                uow.GetTable<Job>().InsertOnSubmit(job);
+                uow.SubmitChanges();
+                jobId = job.Id;
+            }
+            var transaction = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, new DateTime(2026, 10, 4));
+            transaction.BusinessEventID = ((ISAPIJournalTransaction)Post(new DateTime(2026, 10, 4))).BusinessEventID;
+            _service.AddLineIntoTransaction(transaction, _service.GetNewJournalLine(bank, 300m, 0m, false, null, null));
+            _service.AddLineIntoTransaction(transaction, _service.GetNewJournalLine(income, 300m, 0m, true, jobId, null));
+
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                _service.InsertTransaction(uow, transaction, true, null);
+                uow.SubmitChanges();
+            }
+
+            using var read = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork(true);
+            Assert.Equal(300m, read.GetTable<JobBalance>().Single(b => b.JobId == jobId && b.AccountId == income).CurrentBalance);
+            Assert.Equal(300m, read.GetTable<JobRegister>().Single(r => r.JobId == jobId).Income);
         }
     }
 }
