@@ -4,6 +4,8 @@ namespace VALNEVIK.Huxley.API.Entities
 {
     public interface ICard : IAggregateRoot
     {
+        CardType Type { get; }
+
         int Id { get; }
     }
 }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.ValueObjects;
 using System;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
@@ -10,6 +11,8 @@ namespace VALNEVIK.Huxley.API.Entities
     /// </summary>
     public interface ICashReceiptEventTemplate : IBusinessEventTemplate
     {
+        IBankPaymentDetails PaymentBankingDetails { get; set; }
+
         IMutableAmount Amount { get; }
 
         IList<ICashReceiptEventLineTemplate> Lines { get; }

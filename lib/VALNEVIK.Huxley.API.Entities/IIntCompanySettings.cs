@@ -4,6 +4,10 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         bool ExcludeARLForms { get; set; }
 
+        int? DefaultCustomerPaymentMethodRecordId { get; set; }
+
+        int? DefaultSupplierPaymentMethodRecordId { get; set; }
+
         bool IsSundayBusinessDay { get; set; }
 
         bool IsMondayBusinessDay { get; set; }

@@ -5,5 +5,13 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface ILocation : IAggregateRoot
     {
         int Id { get; }
+
+        string Identifier { get; set; }
+
+        string Name { get; set; }
+
+        bool IsPrimary { get; }
+
+        bool CanSell { get; set; }
     }
 }

@@ -5,6 +5,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class Card : EntityBase, ISAPICard
     {
+        public CardType Type { get; set; }
+
         public ISAPICard Clone()
         {
             return CloneAs<ISAPICard>();

@@ -5,6 +5,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class Location : EntityBase, ISAPILocation
     {
+        public string Identifier { get; set; }
+
+        public string Name { get; set; }
+
+        public bool IsPrimary { get; set; }
+
+        public bool CanSell { get; set; } = true;
+
         public ISAPILocation Clone()
         {
             return CloneAs<ISAPILocation>();
