@@ -9,8 +9,18 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// <summary>
     /// A description-only line of a PurchaseQuote.
     /// </summary>
-    public interface IPurchaseQuoteLine : IPurchaseQuoteLineBase
+    public interface IPurchaseQuoteLine : IPurchaseQuoteFinancialLine
     {
+        decimal? UnitCount { get; set; }
 
+        decimal? UnitAmount { get; set; }
+
+        decimal? UnitAmountForeign { get; set; }
+
+        decimal? UnitAmountInclusive { get; set; }
+
+        decimal? UnitAmountInclusiveForeign { get; set; }
+
+        decimal? PercentDiscount { get; set; }
     }
 }

@@ -23,5 +23,11 @@ namespace VALNEVIK.Huxley.API.Entities
         int? DefaultSupplierFreightTaxCodeId { get; }
 
         bool WarnTransactionNoJobAssigned { get; }
+
+        bool AutoLogForPurchases { get; set; }
+
+        bool LinkQuoteToPO { get; set; }
+
+        bool DeletePOQuote { get; set; }
     }
 }

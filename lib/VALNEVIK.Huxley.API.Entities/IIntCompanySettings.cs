@@ -17,5 +17,7 @@ namespace VALNEVIK.Huxley.API.Entities
         bool IsFridayBusinessDay { get; set; }
 
         bool IsSaturdayBusinessDay { get; set; }
+
+        int LastPurchInvoiceNumber { get; set; }
     }
 }

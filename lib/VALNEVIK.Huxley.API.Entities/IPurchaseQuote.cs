@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>
     /// A purchase quote.
     /// </summary>
-    public interface IPurchaseQuote : IVoucher<IPurchaseQuoteLineBase>
+    public interface IPurchaseQuote : IVoucher<IPurchaseQuoteLineBase>, IBusinessObject
     {
         int? CardId { get; set; }
 
@@ -20,5 +20,13 @@ namespace VALNEVIK.Huxley.API.Entities
         IMutableAmount EffectiveTaxAmount { get; }
 
         int? SourceTemplateId { get; set; }
+
+        new int Id { get; }
+
+        bool IsForeignPurchase { get; }
+
+        int? CategoryId { get; set; }
+
+        IdentifierSequenceEventType GetIdentifierSequenceEventType();
     }
 }

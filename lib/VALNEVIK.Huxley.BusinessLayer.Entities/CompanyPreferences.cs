@@ -83,5 +83,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public bool DeleteInvoiceQuote { get; set; }
 
         public bool WarnTransactionNoJobAssigned { get; set; }
+
+        public bool AutoLogForPurchases { get; set; }
+
+        public bool LinkQuoteToPO { get; set; }
+
+        public bool DeletePOQuote { get; set; }
     }
 }

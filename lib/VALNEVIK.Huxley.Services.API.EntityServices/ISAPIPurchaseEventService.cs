@@ -12,5 +12,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 
         /// <summary>The first of the given event ids that no purchase uses yet, or null.</summary>
         string GetFirstAvailableEventIdOrNull(List<string> eventIds);
+
+        void DeleteQuoteReferences(IDataSession ds, int quoteId);
     }
 }

@@ -261,7 +261,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventTemplates
                         // for each taxed line.
                         var taxCode = taxCodeService.GetItemById(taxCodeId.Value);
                         // This invoice will create the tax transaction for the entire invoice total, not yet record actual tax collected
-                        var taxTransaction = taxService.CreateTaxTransaction(taxCode, DateUtility.NowForServices(), ((IPurchaseQuoteFinancialLine)line).Amount.Value, isTaxInclusive, isTaxCollected);
+                        var taxTransaction = taxService.CreateTaxTransaction(taxCode, DateUtility.NowForServices(), ((IPurchaseQuoteFinancialLine)line).Amount.Value, isTaxInclusive, isTaxCollected, null);
                         // This tax will be calculated again when actually entering the event being created
                         // subtract the same amount from the event being created to avoid the double taxing
                         ((IPurchaseQuoteFinancialLine)line).Amount.Value -= taxTransaction.EffectiveTaxAmount.Value;
@@ -310,7 +310,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventTemplates
                 template.ShippingMethodId = null;
                 // Validation is skipped, so templates that would otherwise fail validation can
                 // still have the deleted shipping method cleared.
-                UpdateItem(dataSession, template, validatesItem: false);
+                UpdateItem(dataSession, template, validateItem: false);
             }
         }
 

@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.Services.API.OrderQuotes;
+using VALNEVIK.Huxley.API.Enums;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// A PurchaseQuote: its lines (read with it), totals worked out from them, and what has been paid on it.
+    /// </summary>
+    public class PurchaseQuote : EntityBase, ISAPIPurchaseQuote
+    {
+        private bool _linesOrdered;
+
+        public string EventId { get; set; }
+
+        public DateTime DateOccurred { get; set; }
+
+        public int? CardId { get; set; }
+
+        public int? ForeignCurrencyId { get; set; }
+
+        public decimal? CurrencyExchangeRate { get; set; }
+
+        public int? SourceTemplateId { get; set; }
+
+
+        public int? CategoryId { get; set; }
+
+
+
+        public decimal PaidToDateValue { get; set; }
+
+        public decimal? PaidToDateForeign { get; set; }
+
+        [IncludeWithParent]
+        public List<PurchaseQuoteLineBase> LineItems { get; set; } = new List<PurchaseQuoteLineBase>();
+
+        /// <summary>
+        /// The lines in their order on the PurchaseQuote.
+        /// </summary>
+        [NotMapped]
+        public IList<IPurchaseQuoteLineBase> Lines
+        {
+            get
+            {
+                if (!_linesOrdered)
+                {
+                    LineItems = LineItems.OrderBy(l => l.LineOrder).ToList();
+                    _linesOrdered = true;
+                }
+                return new InterfaceList<IPurchaseQuoteLineBase, PurchaseQuoteLineBase>(LineItems);
+            }
+        }
+
+        [NotMapped]
+        public bool IsForeignPurchase => ForeignCurrencyId.HasValue;
+
+        /// <summary>
+        /// The total of the lines, net of tax.
+        /// </summary>
+        [NotMapped]
+        public IMutableAmount Amount => new MutableAmount(() => LineItems.OfType<PurchaseQuoteFinancialLine>().Sum(l => l.LineAmount), v => throw new InvalidOperationException("The amount of a quote is the total of its lines"));
+
+        /// <summary>
+        /// The tax of the lines.
+        /// </summary>
+        [NotMapped]
+        public IMutableAmount EffectiveTaxAmount => new MutableAmount(() => LineItems.OfType<PurchaseQuoteFinancialLine>().Sum(l => l.EffectiveTax), v => throw new InvalidOperationException("The tax of a quote is the tax of its lines"));
+
+        [NotMapped]
+        public IMutableAmount PaidToDate => new MutableAmount(() => PaidToDateValue, v => PaidToDateValue = v);
+
+        /// <summary>
+        /// The tax-inclusive unit prices are not kept: they are cleared before the quote is saved.
+        /// </summary>
+        public void SetNullInclusiveUnitAmounts()
+        {
+            foreach (var line in LineItems.OfType<PurchaseQuoteItemLine>())
+            {
+                line.UnitAmountInclusive = null;
+            }
+        }
+
+        public IdentifierSequenceEventType GetIdentifierSequenceEventType()
+        {
+            return IdentifierSequenceEventType.PurchaseQuote;
+        }
+
+        public ISAPIPurchaseQuote Clone()
+        {
+            return CloneAs<ISAPIPurchaseQuote>();
+        }
+
+        public override EntityBase Duplicate()
+        {
+            var copy = (PurchaseQuote)base.Duplicate();
+            copy.LineItems = LineItems.OrderBy(l => l.LineOrder).Select(l => l.DuplicateLine()).ToList();
+            copy.PaidToDateValue = 0;
+            copy.PaidToDateForeign = null;
+            return copy;
+        }
+
+        /// <summary>
+        /// What was last done with the quote's document (printed, emailed).
+        /// </summary>
+        public DocumentAction? DocumentActionPerformed { get; set; }
+
+        public int? ShippingMethodId { get; set; }
+    }
+}
