@@ -14,5 +14,6 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         string GetFirstAvailableEventIdOrNull(List<string> eventIds);
 
         void DeleteQuoteReferences(IDataSession ds, int quoteId);
+        bool HasEventsReferenceAccountId(IDataSession ds, int accountId);
     }
 }
