@@ -21,5 +21,7 @@ namespace VALNEVIK.Huxley.API.Entities
         bool IsFridayBusinessDay { get; set; }
 
         bool IsSaturdayBusinessDay { get; set; }
+
+        int LastPurchInvoiceNumber { get; set; }
     }
 }
