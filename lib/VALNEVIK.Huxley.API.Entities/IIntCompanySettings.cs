@@ -4,6 +4,10 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         bool ExcludeARLForms { get; set; }
 
+        int? DefaultCustomerPaymentMethodRecordId { get; set; }
+
+        int? DefaultSupplierPaymentMethodRecordId { get; set; }
+
         bool IsSundayBusinessDay { get; set; }
 
         bool IsMondayBusinessDay { get; set; }
@@ -17,5 +21,7 @@ namespace VALNEVIK.Huxley.API.Entities
         bool IsFridayBusinessDay { get; set; }
 
         bool IsSaturdayBusinessDay { get; set; }
+
+        int LastPurchInvoiceNumber { get; set; }
     }
 }
