@@ -102,7 +102,6 @@ namespace VALNEVIK.Huxley.API.Entities.Subscription { }
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling { }
 namespace VALNEVIK.Huxley.API.Enums.Localization { }
 namespace VALNEVIK.Huxley.API.ServiceModel { }
-namespace VALNEVIK.Huxley.API.Services.Combine { }
 namespace VALNEVIK.Huxley.API.Services.OrderQuote { }
 namespace VALNEVIK.Huxley.API.Services.TimeBilling { }
 namespace VALNEVIK.Huxley.ApplicationServices { }
@@ -129,14 +128,12 @@ namespace VALNEVIK.Huxley.Utilities.Sequences { }
 namespace VALNEVIK.Huxley.BusinessLayer.Utilities { }
 namespace VALNEVIK.Huxley.Core.Events { }
 namespace VALNEVIK.Huxley.Core.Observers { }
-namespace VALNEVIK.Huxley.DataAccessLayer.EFEntityConfigurations { }
 namespace VALNEVIK.Huxley.EntityFramework { }
 namespace VALNEVIK.Huxley.Extensions { }
 namespace VALNEVIK.Huxley.Presentation { }
 namespace VALNEVIK.Huxley.ServiceModel.DataContracts { }
 namespace VALNEVIK.Huxley.ServiceModel.ServiceControl { }
 namespace VALNEVIK.Huxley.Services.API.Caching { }
-namespace VALNEVIK.Huxley.Services.API.Combine { }
 namespace VALNEVIK.Huxley.Services.API.EntityFinancial { }
 namespace VALNEVIK.Huxley.Services.API.EntityOrderQuote { }
 namespace VALNEVIK.Huxley.Services.API.EntityTimeBilling { }
@@ -162,7 +159,6 @@ namespace VALNEVIK.Huxley.ApplicationServices.Container { }
 namespace VALNEVIK.Huxley.BusinessEventPublisher.API { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.BusinessProvidersApi.BusinessProviders { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Framework.Data { }
-namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs.Dapper { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs.PetaPoco { }
 namespace VALNEVIK.Huxley.BusinessLayer.EntityServices.Core { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountBudget { }
@@ -170,9 +166,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Card { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.CardRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Item { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.Job { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.JobBalance { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.JobRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Security.Authorisation { }
 namespace VALNEVIK.Huxley.BusinessLayer.Utilities.AuditHistory { }
 namespace VALNEVIK.Huxley.EntityFramework.Core { }
@@ -398,3 +391,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Data { }
 namespace VALNEVIK.Huxley.API.Services.Helpers.SystemService { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Validation { }
 namespace VALNEVIK.Huxley.API.Services.SendToAccountant { }
+namespace VALNEVIK.Huxley.API.Features.PayrollAU.GlobalSettings { }
+namespace VALNEVIK.Huxley.API.Exceptions { }
+namespace VALNEVIK.Huxley.API.Services.System { }
+namespace VALNEVIK.Huxley.Services.API.BusinessEventServices.EventLifecycle { }
+namespace VALNEVIK.Huxley.Services.API.System { }
+namespace VALNEVIK.Huxley.Services.Drafts.Mapping.Lines { }
+namespace VALNEVIK.Huxley.VersionIndependent.BusinessLayer.Filters { }

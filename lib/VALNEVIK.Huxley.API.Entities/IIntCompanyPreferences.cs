@@ -21,5 +21,13 @@ namespace VALNEVIK.Huxley.API.Entities
         int? DefaultSupplierTaxStatusTaxCodeId { get; }
 
         int? DefaultSupplierFreightTaxCodeId { get; }
+
+        bool WarnTransactionNoJobAssigned { get; }
+
+        bool AutoLogForPurchases { get; set; }
+
+        bool LinkQuoteToPO { get; set; }
+
+        bool DeletePOQuote { get; set; }
     }
 }

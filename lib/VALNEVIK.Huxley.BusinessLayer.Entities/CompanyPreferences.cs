@@ -81,5 +81,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public bool AutoLogForSales { get; set; }
 
         public bool DeleteInvoiceQuote { get; set; }
+
+        public bool WarnTransactionNoJobAssigned { get; set; }
+
+        public bool AutoLogForPurchases { get; set; }
+
+        public bool LinkQuoteToPO { get; set; }
+
+        public bool DeletePOQuote { get; set; }
     }
 }
