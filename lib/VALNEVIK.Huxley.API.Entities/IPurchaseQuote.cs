@@ -28,5 +28,7 @@ namespace VALNEVIK.Huxley.API.Entities
         int? CategoryId { get; set; }
 
         IdentifierSequenceEventType GetIdentifierSequenceEventType();
+
+        new bool IsNew { get; }
     }
 }

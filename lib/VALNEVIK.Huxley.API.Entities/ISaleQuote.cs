@@ -32,5 +32,7 @@ namespace VALNEVIK.Huxley.API.Entities
         int? CategoryId { get; set; }
 
         IdentifierSequenceEventType GetIdentifierSequenceEventType(bool separateSalesIdentifiers);
+
+        new bool IsNew { get; }
     }
 }

@@ -65,7 +65,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             var quote = (SaleQuote)sourceQuote;
             var order = new SaleOrder { OriginatingQuoteId = quote.Id };
-            EntityCopy.Properties(quote, order, "EventId", "SourceTemplateId", "PaidToDateValue", "PaidToDateForeign");
+            EntityCopy.Properties(quote, order, "EventId", "SourceTemplateId", "Status", "PaidToDateValue", "PaidToDateForeign");
             foreach (var quoteLine in quote.Lines.Cast<SaleQuoteLineBase>())
             {
                 var line = EntityCopy.Line<SaleOrderLineBase>(quoteLine, "SaleQuote", "SaleOrder");
