@@ -110,7 +110,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.AuditHistory { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.BusinessProvidersApi { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Framework { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Services { }
-namespace VALNEVIK.Huxley.BusinessLayer.Aspects { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.Event { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.GeneralLedger { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs { }

@@ -1,9 +1,14 @@
+using VALNEVIK.Huxley.API.Core;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
-    public interface IAccountPair
+    /// <summary>
+    /// Two account records to combine: the secondary's history moves to the primary.
+    /// </summary>
+    public interface IAccountPair : IDomainObject
     {
-        int PrimaryAccountId { get; }
+        int PrimaryAccountId { get; set; }
 
-        int SecondaryAccountId { get; }
+        int SecondaryAccountId { get; set; }
     }
 }

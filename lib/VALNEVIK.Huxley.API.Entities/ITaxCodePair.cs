@@ -1,6 +1,14 @@
+using VALNEVIK.Huxley.API.Core;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
-    public interface ITaxCodePair
+    /// <summary>
+    /// Two taxcode records to combine: the secondary's history moves to the primary.
+    /// </summary>
+    public interface ITaxCodePair : IDomainObject
     {
+        int PrimaryTaxCodeId { get; set; }
+
+        int SecondaryTaxCodeId { get; set; }
     }
 }
