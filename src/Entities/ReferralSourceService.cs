@@ -40,7 +40,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 				retValue.Add(new ValidationResult
 				{
 					BusinessObject = itemToDelete,
-					Code = Huxley.API.ValidationCodes.ErrReferralSourceUsedOnSale,
+					Code = ValidationCodes.ErrReferralSourceUsedOnSale,
 					Severity = Huxley.API.Core.Validation.Severity.Error
 				});
 			}
@@ -53,7 +53,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 		/// </summary>
 		protected override void OnBeforeItemDelete(IDataSession ds, IReferralSource itemToDelete)
 		{
-			(CompanyFile.Application.CreateService<Huxley.API.Services.EventTemplates.ISaleQuoteTemplateService>(CompanyFile) as ISAPISaleQuoteTemplateService)
+			(CompanyFile.Application.CreateService<Huxley.API.Services.Entities.ISaleQuoteTemplateService>(CompanyFile) as ISAPISaleQuoteTemplateService)
 				.RemoveReferralSourceReferencedByEventTemplates(ds, itemToDelete.Id);
 
 			(CompanyFile.Application.CreateService<Huxley.API.Services.Entities.ISaleOrderTemplateService>(CompanyFile) as ISAPISaleOrderTemplateService)
@@ -75,13 +75,13 @@ namespace VALNEVIK.Huxley.Services.Entities
 				return true;
 			}
 
-			if ((CompanyFile.Application.CreateService<Huxley.API.Services.Entities.ISaleOrderService>(CompanyFile) as ISAPISaleOrderService)
+			if ((CompanyFile.Application.CreateService<Huxley.API.Services.Accounting.ISaleOrderService>(CompanyFile) as ISAPISaleOrderService)
 				.HasOrdersReferenceReferralSourceId(ds, referralSourceId))
 			{
 				return true;
 			}
 
-			if ((CompanyFile.Application.CreateService<Huxley.API.Services.Entities.ISaleQuoteService>(CompanyFile) as ISAPISaleQuoteService)
+			if ((CompanyFile.Application.CreateService<Huxley.API.Services.Accounting.ISaleQuoteService>(CompanyFile) as ISAPISaleQuoteService)
 				.HasQuotesReferenceReferralSourceId(ds, referralSourceId))
 			{
 				return true;
