@@ -110,7 +110,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.AuditHistory { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.BusinessProvidersApi { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Framework { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Services { }
-namespace VALNEVIK.Huxley.BusinessLayer.Aspects { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.Event { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.GeneralLedger { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs { }
@@ -391,3 +390,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Data { }
 namespace VALNEVIK.Huxley.API.Services.Helpers.SystemService { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Validation { }
 namespace VALNEVIK.Huxley.API.Features.PayrollAU.GlobalSettings { }
+namespace VALNEVIK.Huxley.API.Exceptions { }
+namespace VALNEVIK.Huxley.API.Services.System { }
+namespace VALNEVIK.Huxley.Services.API.BusinessEventServices.EventLifecycle { }
+namespace VALNEVIK.Huxley.Services.API.System { }
+namespace VALNEVIK.Huxley.Services.Drafts.Mapping.Lines { }
+namespace VALNEVIK.Huxley.VersionIndependent.BusinessLayer.Filters { }
