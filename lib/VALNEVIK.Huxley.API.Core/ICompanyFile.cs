@@ -29,6 +29,11 @@ namespace VALNEVIK.Huxley.API.Core
         ICompanyFileLicence Licence { get; }
 
         /// <summary>
+        /// Logs the system user in; false when no session was given.
+        /// </summary>
+        bool LoginSystemUser(string userName);
+
+        /// <summary>
         /// The file's company details, null when none are stored.
         /// </summary>
         ICompany Company { get; }

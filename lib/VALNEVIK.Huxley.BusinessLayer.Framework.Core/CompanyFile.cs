@@ -106,6 +106,21 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             Application.CreateService<IAccountingPropertiesService>(this).UpdateAccountingProperties(conversionMonth, lastFinancialMonth, currentFinancialYear);
         }
 
+        /// <summary>
+        /// Logs the system user in (through the login service) and keeps its session; false when no session was
+        /// given. A refused login throws.
+        /// </summary>
+        public bool LoginSystemUser(string userName)
+        {
+            var session = Application.CreateService<VALNEVIK.Huxley.API.Services.Core.ILoginService>(this).SystemLogin(userName);
+            if (session == null)
+            {
+                return false;
+            }
+            SetLoginSession(session);
+            return true;
+        }
+
         public void SetLoginSession(ILoginSession session)
         {
             LoginSession = session;
