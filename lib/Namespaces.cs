@@ -397,3 +397,7 @@ namespace VALNEVIK.Huxley.Services.API.BusinessEventServices.EventLifecycle { }
 namespace VALNEVIK.Huxley.Services.API.System { }
 namespace VALNEVIK.Huxley.Services.Drafts.Mapping.Lines { }
 namespace VALNEVIK.Huxley.VersionIndependent.BusinessLayer.Filters { }
+namespace VALNEVIK.Huxley.Collaboration.Interfaces.DataContracts { }
+namespace VALNEVIK.CoreServices.SDK.Model { }
+namespace AR.Common.Configuration { }
+namespace VALNEVIK.Huxley.Utilities.General { }

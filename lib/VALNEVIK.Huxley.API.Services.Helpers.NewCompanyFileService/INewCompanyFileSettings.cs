@@ -33,5 +33,29 @@ namespace VALNEVIK.Huxley.API.Services.Helpers.NewCompanyFileService
         string CompanyName { get; }
 
         IEnumerable<IPartnerUser> PartnerUsers { get; }
+
+        string CreatedFilePath { get; set; }
+
+        Guid? OnlineCompanyFileId { get; set; }
+
+        int SchemaVersion { get; set; }
+
+        string CloudFileDisplayName { get; set; }
+
+        string Address { get; set; }
+
+        string PhoneNumber { get; set; }
+
+        string FaxNumber { get; set; }
+
+        string Email { get; set; }
+
+        int AccountingPeriod { get; set; }
+
+        string ABN { get; set; }
+
+        string CompanyNumber { get; set; }
+
+        string SalesTaxNumber { get; set; }
     }
 }

@@ -38,5 +38,29 @@ namespace VALNEVIK.Huxley.API.Services.Helpers.NewCompanyFileService
         public string CompanyName { get; set; }
 
         public IEnumerable<IPartnerUser> PartnerUsers { get; set; }
+
+        public string CreatedFilePath { get; set; }
+
+        public Guid? OnlineCompanyFileId { get; set; }
+
+        public int SchemaVersion { get; set; }
+
+        public string CloudFileDisplayName { get; set; }
+
+        public string Address { get; set; }
+
+        public string PhoneNumber { get; set; }
+
+        public string FaxNumber { get; set; }
+
+        public string Email { get; set; }
+
+        public int AccountingPeriod { get; set; }
+
+        public string ABN { get; set; }
+
+        public string CompanyNumber { get; set; }
+
+        public string SalesTaxNumber { get; set; }
     }
 }

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.Utilities.FileSystem
+{
+    /// <summary>
+    /// The file system the services work on.
+    /// </summary>
+    public interface IFileSystem
+    {
+    }
+}
