@@ -47,5 +47,30 @@ namespace Huxley.Services.Tests
 
             Assert.Equal(1, service.GetDueRecurringTransactionsCount(Today, 1, null));
         }
+    
+        [Fact]
+        public void Reschedule_KeepsAMonthEndScheduleAtMonthEndAndCountsDownItsRepeats()
+        {
+            int id;
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var action = new PromptUserToCreateSaleOrderFromTemplateAction();
+                uow.GetTable<PromptUserToCreateSaleOrderFromTemplateAction>().InsertOnSubmit(action);
+                uow.SubmitChanges();
+                var schedule = Schedule("Rent", new DateTime(2026, 2, 28), RepetitionType.RepeatXTimes, remaining: 3);
+                schedule.StartDate = new DateTime(2026, 1, 31);
+                schedule.Actions.Add(action.Id);
+                uow.GetTable<PeriodicSchedule>().InsertOnSubmit(schedule);
+                uow.SubmitChanges();
+                id = schedule.Id;
+            }
+            var service = _file.Application.CreateService<IPeriodicScheduleService>(_file.CompanyFile);
+
+            service.Reschedule(service.GetItemById(id));
+
+            var read = service.GetItemById(id);
+            Assert.Equal(new DateTime(2026, 3, 31), read.NextDueDate);
+            Assert.Equal(2, read.RemainingTimes);
+        }
     }
 }
