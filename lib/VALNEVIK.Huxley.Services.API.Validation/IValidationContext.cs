@@ -29,6 +29,16 @@ namespace VALNEVIK.Huxley.Services.API.Validation
         /// </summary>
         IEnumerable<IDefaultAccountSetting> DefaultAccounts { get; }
 
+        /// <summary>
+        /// The preferences of the user logged in to the company file (null when nobody is).
+        /// </summary>
+        IUserPreferences UserPreferences { get; }
+
+        /// <summary>
+        /// The summary of the accounts tree (type, header...), read once for the run.
+        /// </summary>
+        IEnumerable<VALNEVIK.Huxley.Services.API.Entities.IAccountTreeNodeSummary> AccountTreeSummary { get; }
+
         TEntity GetObjectById<TService, TEntity>(IDataSession dataSession, int id)
             where TService : IIntBusinessObjectService<TEntity>
             where TEntity : class, IAggregateRoot;

@@ -4,7 +4,9 @@ using System.Linq;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.Validation;
@@ -40,6 +42,39 @@ namespace VALNEVIK.Huxley.ValidationFramework
         public ICompanyPreferences Preferences => _preferences ?? (_preferences = GetService<ICompanyPreferencesService>().GetPreferences());
 
         public IAccountingProperties AccountingProperties => _accountingProperties ?? (_accountingProperties = CompanyFile.AccountingProperties);
+
+        private IUserPreferences _userPreferences;
+        private List<IAccountTreeNodeSummary> _accountTreeSummary;
+
+        public IUserPreferences UserPreferences
+        {
+            get
+            {
+                var user = (CompanyFile as ISAPICompanyFile)?.CurrentUser;
+                if (_userPreferences == null && user != null)
+                {
+                    _userPreferences = GetService<IUserPreferencesService>().GetPreferences(user.Id);
+                }
+                return _userPreferences;
+            }
+        }
+
+        public IEnumerable<IAccountTreeNodeSummary> AccountTreeSummary
+        {
+            get
+            {
+                if (_accountTreeSummary == null)
+                {
+                    var companyFile = (ISAPICompanyFile)CompanyFile;
+                    using (var uow = companyFile.GetNewUnitOfWork(true))
+                    {
+                        var accounts = (IAccountRepository)companyFile.RepositoryFactory.GetRepository<ISAPIAccount>();
+                        _accountTreeSummary = accounts.GetAccountTreeSummary(uow).ToList();
+                    }
+                }
+                return _accountTreeSummary;
+            }
+        }
 
         public IEnumerable<IDefaultAccountSetting> DefaultAccounts =>
             _defaultAccounts ?? (_defaultAccounts = new List<IDefaultAccountSetting>(GetService<IDefaultAccountSettingsService>().GetDefaultAccounts()));
