@@ -110,7 +110,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.AuditHistory { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.BusinessProvidersApi { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Framework { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Services { }
-namespace VALNEVIK.Huxley.BusinessLayer.Aspects { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.Event { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.GeneralLedger { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs { }
@@ -390,6 +389,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.FileUtilities { }
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Data { }
 namespace VALNEVIK.Huxley.API.Services.Helpers.SystemService { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Validation { }
+namespace VALNEVIK.Huxley.API.Services.SendToAccountant { }
 namespace VALNEVIK.Huxley.API.Features.PayrollAU.GlobalSettings { }
 namespace VALNEVIK.Huxley.API.Exceptions { }
 namespace VALNEVIK.Huxley.API.Services.System { }
