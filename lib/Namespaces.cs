@@ -389,6 +389,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.FileUtilities { }
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Data { }
 namespace VALNEVIK.Huxley.API.Services.Helpers.SystemService { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Validation { }
+namespace VALNEVIK.Huxley.API.Services.SendToAccountant { }
 namespace VALNEVIK.Huxley.API.Features.PayrollAU.GlobalSettings { }
 namespace VALNEVIK.Huxley.API.Exceptions { }
 namespace VALNEVIK.Huxley.API.Services.System { }
