@@ -337,5 +337,32 @@ namespace Huxley.Services.Tests.Journal
             Assert.Equal(300m, read.GetTable<JobBalance>().Single(b => b.JobId == jobId && b.AccountId == income).CurrentBalance);
             Assert.Equal(300m, read.GetTable<JobRegister>().Single(r => r.JobId == jobId).Income);
         }
+
+        [Fact]
+        public void Reconciliation_UndoingADateClearsItsLinesAndTakesTheAccountBackToTheDateBefore()
+        {
+            var bank = NewAccount();
+            var first = Post(new DateTime(2026, 9, 20), (bank, 10m, false), (NewAccount(), 10m, true));
+            var second = Post(new DateTime(2026, 9, 25), (bank, 15m, false), (NewAccount(), 15m, true));
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<JournalLine>().Single(l => l.RecordID == first.JournalLines[0].Id).ReconciledDate = new DateTime(2026, 9, 30);
+                uow.GetTable<JournalLine>().Single(l => l.RecordID == second.JournalLines[0].Id).ReconciledDate = new DateTime(2026, 10, 31);
+                uow.SubmitChanges();
+            }
+
+            _service.ReconcileEmptyAccount(bank, new DateTime(2026, 10, 31));
+            Assert.Equal(new DateTime(2026, 10, 31), LastReconcileDate(bank));
+            _service.UndoReconciliation(bank, new DateTime(2026, 10, 31));
+
+            Assert.Equal(new DateTime(2026, 9, 30), LastReconcileDate(bank));
+            Assert.Equal(new[] { 25 }, _service.FindUnreconciledTransactions(bank, null).Select(t => t.DateOccurred.Value.Day));
+        }
+
+        private DateTime? LastReconcileDate(int accountId)
+        {
+            using var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork(true);
+            return uow.GetTable<Account>().Single(a => a.RecordID == accountId).LastReconcileDate;
+        }
     }
 }
