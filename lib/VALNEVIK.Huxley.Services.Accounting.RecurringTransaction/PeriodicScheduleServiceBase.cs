@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.BusinessLayer.Queries.RecurringTransaction;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,11 +16,13 @@ namespace VALNEVIK.Huxley.Services.Accounting.RecurringTransaction
     {
         /// <summary>
         /// The periodic schedules due on or before the date (one-time schedules left out), limited to the
-        /// given action types when there are any.
+        /// given action types when there are any; schedules that only prompt the user are left to their prompts.
         /// </summary>
         protected IEnumerable<IPeriodicSchedule> GetDueSchedules(IDataSession ds, DateTime dueDate, IList<int> actionTypes)
         {
-            return ((IPeriodicScheduleRepository)Repository).GetItems((IUnitOfWork)ds, PrepareDueSchedulesQuery(dueDate, actionTypes));
+            var query = PrepareDueSchedulesQuery(dueDate, actionTypes);
+            query.Add(new ScheduleRecordsTransactionsCriterion());
+            return ((IPeriodicScheduleRepository)Repository).GetItems((IUnitOfWork)ds, query);
         }
     }
 }

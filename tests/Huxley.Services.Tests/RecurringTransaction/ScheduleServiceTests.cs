@@ -72,5 +72,25 @@ namespace Huxley.Services.Tests
             Assert.Equal(new DateTime(2026, 3, 31), read.NextDueDate);
             Assert.Equal(2, read.RemainingTimes);
         }
+    
+        [Fact]
+        public void GetDueRecurringTransactionsCount_LeavesOutSchedulesThatOnlyPrompt()
+        {
+            var before = _file.Application.CreateService<IPeriodicScheduleService>(_file.CompanyFile).GetDueRecurringTransactionsCount(Today, 1, null);
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var action = new PromptUserToCreateSaleQuoteFromTemplateAction();
+                uow.GetTable<PromptUserToCreateSaleQuoteFromTemplateAction>().InsertOnSubmit(action);
+                uow.SubmitChanges();
+                var schedule = Schedule("prompt", Today.AddDays(-1), RepetitionType.RepeatXTimes, remaining: 2);
+                schedule.Actions.Add(action.Id);
+                uow.GetTable<PeriodicSchedule>().InsertOnSubmit(schedule);
+                uow.SubmitChanges();
+            }
+
+            var service = _file.Application.CreateService<IPeriodicScheduleService>(_file.CompanyFile);
+
+            Assert.Equal(before, service.GetDueRecurringTransactionsCount(Today, 1, null));
+        }
     }
 }
