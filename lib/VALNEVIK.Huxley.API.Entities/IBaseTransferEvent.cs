@@ -10,5 +10,14 @@ namespace VALNEVIK.Huxley.API.Entities
         IMutableAmount Amount { get; }
 
         IMutableAmount EffectiveTaxAmount { get; }
+
+        /// <summary>The account the event posts its total to (the bank or the receivable/payable account).</summary>
+        int? AccountId { get; set; }
+
+        decimal? AmountForeign { get; set; }
+
+        int? ForeignCurrencyId { get; set; }
+
+        string ForeignCurrencyCode { get; set; }
     }
 }

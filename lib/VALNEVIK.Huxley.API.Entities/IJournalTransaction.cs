@@ -17,6 +17,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         SourceJournalType SourceJournalType { get; set; }
 
+        /// <summary>The same as SourceJournalType.</summary>
+        SourceJournalType JournalType { get; }
+
         IList<IJournalLine> JournalLines { get; }
 
         int? BusinessEventId { get; }

@@ -13,6 +13,20 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [Column("EffectiveTaxAmount")]
         public decimal EffectiveTaxAmountValue { get; set; }
 
+        [Column("AllocatedAmount")]
+        public decimal AllocatedAmountValue { get; set; }
+
+        public int? AccountId { get; set; }
+
+        public decimal? AmountForeign { get; set; }
+
+        public int? ForeignCurrencyId { get; set; }
+
+        public string ForeignCurrencyCode { get; set; }
+
+        [NotMapped]
+        public IMutableAmount AllocatedAmount => new MutableAmount(() => AllocatedAmountValue, v => AllocatedAmountValue = v);
+
         [NotMapped]
         public IMutableAmount Amount => new MutableAmount(() => AmountValue, v => AmountValue = v);
 

@@ -19,7 +19,7 @@ namespace VALNEVIK.Huxley.Services.API.Entities
         /// </summary>
         int? CardId { get; set; }
 
-        SourceJournalType JournalType { get; set; }
+        new SourceJournalType JournalType { get; set; }
 
         DateTime? DatePosted { get; set; }
 

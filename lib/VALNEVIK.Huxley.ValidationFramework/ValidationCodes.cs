@@ -1219,6 +1219,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
         UseTimesheetsAndActionWarning,
         UseTimesheetsWarning,
         UserNameCantBeChanged,
-        UserNameExists
+        UserNameExists,
+        /// <summary>A text is longer than its field allows (the validation code of ExceptionCodes.ValueOverMaxLength).</summary>
+        ValueOverMaxLength
     }
 }

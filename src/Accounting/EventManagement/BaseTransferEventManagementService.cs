@@ -25,7 +25,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
     /// </summary>
     /// <typeparam name="TIEvent">The type of event that this service manages</typeparam>
     /// <typeparam name="TINTEvent">The type of internal event that this service manages</typeparam>
-    public abstract class BaseTransferEventManagementService<TIEvent, TINTEvent> :
+    public abstract partial class BaseTransferEventManagementService<TIEvent, TINTEvent> :
         EventManagementServiceBase<TIEvent, TINTEvent>,
         ISAPIBaseTransferEventManagementService<TIEvent>
         where TIEvent : class, IBaseTransferEvent
@@ -360,9 +360,9 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             // A max-length failure is dropped only when the dirty fields are all non-financial, so
             // text-only edits on existing records are still saved; only the first such result is
             // removed.
-            if (validationResultDelta.Any(c => c.Code == ExceptionCodes.ValueOverMaxLength) && (itemToUpdate.AreThesePropertiesDirty(nonFinancialFields) && !itemToUpdate.AreThesePropertiesDirty(financialFields)))
+            if (validationResultDelta.Any(c => c.Code == VALNEVIK.Huxley.ValidationFramework.ValidationCodes.ValueOverMaxLength) && (itemToUpdate.AreThesePropertiesDirty(nonFinancialFields) && !itemToUpdate.AreThesePropertiesDirty(financialFields)))
             {
-                var validationResult = validationResultDelta.First(vr => vr.Code == ExceptionCodes.ValueOverMaxLength);
+                var validationResult = validationResultDelta.First(vr => vr.Code == VALNEVIK.Huxley.ValidationFramework.ValidationCodes.ValueOverMaxLength);
                 validationResultDelta.Remove(validationResult);
             }
             return validationResultDelta;

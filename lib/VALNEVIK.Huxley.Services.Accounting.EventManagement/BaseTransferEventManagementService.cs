@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.BusinessLayer.API;
+using VALNEVIK.Huxley.Services.API.Events;
+
+namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
+{
+    /// <summary>
+    /// The other half of BaseTransferEventManagementService: the journal lines of the taxes on the event's lines.
+    /// </summary>
+    public abstract partial class BaseTransferEventManagementService<TIEvent, TINTEvent>
+    {
+        /// <summary>
+        /// Adds the tax lines of every taxed finance line, on the side of the finance lines: post-event and
+        /// expensed components go to the line's own account, the others are consolidated per account and
+        /// added after them.
+        /// </summary>
+        protected virtual void AddTaxComponentJournalLines(IJournalTransaction journalTransaction, IEnumerable<IFinanceLine> financeLines,
+            bool isCredit, int? eventAccountId)
+        {
+            var taxLines = new List<IJournalLine>();
+
+            foreach (var line in financeLines.OfType<ITaxableLine>().Where(l => l.TaxTransaction != null))
+            {
+                var financeLine = (IFinanceLine)line;
+                foreach (var component in line.TaxTransaction.Component)
+                {
+                    var newLines = CreateTaxComponentJournalLines(component, isCredit, string.Empty, null, financeLine.AccountId);
+                    if (component is IPostEventComponent || component is IExpensedComponent)
+                    {
+                        foreach (var newLine in newLines)
+                        {
+                            newLine.JobId = financeLine.JobId;
+                        }
+
+                        JournalServiceInstance.ConsolidateLinesIntoTransaction(journalTransaction, newLines);
+                    }
+                    else
+                    {
+                        JournalServiceInstance.ConsolidateLinesIntoJournalLines(taxLines, newLines);
+                    }
+                }
+            }
+
+            JournalServiceInstance.AddLinesIntoTransaction(journalTransaction, taxLines);
+        }
+    }
+}
