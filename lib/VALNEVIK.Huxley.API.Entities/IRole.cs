@@ -7,5 +7,7 @@ namespace VALNEVIK.Huxley.API.Entities
         int Id { get; }
 
         string Name { get; }
+
+        bool IsSystem { get; }
     }
 }

@@ -8,5 +8,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     public interface IRoleRepository : IRepository<ISAPIRole>
     {
         IEnumerable<ISAPIRole> GetRoleIdsBySystemRoleId(IUnitOfWork uow, IEnumerable<SystemRoleId> systemRoleIds);
+
+        SystemRoleId? GetSystemRoleIdByRoleId(IUnitOfWork uow, int roleId);
+
+        int? GetRoleIdBySystemRole(IUnitOfWork uow, SystemRoleId systemRoleId);
     }
 }

@@ -8,5 +8,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Core
     public interface IUnitOfWork : IDataSession
     {
         bool CachingEnabled { get; set; }
+
+        VALNEVIK.Huxley.DataAccessLayer.Table<T> GetTable<T>() where T : class;
     }
 }

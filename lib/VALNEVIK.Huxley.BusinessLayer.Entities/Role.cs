@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -9,6 +10,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public string Name { get; set; }
 
         public SystemRoleId? SystemRoleId { get; set; }
+
+        [NotMapped]
+        public bool IsSystem => SystemRoleId.HasValue;
 
         public ISAPIRole Clone()
         {

@@ -13,6 +13,16 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// <summary>
         /// The roles that stand for the product's own (system) roles given.
         /// </summary>
+        public SystemRoleId? GetSystemRoleIdByRoleId(IUnitOfWork uow, int roleId)
+        {
+            return Table(uow).Where(r => r.RecordID == roleId).Select(r => r.SystemRoleId).FirstOrDefault();
+        }
+
+        public int? GetRoleIdBySystemRole(IUnitOfWork uow, SystemRoleId systemRoleId)
+        {
+            return Table(uow).Where(r => r.SystemRoleId == systemRoleId).Select(r => (int?)r.RecordID).FirstOrDefault();
+        }
+
         public IEnumerable<ISAPIRole> GetRoleIdsBySystemRoleId(IUnitOfWork uow, IEnumerable<SystemRoleId> systemRoleIds)
         {
             var ids = systemRoleIds.Cast<SystemRoleId?>().ToList();
