@@ -4,6 +4,7 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         bool ExcludeARLForms { get; set; }
 
+        int? AOAccountantId { get; }
         int? DefaultCustomerPaymentMethodRecordId { get; set; }
 
         int? DefaultSupplierPaymentMethodRecordId { get; set; }
