@@ -47,5 +47,50 @@ namespace Huxley.Services.Tests
 
             Assert.Equal(1, service.GetDueRecurringTransactionsCount(Today, 1, null));
         }
+    
+        [Fact]
+        public void Reschedule_KeepsAMonthEndScheduleAtMonthEndAndCountsDownItsRepeats()
+        {
+            int id;
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var action = new PromptUserToCreateSaleOrderFromTemplateAction();
+                uow.GetTable<PromptUserToCreateSaleOrderFromTemplateAction>().InsertOnSubmit(action);
+                uow.SubmitChanges();
+                var schedule = Schedule("Rent", new DateTime(2026, 2, 28), RepetitionType.RepeatXTimes, remaining: 3);
+                schedule.StartDate = new DateTime(2026, 1, 31);
+                schedule.Actions.Add(action.Id);
+                uow.GetTable<PeriodicSchedule>().InsertOnSubmit(schedule);
+                uow.SubmitChanges();
+                id = schedule.Id;
+            }
+            var service = _file.Application.CreateService<IPeriodicScheduleService>(_file.CompanyFile);
+
+            service.Reschedule(service.GetItemById(id));
+
+            var read = service.GetItemById(id);
+            Assert.Equal(new DateTime(2026, 3, 31), read.NextDueDate);
+            Assert.Equal(2, read.RemainingTimes);
+        }
+    
+        [Fact]
+        public void GetDueRecurringTransactionsCount_LeavesOutSchedulesThatOnlyPrompt()
+        {
+            var before = _file.Application.CreateService<IPeriodicScheduleService>(_file.CompanyFile).GetDueRecurringTransactionsCount(Today, 1, null);
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var action = new PromptUserToCreateSaleQuoteFromTemplateAction();
+                uow.GetTable<PromptUserToCreateSaleQuoteFromTemplateAction>().InsertOnSubmit(action);
+                uow.SubmitChanges();
+                var schedule = Schedule("prompt", Today.AddDays(-1), RepetitionType.RepeatXTimes, remaining: 2);
+                schedule.Actions.Add(action.Id);
+                uow.GetTable<PeriodicSchedule>().InsertOnSubmit(schedule);
+                uow.SubmitChanges();
+            }
+
+            var service = _file.Application.CreateService<IPeriodicScheduleService>(_file.CompanyFile);
+
+            Assert.Equal(before, service.GetDueRecurringTransactionsCount(Today, 1, null));
+        }
     }
 }
