@@ -61,6 +61,21 @@ namespace VALNEVIK.Huxley.ValidationFramework
 
         public IEnumerable<RuleParameter> Parameters => _parameters;
 
+        /// <summary>
+        /// The rule's name in a validation policy (its RuleName).
+        /// </summary>
+        public string Name => RuleName;
+
+        /// <summary>
+        /// Whether a validation policy has the rule switched on.
+        /// </summary>
+        public bool IsActive { get; set; } = true;
+
+        /// <summary>
+        /// The parameters, to change them (the list that Parameters reads).
+        /// </summary>
+        public List<RuleParameter> Params => _parameters;
+
         public IEnumerable<IValidationResult> ValidateRule(object businessObject, VALNEVIK.Huxley.API.Core.ICompanyFile companyFile, VALNEVIK.Huxley.API.Core.IDataSession dataSession)
         {
             var args = new BusinessRuleArgs(this, companyFile, dataSession, new ValidationContext(companyFile as VALNEVIK.Huxley.API.Core.IIntCompanyFile)) { BusinessObject = businessObject };

@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Validation
     /// Marks a class whose subclasses carry business rules, so that they can be found by reflection.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, Inherited = true)]
-    public sealed class HasBusinessRulesAttribute : Attribute
+    public sealed class HasBusinessRules : Attribute
     {
     }
 }
