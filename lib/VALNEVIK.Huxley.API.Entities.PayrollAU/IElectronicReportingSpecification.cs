@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// ElectronicReportingSpecification
+    /// An electronic reporting specification of the company file.
     /// </summary>
     public interface IElectronicReportingSpecification : IAggregateRoot
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.ValueObjects;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// ElectronicReportingSpecificationDataTemplate
+    /// An electronic reporting specification data template of the company file.
     /// </summary>
     public interface IElectronicReportingSpecificationDataTemplate : IAggregateRoot
     {

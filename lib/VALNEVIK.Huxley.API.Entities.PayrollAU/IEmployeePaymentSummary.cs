@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// EmployeePaymentSummary
+    /// An employee payment summary of the company file.
     /// </summary>
     public interface IEmployeePaymentSummary : IAggregateRoot
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// EmployeePaymentTemplate
+    /// An employee payment template of the company file.
     /// </summary>
     public interface IEmployeePaymentTemplate : IAggregateRoot
     {

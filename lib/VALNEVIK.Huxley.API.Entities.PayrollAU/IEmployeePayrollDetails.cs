@@ -6,7 +6,7 @@ using VALNEVIK.Huxley.API.Entities;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// EmployeePayrollDetails
+    /// An employee payroll details of the company file.
     /// </summary>
     public interface IEmployeePayrollDetails : IAggregateRoot
     {

@@ -6,7 +6,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// EmployeePayrollHistory
+    /// An employee payroll history of the company file.
     /// </summary>
     public interface IEmployeePayrollHistory : IAggregateRoot
     {

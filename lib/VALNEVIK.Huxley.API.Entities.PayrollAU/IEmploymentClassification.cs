@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// EmploymentClassification
+    /// An employment classification of the company file.
     /// </summary>
     public interface IEmploymentClassification : IAggregateRoot
     {

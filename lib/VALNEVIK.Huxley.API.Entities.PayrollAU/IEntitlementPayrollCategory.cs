@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.ValueObjects;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// EntitlementPayrollCategory
+    /// An entitlement payroll category of the company file.
     /// </summary>
     public interface IEntitlementPayrollCategory : IPayrollCategory
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.ValueObjects;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// ExpensePayrollCategory
+    /// An expense payroll category of the company file.
     /// </summary>
     public interface IExpensePayrollCategory : IPayrollCategory
     {

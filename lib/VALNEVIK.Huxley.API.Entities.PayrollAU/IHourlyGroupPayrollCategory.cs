@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// HourlyGroupPayrollCategory
+    /// A hourly group payroll category of the company file.
     /// </summary>
     public interface IHourlyGroupPayrollCategory : IPayrollCategoryBase
     {

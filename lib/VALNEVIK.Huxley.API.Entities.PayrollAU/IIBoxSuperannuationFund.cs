@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// IBoxSuperannuationFund
+    /// An i box superannuation fund of the company file.
     /// </summary>
     public interface IIBoxSuperannuationFund : IAggregateRoot
     {

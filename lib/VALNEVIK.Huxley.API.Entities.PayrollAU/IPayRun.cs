@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// PayRun
+    /// A pay run of the company file.
     /// </summary>
     public interface IPayRun : IAggregateRoot
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// PaySuperannuationEvent
+    /// A pay superannuation event of the company file.
     /// </summary>
     public interface IPaySuperannuationEvent : IAggregateRoot
     {

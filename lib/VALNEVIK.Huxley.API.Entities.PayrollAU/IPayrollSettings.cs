@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// PayrollSettings
+    /// A payroll settings of the company file.
     /// </summary>
     public interface IPayrollSettings : IAggregateRoot
     {

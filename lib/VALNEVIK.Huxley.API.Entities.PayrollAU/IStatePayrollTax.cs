@@ -6,7 +6,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// StatePayrollTax
+    /// A state payroll tax of the company file.
     /// </summary>
     public interface IStatePayrollTax : IAggregateRoot
     {

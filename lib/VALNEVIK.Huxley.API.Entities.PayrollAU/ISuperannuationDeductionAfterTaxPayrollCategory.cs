@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// SuperannuationDeductionAfterTaxPayrollCategory
+    /// A superannuation deduction after tax payroll category of the company file.
     /// </summary>
     public interface ISuperannuationDeductionAfterTaxPayrollCategory : ISuperannuationDeductionPayrollCategory
     {

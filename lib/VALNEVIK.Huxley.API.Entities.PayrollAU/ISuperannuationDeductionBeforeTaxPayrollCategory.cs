@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// SuperannuationDeductionBeforeTaxPayrollCategory
+    /// A superannuation deduction before tax payroll category of the company file.
     /// </summary>
     public interface ISuperannuationDeductionBeforeTaxPayrollCategory : ISuperannuationDeductionPayrollCategory
     {

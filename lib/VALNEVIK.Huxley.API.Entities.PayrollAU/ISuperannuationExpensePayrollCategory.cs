@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// SuperannuationExpensePayrollCategory
+    /// A superannuation expense payroll category of the company file.
     /// </summary>
     public interface ISuperannuationExpensePayrollCategory : ISuperannuationPayrollCategory
     {

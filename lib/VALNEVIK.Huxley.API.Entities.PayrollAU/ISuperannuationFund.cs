@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// SuperannuationFund
+    /// A superannuation fund of the company file.
     /// </summary>
     public interface ISuperannuationFund : IAggregateRoot
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// TaxPayrollCategory
+    /// A tax payroll category of the company file.
     /// </summary>
     public interface ITaxPayrollCategory : IPayrollCategory
     {

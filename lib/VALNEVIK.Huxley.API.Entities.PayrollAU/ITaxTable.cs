@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// TaxTable
+    /// A tax table of the company file.
     /// </summary>
     public interface ITaxTable : IAggregateRoot
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// TaxTableData
+    /// A tax table data of the company file.
     /// </summary>
     public interface ITaxTableData : IAggregateRoot
     {

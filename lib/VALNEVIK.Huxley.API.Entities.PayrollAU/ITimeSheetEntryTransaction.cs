@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// TimeSheetEntryTransaction
+    /// A time sheet entry transaction of the company file.
     /// </summary>
     public interface ITimeSheetEntryTransaction : IAggregateRoot
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// TimesheetEntry
+    /// A timesheet entry of the company file.
     /// </summary>
     public interface ITimesheetEntry : IAggregateRoot
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// WagesGroupPayrollCategory
+    /// A wages group payroll category of the company file.
     /// </summary>
     public interface IWagesGroupPayrollCategory : IPayrollCategoryBase
     {

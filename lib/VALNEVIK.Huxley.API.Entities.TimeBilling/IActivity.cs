@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling
 {
     /// <summary>
-    /// Activity
+    /// An activity of the company file.
     /// </summary>
     public interface IActivity : IAggregateRoot
     {

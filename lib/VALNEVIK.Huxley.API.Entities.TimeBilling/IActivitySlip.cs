@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling
 {
     /// <summary>
-    /// ActivitySlip
+    /// An activity slip of the company file.
     /// </summary>
     public interface IActivitySlip : IAggregateRoot
     {

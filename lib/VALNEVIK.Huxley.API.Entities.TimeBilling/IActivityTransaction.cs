@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling
 {
     /// <summary>
-    /// ActivityTransaction
+    /// An activity transaction of the company file.
     /// </summary>
     public interface IActivityTransaction : IAggregateRoot
     {

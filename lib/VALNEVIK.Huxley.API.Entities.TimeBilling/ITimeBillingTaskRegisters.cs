@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling
 {
     /// <summary>
-    /// TimeBillingTaskRegisters
+    /// A time billing task registers of the company file.
     /// </summary>
     public interface ITimeBillingTaskRegisters : IAggregateRoot
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.Services.API.TimeBilling;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// Activity
+    /// An activity of the company file.
     /// </summary>
     public class Activity : EntityBase, ISAPIActivity
     {

@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.Services.API.TimeBilling;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// ActivitySlip
+    /// An activity slip of the company file.
     /// </summary>
     public class ActivitySlip : EntityBase, ISAPIActivitySlip
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.Services.API.TimeBilling;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// ActivitySlipTransaction
+    /// An activity slip transaction of the company file.
     /// </summary>
     public class ActivitySlipTransaction : EntityBase, ISAPIActivitySlipTransaction
     {

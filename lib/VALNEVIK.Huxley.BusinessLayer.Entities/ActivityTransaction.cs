@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.Services.API.TimeBilling;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// ActivityTransaction
+    /// An activity transaction of the company file.
     /// </summary>
     public class ActivityTransaction : EntityBase, ISAPIActivityTransaction
     {

@@ -8,7 +8,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// DeductionPayrollCategory
+    /// A deduction payroll category of the company file.
     /// </summary>
     public class DeductionPayrollCategory : AccountPayrollCategoryBase, ISAPIDeductionPayrollCategory
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// ElectronicReportingSpecification
+    /// An electronic reporting specification of the company file.
     /// </summary>
     public class ElectronicReportingSpecification : EntityBase, ISAPIElectronicReportingSpecification
     {

@@ -9,7 +9,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// ElectronicReportingSpecificationDataTemplate
+    /// An electronic reporting specification data template of the company file.
     /// </summary>
     public class ElectronicReportingSpecificationDataTemplate : EntityBase, ISAPIElectronicReportingSpecificationDataTemplate
     {

@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// EmployeePaymentSummary
+    /// An employee payment summary of the company file.
     /// </summary>
     public class EmployeePaymentSummary : EntityBase, ISAPIEmployeePaymentSummary
     {

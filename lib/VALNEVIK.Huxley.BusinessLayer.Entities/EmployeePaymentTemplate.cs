@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// EmployeePaymentTemplate
+    /// An employee payment template of the company file.
     /// </summary>
     public class EmployeePaymentTemplate : EntityBase, ISAPIEmployeePaymentTemplate
     {

@@ -9,7 +9,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// EmployeePayrollDetails
+    /// An employee payroll details of the company file.
     /// </summary>
     public class EmployeePayrollDetails : EntityBase, ISAPIEmployeePayrollDetails
     {

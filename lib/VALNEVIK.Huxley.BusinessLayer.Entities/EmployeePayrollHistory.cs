@@ -11,7 +11,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// EmployeePayrollHistory
+    /// An employee payroll history of the company file.
     /// </summary>
     public class EmployeePayrollHistory : EntityBase, ISAPIEmployeePayrollHistory
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// EmploymentClassification
+    /// An employment classification of the company file.
     /// </summary>
     public class EmploymentClassification : EntityBase, ISAPIEmploymentClassification
     {

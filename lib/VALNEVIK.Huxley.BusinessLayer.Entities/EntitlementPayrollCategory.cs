@@ -9,7 +9,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// EntitlementPayrollCategory
+    /// An entitlement payroll category of the company file.
     /// </summary>
     public class EntitlementPayrollCategory : AccountPayrollCategoryBase, ISAPIEntitlementPayrollCategory
     {

@@ -9,7 +9,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// ExpensePayrollCategory
+    /// An expense payroll category of the company file.
     /// </summary>
     public class ExpensePayrollCategory : AccountPayrollCategoryBase, ISAPIExpensePayrollCategory
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// IBoxSuperannuationFund
+    /// A box superannuation fund of the company file.
     /// </summary>
     public class IBoxSuperannuationFund : EntityBase, ISAPIIBoxSuperannuationFund
     {

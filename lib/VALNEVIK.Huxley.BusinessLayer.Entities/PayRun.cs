@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// PayRun
+    /// A pay run of the company file.
     /// </summary>
     public class PayRun : EntityBase, ISAPIPayRun
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// PaySuperannuationEvent
+    /// A pay superannuation event of the company file.
     /// </summary>
     public class PaySuperannuationEvent : EntityBase, ISAPIPaySuperannuationEvent
     {

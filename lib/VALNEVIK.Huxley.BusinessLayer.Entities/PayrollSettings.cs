@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// PayrollSettings
+    /// A payroll settings of the company file.
     /// </summary>
     public class PayrollSettings : EntityBase, ISAPIPayrollSettings
     {

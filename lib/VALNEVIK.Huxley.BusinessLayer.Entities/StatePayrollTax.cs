@@ -10,7 +10,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// StatePayrollTax
+    /// A state payroll tax of the company file.
     /// </summary>
     public class StatePayrollTax : EntityBase, ISAPIStatePayrollTax
     {

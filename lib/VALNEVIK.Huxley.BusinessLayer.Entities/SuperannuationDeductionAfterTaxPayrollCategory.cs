@@ -6,7 +6,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// SuperannuationDeductionAfterTaxPayrollCategory
+    /// A superannuation deduction after tax payroll category of the company file.
     /// </summary>
     public class SuperannuationDeductionAfterTaxPayrollCategory : SuperannuationPayrollCategoryBase, ISAPISuperannuationDeductionAfterTaxPayrollCategory
     {

@@ -6,7 +6,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// SuperannuationDeductionBeforeTaxPayrollCategory
+    /// A superannuation deduction before tax payroll category of the company file.
     /// </summary>
     public class SuperannuationDeductionBeforeTaxPayrollCategory : SuperannuationPayrollCategoryBase, ISAPISuperannuationDeductionBeforeTaxPayrollCategory
     {

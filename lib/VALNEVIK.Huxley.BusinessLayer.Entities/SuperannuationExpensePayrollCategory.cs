@@ -6,7 +6,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// SuperannuationExpensePayrollCategory
+    /// A superannuation expense payroll category of the company file.
     /// </summary>
     public class SuperannuationExpensePayrollCategory : SuperannuationPayrollCategoryBase, ISAPISuperannuationExpensePayrollCategory
     {

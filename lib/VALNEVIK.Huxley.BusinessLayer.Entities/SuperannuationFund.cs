@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// SuperannuationFund
+    /// A superannuation fund of the company file.
     /// </summary>
     public class SuperannuationFund : EntityBase, ISAPISuperannuationFund
     {

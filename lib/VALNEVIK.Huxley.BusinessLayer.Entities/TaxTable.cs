@@ -7,7 +7,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// TaxTable
+    /// A tax table of the company file.
     /// </summary>
     public class TaxTable : EntityBase, ISAPITaxTable
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// TaxTableData
+    /// A tax table data of the company file.
     /// </summary>
     public class TaxTableData : EntityBase, ISAPITaxTableData
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.Services.API.TimeBilling;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// TimeBillingTaskRegisters
+    /// A time billing task registers of the company file.
     /// </summary>
     public class TimeBillingTaskRegisters : EntityBase, ISAPITimeBillingTaskRegisters
     {

@@ -7,7 +7,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// TimeSheetEntryTransaction
+    /// A time sheet entry transaction of the company file.
     /// </summary>
     public class TimeSheetEntryTransaction : EntityBase, ISAPITimeSheetEntryTransaction
     {

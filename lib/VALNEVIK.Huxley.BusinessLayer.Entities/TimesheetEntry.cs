@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// TimesheetEntry
+    /// A timesheet entry of the company file.
     /// </summary>
     public class TimesheetEntry : EntityBase, ISAPITimesheetEntry
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// WagesGroupPayrollCategory
+    /// A wages group payroll category of the company file.
     /// </summary>
     public class WagesGroupPayrollCategory : PayrollCategory, ISAPIWagesGroupPayrollCategory
     {

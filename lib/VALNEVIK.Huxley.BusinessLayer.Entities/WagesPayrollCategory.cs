@@ -9,7 +9,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// WagesPayrollCategory
+    /// A wages payroll category of the company file.
     /// </summary>
     public class WagesPayrollCategory : AccountPayrollCategoryBase, ISAPIWagesPayrollCategory
     {

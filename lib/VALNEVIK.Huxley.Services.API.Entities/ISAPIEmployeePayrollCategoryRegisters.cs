@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.Entities
 {
     /// <summary>
-    /// The service side of employeePayrollCategoryRegisters
+    /// The service side of an employee payroll category registers.
     /// </summary>
     public interface ISAPIEmployeePayrollCategoryRegisters : IEmployeePayrollCategoryRegisters, ICloneable<ISAPIEmployeePayrollCategoryRegisters>
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.Enums.Payroll;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of deductionPayrollCategory
+    /// The service side of a deduction payroll category.
     /// </summary>
     public interface ISAPIDeductionPayrollCategory : IDeductionPayrollCategory, ICloneable<ISAPIDeductionPayrollCategory>
     {

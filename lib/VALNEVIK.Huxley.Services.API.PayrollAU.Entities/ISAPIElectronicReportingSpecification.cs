@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of electronicReportingSpecification
+    /// The service side of an electronic reporting specification.
     /// </summary>
     public interface ISAPIElectronicReportingSpecification : IElectronicReportingSpecification, ICloneable<ISAPIElectronicReportingSpecification>
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of electronicReportingSpecificationDataTemplate
+    /// The service side of an electronic reporting specification data template.
     /// </summary>
     public interface ISAPIElectronicReportingSpecificationDataTemplate : IElectronicReportingSpecificationDataTemplate, ICloneable<ISAPIElectronicReportingSpecificationDataTemplate>
     {

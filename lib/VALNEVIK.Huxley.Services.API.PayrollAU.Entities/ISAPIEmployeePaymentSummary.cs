@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of employeePaymentSummary
+    /// The service side of an employee payment summary.
     /// </summary>
     public interface ISAPIEmployeePaymentSummary : IEmployeePaymentSummary, ICloneable<ISAPIEmployeePaymentSummary>
     {

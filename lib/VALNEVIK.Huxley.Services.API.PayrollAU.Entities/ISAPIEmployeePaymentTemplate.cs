@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of employeePaymentTemplate
+    /// The service side of an employee payment template.
     /// </summary>
     public interface ISAPIEmployeePaymentTemplate : IEmployeePaymentTemplate, ICloneable<ISAPIEmployeePaymentTemplate>
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of employeePayrollDetails
+    /// The service side of an employee payroll details.
     /// </summary>
     public interface ISAPIEmployeePayrollDetails : IEmployeePayrollDetails, ICloneable<ISAPIEmployeePayrollDetails>
     {

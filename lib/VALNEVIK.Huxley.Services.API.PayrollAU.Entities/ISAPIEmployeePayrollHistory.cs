@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of employeePayrollHistory
+    /// The service side of an employee payroll history.
     /// </summary>
     public interface ISAPIEmployeePayrollHistory : IEmployeePayrollHistory, ICloneable<ISAPIEmployeePayrollHistory>
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.Enums.Payroll;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of entitlementPayrollCategory
+    /// The service side of an entitlement payroll category.
     /// </summary>
     public interface ISAPIEntitlementPayrollCategory : IEntitlementPayrollCategory, ICloneable<ISAPIEntitlementPayrollCategory>
     {

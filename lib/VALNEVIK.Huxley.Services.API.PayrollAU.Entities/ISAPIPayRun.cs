@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of payRun
+    /// The service side of a pay run.
     /// </summary>
     public interface ISAPIPayRun : IPayRun, ICloneable<ISAPIPayRun>
     {

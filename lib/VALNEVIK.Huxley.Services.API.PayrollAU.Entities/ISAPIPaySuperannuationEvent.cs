@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of paySuperannuationEvent
+    /// The service side of a pay superannuation event.
     /// </summary>
     public interface ISAPIPaySuperannuationEvent : IPaySuperannuationEvent, ICloneable<ISAPIPaySuperannuationEvent>
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of payrollSettings
+    /// The service side of a payroll settings.
     /// </summary>
     public interface ISAPIPayrollSettings : IPayrollSettings, ICloneable<ISAPIPayrollSettings>
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of superannuationDeductionAfterTaxPayrollCategory
+    /// The service side of a superannuation deduction after tax payroll category.
     /// </summary>
     public interface ISAPISuperannuationDeductionAfterTaxPayrollCategory : ISuperannuationDeductionAfterTaxPayrollCategory, ICloneable<ISAPISuperannuationDeductionAfterTaxPayrollCategory>, ISAPISuperannuationPayrollCategory
     {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of superannuationExpensePayrollCategory
+    /// The service side of a superannuation expense payroll category.
     /// </summary>
     public interface ISAPISuperannuationExpensePayrollCategory : ISuperannuationExpensePayrollCategory, ICloneable<ISAPISuperannuationExpensePayrollCategory>, ISAPISuperannuationPayrollCategory
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of superannuationFund
+    /// The service side of a superannuation fund.
     /// </summary>
     public interface ISAPISuperannuationFund : ISuperannuationFund, ICloneable<ISAPISuperannuationFund>
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of taxPayrollCategory
+    /// The service side of a tax payroll category.
     /// </summary>
     public interface ISAPITaxPayrollCategory : ITaxPayrollCategory, ICloneable<ISAPITaxPayrollCategory>
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of taxTableData
+    /// The service side of a tax table data.
     /// </summary>
     public interface ISAPITaxTableData : ITaxTableData, ICloneable<ISAPITaxTableData>
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of wagesGroupPayrollCategory
+    /// The service side of a wages group payroll category.
     /// </summary>
     public interface ISAPIWagesGroupPayrollCategory : IWagesGroupPayrollCategory, ICloneable<ISAPIWagesGroupPayrollCategory>
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.PayrollAU;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of wagesPayrollCategory
+    /// The service side of a wages payroll category.
     /// </summary>
     public interface ISAPIWagesPayrollCategory : IWagesPayrollCategory, ICloneable<ISAPIWagesPayrollCategory>
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.TimeBilling;
 namespace VALNEVIK.Huxley.Services.API.TimeBilling
 {
     /// <summary>
-    /// The service side of activity
+    /// The service side of an activity.
     /// </summary>
     public interface ISAPIActivity : IActivity, ICloneable<ISAPIActivity>
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.TimeBilling;
 namespace VALNEVIK.Huxley.Services.API.TimeBilling
 {
     /// <summary>
-    /// The service side of activitySlip
+    /// The service side of an activity slip.
     /// </summary>
     public interface ISAPIActivitySlip : IActivitySlip, ICloneable<ISAPIActivitySlip>
     {

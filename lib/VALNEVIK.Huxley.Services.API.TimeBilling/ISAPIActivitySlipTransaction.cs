@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.TimeBilling;
 namespace VALNEVIK.Huxley.Services.API.TimeBilling
 {
     /// <summary>
-    /// The service side of activitySlipTransaction
+    /// The service side of an activity slip transaction.
     /// </summary>
     public interface ISAPIActivitySlipTransaction : IActivitySlipTransaction, ICloneable<ISAPIActivitySlipTransaction>
     {

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Entities.TimeBilling;
 namespace VALNEVIK.Huxley.Services.API.TimeBilling
 {
     /// <summary>
-    /// The service side of activityTransaction
+    /// The service side of an activity transaction.
     /// </summary>
     public interface ISAPIActivityTransaction : IActivityTransaction, ICloneable<ISAPIActivityTransaction>
     {
