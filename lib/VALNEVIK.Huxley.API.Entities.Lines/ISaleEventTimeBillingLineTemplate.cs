@@ -1,7 +1,5 @@
-using System;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
-using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.BusinessLayer.API;
 
 namespace VALNEVIK.Huxley.API.Entities.Lines

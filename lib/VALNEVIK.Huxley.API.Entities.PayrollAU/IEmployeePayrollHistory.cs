@@ -1,7 +1,6 @@
-using VALNEVIK.Huxley.API.ValueObjects;
 using System.Collections.Generic;
-using System;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {

@@ -1,4 +1,3 @@
-using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU

@@ -1,6 +1,4 @@
 using VALNEVIK.Huxley.API.Enums.Payroll;
-using System;
-using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {

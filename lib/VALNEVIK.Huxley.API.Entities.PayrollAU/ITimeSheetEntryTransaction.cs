@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU

@@ -1,5 +1,4 @@
 using System;
-
 namespace VALNEVIK.Huxley.API.Services.PayrollAU
 {
     /// <summary>

@@ -1,5 +1,3 @@
-using VALNEVIK.Huxley.ValidationFramework;
-
 namespace VALNEVIK.Huxley.API.ValidationCodes
 {
     /// <summary>

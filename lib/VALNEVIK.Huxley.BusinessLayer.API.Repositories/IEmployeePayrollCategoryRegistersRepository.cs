@@ -1,9 +1,9 @@
-using VALNEVIK.Huxley.Services.API.Entities;
-using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
-using VALNEVIK.Huxley.BusinessLayer.Core;
-using VALNEVIK.Huxley.API.Core;
 using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 {

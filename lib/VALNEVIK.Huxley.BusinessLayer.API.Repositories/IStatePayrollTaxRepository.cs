@@ -1,7 +1,7 @@
-using VALNEVIK.Huxley.BusinessLayer.Core;
-using VALNEVIK.Huxley.API.ValueObjects;
-using VALNEVIK.Huxley.API.Core;
 using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
+using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories

@@ -1,6 +1,6 @@
-using VALNEVIK.Huxley.BusinessLayer.Core;
-using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using System;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories

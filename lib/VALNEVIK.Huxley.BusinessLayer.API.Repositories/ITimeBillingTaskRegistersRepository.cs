@@ -1,6 +1,6 @@
-using VALNEVIK.Huxley.BusinessLayer.Core;
-using VALNEVIK.Huxley.API.Core;
 using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.Services.API.TimeBilling;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories

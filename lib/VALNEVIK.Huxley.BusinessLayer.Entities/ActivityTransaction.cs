@@ -1,5 +1,3 @@
-using System;
-using VALNEVIK.Huxley.API.Entities.TimeBilling;
 using VALNEVIK.Huxley.Services.API.TimeBilling;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities

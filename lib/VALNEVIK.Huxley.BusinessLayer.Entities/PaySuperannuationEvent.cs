@@ -1,5 +1,3 @@
-using VALNEVIK.Huxley.API.Entities.PayrollAU;
-using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities

@@ -1,10 +1,8 @@
-using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
-using VALNEVIK.Huxley.API.ValueObjects;
-using VALNEVIK.Huxley.API.Enums;
-using System.ComponentModel.DataAnnotations.Schema;
 using System.Collections.Generic;
-using VALNEVIK.Huxley.API.Entities.PayrollAU;
-using System;
+using System.ComponentModel.DataAnnotations.Schema;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.API.ValueObjects;
+using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities

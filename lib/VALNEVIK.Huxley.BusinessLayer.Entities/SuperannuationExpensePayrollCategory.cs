@@ -1,6 +1,4 @@
 using VALNEVIK.Huxley.API.Enums.Payroll;
-using VALNEVIK.Huxley.API.Entities.PayrollAU;
-using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities

@@ -1,6 +1,5 @@
-using System.ComponentModel.DataAnnotations.Schema;
 using System.Collections.Generic;
-using System;
+using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 

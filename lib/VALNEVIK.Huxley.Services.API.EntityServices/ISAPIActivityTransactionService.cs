@@ -1,8 +1,6 @@
-using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.TimeBilling;
 using VALNEVIK.Huxley.API.Services.TimeBilling;
 using VALNEVIK.Huxley.Services.API.Core;
-using VALNEVIK.Huxley.Services.API.TimeBilling;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {

@@ -1,6 +1,6 @@
-using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Enums.Payroll;
 
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {

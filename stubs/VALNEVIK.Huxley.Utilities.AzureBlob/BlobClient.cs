@@ -1,10 +1,11 @@
-// Stands in for the client of the cloud blob store that publishes the tax table files. The cloud store cannot be
-// reached here: a container is a local folder, a blob one of its files, and a blob's metadata the key=value lines
-// of the file beside it named <blob>.metadata. A container that is no local folder holds no blobs.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+
+// Stands in for the client of the cloud blob store that publishes the tax table files. The cloud store cannot be
+// reached here: a container is a local folder, a blob one of its files, and a blob's metadata the key=value lines
+// of the file beside it named <blob>.metadata. A container that is no local folder holds no blobs.
 
 namespace VALNEVIK.Huxley.Utilities.AzureBlob
 {

@@ -1,7 +1,8 @@
-// Stands in for the client of the cloud blob store that publishes the tax table files.
 using System;
 using System.Collections.Generic;
 using System.IO;
+
+// Stands in for the client of the cloud blob store that publishes the tax table files.
 
 namespace VALNEVIK.Huxley.Utilities.AzureBlob
 {
