@@ -2,6 +2,10 @@ using System;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -45,6 +49,26 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(12, reversal.FromAccountId);
             Assert.Equal(11, reversal.ToAccountId);
             Assert.Null(reversal.EventId);
+        }
+    
+        [Fact]
+        public void DeleteItem_IsRefusedWhileTransactionsAreUnchangeable_ThenRemovesTheTransferAndItsJournal()
+        {
+            var saved = Service.InsertItem(NewTransfer("TR0002"));
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => Service.DeleteItem(saved.Id));
+            Assert.Contains(refused.ValidationResults, r => r.Code == ValidationCodes.EventChangeableTransactionsDelete);
+
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<CompanyPreferences>().InsertOnSubmit(new CompanyPreferences { ChangeableTransactions = true });
+                uow.SubmitChanges();
+            }
+
+            Service.DeleteItem(saved.Id);
+
+            Assert.Null(Service.GetItemById(saved.Id));
+            Assert.Empty(_file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id));
         }
     }
 }
