@@ -4,6 +4,20 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class AccountRegister : EntityBase, ISAPIAccountRegister
     {
+        public AccountRegister()
+        {
+        }
+
+        /// <summary>
+        /// A new, empty register of an account for a month.
+        /// </summary>
+        public AccountRegister(int accountId, int year, int month)
+        {
+            AccountId = accountId;
+            Year = year;
+            Month = month;
+        }
+
         public int Month { get; set; }
 
         public int Year { get; set; }

@@ -2,6 +2,8 @@ using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
 using Xunit;
 
 namespace Huxley.Services.Tests.Entities
@@ -35,6 +37,26 @@ namespace Huxley.Services.Tests.Entities
                 var saved = ((ISAPIAccountService)Service).GetAccountByIdentifier(ds, "6-1234");
                 Assert.Equal("Cleaning", saved.AccountName);
                 Assert.True(saved.IsPostable);
+            }
+        }
+
+        [Fact]
+        public void AccountRegisters_AreTotalledOverAPeriod()
+        {
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.AddRange(new AccountRegister(77, 2026, 1) { Activity = 100m, Adjustment = 5m },
+                             new AccountRegister(77, 2026, 2) { Activity = 40m },
+                             new AccountRegister(77, 2026, 7) { Activity = 1000m });
+                uow.SubmitChanges();
+            }
+
+            var service = (ISAPIAccountRegisterService)_file.Application.CreateService<IAccountRegisterService>(_file.CompanyFile);
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                Assert.Equal(140m, service.GetActivityTotalByDateRange(ds, 77, 2026, 1, 2026, 6));
+                Assert.False(service.IsAccountRegisterTotalZero(ds, 77));
+                Assert.True(service.IsAccountRegisterTotalZero(ds, 78));
             }
         }
     }
