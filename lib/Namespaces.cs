@@ -102,7 +102,6 @@ namespace VALNEVIK.Huxley.API.Entities.Subscription { }
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling { }
 namespace VALNEVIK.Huxley.API.Enums.Localization { }
 namespace VALNEVIK.Huxley.API.ServiceModel { }
-namespace VALNEVIK.Huxley.API.Services.Combine { }
 namespace VALNEVIK.Huxley.API.Services.OrderQuote { }
 namespace VALNEVIK.Huxley.API.Services.TimeBilling { }
 namespace VALNEVIK.Huxley.ApplicationServices { }
@@ -111,7 +110,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.AuditHistory { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.BusinessProvidersApi { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Framework { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Services { }
-namespace VALNEVIK.Huxley.BusinessLayer.Aspects { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.Event { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.GeneralLedger { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs { }
@@ -135,7 +133,6 @@ namespace VALNEVIK.Huxley.Presentation { }
 namespace VALNEVIK.Huxley.ServiceModel.DataContracts { }
 namespace VALNEVIK.Huxley.ServiceModel.ServiceControl { }
 namespace VALNEVIK.Huxley.Services.API.Caching { }
-namespace VALNEVIK.Huxley.Services.API.Combine { }
 namespace VALNEVIK.Huxley.Services.API.EntityFinancial { }
 namespace VALNEVIK.Huxley.Services.API.EntityOrderQuote { }
 namespace VALNEVIK.Huxley.Services.API.EntityTimeBilling { }
@@ -161,11 +158,9 @@ namespace VALNEVIK.Huxley.ApplicationServices.Container { }
 namespace VALNEVIK.Huxley.BusinessEventPublisher.API { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.BusinessProvidersApi.BusinessProviders { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Framework.Data { }
-namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs.Dapper { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs.PetaPoco { }
 namespace VALNEVIK.Huxley.BusinessLayer.EntityServices.Core { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountBudget { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Card { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.CardRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Item { }
@@ -393,4 +388,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.FileUtilities { }
 namespace VALNEVIK.Huxley.BusinessLayer.Framework.Data { }
 namespace VALNEVIK.Huxley.API.Services.Helpers.SystemService { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Validation { }
+namespace VALNEVIK.Huxley.API.Services.SendToAccountant { }
 namespace VALNEVIK.Huxley.API.Features.PayrollAU.GlobalSettings { }
+namespace VALNEVIK.Huxley.API.Exceptions { }
+namespace VALNEVIK.Huxley.API.Services.System { }
+namespace VALNEVIK.Huxley.Services.API.BusinessEventServices.EventLifecycle { }
+namespace VALNEVIK.Huxley.Services.API.System { }
+namespace VALNEVIK.Huxley.Services.Drafts.Mapping.Lines { }
+namespace VALNEVIK.Huxley.VersionIndependent.BusinessLayer.Filters { }
+namespace VALNEVIK.Huxley.Collaboration.Interfaces.DataContracts { }
+namespace VALNEVIK.CoreServices.SDK.Model { }
+namespace AR.Common.Configuration { }
+namespace VALNEVIK.Huxley.Utilities.General { }

@@ -4,6 +4,11 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         bool ExcludeARLForms { get; set; }
 
+        int? AOAccountantId { get; }
+        int? DefaultCustomerPaymentMethodRecordId { get; set; }
+
+        int? DefaultSupplierPaymentMethodRecordId { get; set; }
+
         bool IsSundayBusinessDay { get; set; }
 
         bool IsMondayBusinessDay { get; set; }
@@ -17,5 +22,7 @@ namespace VALNEVIK.Huxley.API.Entities
         bool IsFridayBusinessDay { get; set; }
 
         bool IsSaturdayBusinessDay { get; set; }
+
+        int LastPurchInvoiceNumber { get; set; }
     }
 }

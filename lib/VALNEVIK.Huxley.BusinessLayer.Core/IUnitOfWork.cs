@@ -7,5 +7,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Core
     /// </summary>
     public interface IUnitOfWork : IDataSession
     {
+        bool CachingEnabled { get; set; }
+
+        VALNEVIK.Huxley.DataAccessLayer.Table<T> GetTable<T>() where T : class;
     }
 }

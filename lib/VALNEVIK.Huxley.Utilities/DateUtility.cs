@@ -36,9 +36,23 @@ namespace VALNEVIK.Huxley.Utilities
             return NowForServices().Date;
         }
 
+        /// <summary>
+        /// The last day of the month.
+        /// </summary>
+        public static DateTime GetMonthEndDay(int year, int month)
+        {
+            return new DateTime(year, month, DateTime.DaysInMonth(year, month));
+        }
+
         public static bool IsLastDayInMonth(DateTime date)
         {
             return date.Day == DateTime.DaysInMonth(date.Year, date.Month);
+        }
+
+        /// <summary>The last moment of the date's day.</summary>
+        public static DateTime GetEndOfDay(DateTime date)
+        {
+            return date.Date.AddDays(1).AddTicks(-1);
         }
 
         public static DateTime GetFirstDayOfThisMonth(DateTime date)
