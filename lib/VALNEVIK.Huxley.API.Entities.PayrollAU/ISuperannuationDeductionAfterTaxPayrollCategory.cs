@@ -1,11 +1,9 @@
 using VALNEVIK.Huxley.API.Enums.Payroll;
-using System;
-using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// SuperannuationDeductionAfterTaxPayrollCategory
+    /// A superannuation deduction after tax payroll category of the company file.
     /// </summary>
     public interface ISuperannuationDeductionAfterTaxPayrollCategory : ISuperannuationDeductionPayrollCategory
     {

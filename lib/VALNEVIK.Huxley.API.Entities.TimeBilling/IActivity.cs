@@ -1,10 +1,9 @@
-using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling
 {
     /// <summary>
-    /// Activity
+    /// An activity of the company file.
     /// </summary>
     public interface IActivity : IAggregateRoot
     {

@@ -1,10 +1,9 @@
-using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling
 {
     /// <summary>
-    /// ActivityTransaction
+    /// An activity transaction of the company file.
     /// </summary>
     public interface IActivityTransaction : IAggregateRoot
     {

@@ -1,13 +1,13 @@
-using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using System;
-using System.ComponentModel.DataAnnotations.Schema;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// TaxTable
+    /// A tax table of the company file.
     /// </summary>
     public class TaxTable : EntityBase, ISAPITaxTable
     {
