@@ -1,10 +1,9 @@
-using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// EmploymentClassification
+    /// An employment classification of the company file.
     /// </summary>
     public interface IEmploymentClassification : IAggregateRoot
     {

@@ -1,10 +1,9 @@
-using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// IBoxSuperannuationFund
+    /// An i box superannuation fund of the company file.
     /// </summary>
     public interface IIBoxSuperannuationFund : IAggregateRoot
     {

@@ -1,10 +1,9 @@
-using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// PaySuperannuationEvent
+    /// A pay superannuation event of the company file.
     /// </summary>
     public interface IPaySuperannuationEvent : IAggregateRoot
     {

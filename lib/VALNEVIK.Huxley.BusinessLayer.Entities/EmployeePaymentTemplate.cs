@@ -1,11 +1,9 @@
-using VALNEVIK.Huxley.API.Entities.PayrollAU;
-using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// EmployeePaymentTemplate
+    /// An employee payment template of the company file.
     /// </summary>
     public class EmployeePaymentTemplate : EntityBase, ISAPIEmployeePaymentTemplate
     {

@@ -1,11 +1,9 @@
-using System;
-using VALNEVIK.Huxley.API.Entities.TimeBilling;
 using VALNEVIK.Huxley.Services.API.TimeBilling;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// TimeBillingTaskRegisters
+    /// A time billing task registers of the company file.
     /// </summary>
     public class TimeBillingTaskRegisters : EntityBase, ISAPITimeBillingTaskRegisters
     {
