@@ -65,5 +65,24 @@ namespace Huxley.Services.Tests.Core
             Assert.False(_file.CompanyFile.RefreshLicence().IsActivated);
             Assert.False(string.IsNullOrEmpty(_file.CompanyFile.Licence.LastResponseId));
         }
+    
+
+        [Fact]
+        public void ReadOnlyModes_LockTheSerialNumberAndActivation()
+        {
+            var service = Service();
+
+            service.MakeFileReadOnly();
+            Assert.True(_file.CompanyFile.Licence.ReadOnlyStatus.HasFlag(VALNEVIK.Huxley.API.Security.Licensing.ReadOnlyStatus.UserActivated));
+            Assert.Throws<HuxleyValidationException>(() => service.UpdateLicence("999"));
+            service.MakeFileReadWritable();
+            service.UpdateLicence("999");
+            service.MakeFileCheckedInOutReadOnly();
+
+            Assert.Equal(ExceptionCodes.Activation_Failed_CheckedInOut, Assert.Throws<HuxleyActivationException>(() => service.Activate("999")).Code);
+            service.MakeFileCheckedInOutReadWritable();
+            Assert.Equal(ExceptionCodes.Activation_Confirm_Not_Activated, Assert.Throws<HuxleyActivationException>(() => service.Confirm()).Code);
+            Assert.Equal("999", service.GetCompanyFileLicence().SerialNumber);
+        }
     }
 }

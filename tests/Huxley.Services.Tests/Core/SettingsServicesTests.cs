@@ -118,5 +118,22 @@ namespace Huxley.Services.Tests.Core
             Assert.Equal(12, read.DefaultCustomerAccountRecordId);
             Assert.Equal(13, read.DefaultSupplierAccountRecordId);
         }
+    
+
+        [Fact]
+        public void OperationContext_ServesAccountingPropertiesReadOnceUntilItEnds()
+        {
+            var service = Service<IAccountingPropertiesService>();
+            service.UpdateAccountingProperties(new DateTime(2023, 7, 1), 6, 2024, null);
+
+            using (new VALNEVIK.Huxley.Services.Core.OperationsCache.ServiceOperationContext("read"))
+            {
+                Assert.Equal(2024, service.GetAccountingProperties().CurrentFiscalYear);
+                service.UpdateAccountingProperties(new DateTime(2023, 7, 1), 6, 2025, null);
+                Assert.Equal(2024, service.GetAccountingProperties().CurrentFiscalYear);
+            }
+
+            Assert.Equal(2025, service.GetAccountingProperties().CurrentFiscalYear);
+        }
     }
 }
