@@ -397,3 +397,5 @@ namespace VALNEVIK.Huxley.Services.API.BusinessEventServices.EventLifecycle { }
 namespace VALNEVIK.Huxley.Services.API.System { }
 namespace VALNEVIK.Huxley.Services.Drafts.Mapping.Lines { }
 namespace VALNEVIK.Huxley.VersionIndependent.BusinessLayer.Filters { }
+namespace VALNEVIK.Huxley.BusinessLayer.Core.Validation { }
+namespace VALNEVIK.Huxley.ValidationFramework.BPay { }

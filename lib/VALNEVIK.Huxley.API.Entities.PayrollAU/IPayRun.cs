@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using VALNEVIK.Huxley.API.Core;
 
@@ -9,5 +10,11 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     public interface IPayRun : IAggregateRoot
     {
         int Id { get; }
+
+        int? EmployeeId { get; set; }
+
+        IProcessPayrollEmployeeFilter Filter { get; }
+
+        IList<IPayRunTimesheetSelection> Lines { get; }
     }
 }

@@ -9,6 +9,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// </summary>
     public class EmployeePaymentTemplate : EntityBase, ISAPIEmployeePaymentTemplate
     {
+        public int? PayRunId { get; set; }
+
+        public bool IsActive { get; set; }
+
         public ISAPIEmployeePaymentTemplate Clone()
         {
             return CloneAs<ISAPIEmployeePaymentTemplate>();

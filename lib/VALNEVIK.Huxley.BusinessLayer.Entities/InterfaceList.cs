@@ -5,52 +5,45 @@ using System.Linq;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// A list of an entity's mapped children seen through their interface: what is added must be one of the
-    /// entity's own classes.
+    /// An entity's list of child entities seen as a list of their interface.
     /// </summary>
     public class InterfaceList<TInterface, TEntity> : IList<TInterface>
-        where TEntity : TInterface
+        where TEntity : class, TInterface
     {
-        private readonly IList<TEntity> items;
+        private readonly List<TEntity> _items;
 
-        public InterfaceList(IList<TEntity> items)
+        public InterfaceList(List<TEntity> items)
         {
-            this.items = items;
+            _items = items;
         }
 
         public TInterface this[int index]
         {
-            get { return items[index]; }
-            set { items[index] = (TEntity)value; }
+            get { return _items[index]; }
+            set { _items[index] = (TEntity)value; }
         }
 
-        public int Count => items.Count;
+        public int Count => _items.Count;
 
         public bool IsReadOnly => false;
 
-        public void Add(TInterface item) => items.Add((TEntity)item);
+        public void Add(TInterface item) => _items.Add((TEntity)item);
 
-        public void Clear() => items.Clear();
+        public void Clear() => _items.Clear();
 
-        public bool Contains(TInterface item) => item is TEntity entity && items.Contains(entity);
+        public bool Contains(TInterface item) => item is TEntity entity && _items.Contains(entity);
 
-        public void CopyTo(TInterface[] array, int arrayIndex)
-        {
-            foreach (var item in items)
-            {
-                array[arrayIndex++] = item;
-            }
-        }
+        public void CopyTo(TInterface[] array, int arrayIndex) => _items.Cast<TInterface>().ToList().CopyTo(array, arrayIndex);
 
-        public IEnumerator<TInterface> GetEnumerator() => items.Cast<TInterface>().GetEnumerator();
+        public IEnumerator<TInterface> GetEnumerator() => _items.Cast<TInterface>().GetEnumerator();
 
-        public int IndexOf(TInterface item) => item is TEntity entity ? items.IndexOf(entity) : -1;
+        public int IndexOf(TInterface item) => item is TEntity entity ? _items.IndexOf(entity) : -1;
 
-        public void Insert(int index, TInterface item) => items.Insert(index, (TEntity)item);
+        public void Insert(int index, TInterface item) => _items.Insert(index, (TEntity)item);
 
-        public bool Remove(TInterface item) => item is TEntity entity && items.Remove(entity);
+        public bool Remove(TInterface item) => item is TEntity entity && _items.Remove(entity);
 
-        public void RemoveAt(int index) => items.RemoveAt(index);
+        public void RemoveAt(int index) => _items.RemoveAt(index);
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
@@ -9,6 +10,16 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// </summary>
     public class PayRun : EntityBase, ISAPIPayRun
     {
+        public int? EmployeeId { get; set; }
+
+        public ProcessPayrollEmployeeFilter ProcessPayrollEmployeeFilter { get; set; }
+
+        public List<PayRunTimesheetSelection> TimesheetSelections { get; set; } = new List<PayRunTimesheetSelection>();
+
+        IProcessPayrollEmployeeFilter IPayRun.Filter => ProcessPayrollEmployeeFilter;
+
+        IList<IPayRunTimesheetSelection> IPayRun.Lines => new InterfaceList<IPayRunTimesheetSelection, PayRunTimesheetSelection>(TimesheetSelections);
+
         public ISAPIPayRun Clone()
         {
             return CloneAs<ISAPIPayRun>();

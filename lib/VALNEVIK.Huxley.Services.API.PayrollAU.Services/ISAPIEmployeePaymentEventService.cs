@@ -1,3 +1,5 @@
+using VALNEVIK.Huxley.API.Core.Validation;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
@@ -9,6 +11,12 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     /// </summary>
     public interface ISAPIEmployeePaymentEventService : IEmployeePaymentEventService
     {
+        IEnumerable<IEmployeePaymentEvent> InsertItems(IDataSession ds, IEnumerable<IEmployeePaymentEvent> items);
+
+        IEnumerable<IEmployeePaymentEvent> InsertItems(IDataSession ds, IEnumerable<IEmployeePaymentEvent> items, out IEnumerable<IValidationResult> validationResults);
+
+        IEmployeePaymentEvent GetNewItem(IDataSession ds, IPayRun payRun, IEmployeePaymentTemplate employeePaymentTemplate);
+
         bool HasReferenceToSuperannuationPayrollCategory(IDataSession ds, int superannuationPayrollCategoryId);
 
         bool HasReferenceToDeductionPayrollCategory(IDataSession ds, int deductionPayrollCategoryId);

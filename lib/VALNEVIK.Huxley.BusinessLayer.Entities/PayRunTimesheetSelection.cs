@@ -1,0 +1,16 @@
+using System;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    public class PayRunTimesheetSelection : EntityBase, IPayRunTimesheetSelection
+    {
+        public int PayRunId { get; set; }
+
+        public int EmployeeId { get; set; }
+
+        public DateTime StartDate { get; set; }
+
+        public bool Selected { get; set; }
+    }
+}
