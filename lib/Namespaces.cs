@@ -161,7 +161,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Framework.Data { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs.PetaPoco { }
 namespace VALNEVIK.Huxley.BusinessLayer.EntityServices.Core { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountBudget { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Card { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.CardRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Item { }
@@ -399,3 +398,7 @@ namespace VALNEVIK.Huxley.Services.Drafts.Mapping.Lines { }
 namespace VALNEVIK.Huxley.VersionIndependent.BusinessLayer.Filters { }
 namespace VALNEVIK.Huxley.BusinessLayer.Core.Validation { }
 namespace VALNEVIK.Huxley.ValidationFramework.BPay { }
+namespace VALNEVIK.Huxley.Collaboration.Interfaces.DataContracts { }
+namespace VALNEVIK.CoreServices.SDK.Model { }
+namespace AR.Common.Configuration { }
+namespace VALNEVIK.Huxley.Utilities.General { }

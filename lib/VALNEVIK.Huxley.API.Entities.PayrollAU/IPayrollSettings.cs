@@ -1,10 +1,9 @@
-using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// PayrollSettings
+    /// A payroll settings of the company file.
     /// </summary>
     public interface IPayrollSettings : IAggregateRoot
     {

@@ -1,10 +1,9 @@
-using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling
 {
     /// <summary>
-    /// ActivitySlip
+    /// An activity slip of the company file.
     /// </summary>
     public interface IActivitySlip : IAggregateRoot
     {

@@ -1,11 +1,9 @@
-using VALNEVIK.Huxley.API.Entities.PayrollAU;
-using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// PaySuperannuationEvent
+    /// A pay superannuation event of the company file.
     /// </summary>
     public class PaySuperannuationEvent : EntityBase, ISAPIPaySuperannuationEvent
     {

@@ -1,11 +1,10 @@
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
-using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// PayrollSettings
+    /// A payroll settings of the company file.
     /// </summary>
     public class PayrollSettings : EntityBase, ISAPIPayrollSettings
     {

@@ -1,13 +1,12 @@
-using System.ComponentModel.DataAnnotations.Schema;
 using System.Collections.Generic;
-using System;
+using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// TimeSheetEntryTransaction
+    /// A time sheet entry transaction of the company file.
     /// </summary>
     public class TimeSheetEntryTransaction : EntityBase, ISAPITimeSheetEntryTransaction
     {
