@@ -234,5 +234,17 @@ namespace Huxley.Services.Tests
             Assert.Equal(new[] { 10m, 5m }, components.Select(c => decimal.Round(c.Amount.Value, 10)));
             Assert.All(components, c => Assert.Equal(100m, decimal.Round(c.TaxBasisAmount.Value, 10)));
         }
+
+        [Fact]
+        public void ForLineTaxExclusive_OfAnOrderLineAttachesTheTaxToTheLine()
+        {
+            var orderLine = new SaleOrderMiscellaneousLine();
+            var lines = new List<LineData> { new LineData(0, 0, 250m, 1m, null) };
+
+            var transaction = _service.CreateTaxTransactionForLineTaxExclusive(orderLine, lines, 0, Date, true, Code(99, 10), null);
+
+            Assert.Same(transaction, orderLine.TaxTransaction);
+            Assert.Equal(25m, Single(transaction).Amount.Value);
+        }
     }
 }
