@@ -160,7 +160,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.BusinessProvidersApi.BusinessProvide
 namespace VALNEVIK.Huxley.BusinessLayer.API.Framework.Data { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs.PetaPoco { }
 namespace VALNEVIK.Huxley.BusinessLayer.EntityServices.Core { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountBudget { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Card { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.CardRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Item { }

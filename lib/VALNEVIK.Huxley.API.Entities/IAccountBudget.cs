@@ -9,5 +9,9 @@ namespace VALNEVIK.Huxley.API.Entities
         int Year { get; set; }
 
         int AccountId { get; set; }
+
+        int Month { get; set; }
+
+        decimal? Amount { get; set; }
     }
 }

@@ -5,9 +5,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Core
     /// <summary>
     /// A data session whose repositories track the entities they read, insert and delete until SubmitChanges.
     /// </summary>
-    public interface IUnitOfWork : IDataSession
+    public interface IUnitOfWork : IDataSession, ICacheableContext
     {
-        bool CachingEnabled { get; set; }
 
         VALNEVIK.Huxley.DataAccessLayer.Table<T> GetTable<T>() where T : class;
     }

@@ -1,3 +1,7 @@
+using VALNEVIK.Huxley.DataAccessLayer;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Core;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using System.Linq;
 using VALNEVIK.Huxley.API.Services.Entities;
@@ -11,6 +15,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
     public class AccountBudgetRepository : PeriodicValueRepositoryBase<AccountBudget, ISAPIAccountBudget, AccountBudgetKey>, IAccountBudgetRepository
     {
+        public IEnumerable<ISAPIAccountBudget> GetProfitAndLossBudgets(IUnitOfWork uow, int yearFrom, int monthFrom, int yearTo, int monthTo)
+        {
+            var profitAndLoss = ((HuxleyDataContext)uow).Set<Account>().AsEnumerable().Where(a => a.IsProfitAndLossAccount).Select(a => a.RecordID).ToList();
+            return InPeriod(uow, yearFrom, monthFrom, yearTo, monthTo).Where(b => profitAndLoss.Contains(b.AccountId)).ToList();
+        }
+
+        public IEnumerable<ISAPIAccountBudget> GetBalanceSheetBudgets(IUnitOfWork uow, int yearFrom, int monthFrom, int yearTo, int monthTo)
+        {
+            var balanceSheet = ((HuxleyDataContext)uow).Set<Account>().AsEnumerable().Where(a => a.IsBalanceSheetAccount).Select(a => a.RecordID).ToList();
+            return InPeriod(uow, yearFrom, monthFrom, yearTo, monthTo).Where(b => balanceSheet.Contains(b.AccountId)).ToList();
+        }
         protected override Expression<Func<AccountBudget, bool>> KeyFilter(AccountBudgetKey key)
         {
             return e => e.AccountId == key.AccountId && e.Year == key.Year;
@@ -39,6 +54,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
                 Table(uow).InsertOnSubmit(row);
             }
             row.Amount = (row.Amount ?? 0m) + (budget.Amount ?? 0m);
+        }
+
+        private IEnumerable<AccountBudget> InPeriod(IUnitOfWork uow, int yearFrom, int monthFrom, int yearTo, int monthTo)
+        {
+            var from = yearFrom * 100 + monthFrom;
+            var to = yearTo * 100 + monthTo;
+            return Table(uow).AsEnumerable().Where(b => b.Year * 100 + b.Month >= from && b.Year * 100 + b.Month <= to);
         }
     }
 }

@@ -59,5 +59,27 @@ namespace Huxley.Services.Tests.Entities
                 Assert.True(service.IsAccountRegisterTotalZero(ds, 78));
             }
         }
+
+        [Fact]
+        public void AccountBudgets_OfProfitAndLossAccounts_AreReadForAPeriod()
+        {
+            var income = Service.GetNewItem();
+            income.Identifier = "4-1900";
+            income.AccountName = "Consulting";
+            income.AccountType = AccountType.Income;
+            income.Level = 2;
+            income = Service.InsertItem(income);
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.AddRange(new AccountBudget { AccountId = income.Id, Year = 2026, Month = 3, Amount = 500m },
+                             new AccountBudget { AccountId = income.Id, Year = 2026, Month = 9, Amount = 0m });
+                uow.SubmitChanges();
+            }
+
+            var service = _file.Application.CreateService<IAccountBudgetService>(_file.CompanyFile);
+
+            Assert.Single(service.GetAllProfitAndLossItemsByDateRange(2026, 1, 2026, 6));
+            Assert.True(service.HasNonZeroBudget(income.Id));
+        }
     }
 }

@@ -1,0 +1,24 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountBudget
+{
+    /// <summary>
+    /// Budgets of one account.
+    /// </summary>
+    public class AccountBudgetAccountIdCriterion : IQueryCriterion<ISAPIAccountBudget>
+    {
+        private readonly int _accountId;
+
+        public AccountBudgetAccountIdCriterion(int accountId)
+        {
+            _accountId = accountId;
+        }
+
+        public bool IsMatch(IDataSession ds, ISAPIAccountBudget item)
+        {
+            return item.AccountId == _accountId;
+        }
+    }
+}
