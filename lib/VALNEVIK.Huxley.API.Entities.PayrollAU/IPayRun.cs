@@ -1,10 +1,9 @@
-using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// PayRun
+    /// A pay run of the company file.
     /// </summary>
     public interface IPayRun : IAggregateRoot
     {

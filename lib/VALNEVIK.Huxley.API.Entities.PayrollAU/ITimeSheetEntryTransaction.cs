@@ -1,11 +1,10 @@
 using System.Collections.Generic;
-using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// TimeSheetEntryTransaction
+    /// A time sheet entry transaction of the company file.
     /// </summary>
     public interface ITimeSheetEntryTransaction : IAggregateRoot
     {

@@ -1,11 +1,9 @@
-using System;
-using VALNEVIK.Huxley.API.Entities.TimeBilling;
 using VALNEVIK.Huxley.Services.API.TimeBilling;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// ActivityTransaction
+    /// An activity transaction of the company file.
     /// </summary>
     public class ActivityTransaction : EntityBase, ISAPIActivityTransaction
     {

@@ -1,11 +1,9 @@
-using VALNEVIK.Huxley.API.Entities.PayrollAU;
-using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// PayRun
+    /// A pay run of the company file.
     /// </summary>
     public class PayRun : EntityBase, ISAPIPayRun
     {
