@@ -25,7 +25,7 @@ namespace VALNEVIK.Huxley.DataAccessLayer
         private readonly ISAPIConnection _connection;
 
         public HuxleyDataContext(ISAPIConnection connection, bool readOnly)
-            : base(new DbContextOptionsBuilder<HuxleyDataContext>().UseSqlite(connection.DbConnection).Options)
+            : base(new DbContextOptionsBuilder<HuxleyDataContext>().UseSqlite(connection.DbConnection).AddInterceptors(new RecordIdQueryInterceptor()).Options)
         {
             _connection = connection;
             ReadOnly = readOnly;
