@@ -161,7 +161,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Framework.Data { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs.PetaPoco { }
 namespace VALNEVIK.Huxley.BusinessLayer.EntityServices.Core { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountBudget { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Card { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.CardRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Item { }
@@ -397,3 +396,7 @@ namespace VALNEVIK.Huxley.Services.API.BusinessEventServices.EventLifecycle { }
 namespace VALNEVIK.Huxley.Services.API.System { }
 namespace VALNEVIK.Huxley.Services.Drafts.Mapping.Lines { }
 namespace VALNEVIK.Huxley.VersionIndependent.BusinessLayer.Filters { }
+namespace VALNEVIK.Huxley.Collaboration.Interfaces.DataContracts { }
+namespace VALNEVIK.CoreServices.SDK.Model { }
+namespace AR.Common.Configuration { }
+namespace VALNEVIK.Huxley.Utilities.General { }

@@ -1,12 +1,11 @@
-using VALNEVIK.Huxley.API.ValueObjects;
 using System.Collections.Generic;
-using System;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// EmployeePayrollHistory
+    /// An employee payroll history of the company file.
     /// </summary>
     public interface IEmployeePayrollHistory : IAggregateRoot
     {

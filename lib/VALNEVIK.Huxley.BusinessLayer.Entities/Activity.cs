@@ -1,11 +1,9 @@
-using System;
-using VALNEVIK.Huxley.API.Entities.TimeBilling;
 using VALNEVIK.Huxley.Services.API.TimeBilling;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// Activity
+    /// An activity of the company file.
     /// </summary>
     public class Activity : EntityBase, ISAPIActivity
     {
