@@ -22,10 +22,15 @@ namespace VALNEVIK.Huxley.DataAccessLayer
             .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && typeof(EntityBase).IsAssignableFrom(t))
             .ToArray();
 
+        /// <summary>
+        /// One interceptor for every context, so that EF Core builds its services once.
+        /// </summary>
+        private static readonly RecordIdQueryInterceptor RecordIds = new RecordIdQueryInterceptor();
+
         private readonly ISAPIConnection _connection;
 
         public HuxleyDataContext(ISAPIConnection connection, bool readOnly)
-            : base(new DbContextOptionsBuilder<HuxleyDataContext>().UseSqlite(connection.DbConnection).AddInterceptors(new RecordIdQueryInterceptor()).Options)
+            : base(new DbContextOptionsBuilder<HuxleyDataContext>().UseSqlite(connection.DbConnection).AddInterceptors(RecordIds).Options)
         {
             _connection = connection;
             ReadOnly = readOnly;
