@@ -160,7 +160,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.BusinessProvidersApi.BusinessProvide
 namespace VALNEVIK.Huxley.BusinessLayer.API.Framework.Data { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs.PetaPoco { }
 namespace VALNEVIK.Huxley.BusinessLayer.EntityServices.Core { }
-namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountBudget { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Card { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.CardRegister { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Item { }
@@ -396,6 +395,8 @@ namespace VALNEVIK.Huxley.Services.API.BusinessEventServices.EventLifecycle { }
 namespace VALNEVIK.Huxley.Services.API.System { }
 namespace VALNEVIK.Huxley.Services.Drafts.Mapping.Lines { }
 namespace VALNEVIK.Huxley.VersionIndependent.BusinessLayer.Filters { }
+namespace VALNEVIK.Huxley.BusinessLayer.Core.Validation { }
+namespace VALNEVIK.Huxley.ValidationFramework.BPay { }
 namespace VALNEVIK.Huxley.Collaboration.Interfaces.DataContracts { }
 namespace VALNEVIK.CoreServices.SDK.Model { }
 namespace AR.Common.Configuration { }
