@@ -5,6 +5,7 @@ using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.Services.Tax;
 using Xunit;
 
 namespace Huxley.Services.Tests
@@ -12,10 +13,12 @@ namespace Huxley.Services.Tests
     public class TaxServiceTests : IClassFixture<TestCompanyFile>
     {
         private static readonly DateTime Date = new DateTime(2026, 7, 1);
+        private readonly TestCompanyFile _file;
         private readonly ITaxService _service;
 
         public TaxServiceTests(TestCompanyFile file)
         {
+            _file = file;
             _service = file.Application.CreateService<ITaxService>(file.CompanyFile);
         }
 
@@ -44,6 +47,7 @@ namespace Huxley.Services.Tests
             Assert.Equal(10m, inclusive.Amount.Value, 10);
             Assert.Equal(100m, inclusive.TaxBasisAmount.Value, 10);
             Assert.IsType<ClaimableComponent>(exclusive);
+            Assert.IsType<TaxService>(_file.Application.CreateService<ITaxServiceLocal>(_file.CompanyFile));
         }
 
         [Fact]
