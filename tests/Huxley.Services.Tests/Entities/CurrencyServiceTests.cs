@@ -30,5 +30,23 @@ namespace Huxley.Services.Tests.Entities
             Assert.True(service.CheckCodeIsUnusedOrUnique("USD"));
             Assert.False(service.CreateCurrencyList());
         }
+
+        [Fact]
+        public void TaxCode_IsFoundByItsCode_AndIsUnusedUntilATransactionUsesIt()
+        {
+            int id;
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var code = new TaxCode { Code = "GST", Description = "Goods and services tax", Rate = 10 };
+                uow.GetTable<TaxCode>().InsertOnSubmit(code);
+                uow.SubmitChanges();
+                id = code.RecordID;
+            }
+
+            var service = _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile);
+
+            Assert.Equal(id, service.GetTaxCodeByCode(" GST ").Id);
+            Assert.False(service.IsTaxCodeUsedOnTransaction(id));
+        }
     }
 }
