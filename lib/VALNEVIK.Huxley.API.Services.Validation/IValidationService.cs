@@ -24,9 +24,9 @@ namespace VALNEVIK.Huxley.API.Services.Validation
 
         IEnumerable<IValidationResult> Validate(IDomainObject entity, ICompanyFile companyFile, IDataSession dataSession, IValidationContext context);
 
-        IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot entity, bool validateWholeAggregate, ICompanyFile companyFile, IDataSession dataSession);
+        IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot entity, bool isCreateOperation, ICompanyFile companyFile, IDataSession dataSession);
 
-        IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot entity, bool validateWholeAggregate, ICompanyFile companyFile, IDataSession dataSession, IValidationContext context);
+        IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot entity, bool isCreateOperation, ICompanyFile companyFile, IDataSession dataSession, IValidationContext context);
 
         IEnumerable<IValidationResult> ValidateAggregate(IAggregateRoot aggregateRoot, IDataSession dataSession, IValidationContext context);
 

@@ -16,6 +16,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         ISAPIJob GetJobByNumber(IUnitOfWork uow, string jobNumber);
 
+        bool JobHasChildren(IUnitOfWork uow, ISAPIJob job);
+
         IEnumerable<ISAPIJob> GetJobChildren(IUnitOfWork uow, ISAPIJob parentJob);
 
         IEnumerable<ISAPIJob> GetJobsByCard(IUnitOfWork uow, int cardId);

@@ -64,5 +64,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             cache.Job = entity;
             ((HuxleyDataContext)ds).GetTable<JobCache>().InsertOnSubmit(cache);
         }
+
+        /// <summary>
+        /// Whether any stored job has the job as its parent.
+        /// </summary>
+        public bool JobHasChildren(IUnitOfWork uow, ISAPIJob job)
+        {
+            return job.Id != 0 && Table(uow).Any(j => j.ParentJobId == job.Id);
+        }
     }
 }

@@ -9,8 +9,6 @@ namespace VALNEVIK.Huxley.ValidationFramework
     /// </summary>
     public class BusinessRule : IBusinessRule
     {
-        private readonly List<RuleParameter> _parameters = new List<RuleParameter>();
-
         public BusinessRule(BusinessRuleHandler handler, string propertyName, string messageTemplate)
             : this(handler, Severity.Error, propertyName, messageTemplate)
         {
@@ -59,7 +57,9 @@ namespace VALNEVIK.Huxley.ValidationFramework
         /// </summary>
         public string RuleName => PropertyName + "_" + Handler?.Method.Name;
 
-        public IEnumerable<RuleParameter> Parameters => _parameters;
+        public RuleParameterCollection Parameters { get; set; } = new RuleParameterCollection();
+
+        IEnumerable<RuleParameter> IBusinessRule.Parameters => Parameters;
 
         public IEnumerable<IValidationResult> ValidateRule(object businessObject, VALNEVIK.Huxley.API.Core.ICompanyFile companyFile, VALNEVIK.Huxley.API.Core.IDataSession dataSession)
         {
@@ -78,7 +78,7 @@ namespace VALNEVIK.Huxley.ValidationFramework
 
         public BusinessRule AddParameter(string name, string value)
         {
-            _parameters.Add(new RuleParameter(name, value));
+            Parameters.Add(new RuleParameter(name, value));
             return this;
         }
     }
