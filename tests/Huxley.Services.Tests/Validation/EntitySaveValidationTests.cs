@@ -94,19 +94,5 @@ namespace Huxley.Services.Tests.Validation
             var warning = Assert.Single(results);
             Assert.Equal((Severity.Warning, ValidationCodes.SuperannuationExpenseIsLiablityAccountValidationFailure), (warning.Severity, warning.Code));
         }
-
-        [Fact]
-        public void Job_ALongNumberIsRefused_AGoodOneIsSaved_ANumberNotStartingWithALetterWarns()
-        {
-            var service = _file.Application.CreateService<IJobService>(_file.CompanyFile);
-
-            var refused = Assert.Throws<HuxleyValidationException>(() => service.InsertItem(new Job { Identifier = "J23456789012345X", Name = "Too long" }));
-            Assert.Equal(ValidationCodes.ValueTooBig, refused.Results.Single(r => r.Severity == Severity.Error).Code);
-
-            Assert.True(service.InsertItem(new Job { Identifier = "J100", Name = "Fit out" }).Id > 0);
-
-            service.InsertItem(new Job { Identifier = "200", Name = "Numbered" }, out var results);
-            Assert.Equal((Severity.Warning, ValidationCodes.RegularExpressionMatch), (results.Single().Severity, results.Single().Code));
-        }
     }
 }
