@@ -1,10 +1,7 @@
-using System;
-using VALNEVIK.Huxley.API.Core;
-
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// HourlyGroupPayrollCategory
+    /// A hourly group payroll category of the company file.
     /// </summary>
     public interface IHourlyGroupPayrollCategory : IPayrollCategoryBase
     {

@@ -1,6 +1,6 @@
-using VALNEVIK.Huxley.API.Enums;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
@@ -9,7 +9,7 @@ using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// ExpensePayrollCategory
+    /// An expense payroll category of the company file.
     /// </summary>
     public class ExpensePayrollCategory : AccountPayrollCategoryBase, ISAPIExpensePayrollCategory
     {

@@ -1,12 +1,10 @@
 using VALNEVIK.Huxley.API.Enums.Payroll;
-using VALNEVIK.Huxley.API.Entities.PayrollAU;
-using System;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// SuperannuationExpensePayrollCategory
+    /// A superannuation expense payroll category of the company file.
     /// </summary>
     public class SuperannuationExpensePayrollCategory : SuperannuationPayrollCategoryBase, ISAPISuperannuationExpensePayrollCategory
     {

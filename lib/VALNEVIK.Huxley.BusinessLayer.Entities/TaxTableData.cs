@@ -1,11 +1,10 @@
 using System;
-using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// TaxTableData
+    /// A tax table data of the company file.
     /// </summary>
     public class TaxTableData : EntityBase, ISAPITaxTableData
     {
