@@ -74,7 +74,7 @@ namespace VALNEVIK.Huxley.ValidationFramework
         /// <summary>
         /// The parameters, to change them (the list that Parameters reads).
         /// </summary>
-        public List<RuleParameter> Params => _parameters;
+        public List<RuleParameter> Params => Parameters.Items;
 
         public IEnumerable<IValidationResult> ValidateRule(object businessObject, VALNEVIK.Huxley.API.Core.ICompanyFile companyFile, VALNEVIK.Huxley.API.Core.IDataSession dataSession)
         {

@@ -13,6 +13,11 @@ namespace VALNEVIK.Huxley.ValidationFramework
     {
         private readonly List<RuleParameter> _parameters = new List<RuleParameter>();
 
+        /// <summary>
+        /// The parameters, to change them.
+        /// </summary>
+        public List<RuleParameter> Items => _parameters;
+
         public void Add(RuleParameter parameter)
         {
             _parameters.Add(parameter);
