@@ -337,7 +337,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.Core
         }
 
         protected void OnInsertAuditJournalTransaction(IDataSession dataSession, TIEvent accountingEvent,
-            ISAPIJournalTransaction journalTransaction, IEnumerable<ISAPIJournalTransaction> deletedJournals)
+            ISAPIJournalTransaction journalTransaction, IEnumerable<ISAPIJournalTransaction> deletedJournals = null)
         {
             // A fresh reversal (no replaced journals) is audited against the first transaction of
             // the event it reverses; with no reversal id, 0 is looked up and the first result may
