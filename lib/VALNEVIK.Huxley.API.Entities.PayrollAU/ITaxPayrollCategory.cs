@@ -1,10 +1,7 @@
-using System;
-using VALNEVIK.Huxley.API.Core;
-
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>
-    /// TaxPayrollCategory
+    /// A tax payroll category of the company file.
     /// </summary>
     public interface ITaxPayrollCategory : IPayrollCategory
     {

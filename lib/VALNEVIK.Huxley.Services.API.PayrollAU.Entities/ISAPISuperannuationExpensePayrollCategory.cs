@@ -1,11 +1,11 @@
-using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Enums.Payroll;
 
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>
-    /// The service side of superannuationExpensePayrollCategory
+    /// The service side of a superannuation expense payroll category.
     /// </summary>
     public interface ISAPISuperannuationExpensePayrollCategory : ISuperannuationExpensePayrollCategory, ICloneable<ISAPISuperannuationExpensePayrollCategory>, ISAPISuperannuationPayrollCategory
     {
