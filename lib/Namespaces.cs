@@ -395,6 +395,8 @@ namespace VALNEVIK.Huxley.Services.API.BusinessEventServices.EventLifecycle { }
 namespace VALNEVIK.Huxley.Services.API.System { }
 namespace VALNEVIK.Huxley.Services.Drafts.Mapping.Lines { }
 namespace VALNEVIK.Huxley.VersionIndependent.BusinessLayer.Filters { }
+namespace VALNEVIK.Huxley.BusinessLayer.Core.Validation { }
+namespace VALNEVIK.Huxley.ValidationFramework.BPay { }
 namespace VALNEVIK.Huxley.Collaboration.Interfaces.DataContracts { }
 namespace VALNEVIK.CoreServices.SDK.Model { }
 namespace AR.Common.Configuration { }
