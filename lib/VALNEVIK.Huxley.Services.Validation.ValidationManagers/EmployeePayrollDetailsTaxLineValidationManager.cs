@@ -1,5 +1,7 @@
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.Services.Validation.Core;
+using VALNEVIK.Huxley.Services.Validation.EntityValidation;
 using VALNEVIK.Huxley.Services.Validation.RuleCollections;
 using VALNEVIK.Huxley.ValidationFramework;
 

@@ -1,7 +1,11 @@
+using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.Services.Validation.Core;
 using VALNEVIK.Huxley.Services.Validation.RuleCollections;
 using VALNEVIK.Huxley.ValidationFramework;
+using VALNEVIK.Huxley.ValidationFramework.Validation;
 
 namespace VALNEVIK.Huxley.Services.Validation.ValidationManagers
 {

@@ -1,5 +1,6 @@
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.Services.Validation.Core;
 using VALNEVIK.Huxley.Services.Validation.RuleCollections;
 using VALNEVIK.Huxley.ValidationFramework;
 

@@ -1,5 +1,8 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.Services.Validation.Core;
+using VALNEVIK.Huxley.Services.Validation.EntityValidation;
 using VALNEVIK.Huxley.Services.Validation.RuleCollections;
 using VALNEVIK.Huxley.ValidationFramework;
 
