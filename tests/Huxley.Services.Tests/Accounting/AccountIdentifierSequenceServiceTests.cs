@@ -1,0 +1,35 @@
+using VALNEVIK.Huxley.Services.API.Entities;
+using Xunit;
+
+namespace Huxley.Services.Tests.Accounting
+{
+    public class AccountIdentifierSequenceServiceTests : IClassFixture<Huxley.Services.Tests.Core.LicensedCompanyFile>
+    {
+        private readonly Huxley.Services.Tests.Core.LicensedCompanyFile _file;
+
+        public AccountIdentifierSequenceServiceTests(Huxley.Services.Tests.Core.LicensedCompanyFile file)
+        {
+            _file = file;
+        }
+
+        [Fact]
+        public void IncrementAndReturnFormattedValue_StartsTheAccountsNumbersAtOne()
+        {
+            var service = _file.Application.CreateService<ISAPIAccountIdentifierSequenceService>(_file.CompanyFile);
+
+            using (var uow = _file.CompanyFile.GetNewUnitOfWork())
+            {
+                Assert.Equal("1", service.GetNextFormattedValue(uow, 41));
+                Assert.Equal("1", service.IncrementAndReturnFormattedValue(uow, 41));
+                Assert.Equal("2", service.IncrementAndReturnFormattedValue(uow, 41));
+                Assert.Equal("100", service.SetSequenceValue(uow, 41, 100));
+                uow.SubmitChanges();
+            }
+
+            using (var uow = _file.CompanyFile.GetNewUnitOfWork())
+            {
+                Assert.Equal("101", service.GetNextFormattedValue(uow, 41));
+            }
+        }
+    }
+}
