@@ -3,6 +3,9 @@ using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
+using VALNEVIK.Huxley.Services.API.EntityServices;
 using Xunit;
 
 namespace Huxley.Services.Tests.OrderQuote
@@ -39,6 +42,26 @@ namespace Huxley.Services.Tests.OrderQuote
             Assert.Equal("SO0001", read.EventId);
             Assert.Equal(new[] { "Parts", "Widgets" }, read.Lines.Select(l => ((IOrderVoucherLineBase)l).Description));
             Assert.Equal(100m, read.Amount.Value);
+        }
+    
+        [Fact]
+        public void DeleteInvoiceReferences_UnlinksTheBackOrderFromTheDeletedSale()
+        {
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<SaleOrder>().InsertOnSubmit(new SaleOrder { EventId = "BO0001", BackOrderedEventId = 77 });
+                uow.SubmitChanges();
+            }
+            var service = _file.Application.CreateService<ISAPISaleOrderService>(_file.CompanyFile);
+            Assert.Equal("BO0001", service.GetSaleOrdersByBackOrderSaleEventId(77).EventId);
+
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork())
+            {
+                service.DeleteInvoiceReferences(ds, 77);
+                ds.SubmitChanges();
+            }
+
+            Assert.Null(service.GetSaleOrdersByBackOrderSaleEventId(77));
         }
     }
 }
