@@ -8,5 +8,11 @@ namespace VALNEVIK.Huxley.API.Entities.TimeBilling
     public interface IActivitySlip : IAggregateRoot
     {
         int Id { get; }
+
+        decimal AlreadyBilledAmount { get; set; }
+
+        decimal AlreadyBilledCount { get; set; }
+
+        decimal PaidToEmployeeAmount { get; set; }
     }
 }

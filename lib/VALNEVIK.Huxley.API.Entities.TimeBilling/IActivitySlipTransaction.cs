@@ -1,3 +1,5 @@
+using VALNEVIK.Huxley.API.Entities;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling
@@ -8,5 +10,7 @@ namespace VALNEVIK.Huxley.API.Entities.TimeBilling
     public interface IActivitySlipTransaction : IAggregateRoot
     {
         int Id { get; }
+
+        IList<IActivitySlipTransactionLine> Lines { get; }
     }
 }

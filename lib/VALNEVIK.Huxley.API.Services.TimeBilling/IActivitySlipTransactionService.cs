@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.TimeBilling;
 using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 
 namespace VALNEVIK.Huxley.API.Services.TimeBilling
 {
@@ -8,5 +11,8 @@ namespace VALNEVIK.Huxley.API.Services.TimeBilling
     /// </summary>
     public interface IActivitySlipTransactionService : IBusinessObjectService<IActivitySlipTransaction>
     {
+        IActivitySlipTransaction GetNewItem(IEnumerable<IActivitySlipTransactionLine> lines);
+
+        IActivitySlipTransactionLine GetNewLine(int activitySlipId, decimal amount, decimal units);
     }
 }

@@ -1,3 +1,6 @@
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.API.Entities;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.Services.API.TimeBilling;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
@@ -7,5 +10,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     /// </summary>
     public interface IActivitySlipTransactionRepository : IRepository<ISAPIActivitySlipTransaction>
     {
+        IActivitySlipTransactionLine GetNewLine(int activitySlipId, decimal amount, decimal units);
+
+        IEnumerable<ISAPIActivitySlipTransactionLine> GetSlipTransactionLinesByActivitySlipId(IUnitOfWork uow, int activitySlipId);
     }
 }

@@ -11,5 +11,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             return CloneAs<ISAPIActivitySlip>();
         }
+
+        public decimal AlreadyBilledAmount { get; set; }
+
+        public decimal AlreadyBilledCount { get; set; }
+
+        public decimal PaidToEmployeeAmount { get; set; }
     }
 }

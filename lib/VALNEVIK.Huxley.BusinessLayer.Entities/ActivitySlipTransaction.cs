@@ -1,3 +1,6 @@
+using VALNEVIK.Huxley.API.Entities;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Collections.Generic;
 using VALNEVIK.Huxley.Services.API.TimeBilling;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -11,5 +14,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             return CloneAs<ISAPIActivitySlipTransaction>();
         }
+
+        public List<ActivitySlipTransactionLine> TransactionLines { get; set; } = new List<ActivitySlipTransactionLine>();
+
+        [NotMapped]
+        public IList<IActivitySlipTransactionLine> Lines => new InterfaceList<IActivitySlipTransactionLine, ActivitySlipTransactionLine>(TransactionLines);
     }
 }

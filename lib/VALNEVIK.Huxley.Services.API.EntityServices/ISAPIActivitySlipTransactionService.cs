@@ -1,6 +1,10 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.TimeBilling;
 using VALNEVIK.Huxley.API.Services.TimeBilling;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.TimeBilling;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
@@ -9,5 +13,6 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     /// </summary>
     public interface ISAPIActivitySlipTransactionService : IActivitySlipTransactionService, ISAPIBusinessObjectService<IActivitySlipTransaction>
     {
+        IEnumerable<ISAPIActivitySlipTransactionLine> GetSlipTransactionLinesByActivitySlipId(IDataSession ds, int activitySlipId);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.TimeBilling;
 using VALNEVIK.Huxley.API.Services.TimeBilling;
@@ -17,5 +18,7 @@ namespace VALNEVIK.Huxley.Services.API.TimeBilling.Services
         bool HasReferenceToJob(IDataSession ds, int jobId);
 
         void RemoveJobReferences(IDataSession ds, int jobId);
+
+        IEnumerable<IActivitySlip> GetActivitySlipsBySlipIds(IDataSession ds, IEnumerable<int> slipIds);
     }
 }

@@ -7,5 +7,12 @@ namespace VALNEVIK.Huxley.Services.API.TimeBilling
     /// </summary>
     public interface ISAPIActivitySlipTransactionLine : IActivitySlipTransactionLine
     {
+        int ActivitySlipId { get; set; }
+
+        decimal Amount { get; set; }
+
+        decimal Units { get; set; }
+
+        decimal PaidToEmployeeAmount { get; set; }
     }
 }
