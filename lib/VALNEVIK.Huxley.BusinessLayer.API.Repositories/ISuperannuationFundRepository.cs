@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
@@ -8,5 +9,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     public interface ISuperannuationFundRepository : IRepository<ISAPISuperannuationFund>
     {
         ISAPISuperannuationFund GetNewSystemItem();
+
+        ISAPISuperannuationFund GetSuperannuationFundByName(IDataSession ds, string name);
     }
 }

@@ -10,6 +10,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     {
         bool IsAccountReferenced(IDataSession ds, int accountId);
 
+        ISAPITaxPayrollCategory GetTaxPayrollCategoryByName(IDataSession ds, string name);
+
         bool HasReferenceToHourlyWagesPayrollCategory(IDataSession ds, int hourlyWagesPayrollCategoryId);
 
         bool HasReferenceToSalaryWagesPayrollCategory(IDataSession ds, int salaryWagesPayrollCategoryId);

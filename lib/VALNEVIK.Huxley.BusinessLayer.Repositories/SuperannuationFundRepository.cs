@@ -1,3 +1,5 @@
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
@@ -15,6 +17,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public ISAPISuperannuationFund GetNewSystemItem()
         {
             return new SuperannuationFund { IsSystem = true };
+        }
+
+        /// <summary>
+        /// The fund whose description is the name, ignoring case; null when there is none.
+        /// </summary>
+        public ISAPISuperannuationFund GetSuperannuationFundByName(IDataSession ds, string name)
+        {
+            var lower = (name ?? string.Empty).ToLower();
+            return Table(ds).FirstOrDefault(f => f.Description.ToLower() == lower);
         }
     }
 }

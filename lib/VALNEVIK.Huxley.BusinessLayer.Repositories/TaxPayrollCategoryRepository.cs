@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
@@ -15,6 +16,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         protected override IEnumerable<IPayrollCategoryRef> References(TaxPayrollCategory c)
         {
             return Enumerable.Empty<IPayrollCategoryRef>();
+        }
+
+        /// <summary>
+        /// The tax category whose description is the name, ignoring case; null when there is none.
+        /// </summary>
+        public ISAPITaxPayrollCategory GetTaxPayrollCategoryByName(IDataSession ds, string name)
+        {
+            var lower = (name ?? string.Empty).ToLower();
+            return Table(ds).FirstOrDefault(c => c.Description.ToLower() == lower);
         }
     }
 }
