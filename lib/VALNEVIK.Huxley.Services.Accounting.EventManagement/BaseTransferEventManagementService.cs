@@ -11,6 +11,18 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
     /// </summary>
     public abstract partial class BaseTransferEventManagementService<TIEvent, TINTEvent>
     {
+        /// <summary>Whether the event's financial fields may change: the flag the read established on the event.</summary>
+        public override bool IsFinanciallyEditable(TIEvent evt)
+        {
+            return ((TINTEvent)evt).IsFinanciallyEditable;
+        }
+
+        /// <summary>Whether the event may be deleted: the flag the read established on the event.</summary>
+        public override bool IsFinanciallyDeletable(TIEvent evt)
+        {
+            return ((TINTEvent)evt).IsFinanciallyDeletable;
+        }
+
         /// <summary>
         /// Adds the tax lines of every taxed finance line, on the side of the finance lines: post-event and
         /// expensed components go to the line's own account, the others are consolidated per account and

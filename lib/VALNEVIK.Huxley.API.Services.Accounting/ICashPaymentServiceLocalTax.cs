@@ -1,0 +1,9 @@
+namespace VALNEVIK.Huxley.API.Services.Accounting
+{
+    /// <summary>
+    /// CashPaymentServiceLocalTax.
+    /// </summary>
+    public interface ICashPaymentServiceLocalTax
+    {
+    }
+}
