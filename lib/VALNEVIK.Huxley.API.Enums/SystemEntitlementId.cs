@@ -5,6 +5,7 @@ namespace VALNEVIK.Huxley.API.Enums
     /// </summary>
     public enum SystemEntitlementId
     {
-        UserAccess = 1
+        AllowChangePreviousFinancialYear = 1,
+        UserAccess = 2
     }
 }

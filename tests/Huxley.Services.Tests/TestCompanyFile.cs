@@ -1,25 +1,35 @@
 using System;
 using System.IO;
+using System.Threading;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.API.Services.CompanyFile;
+using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.API.Services.Helpers.NewCompanyFileService;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
-using VALNEVIK.Huxley.DataAccessLayer;
 
 namespace Huxley.Services.Tests
 {
     /// <summary>
-    /// A new AU company file in the temp folder, for one test class (use it as an IClassFixture).
+    /// A new AU company file in the temp folder, for one test class (use it as an IClassFixture). The company
+    /// file service makes one file for the test run; each fixture works on a copy of it, opened by the Application
+    /// with the administrator logged in.
     /// </summary>
     public sealed class TestCompanyFile : IDisposable
     {
+        public const string CompanyName = "Test Company";
+
+        public const string Administrator = "Administrator";
+
+        private static readonly Lazy<string> Template = new Lazy<string>(CreateTemplate, LazyThreadSafetyMode.ExecutionAndPublication);
+
         public TestCompanyFile()
         {
             Application = new Application();
             Path = global::System.IO.Path.Combine(global::System.IO.Path.GetTempPath(), Guid.NewGuid() + ".hux");
-            CompanyFile = new CompanyFile(Application, new Connection(Path), new ProductProfile(ComplianceRegion.AU, ProductCode.Huxley, false));
-            using var uow = (HuxleyDataContext)CompanyFile.GetNewUnitOfWork();
-            uow.Database.EnsureCreated();
+            File.Copy(Template.Value, Path);
+            CompanyFile = (CompanyFile)Application.GetCompanyFileWithFileKeyData(new Connection(Path));
+            Application.CreateService<ILoginService>(CompanyFile).Login(Administrator, string.Empty);
         }
 
         public Application Application { get; }
@@ -40,10 +50,10 @@ namespace Huxley.Services.Tests
                 Country = ComplianceRegion.AU,
                 ProductCode = (int)ProductCode.Huxley,
                 AccountsListType = (int)AccountsListType.FullGlobal,
-                CurrentFinancialYear = 2026,
+                CurrentFinancialYear = 2027,
                 LastFinancialMonth = 6,
                 ConversionMonth = new DateTime(2025, 7, 1),
-                CompanyName = "Test Company"
+                CompanyName = CompanyName
             };
         }
 
@@ -51,6 +61,14 @@ namespace Huxley.Services.Tests
         {
             CompanyFile.Dispose();
             File.Delete(Path);
+        }
+
+        private static string CreateTemplate()
+        {
+            var path = global::System.IO.Path.Combine(global::System.IO.Path.GetTempPath(), Guid.NewGuid() + ".hux");
+            new Application().CreateService<ICompanyFileService>(null).CreateDatabase(NewSettings(path));
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(path);
+            return path;
         }
     }
 }

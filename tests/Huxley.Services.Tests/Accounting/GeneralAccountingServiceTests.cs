@@ -23,10 +23,10 @@ namespace Huxley.Services.Tests.Accounting
         {
             var entry = Service.GetNewItem();
             entry.EventId = eventId;
-            entry.DateOccurred = new DateTime(2026, 5, 4);
+            entry.DateOccurred = new DateTime(2026, 8, 4);
             entry.Memo = "accrual";
-            entry.Lines.Add(new GeneralAccountingEventLine { AccountId = 31, IsCredit = false, AmountValue = 120m, Description = "rent" });
-            entry.Lines.Add(new GeneralAccountingEventLine { AccountId = 32, IsCredit = true, AmountValue = 120m, Description = "accrued" });
+            entry.Lines.Add(new GeneralAccountingEventLine { AccountId = 22, IsCredit = false, AmountValue = 120m, Description = "rent" });
+            entry.Lines.Add(new GeneralAccountingEventLine { AccountId = 12, IsCredit = true, AmountValue = 120m, Description = "accrued" });
             return entry;
         }
 
@@ -37,15 +37,15 @@ namespace Huxley.Services.Tests.Accounting
 
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
             Assert.Equal(SourceJournalType.GeneralJournal, journal.SourceJournalType);
-            Assert.Equal(120m, journal.JournalLines.Single(l => l.AccountId == 31 && !l.IsCredit).Amount.Value);
-            Assert.Equal(120m, journal.JournalLines.Single(l => l.AccountId == 32 && l.IsCredit).Amount.Value);
+            Assert.Equal(120m, journal.JournalLines.Single(l => l.AccountId == 22 && !l.IsCredit).Amount.Value);
+            Assert.Equal(120m, journal.JournalLines.Single(l => l.AccountId == 12 && l.IsCredit).Amount.Value);
 
             var read = Service.GetItemById(saved.Id);
             Assert.Equal(new[] { "rent", "accrued" }, read.Lines.Select(l => l.Description));
 
             var reversal = Service.GetReversal(read);
             Assert.True(reversal.IsReversal);
-            Assert.True(reversal.Lines.Single(l => l.AccountId == 31).IsCredit);
+            Assert.True(reversal.Lines.Single(l => l.AccountId == 22).IsCredit);
 
             var found = _file.Application.CreateService<IEventHelper>(_file.CompanyFile).GetBusinessEvent(saved.Id);
             Assert.Equal("GJ0001", found.EventId);

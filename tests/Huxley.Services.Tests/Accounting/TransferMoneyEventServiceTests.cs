@@ -61,7 +61,7 @@ namespace Huxley.Services.Tests.Accounting
 
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
-                uow.GetTable<CompanyPreferences>().InsertOnSubmit(new CompanyPreferences { ChangeableTransactions = true });
+                uow.GetTable<CompanyPreferences>().First().ChangeableTransactions = true;
                 uow.SubmitChanges();
             }
 
