@@ -37,7 +37,7 @@ namespace Huxley.Services.Tests.Entities
             int id;
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
-                var code = new TaxCode { Code = "GST", Description = "Goods and services tax", Rate = 10 };
+                var code = new TaxCode { Code = "LUX", Description = "Luxury tax", Rate = 10 };
                 uow.GetTable<TaxCode>().InsertOnSubmit(code);
                 uow.SubmitChanges();
                 id = code.RecordID;
@@ -45,7 +45,7 @@ namespace Huxley.Services.Tests.Entities
 
             var service = _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile);
 
-            Assert.Equal(id, service.GetTaxCodeByCode(" GST ").Id);
+            Assert.Equal(id, service.GetTaxCodeByCode(" LUX ").Id);
             Assert.False(service.IsTaxCodeUsedOnTransaction(id));
         }
     }
