@@ -3,11 +3,11 @@ using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
 {
-    public class AccountIdentifierSequenceServiceTests : IClassFixture<Huxley.Services.Tests.Core.LicensedCompanyFile>
+    public class AccountIdentifierSequenceServiceTests : IClassFixture<TestCompanyFile>
     {
-        private readonly Huxley.Services.Tests.Core.LicensedCompanyFile _file;
+        private readonly TestCompanyFile _file;
 
-        public AccountIdentifierSequenceServiceTests(Huxley.Services.Tests.Core.LicensedCompanyFile file)
+        public AccountIdentifierSequenceServiceTests(TestCompanyFile file)
         {
             _file = file;
         }
