@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling
 {
     /// <summary>
-    /// A time billing task registers of the company file.
+    /// An activity's history for a financial year: a register a month, in the order of the year.
     /// </summary>
     public interface ITimeBillingTaskRegisters : IAggregateRoot
     {
@@ -13,10 +14,8 @@ namespace VALNEVIK.Huxley.API.Entities.TimeBilling
 
         int Year { get; set; }
 
-        int Month { get; set; }
+        bool IsNew { get; }
 
-        decimal Units { get; set; }
-
-        decimal Amount { get; set; }
+        IEnumerable<ITimeBillingTaskRegister> Registers { get; }
     }
 }

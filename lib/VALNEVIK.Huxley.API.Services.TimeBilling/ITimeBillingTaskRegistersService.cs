@@ -7,7 +7,7 @@ namespace VALNEVIK.Huxley.API.Services.TimeBilling
     /// <summary>
     /// The running totals of the time billing activities.
     /// </summary>
-    public interface ITimeBillingTaskRegistersService : IService
+    public interface ITimeBillingTaskRegistersService : IBusinessObjectService<ITimeBillingTaskRegisters>
     {
         IEnumerable<ITimeBillingTaskRegisters> GetRegistersByTimeBillingTask(int timeBillingTaskId);
 

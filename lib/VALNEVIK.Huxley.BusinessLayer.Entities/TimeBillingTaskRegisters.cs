@@ -1,25 +1,31 @@
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
+using VALNEVIK.Huxley.API.Entities.TimeBilling;
 using VALNEVIK.Huxley.Services.API.TimeBilling;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// A time billing task registers of the company file.
+    /// An activity's history for a financial year: twelve monthly registers in the order of the year.
     /// </summary>
     public class TimeBillingTaskRegisters : EntityBase, ISAPITimeBillingTaskRegisters
     {
-        public ISAPITimeBillingTaskRegisters Clone()
-        {
-            return CloneAs<ISAPITimeBillingTaskRegisters>();
-        }
-
         public int TimeBillingTaskId { get; set; }
 
         public int Year { get; set; }
 
-        public int Month { get; set; }
+        public List<TimeBillingTaskRegister> MonthRegisters { get; set; } = new List<TimeBillingTaskRegister>();
 
-        public decimal Units { get; set; }
+        [NotMapped]
+        public bool IsNew => RecordID == 0;
 
-        public decimal Amount { get; set; }
+        [NotMapped]
+        public IEnumerable<ITimeBillingTaskRegister> Registers => MonthRegisters.OrderBy(r => r.Position).ToList();
+
+        public ISAPITimeBillingTaskRegisters Clone()
+        {
+            return CloneAs<ISAPITimeBillingTaskRegisters>();
+        }
     }
 }

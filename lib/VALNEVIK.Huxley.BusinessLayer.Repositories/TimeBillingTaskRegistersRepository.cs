@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.EntityFrameworkCore;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
@@ -13,9 +14,24 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
     /// </summary>
     public class TimeBillingTaskRegistersRepository : RepositoryBase<TimeBillingTaskRegisters, ISAPITimeBillingTaskRegisters>, ITimeBillingTaskRegistersRepository
     {
+        /// <summary>
+        /// The history of the key; a new, unsaved one with twelve empty months when the activity has none for the
+        /// year yet.
+        /// </summary>
         public ISAPITimeBillingTaskRegisters GetItemByKey(IUnitOfWork uow, TimeBillingTaskRegistersKey key)
         {
-            return Table(uow).FirstOrDefault(r => r.TimeBillingTaskId == key.TimeBillingTaskId && r.Year == key.Year && r.Month == key.Month);
+            return Histories(uow).FirstOrDefault(r => r.TimeBillingTaskId == key.TimeBillingTaskId && r.Year == key.Year)
+                ?? new TimeBillingTaskRegisters
+                {
+                    TimeBillingTaskId = key.TimeBillingTaskId,
+                    Year = key.Year,
+                    MonthRegisters = Enumerable.Range(1, 12).Select(p => new TimeBillingTaskRegister { Position = p }).ToList()
+                };
+        }
+
+        public override ISAPITimeBillingTaskRegisters GetItemById(IUnitOfWork uow, int id)
+        {
+            return Histories(uow).FirstOrDefault(r => r.RecordID == id);
         }
 
         /// <summary>
@@ -23,7 +39,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// </summary>
         public void Update(IDataSession ds, ISAPITimeBillingTaskRegisters item)
         {
-            if (((TimeBillingTaskRegisters)item).RecordID == 0)
+            if (item.IsNew)
             {
                 Insert((IUnitOfWork)ds, item);
             }
@@ -35,17 +51,22 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public IEnumerable<ISAPITimeBillingTaskRegisters> GetRegistersByTimeBillingTask(IDataSession ds, int timeBillingTaskId)
         {
-            return Table(ds).Where(r => r.TimeBillingTaskId == timeBillingTaskId).ToList();
+            return Histories(ds).Where(r => r.TimeBillingTaskId == timeBillingTaskId).ToList();
         }
 
         public IEnumerable<ISAPITimeBillingTaskRegisters> GetRegistersByTimeBillingTaskandYear(IDataSession ds, int timeBillingTaskId, int fromHistoryYear, int toHistoryYear)
         {
-            return Table(ds).Where(r => r.TimeBillingTaskId == timeBillingTaskId && r.Year >= fromHistoryYear && r.Year <= toHistoryYear).ToList();
+            return Histories(ds).Where(r => r.TimeBillingTaskId == timeBillingTaskId && r.Year >= fromHistoryYear && r.Year <= toHistoryYear).ToList();
         }
 
         public bool HasTimeBillingTaskRegisters(IUnitOfWork uow, int timeBillingTaskId)
         {
             return Table(uow).Any(r => r.TimeBillingTaskId == timeBillingTaskId);
+        }
+
+        private static IQueryable<TimeBillingTaskRegisters> Histories(IDataSession ds)
+        {
+            return Table(ds).Include(r => r.MonthRegisters);
         }
     }
 }

@@ -3,26 +3,23 @@ using System;
 namespace VALNEVIK.Huxley.Services.API.TimeBilling
 {
     /// <summary>
-    /// Finds one time billing register: the activity, the year and the month.
+    /// Finds one activity history: the financial year and the activity.
     /// </summary>
     public sealed class TimeBillingTaskRegistersKey : IEquatable<TimeBillingTaskRegistersKey>
     {
-        public TimeBillingTaskRegistersKey(int timeBillingTaskId, int year, int month)
+        public TimeBillingTaskRegistersKey(int year, int timeBillingTaskId)
         {
-            TimeBillingTaskId = timeBillingTaskId;
             Year = year;
-            Month = month;
+            TimeBillingTaskId = timeBillingTaskId;
         }
-
-        public int TimeBillingTaskId { get; }
 
         public int Year { get; }
 
-        public int Month { get; }
+        public int TimeBillingTaskId { get; }
 
         public bool Equals(TimeBillingTaskRegistersKey other)
         {
-            return other != null && TimeBillingTaskId == other.TimeBillingTaskId && Year == other.Year && Month == other.Month;
+            return other != null && Year == other.Year && TimeBillingTaskId == other.TimeBillingTaskId;
         }
 
         public override bool Equals(object obj)
@@ -32,7 +29,7 @@ namespace VALNEVIK.Huxley.Services.API.TimeBilling
 
         public override int GetHashCode()
         {
-            return HashCode.Combine(TimeBillingTaskId, Year, Month);
+            return HashCode.Combine(Year, TimeBillingTaskId);
         }
     }
 }
