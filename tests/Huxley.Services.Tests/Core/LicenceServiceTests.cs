@@ -60,6 +60,11 @@ namespace Huxley.Services.Tests.Core
             var refused = Assert.Throws<HuxleyActivationException>(() => service.Activate("1234 5678"));
             var badLoken = Assert.Throws<HuxleyActivationException>(() => service.ActivateWithLoken("12345678", "<Loken><Serial_Number>12345678</Serial_Number></Loken>"));
 
+            _file.CompanyFile.CloudDataFileGuid = Guid.NewGuid();
+            var online = Assert.Throws<HuxleyActivationException>(() => service.ChangeSerialNumber("555"));
+            _file.CompanyFile.CloudDataFileGuid = Guid.Empty;
+
+            Assert.Equal(ExceptionCodes.Activation_CannotChangeSerialNumberOnlineCompanyFile, online.Code);
             Assert.Equal(ExceptionCodes.NsUnableToRegisterIio, refused.Code);
             Assert.Equal(ExceptionCodes.NsBadLokenReceived, badLoken.Code);
             Assert.False(_file.CompanyFile.RefreshLicence().IsActivated);
