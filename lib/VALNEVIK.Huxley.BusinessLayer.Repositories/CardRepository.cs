@@ -1,3 +1,6 @@
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -6,5 +9,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
     public class CardRepository : RepositoryBase<Card, ISAPICard>, ICardRepository
     {
+        /// <summary>
+        /// Whether a card with this id exists and is of this type.
+        /// </summary>
+        public bool CardIsType(IDataSession ds, int cardId, CardType cardType)
+        {
+            return Table(ds).Any(c => c.RecordID == cardId && c.Type == cardType);
+        }
     }
 }

@@ -1,6 +1,12 @@
+using System;
 using System.Linq;
 using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
@@ -33,6 +39,37 @@ namespace Huxley.Services.Tests.Validation
 
             second.Description = "Public Sector Fund";
             Assert.True(service.InsertItem(second).Id > 0);
+        }
+    
+        [Fact]
+        public void TimesheetEntry_AnEntryForACustomerCardIsRefused_OneForTheEmployeeOnTheirHourlyCategoryIsSaved()
+        {
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<Card>().InsertOnSubmit(new Card { RecordID = 950, Type = CardType.PayrollEmployee });
+                uow.GetTable<Card>().InsertOnSubmit(new Card { RecordID = 951, Type = CardType.Customer });
+                uow.GetTable<WagesPayrollCategory>().InsertOnSubmit(new WagesPayrollCategory { RecordID = 960, Description = "Hourly", WageType = WagePayrollCategoryType.HourlyWage });
+                uow.SubmitChanges();
+            }
+            var details = _file.Application.CreateService<IEmployeePayrollDetailsService>(_file.CompanyFile);
+            var pay = details.GetNewItem();
+            pay.EmployeeId = 950;
+            var hourly = details.GetNewHourlyLine();
+            hourly.HourlyWagesPayrollCategoryId = 960;
+            pay.StandardPay.Add(hourly);
+            details.InsertItem(pay);
+
+            var service = _file.Application.CreateService<ITimesheetEntryService>(_file.CompanyFile);
+            var entry = service.GetNewItem();
+            entry.EmployeeId = 951;
+            entry.HourlyWagesPayrollCategoryId = 960;
+            entry.Date = new DateTime(2026, 3, 2);
+            entry.Hours = 7.5m;
+            var refused = Assert.Throws<HuxleyValidationException>(() => service.InsertItem(entry));
+            Assert.Contains(refused.Results, r => r.Code == ValidationCodes.EmployeeMustExistInTimesheetEntry);
+
+            entry.EmployeeId = 950;
+            Assert.True(service.InsertItem(entry).Id > 0);
         }
     }
 }
