@@ -26,6 +26,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool AutoLogForPurchases { get; set; }
 
+        bool AutoLogForCheques { get; set; }
+
         bool LinkQuoteToPO { get; set; }
 
         bool DeletePOQuote { get; set; }

@@ -86,6 +86,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool AutoLogForPurchases { get; set; }
 
+        public bool AutoLogForCheques { get; set; }
+
         public bool LinkQuoteToPO { get; set; }
 
         public bool DeletePOQuote { get; set; }

@@ -9,9 +9,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Queries
     /// <summary>
     /// The items that meet every criterion added (and none of those added as "not").
     /// </summary>
-    public class Query<T> : IExecutableQuery<T>
+    public class Query<T> : IExecutableQuery<T>, System.Collections.IEnumerable
     {
         private readonly List<Func<IDataSession, T, bool>> _tests = new List<Func<IDataSession, T, bool>>();
+
+        /// <summary>The criteria's tests (lets a query be written with a collection initializer of criteria).</summary>
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return _tests.GetEnumerator();
+        }
 
         public void Add(IQueryCriterion<T> criterion)
         {

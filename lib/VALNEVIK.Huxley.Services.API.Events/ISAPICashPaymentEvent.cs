@@ -1,5 +1,6 @@
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Core;
+
 namespace VALNEVIK.Huxley.Services.API.Events
 {
     /// <summary>
@@ -7,5 +8,14 @@ namespace VALNEVIK.Huxley.Services.API.Events
     /// </summary>
     public interface ISAPICashPaymentEvent : ICashPaymentEvent, ISAPIBaseTransferEvent, ICloneable<ISAPICashPaymentEvent>
     {
+        int? CategoryId { get; set; }
+
+        bool IsDeposited { get; set; }
+
+        /// <summary>The amount of the payment that later events have allocated.</summary>
+        IMutableAmount PaidToDate { get; }
+
+        /// <summary>Whether the event pays out earlier events electronically (it has electronic payment lines).</summary>
+        bool IsElectronicPayment { get; }
     }
 }

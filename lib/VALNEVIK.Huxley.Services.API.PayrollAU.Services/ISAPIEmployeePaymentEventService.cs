@@ -32,5 +32,9 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool HasReferenceToExpensePayrollCategory(IDataSession ds, int expensePayrollCategoryId);
 
         bool HasReferenceToTimeSheetEntry(IDataSession ds, int timesheetEntryId);
+
+        bool EstablishIsFinanciallyEditable(IDataSession ds, IEmployeePaymentEvent evt, bool? isIncludedInBankDeposit);
+
+        bool EstablishIsFinanciallyDeletable(IDataSession ds, IEmployeePaymentEvent evt);
     }
 }

@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.Services.API.Events;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>Money paid out of an account (spend money, a cheque or an electronic payment).</summary>
+    public class CashPaymentEvent : BusinessEvent, ISAPICashPaymentEvent
+    {
+        private LineList _lines;
+
+        [Column("Amount")]
+        public decimal AmountValue { get; set; }
+
+        [Column("EffectiveTaxAmount")]
+        public decimal EffectiveTaxAmountValue { get; set; }
+
+        [Column("AllocatedAmount")]
+        public decimal AllocatedAmountValue { get; set; }
+
+        [Column("PaidToDate")]
+        public decimal PaidToDateValue { get; set; }
+
+        public int? AccountId { get; set; }
+
+        public int? CardId { get; set; }
+
+        public int? CategoryId { get; set; }
+
+        public decimal? AmountForeign { get; set; }
+
+        public int? ForeignCurrencyId { get; set; }
+
+        public string ForeignCurrencyCode { get; set; }
+
+        public decimal? CurrencyExchangeRate { get; set; }
+
+        public DocumentAction DocumentActionIntended { get; set; }
+
+        /// <summary>What was last done with the payment's document (printed, emailed).</summary>
+        public DocumentAction DocumentActionPerformed { get; set; }
+
+        public bool ChequeAlreadyPrinted { get; set; }
+
+        public bool? IsElectronicallyProcessed { get; set; }
+
+        public int? ReversedCashPaymentEventId { get; set; }
+
+        public bool DateOccurredIs13Period { get; set; }
+
+        public TransactionSourceOption? CashPaymentEventSource { get; set; }
+
+        public bool IsDeposited { get; set; }
+
+        [InverseProperty(nameof(CashPaymentEventLineBase.CashPaymentEvent))]
+        public List<CashPaymentEventLineBase> CashPaymentEventLines { get; set; } = new List<CashPaymentEventLineBase>();
+
+        /// <summary>The lines in their order; a line added here is stored with the event.</summary>
+        [NotMapped]
+        public IList<ICashPaymentEventLineBase> Lines => _lines ?? (_lines = new LineList(this));
+
+        [NotMapped]
+        public bool IsElectronicPayment => CashPaymentEventLines.OfType<ICashPaymentEventElectronicPaymentLine>().Any();
+
+        [NotMapped]
+        public IMutableAmount Amount => new MutableAmount(() => AmountValue, v => AmountValue = v);
+
+        [NotMapped]
+        public IMutableAmount EffectiveTaxAmount => new MutableAmount(() => EffectiveTaxAmountValue, v => EffectiveTaxAmountValue = v);
+
+        [NotMapped]
+        public IMutableAmount AllocatedAmount => new MutableAmount(() => AllocatedAmountValue, v => AllocatedAmountValue = v);
+
+        [NotMapped]
+        public IMutableAmount PaidToDate => new MutableAmount(() => PaidToDateValue, v => PaidToDateValue = v);
+
+        public override EntityBase Duplicate()
+        {
+            var copy = (CashPaymentEvent)base.Duplicate();
+            copy._lines = null;
+            copy.CashPaymentEventLines = CashPaymentEventLines.OrderBy(l => l.LineNumber).Select(l => l.CloneLine()).ToList();
+            return copy;
+        }
+
+        public ISAPICashPaymentEvent Clone()
+        {
+            var copy = (CashPaymentEvent)MemberwiseClone();
+            copy._lines = null;
+            copy.CashPaymentEventLines = CashPaymentEventLines.Select(l =>
+            {
+                var line = l.CloneLine();
+                line.RecordID = l.RecordID;
+                line.TaxTransaction = l.TaxTransaction;
+                return line;
+            }).ToList();
+            return copy;
+        }
+
+        /// <summary>The lines seen through the API interface, kept in the stored collection in line order.</summary>
+        private sealed class LineList : System.Collections.ObjectModel.Collection<ICashPaymentEventLineBase>
+        {
+            private readonly CashPaymentEvent _owner;
+
+            public LineList(CashPaymentEvent owner)
+                : base(owner.CashPaymentEventLines.OrderBy(l => l.LineNumber).Cast<ICashPaymentEventLineBase>().ToList())
+            {
+                _owner = owner;
+            }
+
+            protected override void InsertItem(int index, ICashPaymentEventLineBase item)
+            {
+                base.InsertItem(index, item);
+                _owner.CashPaymentEventLines.Add((CashPaymentEventLineBase)item);
+                Renumber();
+            }
+
+            protected override void RemoveItem(int index)
+            {
+                _owner.CashPaymentEventLines.Remove((CashPaymentEventLineBase)this[index]);
+                base.RemoveItem(index);
+                Renumber();
+            }
+
+            protected override void SetItem(int index, ICashPaymentEventLineBase item)
+            {
+                _owner.CashPaymentEventLines.Remove((CashPaymentEventLineBase)this[index]);
+                base.SetItem(index, item);
+                _owner.CashPaymentEventLines.Add((CashPaymentEventLineBase)item);
+                Renumber();
+            }
+
+            protected override void ClearItems()
+            {
+                _owner.CashPaymentEventLines.Clear();
+                base.ClearItems();
+            }
+
+            private void Renumber()
+            {
+                for (var i = 0; i < Count; i++)
+                {
+                    ((CashPaymentEventLineBase)this[i]).LineNumber = i;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.Services.API.Events;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>An electronic payment line paying out a bill payment.</summary>
+    public class CashPaymentEventElectronicPaymentFromPayBillLine : CashPaymentEventLineBase, ICashPaymentEventElectronicPaymentFromPayBillLine
+    {
+        public int PayBillEventId { get; set; }
+    }
+}

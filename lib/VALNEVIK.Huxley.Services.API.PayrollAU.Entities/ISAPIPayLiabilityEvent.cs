@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.Services.API.Events;
+
+namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
+{
+    /// <summary>The service side of a payment of payroll liabilities.</summary>
+    public interface ISAPIPayLiabilityEvent : IPayLiabilityEvent, ISAPIBusinessEvent, ICloneable<ISAPIPayLiabilityEvent>
+    {
+        bool? IsElectronicallyProcessed { get; set; }
+    }
+}
