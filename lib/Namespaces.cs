@@ -401,3 +401,9 @@ namespace VALNEVIK.Huxley.Collaboration.Interfaces.DataContracts { }
 namespace VALNEVIK.CoreServices.SDK.Model { }
 namespace AR.Common.Configuration { }
 namespace VALNEVIK.Huxley.Utilities.General { }
+namespace VALNEVIK.Huxley.Core.Framework.Core { }
+namespace VALNEVIK.Huxley.Resources { }
+namespace VALNEVIK.Huxley.Utilities.Extentions { }
+namespace VALNEVIK.Huxley.ValidationFramework.APIValidation.Core { }
+namespace VALNEVIK.Huxley.ValidationFramework.Core { }
+namespace VALNEVIK.Huxley.API.Services.TimeBilling.Validation { }

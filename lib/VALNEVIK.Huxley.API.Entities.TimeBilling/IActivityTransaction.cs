@@ -1,3 +1,6 @@
+using VALNEVIK.Huxley.API.Entities;
+using System.Collections.Generic;
+using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities.TimeBilling
@@ -8,5 +11,9 @@ namespace VALNEVIK.Huxley.API.Entities.TimeBilling
     public interface IActivityTransaction : IAggregateRoot
     {
         int Id { get; }
+
+        DateTime? ActivityTransactionDate { get; set; }
+
+        IList<IActivityTransactionLine> Lines { get; }
     }
 }

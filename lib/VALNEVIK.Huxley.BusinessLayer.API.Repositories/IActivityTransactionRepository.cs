@@ -1,3 +1,5 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.Services.API.TimeBilling;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
@@ -7,5 +9,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     /// </summary>
     public interface IActivityTransactionRepository : IRepository<ISAPIActivityTransaction>
     {
+        IActivityTransactionLine GetNewLine(int activityId, decimal units, decimal sales, decimal costOfSales);
+
+        bool IsActivityReferenced(IDataSession ds, int activityId);
     }
 }

@@ -1,3 +1,7 @@
+using VALNEVIK.Huxley.API.Entities;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Collections.Generic;
+using System;
 using VALNEVIK.Huxley.Services.API.TimeBilling;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -11,5 +15,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             return CloneAs<ISAPIActivityTransaction>();
         }
+
+        public DateTime? ActivityTransactionDate { get; set; }
+
+        public List<ActivityTransactionLine> TransactionLines { get; set; } = new List<ActivityTransactionLine>();
+
+        [NotMapped]
+        public IList<IActivityTransactionLine> Lines => new InterfaceList<IActivityTransactionLine, ActivityTransactionLine>(TransactionLines);
     }
 }

@@ -1,0 +1,38 @@
+using System;
+using System.Linq;
+using VALNEVIK.Huxley.API.Services.TimeBilling;
+using VALNEVIK.Huxley.Services.API.EntityServices;
+using Xunit;
+
+namespace Huxley.Services.Tests.TimeBilling
+{
+    public class ActivityTransactionServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public ActivityTransactionServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        [Fact]
+        public void ATransactionsHistory_AddsItsLinesToTheActivityOfItsMonth()
+        {
+            var service = _file.Application.CreateService<IActivityTransactionService>(_file.CompanyFile);
+            var transaction = service.GetNewItem();
+            transaction.ActivityTransactionDate = new DateTime(2026, 9, 15);
+            transaction.Lines.Add(((ISAPIActivityTransactionService)service).GetNewLine(5, 3m, 450m, 120m));
+            transaction = service.InsertItem(transaction);
+            using (var uow = _file.CompanyFile.GetNewUnitOfWork())
+            {
+                ((ISAPIActivityTransactionService)service).UpdateHistory(uow, transaction, 0, false);
+                uow.SubmitChanges();
+            }
+
+            Assert.True(service.IsActivityReferenced(5));
+            var history = _file.Application.CreateService<ITimeBillingTaskRegistersService>(_file.CompanyFile).GetRegistersByTimeBillingTask(5).Single();
+            Assert.Equal(450m, history.Registers.Sum(r => r.Sales));
+            Assert.Equal(3m, history.Registers.Single(r => r.Units != 0).Units);
+        }
+    }
+}
