@@ -87,6 +87,7 @@ namespace VALNEVIK.Huxley.API
         MydotUserNotLinked,
         NoAccountInBalancedJournalTransaction,
         NotSpecified,
+        Unknown,
         NotSupplied,
         NotSupportedException,
         NotTrialOrExpiredSerial,
