@@ -31,6 +31,9 @@ namespace Huxley.Services.Tests.Core
             Assert.Equal("Business Bank Account", app.CreateService<IAccountService>(cf).GetAccountByIdentifier("1-1110").AccountName);
             Assert.NotNull(app.CreateService<IUserService>(cf).GetUser(TestCompanyFile.Administrator));
             Assert.Equal(ComplianceRegion.AU, cf.ProductProfile.ComplianceRegion);
+            var licence = app.CreateService<ILicenceService>(cf).GetCompanyFileLicence();
+            Assert.False(licence.IsActivated);
+            Assert.True(licence.NextCheckDate > DateTime.Today);
         }
 
         [Fact]
