@@ -5,5 +5,6 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     /// </summary>
     public interface INameablePaymentSummaryField : IStandardPaymentSummaryField
     {
+        string Description { get; set; }
     }
 }

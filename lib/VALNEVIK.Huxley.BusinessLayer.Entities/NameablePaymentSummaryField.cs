@@ -7,5 +7,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// </summary>
     public class NameablePaymentSummaryField : StandardPaymentSummaryField, ISAPINameablePaymentSummaryField
     {
+        public string Description { get; set; }
     }
 }
