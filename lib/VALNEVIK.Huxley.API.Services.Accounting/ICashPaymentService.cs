@@ -1,4 +1,5 @@
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Core;
 
 namespace VALNEVIK.Huxley.API.Services.Accounting
@@ -8,5 +9,6 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     /// </summary>
     public interface ICashPaymentService : IBusinessObjectService<ICashPaymentEvent>
     {
+        ICashPaymentEventLine GetNewLine();
     }
 }
