@@ -55,6 +55,17 @@ namespace VALNEVIK.Huxley.Utilities
             return date.Date.AddDays(1).AddTicks(-1);
         }
 
+        /// <summary>
+        /// The financial year of a date (the calendar year in which that financial year ends) and its period in that
+        /// year: 1 for the month after the last month of the previous year, ... 12 for the last month; 13 for the
+        /// 13th (year-end adjustment) period.
+        /// </summary>
+        public static void GetFinancialYearAndPeriod(DateTime date, bool is13Period, int lastFiscalMonth, int currentFiscalYear, out int yearIndex, out int periodIndex)
+        {
+            yearIndex = date.Month > lastFiscalMonth ? date.Year + 1 : date.Year;
+            periodIndex = is13Period ? 13 : ((date.Month - lastFiscalMonth - 1 + 24) % 12) + 1;
+        }
+
         public static DateTime GetFirstDayOfThisMonth(DateTime date)
         {
             return new DateTime(date.Year, date.Month, 1, 0, 0, 0, date.Kind);

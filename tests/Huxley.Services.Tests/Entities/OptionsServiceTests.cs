@@ -87,5 +87,20 @@ namespace Huxley.Services.Tests.Entities
                 Assert.Null(service.GetShippingMethodByDescription(ds, "Air"));
             }
         }
+
+        [Fact]
+        public void ItemActivity_IsFoundByItemAndYear_WithItsPeriodTotals()
+        {
+            var activity = new ItemActivity { ItemId = 31, YearIndex = 2026 };
+            activity.AddToActivityAmount(0, 120m);
+            activity.AddToActivityAmount(12, -20m);
+            activity.AddToActivityQuantity(0, 4m);
+            Seed(activity);
+
+            var found = (VALNEVIK.Huxley.Services.API.Entities.ISAPIItemActivity)Service<IItemActivityService>().GetItemActivityByYearIndexAndItemId(31, 2026);
+
+            Assert.Equal(100m, found.TotalAmount);
+            Assert.Equal(4m, found.PeriodQty[0]);
+        }
     }
 }
