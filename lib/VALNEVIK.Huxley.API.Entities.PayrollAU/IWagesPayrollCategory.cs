@@ -23,6 +23,8 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 
         string PayslipName { get; set; }
 
+        int? BackFillYear { get; set; }
+
         IList<IWagesExemptPayrollCategoryRef> ExemptPayrollCategories { get; }
     }
 }

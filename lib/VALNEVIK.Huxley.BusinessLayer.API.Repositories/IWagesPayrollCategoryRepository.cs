@@ -30,6 +30,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         ISAPIWagesPayrollCategory GetNewHourlyWagesItem();
 
+        ISAPIWagesPayrollCategory GetWagesPayrollCategoryByName(IDataSession ds, string name);
+
+        bool ExemptionsAreTaxCategoryType(IDataSession ds, IList<int> payrollCategoryIds);
+
+        bool ExemptionsAreDeductionCategoryType(IDataSession ds, IList<int> payrollCategoryIds);
+
+        IEnumerable<ISAPIWagesPayrollCategory> GetWagesPayrollCategoriesByStp2Category(IDataSession ds, int stp2Category);
+
         ISAPIWagesPayrollCategory GetNewSystemItem(bool salaryWagesPayrollCategory);
     }
 }

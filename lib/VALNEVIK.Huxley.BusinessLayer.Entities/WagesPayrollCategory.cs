@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
@@ -21,6 +22,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         private readonly List<IWagesExemptPayrollCategoryRef> exemptPayrollCategoriesList = new List<IWagesExemptPayrollCategoryRef>();
 
         public WagePayrollCategoryType WageType { get; set; }
+
+        public int? BackFillYear { get; set; }
 
         public HourlyWagesPayRate PayRate { get; set; }
 

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums;
 using System.Collections.Generic;
 using System.Linq;
 using VALNEVIK.Huxley.API.Core;
@@ -6,6 +7,7 @@ using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Repositories
@@ -43,6 +45,39 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public IEnumerable<ISAPIWagesPayrollCategory> GetWagesByExemptionDeduction(IDataSession ds, IWagesExemptPayrollCategoryRef exemption)
         {
             return Referring(ds, exemption);
+        }
+
+        /// <summary>
+        /// The wages category whose description is the name, ignoring case; null when there is none.
+        /// </summary>
+        public ISAPIWagesPayrollCategory GetWagesPayrollCategoryByName(IDataSession ds, string name)
+        {
+            var lower = (name ?? string.Empty).ToLower();
+            return Table(ds).FirstOrDefault(c => c.Description.ToLower() == lower);
+        }
+
+        /// <summary>
+        /// Whether every id names a tax payroll category (true for none).
+        /// </summary>
+        public bool ExemptionsAreTaxCategoryType(IDataSession ds, IList<int> payrollCategoryIds)
+        {
+            var ids = payrollCategoryIds.Distinct().ToList();
+            return ((HuxleyDataContext)ds).GetTable<TaxPayrollCategory>().Count(c => ids.Contains(c.RecordID)) == ids.Count;
+        }
+
+        /// <summary>
+        /// Whether every id names a deduction payroll category (true for none).
+        /// </summary>
+        public bool ExemptionsAreDeductionCategoryType(IDataSession ds, IList<int> payrollCategoryIds)
+        {
+            var ids = payrollCategoryIds.Distinct().ToList();
+            return ((HuxleyDataContext)ds).GetTable<DeductionPayrollCategory>().Count(c => ids.Contains(c.RecordID)) == ids.Count;
+        }
+
+        public IEnumerable<ISAPIWagesPayrollCategory> GetWagesPayrollCategoriesByStp2Category(IDataSession ds, int stp2Category)
+        {
+            var category = (STPCategory)stp2Category;
+            return Table(ds).Where(c => c.Stp2Category == category).ToList();
         }
 
         public ISAPIWagesPayrollCategory GetNewHourlyWagesItem()

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
@@ -70,6 +71,23 @@ namespace Huxley.Services.Tests.Validation
 
             entry.EmployeeId = 950;
             Assert.True(service.InsertItem(entry).Id > 0);
+        }
+    
+        [Fact]
+        public void WagesCategory_ABackPaymentYearOutOfRangeIsRefused_OneInRangeIsSaved()
+        {
+            var service = _file.Application.CreateService<IWagesPayrollCategoryService>(_file.CompanyFile);
+            var wages = service.GetNewHourlyWagesItem();
+            wages.Description = "Back pay";
+            wages.StpCategory = STPCategory.NonIndividualNonBusinessPaymentsAndBackPaymentOfSalaryOrWages;
+            wages.Stp2Category = STPCategory.NonIndividualNonBusinessPaymentsAndBackPaymentOfSalaryOrWages;
+            wages.BackFillYear = 1999;
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => service.InsertItem(wages));
+            Assert.Equal(ValidationCodes.BackFillYearMustBeInRange, refused.Results.Single().Code);
+
+            wages.BackFillYear = 2021;
+            Assert.True(service.InsertItem(wages).Id > 0);
         }
     }
 }

@@ -1,4 +1,4 @@
-namespace VALNEVIK.Huxley.API.Enums.Payroll
+namespace VALNEVIK.Huxley.API.Enums
 {
     /// <summary>
     /// The kind of payroll category a wages category is exempt from.
