@@ -10,5 +10,7 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     public interface ICashPaymentService : IBusinessObjectService<ICashPaymentEvent>
     {
         ICashPaymentEventLine GetNewLine();
+
+        ICashPaymentEvent GetReversal(ICashPaymentEvent originalEvent);
     }
 }

@@ -78,6 +78,20 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public IMutableAmount PaidToDate => new MutableAmount(() => PaidToDateValue, v => PaidToDateValue = v);
 
+        /// <summary>The reversal pays the amounts back: the event's and every line's amounts change sign.</summary>
+        public override void Reverse()
+        {
+            base.Reverse();
+            AmountValue = -AmountValue;
+            AmountForeign = -AmountForeign;
+            EffectiveTaxAmountValue = -EffectiveTaxAmountValue;
+            foreach (var line in CashPaymentEventLines)
+            {
+                line.AmountValue = -line.AmountValue;
+                line.AmountForeign = -line.AmountForeign;
+            }
+        }
+
         public override EntityBase Duplicate()
         {
             var copy = (CashPaymentEvent)base.Duplicate();

@@ -3,6 +3,8 @@ using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.Services.API.Entities;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -18,28 +20,58 @@ namespace Huxley.Services.Tests.Accounting
 
         private ICashPaymentService Service => _file.Application.CreateService<ICashPaymentService>(_file.CompanyFile);
 
-        [Fact]
-        public void InsertItem_SpendsMoneyFromTheBank_WithAJournalCreditingTheBankAndDebitingTheLine()
+        private ICashPaymentEvent NewPayment(string eventId, decimal amount)
         {
             var payment = Service.GetNewItem();
-            payment.EventId = "CP0001";
+            payment.EventId = eventId;
             payment.DateOccurred = new DateTime(2026, 3, 2);
             payment.AccountId = 11;
-            payment.Amount.Value = 80m;
+            payment.Amount.Value = amount;
             payment.Memo = "stationery";
             var line = Service.GetNewLine();
             line.AccountId = 12;
-            line.Amount.Value = 80m;
+            line.Amount.Value = amount;
             line.Description = "paper";
             payment.Lines.Add(line);
+            return payment;
+        }
 
-            var saved = Service.InsertItem(payment);
+        [Fact]
+        public void InsertItem_SpendsMoneyFromTheBank_WithAJournalCreditingTheBankAndDebitingTheLine()
+        {
+            var saved = Service.InsertItem(NewPayment("CP0001", 80m));
 
             var read = Service.GetItemById(saved.Id);
             Assert.Equal("paper", read.Lines.Single().Description);
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
             Assert.Equal(80m, journal.JournalLines.Single(l => l.AccountId == 11 && l.IsCredit).Amount.Value);
             Assert.Equal(80m, journal.JournalLines.Single(l => l.AccountId == 12 && !l.IsCredit).Amount.Value);
+        }
+
+        [Fact]
+        public void GetReversal_PaysTheAmountsBack_LinkedToTheOriginal_AndNumberedFromTheReversalSequence()
+        {
+            var saved = Service.InsertItem(NewPayment("CP0002", 45m));
+
+            var reversal = Service.GetReversal(Service.GetItemById(saved.Id));
+            Assert.True(reversal.IsReversal);
+            Assert.Equal(saved.Id, reversal.ReversedCashPaymentEventId);
+            Assert.Equal(-45m, reversal.Lines.Single().Amount.Value);
+
+            var sequences = _file.Application.CreateService<ISAPIIdentifierSequenceService>(_file.CompanyFile);
+            var sequence = sequences.GetNewIdentifierSequence();
+            sequence.SequenceType = IdentifierSequenceEventType.CashPaymentReversal;
+            sequence.Prefix = "CR";
+            sequence.FormatSpecifier = "000";
+            sequence.MaxValue = 999;
+            sequences.InsertItem(sequence);
+            reversal.EventId = null;
+            var savedReversal = Service.InsertItem(reversal);
+
+            Assert.Equal("CR001", savedReversal.EventId);
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(savedReversal.Id).Single();
+            Assert.Equal(0m, journal.JournalLines.Where(l => l.AccountId == 12).Sum(l => l.IsCredit ? -l.Amount.Value : l.Amount.Value)
+                + 45m);
         }
     }
 }
