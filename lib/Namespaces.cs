@@ -407,3 +407,9 @@ namespace VALNEVIK.Huxley.Utilities.Extentions { }
 namespace VALNEVIK.Huxley.ValidationFramework.APIValidation.Core { }
 namespace VALNEVIK.Huxley.ValidationFramework.Core { }
 namespace VALNEVIK.Huxley.API.Services.TimeBilling.Validation { }
+namespace VALNEVIK.Huxley.API.Entities.Invoice { }
+namespace VALNEVIK.Huxley.API.Events { }
+namespace VALNEVIK.Huxley.BusinessLayer.API.ServiceModel { }
+namespace VALNEVIK.Huxley.BusinessLayer.Entities.Invoice { }
+namespace VALNEVIK.Huxley.Services.API.Entities.Invoice { }
+namespace VALNEVIK.Huxley.Services.API.Utilities { }

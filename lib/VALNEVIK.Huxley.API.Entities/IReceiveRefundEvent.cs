@@ -1,9 +1,7 @@
 namespace VALNEVIK.Huxley.API.Entities
 {
-    /// <summary>
-    /// The business event that receives a refund from a supplier.
-    /// </summary>
-    public interface IReceiveRefundEvent : IBusinessEventBase
+    /// <summary>A refund received from a supplier.</summary>
+    public interface IReceiveRefundEvent : IBaseTransferEvent
     {
     }
 }

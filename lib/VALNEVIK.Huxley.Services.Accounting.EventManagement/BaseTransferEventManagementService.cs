@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using System.Collections.Generic;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
@@ -11,6 +12,12 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
     /// </summary>
     public abstract partial class BaseTransferEventManagementService<TIEvent, TINTEvent>
     {
+        /// <summary>The events of this kind that use the tax code: none, unless the kind has taxed lines (it overrides this).</summary>
+        public override IEnumerable<IBusinessEventBase> GetEventByTaxCodeId(IDataSession ds, int taxCodeId)
+        {
+            return new List<IBusinessEventBase>();
+        }
+
         /// <summary>Whether the event's financial fields may change: the flag the read established on the event.</summary>
         public override bool IsFinanciallyEditable(TIEvent evt)
         {
