@@ -23,5 +23,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         IEnumerable<IEntitlementExemptPayrollCategorySummary> GetAllAllowableExemptions(IDataSession ds);
 
         IEnumerable<ISAPIEntitlementPayrollCategory> GetEntitlementByExemptionHourly(IDataSession ds, IEntitlementExemptPayrollCategoryRef exemption);
+
+        ISAPIEntitlementPayrollCategory GetEntitlementCategoryByName(IDataSession ds, string name);
+
+        bool LinkedWagesAreHourlyWagesCategoryType(IDataSession ds, IList<int> wagesPayrollCategoryIds);
+
+        bool ExemptionsAreHourlyWagesCategoryType(IDataSession ds, IList<int> payrollCategoryIds);
     }
 }

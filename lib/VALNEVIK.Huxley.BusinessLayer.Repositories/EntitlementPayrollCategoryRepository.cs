@@ -6,6 +6,7 @@ using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.BusinessLayer.ValueObjects;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Repositories
@@ -18,6 +19,38 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         protected override IEnumerable<IPayrollCategoryRef> References(EntitlementPayrollCategory c)
         {
             return new IPayrollCategoryRef[] { c.CalculationBasisPayrollCategory }.Concat(c.ExemptPayrollCategories);
+        }
+
+        /// <summary>
+        /// The entitlement category whose description is the name, ignoring case; null when there is none.
+        /// </summary>
+        public ISAPIEntitlementPayrollCategory GetEntitlementCategoryByName(IDataSession ds, string name)
+        {
+            var lower = (name ?? string.Empty).ToLower();
+            return Table(ds).FirstOrDefault(c => c.Description.ToLower() == lower);
+        }
+
+        /// <summary>
+        /// Whether every linked id names an hourly wages category (true for none).
+        /// </summary>
+        public bool LinkedWagesAreHourlyWagesCategoryType(IDataSession ds, IList<int> wagesPayrollCategoryIds)
+        {
+            return AreHourlyWages(ds, wagesPayrollCategoryIds);
+        }
+
+        /// <summary>
+        /// Whether every exempt id names an hourly wages category (true for none).
+        /// </summary>
+        public bool ExemptionsAreHourlyWagesCategoryType(IDataSession ds, IList<int> payrollCategoryIds)
+        {
+            return AreHourlyWages(ds, payrollCategoryIds);
+        }
+
+        private static bool AreHourlyWages(IDataSession ds, IList<int> payrollCategoryIds)
+        {
+            var ids = (payrollCategoryIds ?? new List<int>()).Distinct().ToList();
+            return ((HuxleyDataContext)ds).GetTable<WagesPayrollCategory>()
+                .Count(w => ids.Contains(w.RecordID) && w.WageType == WagePayrollCategoryType.Hourly) == ids.Count;
         }
 
         /// <summary>

@@ -89,5 +89,27 @@ namespace Huxley.Services.Tests.Validation
             wages.BackFillYear = 2021;
             Assert.True(service.InsertItem(wages).Id > 0);
         }
+    
+        [Fact]
+        public void EntitlementCategory_LinkedToASalaryCategoryIsRefused_LinkedToAnHourlyOneIsSaved()
+        {
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<WagesPayrollCategory>().InsertOnSubmit(new WagesPayrollCategory { RecordID = 970, Description = "Base hourly", WageType = WagePayrollCategoryType.Hourly, PayRateMultiplier = 1m });
+                uow.GetTable<WagesPayrollCategory>().InsertOnSubmit(new WagesPayrollCategory { RecordID = 971, Description = "Base salary", WageType = WagePayrollCategoryType.Salary });
+                uow.SubmitChanges();
+            }
+            var service = _file.Application.CreateService<IEntitlementPayrollCategoryService>(_file.CompanyFile);
+            var leave = service.GetNewItem(970);
+            leave.Description = "Annual leave";
+            leave.LinkedWagesCategoryIds.Add(971);
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => service.InsertItem(leave));
+            Assert.Equal(ValidationCodes.EntitlementPayrollCategoryLinkedNotJustHourlyWageCategories, refused.Results.Single().Code);
+
+            leave.LinkedWagesCategoryIds.Clear();
+            leave.LinkedWagesCategoryIds.Add(970);
+            Assert.True(service.InsertItem(leave).Id > 0);
+        }
     }
 }
