@@ -5,6 +5,7 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Enums.Payroll;
+using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
@@ -110,6 +111,31 @@ namespace Huxley.Services.Tests.Validation
             leave.LinkedWagesCategoryIds.Clear();
             leave.LinkedWagesCategoryIds.Add(970);
             Assert.True(service.InsertItem(leave).Id > 0);
+        }
+    
+        [Fact]
+        public void ItemActivity_ForAMissingItemIsRefused_ASecondOneForTheSameItemAndYearToo()
+        {
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<Item>().InsertOnSubmit(new Item { RecordID = 980 });
+                uow.SubmitChanges();
+            }
+            var service = _file.Application.CreateService<IItemActivityService>(_file.CompanyFile);
+            var activity = service.GetNewItem();
+            activity.ItemId = 981;
+            activity.YearIndex = 1;
+            var missing = Assert.Throws<HuxleyValidationException>(() => service.InsertItem(activity));
+            Assert.Equal(ValidationCodes.ItemActivityItemDoesntExist, missing.Results.Single().Code);
+
+            activity.ItemId = 980;
+            Assert.True(service.InsertItem(activity).Id > 0);
+
+            var again = service.GetNewItem();
+            again.ItemId = 980;
+            again.YearIndex = 1;
+            var duplicate = Assert.Throws<HuxleyValidationException>(() => service.InsertItem(again));
+            Assert.Equal(ValidationCodes.ItemActivityDuplicated, duplicate.Results.Single().Code);
         }
     }
 }
