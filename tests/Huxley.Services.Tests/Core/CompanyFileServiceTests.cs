@@ -83,6 +83,17 @@ namespace Huxley.Services.Tests.Core
             var e = Assert.Throws<HuxleySecurityException>(() => login.Login(TestCompanyFile.Administrator, "wrong"));
             Assert.Equal(ExceptionCodes.LoginFailedBadCredentials, e.Code);
         }
+
+        [Fact]
+        public void Login_WithASessionId_ResumesThatSession_AndSystemLoginRefusesAnOrdinaryUser()
+        {
+            var login = _file.Application.CreateService<ILoginService>(_file.CompanyFile);
+            var sessionId = login.Login(TestCompanyFile.Administrator, string.Empty).SessionId;
+            Assert.Equal(sessionId, login.Login(TestCompanyFile.Administrator, string.Empty, sessionId).SessionId);
+            Assert.Throws<HuxleySessionTimeoutException>(() => login.Login(TestCompanyFile.Administrator, string.Empty, Guid.NewGuid()));
+            var e = Assert.Throws<HuxleySecurityException>(() => login.SystemLogin(TestCompanyFile.Administrator));
+            Assert.Equal(ExceptionCodes.SystemUserNotAllowedToLogin, e.Code);
+        }
     }
 }
 
