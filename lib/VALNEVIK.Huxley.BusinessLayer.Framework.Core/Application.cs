@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -39,6 +40,19 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
                 .SelectMany(t => t.GetCustomAttributes<RegisterProfiledTypeAttribute>(false)
                     .Select(a => new KeyValuePair<Type, RegisterProfiledTypeAttribute>(t, a)))
                 .ToList());
+
+        private static readonly ConcurrentDictionary<Type, List<KeyValuePair<Type, RegisterProfiledTypeAttribute>>> Candidates =
+            new ConcurrentDictionary<Type, List<KeyValuePair<Type, RegisterProfiledTypeAttribute>>>();
+
+        /// <summary>
+        /// The classes registered for a service type that implement it (a class registered for it that does not,
+        /// a placeholder of another profile, cannot be handed out); else any registered class that implements it.
+        /// </summary>
+        private static List<KeyValuePair<Type, RegisterProfiledTypeAttribute>> FindCandidates(Type serviceType)
+        {
+            var candidates = Registrations.Value.Where(r => r.Value.RegisteredType == serviceType && serviceType.IsAssignableFrom(r.Key)).ToList();
+            return candidates.Count > 0 ? candidates : Registrations.Value.Where(r => serviceType.IsAssignableFrom(r.Key)).ToList();
+        }
 
         public Version Version => typeof(Application).Assembly.GetName().Version;
 
@@ -113,12 +127,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
 
         public T CreateService<T>(ICompanyFile companyFile)
         {
-            // A class registered for T that does not implement it (a placeholder of another profile) cannot be handed out.
-            var candidates = Registrations.Value.Where(r => r.Key.IsClass && r.Value.RegisteredType == typeof(T) && typeof(T).IsAssignableFrom(r.Key)).ToList();
-            if (candidates.Count == 0)
-            {
-                candidates = Registrations.Value.Where(r => typeof(T).IsAssignableFrom(r.Key)).ToList();
-            }
+            var candidates = Candidates.GetOrAdd(typeof(T), FindCandidates);
             if (candidates.Count == 0)
             {
                 throw new InvalidOperationException("No service is registered for " + typeof(T).FullName);
