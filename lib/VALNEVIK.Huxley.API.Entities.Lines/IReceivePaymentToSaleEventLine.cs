@@ -3,8 +3,8 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// <summary>
     /// A line of a customer payment that pays a sale (invoice).
     /// </summary>
-    public interface IReceivePaymentToSaleEventLine : IReceivePaymentEventLine
+    public interface IReceivePaymentToSaleEventLine : IReceivePaymentEventLineBase
     {
-        int SaleEventId { get; }
+        int SaleEventId { get; set; }
     }
 }

@@ -1,10 +1,27 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.API.ValueObjects;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
-    /// The business event that receives payment of customer invoices.
+    /// The business event that receives payment of customer invoices (and deposits on sale orders).
     /// </summary>
-    public interface IReceivePaymentEvent : IBusinessEventBase
+    public interface IReceivePaymentEvent : IBaseTransferEvent, IForeignCurrencyDetails
     {
-        global::System.Collections.Generic.IList<VALNEVIK.Huxley.API.Entities.Lines.IReceivePaymentEventLine> Lines { get; }
+        IList<IReceivePaymentEventLineBase> Lines { get; }
+
+        bool HasLines { get; }
+
+        int? CardId { get; set; }
+
+        TransactionSourceOption? PaymentSource { get; set; }
+
+        IPaymentDetails PaymentBankingDetails { get; set; }
+
+        new int? ForeignCurrencyId { get; set; }
+
+        new decimal? CurrencyExchangeRate { get; set; }
     }
 }

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
 
 namespace VALNEVIK.Huxley.API.Services.Accounting
 {
@@ -8,5 +11,16 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     /// </summary>
     public interface IReceivePaymentEventService : IBusinessObjectService<IReceivePaymentEvent>
     {
+        IReceivePaymentToSaleEventLine GetNewSaleEventLine();
+
+        IReceivePaymentToSaleOrderLine GetNewSaleOrderLine();
+
+        IPaymentDetails GetNewPaymentDetails();
+
+        IReceivePaymentEvent GetReversal(IReceivePaymentEvent originalEvent);
+
+        IEnumerable<IReceivePaymentEvent> GetPaymentsBySaleEventId(int saleEventId);
+
+        string GetNextEventId();
     }
 }
