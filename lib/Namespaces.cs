@@ -413,3 +413,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.ServiceModel { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Utilities { }
+namespace VALNEVIK.Huxley.Services.API.Balances { }
+namespace VALNEVIK.Huxley.API.Entities.Sales.Invoices { }
+namespace MISAVIO.Huxley.BusinessLayer { }
+namespace VALNEVIK.Huxley.Services.API.Sales.SalespersonCommission { }
+namespace VALNEVIK.Huxley.API.BusinessLogic { }
+namespace VALNEVIK.Huxley.Services.API.EntityServices.EventManagement { }

@@ -28,6 +28,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool AutoLogForCheques { get; set; }
 
+        bool AutoLogForDeposits { get; set; }
+
         bool LinkQuoteToPO { get; set; }
 
         bool DeletePOQuote { get; set; }

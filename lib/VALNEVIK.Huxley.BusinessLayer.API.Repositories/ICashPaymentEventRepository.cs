@@ -38,6 +38,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         /// <summary>Whether another payment from the same account already has the event's cheque number.</summary>
         bool IsDuplicateChequeExists(IUnitOfWork uow, ISAPIBaseTransferEvent evt);
 
+        /// <summary>The payments made from the customer payments (connected to them).</summary>
+        IEnumerable<ISAPICashPaymentEvent> GetCashPaymentsByPaymentIds(IUnitOfWork uow, IEnumerable<int> paymentIds);
+
         IEnumerable<ISAPICashPaymentEvent> GetCashPaymentsByPayRefundIds(IUnitOfWork uow, IEnumerable<int> payRefundIds);
 
         /// <summary>Whether an electronic payment's line pays the event out.</summary>

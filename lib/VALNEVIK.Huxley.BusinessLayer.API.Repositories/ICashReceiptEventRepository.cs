@@ -6,6 +6,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     public interface ICashReceiptEventRepository : IRepository<ISAPICashReceiptEvent>
     {
         /// <summary>Whether the event's money has gone into a bank deposit (a deposit's line points at it).</summary>
-        bool IsIncludedInBankDeposit(IUnitOfWork uow, ISAPIBusinessEvent businessEvent);
+        bool IsIncludedInBankDeposit(VALNEVIK.Huxley.API.Core.IDataSession uow, ISAPIBusinessEvent businessEvent);
     }
 }

@@ -15,6 +15,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     {
         bool HasAnyPaymentsForOrder(IUnitOfWork uow, int saleOrderId);
 
+        /// <summary>Whether a payment has a line paying the sale.</summary>
+        bool HasAnyPaymentsForSale(IUnitOfWork uow, int saleEventId);
+
+        /// <summary>The payments with a line paying a deposit on the sale order.</summary>
+        IEnumerable<ISAPIReceivePaymentEvent> GetPaymentsForOrder(IUnitOfWork uow, int saleOrderId);
+
+        /// <summary>A new, unsaved copy of the payment and its lines.</summary>
+        ISAPIReceivePaymentEvent GetDuplicateItem(IReceivePaymentEvent item);
+
         IReceivePaymentToSaleEventLine GetNewSaleEventLine();
 
         IReceivePaymentToSaleOrderLine GetNewSaleOrderLine();

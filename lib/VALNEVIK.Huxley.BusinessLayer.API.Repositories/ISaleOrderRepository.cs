@@ -57,6 +57,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         /// <summary>
         /// True when any order with that status has a payment (deposit) recorded against it.
         /// </summary>
+        /// <summary>Whether any of the orders has been made into a sale (the order names the sale made from it).</summary>
+        bool IsConvertedToInvoice(VALNEVIK.Huxley.API.Core.IDataSession ds, IEnumerable<int> saleOrderIds);
+
         bool HasOrdersWithPayments(IUnitOfWork uow, VALNEVIK.Huxley.API.Core.SaleOrderStatus status);
     }
 }

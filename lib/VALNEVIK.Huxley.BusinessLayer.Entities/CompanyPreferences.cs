@@ -88,6 +88,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool AutoLogForCheques { get; set; }
 
+        public bool AutoLogForDeposits { get; set; }
+
         public bool LinkQuoteToPO { get; set; }
 
         public bool DeletePOQuote { get; set; }

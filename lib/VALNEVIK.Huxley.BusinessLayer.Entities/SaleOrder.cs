@@ -65,6 +65,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public bool IsForeignSale => ForeignCurrencyId.HasValue;
 
+        [NotMapped]
+        public decimal? AmountForeign => IsForeignSale ? LineItems.OfType<SaleOrderFinancialLine>().Sum(l => l.AmountForeign ?? 0m) : (decimal?)null;
+
+        /// <summary>The tax converted at the order's rate (local amounts are foreign amounts divided by the rate).</summary>
+        [NotMapped]
+        public decimal? EffectiveTaxAmountForeign => IsForeignSale
+            ? decimal.Round(EffectiveTaxAmount.Value * CurrencyExchangeRate.GetValueOrDefault(1m), 2, MidpointRounding.AwayFromZero)
+            : (decimal?)null;
+
         /// <summary>
         /// The total of the lines, net of tax.
         /// </summary>

@@ -97,6 +97,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).Any(e => e.RecordID != id && e.AccountId == accountId && e.EventId == number);
         }
 
+        /// <summary>The payments made from the customer payments (connected to them).</summary>
+        public IEnumerable<ISAPICashPaymentEvent> GetCashPaymentsByPaymentIds(IUnitOfWork uow, IEnumerable<int> paymentIds)
+        {
+            return GetCashPaymentsByPayRefundIds(uow, paymentIds);
+        }
+
         /// <summary>The payments made for the refunds (connected to them).</summary>
         public IEnumerable<ISAPICashPaymentEvent> GetCashPaymentsByPayRefundIds(IUnitOfWork uow, IEnumerable<int> payRefundIds)
         {

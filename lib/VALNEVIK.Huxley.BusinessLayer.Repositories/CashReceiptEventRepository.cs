@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
     public class CashReceiptEventRepository : BusinessEventRepositoryBase<CashReceiptEvent, ISAPICashReceiptEvent>, ICashReceiptEventRepository
     {
-        public bool IsIncludedInBankDeposit(IUnitOfWork uow, ISAPIBusinessEvent businessEvent)
+        public bool IsIncludedInBankDeposit(VALNEVIK.Huxley.API.Core.IDataSession uow, ISAPIBusinessEvent businessEvent)
         {
             if (businessEvent == null || businessEvent.Id <= 0)
             {

@@ -32,6 +32,23 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return ((HuxleyDataContext)uow).Set<ReceivePaymentToSaleOrderLine>().Any(l => l.SaleOrderId == saleOrderId);
         }
 
+        public bool HasAnyPaymentsForSale(IUnitOfWork uow, int saleEventId)
+        {
+            return ((HuxleyDataContext)uow).Set<ReceivePaymentToSaleEventLine>().Any(l => l.SaleEventId == saleEventId);
+        }
+
+        public IEnumerable<ISAPIReceivePaymentEvent> GetPaymentsForOrder(IUnitOfWork uow, int saleOrderId)
+        {
+            return WithLines(uow)
+                .Where(e => e.ReceivePaymentEventLines.OfType<ReceivePaymentToSaleOrderLine>().Any(l => l.SaleOrderId == saleOrderId))
+                .ToList();
+        }
+
+        public ISAPIReceivePaymentEvent GetDuplicateItem(IReceivePaymentEvent item)
+        {
+            return GetDuplicateItem((ISAPIReceivePaymentEvent)item);
+        }
+
         public IReceivePaymentToSaleEventLine GetNewSaleEventLine()
         {
             return new ReceivePaymentToSaleEventLine();

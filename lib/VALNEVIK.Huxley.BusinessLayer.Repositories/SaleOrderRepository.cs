@@ -161,6 +161,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// <summary>
         /// True when an order with the status has been paid on (a customer deposit).
         /// </summary>
+        public bool IsConvertedToInvoice(VALNEVIK.Huxley.API.Core.IDataSession ds, IEnumerable<int> saleOrderIds)
+        {
+            var ids = saleOrderIds.ToList();
+            return Table(ds).Any(o => ids.Contains(o.RecordID) && o.BackOrderedEventId != null);
+        }
+
         public bool HasOrdersWithPayments(IUnitOfWork uow, SaleOrderStatus status)
         {
             var value = (int)status;

@@ -10,6 +10,15 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     {
         bool HasEventsReferenceShippingMethodId(IDataSession ds, int shippingMethodId);
 
+        /// <summary>Adds a payment's (or allocation's) amount to what has been paid on the sale.</summary>
+        void AddAllocationAmount(IDataSession dataSession, int saleEventId, decimal amount, decimal? amountForeign = null);
+
+        void SetDateClosedForNewPayment(IDataSession ds, int id, IBaseTransferEvent paymentEvent);
+
+        void SetDateClosedForDeletedPayment(IDataSession ds, int id);
+
+        void UpdateCustomerAverageDaysToPay(IDataSession ds, int id, ClosedVoucherUpdateType closedSaleUpdate, global::System.DateTime dateClosed);
+
         /// <summary>The first of the given event ids that no sale uses yet, or null.</summary>
         string GetFirstAvailableEventIdOrNull(List<string> eventIds);
 

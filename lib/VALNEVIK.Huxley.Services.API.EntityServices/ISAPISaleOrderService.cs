@@ -50,6 +50,9 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     {
         void DeleteQuoteReferences(IDataSession ds, int quoteId);
 
+        /// <summary>Adds the amount (and foreign amount) to what has been paid on the order.</summary>
+        void AddAllocationAmount(IDataSession dataSession, int saleOrderId, decimal amount, decimal? amountForeign);
+
         void DeleteInvoiceReferences(IDataSession ds, int saleInvoiceId);
 
         void RemoveSaleOrderTemplateReferenceBySourceTemplateId( VALNEVIK.Huxley.API.Core.IDataSession ds, int sourceTemplateId);

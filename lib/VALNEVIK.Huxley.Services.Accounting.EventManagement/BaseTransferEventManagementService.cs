@@ -18,6 +18,17 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             return new List<IBusinessEventBase>();
         }
 
+        /// <summary>Whether an event of this kind names the job: none, unless the kind has job lines (it overrides this).</summary>
+        public override bool HasEventsReferenceJobId(IDataSession ds, int jobId)
+        {
+            return false;
+        }
+
+        /// <summary>Takes the job off the events of this kind: nothing to do, unless the kind has job lines (it overrides this).</summary>
+        public override void RemoveJobReferencedByEvents(IDataSession ds, int jobId)
+        {
+        }
+
         /// <summary>Whether the event's financial fields may change: the flag the read established on the event.</summary>
         public override bool IsFinanciallyEditable(TIEvent evt)
         {

@@ -23,5 +23,16 @@ namespace VALNEVIK.Huxley.Services.Core
             OnAfterItemUpdated(ds, item);
             return item;
         }
+
+        /// <summary>
+        /// Inserts the item in the caller's data session: validated unless validate is false, warnings stopping
+        /// the insert unless ignoreWarnings. Every insert here runs all of its steps in the caller's session, so
+        /// transactional asks for nothing more.
+        /// </summary>
+        protected internal TAggregateRoot InsertItem(IDataSession ds, TAggregateRoot item, bool ignoreWarnings,
+            out IEnumerable<IValidationResult> validationResults, bool? validate = null, bool? transactional = null)
+        {
+            return InsertItem(ds, item, validate ?? true, out validationResults, ignoreWarnings);
+        }
     }
 }

@@ -46,7 +46,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
         protected override ISAPIJournalTransaction CreateJournalTransaction(IReceivePaymentEvent accountingEvent)
         {
             return CreateJournalTransaction(accountingEvent, SourceJournalType.PaymentReceived,
-                accountingEvent.Lines.OfType<IFinanceLine>(), allowZeroGst: false);
+                accountingEvent.Lines.OfType<IFinanceLine>(), false);
         }
 
         public IEnumerable<IJournalTransaction> PreviewEventMulticurrency(IReceivePaymentEvent accountingEvent,
