@@ -413,3 +413,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.ServiceModel { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Utilities { }
+namespace VALNEVIK.Huxley.API.Attributes { }
+namespace VALNEVIK.Huxley.BusinessLayer.Entities.TMB { }
+namespace VALNEVIK.Huxley.BusinessLayer.TaskManagement { }
+namespace VALNEVIK.Huxley.BusinessLayer.TaskManagement.Services { }
+namespace VALNEVIK.Huxley.Services.API.Infrastructure { }
+namespace VALNEVIK.Huxley.Services.API.Repositories { }
+namespace VALNEVIK.Huxley.SQLServer.DataAccess { }
+namespace VALNEVIK.Huxley.VersionIndependent.Utilities.ServiceModel { }
+namespace VALNEVIK.Huxley.VersionIndependent.Utilities.ServiceModel.Mapping { }
+namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories.SpecificationQueries.TimeBilling { }
+namespace VALNEVIK.Huxley.Services.API.Attributes { }

@@ -27,5 +27,9 @@ namespace VALNEVIK.Huxley.API.Entities
         bool LinkQuoteToInvoice { get; }
 
         bool AutoLogForSales { get; }
+
+        bool UseTimesheets { get; }
+
+        PreferencesUseTimesheetsAction UseTimesheetsAction { get; }
     }
 }

@@ -1,3 +1,5 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.Services.API.TimeBilling;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
@@ -7,5 +9,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     /// </summary>
     public interface IActivityRepository : IRepository<ISAPIActivity>
     {
+        ISAPIActivity GetActivityByIdentifier(IUnitOfWork uow, string identifier);
+
+        bool IsAccountReferenced(IDataSession ds, int accountId);
+
+        bool IsTaxCodeReferenced(IDataSession ds, int taxCodeId);
     }
 }

@@ -15,5 +15,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         IEnumerable<ISAPITimeBillingTaskRegisters> GetRegistersByTimeBillingTaskandYear(IDataSession ds, int timeBillingTaskId, int fromHistoryYear, int toHistoryYear);
 
         bool HasTimeBillingTaskRegisters(IUnitOfWork uow, int timeBillingTaskId);
+
+        bool HasTimeBillingTaskRegistersWithZero(IUnitOfWork uow, int timeBillingTaskId);
     }
 }

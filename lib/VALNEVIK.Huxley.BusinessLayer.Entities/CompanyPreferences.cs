@@ -15,6 +15,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool LockPeriods { get; set; }
 
+        public bool UseTimesheets { get; set; }
+
+        public PreferencesUseTimesheetsAction UseTimesheetsAction { get; set; }
+
         public bool UseMultiCurrency { get; set; }
 
         public DateTime? LockDate { get; set; }

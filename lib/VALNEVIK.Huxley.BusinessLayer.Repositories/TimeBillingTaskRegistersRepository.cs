@@ -59,9 +59,27 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Histories(ds).Where(r => r.TimeBillingTaskId == timeBillingTaskId && r.Year >= fromHistoryYear && r.Year <= toHistoryYear).ToList();
         }
 
+        /// <summary>
+        /// Whether the activity has a month with sales, cost of sales or units recorded.
+        /// </summary>
         public bool HasTimeBillingTaskRegisters(IUnitOfWork uow, int timeBillingTaskId)
         {
-            return Table(uow).Any(r => r.TimeBillingTaskId == timeBillingTaskId);
+            return MonthRegistersOf(uow, timeBillingTaskId).Any(m => m.Sales != 0 || m.CostOfSales != 0 || m.Units != 0);
+        }
+
+        /// <summary>
+        /// Whether the activity has registers that hold only zero values.
+        /// </summary>
+        public bool HasTimeBillingTaskRegistersWithZero(IUnitOfWork uow, int timeBillingTaskId)
+        {
+            var months = MonthRegistersOf(uow, timeBillingTaskId);
+            return Table(uow).Any(r => r.TimeBillingTaskId == timeBillingTaskId)
+                   && months.All(m => m.Sales == 0 && m.CostOfSales == 0 && m.Units == 0);
+        }
+
+        private static List<TimeBillingTaskRegister> MonthRegistersOf(IDataSession ds, int timeBillingTaskId)
+        {
+            return Histories(ds).Where(r => r.TimeBillingTaskId == timeBillingTaskId).ToList().SelectMany(r => r.MonthRegisters).ToList();
         }
 
         private static IQueryable<TimeBillingTaskRegisters> Histories(IDataSession ds)

@@ -19,6 +19,12 @@ namespace VALNEVIK.Huxley.Services.API.TimeBilling.Services
 
         void RemoveJobReferences(IDataSession ds, int jobId);
 
-        IEnumerable<IActivitySlip> GetActivitySlipsBySlipIds(IDataSession ds, IEnumerable<int> slipIds);
+        IEnumerable<ISAPIActivitySlip> GetActivitySlipsByActivityId(IDataSession ds, int activityId);
+
+        bool HasReferenceToEmployee(IDataSession session, int cardId);
+
+        IEnumerable<ISAPIActivitySlip> GetActivitySlipByCustomerId(IDataSession ds, int cardid);
+
+        IEnumerable<ISAPIActivitySlip> GetActivitySlipsBySlipIds(IDataSession ds, IEnumerable<int> slipIds);
     }
 }

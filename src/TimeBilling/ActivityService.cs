@@ -137,12 +137,12 @@ namespace VALNEVIK.Huxley.Services.TimeBilling
 			//does an ActivitySlip reference this Activity
 			if (this.IsActivityReferencedByActivitySlip(ds, itemToDelete))
 			{
-				validationResults.Add(new ValidationFramework.ValidationResult { BusinessObject = itemToDelete, Code = VALNEVIK.Huxley.API.ValidationCodes.Activity_CannotBeDeletedWhenReferencedByActivitySlip });
+				validationResults.Add(new ValidationFramework.ValidationResult { BusinessObject = itemToDelete, Code = VALNEVIK.Huxley.ValidationFramework.ValidationCodes.Activity_CannotBeDeletedWhenReferencedByActivitySlip });
 			}
 			//does an ActivityTransaction reference this Activity
 			else if (this.IsActivityReferencedByActivityTransaction(ds, itemToDelete))
 			{
-				validationResults.Add(new ValidationFramework.ValidationResult { BusinessObject = itemToDelete, Code = VALNEVIK.Huxley.API.ValidationCodes.Activity_CannotBeDeletedWhenReferencedByActivityTransaction });
+				validationResults.Add(new ValidationFramework.ValidationResult { BusinessObject = itemToDelete, Code = VALNEVIK.Huxley.ValidationFramework.ValidationCodes.Activity_CannotBeDeletedWhenReferencedByActivityTransaction });
 			}
 			//does a TimeBillingTaskRegister reference this Activity
 			else
@@ -153,7 +153,7 @@ namespace VALNEVIK.Huxley.Services.TimeBilling
 				{
 					// Task registers only raise a warning, not an error, because DeleteItem
 					// removes them by activity id once the activity itself is deleted.
-					var result = new ValidationFramework.ValidationResult { BusinessObject = itemToDelete, Code = VALNEVIK.Huxley.API.ValidationCodes.Activity_CannotBeDeletedWhenReferencedByTimeBillingTaskRegister };
+					var result = new ValidationFramework.ValidationResult { BusinessObject = itemToDelete, Code = VALNEVIK.Huxley.ValidationFramework.ValidationCodes.Activity_CannotBeDeletedWhenReferencedByTimeBillingTaskRegister };
 
                     // With Warn severity the deletion can still go ahead, unlike the slip and
                     // transaction codes, which keep their default severity.
