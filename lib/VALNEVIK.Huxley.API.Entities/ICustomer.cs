@@ -1,10 +1,11 @@
 using VALNEVIK.Huxley.API.ValueObjects;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
-    public interface ICustomer
+    public interface ICustomer : ICard
     {
         ICustomerSellingDetails SellingDetails { get; }
 
-        IPaymentDetails PaymentDetails { get; }
+        ICardPaymentDetails PaymentDetails { get; }
     }
 }

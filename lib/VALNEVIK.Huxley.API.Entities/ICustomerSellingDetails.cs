@@ -1,12 +1,40 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
-    /// How a customer is sold to: the tax codes its sales and their freight start with.
+    /// How a customer is sold to: credit terms and limit, the tax codes its sales and their freight start with,
+    /// the income account, salesperson, comment, shipping method and price level its sales default to.
     /// </summary>
-    public interface ICustomerSellingDetails
+    public interface ICustomerSellingDetails : IDomainObject
     {
-        int? TaxCodeId { get; }
+        int? TaxCodeId { get; set; }
 
-        int? FreightTaxCodeId { get; }
+        int? FreightTaxCodeId { get; set; }
+
+        ITerm CreditTerms { get; }
+
+        decimal CreditLimit { get; set; }
+
+        bool IsOnHold { get; set; }
+
+        int? IncomeAccountId { get; set; }
+
+        IABN ABN { get; set; }
+
+        string TaxIdNumber { get; set; }
+
+        int? ShippingMethodId { get; set; }
+
+        int? SaleCommentId { get; set; }
+
+        int? SalesPersonId { get; set; }
+
+        int? PriceLevelId { get; set; }
+
+        string PrintedForm { get; set; }
+
+        decimal? BillingRate { get; set; }
     }
 }

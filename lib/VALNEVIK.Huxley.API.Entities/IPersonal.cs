@@ -1,6 +1,6 @@
 namespace VALNEVIK.Huxley.API.Entities
 {
-    public interface IPersonal
+    public interface IPersonal : ICard
     {
     }
 }

@@ -1,10 +1,13 @@
 using VALNEVIK.Huxley.API.ValueObjects;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
-    public interface ISupplier
+    public interface ISupplier : ICard
     {
         ISupplierBuyingDetails BuyingDetails { get; }
 
-        IPaymentDetails RefundDetails { get; }
+        ISupplierPaymentDetails PaymentDetails { get; }
+
+        ICardPaymentDetails RefundDetails { get; }
     }
 }
