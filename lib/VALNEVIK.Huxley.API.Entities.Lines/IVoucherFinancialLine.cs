@@ -9,14 +9,8 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// <summary>
     /// A line of an order or a quote with an amount, an account and a tax code.
     /// </summary>
-    public interface IVoucherFinancialLine : IOrderVoucherLineBase, IAmountsLine
+    public interface IVoucherFinancialLine : IOrderVoucherLineBase, IFinancialLineBase
     {
-        int? AccountId { get; set; }
-
-        int? JobId { get; set; }
-
         int? TaxCodeId { get; set; }
-
-        ITaxTransaction TaxTransaction { get; set; }
     }
 }
