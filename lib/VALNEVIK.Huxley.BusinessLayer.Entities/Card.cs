@@ -8,10 +8,12 @@ using VALNEVIK.Huxley.Services.API.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// A card. Customers, suppliers, employees and personal cards are its subclasses (each a table of its own
-    /// beside the Card table); the addresses and custom field values are read with the card.
+    /// A card of any type (customer, supplier, employee, personal): the details of the other types are empty
+    /// (a customer has selling and payment details, a supplier buying, payment and refund details, an employee
+    /// its pay method and allocations). The addresses, custom field values, the supplier's payment details and
+    /// the employee's pay allocations are read with the card.
     /// </summary>
-    public class Card : EntityBase, ISAPICard
+    public class Card : EntityBase, ISAPICard, ICustomer, ISupplier, IEmployee, IPersonal
     {
         public CardType Type { get; set; }
 
@@ -52,9 +54,67 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         IList<int> ICard.Tags => Tags;
 
+        // Customer
+
+        public CustomerSellingDetails SellingDetails { get; set; }
+
+        public CardPaymentDetails CustomerPaymentDetails { get; set; }
+
+        ICustomerSellingDetails ICustomer.SellingDetails => SellingDetails;
+
+        ICardPaymentDetails ICustomer.PaymentDetails => CustomerPaymentDetails;
+
+        // Supplier
+
+        public SupplierBuyingDetails BuyingDetails { get; set; }
+
+        public int? SupplierPaymentDetailsId { get; set; }
+
+        [IncludeWithParent]
+        [ForeignKey(nameof(SupplierPaymentDetailsId))]
+        public SupplierPaymentDetails SupplierPaymentDetails { get; set; }
+
+        public CardPaymentDetails RefundDetails { get; set; }
+
+        ISupplierBuyingDetails ISupplier.BuyingDetails => BuyingDetails;
+
+        ISupplierPaymentDetails ISupplier.PaymentDetails => SupplierPaymentDetails;
+
+        ICardPaymentDetails ISupplier.RefundDetails => RefundDetails;
+
+        // Employee
+
+        public PayMethod PaymentMethod { get; set; }
+
+        [IncludeWithParent]
+        public List<EmployeePayAllocation> PayAllocationItems { get; set; } = new List<EmployeePayAllocation>();
+
+        [NotMapped]
+        public IDictionary<int, IEmployeePayAllocation> PayAllocations =>
+            new InterfaceDictionary<IEmployeePayAllocation, EmployeePayAllocation>(PayAllocationItems);
+
         /// <summary>
-        /// Takes the details that every kind of card has (names, notes, addresses, custom fields, custom lists,
-        /// tags) from another card; the type stays this card's.
+        /// Gives the card the (empty) details of its type.
+        /// </summary>
+        public void SetUpDetails()
+        {
+            switch (Type)
+            {
+                case CardType.Customer:
+                    SellingDetails = SellingDetails ?? new CustomerSellingDetails();
+                    CustomerPaymentDetails = CustomerPaymentDetails ?? new CardPaymentDetails();
+                    break;
+                case CardType.Supplier:
+                    BuyingDetails = BuyingDetails ?? new SupplierBuyingDetails();
+                    SupplierPaymentDetails = SupplierPaymentDetails ?? new SupplierPaymentDetails();
+                    RefundDetails = RefundDetails ?? new CardPaymentDetails();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Takes the details that every type of card has (names, notes, addresses, custom fields, custom lists,
+        /// tags) from another card; the type and its details stay this card's.
         /// </summary>
         public void CopyFrom(Card card)
         {
@@ -82,6 +142,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             var copy = (Card)base.Duplicate();
             copy.CopyFrom(this);
+            copy.SupplierPaymentDetailsId = null;
+            copy.SupplierPaymentDetails = SupplierPaymentDetails?.Copy();
+            copy.PayAllocationItems = PayAllocationItems.Select(a => a.Copy()).ToList();
             return copy;
         }
     }

@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.Entities
 {
-    public interface ISAPICard : ICard, ICloneable<ISAPICard>
+    public interface ISAPICard : ICard, IIntCard, ICloneable<ISAPICard>
     {
     }
 }
