@@ -1,9 +1,9 @@
 namespace VALNEVIK.Huxley.API.Entities.Lines
 {
     /// <summary>
-    /// PurchaseEventFinancialLine.
+    /// A purchase line that posts an amount, with its tax, to an account.
     /// </summary>
-    public interface IPurchaseEventFinancialLine
+    public interface IPurchaseEventFinancialLine : IPurchaseEventLineBase, IFinancialLineBase
     {
     }
 }

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities.Lines;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
@@ -5,5 +8,11 @@ namespace VALNEVIK.Huxley.API.Entities
     /// </summary>
     public interface ISettlePurchaseReturnEvent : IBusinessEventBase
     {
+        IList<ISettlePurchaseReturnEventLineBase> Lines { get; }
+
+        /// <summary>The debit (purchase return) being settled.</summary>
+        int? PurchaseEventId { get; set; }
+
+        decimal? CurrencyExchangeRate { get; set; }
     }
 }

@@ -12,7 +12,7 @@ using VALNEVIK.Huxley.API.Entities.Transactions.Contacts;
 using VALNEVIK.Huxley.API.Entities.Transactions.Events;
 using VALNEVIK.Huxley.API.Entities.Transactions.Flows;
 using VALNEVIK.Huxley.API.Entities.Transactions.Inventory;
-using VALNEVIK.Huxley.API.Entities.TransactionType;
+using static VALNEVIK.Huxley.API.Entities.TransactionType;
 using VALNEVIK.Huxley.API.Options;
 using VALNEVIK.Huxley.API.Services;
 using VALNEVIK.Huxley.API.Services.Accounting;

@@ -1,0 +1,15 @@
+namespace VALNEVIK.Huxley.API.Entities.Lines
+{
+    /// <summary>
+    /// A line of a bill payment: the amount applied to one bill or purchase order, on the payables account.
+    /// </summary>
+    public interface IPayBillEventLineBase : IBusinessEventLine, IAmountsLine
+    {
+        int? AccountId { get; set; }
+
+        /// <summary>The exchange gain (positive) or loss of a foreign-currency line.</summary>
+        decimal? GainLossAmount { get; set; }
+
+        int? GainLossAccountId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace VALNEVIK.Huxley.API.Entities.Lines
+{
+    /// <summary>The freight line of a purchase.</summary>
+    public interface IPurchaseEventFreightLine : IPurchaseEventFinancialLine
+    {
+    }
+}

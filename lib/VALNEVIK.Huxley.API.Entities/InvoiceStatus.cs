@@ -1,0 +1,10 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>Which invoices or bills a query returns: open, closed or all.</summary>
+    public enum InvoiceStatus
+    {
+        All,
+        OpenOnly,
+        ClosedOnly
+    }
+}
