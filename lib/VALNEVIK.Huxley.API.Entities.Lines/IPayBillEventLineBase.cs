@@ -7,6 +7,8 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     {
         int? AccountId { get; set; }
 
+        string Description { get; set; }
+
         /// <summary>The exchange gain (positive) or loss of a foreign-currency line.</summary>
         decimal? GainLossAmount { get; set; }
 

@@ -1,7 +1,11 @@
 namespace VALNEVIK.Huxley.API.Entities.Lines
 {
-    /// <summary>The service side of a bill payment's line applied to a bill.</summary>
+    /// <summary>
+    /// The service side of a bill payment line that pays a purchase (bill).
+    /// </summary>
     public interface ISAPIPayBillToPurchaseEventLine : IPayBillToPurchaseEventLine
     {
+        /// <summary>The line's amount when it was read from the company file.</summary>
+        decimal FirstLoadedLineAmount { get; }
     }
 }

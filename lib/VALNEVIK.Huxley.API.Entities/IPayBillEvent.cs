@@ -15,5 +15,17 @@ namespace VALNEVIK.Huxley.API.Entities
         new int? ForeignCurrencyId { get; set; }
 
         new decimal? CurrencyExchangeRate { get; set; }
+
+        /// <summary>The amount of the payment paid out by later events (an electronic payment).</summary>
+        VALNEVIK.Huxley.API.Core.IMutableAmount AllocatedAmount { get; }
+
+        /// <summary>The event the payment reverses.</summary>
+        int? ReversalBusinessEventId { get; set; }
+
+        VALNEVIK.Huxley.API.Enums.DocumentAction DocumentActionIntended { get; set; }
+
+        bool ChequeAlreadyPrinted { get; set; }
+
+        bool? IsElectronicallyProcessed { get; set; }
     }
 }

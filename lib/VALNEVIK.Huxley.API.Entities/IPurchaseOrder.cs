@@ -12,5 +12,7 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IPurchaseOrder : IOrderVoucher<IPurchaseOrderLineBase>
     {
         int? SourceTemplateId { get; set; }
+
+        bool IsForeignPurchase { get; }
     }
 }

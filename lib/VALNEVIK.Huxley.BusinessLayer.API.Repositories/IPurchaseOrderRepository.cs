@@ -6,5 +6,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     /// </summary>
     public interface IPurchaseOrderRepository : IRepository<ISAPIPurchaseOrder>
     {
+        /// <summary>Whether any of the orders has been made into a bill.</summary>
+        bool IsConvertedToBill(VALNEVIK.Huxley.API.Core.IDataSession ds, System.Collections.Generic.IEnumerable<int> purchaseOrderIds);
     }
 }

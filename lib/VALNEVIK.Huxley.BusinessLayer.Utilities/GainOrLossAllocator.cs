@@ -49,6 +49,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Utilities
             Process<TPurchaseLine>(evt, false, PurchaseRate);
         }
 
+        /// <summary>Sets the gain or loss of every line of the bill payment that pays a bill.</summary>
+        public void ProcessPurchasesGainOrLoss(VALNEVIK.Huxley.BusinessLayer.Entities.PayBillEvent evt,
+            IDictionary<int, IEnumerable<IJournalTransaction>> transactions = null)
+        {
+            Process<VALNEVIK.Huxley.BusinessLayer.Entities.PayBillToPurchaseEventLine>(evt, false, PurchaseRate);
+        }
+
         private void Process<TLine>(IBaseTransferEvent evt, bool isReceipt, Func<int, decimal?> bookedRate)
             where TLine : class
         {

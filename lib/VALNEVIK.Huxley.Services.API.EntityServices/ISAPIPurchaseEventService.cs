@@ -10,6 +10,13 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     {
         bool HasEventsReferenceShippingMethodId(IDataSession ds, int shippingMethodId);
 
+        /// <summary>Adds a payment's (or allocation's) amount to what has been paid on the purchase.</summary>
+        void AddAllocationAmount(IDataSession dataSession, int purchaseEventId, decimal amount, decimal amountForeign = 0M);
+
+        void AddAllocationAmount(IDataSession dataSession, VALNEVIK.Huxley.Services.API.Events.ISAPIPurchaseEvent purchaseEvent, decimal amount, decimal? amountForeign = null);
+
+        void UpdateSupplierAverageDaysToPayAndSetDateClosedForPayBill(IDataSession session, ClosedVoucherUpdateType updateType, IPayBillEvent allocation, int purchaseEventId);
+
         /// <summary>The first of the given event ids that no purchase uses yet, or null.</summary>
         string GetFirstAvailableEventIdOrNull(List<string> eventIds);
 

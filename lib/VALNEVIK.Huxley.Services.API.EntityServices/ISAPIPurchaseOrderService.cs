@@ -53,6 +53,9 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 
         void DeleteQuoteReferences(IDataSession ds, int quoteId);
 
+        /// <summary>Adds the amount (and foreign amount) to what has been paid on the order.</summary>
+        void AddAllocationAmount(IDataSession dataSession, int purchaseOrderId, decimal amount, decimal? amountForeign = null);
+
         void DeleteBillReferences(IDataSession ds, int purchaseEventId);
 
         int GetPurchaseStatus(IDataSession ds, int orderId);

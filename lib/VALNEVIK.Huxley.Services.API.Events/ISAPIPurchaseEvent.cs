@@ -8,6 +8,8 @@ namespace VALNEVIK.Huxley.Services.API.Events
     {
         new IMutableAmount AllocatedAmount { get; }
 
+        bool IsForeignPurchase { get; }
+
         string FirstLoadedEventId { get; }
 
         int? FirstLoadedCurrencyId { get; }

@@ -8,5 +8,10 @@ namespace VALNEVIK.Huxley.Services.API.OrderQuotes
     /// </summary>
     public interface ISAPIPurchaseOrder : IPurchaseOrder, ICloneable<ISAPIPurchaseOrder>
     {
+        /// <summary>The total of the lines in the order's currency (none for a local-currency order).</summary>
+        decimal? AmountForeign { get; }
+
+        /// <summary>The tax of the lines in the order's currency (none for a local-currency order).</summary>
+        decimal? EffectiveTaxAmountForeign { get; }
     }
 }
