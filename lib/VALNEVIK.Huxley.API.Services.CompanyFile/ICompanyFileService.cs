@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Services.Core;
@@ -6,13 +7,16 @@ using VALNEVIK.Huxley.API.Services.Helpers.NewCompanyFileService;
 namespace VALNEVIK.Huxley.API.Services.CompanyFile
 {
     /// <summary>
-    /// Makes local company files, and reads what a company file says of itself without opening it.
+    /// Makes local company files, and reads what a company file says of itself without opening it; validates the
+    /// database settings of a new company file.
     /// </summary>
-    public interface ICompanyFileService : IServiceBase
+    public interface ICompanyFileService : IServiceBase, IValidator
     {
         event PercentCompleteEventHandler PercentComplete;
 
         void CreateDatabase(INewCompanyFileSettings newCompanyFileSettings);
+
+        void CreateTempDatabaseLocal(Action<string> tempDatabaseFilePathCallback);
 
         bool DatabaseExists(INewCompanyFileSettings newCompanyFileSettings);
 

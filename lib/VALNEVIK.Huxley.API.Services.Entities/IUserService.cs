@@ -29,6 +29,8 @@ namespace VALNEVIK.Huxley.API.Services.Entities
 
         IUser CreateSystemUser(string userName, string password);
 
+        void LinkMydotUser(string userName, string mydotUsername);
+
         void DeleteUser(string userName);
 
         void ResetPassword(string userName, string password);

@@ -28,6 +28,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return WithRoles(uow, Table(uow).FirstOrDefault(u => u.RecordID == id));
         }
 
+        /// <summary>
+        /// Every user, read from the file; what a caller then does with each user (decoding its
+        /// linked identity, for one) runs in memory.
+        /// </summary>
+        public override IQueryable<ISAPIUser> GetAllItemsE(IUnitOfWork uow)
+        {
+            return base.GetAllItemsE(uow).ToList().AsQueryable();
+        }
+
         public ISAPIUser GetUserByUserName(IUnitOfWork uow, string userName)
         {
             if (userName == null)

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata;
 using VALNEVIK.Huxley.API.Core;
@@ -134,9 +137,12 @@ namespace VALNEVIK.Huxley.DataAccessLayer
             InsertRows("CompanySendEmailProfile", companySendEmailProfile);
         }
 
+        /// <summary>
+        /// Copies the file to its place; the file copied from stays until it is cleaned up (CleanUpTempFile).
+        /// </summary>
         public void MoveTempFileToFinalLocation(string tempFilePath, string finalFilePath)
         {
-            File.Move(tempFilePath, finalFilePath);
+            File.Copy(tempFilePath, finalFilePath);
         }
 
         public void RenameCompanyFile(string filePath, string newFilePath)
@@ -153,27 +159,117 @@ namespace VALNEVIK.Huxley.DataAccessLayer
         }
 
         /// <summary>
-        /// A file made by this build already has the current schema; a file of another schema version
-        /// cannot be brought up to it.
+        /// Brings a company file of an older schema up to the target schema: the tables, indexes and columns of
+        /// the data context's model that the file lacks are added, and the new schema is recorded. A file of a
+        /// newer schema cannot be brought down to an older one.
         /// </summary>
         public void RunUpgradeProcess(string filePath, int targetSchemaVersion)
         {
             var connection = new Connection(filePath);
             try
             {
-                using (var context = new HuxleyDataContext(connection, true))
+                using (var context = new HuxleyDataContext(connection, false))
                 {
-                    var current = context.Set<DbVersionInfo>().OrderByDescending(v => v.RecordID).First().SchemaMajorVersion;
-                    if (current != targetSchemaVersion)
+                    var newest = context.Set<DbVersionInfo>().OrderByDescending(v => v.RecordID).First();
+                    if (newest.SchemaMajorVersion > targetSchemaVersion)
                     {
                         throw new NotSupportedException(string.Format(CultureInfo.InvariantCulture,
-                            "A company file of schema version {0} cannot be upgraded to {1}", current, targetSchemaVersion));
+                            "A company file of schema version {0} cannot be upgraded to {1}", newest.SchemaMajorVersion, targetSchemaVersion));
                     }
+                    if (newest.SchemaMajorVersion == targetSchemaVersion)
+                    {
+                        return;
+                    }
+                    AddMissingSchema(context, connection.DbConnection);
+                    context.Set<DbVersionInfo>().Add(new DbVersionInfo
+                    {
+                        SchemaMajorVersion = targetSchemaVersion,
+                        SchemaMinorVersion = 0,
+                        ApplicationVersion = typeof(CompanyFileManager).Assembly.GetName().Version.ToString(),
+                        FeatureSetMask = newest.FeatureSetMask,
+                        DateCreated = DateTime.Now
+                    });
+                    context.SaveChanges();
                 }
             }
             finally
             {
                 connection.Close();
+            }
+        }
+
+        private static void AddMissingSchema(HuxleyDataContext context, DbConnection dbConnection)
+        {
+            var existing = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            using (var command = dbConnection.CreateCommand())
+            {
+                command.CommandText = "SELECT name FROM sqlite_master WHERE type IN ('table', 'index')";
+                using (var reader = command.ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        existing.Add(reader.GetString(0));
+                    }
+                }
+            }
+
+            // The model's own creation script, in dependency order: each table or index the file lacks is made.
+            var created = new Regex("^CREATE (?:UNIQUE )?(?:TABLE|INDEX) \"([^\"]+)\"");
+            var tablesMade = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            foreach (var statement in Regex.Split(context.Database.GenerateCreateScript(), @";\s*(?:\r?\n|$)")
+                .Select(s => s.Trim()).Where(s => s.Length > 0))
+            {
+                var match = created.Match(statement);
+                if (match.Success && !existing.Contains(match.Groups[1].Value))
+                {
+                    Execute(dbConnection, statement);
+                    if (statement.StartsWith("CREATE TABLE", StringComparison.Ordinal))
+                    {
+                        tablesMade.Add(match.Groups[1].Value);
+                    }
+                }
+            }
+
+            // Tables the file had gain the columns they lack; a required column takes its type's default.
+            foreach (var table in context.Model.GetRelationalModel().Tables.Where(t => !tablesMade.Contains(t.Name)))
+            {
+                var columns = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+                using (var command = dbConnection.CreateCommand())
+                {
+                    command.CommandText = "SELECT name FROM pragma_table_info(@table)";
+                    var parameter = command.CreateParameter();
+                    parameter.ParameterName = "@table";
+                    parameter.Value = table.Name;
+                    command.Parameters.Add(parameter);
+                    using (var reader = command.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            columns.Add(reader.GetString(0));
+                        }
+                    }
+                }
+                foreach (var column in table.Columns.Where(c => !columns.Contains(c.Name)))
+                {
+                    var sql = string.Format(CultureInfo.InvariantCulture, "ALTER TABLE \"{0}\" ADD COLUMN \"{1}\" {2}",
+                        table.Name, column.Name, column.StoreType);
+                    if (!column.IsNullable)
+                    {
+                        var property = column.PropertyMappings.First().Property;
+                        sql += " NOT NULL DEFAULT " + column.PropertyMappings.First().TypeMapping
+                            .GenerateSqlLiteral(property.ClrType.IsValueType ? Activator.CreateInstance(property.ClrType) : string.Empty);
+                    }
+                    Execute(dbConnection, sql);
+                }
+            }
+        }
+
+        private static void Execute(DbConnection dbConnection, string sql)
+        {
+            using (var command = dbConnection.CreateCommand())
+            {
+                command.CommandText = sql;
+                command.ExecuteNonQuery();
             }
         }
 

@@ -4,7 +4,8 @@ using System.IO;
 namespace VALNEVIK.Huxley.Utilities.FileSystem
 {
     /// <summary>
-    /// The library: the folder that company files are kept in, with a folder for files being upgraded.
+    /// The library: the folder that company files are kept in, with a folder for files being upgraded. It is in
+    /// the shared documents folder, or in the user's documents where the system has no shared one.
     /// </summary>
     public class LibraryPathHelper
     {
@@ -15,7 +16,12 @@ namespace VALNEVIK.Huxley.Utilities.FileSystem
         {
             get
             {
-                var root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), LibraryFolderName);
+                var documents = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
+                if (string.IsNullOrEmpty(documents))
+                {
+                    documents = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+                }
+                var root = Path.Combine(documents, LibraryFolderName);
                 Directory.CreateDirectory(root);
                 return root;
             }

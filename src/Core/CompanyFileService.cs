@@ -943,15 +943,18 @@ namespace VALNEVIK.Huxley.Services.Core
                 // The ACL is captured from the original path before the rename. It is then applied
                 // to the upgraded file with inheritance turned back on, so the new file gets the
                 // old permissions.
-                FileSecurity accessControl = new FileInfo(absoluteFilePath).GetAccessControl();
+                FileSecurity accessControl = OperatingSystem.IsWindows() ? new FileInfo(absoluteFilePath).GetAccessControl() : null;
 
                 companyFileManager.RenameCompanyFile(absoluteFilePath, fullPath);
 
                 abstractFactory.GetCompanyFileManager(fileNameToUpgrade)
                     .MoveTempFileToFinalLocation(fileNameToUpgrade, absoluteFilePath);
 
+                if (accessControl != null)
+                {
                 accessControl.SetAccessRuleProtection(false, true);
                 new FileInfo(absoluteFilePath).SetAccessControl(accessControl);
+                }
             }
             catch (IOException ex)
             {

@@ -57,6 +57,14 @@ namespace Huxley.Services.Tests
             };
         }
 
+        /// <summary>
+        /// Copies the new company file that the fixtures start from to the path, for a test that changes the file itself.
+        /// </summary>
+        public static void CopyTemplate(string path)
+        {
+            File.Copy(Template.Value, path);
+        }
+
         public void Dispose()
         {
             CompanyFile.Dispose();
