@@ -413,3 +413,4 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.ServiceModel { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Utilities { }
+namespace VALNEVIK.Huxley.BusinessLayer.API.Entities { }

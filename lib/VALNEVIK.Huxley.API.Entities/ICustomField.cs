@@ -13,5 +13,8 @@ namespace VALNEVIK.Huxley.API.Entities
         int Index { get; set; }
 
         bool IsSystem { get; set; }
+
+        /// <summary>The field's index, as the lookups by index name it.</summary>
+        int FieldIndex { get; }
     }
 }

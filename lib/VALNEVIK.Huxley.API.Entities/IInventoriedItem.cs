@@ -1,7 +1,16 @@
 namespace VALNEVIK.Huxley.API.Entities
 {
+    /// <summary>
+    /// The inventory part of an item: where it is received and sold from, its last price.
+    /// </summary>
     public interface IInventoriedItem
     {
+        int Id { get; }
+
         int? DefaultSellLocationId { get; set; }
+
+        int? DefaultReceiveLocationId { get; set; }
+
+    IItemAutoBuild ItemAutoBuild { get; }
     }
 }

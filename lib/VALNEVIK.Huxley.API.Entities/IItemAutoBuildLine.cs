@@ -1,6 +1,14 @@
 namespace VALNEVIK.Huxley.API.Entities
 {
+    /// <summary>
+    /// A component of an auto-build: a quantity of another inventoried item.
+    /// </summary>
     public interface IItemAutoBuildLine
     {
+        int Id { get; }
+
+        int ComponentInventoriedItemId { get; set; }
+
+        double ComponentQuantity { get; set; }
     }
 }

@@ -9,5 +9,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Core
     {
 
         VALNEVIK.Huxley.DataAccessLayer.Table<T> GetTable<T>() where T : class;
+
+        /// <summary>A table's records, read without keeping track of them when trackChanges is false.</summary>
+        System.Linq.IQueryable<T> GetTable<T>(bool trackChanges) where T : class;
     }
 }

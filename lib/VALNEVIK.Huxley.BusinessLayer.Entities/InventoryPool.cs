@@ -5,6 +5,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class InventoryPool : EntityBase, ISAPIInventoryPool
     {
+        public int ItemId { get; set; }
+
+        public int? LocationId { get; set; }
+
+        public double Quantity { get; set; }
+
         public ISAPIInventoryPool Clone()
         {
             return CloneAs<ISAPIInventoryPool>();

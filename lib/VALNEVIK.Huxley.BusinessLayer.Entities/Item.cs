@@ -1,26 +1,135 @@
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
-    public class Item : EntityBase, ISAPIItem, IInventoriedItem
+    /// <summary>
+    /// An item. Its inventoried, purchased and sold parts are records of their own, read with it; the lines
+    /// that name the item (events, orders, quotes, their templates, inventory) are read by the item repository
+    /// when an item is read for deleting.
+    /// </summary>
+    public class Item : EntityBase, ISAPIItem
     {
-        public bool IsSold { get; set; }
+        public string ItemNumber { get; set; }
 
-        public bool IsPurchased { get; set; }
+        public string Name { get; set; }
+
+        public string Description { get; set; }
+
+        public bool IsInactive { get; set; }
+
+        public int? IncomeAccountId { get; set; }
+
+        public int? ExpenseAccountId { get; set; }
+
+        public int? CostOfSalesAccountId { get; set; }
+
+        public int? AssetAccountId { get; set; }
+
+        public int? InventoriedItemId { get; set; }
+
+        [IncludeWithParent]
+        public InventoriedItem InventoriedItem { get; set; }
+
+        public int? PurchasedItemId { get; set; }
+
+        [IncludeWithParent]
+        public PurchasedItem PurchasedItem { get; set; }
+
+        public int? SoldItemId { get; set; }
+
+        [IncludeWithParent]
+        public SoldItem SoldItem { get; set; }
+
+        [NotMapped]
+        public bool IsInventoried => InventoriedItem != null;
+
+        [NotMapped]
+        public bool IsPurchased => PurchasedItem != null;
+
+        [NotMapped]
+        public bool IsSold => SoldItem != null;
+
+        /// <summary>The purchased part the item was read (or last inserted) with.</summary>
+        [NotMapped]
+        public PurchasedItem TrackedPurchasedItem { get; private set; }
+
+        public List<int> CustomListValues { get; set; } = new List<int>();
+
+        [IncludeWithParent]
+        public List<ItemCustomFieldValue> ItemCustomFieldValue { get; set; } = new List<ItemCustomFieldValue>();
+
+        [IncludeWithParent]
+        public List<ItemHistoryLine> HistoryLines { get; set; } = new List<ItemHistoryLine>();
+
+        public List<InventoryPool> InventoryPool { get; set; } = new List<InventoryPool>();
+
+        public List<InventoryTransaction> InventoryTransaction { get; set; } = new List<InventoryTransaction>();
+
+        public List<ItemRegister> ItemRegister { get; set; } = new List<ItemRegister>();
+
+        public List<ItemActivity> ItemActivity { get; set; } = new List<ItemActivity>();
+
+        public List<SaleEventItemLine> SaleEventItemLine { get; set; } = new List<SaleEventItemLine>();
+
+        public List<PurchaseEventItemLine> PurchaseEventItemLine { get; set; } = new List<PurchaseEventItemLine>();
+
+        public List<SaleEventItemLineTemplate> SaleEventItemLineTemplate { get; set; } = new List<SaleEventItemLineTemplate>();
+
+        public List<PurchaseEventItemLineTemplate> PurchaseEventItemLineTemplate { get; set; } = new List<PurchaseEventItemLineTemplate>();
+
+        public List<SaleOrderItemLine> SaleOrderItemLine { get; set; } = new List<SaleOrderItemLine>();
+
+        public List<SaleQuoteItemLine> SaleQuoteItemLine { get; set; } = new List<SaleQuoteItemLine>();
+
+        public List<PurchaseOrderItemLine> PurchaseOrderItemLine { get; set; } = new List<PurchaseOrderItemLine>();
+
+        public List<PurchaseQuoteItemLine> PurchaseQuoteItemLine { get; set; } = new List<PurchaseQuoteItemLine>();
+
+        public List<SaleOrderItemLineTemplate> SaleOrderItemLineTemplate { get; set; } = new List<SaleOrderItemLineTemplate>();
+
+        public List<SaleQuoteItemLineTemplate> SaleQuoteItemLineTemplate { get; set; } = new List<SaleQuoteItemLineTemplate>();
+
+        public List<PurchaseOrderItemLineTemplate> PurchaseOrderItemLineTemplate { get; set; } = new List<PurchaseOrderItemLineTemplate>();
+
+        public List<PurchaseQuoteItemLineTemplate> PurchaseQuoteItemLineTemplate { get; set; } = new List<PurchaseQuoteItemLineTemplate>();
+
+        IInventoriedItem IItem.InventoriedItem
+        {
+            get { return InventoriedItem; }
+            set { InventoriedItem = (InventoriedItem)value; }
+        }
+
+        IPurchasedItem IItem.PurchasedItem
+        {
+            get { return PurchasedItem; }
+            set { PurchasedItem = (PurchasedItem)value; }
+        }
+
+        ISoldItem IItem.SoldItem
+        {
+            get { return SoldItem; }
+            set { SoldItem = (SoldItem)value; }
+        }
+
+        ICollection<int> IItem.CustomListValues => CustomListValues;
+
+        ICollection<IItemCustomFieldValue> IItem.CustomFieldValues =>
+            new InterfaceCollection<IItemCustomFieldValue, ItemCustomFieldValue>(ItemCustomFieldValue);
+
+        ICollection<IItemHistoryLine> IItem.HistoryLines =>
+            new InterfaceCollection<IItemHistoryLine, ItemHistoryLine>(HistoryLines);
+
+        public void ClearPurchasedItemTrackingCollection()
+        {
+            TrackedPurchasedItem = PurchasedItem;
+        }
 
         public ISAPIItem Clone()
         {
             return CloneAs<ISAPIItem>();
         }
-
-        public bool IsInventoried { get; set; }
-
-        public int? DefaultSellLocationId { get; set; }
-
-        /// <summary>
-        /// An inventoried item keeps its inventory settings on itself.
-        /// </summary>
-        IInventoriedItem ISAPIItem.InventoriedItem => IsInventoried ? this : null;
     }
 }

@@ -66,7 +66,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public bool HasInventoriedItemByLocation(IUnitOfWork uow, int locationId)
         {
-            return HasRowsAtLocation(uow, t => t == typeof(Item), locationId);
+            return ((HuxleyDataContext)uow).GetTable<InventoriedItem>()
+                .Any(i => i.DefaultSellLocationId == locationId || i.DefaultReceiveLocationId == locationId);
         }
 
         public ISAPILocation GetLocationByIdentifier(IUnitOfWork uow, string identifier)

@@ -66,6 +66,11 @@ namespace VALNEVIK.Huxley.DataAccessLayer
             return new Table<T>(Set<T>());
         }
 
+        public IQueryable<T> GetTable<T>(bool trackChanges) where T : class
+        {
+            return trackChanges ? Set<T>() : Set<T>().AsNoTracking();
+        }
+
         /// <summary>
         /// What the next submit will insert, update and delete, from the change tracker.
         /// </summary>

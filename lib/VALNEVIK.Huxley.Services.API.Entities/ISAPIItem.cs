@@ -5,11 +5,5 @@ namespace VALNEVIK.Huxley.Services.API.Entities
 {
     public interface ISAPIItem : IItem, ICloneable<ISAPIItem>
     {
-        bool IsInventoried { get; }
-
-        IInventoriedItem InventoriedItem { get; }
-        bool IsSold { get; }
-
-        bool IsPurchased { get; }
     }
 }

@@ -15,5 +15,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         IItemRegister GetOrCreateNewItem(IDataSession ds, int itemId, DateTime dateOccurred);
 
         IEnumerable<IItemRegister> GetItemRegisterByItemId(IDataSession ds, int itemId);
+
+        IEnumerable<IItemRegister> GetItemsByItemId(IDataSession ds, int itemId);
     }
 }

@@ -17,5 +17,11 @@ namespace VALNEVIK.Huxley.Services.Entities
             Authorize();
             return ((IItemRegisterRepository)Repository).GetItemRegistersByItemId((IUnitOfWork)ds, itemId).Cast<IItemRegister>().ToList();
         }
+
+        /// <summary>The registers of an item, as the item's delete reads them.</summary>
+        public IEnumerable<IItemRegister> GetItemsByItemId(IDataSession ds, int itemId)
+        {
+            return GetItemRegisterByItemId(ds, itemId);
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
     using VALNEVIK.Huxley.Services.API.Entities;
     using VALNEVIK.Huxley.Services.API.Validation;
     using VALNEVIK.Huxley.Services.Validation.API;
-    using static VALNEVIK.Huxley.Utilities.Extensions;
+    using VALNEVIK.Huxley.Utilities;
 
     /// <summary>
     /// Registered for ISAPIItem; validates the item, its custom field values, and the sold,

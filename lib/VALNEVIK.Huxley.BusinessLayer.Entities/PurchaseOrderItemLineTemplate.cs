@@ -1,0 +1,10 @@
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// An item line (PurchaseOrderItemLineTemplate); declared here as far as the item model names it (the item it is of).
+    /// </summary>
+    public class PurchaseOrderItemLineTemplate : EntityBase
+    {
+        public int? ItemId { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// The buying part of an item.
+    /// </summary>
+    public class PurchasedItem : EntityBase, ISAPIPurchasedItem
+    {
+        public bool StandardCostTaxInclusive { get; set; }
+
+        public decimal StandardCost { get; set; }
+
+        public decimal LastPurchasedPrice { get; set; }
+
+        public string BuyingUnitOfMeasure { get; set; }
+
+        public double NumberItemsPerBuyingUnit { get; set; } = 1;
+
+        public int? BuyTaxCodeId { get; set; }
+
+        public int? SupplierId { get; set; }
+
+        public double RestockingAlertLevel { get; set; }
+
+        public double DefaultReorderQuantity { get; set; }
+    }
+}

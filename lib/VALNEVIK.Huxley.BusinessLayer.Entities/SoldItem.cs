@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// The selling part of an item, with its price matrix.
+    /// </summary>
+    public class SoldItem : EntityBase, ISoldItem
+    {
+        public decimal? BaseSellingPrice { get; set; }
+
+        public CalculateSalesTaxOn CalcSalesTaxOn { get; set; }
+
+        public int? TaxBasisPriceLevelId { get; set; }
+
+        public string SellingUnitOfMeasure { get; set; }
+
+        public double NumberItemsPerSellingUnit { get; set; } = 1;
+
+        public int? SellTaxCodeId { get; set; }
+
+        [IncludeWithParent]
+        public List<SoldItemPriceMatrixLine> PriceMatrixLines { get; set; } = new List<SoldItemPriceMatrixLine>();
+
+        ICollection<ISoldItemPriceMatrixLine> ISoldItem.PriceMatrix =>
+            new InterfaceCollection<ISoldItemPriceMatrixLine, SoldItemPriceMatrixLine>(PriceMatrixLines);
+    }
+}
