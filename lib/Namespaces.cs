@@ -414,6 +414,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Utilities { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Entities { }
+namespace VALNEVIK.Huxley.API.Attributes { }
+namespace VALNEVIK.Huxley.BusinessLayer.Entities.TMB { }
+namespace VALNEVIK.Huxley.BusinessLayer.TaskManagement { }
+namespace VALNEVIK.Huxley.BusinessLayer.TaskManagement.Services { }
+namespace VALNEVIK.Huxley.Services.API.Infrastructure { }
+namespace VALNEVIK.Huxley.Services.API.Repositories { }
+namespace VALNEVIK.Huxley.SQLServer.DataAccess { }
+namespace VALNEVIK.Huxley.VersionIndependent.Utilities.ServiceModel { }
+namespace VALNEVIK.Huxley.VersionIndependent.Utilities.ServiceModel.Mapping { }
+namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories.SpecificationQueries.TimeBilling { }
+namespace VALNEVIK.Huxley.Services.API.Attributes { }
 namespace VALNEVIK.CoreServices.SDK.BusinessLogic.Entities { }
 namespace VALNEVIK.Huxley.API.Configuration.Tax { }
 namespace VALNEVIK.Huxley.API.Core.Reports { }
@@ -472,5 +483,4 @@ namespace VALNEVIK.Huxley.Services.API.Rules { }
 namespace VALNEVIK.Huxley.Utilities.ExceptionTypes { }
 namespace VALNEVIK.Huxley.Utilities.Memento { }
 namespace VALNEVIK.Huxley.Utilities.Validation { }
-namespace VALNEVIK.Huxley.API.Attributes { }
 namespace VALNEVIK.Huxley.API.Services.Reporting { }
