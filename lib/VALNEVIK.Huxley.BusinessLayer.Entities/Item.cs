@@ -64,37 +64,53 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [IncludeWithParent]
         public List<ItemHistoryLine> HistoryLines { get; set; } = new List<ItemHistoryLine>();
 
-        public List<InventoryPool> InventoryPool { get; set; } = new List<InventoryPool>();
+        [NotMapped]
+    public List<InventoryPool> InventoryPool { get; set; } = new List<InventoryPool>();
 
-        public List<InventoryTransaction> InventoryTransaction { get; set; } = new List<InventoryTransaction>();
+        [NotMapped]
+    public List<InventoryTransaction> InventoryTransaction { get; set; } = new List<InventoryTransaction>();
 
-        public List<ItemRegister> ItemRegister { get; set; } = new List<ItemRegister>();
+        [NotMapped]
+    public List<ItemRegister> ItemRegister { get; set; } = new List<ItemRegister>();
 
-        public List<ItemActivity> ItemActivity { get; set; } = new List<ItemActivity>();
+        [NotMapped]
+    public List<ItemActivity> ItemActivity { get; set; } = new List<ItemActivity>();
 
-        public List<SaleEventItemLine> SaleEventItemLine { get; set; } = new List<SaleEventItemLine>();
+        [NotMapped]
+    public List<SaleEventItemLine> SaleEventItemLine { get; set; } = new List<SaleEventItemLine>();
 
-        public List<PurchaseEventItemLine> PurchaseEventItemLine { get; set; } = new List<PurchaseEventItemLine>();
+        [NotMapped]
+    public List<PurchaseEventItemLine> PurchaseEventItemLine { get; set; } = new List<PurchaseEventItemLine>();
 
-        public List<SaleEventItemLineTemplate> SaleEventItemLineTemplate { get; set; } = new List<SaleEventItemLineTemplate>();
+        [NotMapped]
+    public List<SaleEventItemLineTemplate> SaleEventItemLineTemplate { get; set; } = new List<SaleEventItemLineTemplate>();
 
-        public List<PurchaseEventItemLineTemplate> PurchaseEventItemLineTemplate { get; set; } = new List<PurchaseEventItemLineTemplate>();
+        [NotMapped]
+    public List<PurchaseEventItemLineTemplate> PurchaseEventItemLineTemplate { get; set; } = new List<PurchaseEventItemLineTemplate>();
 
-        public List<SaleOrderItemLine> SaleOrderItemLine { get; set; } = new List<SaleOrderItemLine>();
+        [NotMapped]
+    public List<SaleOrderItemLine> SaleOrderItemLine { get; set; } = new List<SaleOrderItemLine>();
 
-        public List<SaleQuoteItemLine> SaleQuoteItemLine { get; set; } = new List<SaleQuoteItemLine>();
+        [NotMapped]
+    public List<SaleQuoteItemLine> SaleQuoteItemLine { get; set; } = new List<SaleQuoteItemLine>();
 
-        public List<PurchaseOrderItemLine> PurchaseOrderItemLine { get; set; } = new List<PurchaseOrderItemLine>();
+        [NotMapped]
+    public List<PurchaseOrderItemLine> PurchaseOrderItemLine { get; set; } = new List<PurchaseOrderItemLine>();
 
-        public List<PurchaseQuoteItemLine> PurchaseQuoteItemLine { get; set; } = new List<PurchaseQuoteItemLine>();
+        [NotMapped]
+    public List<PurchaseQuoteItemLine> PurchaseQuoteItemLine { get; set; } = new List<PurchaseQuoteItemLine>();
 
-        public List<SaleOrderItemLineTemplate> SaleOrderItemLineTemplate { get; set; } = new List<SaleOrderItemLineTemplate>();
+        [NotMapped]
+    public List<SaleOrderItemLineTemplate> SaleOrderItemLineTemplate { get; set; } = new List<SaleOrderItemLineTemplate>();
 
-        public List<SaleQuoteItemLineTemplate> SaleQuoteItemLineTemplate { get; set; } = new List<SaleQuoteItemLineTemplate>();
+        [NotMapped]
+    public List<SaleQuoteItemLineTemplate> SaleQuoteItemLineTemplate { get; set; } = new List<SaleQuoteItemLineTemplate>();
 
-        public List<PurchaseOrderItemLineTemplate> PurchaseOrderItemLineTemplate { get; set; } = new List<PurchaseOrderItemLineTemplate>();
+        [NotMapped]
+    public List<PurchaseOrderItemLineTemplate> PurchaseOrderItemLineTemplate { get; set; } = new List<PurchaseOrderItemLineTemplate>();
 
-        public List<PurchaseQuoteItemLineTemplate> PurchaseQuoteItemLineTemplate { get; set; } = new List<PurchaseQuoteItemLineTemplate>();
+        [NotMapped]
+    public List<PurchaseQuoteItemLineTemplate> PurchaseQuoteItemLineTemplate { get; set; } = new List<PurchaseQuoteItemLineTemplate>();
 
         IInventoriedItem IItem.InventoriedItem
         {

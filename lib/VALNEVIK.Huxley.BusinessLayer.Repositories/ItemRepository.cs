@@ -17,26 +17,29 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
     /// </summary>
     public class ItemRepository : RepositoryBase<Item, ISAPIItem>, IItemRepository
     {
-        /// <summary>The lists of records that name an item, read with an item read for a change.</summary>
-        private static readonly string[] UsageCollections =
-        {
-            nameof(Item.InventoryPool), nameof(Item.InventoryTransaction), nameof(Item.ItemRegister), nameof(Item.ItemActivity),
-            nameof(Item.SaleEventItemLine), nameof(Item.PurchaseEventItemLine), nameof(Item.SaleEventItemLineTemplate),
-            nameof(Item.PurchaseEventItemLineTemplate), nameof(Item.SaleOrderItemLine), nameof(Item.SaleQuoteItemLine),
-            nameof(Item.PurchaseOrderItemLine), nameof(Item.PurchaseQuoteItemLine), nameof(Item.SaleOrderItemLineTemplate),
-            nameof(Item.SaleQuoteItemLineTemplate), nameof(Item.PurchaseOrderItemLineTemplate), nameof(Item.PurchaseQuoteItemLineTemplate)
-        };
-
+        /// <summary>An item read with the records that name it (what its delete checks).</summary>
         public override ISAPIItem GetItemById(IUnitOfWork uow, int id)
         {
             var item = (Item)base.GetItemById(uow, id);
             if (item != null)
             {
-                var entry = ((HuxleyDataContext)uow).Entry(item);
-                foreach (var collection in UsageCollections)
-                {
-                    entry.Collection(collection).Load();
-                }
+                var context = (HuxleyDataContext)uow;
+                item.InventoryPool = context.GetTable<InventoryPool>().Where(r => r.ItemId == id).ToList();
+                item.InventoryTransaction = context.GetTable<InventoryTransaction>().Where(r => r.ItemId == id).ToList();
+                item.ItemRegister = context.GetTable<ItemRegister>().Where(r => r.ItemId == id).ToList();
+                item.ItemActivity = context.GetTable<ItemActivity>().Where(r => r.ItemId == id).ToList();
+                item.SaleEventItemLine = context.GetTable<SaleEventItemLine>().Where(r => r.ItemId == id).ToList();
+                item.PurchaseEventItemLine = context.GetTable<PurchaseEventItemLine>().Where(r => r.ItemId == id).ToList();
+                item.SaleEventItemLineTemplate = context.GetTable<SaleEventItemLineTemplate>().Where(r => r.ItemId == id).ToList();
+                item.PurchaseEventItemLineTemplate = context.GetTable<PurchaseEventItemLineTemplate>().Where(r => r.ItemId == id).ToList();
+                item.SaleOrderItemLine = context.GetTable<SaleOrderItemLine>().Where(r => r.ItemId == id).ToList();
+                item.SaleQuoteItemLine = context.GetTable<SaleQuoteItemLine>().Where(r => r.ItemId == id).ToList();
+                item.PurchaseOrderItemLine = context.GetTable<PurchaseOrderItemLine>().Where(r => r.ItemId == id).ToList();
+                item.PurchaseQuoteItemLine = context.GetTable<PurchaseQuoteItemLine>().Where(r => r.ItemId == id).ToList();
+                item.SaleOrderItemLineTemplate = context.GetTable<SaleOrderItemLineTemplate>().Where(r => r.ItemId == id).ToList();
+                item.SaleQuoteItemLineTemplate = context.GetTable<SaleQuoteItemLineTemplate>().Where(r => r.ItemId == id).ToList();
+                item.PurchaseOrderItemLineTemplate = context.GetTable<PurchaseOrderItemLineTemplate>().Where(r => r.ItemId == id).ToList();
+                item.PurchaseQuoteItemLineTemplate = context.GetTable<PurchaseQuoteItemLineTemplate>().Where(r => r.ItemId == id).ToList();
             }
             return item;
         }
