@@ -414,6 +414,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Utilities { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Entities { }
+namespace VALNEVIK.Huxley.Services.API.Balances { }
+namespace VALNEVIK.Huxley.API.Entities.Sales.Invoices { }
+namespace MISAVIO.Huxley.BusinessLayer { }
+namespace VALNEVIK.Huxley.Services.API.Sales.SalespersonCommission { }
+namespace VALNEVIK.Huxley.API.BusinessLogic { }
+namespace VALNEVIK.Huxley.Services.API.EntityServices.EventManagement { }
 namespace VALNEVIK.Huxley.API.Attributes { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.TMB { }
 namespace VALNEVIK.Huxley.BusinessLayer.TaskManagement { }
