@@ -413,6 +413,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.ServiceModel { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Utilities { }
+namespace VALNEVIK.Huxley.BusinessLayer.API.Entities { }
 namespace VALNEVIK.Huxley.Services.API.Balances { }
 namespace VALNEVIK.Huxley.API.Entities.Sales.Invoices { }
 namespace MISAVIO.Huxley.BusinessLayer { }
@@ -449,7 +450,6 @@ namespace VALNEVIK.Huxley.API.Services.TaxCodes { }
 namespace VALNEVIK.Huxley.API.Services.Transactions.Contacts { }
 namespace VALNEVIK.Huxley.API.Services.Transactions.Events { }
 namespace VALNEVIK.Huxley.API.Services.Transactions.Flows { }
-namespace VALNEVIK.Huxley.BusinessLayer.API.Entities { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Entities.Lines { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Factories { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories.Inventory { }
