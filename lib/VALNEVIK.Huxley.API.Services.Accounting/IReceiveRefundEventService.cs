@@ -1,5 +1,7 @@
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.ValueObjects;
 
 namespace VALNEVIK.Huxley.API.Services.Accounting
 {
@@ -8,5 +10,12 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     /// </summary>
     public interface IReceiveRefundEventService : IBusinessObjectService<IReceiveRefundEvent>
     {
+        IReceiveRefundForPurchaseEventLine GetNewEventLine();
+
+        IPaymentDetails GetNewPaymentDetails();
+
+        IReceiveRefundEvent GetReversal(IReceiveRefundEvent originalEvent);
+
+        string GetNextEventId();
     }
 }

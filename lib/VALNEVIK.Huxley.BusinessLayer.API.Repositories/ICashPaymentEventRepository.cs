@@ -41,6 +41,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         /// <summary>The payments made from the customer payments (connected to them).</summary>
         IEnumerable<ISAPICashPaymentEvent> GetCashPaymentsByPaymentIds(IUnitOfWork uow, IEnumerable<int> paymentIds);
 
+        /// <summary>Whether a payment is connected to the refund (made from it).</summary>
+        bool HasAnySubTransactionsForRefund(IUnitOfWork uow, int payRefundId);
+
         IEnumerable<ISAPICashPaymentEvent> GetCashPaymentsByPayRefundIds(IUnitOfWork uow, IEnumerable<int> payRefundIds);
 
         /// <summary>Whether an electronic payment's line pays the event out.</summary>

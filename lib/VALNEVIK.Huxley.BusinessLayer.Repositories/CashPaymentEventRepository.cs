@@ -103,6 +103,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return GetCashPaymentsByPayRefundIds(uow, paymentIds);
         }
 
+        public bool HasAnySubTransactionsForRefund(IUnitOfWork uow, int payRefundId)
+        {
+            return Table(uow).Any(e => e.ConnectedBusinessEventId == payRefundId);
+        }
+
         /// <summary>The payments made for the refunds (connected to them).</summary>
         public IEnumerable<ISAPICashPaymentEvent> GetCashPaymentsByPayRefundIds(IUnitOfWork uow, IEnumerable<int> payRefundIds)
         {

@@ -9,6 +9,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
     public class CashReceiptEventRepository : BusinessEventRepositoryBase<CashReceiptEvent, ISAPICashReceiptEvent>, ICashReceiptEventRepository
     {
+        public bool HasAnySubTransactionsForRefund(IUnitOfWork uow, int refundId)
+        {
+            return Table(uow).Any(e => e.ConnectedBusinessEventId == refundId);
+        }
+
         public bool IsIncludedInBankDeposit(VALNEVIK.Huxley.API.Core.IDataSession uow, ISAPIBusinessEvent businessEvent)
         {
             if (businessEvent == null || businessEvent.Id <= 0)

@@ -15,8 +15,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Utilities
     /// Works out the exchange gain or loss of the lines of a foreign-currency payment: a line's local amount is
     /// its foreign amount at the payment's rate, the sale or purchase it settles was booked at its own rate, and
     /// the difference goes to the company's currency gain/loss account (the CurrencyExchange default account).
-    /// A receipt gains when it brings in more local money than the sale was booked at; a payment gains when it
-    /// pays out less local money than the purchase was booked at.
+    /// Money received gains when it brings in more local money than the sale (or supplier debit) was booked at;
+    /// money paid out gains when it pays out less than the purchase (or customer credit) was booked at.
     /// </summary>
     public class GainOrLossAllocator
     {
@@ -29,34 +29,34 @@ namespace VALNEVIK.Huxley.BusinessLayer.Utilities
 
         /// <summary>Sets the gain or loss of every line of the event that settles a sale (TSaleLine).</summary>
         public void ProcessSalesGainOrLoss<TIEvent, TEvent, TINTEvent, TILine, TSaleLine, TINTLine, TLineBase>(TEvent evt,
-            IDictionary<int, IEnumerable<IJournalTransaction>> transactions)
+            IDictionary<int, IEnumerable<IJournalTransaction>> transactions = null)
             where TEvent : class, TINTEvent
             where TINTEvent : TIEvent
             where TIEvent : IBaseTransferEvent
             where TSaleLine : class, TILine
         {
-            Process<TSaleLine>(evt, true, SaleRate);
+            Process<TSaleLine>(evt, "SaleEventId", SaleRate);
         }
 
         /// <summary>Sets the gain or loss of every line of the event that settles a purchase (TPurchaseLine).</summary>
         public void ProcessPurchasesGainOrLoss<TIEvent, TEvent, TINTEvent, TILine, TPurchaseLine, TINTLine, TLineBase>(TEvent evt,
-            IDictionary<int, IEnumerable<IJournalTransaction>> transactions)
+            IDictionary<int, IEnumerable<IJournalTransaction>> transactions = null)
             where TEvent : class, TINTEvent
             where TINTEvent : TIEvent
             where TIEvent : IBaseTransferEvent
             where TPurchaseLine : class, TILine
         {
-            Process<TPurchaseLine>(evt, false, PurchaseRate);
+            Process<TPurchaseLine>(evt, "PurchaseEventId", PurchaseRate);
         }
 
         /// <summary>Sets the gain or loss of every line of the bill payment that pays a bill.</summary>
         public void ProcessPurchasesGainOrLoss(VALNEVIK.Huxley.BusinessLayer.Entities.PayBillEvent evt,
             IDictionary<int, IEnumerable<IJournalTransaction>> transactions = null)
         {
-            Process<VALNEVIK.Huxley.BusinessLayer.Entities.PayBillToPurchaseEventLine>(evt, false, PurchaseRate);
+            Process<VALNEVIK.Huxley.BusinessLayer.Entities.PayBillToPurchaseEventLine>(evt, "PurchaseEventId", PurchaseRate);
         }
 
-        private void Process<TLine>(IBaseTransferEvent evt, bool isReceipt, Func<int, decimal?> bookedRate)
+        private void Process<TLine>(IBaseTransferEvent evt, string voucherIdProperty, Func<int, decimal?> bookedRate)
             where TLine : class
         {
             var currency = evt as IForeignCurrencyDetails;
@@ -65,14 +65,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Utilities
                 return;
             }
 
+            // Money paid out (a bill payment, a customer refund) gains when it pays out less than was booked; money
+            // received (a customer payment, a supplier refund) gains when it brings in more.
+            var moneyIn = !(evt is VALNEVIK.Huxley.BusinessLayer.Entities.PayBillEvent || evt is VALNEVIK.Huxley.BusinessLayer.Entities.PayRefundEvent);
             var lines = ((System.Collections.IEnumerable)evt.GetType().GetProperty("Lines").GetValue(evt)).OfType<TLine>().ToList();
             int? gainLossAccountId = null;
             foreach (var line in lines)
             {
                 var amounts = (IAmountsLine)line;
                 var gainLoss = (dynamic)line;
-                int voucherId = isReceipt ? gainLoss.SaleEventId : gainLoss.PurchaseEventId;
-                var rate = bookedRate(voucherId);
+                var voucherId = typeof(TLine).GetProperty(voucherIdProperty).GetValue(line);
+                var rate = voucherId == null ? null : bookedRate((int)voucherId);
                 if (!amounts.AmountForeign.HasValue || !rate.HasValue || rate.Value == 0m)
                 {
                     gainLoss.GainLossAmount = null;
@@ -80,7 +83,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Utilities
                 }
 
                 var booked = decimal.Round(amounts.AmountForeign.Value / rate.Value, 2, MidpointRounding.AwayFromZero);
-                var difference = isReceipt ? amounts.Amount.Value - booked : booked - amounts.Amount.Value;
+                var difference = moneyIn ? amounts.Amount.Value - booked : booked - amounts.Amount.Value;
                 gainLoss.GainLossAmount = difference == 0m ? (decimal?)null : difference;
                 if (difference != 0m)
                 {

@@ -1,11 +1,13 @@
+using VALNEVIK.Huxley.API.Entities.Events;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.Services.API.Core;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
     /// <summary>
-    /// The service side of the events that pays a refund to a customer.
+    /// The service side of the events that refund customer credits.
     /// </summary>
-    public interface ISAPIPayRefundEventService : IPayRefundEventService
+    public interface ISAPIPayRefundEventService : IIntPayRefundEventService, ISAPIEventManagementService<IPayRefundEvent>
     {
     }
 }

@@ -15,6 +15,10 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 
         void AddAllocationAmount(IDataSession dataSession, VALNEVIK.Huxley.Services.API.Events.ISAPIPurchaseEvent purchaseEvent, decimal amount, decimal? amountForeign = null);
 
+        void SetDateClosedForDebitPurchase(IDataSession ds, int id);
+
+        void SetDateClosedForDeletedPayment(IDataSession ds, int id);
+
         void UpdateSupplierAverageDaysToPayAndSetDateClosedForPayBill(IDataSession session, ClosedVoucherUpdateType updateType, IPayBillEvent allocation, int purchaseEventId);
 
         /// <summary>The first of the given event ids that no purchase uses yet, or null.</summary>

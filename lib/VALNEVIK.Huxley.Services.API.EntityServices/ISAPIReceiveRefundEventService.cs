@@ -1,11 +1,13 @@
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.Services.API.Core;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
     /// <summary>
-    /// The service side of the events that receives a refund from a supplier.
+    /// The service side of the events that receive supplier refunds.
     /// </summary>
-    public interface ISAPIReceiveRefundEventService : IReceiveRefundEventService
+    public interface ISAPIReceiveRefundEventService : IIntReceiveRefundEventService, ISAPIEventManagementService<IReceiveRefundEvent>
     {
     }
 }

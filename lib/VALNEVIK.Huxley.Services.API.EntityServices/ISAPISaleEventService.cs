@@ -17,6 +17,8 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 
         void SetDateClosedForDeletedPayment(IDataSession ds, int id);
 
+        void SetDateClosedForCreditSale(IDataSession ds, int id);
+
         void UpdateCustomerAverageDaysToPay(IDataSession ds, int id, ClosedVoucherUpdateType closedSaleUpdate, global::System.DateTime dateClosed);
 
         /// <summary>The first of the given event ids that no sale uses yet, or null.</summary>

@@ -3,8 +3,16 @@ using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.Services.API.Events
 {
-    /// <summary>The service side of a refund received from a supplier.</summary>
+    /// <summary>
+    /// The service side of ReceiveRefundEvent.
+    /// </summary>
     public interface ISAPIReceiveRefundEvent : IReceiveRefundEvent, ISAPIBaseTransferEvent, ICloneable<ISAPIReceiveRefundEvent>
     {
+        int? CategoryId { get; set; }
+
+        bool IsDeposited { get; set; }
+
+        /// <summary>The refund this one reverses.</summary>
+        int? ReversedReceiveRefundEventId { get; set; }
     }
 }

@@ -45,7 +45,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 
         protected override ISAPIJournalTransaction CreateJournalTransaction(API.Entities.Events.IPayRefundEvent accountingEvent)
         {
-            return CreateJournalTransaction(accountingEvent, API.SourceJournalType.AR, accountingEvent.Lines.OfType<BLL.API.IFinanceLine>(), true);
+            return CreateJournalTransaction(accountingEvent, API.Entities.SourceJournalType.AR, accountingEvent.Lines.OfType<BLL.API.IFinanceLine>(), true);
         }
 
         protected override IEnumerable<API.Entities.IJournalTransaction> PreviewJournal(API.Entities.Events.IPayRefundEvent accountingEvent)
@@ -379,7 +379,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 
             // one refund to many events, unlike payments where it's many to one
             if (AnyEventsLinkedToRefundEvent(ds, itemToDelete))
-                validationResults.Add(new ValidationResult { BusinessObject = itemToDelete, Code = API.ValidationCodes.CannotDeleteEventItem, Severity = Severity.Error });
+                validationResults.Add(new ValidationResult { BusinessObject = itemToDelete, Code = ValidationCodes.CannotDeleteEventItem, Severity = Severity.Error });
 
             return validationResults;
         }
@@ -410,7 +410,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                 // sale rather than throwing.
                 var saleEvt = ((API.Services.Core.IBusinessObjectService<API.Entities.ISaleEvent>)saleEventService).GetItemById(line.SaleEventId.HasValue ? line.SaleEventId.Value : -1);
                 if (saleEvt == null)
-                    list.Add(new ValidationResult { BusinessObject = saleEvt, Code = API.ValidationCodes.SaleEventReferenceNotFound, Severity = Severity.Error, PropertyName = "SaleEventId" });
+                    list.Add(new ValidationResult { BusinessObject = saleEvt, Code = ValidationCodes.SaleEventReferenceNotFound, Severity = Severity.Error, PropertyName = "SaleEventId" });
             }
 
             return list;

@@ -212,7 +212,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             // The preview runs on a clone so that the gain/loss values computed for the preview
             // never change the caller's event.
             var newItem = ((ICloneable<ISAPIReceiveRefundEvent>)item).Clone();
-            (new GainOrLossAllocator(CompanyFile).ProcessPurchasesGainOrLoss<IReceiveRefundEvent, ReceiveRefundEvent, ISAPIReceiveRefundEvent, IReceiveRefundForPurchaseEventLine, ReceiveRefundForPurchaseEventLine, ISAPIReceiveRefundForPurchaseEventLine, ReceiveRefundForPurchaseEventLine>(newItem as ReceiveRefundEvent, null)); //Data from the UI will not contain Foreign Amounts, therefore we need to process
+            new GainOrLossAllocator(CompanyFile).ProcessPurchasesGainOrLoss<IReceiveRefundEvent, ReceiveRefundEvent, ISAPIReceiveRefundEvent, IReceiveRefundForPurchaseEventLine, ReceiveRefundForPurchaseEventLine, ISAPIReceiveRefundForPurchaseEventLine, ReceiveRefundForPurchaseEventLine>(newItem as ReceiveRefundEvent, null); //Data from the UI will not contain Foreign Amounts, therefore we need to process
             return base.PreviewEvent(newItem);
         }
 
@@ -224,7 +224,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
         /// </summary>
         protected override void OnInsertEvent(IDataSession ds, IReceiveRefundEvent receiveRefundEvent)
         {
-            (new GainOrLossAllocator(CompanyFile).ProcessPurchasesGainOrLoss<IReceiveRefundEvent, ReceiveRefundEvent, ISAPIReceiveRefundEvent, IReceiveRefundForPurchaseEventLine, ReceiveRefundForPurchaseEventLine, ISAPIReceiveRefundForPurchaseEventLine, ReceiveRefundForPurchaseEventLine>(receiveRefundEvent as ReceiveRefundEvent, null));
+            new GainOrLossAllocator(CompanyFile).ProcessPurchasesGainOrLoss<IReceiveRefundEvent, ReceiveRefundEvent, ISAPIReceiveRefundEvent, IReceiveRefundForPurchaseEventLine, ReceiveRefundForPurchaseEventLine, ISAPIReceiveRefundForPurchaseEventLine, ReceiveRefundForPurchaseEventLine>(receiveRefundEvent as ReceiveRefundEvent, null);
             base.OnInsertEvent(ds, receiveRefundEvent);
             ApplyRefunds(ds, receiveRefundEvent);
             // The supplier balance and payment history are only updated when a supplier card is
