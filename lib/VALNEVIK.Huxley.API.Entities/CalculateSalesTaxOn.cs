@@ -7,6 +7,7 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         ActualSellingPrice = 0,
         BaseSellingPrice = 1,
-        PriceMatrix = 2
+        PriceMatrix = 2,
+        IncomeBasedOnTypeOfCustomer = 3
     }
 }

@@ -12,6 +12,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         int Index { get; set; }
 
+        /// <summary>The list's index, as the item and card rules name it.</summary>
+        int ListIndex { get; }
+
         bool IsSystem { get; set; }
     }
 }

@@ -1,9 +1,11 @@
+using VALNEVIK.Huxley.API.Core;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
     /// The inventory part of an item: where it is received and sold from, its last price.
     /// </summary>
-    public interface IInventoriedItem
+    public interface IInventoriedItem : IDomainObject
     {
         int Id { get; }
 

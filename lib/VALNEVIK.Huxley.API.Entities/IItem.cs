@@ -13,9 +13,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string ItemNumber { get; set; }
 
-        string Name { get; set; }
+        string ItemName { get; set; }
 
-        string Description { get; set; }
+        string ItemDescription { get; set; }
 
         bool IsInactive { get; set; }
 

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using System.Collections.Generic;
 
 namespace VALNEVIK.Huxley.API.Entities
@@ -5,7 +6,7 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>
     /// How an inventoried item is built: a quantity of it from its component lines.
     /// </summary>
-    public interface IItemAutoBuild
+    public interface IItemAutoBuild : IDomainObject
     {
         int Id { get; }
 

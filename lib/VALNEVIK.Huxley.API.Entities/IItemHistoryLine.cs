@@ -1,9 +1,11 @@
+using VALNEVIK.Huxley.API.Core;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
     /// What of an item was sold and bought in one period of a financial year (history kept before the file).
     /// </summary>
-    public interface IItemHistoryLine
+    public interface IItemHistoryLine : IDomainObject
     {
         int ItemId { get; }
 
@@ -13,12 +15,12 @@ namespace VALNEVIK.Huxley.API.Entities
 
         int HistoryPeriod { get; set; }
 
-        double SoldUnits { get; set; }
+        double? SoldUnits { get; set; }
 
-        decimal SaleAmount { get; set; }
+        decimal? SoldAmount { get; set; }
 
-        double BoughtUnits { get; set; }
+        double? BoughtUnits { get; set; }
 
-        decimal PurchaseAmount { get; set; }
+        decimal? PurchaseAmount { get; set; }
     }
 }

@@ -11,5 +11,15 @@ namespace VALNEVIK.Huxley.API.Entities
         int Year { get; set; }
 
         int ItemId { get; set; }
+
+        decimal? SoldUnits { get; set; }
+
+        decimal? PurchaseUnits { get; set; }
+
+        decimal? SoldAmount { get; set; }
+
+        decimal? PurchaseAmount { get; set; }
+
+        decimal? CostOfSales { get; set; }
     }
 }

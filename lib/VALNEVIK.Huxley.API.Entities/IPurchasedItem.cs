@@ -1,9 +1,11 @@
+using VALNEVIK.Huxley.API.Core;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
     /// The buying part of an item.
     /// </summary>
-    public interface IPurchasedItem
+    public interface IPurchasedItem : IDomainObject
     {
         bool StandardCostTaxInclusive { get; set; }
 

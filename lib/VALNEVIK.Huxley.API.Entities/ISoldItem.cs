@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using System.Collections.Generic;
 
 namespace VALNEVIK.Huxley.API.Entities
@@ -5,7 +6,7 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>
     /// The selling part of an item: its base price and its price levels by quantity.
     /// </summary>
-    public interface ISoldItem
+    public interface ISoldItem : IDomainObject
     {
         decimal? BaseSellingPrice { get; set; }
 

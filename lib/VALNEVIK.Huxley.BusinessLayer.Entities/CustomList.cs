@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
@@ -10,6 +11,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public CustomListType Type { get; set; }
 
         public int Index { get; set; }
+
+        [NotMapped]
+        public int ListIndex => Index;
 
         public bool IsSystem { get; set; }
 

@@ -9,6 +9,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// </summary>
     public class InventoriedItem : EntityBase, ISAPIInventoriedItem, IOriginalValueTracking
     {
+        public int ItemId { get; set; }
+
         public int? DefaultSellLocationId { get; set; }
 
         public int? DefaultReceiveLocationId { get; set; }

@@ -14,9 +14,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     {
         public string ItemNumber { get; set; }
 
-        public string Name { get; set; }
+        public string ItemName { get; set; }
 
-        public string Description { get; set; }
+        public string ItemDescription { get; set; }
 
         public bool IsInactive { get; set; }
 
@@ -28,19 +28,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? AssetAccountId { get; set; }
 
-        public int? InventoriedItemId { get; set; }
-
-        [IncludeWithParent]
+            [IncludeWithParent]
         public InventoriedItem InventoriedItem { get; set; }
 
-        public int? PurchasedItemId { get; set; }
-
-        [IncludeWithParent]
+            [IncludeWithParent]
         public PurchasedItem PurchasedItem { get; set; }
 
-        public int? SoldItemId { get; set; }
-
-        [IncludeWithParent]
+            [IncludeWithParent]
         public SoldItem SoldItem { get; set; }
 
         [NotMapped]

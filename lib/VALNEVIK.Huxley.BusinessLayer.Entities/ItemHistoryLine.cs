@@ -12,12 +12,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int HistoryPeriod { get; set; }
 
-        public double SoldUnits { get; set; }
+        public double? SoldUnits { get; set; }
 
-        public decimal SaleAmount { get; set; }
+        public decimal? SoldAmount { get; set; }
 
-        public double BoughtUnits { get; set; }
+        public double? BoughtUnits { get; set; }
 
-        public decimal PurchaseAmount { get; set; }
+        public decimal? PurchaseAmount { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -5,8 +6,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// The buying part of an item.
     /// </summary>
-    public class PurchasedItem : EntityBase, ISAPIPurchasedItem
+    public class PurchasedItem : EntityBase, ISAPIPurchasedItem, IOriginalValueTracking
     {
+        public int ItemId { get; set; }
+
         public bool StandardCostTaxInclusive { get; set; }
 
         public decimal StandardCost { get; set; }
@@ -24,5 +27,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public double RestockingAlertLevel { get; set; }
 
         public double DefaultReorderQuantity { get; set; }
+
+        [NotMapped]
+        public double TrackedNumberItemsPerBuyingUnit { get; private set; }
+
+        [NotMapped]
+        public string TrackedBuyingUnitOfMeasure { get; private set; }
+
+        public void AcceptOriginalValues()
+        {
+            TrackedNumberItemsPerBuyingUnit = NumberItemsPerBuyingUnit;
+            TrackedBuyingUnitOfMeasure = BuyingUnitOfMeasure;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities;
 
@@ -6,8 +7,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// The selling part of an item, with its price matrix.
     /// </summary>
-    public class SoldItem : EntityBase, ISoldItem
+    public class SoldItem : EntityBase, ISAPISoldItem, IOriginalValueTracking
     {
+        public int ItemId { get; set; }
+
         public decimal? BaseSellingPrice { get; set; }
 
         public CalculateSalesTaxOn CalcSalesTaxOn { get; set; }
@@ -22,6 +25,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         [IncludeWithParent]
         public List<SoldItemPriceMatrixLine> PriceMatrixLines { get; set; } = new List<SoldItemPriceMatrixLine>();
+
+        [NotMapped]
+        public string TrackedSellingUnitOfMeasure { get; private set; }
+
+        [NotMapped]
+        public double TrackedNumberItemsPerSellingUnit { get; private set; }
+
+        public void AcceptOriginalValues()
+        {
+            TrackedSellingUnitOfMeasure = SellingUnitOfMeasure;
+            TrackedNumberItemsPerSellingUnit = NumberItemsPerSellingUnit;
+        }
 
         ICollection<ISoldItemPriceMatrixLine> ISoldItem.PriceMatrix =>
             new InterfaceCollection<ISoldItemPriceMatrixLine, SoldItemPriceMatrixLine>(PriceMatrixLines);

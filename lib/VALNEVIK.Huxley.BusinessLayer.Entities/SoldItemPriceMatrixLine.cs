@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     {
         public int SoldItemId { get; set; }
 
-        public int? PriceLevelId { get; set; }
+        public int PriceLevelId { get; set; }
 
         public double Quantity { get; set; }
 

@@ -185,7 +185,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             var accounts = Table(uow).AsNoTracking().ToList();
             var defaults = new Dictionary<DefaultAccountSettingType, IAccountTreeNodeSummary>();
             var nodes = accounts.ToDictionary(a => a.RecordID, a => new AccountTreeNodeSummary(a.RecordID, a.IsCredit,
-                a.IsProfitAndLossAccount, a.ForeignCurrencyId != null, defaults));
+                a.IsProfitAndLossAccount, a.ForeignCurrencyId != null, defaults) { IsHeader = a.IsHeader, AccountType = a.AccountType });
             foreach (var account in accounts.Where(a => a.ParentPtr != null && nodes.ContainsKey(a.ParentPtr.Value)))
             {
                 nodes[account.RecordID].ParentAccount = nodes[account.ParentPtr.Value];

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Repositories
@@ -30,6 +31,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public bool IsProfitAndLossAccount { get; }
 
         public bool IsForeignCurrency { get; }
+
+        public bool IsHeader { get; set; }
+
+        public AccountType AccountType { get; set; }
 
         public IAccountTreeNodeSummary ParentAccount { get; set; }
 

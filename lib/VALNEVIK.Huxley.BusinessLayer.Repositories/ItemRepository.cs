@@ -91,7 +91,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public bool AreAnyInventoriedItem(IUnitOfWork uow, int[] itemIds)
         {
-            return Table(uow).Any(i => itemIds.Contains(i.RecordID) && i.InventoriedItemId != null);
+            return Table(uow).Any(i => itemIds.Contains(i.RecordID) && i.InventoriedItem != null);
         }
 
         public IInventoriedItem GetItemByInventoriedId(IUnitOfWork uow, int inventoriedItemId)
@@ -235,7 +235,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public bool IsItemExistIsInventoriedItem(IUnitOfWork uow, int itemId)
         {
-            return Table(uow).Any(i => i.RecordID == itemId && i.InventoriedItemId != null);
+            return Table(uow).Any(i => i.RecordID == itemId && i.InventoriedItem != null);
         }
 
         /// <summary>Whether an item is bought from the card (its primary supplier for reorders).</summary>
@@ -298,12 +298,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public bool IsItemPurchased(IUnitOfWork uow, int itemId)
         {
-            return Table(uow).Any(i => i.RecordID == itemId && i.PurchasedItemId != null);
+            return Table(uow).Any(i => i.RecordID == itemId && i.PurchasedItem != null);
         }
 
         public bool IsSoldItem(IUnitOfWork uow, int itemId)
         {
-            return Table(uow).Any(i => i.RecordID == itemId && i.SoldItemId != null);
+            return Table(uow).Any(i => i.RecordID == itemId && i.SoldItem != null);
         }
 
         public Dictionary<int, double> GetSoldItemWithNumberItemsPerSellingUnit(IUnitOfWork uow)

@@ -1,4 +1,5 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.Entities
 {
@@ -12,6 +13,10 @@ namespace VALNEVIK.Huxley.Services.API.Entities
         bool IsProfitAndLossAccount { get; }
 
         bool IsForeignCurrency { get; }
+
+        bool IsHeader { get; }
+
+        AccountType AccountType { get; }
 
         IAccountTreeNodeSummary ParentAccount { get; }
 

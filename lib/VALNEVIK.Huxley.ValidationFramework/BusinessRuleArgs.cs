@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using Microsoft.EntityFrameworkCore;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.Validation;
@@ -40,6 +43,22 @@ namespace VALNEVIK.Huxley.ValidationFramework
         public T GetBusinessObject<T>()
         {
             return (T)BusinessObject;
+        }
+
+        /// <summary>
+        /// Whether a transaction line names the object of the id: a record of a mapped "...Line" entity whose
+        /// id column for the entity (ItemId for an IItem) holds it.
+        /// </summary>
+        public bool ValidationContextTransactionExists<TService, TEntity>(IDataSession dataSession, int id)
+        {
+            var column = typeof(TEntity).Name.Substring(1) + "Id";
+            var context = (DbContext)dataSession;
+            return context.Model.GetEntityTypes()
+                .Where(e => !e.ClrType.IsAbstract && e.ClrType.Name.EndsWith("Line", StringComparison.Ordinal)
+                    && !e.ClrType.Name.EndsWith("Template", StringComparison.Ordinal) && e.FindProperty(column) != null)
+                .Any(e => ((IQueryable<object>)typeof(DbContext).GetMethod(nameof(DbContext.Set), Type.EmptyTypes)
+                        .MakeGenericMethod(e.ClrType).Invoke(context, null))
+                    .Any(r => EF.Property<int?>(r, column) == id));
         }
     }
 }

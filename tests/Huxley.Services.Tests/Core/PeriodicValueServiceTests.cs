@@ -24,11 +24,18 @@ namespace Huxley.Services.Tests.Core
             var service = (PeriodicValueService<IItemRegister, ISAPIItemRegister, ItemRegisterKey>)
                 _file.Application.CreateService<IItemRegisterService>(_file.CompanyFile);
 
-            service.Update(new IItemRegister[] { new ItemRegister { ItemId = 4, Year = 2024, Month = 7 }, new ItemRegister { ItemId = 4, Year = 2024, Month = 8 } });
-            var found = service.GetItems(new[] { new ItemRegisterKey(4, 2024, 8), new ItemRegisterKey(4, 2024, 9) }).ToList();
+            // A register is of an existing item.
+            var items = _file.Application.CreateService<IItemService>(_file.CompanyFile);
+            var item = items.GetNewItem();
+            item.ItemNumber = "REG-1";
+            item.ItemName = "Registered";
+            var id = items.InsertItem(item).Id;
+
+            service.Update(new IItemRegister[] { new ItemRegister { ItemId = id, Year = 2024, Month = 7 }, new ItemRegister { ItemId = id, Year = 2024, Month = 8 } });
+            var found = service.GetItems(new[] { new ItemRegisterKey(id, 2024, 8), new ItemRegisterKey(id, 2024, 9) }).ToList();
 
             Assert.Equal(8, Assert.Single(found).Month);
-            Assert.Equal(7, service.GetItemByKey(new ItemRegisterKey(4, 2024, 7)).Month);
+            Assert.Equal(7, service.GetItemByKey(new ItemRegisterKey(id, 2024, 7)).Month);
             Assert.Empty(service.GetItems(new ItemRegisterKey[0]));
             Assert.Throws<ArgumentNullException>(() => service.RetrieveStrategy = null);
         }

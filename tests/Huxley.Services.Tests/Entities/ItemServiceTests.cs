@@ -1,4 +1,6 @@
 using System.Linq;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Entities;
 using Xunit;
@@ -19,14 +21,27 @@ namespace Huxley.Services.Tests.Entities
             get { return _file.Application.CreateService<IItemService>(_file.CompanyFile); }
         }
 
+        private int DetailAccount(AccountType type)
+        {
+            return _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems()
+                .First(a => a.AccountType == type && !a.IsHeader).Id;
+        }
+
+        private int TaxCode(string code)
+        {
+            return _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile).GetTaxCodeByCode(code).Id;
+        }
+
         [Fact]
         public void SoldItem_IsSaved_ReadBackByNumber_AndDeleted()
         {
             var item = Service.GetNewItem();
             item.ItemNumber = "WID-1";
-            item.Name = "Widget";
+            item.ItemName = "Widget";
             item = Service.MakeSold(item, true);
             item.SoldItem.BaseSellingPrice = 12.50m;
+            item.SoldItem.SellTaxCodeId = TaxCode("N-T");
+            item.IncomeAccountId = DetailAccount(AccountType.Income);
             item = Service.InsertItem(item);
 
             var saved = Service.GetItemByNumber("WID-1");
@@ -37,6 +52,35 @@ namespace Huxley.Services.Tests.Entities
 
             Service.DeleteItem(saved.Id);
             Assert.Null(Service.GetItemByNumber("WID-1"));
+        }
+    
+        [Fact]
+        public void SecondItemWithTheSameNumber_IsRefused()
+        {
+            var first = Service.GetNewItem();
+            first.ItemNumber = "DUP-1";
+            first.ItemName = "First";
+            Service.InsertItem(first);
+
+            var second = Service.GetNewItem();
+            second.ItemNumber = "DUP-1";
+            second.ItemName = "Second";
+            var error = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(second));
+
+            Assert.Contains(error.ValidationResults, r => r.Code == ValidationCodes.ItemNumberNotUniqueException);
+        }
+
+        [Fact]
+        public void AutoBuild_OfUnknownItem_BuildingNothing_IsRefusedWithBothReasons()
+        {
+            var autoBuild = Service.GetNewItemAutoBuild();
+            autoBuild.BuiltInventoriedItemId = 9999;
+            autoBuild.QuantityBuilt = 0;
+
+            var error = Assert.Throws<HuxleyValidationException>(() => Service.SetItemAutoBuild(autoBuild));
+
+            Assert.Contains(error.ValidationResults, r => r.Code == ValidationCodes.BuiltInventoriedItemIdNotFound);
+            Assert.Contains(error.ValidationResults, r => r.Code == ValidationCodes.ValueTooSmall);
         }
     }
 }
