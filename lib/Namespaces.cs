@@ -413,3 +413,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.ServiceModel { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Utilities { }
+namespace VALNEVIK.Huxley.BusinessLayer.EntityFramework.PayrollAU.Repositories { }
+namespace VALNEVIK.Huxley.Services.API.PayrollAU.Messages { }
+namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.TransferEvent { }

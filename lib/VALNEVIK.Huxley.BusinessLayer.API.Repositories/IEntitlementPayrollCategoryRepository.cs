@@ -29,5 +29,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         bool LinkedWagesAreHourlyWagesCategoryType(IDataSession ds, IList<int> wagesPayrollCategoryIds);
 
         bool ExemptionsAreHourlyWagesCategoryType(IDataSession ds, IList<int> payrollCategoryIds);
+
+        IEnumerable<int> GetEmployeeEntitlementIdsWithLinkedWagesPayrollCategory(VALNEVIK.Huxley.BusinessLayer.Core.IUnitOfWork uow, int employeeId, int linkedHourlyPayrollCategoryId);
     }
 }

@@ -12,5 +12,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public int EntitlementPayrollCategoryId { get; set; }
 
         public int PayrollYear { get; set; }
+
+        public decimal CarryOver { get; set; }
     }
 }

@@ -31,6 +31,23 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         }
 
         /// <summary>
+        /// The entitlements of the employee's standard pay that are linked to the hourly wages category (the
+        /// leave that those wages take hours from).
+        /// </summary>
+        public IEnumerable<int> GetEmployeeEntitlementIdsWithLinkedWagesPayrollCategory(VALNEVIK.Huxley.BusinessLayer.Core.IUnitOfWork uow, int employeeId, int linkedHourlyPayrollCategoryId)
+        {
+            var context = (HuxleyDataContext)uow;
+            var employeeEntitlementIds = (from d in context.GetTable<EmployeePayrollDetails>()
+                                          where d.EmployeeId == employeeId
+                                          from l in d.Lines
+                                          where l is EmployeePayrollDetailsEntitlementLine || l is EmployeePayrollDetailsUserDefinedEntitlementLine
+                                          select l.PayrollCategoryId).ToList();
+            return Table(uow).Where(c => employeeEntitlementIds.Contains(c.RecordID)).AsEnumerable()
+                .Where(c => c.LinkedWagesCategoryIds.Contains(linkedHourlyPayrollCategoryId))
+                .Select(c => c.Id).ToList();
+        }
+
+        /// <summary>
         /// Whether every linked id names an hourly wages category (true for none).
         /// </summary>
         public bool LinkedWagesAreHourlyWagesCategoryType(IDataSession ds, IList<int> wagesPayrollCategoryIds)

@@ -3,14 +3,17 @@ using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
+using VALNEVIK.Huxley.Services.API.Core;
 
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
 {
     /// <summary>
     /// The service side of the employee payments.
     /// </summary>
-    public interface ISAPIEmployeePaymentEventService : IEmployeePaymentEventService
+    public interface ISAPIEmployeePaymentEventService : IIntEmployeePaymentEventService, ISAPIBusinessObjectService<IEmployeePaymentEvent>
     {
+        void UpdateLiabilityPaid(IDataSession uow, int eventId, int eventLineId, bool isLiabilityPaid);
+
         IEnumerable<IEmployeePaymentEvent> InsertItems(IDataSession ds, IEnumerable<IEmployeePaymentEvent> items);
 
         IEnumerable<IEmployeePaymentEvent> InsertItems(IDataSession ds, IEnumerable<IEmployeePaymentEvent> items, out IEnumerable<IValidationResult> validationResults);

@@ -34,7 +34,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
         /// Returns the activity a pay line contributes: the amount for financial lines and hours
         /// for entitlement and hourly lines. Any other line type throws ArgumentException.
         /// </summary>
-        public static decimal LineActivity(IEmployeePaymentEventLineBase line, IEmployeePaymentEvent item)
+        public static decimal LineActivity(this IEmployeePaymentEventLineBase line, IEmployeePaymentEvent item)
         {
             var financialLine = line as IEmployeePaymentEventFinancialLine;
 

@@ -1,0 +1,18 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.ValueObjects;
+
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>The part of a pay's net amount paid into one bank account.</summary>
+    public interface IEmployeePaymentEventAllocation : IEmployeePayAllocation
+    {
+        decimal AllocationAmount { get; set; }
+
+        AllocationType AllocationType { get; set; }
+
+        IBankingDetails BankingDetails { get; }
+
+        /// <summary>The amount the allocation pays out of the pay it belongs to.</summary>
+        decimal CalculatedAmount { get; set; }
+    }
+}

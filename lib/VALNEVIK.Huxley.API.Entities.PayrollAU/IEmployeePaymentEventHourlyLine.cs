@@ -1,0 +1,8 @@
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>A pay line counted in hours.</summary>
+    public interface IEmployeePaymentEventHourlyLine : IEmployeePaymentEventLineBase
+    {
+        decimal Hours { get; set; }
+    }
+}

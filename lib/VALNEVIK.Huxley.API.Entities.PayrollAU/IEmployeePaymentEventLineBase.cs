@@ -1,0 +1,8 @@
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>A line of an employee's pay (event).</summary>
+    public interface IEmployeePaymentEventLineBase
+    {
+        int Id { get; }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>A pay line with an amount posted to an account, which may be split between jobs.</summary>
+    public interface IEmployeePaymentTemplateFinancialLine : IEmployeePaymentTemplateLineBase
+    {
+        int AccountId { get; set; }
+
+        IMutableAmount Amount { get; }
+
+        IList<IEmployeePaymentTemplateFinancialLineJobAllocation> JobAllocationList { get; }
+    }
+}

@@ -1,0 +1,12 @@
+using VALNEVIK.Huxley.API.Core;
+
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>The part of a pay line's amount that goes to a job.</summary>
+    public interface IEmployeePaymentTemplateFinancialLineJobAllocation
+    {
+        int JobId { get; set; }
+
+        IMutableAmount Amount { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>A pay line counted in hours.</summary>
+    public interface IEmployeePaymentTemplateHourlyLine : IEmployeePaymentTemplateLineBase
+    {
+        decimal Hours { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>A line of an employee's pay (template).</summary>
+    public interface IEmployeePaymentTemplateLineBase
+    {
+        int Id { get; }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>An employer superannuation contribution.</summary>
+    public class EmployeePaymentEventSuperannuationExpenseLine : EmployeePaymentEventFinancialLine, ISAPIEmployeePaymentEventSuperannuationExpenseLine
+    {
+        [NotMapped]
+        public int SuperannuationExpensePayrollCategoryId
+        {
+            get { return PayrollCategoryId; }
+            set { PayrollCategoryId = value; }
+        }
+
+        [NotMapped]
+        public override PayrollCategoryType FacetPayrollCategoryType => PayrollCategoryType.SuperannuationExpense;
+
+        public int? ExpenseAccountId { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>The part of a pay's net amount paid into one bank account (the key orders the allocations).</summary>
+    public class EmployeePaymentTemplateAllocation : EntityBase, IEmployeePaymentTemplateAllocation
+    {
+        public int? EmployeePaymentTemplateID { get; set; }
+
+        public int AllocationKey { get; set; }
+
+        public decimal AllocationAmount { get; set; }
+
+        public AllocationType AllocationType { get; set; }
+
+        public BankingDetails Banking { get; set; } = new BankingDetails();
+
+        [NotMapped]
+        public VALNEVIK.Huxley.API.ValueObjects.IBankingDetails BankingDetails => Banking;
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>A superannuation deduction taken before tax.</summary>
+    public class EmployeePaymentTemplateSuperannuationDeductionBeforeTaxLine : EmployeePaymentTemplateFinancialLine, IEmployeePaymentTemplateSuperannuationDeductionBeforeTaxLine
+    {
+        [NotMapped]
+        public int SuperannuationDeductionBeforeTaxPayrollCategoryId
+        {
+            get { return PayrollCategoryId; }
+            set { PayrollCategoryId = value; }
+        }
+
+        [NotMapped]
+        public override PayrollCategoryType FacetPayrollCategoryType => PayrollCategoryType.SuperannuationDeductionBeforeTax;
+    }
+}
