@@ -35,6 +35,6 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string PrintedForm { get; set; }
 
-        decimal? BillingRate { get; set; }
+        decimal BillingRate { get; set; }
     }
 }

@@ -33,8 +33,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string PrintedForm { get; set; }
 
-        decimal? BillingRate { get; set; }
+        decimal BillingRate { get; set; }
 
-        decimal? CostPerHour { get; set; }
+        decimal CostPerHour { get; set; }
     }
 }

@@ -21,6 +21,7 @@ namespace VALNEVIK.Huxley.API.Enums
         Account,
         Quote,
         SalesOrder,
+        TMBActivitySlip,
         Invoice,
         SaleInvoice,
         SaleInvoiceNumber,
@@ -72,6 +73,5 @@ namespace VALNEVIK.Huxley.API.Enums
         PayLiabilityEventReversal,
         PaySuperannuationEvent,
         ManualBilling,
-        TMBActivitySlip
     }
 }

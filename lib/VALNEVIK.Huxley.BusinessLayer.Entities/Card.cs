@@ -64,6 +64,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         ICardPaymentDetails ICustomer.PaymentDetails => CustomerPaymentDetails;
 
+        /// <summary>The selling details as a list: one for a customer that has them, else none.</summary>
+        [NotMapped]
+        public IList<CustomerSellingDetails> CustomerSellingDetails =>
+            SellingDetails == null ? new List<CustomerSellingDetails>() : new List<CustomerSellingDetails> { SellingDetails };
+
         // Supplier
 
         public SupplierBuyingDetails BuyingDetails { get; set; }
@@ -82,6 +87,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         ICardPaymentDetails ISupplier.RefundDetails => RefundDetails;
 
+        /// <summary>The buying details as a list: one for a supplier that has them, else none.</summary>
+        [NotMapped]
+        public IList<SupplierBuyingDetails> SupplierBuyingDetails =>
+            BuyingDetails == null ? new List<SupplierBuyingDetails>() : new List<SupplierBuyingDetails> { BuyingDetails };
+
         // Employee
 
         public PayMethod PaymentMethod { get; set; }
@@ -92,6 +102,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public IDictionary<int, IEmployeePayAllocation> PayAllocations =>
             new InterfaceDictionary<IEmployeePayAllocation, EmployeePayAllocation>(PayAllocationItems);
+
+        /// <summary>The payroll details of an employee card (the card repository reads them with the card).</summary>
+        [NotMapped]
+        public List<EmployeePayrollDetails> EmployeePayrollDetails { get; set; } = new List<EmployeePayrollDetails>();
 
         /// <summary>
         /// Gives the card the (empty) details of its type.

@@ -34,7 +34,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string PrintedForm { get; set; }
 
-        public decimal? BillingRate { get; set; }
+        public decimal BillingRate { get; set; }
 
         ITerm ICustomerSellingDetails.CreditTerms => CreditTerms;
 

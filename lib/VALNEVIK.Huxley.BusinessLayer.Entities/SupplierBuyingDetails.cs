@@ -32,9 +32,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string PrintedForm { get; set; }
 
-        public decimal? BillingRate { get; set; }
+        public decimal BillingRate { get; set; }
 
-        public decimal? CostPerHour { get; set; }
+        public decimal CostPerHour { get; set; }
 
         ITerm ISupplierBuyingDetails.CreditTerms => CreditTerms;
 

@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Entities.TimeBilling;
+using VALNEVIK.Huxley.API.Services.TimeBilling;
+using VALNEVIK.Huxley.ValidationFramework;
+using Xunit;
+
+namespace Huxley.Services.Tests.TimeBilling
+{
+    public class ActivityServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public ActivityServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        private IActivity NewActivity(IActivityService service, string identifier, decimal? rate)
+        {
+            var activity = service.GetNewItem();
+            activity.Identifier = identifier;
+            activity.Name = "Consulting";
+            activity.Chargeable = false;
+            activity.ActivityUnitType = ActivityUnit.Hourly;
+            activity.ActivityRateType = ActivityRateSource.Activity;
+            activity.Rate = rate;
+            return service.InsertItem(activity);
+        }
+
+        [Fact]
+        public void AnActivity_IsFoundByItsId_AndGivesItsOwnRate()
+        {
+            var service = _file.Application.CreateService<IActivityService>(_file.CompanyFile);
+            var activity = NewActivity(service, "CONS01", 85.5m);
+
+            Assert.Equal(activity.Id, service.GetActivityByIdentifier("CONS01").Id);
+            Assert.Equal(85.5m, service.GetDefaultRate(activity.Id, null, null));
+
+            var duplicate = Assert.Throws<HuxleyValidationException>(() => NewActivity(service, "CONS01", 10m));
+            Assert.Contains(duplicate.ValidationResults, r => r.Code == ValidationCodes.ActivityNumberNotUnique);
+        }
+
+        [Fact]
+        public void ASlip_GetsTheNextSlipNumber_AndKeepsItsActivity()
+        {
+            var activities = _file.Application.CreateService<IActivityService>(_file.CompanyFile);
+            var activity = NewActivity(activities, "SLIPACT", null);
+            var slips = _file.Application.CreateService<IActivitySlipService>(_file.CompanyFile);
+
+            var slip = slips.GetNewItem();
+            slip.Date = new DateTime(2026, 10, 5);
+            slip.ProviderCardId = 9001;
+            slip.ActivityId = activity.Id;
+            slip.UnitCount = 2.5m;
+            slip = slips.InsertItem(slip);
+
+            Assert.False(string.IsNullOrEmpty(slip.EventId));
+            Assert.Equal(slip.Id, slips.GetActivitySlipsByActivityId(activity.Id).Single().Id);
+
+            // The slip holds the activity: it cannot be deleted while the slip names it.
+            var refused = Assert.Throws<HuxleyValidationException>(() => activities.DeleteItem(activity.Id));
+            Assert.Contains(refused.ValidationResults, r => r.Code == ValidationCodes.Activity_CannotBeDeletedWhenReferencedByActivitySlip);
+        }
+
+        [Fact]
+        public void ASlipPaidToTheEmployee_CannotBeDeleted()
+        {
+            var activity = NewActivity(_file.Application.CreateService<IActivityService>(_file.CompanyFile), "PAIDACT", null);
+            var slips = _file.Application.CreateService<IActivitySlipService>(_file.CompanyFile);
+            var slip = slips.GetNewItem();
+            slip.Date = new DateTime(2026, 10, 6);
+            slip.ProviderCardId = 9002;
+            slip.ActivityId = activity.Id;
+            slip.UnitCount = 1m;
+            slip.PaidToEmployeeAmount = 40m;
+            slip = slips.InsertItem(slip);
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => slips.DeleteItems(new[] { slip.Id }));
+            Assert.Contains(refused.ValidationResults, r => r.Code == ValidationCodes.ActivitySlipUsedInPayrollCannotDelete);
+        }
+    }
+}
