@@ -413,6 +413,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.ServiceModel { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Utilities { }
+namespace VALNEVIK.Huxley.BusinessLayer.API.Entities { }
+namespace VALNEVIK.Huxley.Services.API.Balances { }
+namespace VALNEVIK.Huxley.API.Entities.Sales.Invoices { }
+namespace MISAVIO.Huxley.BusinessLayer { }
+namespace VALNEVIK.Huxley.Services.API.Sales.SalespersonCommission { }
+namespace VALNEVIK.Huxley.API.BusinessLogic { }
+namespace VALNEVIK.Huxley.Services.API.EntityServices.EventManagement { }
 namespace VALNEVIK.Huxley.API.Attributes { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.TMB { }
 namespace VALNEVIK.Huxley.BusinessLayer.TaskManagement { }
@@ -443,7 +450,6 @@ namespace VALNEVIK.Huxley.API.Services.TaxCodes { }
 namespace VALNEVIK.Huxley.API.Services.Transactions.Contacts { }
 namespace VALNEVIK.Huxley.API.Services.Transactions.Events { }
 namespace VALNEVIK.Huxley.API.Services.Transactions.Flows { }
-namespace VALNEVIK.Huxley.BusinessLayer.API.Entities { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Entities.Lines { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Factories { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories.Inventory { }
