@@ -132,7 +132,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                 AllocationAmount = a.AllocationAmount,
                 AllocationType = a.AllocationType,
                 CalculatedAmount = a.CalculatedAmount,
-                Banking = a.Banking.Copy()
+                BankingDetailsItem = a.BankingDetailsItem?.Copy()
             }).ToList();
             copy.TimeAllocations = new List<PayRunTimeAllocationData>();
             return copy;

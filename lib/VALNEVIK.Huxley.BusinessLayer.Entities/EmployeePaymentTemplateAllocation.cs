@@ -20,9 +20,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public AllocationType AllocationType { get; set; }
 
-        public BankingDetails Banking { get; set; } = new BankingDetails();
+        public int BankingDetailsId { get; set; }
+
+        [IncludeWithParent]
+        [ForeignKey(nameof(BankingDetailsId))]
+        public BankingDetails BankingDetailsItem { get; set; } = new BankingDetails();
 
         [NotMapped]
-        public VALNEVIK.Huxley.API.ValueObjects.IBankingDetails BankingDetails => Banking;
+        public VALNEVIK.Huxley.API.ValueObjects.IBankingDetails BankingDetails
+        {
+            get { return BankingDetailsItem; }
+            set { BankingDetailsItem = (BankingDetails)value; }
+        }
     }
 }

@@ -141,7 +141,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             {
                 AllocationAmount = amount,
                 AllocationType = allocationType,
-                Banking = BankingDetails.From(bankingDetails)
+                BankingDetailsItem = BankingDetails.From(bankingDetails)
             };
         }
 
