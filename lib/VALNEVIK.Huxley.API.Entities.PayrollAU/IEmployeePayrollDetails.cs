@@ -36,6 +36,8 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 
         FrequencyOfPay PayFrequency { get; set; }
 
+        DateTime? StartDate { get; set; }
+
         DateTime? TerminationDate { get; set; }
 
         EmploymentCategory EmploymentCategory { get; set; }

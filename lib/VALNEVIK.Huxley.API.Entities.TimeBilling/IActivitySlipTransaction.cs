@@ -11,6 +11,9 @@ namespace VALNEVIK.Huxley.API.Entities.TimeBilling
     {
         int Id { get; }
 
+        /// <summary>The customer card that the time or activity is billed to.</summary>
+        int? CustomerId { get; set; }
+
         IList<IActivitySlipTransactionLine> Lines { get; }
     }
 }

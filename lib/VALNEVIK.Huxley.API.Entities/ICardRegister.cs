@@ -12,5 +12,10 @@ namespace VALNEVIK.Huxley.API.Entities
         int Year { get; set; }
 
         int CardId { get; set; }
+
+        /// <summary>The card's activity and adjustment of the month.</summary>
+        IDecimalRegister Register { get; }
+
+        VALNEVIK.Huxley.API.Services.Entities.CardRegisterKey GetKey();
     }
 }

@@ -15,6 +15,12 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string ContactName { get; set; }
 
+        /// <summary>When the card is to be contacted again.</summary>
+        DateTime? NextContactDate { get; set; }
+
+        /// <summary>How long the contact took (minutes).</summary>
+        int ElapseTime { get; set; }
+
 
     }
 }

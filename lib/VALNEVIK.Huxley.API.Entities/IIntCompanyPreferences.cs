@@ -31,5 +31,11 @@ namespace VALNEVIK.Huxley.API.Entities
         bool LinkQuoteToPO { get; set; }
 
         bool DeletePOQuote { get; set; }
+
+        /// <summary>The credit terms that a new customer starts with.</summary>
+        VALNEVIK.Huxley.API.ValueObjects.ITerm CustomerCreditTerms { get; }
+
+        /// <summary>The credit terms that a new supplier starts with.</summary>
+        VALNEVIK.Huxley.API.ValueObjects.ITerm SupplierCreditTerms { get; }
     }
 }

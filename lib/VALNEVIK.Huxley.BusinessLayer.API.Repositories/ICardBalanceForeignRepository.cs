@@ -14,5 +14,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         ISAPICardBalanceForeign GetNewItem(int currencyId, int cardId);
 
+        ISAPICardBalanceForeign GetItemByCardIdAndCurrencyId(IUnitOfWork uow, int cardId, int currencyId);
+
     }
 }

@@ -10,6 +10,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// </summary>
     public class ActivitySlipTransaction : EntityBase, ISAPIActivitySlipTransaction
     {
+        public int? CustomerId { get; set; }
+
         public ISAPIActivitySlipTransaction Clone()
         {
             return CloneAs<ISAPIActivitySlipTransaction>();

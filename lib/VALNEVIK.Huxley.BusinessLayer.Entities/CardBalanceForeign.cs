@@ -1,4 +1,3 @@
-using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -7,9 +6,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     {
         public int CardId { get; set; }
 
-        public int CurrencyId { get; set; }
+        public int ForeignCurrencyId { get; set; }
 
-        public decimal CurrentBalance { get; set; }
+        public decimal CurrentBalanceLocal { get; set; }
+
+        public decimal CurrentBalanceForeign { get; set; }
+
+        public decimal ConversionOpeningBalanceForeign { get; set; }
 
         public ISAPICardBalanceForeign Clone()
         {

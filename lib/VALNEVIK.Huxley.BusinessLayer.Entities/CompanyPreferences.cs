@@ -39,6 +39,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool TaxablePaymentsReporting { get; set; }
 
+        public Term CustomerCreditTerms { get; set; } = new Term();
+
+        public Term SupplierCreditTerms { get; set; } = new Term();
+
+        VALNEVIK.Huxley.API.ValueObjects.ITerm VALNEVIK.Huxley.API.Entities.IIntCompanyPreferences.CustomerCreditTerms => CustomerCreditTerms;
+
+        VALNEVIK.Huxley.API.ValueObjects.ITerm VALNEVIK.Huxley.API.Entities.IIntCompanyPreferences.SupplierCreditTerms => SupplierCreditTerms;
+
         public string DefaultSaleInvoiceEmailSubject { get; set; }
 
         public string DefaultSaleQuoteEmailSubject { get; set; }

@@ -14,6 +14,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string ContactName { get; set; }
 
+        /// <summary>When the card is to be contacted again.</summary>
+        public DateTime? NextContactDate { get; set; }
+
+        /// <summary>How long the contact took (minutes).</summary>
+        public int ElapseTime { get; set; }
+
 
 
         public ISAPIContactLog Clone()

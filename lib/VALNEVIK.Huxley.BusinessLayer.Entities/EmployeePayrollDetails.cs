@@ -42,6 +42,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public FrequencyOfPay PayFrequency { get; set; }
 
+        public DateTime? StartDate { get; set; }
+
         public DateTime? TerminationDate { get; set; }
 
         public EmploymentCategory EmploymentCategory { get; set; }

@@ -18,10 +18,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public ISAPICardBalanceForeign GetOrCreateItemByCardIdAndCurrencyId(IUnitOfWork uow, int cardId, int currencyId)
         {
-            var balance = Table(uow).FirstOrDefault(b => b.CardId == cardId && b.CurrencyId == currencyId);
+            var balance = Table(uow).FirstOrDefault(b => b.CardId == cardId && b.ForeignCurrencyId == currencyId);
             if (balance == null)
             {
-                balance = new CardBalanceForeign { CardId = cardId, CurrencyId = currencyId };
+                balance = new CardBalanceForeign { CardId = cardId, ForeignCurrencyId = currencyId };
                 Table(uow).InsertOnSubmit(balance);
             }
             return balance;
@@ -29,7 +29,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public ISAPICardBalanceForeign GetNewItem(int currencyId, int cardId)
         {
-            return new CardBalanceForeign { CardId = cardId, CurrencyId = currencyId };
+            return new CardBalanceForeign { CardId = cardId, ForeignCurrencyId = currencyId };
+        }
+    
+
+        public ISAPICardBalanceForeign GetItemByCardIdAndCurrencyId(IUnitOfWork uow, int cardId, int currencyId)
+        {
+            return Table(uow).FirstOrDefault(b => b.CardId == cardId && b.ForeignCurrencyId == currencyId);
         }
     }
 }

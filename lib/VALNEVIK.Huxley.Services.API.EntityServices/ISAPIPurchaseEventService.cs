@@ -15,5 +15,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 
         void DeleteQuoteReferences(IDataSession ds, int quoteId);
         bool HasEventsReferenceAccountId(IDataSession ds, int accountId);
+
+        bool HasEventsReferenceCardId(IDataSession ds, int cardId);
     }
 }

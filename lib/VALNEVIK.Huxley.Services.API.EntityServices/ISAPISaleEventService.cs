@@ -20,5 +20,9 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         void DeleteActivitySlipTransactionReferences(IDataSession ds, int activitySlipTransactionId);
 
         bool HasEventsReferenceAccountId(IDataSession ds, int accountId);
+
+        IEnumerable<VALNEVIK.Huxley.Services.API.Events.ISAPISaleEvent> GetSaleEventBySalesPersonId(IDataSession ds, int salesPersonId);
+
+        bool HasEventsReferencedCard(IDataSession ds, int cardId);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
@@ -19,5 +20,9 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         void RemoveReferenceToCustomListValueIdForAllFilters(IDataSession dataSession, int valueId);
 
         void HandleNewCustomListValues(IDataSession dataSession, int[] customListValueIds);
+
+        IEnumerable<IPayRun> GetPayRunsByEmployee(IDataSession ds, int employeeId);
+
+        void RemoveEmployee(IDataSession ds, IPayRun p, int employeeId);
     }
 }

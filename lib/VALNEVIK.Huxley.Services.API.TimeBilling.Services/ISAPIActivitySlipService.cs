@@ -20,5 +20,9 @@ namespace VALNEVIK.Huxley.Services.API.TimeBilling.Services
         void RemoveJobReferences(IDataSession ds, int jobId);
 
         IEnumerable<IActivitySlip> GetActivitySlipsBySlipIds(IDataSession ds, IEnumerable<int> slipIds);
+
+        bool HasReferenceToEmployee(IDataSession session, int cardId);
+
+        IEnumerable<VALNEVIK.Huxley.Services.API.TimeBilling.ISAPIActivitySlip> GetActivitySlipByCustomerId(IDataSession ds, int cardid);
     }
 }

@@ -1373,7 +1373,7 @@ namespace VALNEVIK.Huxley.Services.Entities
             var employeePayrollDetailsService =
                 CompanyFile.Application.CreateService<ISAPIEmployeePayrollDetailsService>(CompanyFile);
 
-            IEmployeePayrollDetails employeePayrollDetails =
+            VALNEVIK.Huxley.API.Entities.PayrollAU.IEmployeePayrollDetails employeePayrollDetails =
                 employeePayrollDetailsService.GetEmployeePayrollDetailsByEmployee(ds, employeeId);
             if (employeePayrollDetails != null)
                 employeePayrollDetailsService.DeleteItem(ds, employeePayrollDetails);
