@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.API.Extensions
         /// <summary>
         /// The text of the member's [Description], or the member's name when it has none.
         /// </summary>
-        public static string GetEnumDescription(this Enum value)
+        public static string GetEnumDescription(this System.Enum value)
         {
             var field = value.GetType().GetField(value.ToString());
             var description = field?.GetCustomAttribute<DescriptionAttribute>();

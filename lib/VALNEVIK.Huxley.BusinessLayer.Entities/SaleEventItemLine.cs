@@ -1,0 +1,37 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities.Lines;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>An item line of a sale: a number of units of an item, sold from a location, at a unit price.</summary>
+    public class SaleEventItemLine : SaleEventFinancialLine, ISaleEventItemLine
+    {
+        public int? ItemId { get; set; }
+
+        public int? LocationId { get; set; }
+
+        public decimal? UnitCount { get; set; }
+
+        /// <summary>The unit price (tax exclusive), as stored.</summary>
+        public decimal UnitAmount { get; set; }
+
+        public decimal? UnitAmountForeign { get; set; }
+
+        public decimal? UnitAmountInclusive { get; set; }
+
+        public decimal? UnitAmountInclusiveForeign { get; set; }
+
+        public decimal PercentDiscount { get; set; }
+
+        public string UnitOfMeasure { get; set; }
+
+        decimal IItemLine.UnitCount
+        {
+            get => UnitCount ?? 0m;
+            set => UnitCount = value;
+        }
+
+        IMutableAmount IItemLine.UnitAmount => new MutableAmount(() => UnitAmount, v => UnitAmount = v);
+    }
+}
