@@ -7,6 +7,8 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         int InstallmentNumber { get; set; }
 
+        global::System.DateTime? DueDate { get; set; }
+
     decimal ReceivableAmount { get; set; }
 
         decimal ReceivedAmount { get; set; }

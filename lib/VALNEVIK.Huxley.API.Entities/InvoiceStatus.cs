@@ -5,6 +5,8 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         All,
         OpenOnly,
-        ClosedOnly
+        ClosedOnly,
+        Open = OpenOnly,
+        Closed = ClosedOnly
     }
 }

@@ -50,7 +50,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         {
             var copy = (SaleEventFinancialLine)base.CloneLine(reverse);
             copy.TaxTransactionId = null;
-            copy.StoredTaxTransaction = SaleEventTaxTransactions.Copy(StoredTaxTransaction, reverse);
+            copy.StoredTaxTransaction = PurchaseEventTaxTransactions.Copy(StoredTaxTransaction, reverse);
             return copy;
         }
     }

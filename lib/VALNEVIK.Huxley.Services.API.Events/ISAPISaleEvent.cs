@@ -3,7 +3,25 @@ using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.Events
 {
+    /// <summary>The service side of a sale: what it was when read from the file.</summary>
     public interface ISAPISaleEvent : ISaleEvent, ISAPIBaseTransferEvent, ICloneable<ISAPISaleEvent>
     {
+        new IMutableAmount AllocatedAmount { get; }
+
+        string FirstLoadedEventId { get; }
+
+        int? FirstLoadedCurrencyId { get; }
+
+        IAmount FirstLoadedAmount { get; }
+
+        decimal? FirstLoadedAmountForeign { get; }
+
+        IAmount FirstLoadedInclusiveAmount { get; }
+
+        decimal FirstLoadedInclusiveAmountForeign { get; }
+
+        decimal FirstLoadedFreightAmount { get; }
+
+        bool IsPurged { get; set; }
     }
 }
