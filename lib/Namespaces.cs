@@ -508,6 +508,15 @@ namespace VALNEVIK.Huxley.API.DTO.BusinessEvents.Transfer { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.Lines.PurchaseReturnLines.PurchaseOrderReturnLines { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.Lines.SaleReturnLines.SaleOrderReturnLines { }
 namespace VALNEVIK.Huxley.Interfaces.Services.Response { }
+namespace VALNEVIK.Huxley.BusinessLayer.Entities.TMB { }
+namespace VALNEVIK.Huxley.BusinessLayer.TaskManagement { }
+namespace VALNEVIK.Huxley.BusinessLayer.TaskManagement.Services { }
+namespace VALNEVIK.Huxley.Services.API.Infrastructure { }
+namespace VALNEVIK.Huxley.SQLServer.DataAccess { }
+namespace VALNEVIK.Huxley.VersionIndependent.Utilities.ServiceModel { }
+namespace VALNEVIK.Huxley.VersionIndependent.Utilities.ServiceModel.Mapping { }
+namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories.SpecificationQueries.TimeBilling { }
+namespace VALNEVIK.Huxley.Services.API.Attributes { }
 namespace VALNEVIK.CoreServices.SDK.BusinessLogic.Entities { }
 namespace VALNEVIK.Huxley.API.Configuration.Tax { }
 namespace VALNEVIK.Huxley.API.Core.Reports { }
