@@ -48,6 +48,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool IsForeignSale { get; }
 
+        VoucherOrigin Origin { get; set; }
+
         /// <summary>The total of the lines with their tax.</summary>
         IMutableAmount InclusiveAmount { get; }
 

@@ -53,6 +53,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool IsHistorical { get; set; }
 
+        public VoucherOrigin Origin { get; set; }
+
+        /// <summary>The screen the sale was entered on (BusinessEventScreenId).</summary>
+        public int? CreatedByScreenId { get; set; }
+
         [Column("PaidToDate")]
         public decimal PaidToDateValue { get; set; }
 

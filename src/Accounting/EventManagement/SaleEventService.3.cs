@@ -30,6 +30,7 @@ using VALNEVIK.Huxley.BusinessLayer.Resources;
 using VALNEVIK.Huxley.BusinessLayer.Services.EventTemplates;
 using VALNEVIK.Huxley.BusinessLayer.Transactions;
 using VALNEVIK.Huxley.BusinessLayer.Utilities;
+using VALNEVIK.Huxley.Utilities;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.EntityServices;
 using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;

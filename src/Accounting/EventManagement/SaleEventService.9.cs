@@ -31,6 +31,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
     using VALNEVIK.Huxley.Services.API.Events;
     using VALNEVIK.Huxley.Utilities;
     using VALNEVIK.Huxley.VersionIndependent.Utilities.Logging;
+    using VALNEVIK.Huxley.ValidationFramework;
     using ValidationResult = VALNEVIK.Huxley.ValidationFramework.ValidationResult;
 
     #endregion
