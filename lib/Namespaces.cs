@@ -415,6 +415,12 @@ namespace VALNEVIK.Huxley.Services.API.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Utilities { }
 namespace Huxley.Utilities.CrossCutting { }
 namespace Huxley.Utilities.Diagnostics { }
+namespace VALNEVIK.Huxley.Services.API.Balances { }
+namespace VALNEVIK.Huxley.API.Entities.Sales.Invoices { }
+namespace MISAVIO.Huxley.BusinessLayer { }
+namespace VALNEVIK.Huxley.Services.API.Sales.SalespersonCommission { }
+namespace VALNEVIK.Huxley.API.BusinessLogic { }
+namespace VALNEVIK.Huxley.Services.API.EntityServices.EventManagement { }
 namespace VALNEVIK.Huxley.API.Attributes { }
 namespace VALNEVIK.Huxley.API.Core.Queries { }
 namespace VALNEVIK.Huxley.API.DTO { }
