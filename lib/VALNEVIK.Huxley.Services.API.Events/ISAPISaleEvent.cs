@@ -6,7 +6,6 @@ namespace VALNEVIK.Huxley.Services.API.Events
     /// <summary>The service side of a sale: what it was when read from the file.</summary>
     public interface ISAPISaleEvent : ISaleEvent, ISAPIBaseTransferEvent, ICloneable<ISAPISaleEvent>
     {
-<<<<<<< HEAD
         new IMutableAmount AllocatedAmount { get; }
 
         string FirstLoadedEventId { get; }
@@ -24,11 +23,5 @@ namespace VALNEVIK.Huxley.Services.API.Events
         decimal FirstLoadedFreightAmount { get; }
 
         bool IsPurged { get; set; }
-=======
-        bool IsForeignSale { get; }
-
-        /// <summary>The rate the sale was booked at (local amount = foreign amount / rate).</summary>
-        decimal? CurrencyExchangeRate { get; }
->>>>>>> main
     }
 }
