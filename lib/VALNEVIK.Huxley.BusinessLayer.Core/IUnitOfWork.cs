@@ -5,7 +5,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Core
     /// <summary>
     /// A data session whose repositories track the entities they read, insert and delete until SubmitChanges.
     /// </summary>
-    public interface IUnitOfWork : IDataSession, ICacheableContext
+    public interface IUnitOfWork : IDataSession, ICacheableContext, VALNEVIK.Huxley.DataAccessLayer.Data.IDataContext
     {
 
         VALNEVIK.Huxley.DataAccessLayer.Table<T> GetTable<T>() where T : class;

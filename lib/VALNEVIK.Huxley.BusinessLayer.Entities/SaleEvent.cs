@@ -146,7 +146,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public decimal InclusiveAmountForeign => (AmountForeign ?? 0m) + EffectiveTaxAmountForeign;
 
         [NotMapped]
-        public decimal FreightAmount => SaleEventLines.OfType<SaleEventFreightLine>().Sum(l => l.Amount);
+        public decimal FreightAmount => SaleEventLines.OfType<SaleEventFreightLine>().Sum(l => l.AmountValue);
 
         [NotMapped]
         public IMutableAmount PaidToDate => new MutableAmount(() => PaidToDateValue, v => PaidToDateValue = v);
@@ -192,6 +192,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         [NotMapped]
         public decimal FirstLoadedFreightAmount => Loaded.FreightAmount;
+
+        [NotMapped]
+        public int? FirstLoadedSalesPersonId => Loaded.SalesPersonId;
+
+        [NotMapped]
+        public int? FirstLoadedCategoryId => Loaded.CategoryId;
 
         /// <summary>The figures read from the file (the current ones while the sale is new).</summary>
         private LoadedFigures Loaded => _loaded ?? Current();
@@ -276,7 +282,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                 AmountForeign = AmountForeign,
                 InclusiveAmount = AmountTotal + EffectiveTaxTotal,
                 InclusiveAmountForeign = InclusiveAmountForeign,
-                FreightAmount = FreightAmount
+                FreightAmount = FreightAmount,
+                SalesPersonId = SalesPersonId,
+                CategoryId = CategoryId
             };
         }
 
@@ -289,6 +297,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             public decimal InclusiveAmount;
             public decimal InclusiveAmountForeign;
             public decimal FreightAmount;
+            public int? SalesPersonId;
+            public int? CategoryId;
         }
 
         /// <summary>The lines seen through the API interface, kept in the stored collection in line order.</summary>

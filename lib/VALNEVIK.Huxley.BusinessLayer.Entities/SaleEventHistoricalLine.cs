@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.Entities.Lines;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>The line of a historical sale (an opening balance brought into the file).</summary>
-    public class SaleEventHistoricalLine : SaleEventFinancialLine, ISaleEventHistoricalLine
+    public class SaleEventHistoricalLine : SaleEventLineBase, ISaleEventHistoricalLine
     {
 
     }

@@ -202,7 +202,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public IEnumerable<ISAPISaleLineProjection> GetSaleEventLines(IUnitOfWork uow, int saleEventId)
         {
             var sale = Table(uow).FirstOrDefault(e => e.RecordID == saleEventId);
-            return sale == null ? Enumerable.Empty<ISAPISaleLineProjection>() : sale.Lines.OfType<ISAPISaleLineProjection>().ToList();
+            return sale == null ? Enumerable.Empty<ISAPISaleLineProjection>() : sale.Lines.Cast<ISAPISaleLineProjection>().ToList();
         }
 
         private static void AddLine(SaleEvent sale, EntityBase sourceLine, string sourceKind)
@@ -214,7 +214,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             }
             if (sourceLine is IFinancialLineBase amounts)
             {
-                line.Amount = amounts.Amount.Value;
+                line.AmountValue = amounts.Amount.Value;
             }
             if (line is SaleEventItemLine saleItem && sourceLine.GetType().GetProperty("UnitPrice")?.GetValue(sourceLine) is decimal unitPrice)
             {
@@ -227,7 +227,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             var sale = Table(uow).First(e => e.RecordID == saleEventId);
             var dates = ((DbContext)uow).Set<ReceivePaymentToSaleEventLine>()
-                .Where(l => l.SaleEventId == saleEventId && l.ReceivePaymentEventId != excludedPaymentId)
+                .Where(l => l.SaleEventId == saleEventId && l.ReceivePaymentEventID != excludedPaymentId)
                 .Select(l => l.ReceivePaymentEvent.DateOccurred).ToList();
             return dates.Count == 0 ? sale.DateOccurred : dates.Max();
         }

@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.DataAccessLayer.Data
     /// <summary>
     /// A session on a company file's database.
     /// </summary>
-    public interface IDataContext : IDisposable
+    public interface IDataContext : IDisposable, VALNEVIK.Huxley.API.Core.IDataSession
     {
         DbConnection Connection { get; }
     }

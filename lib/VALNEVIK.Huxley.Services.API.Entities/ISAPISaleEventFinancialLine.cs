@@ -6,10 +6,9 @@ namespace VALNEVIK.Huxley.Services.API.Entities
     /// <summary>
     /// The service side of a sale line that carries an amount and its tax.
     /// </summary>
-    public interface ISAPISaleEventFinancialLine : IBusinessEventLine
+    public interface ISAPISaleEventFinancialLine : ISaleEventFinancialLine
     {
-        ITaxTransaction TaxTransaction { get; set; }
-
-        bool IsTaxBasePrice { get; }
+        /// <summary>Whether the line's tax was set from a tax base price (SetTaxBasePrice).</summary>
+        bool IsTaxBasePrice { get; set; }
     }
 }

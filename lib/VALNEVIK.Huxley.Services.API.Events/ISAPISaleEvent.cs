@@ -22,6 +22,10 @@ namespace VALNEVIK.Huxley.Services.API.Events
 
         decimal FirstLoadedFreightAmount { get; }
 
+        int? FirstLoadedSalesPersonId { get; }
+
+        int? FirstLoadedCategoryId { get; }
+
         bool IsPurged { get; set; }
     }
 }

@@ -80,7 +80,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                         // Create a new line item.
                         var lineItem = activityTransactionService.GetNewLine((int)newTimeLine.ActivityId,
                                                                            newTimeLine.UnitCount,
-                                                                           (decimal)newTimeLine.Amount,
+                                                                           newTimeLine.Amount.Value,
                                                                            existingCost);
 
                         // Add the line item to the Activity Transaction.
@@ -148,11 +148,11 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                     }
                     else if (hasPayments && !isSwitchedToOpen && editedEvent.IsOverpaid)
                     {
-                        this.UpdateCustomerAverageDaysToPay(ds, sEvent, closedVoucherUpdateType: ClosedVoucherUpdateType.Edit);
+                        this.UpdateCustomerAverageDaysToPay(ds, sEvent, closedSaleUpdate: ClosedVoucherUpdateType.Edit);
                     }
                     else if (hasPayments && !isSwitchedToOpen && !editedEvent.IsOpen)
                     {
-                        this.UpdateCustomerAverageDaysToPay(ds, sEvent, closedVoucherUpdateType: ClosedVoucherUpdateType.Edit);
+                        this.UpdateCustomerAverageDaysToPay(ds, sEvent, closedSaleUpdate: ClosedVoucherUpdateType.Edit);
                         // A paid invoice that is closed after the edit takes its closing date from
                         // its latest payment, not from its own date.
                         DateTime lastSalePaymentDate = this.GetLastSalePaymentDate(ds, sEvent);
@@ -178,7 +178,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 
                 // Add the current sales person's card activities.
                 if (sEvent.SalesPersonId.HasValue)
-                    this.UpdateCardActivities(ds, (int)sEvent.SalesPersonId, (decimal)sEvent.Amount - sEvent.FreightAmount, sEvent.DateOccurred);
+                    this.UpdateCardActivities(ds, (int)sEvent.SalesPersonId, sEvent.Amount.Value - sEvent.FreightAmount, sEvent.DateOccurred);
 
                 // Update customer with delta
                 if (sEvent.CardId.HasValue)
@@ -187,7 +187,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                     this.UpdateCardActivities(ds, (int)sEvent.CardId, -(sEvent.FirstLoadedAmount.Value - sEvent.FirstLoadedFreightAmount), sEvent.FirstLoadedDateOccurred);
                     // Freight is left out of card activities. An amount of 250 with 20 freight
                     // records 230.
-                    this.UpdateCardActivities(ds, (int)sEvent.CardId, (decimal)sEvent.Amount - sEvent.FreightAmount, sEvent.DateOccurred);
+                    this.UpdateCardActivities(ds, (int)sEvent.CardId, sEvent.Amount.Value - sEvent.FreightAmount, sEvent.DateOccurred);
 
                     //  AR History
                     this.UpdateCardHistory(ds, (int)sEvent.CardId, sEvent);
