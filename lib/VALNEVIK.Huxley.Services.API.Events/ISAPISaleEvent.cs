@@ -3,11 +3,29 @@ using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.Events
 {
+    /// <summary>The service side of a sale: what it was when read from the file.</summary>
     public interface ISAPISaleEvent : ISaleEvent, ISAPIBaseTransferEvent, ICloneable<ISAPISaleEvent>
     {
-        bool IsForeignSale { get; }
+        new IMutableAmount AllocatedAmount { get; }
 
-        /// <summary>The rate the sale was booked at (local amount = foreign amount / rate).</summary>
-        decimal? CurrencyExchangeRate { get; }
+        string FirstLoadedEventId { get; }
+
+        int? FirstLoadedCurrencyId { get; }
+
+        IAmount FirstLoadedAmount { get; }
+
+        decimal? FirstLoadedAmountForeign { get; }
+
+        IAmount FirstLoadedInclusiveAmount { get; }
+
+        decimal FirstLoadedInclusiveAmountForeign { get; }
+
+        decimal FirstLoadedFreightAmount { get; }
+
+        int? FirstLoadedSalesPersonId { get; }
+
+        int? FirstLoadedCategoryId { get; }
+
+        bool IsPurged { get; set; }
     }
 }
