@@ -584,3 +584,13 @@ namespace VALNEVIK.Huxley.Utilities.ExceptionTypes { }
 namespace VALNEVIK.Huxley.Utilities.Memento { }
 namespace VALNEVIK.Huxley.Utilities.Validation { }
 namespace VALNEVIK.Huxley.API.Services.Reporting { }
+namespace VALNEVIK.Huxley.API.HuxleyFramework { }
+namespace VALNEVIK.Huxley.API.Services.Synchronising.Subscription { }
+namespace VALNEVIK.Huxley.API.UserContextInformation { }
+namespace VALNEVIK.Huxley.BusinessLayer.Framework.Extensions { }
+namespace VALNEVIK.Huxley.BusinessLayer.ServiceServices.Synchronising { }
+namespace VALNEVIK.Huxley.BusinessLayer.ServiceServices.Synchronising.API.Subscription { }
+namespace VALNEVIK.Huxley.Data.API { }
+namespace VALNEVIK.Huxley.DataAccessLayer.DataMapping { }
+namespace VALNEVIK.Huxley.Services.API.Synchronising.API.Subscription { }
+namespace VALNEVIK.Huxley.ValidationFramework.Framework { }

@@ -28,6 +28,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool AutoLogForSales { get; }
 
+        bool AutoLogForDeposits { get; }
+
         bool UseTimesheets { get; }
 
         PreferencesUseTimesheetsAction UseTimesheetsAction { get; }

@@ -28,8 +28,6 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool AutoLogForCheques { get; set; }
 
-        bool AutoLogForDeposits { get; set; }
-
         bool LinkQuoteToPO { get; set; }
 
         bool DeletePOQuote { get; set; }

@@ -7,7 +7,7 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     /// <summary>
     /// The events that spends money.
     /// </summary>
-    public interface ICashPaymentService : IBusinessObjectService<ICashPaymentEvent>
+    public interface ICashPaymentService : IEventService<ICashPaymentEvent>
     {
         ICashPaymentEventLine GetNewLine();
 

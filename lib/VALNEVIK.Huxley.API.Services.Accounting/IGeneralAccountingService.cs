@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     /// <summary>
     /// The events that records a general journal entry.
     /// </summary>
-    public interface IGeneralAccountingService : IBusinessObjectService<IGeneralAccountingEvent>
+    public interface IGeneralAccountingService : IEventService<IGeneralAccountingEvent>
     {
         IGeneralAccountingEvent GetReversal(IGeneralAccountingEvent originalEvent);
 

@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     /// <summary>
     /// The events that adjusts inventory quantities and values.
     /// </summary>
-    public interface IInventoryAdjustmentEventService : IBusinessObjectService<IInventoryAdjustmentEvent>
+    public interface IInventoryAdjustmentEventService : IEventService<IInventoryAdjustmentEvent>
     {
     }
 }

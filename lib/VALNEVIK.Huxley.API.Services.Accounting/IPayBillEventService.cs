@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     /// <summary>
     /// The events that pays supplier bills.
     /// </summary>
-    public interface IPayBillEventService : IBusinessObjectService<IPayBillEvent>
+    public interface IPayBillEventService : IEventService<IPayBillEvent>
     {
     }
 }

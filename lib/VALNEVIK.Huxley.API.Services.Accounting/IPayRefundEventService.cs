@@ -8,7 +8,7 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     /// <summary>
     /// The events that refund customer credits.
     /// </summary>
-    public interface IPayRefundEventService : IBusinessObjectService<IPayRefundEvent>
+    public interface IPayRefundEventService : IEventService<IPayRefundEvent>
     {
         IPayRefundForSaleEventLine GetNewLine();
 

@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.API.Services.Core;
 
 namespace VALNEVIK.Huxley.API.Services.Accounting
 {
-    public interface IPurchaseEventService : IBusinessObjectService<IPurchaseEvent>
+    public interface IPurchaseEventService : IEventService<IPurchaseEvent>
     {
     }
 }

@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     /// <summary>
     /// The events that receives payment of customer invoices.
     /// </summary>
-    public interface IReceivePaymentEventService : IBusinessObjectService<IReceivePaymentEvent>
+    public interface IReceivePaymentEventService : IEventService<IReceivePaymentEvent>
     {
         IReceivePaymentToSaleEventLine GetNewSaleEventLine();
 

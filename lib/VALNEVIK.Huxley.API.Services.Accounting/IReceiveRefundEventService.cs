@@ -8,7 +8,7 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     /// <summary>
     /// The events that receives a refund from a supplier.
     /// </summary>
-    public interface IReceiveRefundEventService : IBusinessObjectService<IReceiveRefundEvent>
+    public interface IReceiveRefundEventService : IEventService<IReceiveRefundEvent>
     {
         IReceiveRefundForPurchaseEventLine GetNewEventLine();
 

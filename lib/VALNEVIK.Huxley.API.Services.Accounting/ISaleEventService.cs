@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.API.Services.Core;
 
 namespace VALNEVIK.Huxley.API.Services.Accounting
 {
-    public interface ISaleEventService : IBusinessObjectService<ISaleEvent>
+    public interface ISaleEventService : IEventService<ISaleEvent>
     {
     }
 }

@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.API.Services.Core;
 
 namespace VALNEVIK.Huxley.API.Services.Accounting
 {
-    public interface ITransferMoneyEventService : IBusinessObjectService<ITransferMoneyEvent>
+    public interface ITransferMoneyEventService : IEventService<ITransferMoneyEvent>
     {
         ITransferMoneyEvent GetReversal(ITransferMoneyEvent originalEvent);
 

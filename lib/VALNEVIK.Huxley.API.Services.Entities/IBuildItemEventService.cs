@@ -5,7 +5,7 @@ namespace VALNEVIK.Huxley.API.Services.Entities
     /// <summary>
     /// The build item events (items built from their components).
     /// </summary>
-    public interface IBuildItemEventService : IService
+    public interface IBuildItemEventService : IEventService<VALNEVIK.Huxley.API.Entities.IBuildItemEvent>
     {
     }
 }

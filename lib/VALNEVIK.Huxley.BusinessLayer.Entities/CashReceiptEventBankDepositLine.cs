@@ -1,14 +1,14 @@
+using VALNEVIK.Huxley.API.Entities.Lines;
+
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
-    /// <summary>A line of a bank deposit: the money of one event put into the bank account.</summary>
-    public class CashReceiptEventBankDepositLine : EntityBase
+    /// <summary>
+    /// A line of a bank deposit: the money of one earlier event put into the bank account (the line's account is the
+    /// account the money waited in). The kinds name the deposited event by its own kind of id; all of them keep it here.
+    /// </summary>
+    public class CashReceiptEventBankDepositLine : CashReceiptEventLineBase, ICashReceiptEventBankDepositLine
     {
-        /// <summary>The bank deposit (a cash receipt event) the line belongs to.</summary>
-        public int CashReceiptEventId { get; set; }
-
         /// <summary>The event whose money is deposited.</summary>
-        public int BusinessEventId { get; set; }
-
-        public decimal Amount { get; set; }
+        public int DepositedEventId { get; set; }
     }
 }

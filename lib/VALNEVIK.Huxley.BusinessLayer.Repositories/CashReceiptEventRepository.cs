@@ -1,4 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
+using Microsoft.EntityFrameworkCore;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
@@ -9,12 +15,99 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
     public class CashReceiptEventRepository : BusinessEventRepositoryBase<CashReceiptEvent, ISAPICashReceiptEvent>, ICashReceiptEventRepository
     {
+        private static IQueryable<CashReceiptEvent> WithLines(IDataSession ds)
+        {
+            return Table(ds).Include(e => e.CashReceiptEventLines);
+        }
+
+        public override ISAPICashReceiptEvent GetItemById(IUnitOfWork uow, int id)
+        {
+            var item = WithLines(uow).FirstOrDefault(e => e.RecordID == id);
+            item?.MarkLoaded();
+            return item;
+        }
+
+        public ICashReceiptEventLine GetNewLine()
+        {
+            return new CashReceiptEventLine();
+        }
+
+        public ICashReceiptEventFinanceChargeLine GetNewFinanceChargeLine()
+        {
+            return new CashReceiptEventFinanceChargeLine();
+        }
+
+        public ICashReceiptEventAdjustmentLine GetNewAdjustmentLine()
+        {
+            return new CashReceiptEventAdjustmentLine();
+        }
+
+        public ICashReceiptEventBankDepositFromCashReceiptLine GetNewBankDepositFromCashReceiptLine()
+        {
+            return new CashReceiptEventBankDepositFromCashReceiptLine();
+        }
+
+        public ICashReceiptEventBankDepositFromCashPaymentLine GetNewBankDepositFromCashPaymentLine()
+        {
+            return new CashReceiptEventBankDepositFromCashPaymentLine();
+        }
+
+        public ICashReceiptEventBankDepositFromSaleLine GetNewBankDepositFromSaleLine()
+        {
+            return new CashReceiptEventBankDepositFromSaleLine();
+        }
+
+        public ICashReceiptEventBankDepositFromPurchaseLine GetNewBankDepositFromPurchaseLine()
+        {
+            return new CashReceiptEventBankDepositFromPurchaseLine();
+        }
+
+        public ICashReceiptEventBankDepositFromGeneralAccountingLine GetNewBankDepositFromGeneralAccountingLine()
+        {
+            return new CashReceiptEventBankDepositFromGeneralAccountingLine();
+        }
+
+        public ICashReceiptEventBankDepositFromBuildItemLine GetNewBankDepositFromBuildItemLine()
+        {
+            return new CashReceiptEventBankDepositFromBuildItemLine();
+        }
+
+        public ICashReceiptEventBankDepositFromInventoryAdjustmentLine GetNewBankDepositFromInventoryAdjustmentLine()
+        {
+            return new CashReceiptEventBankDepositFromInventoryAdjustmentLine();
+        }
+
+        public ICashReceiptEventBankDepositFromReceivePaymentLine GetNewBankDepositFromReceivePaymentLine()
+        {
+            return new CashReceiptEventBankDepositFromReceivePaymentLine();
+        }
+
+        public ICashReceiptEventBankDepositFromPayRefundLine GetNewBankDepositFromPayRefundLine()
+        {
+            return new CashReceiptEventBankDepositFromPayRefundLine();
+        }
+
+        public ICashReceiptEventBankDepositFromPayBillLine GetNewBankDepositFromPayBillLine()
+        {
+            return new CashReceiptEventBankDepositFromPayBillLine();
+        }
+
+        public ICashReceiptEventBankDepositFromReceiveRefundLine GetNewBankDepositFromReceiveRefundLine()
+        {
+            return new CashReceiptEventBankDepositFromReceiveRefundLine();
+        }
+
+        public ICashReceiptEventBankDepositFromTransferMoneyLine GetNewBankDepositFromTransferMoneyLine()
+        {
+            return new CashReceiptEventBankDepositFromTransferMoneyLine();
+        }
+
         public bool HasAnySubTransactionsForRefund(IUnitOfWork uow, int refundId)
         {
             return Table(uow).Any(e => e.ConnectedBusinessEventId == refundId);
         }
 
-        public bool IsIncludedInBankDeposit(VALNEVIK.Huxley.API.Core.IDataSession uow, ISAPIBusinessEvent businessEvent)
+        public bool IsIncludedInBankDeposit(IDataSession uow, ISAPIBusinessEvent businessEvent)
         {
             if (businessEvent == null || businessEvent.Id <= 0)
             {
@@ -22,7 +115,64 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             }
 
             var id = businessEvent.Id;
-            return ((HuxleyDataContext)uow).Set<CashReceiptEventBankDepositLine>().Any(l => l.BusinessEventId == id);
+            return ((HuxleyDataContext)uow).Set<CashReceiptEventBankDepositLine>().Any(l => l.DepositedEventId == id);
+        }
+
+        public int GetCashReceiptByJobIdCount(IDataSession ds, int jobId)
+        {
+            return Table(ds).Count(e => e.CashReceiptEventLines.Any(l => l.JobId == jobId));
+        }
+
+        public IEnumerable<ISAPICashReceiptEvent> GetCashReceiptByJobId(IDataSession ds, int jobId)
+        {
+            return WithLines(ds).Where(e => e.CashReceiptEventLines.Any(l => l.JobId == jobId)).ToList();
+        }
+
+        public IEnumerable<IBusinessEventBase> GetCashReceiptByTaxCodeId(IDataSession ds, int taxCodeId)
+        {
+            return WithLines(ds).Where(e => e.CashReceiptEventLines.Any(l => l.TaxCodeId == taxCodeId)).ToList();
+        }
+
+        public IEnumerable<ISAPICashReceiptEvent> GetCashReceiptByPaymentMethodId(IDataSession ds, int paymentMethodId)
+        {
+            return WithLines(ds).Where(e => e.PaymentMethodId == paymentMethodId).ToList();
+        }
+
+        public IEnumerable<ISAPICashReceiptEvent> GetCashReceiptsByPayRefundIds(IDataSession ds, IEnumerable<int> payRefundIds)
+        {
+            var ids = payRefundIds.ToList();
+            return WithLines(ds).Where(e => e.ConnectedBusinessEventId.HasValue && ids.Contains(e.ConnectedBusinessEventId.Value)).ToList();
+        }
+
+        public void RemoveReversalReferenceToEvent(IDataSession ds, int eventId)
+        {
+            foreach (var evt in Table(ds).Where(e => e.ReversedCashReceiptEventId == eventId || e.ReversalBusinessEventId == eventId).ToList())
+            {
+                evt.ReversedCashReceiptEventId = null;
+                evt.ReversalBusinessEventId = null;
+            }
+        }
+
+        public void UpdateDocumentAction(IDataSession ds, IEnumerable<int> eventIds, DocumentAction documentActionPerformed)
+        {
+            var ids = eventIds.ToList();
+            foreach (var evt in Table(ds).Where(e => ids.Contains(e.RecordID)).ToList())
+            {
+                evt.DocumentActionPerformed = documentActionPerformed;
+            }
+        }
+
+        public bool UpdateReceiptAlreadyPrinted(IDataSession ds, int eventId, string receiptNumber)
+        {
+            var evt = Table(ds).FirstOrDefault(e => e.RecordID == eventId);
+            if (evt == null)
+            {
+                return false;
+            }
+
+            evt.ReceiptAlreadyPrinted = true;
+            evt.EventId = receiptNumber;
+            return true;
         }
     }
 }

@@ -4,5 +4,8 @@ namespace VALNEVIK.Huxley.Services.API.Entities
 {
     public interface ISAPIInventoryAdjustmentEvent : IInventoryAdjustmentEvent, VALNEVIK.Huxley.Services.API.Events.ISAPIBusinessEvent, ICloneable<ISAPIInventoryAdjustmentEvent>
     {
+        /// <summary>Whether the event's money has gone into a bank deposit.</summary>
+        bool IsDeposited { get; set; }
+
     }
 }

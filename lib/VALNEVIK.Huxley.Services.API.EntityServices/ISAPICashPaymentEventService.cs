@@ -5,7 +5,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     /// <summary>
     /// The service side of the events that spends money.
     /// </summary>
-    public interface ISAPICashPaymentEventService : ICashPaymentService
+    public interface ISAPICashPaymentEventService : ICashPaymentService, VALNEVIK.Huxley.Services.API.Core.ISAPIEventManagementService<VALNEVIK.Huxley.API.Entities.ICashPaymentEvent>
     {
     }
 }

@@ -8,7 +8,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     /// <summary>
     /// The service side of the events that receives money.
     /// </summary>
-    public interface ISAPICashReceiptEventService : ICashReceiptService
+    public interface ISAPICashReceiptEventService : IIntCashReceiptEventService, VALNEVIK.Huxley.Services.API.Core.ISAPIEventManagementService<VALNEVIK.Huxley.API.Entities.ICashReceiptEvent>
     {
         IEnumerable<ISAPICashReceiptEvent> GetCashReceiptEventByPaymentMethodId(IDataSession ds, int paymentMethodId);
     }

@@ -1,5 +1,6 @@
-using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+
 namespace VALNEVIK.Huxley.Services.API.Events
 {
     /// <summary>
@@ -7,5 +8,17 @@ namespace VALNEVIK.Huxley.Services.API.Events
     /// </summary>
     public interface ISAPICashReceiptEvent : ICashReceiptEvent, ISAPIBaseTransferEvent, ICloneable<ISAPICashReceiptEvent>
     {
+        int? CategoryId { get; set; }
+
+        bool IsDeposited { get; set; }
+
+        /// <summary>Whether the event is a bank deposit (it has bank deposit lines).</summary>
+        bool IsBankDeposit { get; }
+
+        /// <summary>The receipt this one reverses.</summary>
+        int? ReversedCashReceiptEventId { get; set; }
+
+        /// <summary>The amount of the receipt that later events have allocated.</summary>
+        IMutableAmount PaidToDate { get; }
     }
 }

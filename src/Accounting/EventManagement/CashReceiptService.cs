@@ -42,6 +42,7 @@ using VALNEVIK.Huxley.ServiceModel;
 using VALNEVIK.Huxley.Services.Accounting.Core;
 using VALNEVIK.Huxley.Services.API;
 using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
 using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
 using VALNEVIK.Huxley.Services.API.EventManagement;
