@@ -6,6 +6,9 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>The company file's preferences.</summary>
     public interface ICompanyPreferences : VALNEVIK.Huxley.API.Core.IDomainObject
     {
+        /// <summary>Whether stock may go below zero.</summary>
+        bool AllowNegativeInventory { get; }
+
         bool LockPeriods { get; }
 
         bool UseMultiCurrency { get; }

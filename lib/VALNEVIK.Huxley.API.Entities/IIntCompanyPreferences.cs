@@ -10,7 +10,7 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool UseHybridLayout { get; set; }
 
-        bool TaxablePaymentsReporting { get; set; }
+        bool? TaxablePaymentsReporting { get; set; }
 
 
         bool DeleteInvoiceQuote { get; set; }

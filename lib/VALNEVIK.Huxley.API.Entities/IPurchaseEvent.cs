@@ -7,7 +7,7 @@ using VALNEVIK.Huxley.API.Enums;
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>A purchase (bill) from a supplier.</summary>
-    public interface IPurchaseEvent : IBaseTransferEvent, IForeignCurrencyDetails
+    public interface IPurchaseEvent : IBaseTransferEvent, IBaseTransferEventBase, IForeignCurrencyDetails
     {
         /// <summary>The lines in their order on the bill.</summary>
         IList<IPurchaseEventLineBase> Lines { get; }

@@ -11,6 +11,8 @@ namespace VALNEVIK.Huxley.API.Entities
     /// </summary>
     public interface IPurchaseOrder : IOrderVoucher<IPurchaseOrderLineBase>
     {
+        string Memo { get; set; }
+
         int? SourceTemplateId { get; set; }
     }
 }

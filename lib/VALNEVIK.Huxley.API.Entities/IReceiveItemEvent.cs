@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities.Lines;
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
@@ -5,5 +7,10 @@ namespace VALNEVIK.Huxley.API.Entities
     /// </summary>
     public interface IReceiveItemEvent : IBusinessEventBase
     {
+        /// <summary>The purchase order whose items are received.</summary>
+        int? SourcePurchaseOrderId { get; set; }
+
+        IList<IReceiveItemEventLine> Lines { get; }
+
     }
 }

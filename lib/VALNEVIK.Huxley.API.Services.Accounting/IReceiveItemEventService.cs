@@ -8,5 +8,8 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     /// </summary>
     public interface IReceiveItemEventService : IBusinessObjectService<IReceiveItemEvent>
     {
+        /// <summary>The receipt of items of the purchase order, or null.</summary>
+        IReceiveItemEvent GetItemByOrderId(int orderId);
+
     }
 }

@@ -8,6 +8,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     /// <summary>The repository of bill payments.</summary>
     public interface IPayBillEventRepository : IRepository<ISAPIPayBillEvent>
     {
+        /// <summary>The date of the last payment applied to the bill (leaving out the one given); null when none is.</summary>
+        System.DateTime? GetLastPaymentDateForPurchase(IUnitOfWork uow, int purchaseEventId, int? excludedPaymentId);
+
         ISAPIPayBillToPurchaseEventLine GetNewPurchaseEventLine();
 
         /// <summary>Whether a payment has a line applied to the bill.</summary>

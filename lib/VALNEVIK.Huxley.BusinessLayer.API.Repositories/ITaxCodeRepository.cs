@@ -7,6 +7,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 {
     public interface ITaxCodeRepository : IRepository<ISAPITaxCode>
     {
+        IEnumerable<ITaxCode> GetItemsById(IUnitOfWork uow, IEnumerable<int> taxCodeIds);
+
         ISAPITaxCode GetDefaultTaxCode(IUnitOfWork uow);
 
         TaxCodeType GetTaxCodeTypeByTaxCodeId(IUnitOfWork uow, int taxCodeId);

@@ -1,8 +1,16 @@
+using System;
+
 namespace VALNEVIK.Huxley.BusinessLayer.API
 {
     /// <summary>An inventory event (adjustment, build, move, receipt of items) that can be turned into its reversal.</summary>
     public interface IBaseInventoryBasedEvent
     {
+        /// <summary>The event this one reverses, whose inventory it takes back; null when it reverses none.</summary>
+        int? InventoryReversalBusinessEventId { get; }
+
+        /// <summary>The date the event moves the stock on.</summary>
+        DateTime InventoryDateOccurred { get; }
+
         void Reverse();
     }
 }

@@ -12,6 +12,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Core
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>Raised when the object has been read or saved and is ready for use.</summary>
+        public event System.EventHandler Loaded;
+
+        public void InvokeOnLoaded()
+        {
+            Loaded?.Invoke(this, System.EventArgs.Empty);
+        }
+
         protected void OnPropertyChangedEvent(object sender, PropertyChangedEventArgs e)
         {
             PropertyChanged?.Invoke(sender, e);

@@ -7,6 +7,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Core
     /// </summary>
     public interface IUnitOfWork : IDataSession, ICacheableContext
     {
+        /// <summary>A unit of work that reads only: what it changes is not saved.</summary>
+        bool ReadOnly { get; }
+
 
         VALNEVIK.Huxley.DataAccessLayer.Table<T> GetTable<T>() where T : class;
     }

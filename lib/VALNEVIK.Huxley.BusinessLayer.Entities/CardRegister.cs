@@ -11,6 +11,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int CardId { get; set; }
 
+        public decimal Activity { get; set; }
+
+        public decimal Adjustment { get; set; }
+
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public VALNEVIK.Huxley.API.Entities.IDecimalRegister Register =>
+            new DecimalRegister(() => Activity, v => Activity = v, () => Adjustment, v => Adjustment = v);
+
         public ISAPICardRegister Clone()
         {
             return CloneAs<ISAPICardRegister>();

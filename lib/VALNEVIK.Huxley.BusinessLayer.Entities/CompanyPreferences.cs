@@ -37,7 +37,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool UseHybridLayout { get; set; }
 
-        public bool TaxablePaymentsReporting { get; set; }
+        public bool? TaxablePaymentsReporting { get; set; }
+
+        public bool AllowNegativeInventory { get; set; }
 
         public string DefaultSaleInvoiceEmailSubject { get; set; }
 

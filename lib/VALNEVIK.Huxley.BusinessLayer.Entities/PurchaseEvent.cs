@@ -6,6 +6,7 @@ using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.BusinessLayer.API;
 using VALNEVIK.Huxley.Services.API.Events;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -14,7 +15,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// A purchase (bill) from a supplier: its lines (read with it), totals worked out from them, what has been paid
     /// on it, and the figures it had when it was read from the file.
     /// </summary>
-    public class PurchaseEvent : BusinessEvent, ISAPIPurchaseEvent
+    public class PurchaseEvent : BusinessEvent, ISAPIPurchaseEvent, IInventoryBasedEvent
     {
         private LineList _lines;
         private LoadedFigures _loaded;
@@ -163,6 +164,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         [NotMapped]
         public decimal FirstLoadedFreightAmount => Loaded.FreightAmount;
+
+        /// <summary>A reversal takes back the stock of the bill it reverses.</summary>
+        [NotMapped]
+        public int? InventoryReversalBusinessEventId => IsReversal ? ReversalBusinessEventId : null;
+
+        [NotMapped]
+        public DateTime InventoryDateOccurred => DateOccurred;
+
+        /// <summary>The item lines, which move stock.</summary>
+        [NotMapped]
+        public IEnumerable<IInventoryBasedEventLine> InventoryEventLines =>
+            PurchaseEventLines.OrderBy(l => l.LineNumber).OfType<IInventoryBasedEventLine>().ToList();
 
         /// <summary>The figures read from the file (the current ones while the bill is new).</summary>
         private LoadedFigures Loaded => _loaded ?? Current();

@@ -45,6 +45,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).Where(t => ids.Contains(t.RecordID)).ToList();
         }
 
+        public IEnumerable<ITaxCode> GetItemsById(IUnitOfWork uow, IEnumerable<int> taxCodeIds)
+        {
+            return GetTaxCodesByIds(uow, taxCodeIds.ToArray()).ToList();
+        }
+
         public IEnumerable<ITaxCode> GetTaxCodesByIds(IUnitOfWork uow, int[] taxCodeIds)
         {
             return Table(uow).Where(t => taxCodeIds.Contains(t.RecordID));

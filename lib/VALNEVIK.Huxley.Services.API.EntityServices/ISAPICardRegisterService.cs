@@ -13,6 +13,11 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
     public interface ISAPICardRegisterService : IIntCardRegisterService, ISAPIBusinessObjectService<ICardRegister>
     {
+        /// <summary>The card's register of the month (a new one when the card has none yet).</summary>
+        ICardRegister GetItemByKey(CardRegisterKey key);
+
+        ICardRegister Update(ICardRegister item);
+
         IEnumerable<ICardRegister> GetItemsByCardId(IDataSession ds, int cardId);
 
         IEnumerable<ICardRegister> GetItemsByDateRange(IDataSession ds, int cardId, int yearFrom, MonthsOfYear monthFrom, int yearTo, MonthsOfYear monthTo);

@@ -49,6 +49,9 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     /// </summary>
     public interface ISAPIPurchaseOrderService : IIntPurchaseOrderService, ISAPIBusinessObjectService<IPurchaseOrder>
     {
+        /// <summary>A new order that reverses the order (its lines with the opposite sign).</summary>
+        IPurchaseOrder GetReversal(IPurchaseOrder originalEvent);
+
         IPurchaseOrder CreateEventFromTemplate(ISAPIPurchaseOrderTemplate template);
 
         void DeleteQuoteReferences(IDataSession ds, int quoteId);

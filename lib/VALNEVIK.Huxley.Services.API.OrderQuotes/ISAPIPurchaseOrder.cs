@@ -8,5 +8,10 @@ namespace VALNEVIK.Huxley.Services.API.OrderQuotes
     /// </summary>
     public interface ISAPIPurchaseOrder : IPurchaseOrder, ICloneable<ISAPIPurchaseOrder>
     {
+        PurchaseOrderStatus Status { get; set; }
+
+        /// <summary>The receipt of items that left the order back-ordered, if any.</summary>
+        int? BackOrderedEventId { get; set; }
+
     }
 }

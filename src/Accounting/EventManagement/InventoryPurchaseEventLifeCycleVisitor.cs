@@ -297,15 +297,15 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 
                 // Get the receival event that has the same purchase order id as on the accounting event.
                 ServiceEntityServices.ISAPIReceiveItemEventService receiveItemEventService = (ServiceEntityServices.ISAPIReceiveItemEventService)
-                    AppCompanyFile.Application.CreateService<API.Services.Entities.IReceiveItemEventService>(AppCompanyFile);
-                var receiveItemEvents = ((API.Services.Entities.IReceiveItemEventService)receiveItemEventService).GetItemByOrderId(accountingEvent.SourcePurchaseOrderId.Value);
+                    AppCompanyFile.Application.CreateService<APIServices.Accounting.IReceiveItemEventService>(AppCompanyFile);
+                var receiveItemEvents = ((APIServices.Accounting.IReceiveItemEventService)receiveItemEventService).GetItemByOrderId(accountingEvent.SourcePurchaseOrderId.Value);
 
                 // Check that an existing receival event has been found.
                 if (receiveItemEvents != null)
                 {
                     // Get the puchase order and create a reversal using the puchase order service
                     var purchaseOrderService = (ServiceEntityServices.ISAPIPurchaseOrderService)
-                            AppCompanyFile.Application.CreateService<API.Services.OrderQuote.IPurchaseOrderService>(AppCompanyFile);
+                            AppCompanyFile.Application.CreateService<APIServices.Accounting.IPurchaseOrderService>(AppCompanyFile);
                     var purchaseOrder = purchaseOrderService.GetItemById(accountingEvent.SourcePurchaseOrderId.Value);
                     var poReversal = purchaseOrderService.GetReversal(purchaseOrder);
                     poReversal.Memo = string.Format(Languages.ReceiveItem_ReversalMemoText, receiveItemEvents.EventId);
