@@ -11,7 +11,7 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string BuyingUnitOfMeasure { get; set; }
 
-        double NumberItemsPerBuyingUnit { get; set; }
+        double? NumberItemsPerBuyingUnit { get; set; }
 
         int? BuyTaxCodeId { get; set; }
 

@@ -9,6 +9,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 {
     public interface IItemRepository : IRepository<ISAPIItem>
     {
+        /// <summary>The ids of the list that are of inventoried items.</summary>
+        ICollection<int> GetOnlyInventoriedItemIds(IDataSession ds, IEnumerable<int> itemIds);
+
         IInventoriedItem GetNewInventoriedItem();
 
         IPurchasedItem GetNewPurchasedItem();

@@ -8,5 +8,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// </summary>
     public class ClaimableComponent : TaxTransactionComponent, ISAPIClaimableComponent
     {
+        /// <summary>The account the component posts to (none is account 0).</summary>
+        int VALNEVIK.Huxley.API.Entities.IPostableComponent.AccountId
+        {
+            get => AccountId ?? 0;
+            set => AccountId = value;
+        }
     }
 }

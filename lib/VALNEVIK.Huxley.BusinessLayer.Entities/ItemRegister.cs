@@ -10,6 +10,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int ItemId { get; set; }
 
+        public decimal? PurchaseUnits { get; set; }
+
+        public decimal? PurchaseAmount { get; set; }
+
+        public decimal? CostOfSales { get; set; }
+
         public ISAPIItemRegister Clone()
         {
             return CloneAs<ISAPIItemRegister>();

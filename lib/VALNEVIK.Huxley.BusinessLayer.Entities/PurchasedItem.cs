@@ -15,7 +15,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string BuyingUnitOfMeasure { get; set; }
 
-        public double NumberItemsPerBuyingUnit { get; set; } = 1;
+        public double? NumberItemsPerBuyingUnit { get; set; } = 1;
 
         public int? BuyTaxCodeId { get; set; }
 

@@ -17,6 +17,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
     /// </summary>
     public class ItemRepository : RepositoryBase<Item, ISAPIItem>, IItemRepository
     {
+        public ICollection<int> GetOnlyInventoriedItemIds(IDataSession ds, IEnumerable<int> itemIds)
+        {
+            var ids = itemIds.Distinct().ToList();
+            return new HashSet<int>(Table(ds).Where(i => ids.Contains(i.RecordID) && i.InventoriedItemId != null).Select(i => i.RecordID));
+        }
+
         /// <summary>An item read with the records that name it (what its delete checks).</summary>
         public override ISAPIItem GetItemById(IUnitOfWork uow, int id)
         {

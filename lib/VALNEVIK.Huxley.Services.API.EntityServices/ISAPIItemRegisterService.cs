@@ -12,6 +12,8 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
     public interface ISAPIItemRegisterService : IIntItemRegisterService, ISAPIBusinessObjectService<IItemRegister>
     {
+        void Update(IDataSession ds, IEnumerable<IItemRegister> items, bool performValidation = true);
+
         IItemRegister GetOrCreateNewItem(IDataSession ds, int itemId, DateTime dateOccurred);
 
         IEnumerable<IItemRegister> GetItemRegisterByItemId(IDataSession ds, int itemId);

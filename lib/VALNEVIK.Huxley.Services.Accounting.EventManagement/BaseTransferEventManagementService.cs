@@ -42,7 +42,8 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
         }
 
         /// <summary>
-        /// Adds the tax lines of every taxed finance line, on the side of the finance lines: post-event and
+        /// Adds the tax lines of every taxed finance line, on the side of the finance lines (a claimed or withheld
+        /// tax balanced on the event's account, whose amount is net of tax): post-event and
         /// expensed components go to the line's own account, the others are consolidated per account and
         /// added after them.
         /// </summary>
@@ -56,7 +57,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                 var financeLine = (IFinanceLine)line;
                 foreach (var component in line.TaxTransaction.Component)
                 {
-                    var newLines = CreateTaxComponentJournalLines(component, isCredit, string.Empty, null, financeLine.AccountId);
+                    var newLines = CreateTaxComponentJournalLines(component, isCredit, string.Empty, eventAccountId, financeLine.AccountId);
                     if (component is IPostEventComponent || component is IExpensedComponent)
                     {
                         foreach (var newLine in newLines)

@@ -211,7 +211,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             // committed data.
             foreach (var r in results)
             {
-                ((BusinessObject)r).InvokeOnLoaded();
+                (r as BusinessObject)?.InvokeOnLoaded();
             }
 
             return results;
