@@ -14,5 +14,7 @@ namespace VALNEVIK.Huxley.API.Entities
         string Memo { get; set; }
 
         int? SourceTemplateId { get; set; }
+
+        bool IsForeignPurchase { get; }
     }
 }

@@ -31,6 +31,7 @@ namespace VALNEVIK.Huxley.API.Enums
         ReceiveRefund,
         SettlePR,
         CashReceipt,
+        TMBActivitySlip,
         Invoice,
         SaleInvoice,
         SaleInvoiceNumber,
@@ -73,6 +74,5 @@ namespace VALNEVIK.Huxley.API.Enums
         PayLiabilityEventReversal,
         PaySuperannuationEvent,
         ManualBilling,
-        TMBActivitySlip
     }
 }

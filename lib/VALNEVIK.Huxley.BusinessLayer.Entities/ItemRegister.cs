@@ -10,7 +10,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int ItemId { get; set; }
 
+        public decimal? SoldUnits { get; set; }
+
         public decimal? PurchaseUnits { get; set; }
+
+        public decimal? SoldAmount { get; set; }
 
         public decimal? PurchaseAmount { get; set; }
 

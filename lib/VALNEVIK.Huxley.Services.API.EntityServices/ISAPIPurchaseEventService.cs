@@ -28,7 +28,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         /// <summary>Adds a payment's (or a debit's, or a refund's) amount to what has been paid on the bill.</summary>
         void AddAllocationAmount(IDataSession dataSession, int purchaseEventId, decimal amount, decimal amountForeign = 0M);
 
-        void AddAllocationAmount(IDataSession dataSession, ISAPIPurchaseEvent purchaseEvent, decimal amount, decimal? amountForeign);
+        void AddAllocationAmount(IDataSession dataSession, ISAPIPurchaseEvent purchaseEvent, decimal amount, decimal? amountForeign = null);
 
         void SetDateClosedForDebitPurchase(IDataSession ds, int id);
 
