@@ -5,9 +5,6 @@ namespace VALNEVIK.Huxley.API.Entities
 {
     public interface ICardRegister : IAggregateRoot
     {
-        /// <summary>The card's activity of the month.</summary>
-        IDecimalRegister Register { get; }
-
         int Id { get; }
 
         MonthsOfYear Month { get; set; }

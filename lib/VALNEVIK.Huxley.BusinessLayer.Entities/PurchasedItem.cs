@@ -29,7 +29,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public double DefaultReorderQuantity { get; set; }
 
         [NotMapped]
-        public double TrackedNumberItemsPerBuyingUnit { get; private set; }
+        public double? TrackedNumberItemsPerBuyingUnit { get; private set; }
 
         [NotMapped]
         public string TrackedBuyingUnitOfMeasure { get; private set; }

@@ -20,7 +20,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public ICollection<int> GetOnlyInventoriedItemIds(IDataSession ds, IEnumerable<int> itemIds)
         {
             var ids = itemIds.Distinct().ToList();
-            return new HashSet<int>(Table(ds).Where(i => ids.Contains(i.RecordID) && i.InventoriedItemId != null).Select(i => i.RecordID));
+            return new HashSet<int>(((HuxleyDataContext)ds).GetTable<InventoriedItem>().Where(i => ids.Contains(i.ItemId)).Select(i => i.ItemId));
         }
 
         /// <summary>An item read with the records that name it (what its delete checks).</summary>

@@ -41,6 +41,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return ((HuxleyDataContext)uow).Set<PayBillToPurchaseEventLine>().Any(l => l.PurchaseEventId == purchaseEventId);
         }
 
+        public System.DateTime? GetLastPaymentDateForPurchase(IUnitOfWork uow, int purchaseEventId, int? excludedPaymentId)
+        {
+            return ((HuxleyDataContext)uow).Set<PayBillToPurchaseEventLine>()
+                .Where(l => l.PurchaseEventId == purchaseEventId && l.PayBillEventID != excludedPaymentId)
+                .Select(l => (System.DateTime?)l.PayBillEvent.DateOccurred)
+                .Max();
+        }
+
         public IEnumerable<ISAPIPayBillEvent> GetPaymentsForOrder(IUnitOfWork uow, int purchaseOrderId)
         {
             return WithLines(uow)

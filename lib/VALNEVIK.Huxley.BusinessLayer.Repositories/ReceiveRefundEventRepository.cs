@@ -30,6 +30,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return ((HuxleyDataContext)uow).Set<ReceiveRefundForPurchaseEventLine>().Any(l => l.PurchaseEventId == purchaseEventId);
         }
 
+        public System.DateTime? GetLastRefundDateForPurchase(IUnitOfWork uow, int purchaseEventId, int? excludedEventId)
+        {
+            return ((HuxleyDataContext)uow).Set<ReceiveRefundForPurchaseEventLine>()
+                .Where(l => l.PurchaseEventId == purchaseEventId && l.ReceiveRefundEventID != excludedEventId)
+                .Select(l => (System.DateTime?)l.ReceiveRefundEvent.DateOccurred)
+                .Max();
+        }
+
         public IReceiveRefundForPurchaseEventLine GetNewLine()
         {
             return new ReceiveRefundForPurchaseEventLine();

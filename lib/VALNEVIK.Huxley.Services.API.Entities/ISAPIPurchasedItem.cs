@@ -11,7 +11,7 @@ namespace VALNEVIK.Huxley.Services.API.Entities
     bool IsNew { get; }
 
     /// <summary>The number of items per buying unit as read.</summary>
-    double TrackedNumberItemsPerBuyingUnit { get; }
+    double? TrackedNumberItemsPerBuyingUnit { get; }
 
     /// <summary>The buying unit of measure as read.</summary>
     string TrackedBuyingUnitOfMeasure { get; }
