@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     {
         int? ActivityId { get; set; }
 
-        decimal? UnitCount { get; set; }
+        decimal UnitCount { get; set; }
 
         IMutableAmount UnitAmount { get; }
 

@@ -5,7 +5,7 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>
     /// A business event that moves an amount, with its tax.
     /// </summary>
-    public interface IBaseTransferEvent : IBusinessEventBase
+    public interface IBaseTransferEvent : IBusinessEventBase, IBaseTransferEventBase
     {
         IMutableAmount Amount { get; }
 

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities.Lines;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
@@ -5,5 +8,11 @@ namespace VALNEVIK.Huxley.API.Entities
     /// </summary>
     public interface ISettleSaleReturnEvent : IBusinessEventBase
     {
+        IList<ISettleSaleReturnEventLineBase> Lines { get; }
+
+        /// <summary>The credit (sale return) being settled.</summary>
+        int? SaleEventId { get; set; }
+
+        decimal? CurrencyExchangeRate { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.Services.API.Events;
 
@@ -9,5 +10,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     public interface ISettleSaleReturnEventRepository : IRepository<ISAPISettleSaleReturnEvent>
     {
         bool HasAnyReturnsAllocatedForSaleOrder(IUnitOfWork uow, int saleOrderId);
+
+        /// <summary>Whether a settlement has a line applied to the sale.</summary>
+        bool HasAnyReturnsAllocatedForSale(IUnitOfWork uow, int saleEventId);
+
+        /// <summary>The settlements with a line applied to the sale order.</summary>
+        IEnumerable<ISAPISettleSaleReturnEvent> GetReturnsAllocatedForSaleOrder(IUnitOfWork uow, int saleOrderId);
     }
 }

@@ -22,5 +22,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public decimal? UnitAmountInclusive { get; set; }
 
         public decimal? UnitAmountInclusiveForeign { get; set; }
+
+        /// <summary>The cost of the time billed, recorded with the activity's history.</summary>
+        public decimal CostOfSales { get; set; }
+
+        decimal ISaleEventTimeBillingLine.UnitCount
+        {
+            get => UnitCount ?? 0m;
+            set => UnitCount = value;
+        }
     }
 }

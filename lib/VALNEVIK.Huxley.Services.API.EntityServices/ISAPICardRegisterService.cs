@@ -24,5 +24,8 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         decimal GetTotal(IDataSession ds, int cardId);
 
         decimal GetLocalCurrencyTotal(IDataSession ds, int cardId);
+
+        /// <summary>The card's register of the month, read in the data session.</summary>
+        ICardRegister GetItemByKey(IDataSession ds, CardRegisterKey key);
     }
 }

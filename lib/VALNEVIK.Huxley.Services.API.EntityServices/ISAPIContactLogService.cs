@@ -17,5 +17,8 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         int GetContactLogCountByCardId(IDataSession ds, int cardId);
 
         IEnumerable<IContactLog> GetItemsByCardId(IDataSession ds, int cardId);
+
+        /// <summary>Inserts the log entry in the data session, validated when enableNumberCycle is set.</summary>
+        new IContactLog InsertItem(IDataSession ds, IContactLog item, bool enableNumberCycle);
     }
 }

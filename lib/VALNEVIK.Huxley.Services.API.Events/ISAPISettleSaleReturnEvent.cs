@@ -1,11 +1,12 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.Events
 {
     /// <summary>
     /// The service side of SettleSaleReturnEvent.
     /// </summary>
-    public interface ISAPISettleSaleReturnEvent : IAggregateRoot
+    public interface ISAPISettleSaleReturnEvent : ISettleSaleReturnEvent, ISAPIBusinessEvent, ICloneable<ISAPISettleSaleReturnEvent>
     {
     }
 }
