@@ -584,3 +584,17 @@ namespace VALNEVIK.Huxley.Utilities.ExceptionTypes { }
 namespace VALNEVIK.Huxley.Utilities.Memento { }
 namespace VALNEVIK.Huxley.Utilities.Validation { }
 namespace VALNEVIK.Huxley.API.Services.Reporting { }
+namespace Huxley.Services.API.Core { }
+namespace VALNEVIK.Huxley.API.Repository { }
+namespace VALNEVIK.Huxley.API.Services.Tax { }
+namespace VALNEVIK.Huxley.BusinessLayer.API.Core { }
+namespace VALNEVIK.Huxley.Core.Utilities { }
+namespace VALNEVIK.Huxley.Services.DataAccess { }
+namespace VALNEVIK.Huxley.Services.Validation.EntityValidation.SaleEvent { }
+namespace VALNEVIK.Huxley.Services.Validation.Rules { }
+namespace VALNEVIK.Huxley.Utilities.Collection { }
+namespace VALNEVIK.Huxley.Core.Utilities.Collections { }
+namespace VALNEVIK.Huxley.Services.DataAccess.API { }
+namespace VALNEVIK.Huxley.Services.DataAccess.Entities { }
+namespace VALNEVIK.Huxley.Services.Validation.EntityValidation.SaleEvent.TimeBilling { }
+namespace VALNEVIK.Huxley.BusinessLayer.API.EntityStates { }

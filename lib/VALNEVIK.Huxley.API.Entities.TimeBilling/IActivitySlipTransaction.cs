@@ -15,5 +15,9 @@ namespace VALNEVIK.Huxley.API.Entities.TimeBilling
         int? CustomerId { get; set; }
 
         IList<IActivitySlipTransactionLine> Lines { get; }
+
+        global::System.DateTime? ActivitySlipTransactionDate { get; set; }
+
+        string Memo { get; set; }
     }
 }

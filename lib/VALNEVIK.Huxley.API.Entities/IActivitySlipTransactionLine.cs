@@ -8,5 +8,11 @@ namespace VALNEVIK.Huxley.API.Entities
         int Id { get; }
 
         bool IsNew { get; }
+
+        int ActivitySlipId { get; }
+
+        decimal Amount { get; }
+
+        decimal Units { get; }
     }
 }

@@ -10,5 +10,8 @@ namespace VALNEVIK.Huxley.API.Entities
         IMutableAmount Adjustment { get; }
 
         IAmount Value { get; }
+
+        /// <summary>Adds the amount to the activity of the period.</summary>
+        void AddActivity(decimal amount);
     }
 }

@@ -17,6 +17,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             return CloneAs<ISAPIActivitySlipTransaction>();
         }
 
+        public System.DateTime? ActivitySlipTransactionDate { get; set; }
+
+        public string Memo { get; set; }
+
         public List<ActivitySlipTransactionLine> TransactionLines { get; set; } = new List<ActivitySlipTransactionLine>();
 
         [NotMapped]

@@ -4,6 +4,5 @@ namespace VALNEVIK.Huxley.Services.API.ValueObjects
 {
     public interface ISAPIDecimalRegister : IDecimalRegister
     {
-        void AddActivity(decimal amount);
     }
 }
