@@ -17,6 +17,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
             _to = yearTo * 100 + monthTo;
         }
 
+        public RegistersBetweenDateRangeCriterion(int yearFrom, VALNEVIK.Huxley.API.Enums.MonthsOfYear monthFrom, int yearTo, VALNEVIK.Huxley.API.Enums.MonthsOfYear monthTo)
+            : this(yearFrom, (int)monthFrom, yearTo, (int)monthTo)
+        {
+        }
+
         public bool IsMatch(IDataSession ds, object item)
         {
             var type = item.GetType();

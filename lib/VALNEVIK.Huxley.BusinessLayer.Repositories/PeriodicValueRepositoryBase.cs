@@ -55,6 +55,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return item;
         }
 
+        public TSapi GetNewItem(TKey key)
+        {
+            return NewItemForKey(key);
+        }
+
         public void Update(IDataSession ds, TSapi item)
         {
             var entity = (TEntity)item;
