@@ -413,6 +413,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.ServiceModel { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Entities.Invoice { }
 namespace VALNEVIK.Huxley.Services.API.Utilities { }
+namespace VALNEVIK.Huxley.BusinessLayer.EntityFramework.PayrollAU.Repositories { }
+namespace VALNEVIK.Huxley.Services.API.PayrollAU.Messages { }
+namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.TransferEvent { }
 namespace Huxley.Utilities.CrossCutting { }
 namespace Huxley.Utilities.Diagnostics { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Entities { }

@@ -23,6 +23,25 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string Detail3 { get; set; }
 
+        /// <summary>A new bank account with the details given (a new empty one for none).</summary>
+        public static BankingDetails From(IBankingDetails details)
+        {
+            return details == null
+                ? new BankingDetails()
+                : new BankingDetails
+                {
+                    BankName = details.BankName,
+                    FinancialInstitutionName = details.FinancialInstitutionName,
+                    BankNumber = details.BankNumber,
+                    AccountNumber = details.AccountNumber,
+                    AccountName = details.AccountName,
+                    ABAAccountNumber = details.ABAAccountNumber,
+                    Detail1 = details.Detail1,
+                    Detail2 = details.Detail2,
+                    Detail3 = details.Detail3
+                };
+        }
+
         public BankingDetails Copy()
         {
             var copy = (BankingDetails)MemberwiseClone();
