@@ -22,6 +22,12 @@ namespace VALNEVIK.Huxley.API.Core
 
         public decimal ValueInLocalCurrency => _get();
 
+        /// <summary>An amount compares and computes as its value.</summary>
+        public static implicit operator decimal(MutableAmount amount)
+        {
+            return amount.Value;
+        }
+
     /// <summary>Amounts are equal when their values are.</summary>
     public override bool Equals(object obj)
     {

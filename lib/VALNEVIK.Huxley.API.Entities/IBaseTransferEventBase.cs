@@ -2,5 +2,6 @@ namespace VALNEVIK.Huxley.API.Entities
 {
     public interface IBaseTransferEventBase
     {
+        System.DateTime DateOccurred { get; }
     }
 }

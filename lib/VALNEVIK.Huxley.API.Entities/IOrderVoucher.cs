@@ -27,6 +27,8 @@ namespace VALNEVIK.Huxley.API.Entities
     /// </summary>
     public interface IOrderVoucher<TLine> : IVoucher<TLine>, IOrderVoucher, IBaseTransferEventBase
     {
+        new System.DateTime DateOccurred { get; set; }
+
         int? CardId { get; set; }
 
         string EventId { get; set; }

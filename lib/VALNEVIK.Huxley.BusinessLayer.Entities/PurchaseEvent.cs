@@ -123,7 +123,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public IMutableAmount PaidToDate => new MutableAmount(() => PaidToDateValue, v => PaidToDateValue = v);
 
         [NotMapped]
-        public IMutableAmount AllocatedAmount => new MutableAmount(() => AllocatedAmountValue, v => AllocatedAmountValue = v);
+        public MutableAmount AllocatedAmount => new MutableAmount(() => AllocatedAmountValue, v => AllocatedAmountValue = v);
+
+        IMutableAmount VALNEVIK.Huxley.API.Entities.IPurchaseEvent.AllocatedAmount => AllocatedAmount;
+
+        IMutableAmount VALNEVIK.Huxley.Services.API.Events.ISAPIBaseTransferEvent.AllocatedAmount => AllocatedAmount;
+
+        IMutableAmount VALNEVIK.Huxley.Services.API.Events.ISAPIPurchaseEvent.AllocatedAmount => AllocatedAmount;
 
         /// <summary>Paid more than the total (for a debit, less): an overpaid bill is closed.</summary>
         [NotMapped]

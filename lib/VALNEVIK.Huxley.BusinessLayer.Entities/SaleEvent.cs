@@ -152,7 +152,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public IMutableAmount PaidToDate => new MutableAmount(() => PaidToDateValue, v => PaidToDateValue = v);
 
         [NotMapped]
-        public IMutableAmount AllocatedAmount => new MutableAmount(() => AllocatedAmountValue, v => AllocatedAmountValue = v);
+        public MutableAmount AllocatedAmount => new MutableAmount(() => AllocatedAmountValue, v => AllocatedAmountValue = v);
+
+        IMutableAmount VALNEVIK.Huxley.API.Entities.ISaleEvent.AllocatedAmount => AllocatedAmount;
+
+        IMutableAmount VALNEVIK.Huxley.Services.API.Events.ISAPIBaseTransferEvent.AllocatedAmount => AllocatedAmount;
+
+        IMutableAmount VALNEVIK.Huxley.Services.API.Events.ISAPISaleEvent.AllocatedAmount => AllocatedAmount;
 
         /// <summary>Received more than the total (for a credit, less): an overpaid sale is closed.</summary>
         [NotMapped]

@@ -1,0 +1,43 @@
+using System.Linq;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Entities;
+using Xunit;
+
+namespace Huxley.Services.Tests.Entities
+{
+    public class CardServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public CardServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        private ICardService Service
+        {
+            get { return _file.Application.CreateService<ICardService>(_file.CompanyFile); }
+        }
+
+        [Fact]
+        public void Customer_IsSaved_ReadBack_AndListed()
+        {
+            var customer = Service.GetNewCustomer();
+            customer.CompanyName = "Harbour Cafe";
+            customer.Identifier = "CUS001";
+            customer.SellingDetails.CreditLimit = 500m;
+            var address = Service.GetNewAddress();
+            address.City = "Hobart";
+            customer.Addresses.Add(1, address);
+            var saved = Service.InsertItem(customer);
+
+            var read = (ICustomer)Service.GetItemById(saved.Id);
+            Assert.Equal("Harbour Cafe", read.CompanyName);
+            Assert.Equal(500m, read.SellingDetails.CreditLimit);
+            Assert.Equal("Hobart", read.Addresses[1].City);
+            Assert.Contains(Service.GetAllCustomers(), c => c.Id == saved.Id);
+            Assert.Equal(saved.Id, Service.GetCardIdByIdentifier("cus001"));
+            Assert.Equal("Harbour Cafe", Service.GetCardFullName(read));
+        }
+    }
+}
