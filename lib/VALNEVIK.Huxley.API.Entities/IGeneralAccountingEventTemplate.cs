@@ -11,5 +11,10 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IGeneralAccountingEventTemplate : IBusinessEventTemplate
     {
         IList<IGeneralAccountingEventLineTemplate> Lines { get; }
+
+        bool TaxInclusiveAmounts { get; set; }
+
+        /// <summary>Whether the tax of the lines is tax collected (on sales) rather than paid (on purchases).</summary>
+        bool IsCollected { get; set; }
     }
 }

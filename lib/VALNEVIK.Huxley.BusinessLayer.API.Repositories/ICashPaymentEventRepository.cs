@@ -4,6 +4,7 @@ using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.Services.API.Events;
+using VALNEVIK.Huxley.Services.API.Templates;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 {
@@ -13,6 +14,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     public interface ICashPaymentEventRepository : IRepository<ISAPICashPaymentEvent>
     {
         ICashPaymentEventLine GetNewLine();
+
+        /// <summary>A new payment with the template's account, payee, settings and lines, not saved yet; it remembers its template.</summary>
+        ICashPaymentEvent GetNewItem(ISAPICashPaymentEventTemplate template);
 
         ICashPaymentEventFinanceChargeLine GetNewFinanceChargeLine();
 

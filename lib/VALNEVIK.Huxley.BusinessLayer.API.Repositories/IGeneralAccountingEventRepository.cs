@@ -10,6 +10,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     {
         IGeneralAccountingEventLine GetNewLine();
 
+        /// <summary>A new journal entry with the template's settings and lines, not saved yet; it remembers its template.</summary>
+        IGeneralAccountingEvent GetNewItem(IGeneralAccountingEventTemplate template);
+
         int GetGeneralAccountingEventByJobIdCount(IUnitOfWork uow, int jobId);
 
         IEnumerable<ISAPIGeneralAccountingEvent> GetGeneralAccountingEventByJobId(IUnitOfWork uow, int jobId);

@@ -16,6 +16,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         IQueryable<T> GetAllItemsE(IUnitOfWork uow);
 
+        IQueryable<T> GetAllItemsE(IDataSession ds);
+
         IEnumerable<T> GetMultipleItemsById(IUnitOfWork uow, IEnumerable<int> ids);
 
         int ItemCount(IDataSession ds);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.Services.API.Events;
@@ -12,6 +13,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     public class CashPaymentEvent : BusinessEvent, ISAPICashPaymentEvent
     {
         private LineList _lines;
+
+        private IDictionary<string, PropertyObject> _properties;
 
         [Column("Amount")]
         public decimal AmountValue { get; set; }
@@ -62,6 +65,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         /// <summary>The lines in their order; a line added here is stored with the event.</summary>
         [NotMapped]
         public IList<ICashPaymentEventLineBase> Lines => _lines ?? (_lines = new LineList(this));
+
+        /// <summary>The screen settings kept with the payment while it is worked on (not stored).</summary>
+        [NotMapped]
+        public IDictionary<string, PropertyObject> Properties => _properties ?? (_properties = new Dictionary<string, PropertyObject>());
 
         [NotMapped]
         public bool IsElectronicPayment => CashPaymentEventLines.OfType<ICashPaymentEventElectronicPaymentLine>().Any();

@@ -8,6 +8,7 @@ using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.Events;
+using VALNEVIK.Huxley.Services.API.Templates;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
@@ -28,6 +29,26 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public ICashPaymentEventLine GetNewLine()
         {
             return new CashPaymentEventLine();
+        }
+
+        public ICashPaymentEvent GetNewItem(ISAPICashPaymentEventTemplate template)
+        {
+            var source = (CashPaymentEventTemplate)template;
+            var payment = new CashPaymentEvent { SourceTemplateId = source.Id };
+            EntityCopy.Properties(source, payment);
+            foreach (var property in source.Properties)
+            {
+                payment.Properties[property.Key] = property.Value;
+            }
+            foreach (var templateLine in source.Lines.Cast<CashPaymentEventLineTemplate>())
+            {
+                var line = EntityCopy.Line<CashPaymentEventLineBase>(templateLine, "Template", "");
+                if (line != null)
+                {
+                    payment.Lines.Add(line);
+                }
+            }
+            return payment;
         }
 
         public ICashPaymentEventFinanceChargeLine GetNewFinanceChargeLine()

@@ -29,6 +29,23 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return new GeneralAccountingEventLine();
         }
 
+        public IGeneralAccountingEvent GetNewItem(IGeneralAccountingEventTemplate template)
+        {
+            var source = (GeneralAccountingEventTemplate)template;
+            var entry = new GeneralAccountingEvent { SourceTemplateId = source.Id };
+            EntityCopy.Properties(source, entry);
+            entry.Properties[EventPropertyKeys.IsTaxInclusiveOnScreen] = source.TaxInclusiveAmounts.ToString();
+            foreach (var templateLine in source.Lines.Cast<GeneralAccountingEventLineTemplate>())
+            {
+                var line = EntityCopy.Line<GeneralAccountingEventLine>(templateLine, "Template", "");
+                if (line != null)
+                {
+                    entry.Lines.Add(line);
+                }
+            }
+            return entry;
+        }
+
         public int GetGeneralAccountingEventByJobIdCount(IUnitOfWork uow, int jobId)
         {
             return Table(uow).Count(e => e.GeneralAccountingEventLines.Any(l => l.JobId == jobId));

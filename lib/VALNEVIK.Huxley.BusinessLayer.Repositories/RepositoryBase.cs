@@ -48,6 +48,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return GetItems(ds, query).Any();
         }
 
+        /// <summary>The items, read through the data session's unit of work.</summary>
+        public IQueryable<TINT> GetAllItemsE(IDataSession ds)
+        {
+            return GetAllItemsE((IUnitOfWork)ds);
+        }
+
         public virtual IQueryable<TINT> GetAllItemsE(IUnitOfWork uow)
         {
             return Table(uow);

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
@@ -5,7 +7,10 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     /// <summary>
     /// The service side of the events that spends money.
     /// </summary>
-    public interface ISAPICashPaymentEventService : ICashPaymentService
+    public interface ISAPICashPaymentEventService : ICashPaymentService, VALNEVIK.Huxley.Services.API.Core.ISAPIBusinessObjectService<ICashPaymentEvent>
     {
+        ICashPaymentEvent SetTaxLocally(ICashPaymentEvent cashPaymentEvent, int lineIndex, ITaxCode taxCode, IDictionary<int, ITaxCode> taxCodeMetaData);
+
+        ICashPaymentEvent SetTaxLocally(ICashPaymentEvent cashPaymentEvent, int lineIndex, ITaxCode taxCode, decimal taxInclusiveAmount, IDictionary<int, ITaxCode> taxCodeMetaData);
     }
 }

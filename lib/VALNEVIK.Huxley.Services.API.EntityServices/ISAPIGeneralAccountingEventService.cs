@@ -14,6 +14,10 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     {
         IGeneralAccountingEventLine GetLine();
 
+        IGeneralAccountingEvent SetTaxLocally(IGeneralAccountingEvent generalAccountingEvent, int lineIndex, ITaxCode taxCode, bool isCollected, IDictionary<int, ITaxCode> taxCodeMetaData);
+
+        IGeneralAccountingEvent SetTaxLocally(IGeneralAccountingEvent generalAccountingEvent, int lineIndex, ITaxCode taxCode, bool isCollected, decimal taxInclusiveAmount, IDictionary<int, ITaxCode> taxCodeMetaData);
+
         IGeneralAccountingEvent PostEndOfYearAdjustment(IDataSession dataSession, IGeneralAccountingEvent gae);
 
         IGeneralAccountingEvent UpdateEndOfYearAdjustment(IDataSession dataSession, IGeneralAccountingEvent gae);

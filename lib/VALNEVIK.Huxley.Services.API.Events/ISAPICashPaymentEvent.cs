@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Core;
 
@@ -17,5 +18,8 @@ namespace VALNEVIK.Huxley.Services.API.Events
 
         /// <summary>Whether the event pays out earlier events electronically (it has electronic payment lines).</summary>
         bool IsElectronicPayment { get; }
+
+        /// <summary>The screen settings kept with the payment while it is worked on (not stored).</summary>
+        IDictionary<string, PropertyObject> Properties { get; }
     }
 }

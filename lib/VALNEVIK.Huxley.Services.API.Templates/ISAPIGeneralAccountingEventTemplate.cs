@@ -8,5 +8,6 @@ namespace VALNEVIK.Huxley.Services.API.Templates
     /// </summary>
     public interface ISAPIGeneralAccountingEventTemplate : IGeneralAccountingEventTemplate, ICloneable<ISAPIGeneralAccountingEventTemplate>
     {
+        int? CategoryId { get; set; }
     }
 }

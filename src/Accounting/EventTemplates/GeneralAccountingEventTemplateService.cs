@@ -55,7 +55,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventTemplates
             // Authorize runs before any repository or service is reached.
             Authorize();
 
-            var tAGA = CompanyFile.RepositoryFactory.GetRepository<ISAPIGeneralAccountingEvent>();
+            var tAGA = (IGeneralAccountingEventRepository)CompanyFile.RepositoryFactory.GetRepository<ISAPIGeneralAccountingEvent>();
 
             var entity = tAGA.GetNewItem(template);
 
@@ -163,7 +163,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventTemplates
         /// </summary>
         private IGeneralAccountingEventTemplateRepository GeneralAccountingEventTemplateRepository
         {
-            get { return CompanyFile.RepositoryFactory.GetRepository<ISAPIGeneralAccountingEventTemplate>(); }
+            get { return (IGeneralAccountingEventTemplateRepository)CompanyFile.RepositoryFactory.GetRepository<ISAPIGeneralAccountingEventTemplate>(); }
         }
 
         /// <summary>
