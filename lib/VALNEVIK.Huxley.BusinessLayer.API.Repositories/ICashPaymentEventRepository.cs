@@ -4,6 +4,7 @@ using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.Services.API.Events;
+using VALNEVIK.Huxley.Services.API.Templates;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 {
@@ -13,6 +14,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     public interface ICashPaymentEventRepository : IRepository<ISAPICashPaymentEvent>
     {
         ICashPaymentEventLine GetNewLine();
+
+        /// <summary>A new payment with the template's account, payee, settings and lines, not saved yet; it remembers its template.</summary>
+        ICashPaymentEvent GetNewItem(ISAPICashPaymentEventTemplate template);
 
         ICashPaymentEventFinanceChargeLine GetNewFinanceChargeLine();
 
@@ -40,6 +44,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         /// <summary>The payments made from the customer payments (connected to them).</summary>
         IEnumerable<ISAPICashPaymentEvent> GetCashPaymentsByPaymentIds(IUnitOfWork uow, IEnumerable<int> paymentIds);
+
+        /// <summary>Whether a payment is connected to the refund (made from it).</summary>
+        bool HasAnySubTransactionsForRefund(IUnitOfWork uow, int payRefundId);
 
         IEnumerable<ISAPICashPaymentEvent> GetCashPaymentsByPayRefundIds(IUnitOfWork uow, IEnumerable<int> payRefundIds);
 
