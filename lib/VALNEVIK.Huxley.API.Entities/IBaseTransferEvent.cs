@@ -7,6 +7,8 @@ namespace VALNEVIK.Huxley.API.Entities
     /// </summary>
     public interface IBaseTransferEvent : IBusinessEventBase, IBaseTransferEventBase
     {
+        new global::System.DateTime DateOccurred { get; set; }
+
         IMutableAmount Amount { get; }
 
         IMutableAmount EffectiveTaxAmount { get; }
