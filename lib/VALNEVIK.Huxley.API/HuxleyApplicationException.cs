@@ -24,6 +24,11 @@ namespace VALNEVIK.Huxley.API
             Code = code;
         }
 
+        public HuxleyApplicationException(string message)
+            : this(ExceptionCodes.ApplicationError, message)
+        {
+        }
+
         public HuxleyApplicationException(string message, Exception innerException)
             : this(ExceptionCodes.ApplicationError, message, innerException)
         {

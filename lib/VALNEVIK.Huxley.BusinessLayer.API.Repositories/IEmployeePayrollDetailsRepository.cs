@@ -42,6 +42,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         IEmployeePayrollDetailsEntitlementAccrual GetNewEntitlementAccrual(int entitlementPayrollCategoryId, int payrollYear);
 
+        ISAPIEmployeePayrollDetails FetchRecordGivenUid(IDataSession ds, Guid uid);
+
         ISAPIEmployeePayrollDetails GetEmployeePayrollDetailsByEmployee(IDataSession ds, int employeeId);
 
         bool HasReferenceToWagesPayrollCategory(IDataSession ds, int wagesPayrollCategoryId);

@@ -18,6 +18,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             return CloneAs<ISAPIElectronicReportingSpecificationDataTemplate>();
         }
 
+        [IncludeWithParent]
         public List<PaymentSummaryField> Fields { get; set; } = new List<PaymentSummaryField>();
 
         [NotMapped]

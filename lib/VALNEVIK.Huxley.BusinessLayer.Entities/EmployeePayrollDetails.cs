@@ -102,5 +102,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         [NotMapped]
         public IList<IEmployeePayrollDetailsEntitlementAccrual> EntitlementAccruals => new InterfaceList<IEmployeePayrollDetailsEntitlementAccrual, EmployeePayrollDetailsEntitlementAccrual>(Accruals);
+
+        /// <summary>The id the employee's payroll record is known by outside the company file.</summary>
+        public Guid UID { get; set; } = Guid.NewGuid();
     }
 }

@@ -30,6 +30,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Details(uow).Where(e => list.Contains(e.RecordID)).ToList();
         }
 
+        public ISAPIEmployeePayrollDetails FetchRecordGivenUid(IDataSession ds, Guid uid)
+        {
+            return Details((IUnitOfWork)ds).FirstOrDefault(e => e.UID == uid);
+        }
+
         public override ISAPIEmployeePayrollDetails GetItemById(IUnitOfWork uow, int id)
         {
             return Details(uow).FirstOrDefault(e => e.RecordID == id);

@@ -26,6 +26,22 @@ namespace VALNEVIK.Huxley.Utilities
         /// <summary>
         /// The time on the client's clock.
         /// </summary>
+        /// <summary>
+        /// The first day of a payroll year: 1 July of the year before (payroll year 2027 starts on 1 July 2026).
+        /// </summary>
+        public static DateTime PayrollYearStartDate(this int payrollYear)
+        {
+            return new DateTime(payrollYear - 1, 7, 1);
+        }
+
+        /// <summary>
+        /// The last day of a payroll year: 30 June of that year.
+        /// </summary>
+        public static DateTime PayrollYearEndDate(this int payrollYear)
+        {
+            return new DateTime(payrollYear, 6, 30);
+        }
+
         public static DateTime NowForClient()
         {
             return DateTime.Now;

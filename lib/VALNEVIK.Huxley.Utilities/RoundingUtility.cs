@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.Utilities
     {
         private const int LocalCurrencyDecimalPlaces = 2;
 
-        public static decimal Round(decimal amount, int decimalPlaces)
+        public static decimal Round(this decimal amount, int decimalPlaces)
         {
             return Math.Round(amount, decimalPlaces, MidpointRounding.AwayFromZero);
         }
@@ -25,6 +25,22 @@ namespace VALNEVIK.Huxley.Utilities
                 factor *= 10m;
             }
             return Math.Truncate(amount * factor) / factor;
+        }
+
+        /// <summary>
+        /// The whole part of an amount, its fraction dropped toward zero (-350.75 gives -350).
+        /// </summary>
+        public static decimal FloorToZero(decimal amount)
+        {
+            return Math.Truncate(amount);
+        }
+
+        /// <summary>
+        /// The amount in whole units, its fraction dropped toward zero.
+        /// </summary>
+        public static decimal Truncate(decimal amount)
+        {
+            return Math.Truncate(amount);
         }
 
         public static decimal Abs(decimal amount)

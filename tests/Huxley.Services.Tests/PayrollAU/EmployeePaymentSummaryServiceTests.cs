@@ -1,0 +1,110 @@
+using System;
+using System.Linq;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Services.PayrollAU;
+using VALNEVIK.Huxley.Services.API.ValueObjects;
+using Xunit;
+
+namespace Huxley.Services.Tests.PayrollAU
+{
+    public class EmployeePaymentSummaryServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private const int PayrollYear = 2027;
+        private readonly TestCompanyFile _file;
+
+        public EmployeePaymentSummaryServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        private T Service<T>()
+        {
+            return _file.Application.CreateService<T>(_file.CompanyFile);
+        }
+
+        /// <summary>A session whose template reports gross payments (wage category 601) and tax withheld (tax category 602).</summary>
+        private IPaymentSummarySession NewSession()
+        {
+            var templates = Service<IElectronicReportingSpecificationDataTemplateService>();
+            var template = templates.GetNewItem();
+            foreach (var (name, categoryId) in new[] { ("Gross Payments", 601), ("Total Tax Withheld", 602) })
+            {
+                var field = templates.GetNewStandardPaymentSummaryField(name, name);
+                var related = templates.GetNewStandardPaymentSummaryFieldPayrollCategoryRef();
+                related.PayrollCategoryId = categoryId;
+                field.RelatedPayrollCategories.Add(related);
+                template.Lines.Add(field);
+            }
+            template = templates.InsertItem(template);
+
+            var specifications = Service<IElectronicReportingSpecificationService>();
+            var specification = specifications.GetNewItem();
+            specification.ElectronicReportingSpecificationDataTemplateId = template.Id;
+            specification.Version = "12.0";
+            specification.EffectiveDate = new DateTime(2026, 7, 1);
+            specification = specifications.InsertItem(specification);
+
+            var sessions = Service<IPaymentSummarySessionService>();
+            var session = sessions.GetNewItem();
+            session.PayrollYear = PayrollYear;
+            session.ElectronicReportingSpecificationId = specification.Id;
+            return sessions.InsertItem(session);
+        }
+
+        private void AddRegister(int employeePayrollDetailsId, int categoryId, PayrollCategoryType type, decimal amount)
+        {
+            var registers = Service<IEmployeePayrollCategoryRegistersService>();
+            var register = registers.GetNewItem();
+            register.EmployeePayrollDetailsId = employeePayrollDetailsId;
+            register.PayrollCategoryId = categoryId;
+            register.PayrollCategoryType = type;
+            register.Year = PayrollYear;
+            ((ISAPIDecimalRegister)register.Registers.ElementAt(3)).AddActivity(amount);
+            registers.InsertItem(register);
+        }
+
+        [Fact]
+        public void GeneratedAmounts_AreTheWholeDollarsOfThePayHistory_AndKeepTheOverride()
+        {
+            var session = NewSession();
+            AddRegister(7001, 601, PayrollCategoryType.Wage, 51234.56m);
+            AddRegister(7001, 602, PayrollCategoryType.Tax, 12000.40m);
+
+            var service = Service<IEmployeePaymentSummaryService>();
+            var summary = service.GetNewItem();
+            summary.EmployeePayrollDetailsId = 7001;
+            summary.PaymentSummarySessionId = session.Id;
+            summary = service.InsertItem(summary);
+
+            var calculated = service.CalculateGeneratedAmounts(session.Id, summary.Id);
+            Assert.Equal(new[] { 51234m, 12000m }, calculated.Lines.Select(l => l.GeneratedAmount));
+            Assert.Equal(new[] { 51234m, 12000m }, calculated.Lines.Select(l => l.Amount));
+            service.UpdateItem(calculated);
+
+            // An amount the employer changed keeps its difference when the amounts are worked out again.
+            var read = service.GetItemById(summary.Id);
+            read.Lines.OrderBy(l => l.ReportablePaymentSummaryFieldId).First().Amount += 100m;
+            service.UpdateItem(read);
+            AddRegister(7001, 601, PayrollCategoryType.Wage, 1000m);
+            Assert.Equal(52334m, service.CalculateGeneratedAmounts(session.Id, summary.Id).Lines.First().Amount);
+        }
+
+        [Fact]
+        public void TheSessionsSummaries_IncludeEmployeesPaidInTheYearWithoutOne()
+        {
+            var session = NewSession();
+            AddRegister(7101, 601, PayrollCategoryType.Wage, 800m);
+            AddRegister(7102, 601, PayrollCategoryType.Wage, 900m);
+            var service = Service<IEmployeePaymentSummaryService>();
+            var summary = service.GetNewItem();
+            summary.EmployeePayrollDetailsId = 7101;
+            summary.PaymentSummarySessionId = session.Id;
+            service.InsertItem(summary);
+
+            var all = service.GetEmployeePaymentSummaries(session.Id).ToList();
+            Assert.Contains(all, s => s.EmployeePayrollDetailsId == 7101 && s.Id != 0);
+            Assert.Contains(all, s => s.EmployeePayrollDetailsId == 7102 && s.Id == 0);
+            Assert.True(service.AreEmployeePaymentSummariesForSession(session.Id));
+        }
+    }
+}
