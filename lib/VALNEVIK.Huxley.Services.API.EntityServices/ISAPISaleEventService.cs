@@ -17,6 +17,8 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 
         void SetDateClosedForDeletedPayment(IDataSession ds, int id);
 
+        void SetDateClosedForCreditSale(IDataSession ds, int id);
+
         void UpdateCustomerAverageDaysToPay(IDataSession ds, int id, ClosedVoucherUpdateType closedSaleUpdate, global::System.DateTime dateClosed);
 
         /// <summary>The first of the given event ids that no sale uses yet, or null.</summary>
@@ -29,5 +31,9 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
         void DeleteActivitySlipTransactionReferences(IDataSession ds, int activitySlipTransactionId);
 
         bool HasEventsReferenceAccountId(IDataSession ds, int accountId);
+
+        IEnumerable<VALNEVIK.Huxley.Services.API.Events.ISAPISaleEvent> GetSaleEventBySalesPersonId(IDataSession ds, int salesPersonId);
+
+        bool HasEventsReferencedCard(IDataSession ds, int cardId);
     }
 }
