@@ -598,3 +598,4 @@ namespace VALNEVIK.Huxley.Services.DataAccess.API { }
 namespace VALNEVIK.Huxley.Services.DataAccess.Entities { }
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation.SaleEvent.TimeBilling { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.EntityStates { }
+namespace VALNEVIK.Huxley.API.Outbound { }
