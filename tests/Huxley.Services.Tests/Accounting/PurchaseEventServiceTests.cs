@@ -3,7 +3,9 @@ using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.Services.API.EntityServices;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -45,11 +47,64 @@ namespace Huxley.Services.Tests.Accounting
             var read = Service.GetItemById(saved.Id);
             Assert.Equal(100m, read.Amount.Value);
             Assert.Equal(10m, read.EffectiveTaxAmount.Value);
-            Assert.Equal(Gst.Id, read.Lines.OfType<VALNEVIK.Huxley.API.Entities.Lines.IPurchaseEventLine>().Single().TaxTransaction.TaxCodeId);
+            Assert.Equal(Gst.Id, read.Lines.OfType<IPurchaseEventLine>().Single().TaxTransaction.TaxCodeId);
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
             Assert.Equal(110m, journal.JournalLines.Single(l => l.AccountId == 11 && l.IsCredit).Amount.Value);
             Assert.Equal(100m, journal.JournalLines.Single(l => l.AccountId == 12 && !l.IsCredit).Amount.Value);
             Assert.Equal(10m, journal.JournalLines.Single(l => !l.IsCredit && l.AccountId != 12).Amount.Value);
+        }
+
+        [Fact]
+        public void GetReversal_TakesTheAmountsAndTaxBack_AndItsJournalDebitsPayables()
+        {
+            var saved = Service.InsertItem(NewBill("PB0002", 50m));
+
+            var reversal = Service.GetReversal(Service.GetItemById(saved.Id));
+            Assert.True(reversal.IsReversal);
+            Assert.Equal(-50m, reversal.Amount.Value);
+            Assert.Equal(-5m, reversal.EffectiveTaxAmount.Value);
+            reversal.EventId = "PB0002R";
+            var savedReversal = Service.InsertItem(reversal);
+
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(savedReversal.Id).Single();
+            Assert.Equal(55m, journal.JournalLines.Single(l => l.AccountId == 11 && !l.IsCredit).Amount.Value);
+            Assert.Equal(50m, journal.JournalLines.Single(l => l.AccountId == 12 && l.IsCredit).Amount.Value);
+        }
+
+        [Fact]
+        public void GetPurchaseEvents_FindsTheOpenBillsOfThePeriod_AndAPaymentAllocatedStaysOnTheBill()
+        {
+            var bill = NewBill("PB0003", 200m);
+            bill.DateOccurred = new DateTime(2026, 4, 2);
+            var saved = Service.InsertItem(bill);
+
+            Assert.Contains(Service.GetPurchaseEvents(null, new DateTime(2026, 4, 1), new DateTime(2026, 4, 30), InvoiceStatus.OpenOnly), p => p.Id == saved.Id);
+            Assert.DoesNotContain(Service.GetPurchaseEvents(null, new DateTime(2026, 4, 1), new DateTime(2026, 4, 30), InvoiceStatus.ClosedOnly), p => p.Id == saved.Id);
+
+            using (var uow = _file.CompanyFile.GetNewUnitOfWork())
+            {
+                ((ISAPIPurchaseEventService)Service).AddAllocationAmount(uow, saved.Id, 80m);
+                uow.SubmitChanges();
+            }
+
+            var read = Service.GetItemById(saved.Id);
+            Assert.Equal(80m, read.PaidToDate.Value);
+            Assert.True(read.IsOpen);
+        }
+
+        [Fact]
+        public void SetTax_RefusesALineTheBillDoesNotHave()
+        {
+            var bill = NewBill("PB0005", 10m);
+
+            var refused = Assert.Throws<HuxleyApplicationException>(() => Service.SetTax(bill, 1, Gst));
+            Assert.Equal(ExceptionCodes.InvalidArgument, refused.Code);
+        }
+
+        [Fact]
+        public void GetNewDiscount_RefusesADiscountOfNothing()
+        {
+            Assert.Throws<ArgumentException>(() => Service.GetNewDiscount(NewBill("PB0006", 10m), 0m));
         }
     }
 }
