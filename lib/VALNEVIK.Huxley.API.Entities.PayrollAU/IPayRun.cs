@@ -16,5 +16,17 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
         IProcessPayrollEmployeeFilter Filter { get; }
 
         IList<IPayRunTimesheetSelection> Lines { get; }
+
+        DateTime PaymentDate { get; set; }
+
+        DateTime PayPeriodStart { get; set; }
+
+        DateTime PayPeriodEnd { get; set; }
+
+        /// <summary>The pay periods the pay run pays.</summary>
+        int StandardPayPeriod { get; set; }
+
+        /// <summary>The pay periods of leave paid in advance.</summary>
+        int LeaveInAdvancePeriod { get; set; }
     }
 }

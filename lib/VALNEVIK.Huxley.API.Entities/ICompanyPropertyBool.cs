@@ -2,6 +2,6 @@ namespace VALNEVIK.Huxley.API.Entities
 {
     public interface ICompanyPropertyBool : ICompanyProperty
     {
-        bool Value { get; set; }
+        bool? Value { get; set; }
     }
 }

@@ -73,6 +73,8 @@ namespace VALNEVIK.Huxley.API.Enums
         PayLiabilityEventElectronicPayment,
         PayLiabilityEventReversal,
         PaySuperannuationEvent,
+        // The pays paid by electronic payment are numbered from their own sequence.
+        EmployeeCashPayment,
         ManualBilling,
     }
 }

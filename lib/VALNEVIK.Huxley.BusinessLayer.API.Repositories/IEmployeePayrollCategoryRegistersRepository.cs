@@ -23,5 +23,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         bool HasRegisters(IDataSession ds);
 
         bool HasReferenceToPayrollCategory(IDataSession ds, int payrollCategoryId);
+
+        /// <summary>The unit of work's pending changes, where GetItemByKey also looks for registers not saved yet.</summary>
+        VALNEVIK.Huxley.DataAccessLayer.ChangeSet CurrentChangeSet { get; set; }
+
+        void ResetCurrentChangeSet();
     }
 }

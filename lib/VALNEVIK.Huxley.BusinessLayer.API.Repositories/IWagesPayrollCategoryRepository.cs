@@ -24,6 +24,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         IEnumerable<ISAPIWagesPayrollCategory> GetAllHourlyWages(IDataSession ds);
 
+        IEnumerable<ISAPIWagesPayrollCategory> GetAllOldLumpSumEWages(IDataSession ds);
+
         IEnumerable<ISAPIWagesPayrollCategory> GetHourlyWagesByExemptionTax(IDataSession ds, IWagesExemptPayrollCategoryRef exemption);
 
         IEnumerable<ISAPIWagesPayrollCategory> GetWagesByExemptionDeduction(IDataSession ds, IWagesExemptPayrollCategoryRef exemption);

@@ -100,6 +100,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool AutoLogForCheques { get; set; }
 
+        public bool WarnDuplicateCheque { get; set; }
+
+        /// <summary>Whether the company reports its pays through single touch payroll.</summary>
+        public bool IsStpRegistered { get; set; }
+
         public bool AutoLogForDeposits { get; set; }
 
         public bool LinkQuoteToPO { get; set; }

@@ -5,12 +5,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class CompanyPropertyBool : CompanyProperty, ICompanyPropertyBool
     {
-        public bool Value { get; set; }
+        public bool? Value { get; set; }
 
         [NotMapped]
         public bool ValueBool
         {
-            get { return Value; }
+            get { return Value ?? false; }
             set { Value = value; }
         }
     }

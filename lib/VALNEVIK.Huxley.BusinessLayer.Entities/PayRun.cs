@@ -12,6 +12,16 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     {
         public int? EmployeeId { get; set; }
 
+        public DateTime PaymentDate { get; set; }
+
+        public DateTime PayPeriodStart { get; set; }
+
+        public DateTime PayPeriodEnd { get; set; }
+
+        public int StandardPayPeriod { get; set; } = 1;
+
+        public int LeaveInAdvancePeriod { get; set; }
+
         public ProcessPayrollEmployeeFilter ProcessPayrollEmployeeFilter { get; set; }
 
         public List<PayRunTimesheetSelection> TimesheetSelections { get; set; } = new List<PayRunTimesheetSelection>();

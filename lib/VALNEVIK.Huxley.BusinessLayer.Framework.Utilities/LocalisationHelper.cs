@@ -9,6 +9,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Utilities
     /// </summary>
     public static class LocalisationHelper
     {
+        /// <summary>The date in the culture's short date pattern.</summary>
+        public static string GetFormattedDateShort(DateTime date, CultureInfo cultureInfo)
+        {
+            return date.ToString("d", cultureInfo ?? CultureInfo.CurrentCulture);
+        }
+
         public static void ExecuteWithCultureInfo(CultureInfo cultureInfo, Action action)
         {
             var thread = Thread.CurrentThread;

@@ -18,8 +18,21 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// <summary>
         /// The register of the key; a new, unsaved one when the category has none for the year yet.
         /// </summary>
+        public VALNEVIK.Huxley.DataAccessLayer.ChangeSet CurrentChangeSet { get; set; }
+
+        public void ResetCurrentChangeSet()
+        {
+            CurrentChangeSet = null;
+        }
+
         public ISAPIEmployeePayrollCategoryRegisters GetItemByKey(IUnitOfWork uow, EmployeePayrollCategoryRegistersKey key)
         {
+            var pending = CurrentChangeSet?.Inserts.OfType<EmployeePayrollCategoryRegisters>().FirstOrDefault(r => r.EmployeePayrollDetailsId == key.EmployeePayrollDetailsId
+                && r.PayrollCategoryId == key.PayrollCategoryId && r.PayrollCategoryType == key.PayrollCategoryType && r.Year == key.Year);
+            if (pending != null)
+            {
+                return pending;
+            }
             return Table(uow).FirstOrDefault(r => r.EmployeePayrollDetailsId == key.EmployeePayrollDetailsId && r.PayrollCategoryId == key.PayrollCategoryId
                     && r.PayrollCategoryType == key.PayrollCategoryType && r.Year == key.Year)
                 ?? new EmployeePayrollCategoryRegisters

@@ -37,6 +37,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(ds).Where(w => w.WageType == WagePayrollCategoryType.Hourly).ToList();
         }
 
+        /// <summary>
+        /// The lump sum E wages of the payment summaries kept before single touch payroll phase 2: the wages
+        /// categories named for them ("Lump Sum E..."), which the phase 2 categories replace.
+        /// </summary>
+        public IEnumerable<ISAPIWagesPayrollCategory> GetAllOldLumpSumEWages(IDataSession ds)
+        {
+            return Table(ds).AsEnumerable()
+                .Where(w => w.Description != null && w.Description.StartsWith("Lump Sum E", System.StringComparison.OrdinalIgnoreCase))
+                .ToList();
+        }
+
         public IEnumerable<ISAPIWagesPayrollCategory> GetHourlyWagesByExemptionTax(IDataSession ds, IWagesExemptPayrollCategoryRef exemption)
         {
             return Referring(ds, exemption).Where(w => w.WageType == WagePayrollCategoryType.Hourly).ToList();

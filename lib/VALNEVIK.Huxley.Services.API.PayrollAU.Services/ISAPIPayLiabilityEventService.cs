@@ -10,5 +10,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool EstablishIsFinanciallyEditable(IDataSession ds, IPayLiabilityEvent evt, bool? isIncludedInBankDeposit);
 
         bool EstablishIsFinanciallyDeletable(IDataSession ds, IPayLiabilityEvent evt);
+
+        bool HasEventsReferenceEmployeePaymentEventId(IDataSession ds, int employeePaymentEventId);
     }
 }

@@ -12,5 +12,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     public interface ISAPIPaySuperannuationEventService : IIntPaySuperannuationEventService, ISAPIBusinessObjectService<IPaySuperannuationEvent>
     {
         bool HasReferenceToSuperFund(IDataSession ds, int superannuationFundId);
+
+        bool HasEventsReferenceEmployeePaymentEventId(IDataSession ds, int employeePaymentEventId);
     }
 }
