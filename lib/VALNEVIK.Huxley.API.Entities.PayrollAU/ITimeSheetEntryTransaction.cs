@@ -11,5 +11,7 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
         int Id { get; }
 
         IList<ITimeSheetEntryTransactionLine> Lines { get; }
+
+        System.DateTime Date { get; set; }
     }
 }

@@ -15,5 +15,8 @@ namespace VALNEVIK.Huxley.API.Entities.TimeBilling
         int? CustomerId { get; set; }
 
         IList<IActivitySlipTransactionLine> Lines { get; }
+
+        /// <summary>The day the time was paid or billed.</summary>
+        System.DateTime ActivitySlipTransactionDate { get; set; }
     }
 }

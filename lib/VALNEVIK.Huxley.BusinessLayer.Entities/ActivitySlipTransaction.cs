@@ -12,6 +12,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     {
         public int? CustomerId { get; set; }
 
+        public System.DateTime ActivitySlipTransactionDate { get; set; }
+
         public ISAPIActivitySlipTransaction Clone()
         {
             return CloneAs<ISAPIActivitySlipTransaction>();

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Entities;
 using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.Services.API.TimeBilling;
 

@@ -15,6 +15,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             return CloneAs<ISAPITimeSheetEntryTransaction>();
         }
 
+        public System.DateTime Date { get; set; }
+
         public List<TimeSheetEntryTransactionLine> TransactionLines { get; set; } = new List<TimeSheetEntryTransactionLine>();
 
         [NotMapped]

@@ -733,7 +733,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
             foreach (PayrollCategoryActivity pc in categoryActivitys)
             {
                 // save this otherwise the setting been masked.
-                repository.CurrentChangeSet = ((HuxleyDataContext)ds).GetChangeSet();
+                repository.CurrentChangeSet = ((VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)ds).GetChangeSet();
 
                 var id = new EmployeePayrollCategoryRegistersKey(year, employeePayrollDetailsId, pc.PayrollCategoryId,
                                        pc.PayrollCategoryType);
@@ -1056,7 +1056,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
             if (accountingEvent.AccountId != null)
             {
                 var eventAccountId = accountingEvent.AccountId.Value;
-                var amount = System.Math.Abs(accountingEvent.Amount.Value);
+                var amount = global::System.Math.Abs(accountingEvent.Amount.Value);
                 var journalLine = JournalServiceInstance.GetNewJournalLine(eventAccountId, amount, decimal.Zero, isCredit, null, accountingEvent.Memo);
                 JournalServiceInstance.ConsolidateLineIntoTransaction(journalTransaction, journalLine);
             }
@@ -1253,7 +1253,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
                     if (allocation.Amount.Value != decimal.Zero)
                     {
                         bool isCredit = GetIsCredit(allocation.Amount.Value, creditPositiveAmounts);
-                        decimal amount = System.Math.Abs(allocation.Amount.Value);
+                        decimal amount = global::System.Math.Abs(allocation.Amount.Value);
                         retVal.Add(CreateNewJournalLine(journalLineAccount, allocation.JobId, "", amount, 0, isCredit: isCredit));
                         jobAllocationsAmount += allocation.Amount.Value;
                     }
@@ -1267,7 +1267,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
                 // or the allocations don't fully add up to the amount.
                 decimal singleJAllocationAmount = lineAmount - jobAllocationsAmount;
                 bool isCredit = GetIsCredit(singleJAllocationAmount, creditPositiveAmounts);
-                decimal amount = System.Math.Abs(singleJAllocationAmount);
+                decimal amount = global::System.Math.Abs(singleJAllocationAmount);
                 retVal.Add(CreateNewJournalLine(journalLineAccount, null, "", amount, 0, isCredit: isCredit));
             }
 

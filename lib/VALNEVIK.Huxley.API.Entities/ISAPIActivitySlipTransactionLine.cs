@@ -1,6 +1,4 @@
-using VALNEVIK.Huxley.API.Entities;
-
-namespace VALNEVIK.Huxley.Services.API.TimeBilling
+namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
     /// The service side of an activity slip transaction line.
