@@ -584,3 +584,9 @@ namespace VALNEVIK.Huxley.Utilities.ExceptionTypes { }
 namespace VALNEVIK.Huxley.Utilities.Memento { }
 namespace VALNEVIK.Huxley.Utilities.Validation { }
 namespace VALNEVIK.Huxley.API.Services.Reporting { }
+namespace VALNEVIK.Huxley.API.Services.SupplyChain { }
+namespace VALNEVIK.Huxley.Services.API.SupplyChain { }
+namespace VALNEVIK.Huxley.Data.Repositories { }
+namespace VALNEVIK.Huxley.Data.Repositories.Util { }
+namespace VALNEVIK.Huxley.Services.Constants { }
+namespace VALNEVIK.Huxley.API.Journal { }

@@ -1,12 +1,16 @@
-using VALNEVIK.Huxley.API.Core;
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
-    /// <summary>
-    /// A pay superannuation event of the company file.
-    /// </summary>
-    public interface IPaySuperannuationEvent : IAggregateRoot
+    /// <summary>A payment of the employees' superannuation to their funds, out of an account.</summary>
+    public interface IPaySuperannuationEvent : IBaseTransferEvent
     {
-        int Id { get; }
+        /// <summary>The amount paid (the transfer event's amount as a number).</summary>
+        new decimal Amount { get; set; }
+
+        IList<IPaySuperannuationEventLine> Lines { get; }
+
+        int? ReversedPaySuperannuationEventId { get; set; }
     }
 }

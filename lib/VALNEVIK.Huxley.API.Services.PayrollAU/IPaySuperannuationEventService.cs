@@ -8,5 +8,10 @@ namespace VALNEVIK.Huxley.API.Services.PayrollAU
     /// </summary>
     public interface IPaySuperannuationEventService : IBusinessObjectService<IPaySuperannuationEvent>
     {
+        IPaySuperannuationEventLine GetNewLine(IEmployeePaymentEvent employeePaymentEvent, IEmployeePaymentEventFinancialLine employeePaymentEventFinancialLine);
+
+        IPaySuperannuationEvent GetReversal(IPaySuperannuationEvent originalEvent);
+
+        string GetNextPaySuperannuationEventId();
     }
 }

@@ -14,6 +14,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public bool IsSent { get; set; }
 
         /// <summary>The single touch payroll pay run the pay event belongs to.</summary>
+        [System.ComponentModel.DataAnnotations.Schema.Column("StpPayRunGuid")]
         public System.Guid PayrunId { get; set; }
 
         public System.DateTime CreationDate { get; set; }

@@ -5,8 +5,8 @@ using VALNEVIK.Huxley.Services.API.Events;
 namespace VALNEVIK.Huxley.Services.API.PayrollAU.Entities
 {
     /// <summary>The service side of a payment of payroll liabilities.</summary>
-    public interface ISAPIPayLiabilityEvent : IPayLiabilityEvent, ISAPIBusinessEvent, ICloneable<ISAPIPayLiabilityEvent>
+    public interface ISAPIPayLiabilityEvent : IPayLiabilityEvent, ISAPIBaseTransferEvent, ICloneable<ISAPIPayLiabilityEvent>
     {
-        bool? IsElectronicallyProcessed { get; set; }
+        new bool? IsElectronicallyProcessed { get; set; }
     }
 }

@@ -29,6 +29,17 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
         {
         }
 
+        /// <summary>Whether an event of this kind names the category: none, unless the kind has a category (it overrides this).</summary>
+        public override bool HasEventsReferenceCategoryId(IDataSession ds, int categoryId)
+        {
+            return false;
+        }
+
+        /// <summary>Takes the category off the events of this kind: nothing to do, unless the kind has a category (it overrides this).</summary>
+        public override void RemoveCategoryReferencedByEvents(IDataSession ds, int categoryId)
+        {
+        }
+
         /// <summary>Whether the event's financial fields may change: the flag the read established on the event.</summary>
         public override bool IsFinanciallyEditable(TIEvent evt)
         {

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using System;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities;

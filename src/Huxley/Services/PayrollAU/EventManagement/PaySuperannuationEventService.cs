@@ -262,7 +262,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
             {
                 if (!(line is IPaySuperannuationEvent))
                 {
-                    validationResults.Add(new VALNEVIK.Huxley.ValidationFramework.ValidationResult() { BusinessObject = paySuperannuationEvent, PropertyName = "Lines", Code = ValidationCodes.InvalidLine, Severity = Severity.Error });
+                    validationResults.Add(new VALNEVIK.Huxley.ValidationFramework.ValidationResult() { BusinessObject = paySuperannuationEvent, PropertyName = "Lines", Code = VALNEVIK.Huxley.ValidationFramework.ValidationCodes.InvalidLine, Severity = Severity.Error });
                 }
             }
 

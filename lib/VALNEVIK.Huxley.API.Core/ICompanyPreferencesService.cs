@@ -1,6 +1,7 @@
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
 
-namespace VALNEVIK.Huxley.API.Services.Core
+namespace VALNEVIK.Huxley.API.Core
 {
     public interface ICompanyPreferencesService : IService
     {

@@ -1,0 +1,8 @@
+namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+{
+    /// <summary>An employer expense paid.</summary>
+    public interface IPayLiabilityEventExpenseLine : IPayLiabilityEventLineBase
+    {
+        int ExpensePayrollCategoryId { get; set; }
+    }
+}

@@ -1,0 +1,141 @@
+using System;
+using System.Linq;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
+using VALNEVIK.Huxley.API.Services.PayrollAU;
+using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
+using Xunit;
+
+namespace Huxley.Services.Tests.PayrollAU
+{
+    public class EmployeePaymentEventServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private const int BankAccount = 11;
+        private const int WagesAccount = 12;
+        private const int WithholdingAccount = 13;
+        private const int DeductionsAccount = 14;
+        private const int SuperPayableAccount = 15;
+        private const int SuperExpenseAccount = 16;
+
+        private readonly TestCompanyFile _file;
+
+        public EmployeePaymentEventServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+            var settings = Service<IPayrollSettingsService>();
+            if (settings.GetPayrollSettings() == null)
+            {
+                var item = settings.GetNewItem();
+                item.CurrentYear = 2027;
+                settings.InsertItem(item);
+            }
+        }
+
+        private T Service<T>() where T : class
+        {
+            return _file.Application.CreateService<T>(_file.CompanyFile);
+        }
+
+        private IEmployeePaymentEventService Pays => Service<IEmployeePaymentEventService>();
+
+        private int NewEmployee(string lastName, string firstName)
+        {
+            // The employee's card is written straight to the file (cards are not what these tests are about).
+            var employee = new Card { Type = CardType.PayrollEmployee, IsIndividual = true, Name = lastName, Name2 = firstName };
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<Card>().InsertOnSubmit(employee);
+                uow.SubmitChanges();
+            }
+            var id = employee.Id;
+            var details = Service<IEmployeePayrollDetailsService>();
+            var payroll = details.GetNewItem();
+            payroll.EmployeeId = id;
+            details.InsertItem(payroll);
+            return id;
+        }
+
+        private IEmployeePaymentEvent NewPay(int employeeId, decimal wages, decimal tax)
+        {
+            var pay = Pays.GetNewItem();
+            pay.CardId = employeeId;
+            pay.AccountId = BankAccount;
+            pay.DateOccurred = new DateTime(2026, 7, 10);
+            pay.PayPeriodStart = new DateTime(2026, 7, 4);
+            pay.PayPeriodEnd = new DateTime(2026, 7, 10);
+            var hourly = Pays.GetNewHourlyWagesLine();
+            hourly.WagesPayrollCategoryId = 501;
+            hourly.AccountId = WagesAccount;
+            hourly.Hours = 38m;
+            hourly.Amount.Value = wages;
+            pay.Lines.Add(hourly);
+            var taxLine = Pays.GetNewTaxLine();
+            taxLine.TaxPayrollCategoryId = 502;
+            taxLine.AccountId = WithholdingAccount;
+            taxLine.Amount.Value = tax;
+            pay.Lines.Add(taxLine);
+            return pay;
+        }
+
+        /// <summary>The weekly tax of the scale: the band's rate times the earnings less its amount, to the dollar.</summary>
+        private decimal WeeklyTax(string scale, decimal earnings)
+        {
+            var band = Service<ITaxTableService>().GetTaxTableByDescription(scale).TaxLines.Single(l => l.LowEnd <= earnings && earnings < l.HighEnd);
+            return Math.Round(band.TaxRate * earnings - band.TaxAmount, MidpointRounding.AwayFromZero);
+        }
+
+        [Fact]
+        public void PayingAnEmployee_WithholdsTaxFromTheTaxTables_AndPostsTheNetPayFromTheBank()
+        {
+            Service<ITaxTableService>().LoadTaxTable("<TaxTableFile><TaxTableData RevisionDate=\"2026-07-01\" Version=\"1\" MinProductVersion=\"1.0\">"
+                + "<TaxScale Description=\"Tax Free Threshold\"><Band LowEnd=\"0\" HighEnd=\"361\" Rate=\"0\" Amount=\"0\"/>"
+                + "<Band LowEnd=\"361\" HighEnd=\"999999\" Rate=\"0.19\" Amount=\"68.3462\"/></TaxScale></TaxTableData></TaxTableFile>");
+            var employeeId = NewEmployee("Nguyen", "Lan");
+            var tax = WeeklyTax("Tax Free Threshold", 1000m);
+            var pay = NewPay(employeeId, 1000m, tax);
+            var union = Pays.GetNewDeductionLine();
+            union.DeductionPayrollCategoryId = 503;
+            union.AccountId = DeductionsAccount;
+            union.Amount.Value = 20m;
+            pay.Lines.Add(union);
+            var super = Pays.GetNewSuperannuationExpenseLine();
+            super.SuperannuationExpensePayrollCategoryId = 504;
+            super.AccountId = SuperPayableAccount;
+            super.ExpenseAccountId = SuperExpenseAccount;
+            super.Amount.Value = 115m;
+            pay.Lines.Add(super);
+            var leave = Pays.GetNewEntitlementLine();
+            leave.EntitlementPayrollCategoryId = 505;
+            leave.Hours = 2.92m;
+            pay.Lines.Add(leave);
+
+            var saved = Pays.InsertItem(pay);
+
+            Assert.Equal(122m, tax);
+            var read = Pays.GetItemById(saved.Id);
+            Assert.Equal(1000m - 122m - 20m, read.Amount.Value);
+            Assert.Equal("Nguyen", read.CardLastName);
+            Assert.Equal(5, read.Lines.Count);
+            var journal = Service<IJournalService>().GetTransactionsByEvent(saved.Id).Single();
+            decimal Posted(int account) => journal.JournalLines.Where(l => l.AccountId == account).Sum(l => l.IsCredit ? -l.Amount.Value : l.Amount.Value);
+            Assert.Equal(-858m, Posted(BankAccount));
+            Assert.Equal(1000m, Posted(WagesAccount));
+            Assert.Equal(-122m, Posted(WithholdingAccount));
+            Assert.Equal(-20m, Posted(DeductionsAccount));
+            Assert.Equal(-115m, Posted(SuperPayableAccount));
+            Assert.Equal(115m, Posted(SuperExpenseAccount));
+
+            var details = Service<IEmployeePayrollDetailsService>().GetEmployeePayrollDetailsByEmployee(employeeId);
+            var registers = ((ISAPIEmployeePayrollCategoryRegistersService)Service<IEmployeePayrollCategoryRegistersService>())
+                .GetRegistersByEmployeePayrollDetailsAndYear(details.Id, 2027);
+            Assert.Equal(1000m, registers.Single(r => r.PayrollCategoryId == 501).Registers.ElementAt(0).Value.Value);
+            Assert.Equal(2.92m, registers.Single(r => r.PayrollCategoryId == 505).Registers.ElementAt(0).Value.Value);
+            Assert.Equal(505, details.EntitlementAccruals.Single(a => a.PayrollYear == 2027).EntitlementPayrollCategoryId);
+        }
+    }
+}
