@@ -590,3 +590,4 @@ namespace VALNEVIK.Huxley.Data.Repositories { }
 namespace VALNEVIK.Huxley.Data.Repositories.Util { }
 namespace VALNEVIK.Huxley.Services.Constants { }
 namespace VALNEVIK.Huxley.API.Journal { }
+namespace VALNEVIK.Huxley.API.Outbound { }
