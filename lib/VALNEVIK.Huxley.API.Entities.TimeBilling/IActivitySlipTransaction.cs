@@ -16,7 +16,8 @@ namespace VALNEVIK.Huxley.API.Entities.TimeBilling
 
         IList<IActivitySlipTransactionLine> Lines { get; }
 
-        /// <summary>The day the time was paid or billed.</summary>
-        System.DateTime ActivitySlipTransactionDate { get; set; }
+        global::System.DateTime? ActivitySlipTransactionDate { get; set; }
+
+        string Memo { get; set; }
     }
 }

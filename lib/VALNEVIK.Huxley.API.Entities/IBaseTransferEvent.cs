@@ -5,8 +5,10 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>
     /// A business event that moves an amount, with its tax.
     /// </summary>
-    public interface IBaseTransferEvent : IBusinessEventBase
+    public interface IBaseTransferEvent : IBusinessEventBase, IBaseTransferEventBase
     {
+        new global::System.DateTime DateOccurred { get; set; }
+
         IMutableAmount Amount { get; }
 
         IMutableAmount EffectiveTaxAmount { get; }

@@ -12,12 +12,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     {
         public int? CustomerId { get; set; }
 
-        public System.DateTime ActivitySlipTransactionDate { get; set; }
-
         public ISAPIActivitySlipTransaction Clone()
         {
             return CloneAs<ISAPIActivitySlipTransaction>();
         }
+
+        public System.DateTime? ActivitySlipTransactionDate { get; set; }
+
+        public string Memo { get; set; }
 
         public List<ActivitySlipTransactionLine> TransactionLines { get; set; } = new List<ActivitySlipTransactionLine>();
 
