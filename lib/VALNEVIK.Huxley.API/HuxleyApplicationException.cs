@@ -7,11 +7,6 @@ namespace VALNEVIK.Huxley.API
     /// </summary>
     public class HuxleyApplicationException : Exception
     {
-        public HuxleyApplicationException(string message)
-            : base(message)
-        {
-        }
-
         public HuxleyApplicationException(ExceptionCodes code)
             : this(code, code.ToString())
         {
