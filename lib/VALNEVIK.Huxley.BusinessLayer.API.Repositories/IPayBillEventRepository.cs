@@ -11,6 +11,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     /// </summary>
     public interface IPayBillEventRepository : IRepository<ISAPIPayBillEvent>
     {
+        /// <summary>The date of the last payment applied to the bill (leaving out the one given); null when none is.</summary>
+        System.DateTime? GetLastPaymentDateForPurchase(IUnitOfWork uow, int purchaseEventId, int? excludedPaymentId);
+
         ISAPIPayBillToPurchaseEventLine GetNewPurchaseEventLine();
 
         IPayBillToPurchaseOrderLine GetNewPurchaseOrderLine();
