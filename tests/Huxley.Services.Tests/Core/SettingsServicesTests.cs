@@ -1,4 +1,3 @@
-using VALNEVIK.Huxley.API.Core;
 using System;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities;

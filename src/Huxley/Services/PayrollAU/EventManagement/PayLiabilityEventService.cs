@@ -623,7 +623,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
             if (!payLiabilityEvent.CardId.HasValue)
                 return;
 
-            var companyPreferencesService = CompanyFile.Application.CreateService<ICompanyPreferencesService>(CompanyFile);
+            var companyPreferencesService = CompanyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Core.ICompanyPreferencesService>(CompanyFile);
             // Logging happens only when the company preference for automatic cheque logs is on,
             // and only for events with a payee card.
             if (!((IIntCompanyPreferences)companyPreferencesService.GetPreferences()).AutoLogForCheques)

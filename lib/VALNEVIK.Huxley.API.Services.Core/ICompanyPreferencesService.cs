@@ -1,7 +1,6 @@
 using VALNEVIK.Huxley.API.Entities;
-using VALNEVIK.Huxley.API.Services.Core;
 
-namespace VALNEVIK.Huxley.API.Core
+namespace VALNEVIK.Huxley.API.Services.Core
 {
     public interface ICompanyPreferencesService : IService
     {
