@@ -7,7 +7,7 @@ namespace VALNEVIK.Huxley.API.Entities.ProfitSplit
     /// <summary>
     /// How a partnership or trust shares its profit among partner earnings accounts, from a date on.
     /// </summary>
-    public interface IProfitSplit : IAggregateRoot
+    public interface IProfitSplit : IAggregateRoot, ICloneable<IProfitSplit>
     {
         int Id { get; }
 

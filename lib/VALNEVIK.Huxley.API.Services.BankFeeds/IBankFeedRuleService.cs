@@ -10,5 +10,9 @@ namespace VALNEVIK.Huxley.API.Services.BankFeeds
         bool HasReferencedToJob(int jobId);
 
         void RemoveJobReferenced(int jobId);
+
+        bool HasReferencedToCategory(int categoryId);
+
+        void RemoveCategoryReferenced(int categoryId);
     }
 }

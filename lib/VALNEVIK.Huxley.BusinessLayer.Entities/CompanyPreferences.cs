@@ -43,6 +43,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool TaxablePaymentsReporting { get; set; }
 
+        public bool TrackCategories { get; set; }
+
+        public PreferencesUseCategoryTrackingAction RequireCategory { get; set; }
+
         public Term CustomerCreditTerms { get; set; } = new Term();
 
         public Term SupplierCreditTerms { get; set; } = new Term();

@@ -16,5 +16,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public List<ProfitSplitAllocation> ProfitSplitAllocation { get; set; } = new List<ProfitSplitAllocation>();
 
         IEnumerable<IProfitSplitAllocation> IProfitSplit.ProfitSplitAllocations => ProfitSplitAllocation;
+
+        public IProfitSplit Clone()
+        {
+            return CloneAs<IProfitSplit>();
+        }
     }
 }

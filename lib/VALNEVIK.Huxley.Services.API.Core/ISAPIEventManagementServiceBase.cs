@@ -10,5 +10,9 @@ namespace VALNEVIK.Huxley.Services.API.Core
         bool HasEventsReferenceJobId(IDataSession ds, int jobId);
 
         void RemoveJobReferencedByEvents(IDataSession ds, int jobId);
+
+        bool HasEventsReferenceCategoryId(IDataSession ds, int categoryId);
+
+        void RemoveCategoryReferencedByEvents(IDataSession ds, int categoryId);
     }
 }

@@ -13,5 +13,6 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     public interface ISAPICategoryBalanceService : IIntCategoryBalanceService, ISAPIBusinessObjectService<ICategoryBalance>
     {
 
+        IEnumerable<ICategoryBalance> GetItemsByCategory(IDataSession ds, int categoryId);
     }
 }

@@ -13,5 +13,6 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     public interface ISAPICategoryCacheService : IIntCategoryCacheService, ISAPIBusinessObjectService<ICategoryCache>
     {
 
+        IEnumerable<ICategoryCache> GetItemsByCategory(IDataSession ds, int categoryId);
     }
 }

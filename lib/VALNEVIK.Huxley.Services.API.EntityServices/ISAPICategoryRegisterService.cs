@@ -13,5 +13,6 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     public interface ISAPICategoryRegisterService : IIntCategoryRegisterService, ISAPIBusinessObjectService<ICategoryRegister>
     {
 
+        IEnumerable<ICategoryRegister> GetItemsByCategory(IDataSession ds, int categoryId);
     }
 }

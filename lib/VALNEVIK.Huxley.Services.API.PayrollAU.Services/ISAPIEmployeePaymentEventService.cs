@@ -39,5 +39,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool EstablishIsFinanciallyEditable(IDataSession ds, IEmployeePaymentEvent evt, bool? isIncludedInBankDeposit);
 
         bool EstablishIsFinanciallyDeletable(IDataSession ds, IEmployeePaymentEvent evt);
+
+        bool HasReferenceToCategoryId(IDataSession session, int categoryId);
     }
 }

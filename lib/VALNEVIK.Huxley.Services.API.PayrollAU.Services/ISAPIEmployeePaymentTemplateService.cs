@@ -16,5 +16,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
         bool HasReferenceToEmployee(IDataSession ds, int employeeId);
 
         bool HasReferenceToJob(IDataSession session, int jobId);
+
+        bool HasReferenceToCategoryId(IDataSession session, int categoryId);
     }
 }

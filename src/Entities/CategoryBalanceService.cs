@@ -16,7 +16,7 @@ namespace VALNEVIK.Huxley.Services.Entities
     /// </summary>
     [RegisterProfiledType(typeof(ICategoryBalanceService), ProductCode.Valnevik, ComplianceRegion.UnitedStates)]
     [Huxley.ServiceModel.EndpointContract(typeof(Huxley.API.Services.Entities.IIntCategoryBalanceService))]
-    public class CategoryBalanceService :
+    public partial class CategoryBalanceService :
             PeriodicValueService<ICategoryBalance, ISAPICategoryBalance, CategoryBalanceKey>, ISAPICategoryBalanceService
     {
         /// <summary>

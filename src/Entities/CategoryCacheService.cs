@@ -15,7 +15,7 @@ namespace VALNEVIK.Huxley.Services.Entities
     /// </summary>
     [RegisterProfiledType(typeof(ICategoryCacheService), ProductCode.Valnevik, ComplianceRegion.UnitedStates)]
     [Huxley.ServiceModel.EndpointContract(typeof(Huxley.API.Services.Entities.IIntCategoryCacheService))]
-    public class CategoryCacheService :
+    public partial class CategoryCacheService :
             PeriodicValueService<ICategoryCache, ISAPICategoryCache, CategoryCacheKey>, ISAPICategoryCacheService
     {
         /// <summary>

@@ -15,7 +15,7 @@ namespace VALNEVIK.Huxley.Services.Entities
     /// </summary>
     [RegisterProfiledType(typeof(ICategoryRegisterService), ProductCode.Valnevik, ComplianceRegion.UnitedStates)]
     [Huxley.ServiceModel.EndpointContract(typeof(Huxley.API.Services.Entities.IIntCategoryRegisterService))]
-    public class CategoryRegisterService :
+    public partial class CategoryRegisterService :
             PeriodicValueService<ICategoryRegister, ISAPICategoryRegister, CategoryRegisterKey>, ISAPICategoryRegisterService
     {
         /// <summary>

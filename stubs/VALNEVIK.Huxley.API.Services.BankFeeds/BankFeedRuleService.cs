@@ -1,5 +1,5 @@
 // Stand-in for the online bank feed service's allocation rules, which cannot be reached: the rules live there, not in
-// the company file, so no rule is known here to refer to a job and there is none to change.
+// the company file, so no rule is known here to refer to a job or a category and there is none to change.
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
@@ -30,6 +30,15 @@ namespace VALNEVIK.Huxley.API.Services.BankFeeds
         }
 
         public void RemoveJobReferenced(int jobId)
+        {
+        }
+
+        public bool HasReferencedToCategory(int categoryId)
+        {
+            return false;
+        }
+
+        public void RemoveCategoryReferenced(int categoryId)
         {
         }
     }

@@ -1,0 +1,52 @@
+using System;
+using System.Linq;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.ProfitSplit;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using Xunit;
+
+namespace Huxley.Services.Tests.Entities
+{
+    public class CategoryAndProfitSplitServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public CategoryAndProfitSplitServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        [Fact]
+        public void FirstCategory_IsSaved_FoundByIdentifier_AndTurnsOnCategoryTracking()
+        {
+            var service = _file.Application.CreateService<ICategoryService>(_file.CompanyFile);
+            var category = service.GetNewItem();
+            category.Identifier = "NTH";
+            category.Name = "North branch";
+            service.InsertItem(category);
+
+            Assert.Equal("North branch", service.GetCategoryByIdentifier("nth").Name);
+            var preferences = (IIntCompanyPreferences)_file.Application
+                .CreateService<ICompanyPreferencesService>(_file.CompanyFile).GetPreferences();
+            Assert.True(preferences.TrackCategories);
+        }
+
+        [Fact]
+        public void UsedAccounts_OfProfitSplits_ComeWithTheirParentAccounts()
+        {
+            var accounts = _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems()
+                .Where(a => a.AccountType == AccountType.Equity).ToList();
+            var used = accounts.First(a => a.ParentAccountId.HasValue && accounts.Any(p => p.Id == a.ParentAccountId));
+            var split = new ProfitSplit { EffectiveDate = new DateTime(2026, 7, 1), CompanyType = ProfitSplitCompanyType.Partnership };
+            split.ProfitSplitAllocation.Add(new ProfitSplitAllocation { LineNumber = 1, CurrentEarningsAccountRecordId = used.Id, AllocationValue = 100m });
+            var service = _file.Application.CreateService<IProfitSplitService>(_file.CompanyFile);
+            service.InsertItem(split);
+
+            var ids = service.GetAllUsedAccounts().Select(a => a.Id).ToList();
+            Assert.Contains(used.Id, ids);
+            Assert.Contains(used.ParentAccountId.Value, ids);
+        }
+    }
+}
