@@ -41,7 +41,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool UseHybridLayout { get; set; }
 
-        public bool TaxablePaymentsReporting { get; set; }
+        public bool? TaxablePaymentsReporting { get; set; }
+
+        public bool AllowNegativeInventory { get; set; }
 
         public bool TrackCategories { get; set; }
 
