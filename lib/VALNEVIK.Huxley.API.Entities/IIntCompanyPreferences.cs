@@ -10,7 +10,7 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool UseHybridLayout { get; set; }
 
-        bool TaxablePaymentsReporting { get; set; }
+        bool? TaxablePaymentsReporting { get; set; }
 
 
         bool DeleteInvoiceQuote { get; set; }
@@ -28,9 +28,19 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool AutoLogForCheques { get; set; }
 
+        /// <summary>Whether a cheque number already used from the account is refused (the next free one is taken).</summary>
+        bool WarnDuplicateCheque { get; set; }
+
+        new bool AutoLogForDeposits { get; set; }
+
         bool LinkQuoteToPO { get; set; }
 
         bool DeletePOQuote { get; set; }
+
+        /// <summary>Whether transactions are tracked by category (turned on by the first category).</summary>
+        bool TrackCategories { get; set; }
+
+        VALNEVIK.Huxley.API.Enums.PreferencesUseCategoryTrackingAction RequireCategory { get; set; }
 
         /// <summary>The credit terms that a new customer starts with.</summary>
         VALNEVIK.Huxley.API.ValueObjects.ITerm CustomerCreditTerms { get; }

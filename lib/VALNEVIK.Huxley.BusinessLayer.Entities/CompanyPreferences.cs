@@ -41,7 +41,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool UseHybridLayout { get; set; }
 
-        public bool TaxablePaymentsReporting { get; set; }
+        public bool? TaxablePaymentsReporting { get; set; }
+
+        public bool AllowNegativeInventory { get; set; }
+
+        public bool TrackCategories { get; set; }
+
+        public PreferencesUseCategoryTrackingAction RequireCategory { get; set; }
 
         public Term CustomerCreditTerms { get; set; } = new Term();
 
@@ -99,6 +105,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public bool AutoLogForPurchases { get; set; }
 
         public bool AutoLogForCheques { get; set; }
+
+        public bool WarnDuplicateCheque { get; set; }
+
+        /// <summary>Whether the company reports its pays through single touch payroll.</summary>
+        public bool IsStpRegistered { get; set; }
 
         public bool AutoLogForDeposits { get; set; }
 

@@ -18,7 +18,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string BuyingUnitOfMeasure { get; set; }
 
-        public double NumberItemsPerBuyingUnit { get; set; } = 1;
+        public double? NumberItemsPerBuyingUnit { get; set; } = 1;
 
         public int? BuyTaxCodeId { get; set; }
 
@@ -29,7 +29,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public double DefaultReorderQuantity { get; set; }
 
         [NotMapped]
-        public double TrackedNumberItemsPerBuyingUnit { get; private set; }
+        public double? TrackedNumberItemsPerBuyingUnit { get; private set; }
 
         [NotMapped]
         public string TrackedBuyingUnitOfMeasure { get; private set; }

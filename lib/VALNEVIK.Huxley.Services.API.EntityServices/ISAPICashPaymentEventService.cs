@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
@@ -7,5 +9,8 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     /// </summary>
     public interface ISAPICashPaymentEventService : ICashPaymentService, VALNEVIK.Huxley.Services.API.Core.ISAPIEventManagementService<VALNEVIK.Huxley.API.Entities.ICashPaymentEvent>
     {
+        ICashPaymentEvent SetTaxLocally(ICashPaymentEvent cashPaymentEvent, int lineIndex, ITaxCode taxCode, IDictionary<int, ITaxCode> taxCodeMetaData);
+
+        ICashPaymentEvent SetTaxLocally(ICashPaymentEvent cashPaymentEvent, int lineIndex, ITaxCode taxCode, decimal taxInclusiveAmount, IDictionary<int, ITaxCode> taxCodeMetaData);
     }
 }
