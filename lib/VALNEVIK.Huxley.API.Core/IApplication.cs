@@ -8,7 +8,7 @@ namespace VALNEVIK.Huxley.API.Core
     /// </summary>
     public interface IApplication
     {
-        T CreateService<T>(ICompanyFile companyFile);
+        T CreateService<T>(ICompanyFile validationCompanyResource);
 
         IConfigurationSettings ConfigurationSettings { get; }
 

@@ -9,14 +9,12 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>
     /// A line of a CashPaymentEvent template.
     /// </summary>
-    public interface ICashPaymentEventLineTemplate : IDomainObject, IFinanceTaxCodeLine
+    public interface ICashPaymentEventLineTemplate : ICashPaymentEventLineTemplateBase
     {
         int? AccountId { get; set; }
 
         int? JobId { get; set; }
 
         string Description { get; set; }
-
-        IMutableAmount Amount { get; }
     }
 }

@@ -10,5 +10,8 @@ namespace VALNEVIK.Huxley.API.Entities
         bool IsCredit { get; set; }
 
         ITaxTransaction TaxTransaction { get; set; }
+
+        /// <summary>The tax of the line that changes what is paid (none without a tax transaction).</summary>
+        VALNEVIK.Huxley.API.Core.IAmount EffectiveTaxAmount { get; }
     }
 }

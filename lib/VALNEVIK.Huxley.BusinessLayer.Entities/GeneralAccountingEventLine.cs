@@ -37,6 +37,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public ITaxTransaction TaxTransaction { get; set; }
 
         [NotMapped]
+        public IAmount EffectiveTaxAmount => TaxTransaction?.EffectiveTaxAmount;
+
+        [NotMapped]
         public IMutableAmount Amount => new MutableAmount(() => AmountValue, v => AmountValue = v);
 
         public GeneralAccountingEventLine CloneLine()

@@ -1,4 +1,5 @@
 using System;
+using VALNEVIK.Huxley.ValidationFramework;
 
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 {

@@ -7,6 +7,8 @@ using VALNEVIK.Huxley.API.Services.EventTemplates;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
 using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.EventTemplates
@@ -54,6 +56,19 @@ namespace Huxley.Services.Tests.EventTemplates
             Assert.Equal(100m, entry.Lines[0].Amount.Value);
             Assert.Equal(10m, entry.Lines[0].TaxTransaction.EffectiveTaxAmount.Value);
             Assert.False(entry.Lines[0].TaxTransaction.IsCollected);
+        }
+
+        [Fact]
+        public void InsertItem_OfATemplateWhoseDebitsAndCreditsDiffer_IsRefused()
+        {
+            var templates = Service<IGeneralAccountingEventTemplateService>();
+            var template = templates.GetNewItem();
+            template.Name = "Unbalanced";
+            template.Lines.Add(new GeneralAccountingEventLineTemplate { AccountId = 22, AmountValue = 110m });
+            template.Lines.Add(new GeneralAccountingEventLineTemplate { AccountId = 12, IsCredit = true, AmountValue = 100m });
+
+            var error = Assert.Throws<HuxleyValidationException>(() => templates.InsertItem(template));
+            Assert.Contains(error.ValidationResults, r => r.Code == ValidationCodes.StockMovementAndExpenseDifferent);
         }
 
         [Fact]
