@@ -114,7 +114,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities.Event { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.GeneralLedger { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs { }
 namespace VALNEVIK.Huxley.BusinessLayer.EntityServices { }
-namespace VALNEVIK.Huxley.BusinessLayer.Extensions { }
 namespace VALNEVIK.Huxley.BusinessLayer.InventoryServices { }
 namespace VALNEVIK.Huxley.BusinessLayer.ItemSummary { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries { }

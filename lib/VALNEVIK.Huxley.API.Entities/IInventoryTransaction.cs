@@ -1,9 +1,40 @@
+using System;
 using VALNEVIK.Huxley.API.Core;
 
 namespace VALNEVIK.Huxley.API.Entities
 {
+    /// <summary>
+    /// Units of an item moved in or out of a pool by a business event, at a unit amount, posted between the
+    /// item's asset account and its cost of sales account.
+    /// </summary>
     public interface IInventoryTransaction : IAggregateRoot
     {
         int Id { get; }
+
+        int ItemId { get; set; }
+
+        InventoryTransactionTypes InventoryTransactionType { get; set; }
+
+        InventoryEntryType EntryType { get; set; }
+
+        DateTime TransactionDate { get; set; }
+
+        double Quantity { get; set; }
+
+        decimal UnitAmount { get; set; }
+
+        int? AssetAccountId { get; set; }
+
+        int? CostOfSalesAccountId { get; set; }
+
+        int? BusinessEventId { get; set; }
+
+        int InventoryPoolId { get; set; }
+
+        string Memo { get; set; }
+
+        int? ReversedTransactionId { get; set; }
+
+        bool IsSystemCostOfGoodsSoldAdjustment { get; }
     }
 }

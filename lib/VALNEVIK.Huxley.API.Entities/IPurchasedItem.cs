@@ -11,6 +11,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         decimal StandardCost { get; set; }
 
+    decimal LastPurchasedPrice { get; set; }
+
         string BuyingUnitOfMeasure { get; set; }
 
         double NumberItemsPerBuyingUnit { get; set; }

@@ -54,6 +54,8 @@ namespace VALNEVIK.Huxley.API.Services.Entities
 
         decimal GetAverageOrLastKnownCostForItem(int itemId);
 
+        decimal GetOnHandAverageCostForInventoriedItemId(int inventoriedItemId);
+
         bool HasOpenInventoryPool(InventoryPoolType inventoryPoolType);
 
         bool HasNegativeInventory();

@@ -1,8 +1,33 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 {
     public interface IInventoryPoolRepository : IRepository<ISAPIInventoryPool>
     {
+        /// <summary>The pools of a type (all pools when the type is null).</summary>
+        System.Linq.IQueryable<ISAPIInventoryPool> GetInventoryPoolsByType(IUnitOfWork uow, InventoryPoolType? type);
+
+        ISAPIInventoryPool GetFirstAverageCostPool(IUnitOfWork uow, int itemId, int locationId, decimal? poolCost);
+
+        ISAPIInventoryPool GetFirstNegativePool(IUnitOfWork uow, int itemId, int locationId, decimal? openPoolCost);
+
+        double GetQuantityOnHandByItem(IUnitOfWork uow, int itemId);
+
+        double GetQuantityOnHandByItemAndLocation(IUnitOfWork uow, int itemId, int locationId);
+
+        decimal GetQuantityOnHandForPurchasesAndAdjustmentsByLocation(IUnitOfWork uow, int itemId, int locationId);
+
+        bool HasOpenInventoryPool(IUnitOfWork uow, InventoryPoolType inventoryPoolType);
+
+        bool HasNegativeInventory(IUnitOfWork uow);
+
+        int GetLocationIdByInventoryPoolId(IUnitOfWork uow, int inventoryPoolId);
+
+        IList<IInventoryPool> GetOpenNormalPool(IUnitOfWork uow);
+
+        IList<IInventoryPool> GetOpenNegativePool(IUnitOfWork uow);
     }
 }

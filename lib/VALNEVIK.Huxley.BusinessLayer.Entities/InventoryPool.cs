@@ -7,9 +7,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     {
         public int ItemId { get; set; }
 
-        public int? LocationId { get; set; }
+        public int LocationId { get; set; }
+
+        public InventoryPoolType PoolType { get; set; }
 
         public double Quantity { get; set; }
+
+        public decimal ActualCost { get; set; }
+
+        public bool IsClosed { get; set; }
 
         public ISAPIInventoryPool Clone()
         {

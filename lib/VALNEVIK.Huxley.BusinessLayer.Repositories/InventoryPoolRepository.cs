@@ -1,10 +1,89 @@
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
+using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
+    /// <summary>
+    /// The inventory pools; pools are used up oldest first (in the order they were made).
+    /// </summary>
     public class InventoryPoolRepository : RepositoryBase<InventoryPool, ISAPIInventoryPool>, IInventoryPoolRepository
     {
+        public IQueryable<ISAPIInventoryPool> GetInventoryPoolsByType(IUnitOfWork uow, InventoryPoolType? type)
+        {
+            var pools = Table(uow).AsQueryable();
+            if (type != null)
+            {
+                pools = pools.Where(p => p.PoolType == type.Value);
+            }
+            return pools.OrderBy(p => p.RecordID);
+        }
+
+        public ISAPIInventoryPool GetFirstAverageCostPool(IUnitOfWork uow, int itemId, int locationId, decimal? poolCost)
+        {
+            var pools = OpenPools(uow, itemId, locationId, InventoryPoolType.InventoryPurchaseOrAdjustment);
+            return poolCost != null ? pools.FirstOrDefault(p => p.ActualCost == poolCost.Value) : pools.FirstOrDefault();
+        }
+
+        /// <summary>The first open negative pool, of the cost when one has it, else of any cost.</summary>
+        public ISAPIInventoryPool GetFirstNegativePool(IUnitOfWork uow, int itemId, int locationId, decimal? openPoolCost)
+        {
+            var pools = OpenPools(uow, itemId, locationId, InventoryPoolType.InventoryNegativeSale);
+            return (openPoolCost != null ? pools.FirstOrDefault(p => p.ActualCost == openPoolCost.Value) : null) ?? pools.FirstOrDefault();
+        }
+
+        public double GetQuantityOnHandByItem(IUnitOfWork uow, int itemId)
+        {
+            return Table(uow).Where(p => p.ItemId == itemId).Select(p => p.Quantity).AsEnumerable().Sum();
+        }
+
+        public double GetQuantityOnHandByItemAndLocation(IUnitOfWork uow, int itemId, int locationId)
+        {
+            return Table(uow).Where(p => p.ItemId == itemId && p.LocationId == locationId).Select(p => p.Quantity).AsEnumerable().Sum();
+        }
+
+        public decimal GetQuantityOnHandForPurchasesAndAdjustmentsByLocation(IUnitOfWork uow, int itemId, int locationId)
+        {
+            return (decimal)Table(uow).Where(p => p.ItemId == itemId && p.LocationId == locationId
+                    && p.PoolType == InventoryPoolType.InventoryPurchaseOrAdjustment && !p.IsClosed)
+                .Select(p => p.Quantity).AsEnumerable().Sum();
+        }
+
+        public bool HasOpenInventoryPool(IUnitOfWork uow, InventoryPoolType inventoryPoolType)
+        {
+            return Table(uow).Any(p => p.PoolType == inventoryPoolType && !p.IsClosed && p.Quantity != 0);
+        }
+
+        public bool HasNegativeInventory(IUnitOfWork uow)
+        {
+            return HasOpenInventoryPool(uow, InventoryPoolType.InventoryNegativeSale);
+        }
+
+        public int GetLocationIdByInventoryPoolId(IUnitOfWork uow, int inventoryPoolId)
+        {
+            return Table(uow).Where(p => p.RecordID == inventoryPoolId).Select(p => p.LocationId).FirstOrDefault();
+        }
+
+        public IList<IInventoryPool> GetOpenNormalPool(IUnitOfWork uow)
+        {
+            return Table(uow).Where(p => p.PoolType == InventoryPoolType.InventoryPurchaseOrAdjustment && !p.IsClosed && p.Quantity != 0)
+                .OrderBy(p => p.RecordID).Cast<IInventoryPool>().ToList();
+        }
+
+        public IList<IInventoryPool> GetOpenNegativePool(IUnitOfWork uow)
+        {
+            return Table(uow).Where(p => p.PoolType == InventoryPoolType.InventoryNegativeSale && !p.IsClosed && p.Quantity != 0)
+                .OrderBy(p => p.RecordID).Cast<IInventoryPool>().ToList();
+        }
+
+        private static IEnumerable<InventoryPool> OpenPools(IUnitOfWork uow, int itemId, int locationId, InventoryPoolType type)
+        {
+            return Table(uow).Where(p => !p.IsClosed && p.ItemId == itemId && p.LocationId == locationId && p.PoolType == type)
+                .OrderBy(p => p.RecordID).ToList();
+        }
     }
 }

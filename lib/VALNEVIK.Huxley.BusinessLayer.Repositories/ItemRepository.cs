@@ -290,10 +290,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public decimal GetItemBeginningBalance(IUnitOfWork uow, int itemId, DateTime asAtDate, int financialYear, int financialPeriod)
         {
             return ((HuxleyDataContext)uow).GetTable<InventoryTransaction>()
-                .Where(t => t.ItemId == itemId && t.Date < asAtDate)
-                .Select(t => t.Amount)
+                .Where(t => t.ItemId == itemId && t.TransactionDate < asAtDate)
                 .AsEnumerable()
-                .Sum();
+                .Sum(t => t.Amount);
         }
 
         public bool IsItemPurchased(IUnitOfWork uow, int itemId)

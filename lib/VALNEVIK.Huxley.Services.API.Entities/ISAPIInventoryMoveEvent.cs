@@ -1,6 +1,9 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+
 namespace VALNEVIK.Huxley.Services.API.Entities
 {
-    public interface ISAPIInventoryMoveEvent
+    public interface ISAPIInventoryMoveEvent : IInventoryMoveEvent, VALNEVIK.Huxley.Services.API.Events.ISAPIBusinessEvent, ICloneable<ISAPIInventoryMoveEvent>
     {
     }
 }

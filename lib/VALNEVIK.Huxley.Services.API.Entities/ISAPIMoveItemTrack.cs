@@ -1,6 +1,8 @@
+using VALNEVIK.Huxley.API.Entities;
+
 namespace VALNEVIK.Huxley.Services.API.Entities
 {
-    public interface ISAPIMoveItemTrack
+    public interface ISAPIMoveItemTrack : IMoveItemTrack
     {
     }
 }

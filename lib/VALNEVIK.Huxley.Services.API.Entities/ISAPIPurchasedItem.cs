@@ -4,9 +4,7 @@ namespace VALNEVIK.Huxley.Services.API.Entities
 {
     public interface ISAPIPurchasedItem : IPurchasedItem
     {
-        decimal LastPurchasedPrice { get; set; }
-
-    int ItemId { get; }
+        int ItemId { get; }
 
     bool IsNew { get; }
 

@@ -1,0 +1,7 @@
+namespace VALNEVIK.Huxley.API.Entities
+{
+    /// <summary>A move of units of items from one location to another (no journal).</summary>
+    public interface IInventoryMoveEvent : IBusinessEventBase
+    {
+    }
+}
