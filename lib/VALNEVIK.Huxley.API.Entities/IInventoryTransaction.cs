@@ -19,9 +19,13 @@ namespace VALNEVIK.Huxley.API.Entities
 
         DateTime TransactionDate { get; set; }
 
+        /// <summary>The units moved (negative when they leave the stock).</summary>
         double Quantity { get; set; }
 
         decimal UnitAmount { get; set; }
+
+        /// <summary>The value the units add to (or take from) the stock.</summary>
+        decimal TotalAmount { get; }
 
         int? AssetAccountId { get; set; }
 
@@ -35,6 +39,7 @@ namespace VALNEVIK.Huxley.API.Entities
 
         int? ReversedTransactionId { get; set; }
 
+        /// <summary>A cost-of-sales adjustment the program made (for stock sold below zero and bought later).</summary>
         bool IsSystemCostOfGoodsSoldAdjustment { get; }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
@@ -29,5 +30,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         IList<IInventoryPool> GetOpenNormalPool(IUnitOfWork uow);
 
         IList<IInventoryPool> GetOpenNegativePool(IUnitOfWork uow);
+        /// <summary>The units of the item in stock, at every location.</summary>
+        decimal GetQuantityOnHandByItem(IDataSession ds, int itemId);
+
+        /// <summary>The value of the item's stock: the total of its inventory transactions.</summary>
+        decimal GetCurrentValueByItemId(IDataSession ds, int itemId);
+
     }
 }

@@ -1,10 +1,15 @@
+using System;
+
 namespace VALNEVIK.Huxley.BusinessLayer.API
 {
     /// <summary>An inventory event (adjustment, build, move, receipt of items) that can be turned into its reversal.</summary>
     public interface IBaseInventoryBasedEvent : VALNEVIK.Huxley.API.Core.IAggregateRoot
     {
-        /// <summary>The date the event moves the units on.</summary>
-        System.DateTime InventoryDateOccurred { get; }
+        /// <summary>The event this one reverses, whose inventory it takes back; null when it reverses none.</summary>
+        int? InventoryReversalBusinessEventId { get; }
+
+        /// <summary>The date the event moves the stock on.</summary>
+        DateTime InventoryDateOccurred { get; }
 
         void Reverse();
     }

@@ -41,7 +41,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool UseHybridLayout { get; set; }
 
-        public bool TaxablePaymentsReporting { get; set; }
+        public bool? TaxablePaymentsReporting { get; set; }
+
+        public bool AllowNegativeInventory { get; set; }
 
         public Term CustomerCreditTerms { get; set; } = new Term();
 

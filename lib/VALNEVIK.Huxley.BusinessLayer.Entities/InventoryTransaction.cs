@@ -43,7 +43,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The value the transaction adds to (or takes from) the stock.</summary>
         [NotMapped]
-        public decimal Amount => Quantity == 0 ? UnitAmount : (decimal)Quantity * UnitAmount;
+        public decimal TotalAmount => Quantity == 0 ? UnitAmount : (decimal)Quantity * UnitAmount;
 
         [NotMapped]
         public ISAPIInventoryPool TransactionInventoryPool => InventoryPool;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
@@ -84,6 +85,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             return Table(uow).Where(p => !p.IsClosed && p.ItemId == itemId && p.LocationId == locationId && p.PoolType == type)
                 .OrderBy(p => p.RecordID).ToList();
+        }
+
+        public decimal GetQuantityOnHandByItem(IDataSession ds, int itemId)
+        {
+            return (decimal)Table(ds).Where(p => p.ItemId == itemId).Select(p => p.Quantity).AsEnumerable().Sum();
+        }
+
+        public decimal GetCurrentValueByItemId(IDataSession ds, int itemId)
+        {
+            return ((DataAccessLayer.HuxleyDataContext)ds).GetTable<InventoryTransaction>()
+                .Where(t => t.ItemId == itemId).AsEnumerable().Sum(t => t.TotalAmount);
         }
     }
 }
