@@ -45,6 +45,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool AllowNegativeInventory { get; set; }
 
+        public bool TrackCategories { get; set; }
+
+        public PreferencesUseCategoryTrackingAction RequireCategory { get; set; }
+
         public Term CustomerCreditTerms { get; set; } = new Term();
 
         public Term SupplierCreditTerms { get; set; } = new Term();
@@ -101,6 +105,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public bool AutoLogForPurchases { get; set; }
 
         public bool AutoLogForCheques { get; set; }
+
+        public bool WarnDuplicateCheque { get; set; }
+
+        /// <summary>Whether the company reports its pays through single touch payroll.</summary>
+        public bool IsStpRegistered { get; set; }
 
         public bool AutoLogForDeposits { get; set; }
 
