@@ -11,9 +11,11 @@ namespace VALNEVIK.Huxley.API.Entities
 
         decimal StandardCost { get; set; }
 
+    decimal LastPurchasedPrice { get; set; }
+
         string BuyingUnitOfMeasure { get; set; }
 
-        double NumberItemsPerBuyingUnit { get; set; }
+        double? NumberItemsPerBuyingUnit { get; set; }
 
         int? BuyTaxCodeId { get; set; }
 

@@ -17,6 +17,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
     /// </summary>
     public class ItemRepository : RepositoryBase<Item, ISAPIItem>, IItemRepository
     {
+        public ICollection<int> GetOnlyInventoriedItemIds(IDataSession ds, IEnumerable<int> itemIds)
+        {
+            var ids = itemIds.Distinct().ToList();
+            return new HashSet<int>(((HuxleyDataContext)ds).GetTable<InventoriedItem>().Where(i => ids.Contains(i.ItemId)).Select(i => i.ItemId));
+        }
+
         /// <summary>An item read with the records that name it (what its delete checks).</summary>
         public override ISAPIItem GetItemById(IUnitOfWork uow, int id)
         {
@@ -290,10 +296,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public decimal GetItemBeginningBalance(IUnitOfWork uow, int itemId, DateTime asAtDate, int financialYear, int financialPeriod)
         {
             return ((HuxleyDataContext)uow).GetTable<InventoryTransaction>()
-                .Where(t => t.ItemId == itemId && t.Date < asAtDate)
-                .Select(t => t.Amount)
+                .Where(t => t.ItemId == itemId && t.TransactionDate < asAtDate)
                 .AsEnumerable()
-                .Sum();
+                .Sum(t => t.TotalAmount);
         }
 
         public bool IsItemPurchased(IUnitOfWork uow, int itemId)
