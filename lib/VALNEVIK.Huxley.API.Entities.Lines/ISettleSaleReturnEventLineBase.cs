@@ -1,9 +1,15 @@
 namespace VALNEVIK.Huxley.API.Entities.Lines
 {
-    /// <summary>A line of a customer credit's settlement: the amount applied to one sale or sale order.</summary>
+    /// <summary>A line of a credit settlement: the amount of the debit applied to one invoice or sale order.</summary>
     public interface ISettleSaleReturnEventLineBase : IBusinessEventLine, IAmountsLine
     {
+        int? AccountId { get; set; }
+
+        string Description { get; set; }
+
         /// <summary>The exchange gain (positive) or loss of a foreign-currency line.</summary>
         decimal? GainLossAmount { get; set; }
+
+        int? GainLossAccountId { get; set; }
     }
 }

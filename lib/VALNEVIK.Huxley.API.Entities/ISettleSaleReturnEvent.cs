@@ -4,15 +4,26 @@ using VALNEVIK.Huxley.API.Entities.Lines;
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
-    /// The business event that settles a customer credit.
+    /// The settlement of a customer credit (a sale with a negative balance, SaleEventId) against the customer's
+    /// invoices and sale orders (the lines).
     /// </summary>
-    public interface ISettleSaleReturnEvent : IBusinessEventBase
+    public interface ISettleSaleReturnEvent : IBaseTransferEvent, IForeignCurrencyDetails
     {
         IList<ISettleSaleReturnEventLineBase> Lines { get; }
 
-        /// <summary>The credit (sale return) being settled.</summary>
+        /// <summary>The customer credit the settlement applies.</summary>
         int? SaleEventId { get; set; }
 
-        decimal? CurrencyExchangeRate { get; set; }
+        int? CardId { get; set; }
+
+        /// <summary>The event the settlement's exchange rounding is worked out against (the credit).</summary>
+        int? TransactionEventId { get; set; }
+
+        /// <summary>Whether the settlement is in a foreign currency.</summary>
+        bool IsForeignPayment { get; }
+
+        new int? ForeignCurrencyId { get; set; }
+
+        new decimal? CurrencyExchangeRate { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Core;
 
@@ -8,5 +9,10 @@ namespace VALNEVIK.Huxley.API.Services.Accounting
     /// </summary>
     public interface IPayBillEventService : IEventService<IPayBillEvent>
     {
+        IPayBillToPurchaseEventLine GetNewEventLine();
+
+        IPayBillToPurchaseOrderLine GetNewOrderLine();
+
+        IPayBillEvent GetReversal(IPayBillEvent originalEvent);
     }
 }

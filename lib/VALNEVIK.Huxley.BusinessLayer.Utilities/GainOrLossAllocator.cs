@@ -56,6 +56,88 @@ namespace VALNEVIK.Huxley.BusinessLayer.Utilities
             Process<VALNEVIK.Huxley.BusinessLayer.Entities.PayBillToPurchaseEventLine>(evt, "PurchaseEventId", PurchaseRate);
         }
 
+        /// <summary>
+        /// Adds the gain or loss of the debit note a settlement applies (the settlement's local amount against the
+        /// debit's share at the debit's booked rate) to the settlement's first bill line, so that the journal posts it.
+        /// </summary>
+        public void ProcessGainLossForDebitNote<TIEvent, TEvent, TINTEvent, TILine, TPurchaseLine, TINTLine, TLineBase>(TEvent evt)
+            where TEvent : class, TINTEvent
+            where TINTEvent : TIEvent
+            where TIEvent : IBaseTransferEvent
+            where TPurchaseLine : class, TILine
+        {
+            var debitId = evt.GetType().GetProperty("PurchaseEventId")?.GetValue(evt) as int?;
+            var debit = debitId.HasValue
+                ? _companyFile.Application.CreateService<IPurchaseEventService>(_companyFile).GetItemById(debitId.Value)
+                : null;
+            AddNegativeVoucherGainLoss<TPurchaseLine>(evt, debit == null ? 0m : GetNegativeEventVoucherGainLoss<TIEvent, TEvent, TINTEvent, IPurchaseEvent>(evt, debit));
+        }
+
+        /// <summary>
+        /// Sets the gain or loss of the credit note a settlement applies, and of the lines paying sales, as for a
+        /// customer payment.
+        /// </summary>
+        public void ProcessGainLossForCreditNote(VALNEVIK.Huxley.BusinessLayer.Entities.SettleSaleReturnEvent evt)
+        {
+            var credit = evt.SaleEventId.HasValue
+                ? _companyFile.Application.CreateService<ISaleEventService>(_companyFile).GetItemById(evt.SaleEventId.Value)
+                : null;
+            AddNegativeVoucherGainLoss<VALNEVIK.Huxley.BusinessLayer.Entities.SettleSaleReturnToSaleEventLine>(evt,
+                credit == null ? 0m : GetNegativeEventVoucherGainLoss<VALNEVIK.Huxley.API.Entities.ISettleSaleReturnEvent, VALNEVIK.Huxley.BusinessLayer.Entities.SettleSaleReturnEvent, ISAPISettleSaleReturnEvent, ISaleEvent>(evt, credit));
+        }
+
+        /// <summary>Sets the gain or loss of every line of the credit note settlement that pays a sale.</summary>
+        public void ProcessSalesGainOrLoss(VALNEVIK.Huxley.BusinessLayer.Entities.SettleSaleReturnEvent evt,
+            IDictionary<int, IEnumerable<IJournalTransaction>> transactions = null)
+        {
+            Process<VALNEVIK.Huxley.BusinessLayer.Entities.SettleSaleReturnToSaleEventLine>(evt, "SaleEventId", SaleRate);
+        }
+
+        /// <summary>The exchange difference of a credit note settlement against the credit's booked rate.</summary>
+        public decimal GetNegativeEventVoucherGainLoss(VALNEVIK.Huxley.BusinessLayer.Entities.SettleSaleReturnEvent evt, ISaleEvent credit)
+        {
+            return GetNegativeEventVoucherGainLoss<VALNEVIK.Huxley.API.Entities.ISettleSaleReturnEvent, VALNEVIK.Huxley.BusinessLayer.Entities.SettleSaleReturnEvent, ISAPISettleSaleReturnEvent, ISaleEvent>(evt, credit);
+        }
+
+        private void AddNegativeVoucherGainLoss<TLine>(IBaseTransferEvent evt, decimal gainLoss)
+            where TLine : class
+        {
+            if (gainLoss == 0m)
+            {
+                return;
+            }
+
+            var first = ((System.Collections.IEnumerable)evt.GetType().GetProperty("Lines").GetValue(evt)).OfType<TLine>().FirstOrDefault();
+            if (first == null)
+            {
+                return;
+            }
+
+            var line = (dynamic)first;
+            line.GainLossAmount = (decimal?)((line.GainLossAmount ?? 0m) - gainLoss);
+            line.GainLossAccountId = (int?)(line.GainLossAccountId ?? CurrencyGainLossAccountId());
+        }
+
+        /// <summary>
+        /// The exchange difference between the settlement's local amount and its foreign amount at the rate the
+        /// negative voucher (the debit or credit note) was booked at; none for a local-currency settlement.
+        /// </summary>
+        public decimal GetNegativeEventVoucherGainLoss<TIEvent, TEvent, TINTEvent, TIVoucher>(TEvent evt, TIVoucher negativeVoucher)
+            where TEvent : class, TINTEvent
+            where TINTEvent : TIEvent
+            where TIEvent : IBaseTransferEvent
+        {
+            var currency = evt as IForeignCurrencyDetails;
+            var voucherRate = (negativeVoucher as IForeignCurrencyDetails)?.CurrencyExchangeRate;
+            if (currency == null || !currency.ForeignCurrencyId.HasValue || !evt.AmountForeign.HasValue || !voucherRate.HasValue || voucherRate.Value == 0m)
+            {
+                return 0m;
+            }
+
+            var booked = decimal.Round(evt.AmountForeign.Value / voucherRate.Value, 2, MidpointRounding.AwayFromZero);
+            return evt.Amount.Value - booked;
+        }
+
         private void Process<TLine>(IBaseTransferEvent evt, string voucherIdProperty, Func<int, decimal?> bookedRate)
             where TLine : class
         {
@@ -67,7 +149,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Utilities
 
             // Money paid out (a bill payment, a customer refund) gains when it pays out less than was booked; money
             // received (a customer payment, a supplier refund) gains when it brings in more.
-            var moneyIn = !(evt is VALNEVIK.Huxley.BusinessLayer.Entities.PayBillEvent || evt is VALNEVIK.Huxley.BusinessLayer.Entities.PayRefundEvent);
+            var moneyIn = !(evt is VALNEVIK.Huxley.BusinessLayer.Entities.PayBillEvent || evt is VALNEVIK.Huxley.BusinessLayer.Entities.PayRefundEvent
+                || evt is VALNEVIK.Huxley.BusinessLayer.Entities.SettlePurchaseReturnEvent);
             var lines = ((System.Collections.IEnumerable)evt.GetType().GetProperty("Lines").GetValue(evt)).OfType<TLine>().ToList();
             int? gainLossAccountId = null;
             foreach (var line in lines)

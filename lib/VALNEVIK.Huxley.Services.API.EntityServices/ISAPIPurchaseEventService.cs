@@ -32,6 +32,8 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 
         void SetDateClosedForDebitPurchase(IDataSession ds, int id);
 
+
+
         void SetDateClosedForNewPayment(IDataSession ds, int id, IBaseTransferEvent paymentEvent);
 
         void SetDateClosedForDeletedPayment(IDataSession ds, int id);

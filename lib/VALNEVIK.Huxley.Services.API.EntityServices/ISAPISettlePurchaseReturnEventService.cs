@@ -1,11 +1,11 @@
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.Services.API.Core;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
-    /// <summary>
-    /// The service side of the events that settles a supplier debit.
-    /// </summary>
-    public interface ISAPISettlePurchaseReturnEventService : ISettlePurchaseReturnEventService
+    /// <summary>The service side of the debit settlements.</summary>
+    public interface ISAPISettlePurchaseReturnEventService : IIntSettlePurchaseReturnEventService, ISAPIEventManagementService<ISettlePurchaseReturnEvent>
     {
     }
 }

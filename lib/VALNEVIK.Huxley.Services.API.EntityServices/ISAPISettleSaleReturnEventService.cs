@@ -1,11 +1,11 @@
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.Services.API.Core;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
-    /// <summary>
-    /// The service side of the events that settles a customer credit.
-    /// </summary>
-    public interface ISAPISettleSaleReturnEventService : ISettleSaleReturnEventService
+    /// <summary>The service side of the credit settlements.</summary>
+    public interface ISAPISettleSaleReturnEventService : IIntSettleSaleReturnEventService, ISAPIEventManagementService<ISettleSaleReturnEvent>
     {
     }
 }

@@ -3,8 +3,9 @@ using VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.Events
 {
-    /// <summary>The service side of a supplier debit's settlement.</summary>
-    public interface ISAPISettlePurchaseReturnEvent : ISettlePurchaseReturnEvent, ISAPIBusinessEvent, ICloneable<ISAPISettlePurchaseReturnEvent>
+    /// <summary>The service side of SettlePurchaseReturnEvent.</summary>
+    public interface ISAPISettlePurchaseReturnEvent : ISettlePurchaseReturnEvent, ISAPIBaseTransferEvent, ICloneable<ISAPISettlePurchaseReturnEvent>
     {
+        int? CategoryId { get; set; }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.BusinessLayer.API;
+using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.Events;
 
 namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
@@ -16,6 +17,15 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
         public override IEnumerable<IBusinessEventBase> GetEventByTaxCodeId(IDataSession ds, int taxCodeId)
         {
             return new List<IBusinessEventBase>();
+        }
+
+        /// <summary>
+        /// The journal of an event whose own amount is a debit of its account (a receipt, a settled customer credit)
+        /// and whose lines are credits, consolidated.
+        /// </summary>
+        protected ISAPIJournalTransaction CreateJournalTransaction(TIEvent businessEvent, SourceJournalType journalType, IEnumerable<IFinanceLine> financeLines)
+        {
+            return CreateJournalTransaction(businessEvent, journalType, financeLines, false);
         }
 
         /// <summary>Whether an event of this kind names the job: none, unless the kind has job lines (it overrides this).</summary>
