@@ -9,14 +9,7 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>
     /// A line of a CashReceiptEvent template.
     /// </summary>
-    public interface ICashReceiptEventLineTemplate : IDomainObject, IFinanceTaxCodeLine
+    public interface ICashReceiptEventLineTemplate : ICashReceiptEventLineTemplateBase
     {
-        int? AccountId { get; set; }
-
-        int? JobId { get; set; }
-
-        string Description { get; set; }
-
-        IMutableAmount Amount { get; }
     }
 }

@@ -16,5 +16,7 @@ namespace VALNEVIK.Huxley.API.Entities
         IMutableAmount Amount { get; }
 
         IList<ICashReceiptEventLineTemplate> Lines { get; }
+
+        bool TaxInclusiveAmounts { get; set; }
     }
 }

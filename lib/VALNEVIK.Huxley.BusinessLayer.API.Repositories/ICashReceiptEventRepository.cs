@@ -15,6 +15,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     {
         ICashReceiptEventLine GetNewLine();
 
+        /// <summary>A new receipt with the template's account, payer, payment method, settings and lines, not saved yet; it remembers its template.</summary>
+        ICashReceiptEvent GetNewItem(VALNEVIK.Huxley.Services.API.Templates.ISAPICashReceiptEventTemplate template);
+
         ICashReceiptEventFinanceChargeLine GetNewFinanceChargeLine();
 
         ICashReceiptEventAdjustmentLine GetNewAdjustmentLine();

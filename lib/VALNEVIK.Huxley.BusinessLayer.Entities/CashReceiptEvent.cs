@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.ValueObjects;
@@ -13,6 +14,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>Money received into an account (a receipt), or a bank deposit of the money earlier events received.</summary>
     public class CashReceiptEvent : BusinessEvent, ISAPICashReceiptEvent
     {
+        private IDictionary<string, PropertyObject> _properties;
+
         private LineCollection<ICashReceiptEventLineBase, CashReceiptEventLineBase> _lines;
 
         [Column("Amount")]
@@ -64,6 +67,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public IList<ICashReceiptEventLineBase> Lines => _lines ?? (_lines =
             new LineCollection<ICashReceiptEventLineBase, CashReceiptEventLineBase>(CashReceiptEventLines, l => l.LineNumber, (l, n) => l.LineNumber = n));
+
+        /// <summary>The screen settings kept with the receipt while it is worked on (not stored).</summary>
+        [NotMapped]
+        public IDictionary<string, PropertyObject> Properties => _properties ?? (_properties = new Dictionary<string, PropertyObject>());
 
         [NotMapped]
         public bool IsBankDeposit => CashReceiptEventLines.OfType<CashReceiptEventBankDepositLine>().Any();

@@ -32,6 +32,26 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return new CashReceiptEventLine();
         }
 
+        public ICashReceiptEvent GetNewItem(VALNEVIK.Huxley.Services.API.Templates.ISAPICashReceiptEventTemplate template)
+        {
+            var source = (CashReceiptEventTemplate)template;
+            var receipt = new CashReceiptEvent { SourceTemplateId = source.Id };
+            EntityCopy.Properties(source, receipt);
+            foreach (var property in source.Properties)
+            {
+                receipt.Properties[property.Key] = property.Value;
+            }
+            foreach (var templateLine in source.Lines.Cast<CashReceiptEventLineTemplate>())
+            {
+                var line = EntityCopy.Line<CashReceiptEventLineBase>(templateLine, "Template", "");
+                if (line != null)
+                {
+                    receipt.Lines.Add(line);
+                }
+            }
+            return receipt;
+        }
+
         public ICashReceiptEventFinanceChargeLine GetNewFinanceChargeLine()
         {
             return new CashReceiptEventFinanceChargeLine();

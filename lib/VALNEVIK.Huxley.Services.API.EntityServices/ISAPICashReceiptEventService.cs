@@ -11,5 +11,9 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     public interface ISAPICashReceiptEventService : IIntCashReceiptEventService, VALNEVIK.Huxley.Services.API.Core.ISAPIEventManagementService<VALNEVIK.Huxley.API.Entities.ICashReceiptEvent>
     {
         IEnumerable<ISAPICashReceiptEvent> GetCashReceiptEventByPaymentMethodId(IDataSession ds, int paymentMethodId);
+
+        VALNEVIK.Huxley.API.Entities.ICashReceiptEvent SetTaxLocally(VALNEVIK.Huxley.API.Entities.ICashReceiptEvent cashReceiptEvent, int lineIndex, VALNEVIK.Huxley.API.Entities.ITaxCode taxCode, IDictionary<int, VALNEVIK.Huxley.API.Entities.ITaxCode> taxCodeMetaData);
+
+        VALNEVIK.Huxley.API.Entities.ICashReceiptEvent SetTaxLocally(VALNEVIK.Huxley.API.Entities.ICashReceiptEvent cashReceiptEvent, int lineIndex, VALNEVIK.Huxley.API.Entities.ITaxCode taxCode, decimal taxInclusiveAmount, IDictionary<int, VALNEVIK.Huxley.API.Entities.ITaxCode> taxCodeMetaData);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 
@@ -20,5 +21,8 @@ namespace VALNEVIK.Huxley.Services.API.Events
 
         /// <summary>The amount of the receipt that later events have allocated.</summary>
         IMutableAmount PaidToDate { get; }
+
+        /// <summary>The screen settings kept with the receipt while it is worked on (not stored).</summary>
+        IDictionary<string, PropertyObject> Properties { get; }
     }
 }

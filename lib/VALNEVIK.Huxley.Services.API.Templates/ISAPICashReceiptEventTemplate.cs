@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 
@@ -12,5 +13,12 @@ namespace VALNEVIK.Huxley.Services.API.Templates
         /// The bank account the template's transactions use.
         /// </summary>
         int? AccountId { get; set; }
+
+        int? CategoryId { get; set; }
+
+        /// <summary>
+        /// The screen settings the receipts made from the template start with.
+        /// </summary>
+        IDictionary<string, PropertyObject> Properties { get; }
     }
 }

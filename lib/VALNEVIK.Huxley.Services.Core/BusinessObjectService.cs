@@ -11,6 +11,14 @@ namespace VALNEVIK.Huxley.Services.Core
     public partial class BusinessObjectService<TAggregateRoot, TINT>
     {
         /// <summary>
+        /// The items attached to the data session's unit of work.
+        /// </summary>
+        protected IEnumerable<TAggregateRoot> AttachItems(IDataSession ds, params TAggregateRoot[] items)
+        {
+            return AttachItems((IUnitOfWork)ds, (IEnumerable<TAggregateRoot>)items);
+        }
+
+        /// <summary>
         /// Validates the item (an Error throws HuxleyValidationException), then updates it in the repository
         /// between OnUpdateItem and OnAfterItemUpdated. Warnings come back in validationResults; whether they
         /// stop the batch is the caller's decision, which ignoreWarnings carries.
