@@ -605,3 +605,5 @@ namespace VALNEVIK.Huxley.Services.DataAccess.Entities { }
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation.SaleEvent.TimeBilling { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.EntityStates { }
 namespace VALNEVIK.Huxley.API.Outbound { }
+namespace VALNEVIK.Huxley.ValidationFramework.CommonRules { }
+namespace VALNEVIK.Huxley.Core.General { }

@@ -1,7 +1,7 @@
 namespace VALNEVIK.Huxley.API.Entities.Lines
 {
     /// <summary>An item line of a purchase: a number of units of an item at a unit price.</summary>
-    public interface IPurchaseEventItemLine : IPurchaseEventFinancialLine, IItemLine
+    public interface IPurchaseEventItemLine : IPurchaseEventFinancialLine, IVoucherItemLine
     {
     }
 }

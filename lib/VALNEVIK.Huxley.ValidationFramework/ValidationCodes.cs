@@ -1221,6 +1221,12 @@ namespace VALNEVIK.Huxley.ValidationFramework
         UserNameCantBeChanged,
         UserNameExists,
         /// <summary>A text is longer than its field allows (the validation code of ExceptionCodes.ValueOverMaxLength).</summary>
-        ValueOverMaxLength
+        ValueOverMaxLength,
+        /// <summary>The item of a purchase line is not one that is bought.</summary>
+        ItemIsNotPurchasable,
+        /// <summary>A purchase line's tax code is of the luxury car tax type.</summary>
+        PurchaseTaxCodeTypeIsLCT,
+        /// <summary>The freight line's account is not the linked freight account.</summary>
+        FreightAccountWasNotTheExpectedLinkAccount
     }
 }
