@@ -3,9 +3,6 @@ using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.Accounting;
-using VALNEVIK.Huxley.API.Enums;
-using VALNEVIK.Huxley.BusinessLayer.Entities;
-using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
 using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
@@ -27,60 +24,12 @@ namespace Huxley.Services.Tests.PayrollAU
         public EmployeePaymentEventServiceTests(TestCompanyFile file)
         {
             _file = file;
-            var settings = Service<IPayrollSettingsService>();
-            if (settings.GetPayrollSettings() == null)
-            {
-                var item = settings.GetNewItem();
-                item.CurrentYear = 2027;
-                settings.InsertItem(item);
-            }
+            _file.PreparePayroll();
         }
 
-        private T Service<T>() where T : class
-        {
-            return _file.Application.CreateService<T>(_file.CompanyFile);
-        }
+        private T Service<T>() where T : class => _file.Service<T>();
 
         private IEmployeePaymentEventService Pays => Service<IEmployeePaymentEventService>();
-
-        private int NewEmployee(string lastName, string firstName)
-        {
-            // The employee's card is written straight to the file (cards are not what these tests are about).
-            var employee = new Card { Type = CardType.PayrollEmployee, IsIndividual = true, Name = lastName, Name2 = firstName };
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<Card>().InsertOnSubmit(employee);
-                uow.SubmitChanges();
-            }
-            var id = employee.Id;
-            var details = Service<IEmployeePayrollDetailsService>();
-            var payroll = details.GetNewItem();
-            payroll.EmployeeId = id;
-            details.InsertItem(payroll);
-            return id;
-        }
-
-        private IEmployeePaymentEvent NewPay(int employeeId, decimal wages, decimal tax)
-        {
-            var pay = Pays.GetNewItem();
-            pay.CardId = employeeId;
-            pay.AccountId = BankAccount;
-            pay.DateOccurred = new DateTime(2026, 7, 10);
-            pay.PayPeriodStart = new DateTime(2026, 7, 4);
-            pay.PayPeriodEnd = new DateTime(2026, 7, 10);
-            var hourly = Pays.GetNewHourlyWagesLine();
-            hourly.WagesPayrollCategoryId = 501;
-            hourly.AccountId = WagesAccount;
-            hourly.Hours = 38m;
-            hourly.Amount.Value = wages;
-            pay.Lines.Add(hourly);
-            var taxLine = Pays.GetNewTaxLine();
-            taxLine.TaxPayrollCategoryId = 502;
-            taxLine.AccountId = WithholdingAccount;
-            taxLine.Amount.Value = tax;
-            pay.Lines.Add(taxLine);
-            return pay;
-        }
 
         /// <summary>The weekly tax of the scale: the band's rate times the earnings less its amount, to the dollar.</summary>
         private decimal WeeklyTax(string scale, decimal earnings)
@@ -95,9 +44,9 @@ namespace Huxley.Services.Tests.PayrollAU
             Service<ITaxTableService>().LoadTaxTable("<TaxTableFile><TaxTableData RevisionDate=\"2026-07-01\" Version=\"1\" MinProductVersion=\"1.0\">"
                 + "<TaxScale Description=\"Tax Free Threshold\"><Band LowEnd=\"0\" HighEnd=\"361\" Rate=\"0\" Amount=\"0\"/>"
                 + "<Band LowEnd=\"361\" HighEnd=\"999999\" Rate=\"0.19\" Amount=\"68.3462\"/></TaxScale></TaxTableData></TaxTableFile>");
-            var employeeId = NewEmployee("Nguyen", "Lan");
+            var employeeId = _file.NewEmployee("Nguyen");
             var tax = WeeklyTax("Tax Free Threshold", 1000m);
-            var pay = NewPay(employeeId, 1000m, tax);
+            var pay = _file.NewPay(employeeId, 1000m, tax);
             var union = Pays.GetNewDeductionLine();
             union.DeductionPayrollCategoryId = 503;
             union.AccountId = DeductionsAccount;

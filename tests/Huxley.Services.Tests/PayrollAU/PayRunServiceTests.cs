@@ -1,0 +1,85 @@
+using System;
+using System.Linq;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Enums.Payroll;
+using VALNEVIK.Huxley.API.Services.PayrollAU;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.ValidationFramework;
+using Xunit;
+
+namespace Huxley.Services.Tests.PayrollAU
+{
+    public class PayRunServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public PayRunServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+            _file.PreparePayroll();
+        }
+
+        private T Service<T>() where T : class => _file.Service<T>();
+
+        private IPayRun NewPayRun()
+        {
+            var payRuns = Service<IPayRunService>();
+            var payRun = payRuns.GetNewItem();
+            payRun.PaymentDate = new DateTime(2026, 7, 17);
+            payRun.PayPeriodStart = new DateTime(2026, 7, 11);
+            payRun.PayPeriodEnd = new DateTime(2026, 7, 17);
+            return payRuns.InsertItem(payRun);
+        }
+
+        [Fact]
+        public void RunningAPay_MakesAPayFromEachTemplate_SplitsTheNetPayBetweenTheBankAccounts_AndRemovesTheTemplates()
+        {
+            var employeeId = _file.NewEmployee("Okafor");
+            var payRun = NewPayRun();
+            var templates = Service<IEmployeePaymentTemplateService>();
+            var template = templates.GetNewItem();
+            template.EmployeeId = employeeId;
+            template.PayRunId = payRun.Id;
+            template.PaymentMethod = PaymentMethodEmployee.Bank;
+            template.Memo = "Pay Okafor";
+            var wages = templates.GetNewHourlyWagesLine();
+            wages.WagesPayrollCategoryId = 601;
+            wages.AccountId = 12;
+            wages.Hours = 40m;
+            wages.Amount.Value = 1200m;
+            template.Lines.Add(wages);
+            var tax = templates.GetNewTaxLine();
+            tax.TaxPayrollCategoryId = 602;
+            tax.AccountId = 13;
+            tax.Amount.Value = 200m;
+            template.Lines.Add(tax);
+            template.EmployeePaymentTemplateAllocations.Add(1, templates.GetNewEmployeePaymentTemplateAllocation(30m, AllocationType.Percentage, new BankingDetails { AccountName = "Savings" }));
+            template.EmployeePaymentTemplateAllocations.Add(2, templates.GetNewEmployeePaymentTemplateAllocation(0m, AllocationType.Amount, new BankingDetails { AccountName = "Everyday" }));
+            templates.InsertItem(template);
+
+            var pays = Service<IPayRunService>().ExecutePayRunFromTemplates(payRun.Id, new int[0]).ToList();
+
+            var pay = Service<IEmployeePaymentEventService>().GetItemById(pays.Single().Id);
+            Assert.Equal(employeeId, pay.CardId);
+            Assert.Equal(11, pay.AccountId);
+            Assert.Equal(new DateTime(2026, 7, 17), pay.DateOccurred);
+            Assert.Equal(1000m, pay.Amount.Value);
+            Assert.Equal(new[] { 300m, 700m }, pay.EmployeePaymentEventAllocations.OrderBy(a => a.Key).Select(a => a.Value.CalculatedAmount));
+            Assert.Equal("Savings", pay.EmployeePaymentEventAllocations[1].BankingDetails.AccountName);
+            Assert.Equal(new DateTime(2026, 7, 11), pay.Lines.OfType<IEmployeePaymentEventHourlyWagesLine>().Single().StartDate);
+            Assert.Empty(templates.GetAllItems());
+        }
+
+        [Fact]
+        public void RunningAPayWithoutTemplates_IsRefused()
+        {
+            var payRun = NewPayRun();
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => Service<IPayRunService>().ExecutePayRunFromTemplates(payRun.Id, new int[0]));
+
+            Assert.Equal(ValidationCodes.EmptyRequest, refused.Results.Single().Code);
+        }
+    }
+}
