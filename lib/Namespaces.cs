@@ -585,3 +585,5 @@ namespace VALNEVIK.Huxley.Utilities.Memento { }
 namespace VALNEVIK.Huxley.Utilities.Validation { }
 namespace VALNEVIK.Huxley.API.Services.Reporting { }
 namespace VALNEVIK.Huxley.API.Outbound { }
+namespace VALNEVIK.Huxley.Businesslayer.Services.PayrollAU.Builders { }
+namespace VALNEVIK.Huxley.API.Services.PayrollAU.EventManagement { }

@@ -16,5 +16,11 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
         IPaymentSummaryCompanyDetails CompanyDetails { get; set; }
 
         IPaymentSummaryCompanyContactDetails ContactDetails { get; set; }
+
+        IPaymentSummaryProviderDetails ProviderDetails { get; set; }
+
+        IPaymentSummaryProviderContactDetails ProviderContactDetails { get; set; }
+
+        IReportablePaymentSummaryField GetReportablePaymentSummaryField(string name, string generatedDescription);
     }
 }

@@ -68,6 +68,8 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 
         string TaxFileNumber { get; set; }
 
+        DateTime? DateOfBirth { get; set; }
+
         bool IsNew { get; }
 
         IList<IEmployeePayrollDetailsLineBase> StandardPay { get; }

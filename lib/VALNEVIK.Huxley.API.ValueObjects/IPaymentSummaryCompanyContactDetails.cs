@@ -1,7 +1,7 @@
 namespace VALNEVIK.Huxley.API.ValueObjects
 {
     /// <summary>
-    /// Who to contact at the payer about the payment summaries.
+    /// The payer's contact person and numbers on the payment summaries.
     /// </summary>
     public interface IPaymentSummaryCompanyContactDetails
     {
@@ -9,6 +9,14 @@ namespace VALNEVIK.Huxley.API.ValueObjects
 
         string Phone { get; set; }
 
+        string Fax { get; set; }
+
+        string Email { get; set; }
+
         string AbnOrWpn { get; set; }
+
+        int AbnBranch { get; set; }
+
+        string AuthorizedSignatory { get; set; }
     }
 }

@@ -1,9 +1,22 @@
 namespace VALNEVIK.Huxley.API.ValueObjects
 {
     /// <summary>
-    /// The same details for a reporting provider that lodges the payment summaries for the payer.
+    /// The name and street address of the one who sends the annual report for the payer (a provider).
     /// </summary>
-    public interface IPaymentSummaryProviderDetails : IPaymentSummaryCompanyDetails
+    public interface IPaymentSummaryProviderDetails
     {
+        string CompanyName { get; set; }
+
+        string StreetAddress1 { get; set; }
+
+        string StreetAddress2 { get; set; }
+
+        string City { get; set; }
+
+        string State { get; set; }
+
+        string Postcode { get; set; }
+
+        string Country { get; set; }
     }
 }

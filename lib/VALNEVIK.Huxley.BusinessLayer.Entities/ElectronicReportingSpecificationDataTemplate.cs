@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Text.Json;
@@ -33,6 +34,35 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         /// <summary>
         /// The company details as the text column keeps them.
         /// </summary>
+        [NotMapped]
+        public IPaymentSummaryProviderDetails ProviderDetails { get; set; }
+
+        [NotMapped]
+        public IPaymentSummaryProviderContactDetails ProviderContactDetails { get; set; }
+
+        public string ProviderDetailsData
+        {
+            get { return ProviderDetails == null ? null : JsonSerializer.Serialize((PaymentSummaryProviderDetailsVO)ProviderDetails); }
+            set { ProviderDetails = value == null ? null : JsonSerializer.Deserialize<PaymentSummaryProviderDetailsVO>(value); }
+        }
+
+        public string ProviderContactDetailsData
+        {
+            get { return ProviderContactDetails == null ? null : JsonSerializer.Serialize((PaymentSummaryProviderContactDetailsVO)ProviderContactDetails); }
+            set { ProviderContactDetails = value == null ? null : JsonSerializer.Deserialize<PaymentSummaryProviderContactDetailsVO>(value); }
+        }
+
+        /// <summary>
+        /// The template's field of this name with this generated description (no description and an empty one are
+        /// the same); a null description takes the first field of the name.
+        /// </summary>
+        public IReportablePaymentSummaryField GetReportablePaymentSummaryField(string name, string generatedDescription)
+        {
+            return Fields.Where(f => f.Name == name)
+                .OrderBy(f => f.RecordID)
+                .FirstOrDefault(f => generatedDescription == null || (f.GeneratedDescription ?? string.Empty) == generatedDescription);
+        }
+
         public string CompanyDetailsData
         {
             get { return CompanyDetails == null ? null : JsonSerializer.Serialize((PaymentSummaryCompanyDetailsVO)CompanyDetails); }

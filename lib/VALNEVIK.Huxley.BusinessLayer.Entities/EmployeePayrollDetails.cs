@@ -74,6 +74,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string TaxFileNumber { get; set; }
 
+        public DateTime? DateOfBirth { get; set; }
+
         private List<IEmployeePayrollDetailsLineBase> linesAsRead;
 
         public List<EmployeePayrollDetailsLineBase> Lines { get; set; } = new List<EmployeePayrollDetailsLineBase>();

@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.API.ValueObjects;
 namespace VALNEVIK.Huxley.BusinessLayer.ValueObjects
 {
     /// <summary>
-    /// Who to contact at the payer about the payment summaries.
+    /// The payer's contact person and numbers on the payment summaries.
     /// </summary>
     public class PaymentSummaryCompanyContactDetailsVO : IPaymentSummaryCompanyContactDetails
     {
@@ -11,6 +11,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.ValueObjects
 
         public string Phone { get; set; }
 
+        public string Fax { get; set; }
+
+        public string Email { get; set; }
+
         public string AbnOrWpn { get; set; }
+
+        public int AbnBranch { get; set; }
+
+        public string AuthorizedSignatory { get; set; }
     }
 }

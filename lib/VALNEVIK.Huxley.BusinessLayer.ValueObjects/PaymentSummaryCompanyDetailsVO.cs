@@ -9,12 +9,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.ValueObjects
     {
         public string CompanyName { get; set; }
 
+        public string TradingName { get; set; }
+
         public string StreetAddress1 { get; set; }
+
+        public string StreetAddress2 { get; set; }
 
         public string City { get; set; }
 
         public string State { get; set; }
 
         public string Postcode { get; set; }
+
+        public string Country { get; set; }
     }
 }

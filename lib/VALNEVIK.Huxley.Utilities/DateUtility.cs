@@ -42,6 +42,36 @@ namespace VALNEVIK.Huxley.Utilities
             return new DateTime(payrollYear, 6, 30);
         }
 
+        /// <summary>
+        /// The first day a payment summary covers: the employee's start date when it falls in the payroll year,
+        /// else the first day of the year.
+        /// </summary>
+        public static DateTime PaymentSummaryStartDate(DateTime payrollYearStart, DateTime payrollYearEnd, DateTime startDate)
+        {
+            return startDate.Date < payrollYearStart.Date || startDate.Date > payrollYearEnd.Date ? payrollYearStart.Date : startDate.Date;
+        }
+
+        /// <summary>
+        /// The last day a payment summary covers: the employee's end date when it falls in the payroll year, else
+        /// the last day of the year.
+        /// </summary>
+        public static DateTime PaymentSummaryEndDate(DateTime payrollYearStart, DateTime payrollYearEnd, DateTime endDate)
+        {
+            return endDate.Date < payrollYearStart.Date || endDate.Date > payrollYearEnd.Date ? payrollYearEnd.Date : endDate.Date;
+        }
+
+        /// <summary>A date as the annual report files write it, ddMMyyyy; no date is eight zeros.</summary>
+        public static string FormattedAtoDate(this DateTime? date)
+        {
+            return date == null ? new string('0', 8) : date.Value.ToString("ddMMyyyy");
+        }
+
+        /// <summary>A date as the annual report files write it, ddMMyyyy.</summary>
+        public static string FormattedAtoDate(this DateTime date)
+        {
+            return date.ToString("ddMMyyyy");
+        }
+
         public static DateTime NowForClient()
         {
             return DateTime.Now;
