@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.API.Services.PayrollAU;
+using Xunit;
+
+namespace Huxley.Services.Tests.PayrollAU
+{
+    public class ElectronicReportingSpecificationFileServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public ElectronicReportingSpecificationFileServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        private T Service<T>()
+        {
+            return _file.Application.CreateService<T>(_file.CompanyFile);
+        }
+
+        [Fact]
+        public void TheAnnualReport_HasThePayerAndAnIndividualRecordPerEmployeePaid()
+        {
+            var cards = Service<ICardService>();
+            var employee = cards.GetNewEmployee();
+            employee.Identifier = "EMP100";
+            employee.IsIndividual = true;
+            employee.Name = "Citizen";
+            employee.Name2 = "Jane Mary";
+            var address = cards.GetNewAddress();
+            address.Street = "12 Long Street\nUnit 4";
+            address.City = "Hobart";
+            address.State = "TAS";
+            address.PostalCode = "7000";
+            employee.Addresses.Add(1, address);
+            var card = cards.InsertItem(employee);
+
+            var payrollDetails = Service<IEmployeePayrollDetailsService>();
+            var details = payrollDetails.GetNewItem();
+            details.EmployeeId = card.Id;
+            details.EmploymentBasis = EmploymentType.Individual;
+            details.TaxFileNumber = "123 456 782";
+            details.DateOfBirth = new DateTime(1990, 3, 15);
+            details = payrollDetails.InsertItem(details);
+
+            var templates = Service<IElectronicReportingSpecificationDataTemplateService>();
+            var template = templates.GetNewItem();
+            template.Lines.Add(templates.GetNewStandardPaymentSummaryField("Gross Payments", ""));
+            template.Lines.Add(templates.GetNewStandardPaymentSummaryField("Total Tax Withheld", ""));
+            template.CompanyDetails = templates.GetNewCompanyDetails();
+            template.CompanyDetails.CompanyName = "Harbour Traders";
+            template.CompanyDetails.StreetAddress1 = "1 Wharf Road";
+            template.CompanyDetails.City = "Hobart";
+            template.CompanyDetails.State = "TAS";
+            template.CompanyDetails.Postcode = "7000";
+            template.ContactDetails = templates.GetNewCompanyContactDetails();
+            template.ContactDetails.Name = "Sam Payer";
+            template.ContactDetails.Phone = "0362001234";
+            template.ContactDetails.AbnOrWpn = "51824753556";
+            template = templates.InsertItem(template);
+
+            var specifications = Service<IElectronicReportingSpecificationService>();
+            var specification = specifications.GetNewItem();
+            specification.ElectronicReportingSpecificationDataTemplateId = template.Id;
+            specification.Version = "12.0";
+            specification.EffectiveDate = new DateTime(2026, 7, 1);
+            specification = specifications.InsertItem(specification);
+            var sessions = Service<IPaymentSummarySessionService>();
+            var session = sessions.GetNewItem();
+            session.PayrollYear = 2027;
+            session.ElectronicReportingSpecificationId = specification.Id;
+            session = sessions.InsertItem(session);
+
+            var summaries = Service<IEmployeePaymentSummaryService>();
+            var summary = summaries.GetNewItem();
+            summary.EmployeePayrollDetailsId = details.Id;
+            summary.PaymentSummarySessionId = session.Id;
+            summaries.AddDefaultLinesToEmployeePaymentSummary(summary, template);
+            summary.Lines[0].Amount = 52000m;
+            summary.Lines[1].Amount = 11000m;
+            summaries.InsertItem(summary);
+
+            var file = Service<IElectronicReportingSpecificationFileService>().AddErsFileContent(session, "Accounts");
+
+            Assert.Single(Regex.Matches(file, "628DINB"));
+            var individual = file.Substring(file.IndexOf("628DINB", StringComparison.Ordinal));
+            Assert.StartsWith("628DINBS123456782" + "15031990" + "CITIZEN", individual);
+            Assert.Contains("JANE           MARY", individual);
+            Assert.Contains("12 LONG STREET", individual);
+            Assert.Contains("01072026" + "30062027" + "00011000" + "00052000", individual);
+            Assert.Contains("51824753556", file);
+        }
+    }
+}
