@@ -3,7 +3,7 @@ using System;
 namespace VALNEVIK.Huxley.BusinessLayer.API
 {
     /// <summary>An inventory event (adjustment, build, move, receipt of items) that can be turned into its reversal.</summary>
-    public interface IBaseInventoryBasedEvent
+    public interface IBaseInventoryBasedEvent : VALNEVIK.Huxley.API.Core.IAggregateRoot
     {
         /// <summary>The event this one reverses, whose inventory it takes back; null when it reverses none.</summary>
         int? InventoryReversalBusinessEventId { get; }
