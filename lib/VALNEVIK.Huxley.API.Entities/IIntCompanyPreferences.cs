@@ -31,7 +31,7 @@ namespace VALNEVIK.Huxley.API.Entities
         /// <summary>Whether a cheque number already used from the account is refused (the next free one is taken).</summary>
         bool WarnDuplicateCheque { get; set; }
 
-        bool AutoLogForDeposits { get; set; }
+        new bool AutoLogForDeposits { get; set; }
 
         bool LinkQuoteToPO { get; set; }
 
