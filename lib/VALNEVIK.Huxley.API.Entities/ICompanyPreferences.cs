@@ -31,6 +31,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool AutoLogForSales { get; }
 
+        bool AutoLogForDeposits { get; }
+
         bool UseTimesheets { get; }
 
         PreferencesUseTimesheetsAction UseTimesheetsAction { get; }

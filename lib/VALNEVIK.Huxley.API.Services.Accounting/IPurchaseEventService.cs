@@ -8,7 +8,7 @@ using VALNEVIK.Huxley.API.Services.Core;
 namespace VALNEVIK.Huxley.API.Services.Accounting
 {
     /// <summary>The purchases (bills from suppliers): their lines, tax, numbers, reversals and discounts.</summary>
-    public interface IPurchaseEventService : IBusinessObjectService<IPurchaseEvent>
+    public interface IPurchaseEventService : IEventService<IPurchaseEvent>
     {
         IPurchaseEventLine GetNewLine();
 
