@@ -7,7 +7,7 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
     /// <summary>
     /// The service side of the events that spends money.
     /// </summary>
-    public interface ISAPICashPaymentEventService : ICashPaymentService, VALNEVIK.Huxley.Services.API.Core.ISAPIBusinessObjectService<ICashPaymentEvent>
+    public interface ISAPICashPaymentEventService : ICashPaymentService, VALNEVIK.Huxley.Services.API.Core.ISAPIEventManagementService<VALNEVIK.Huxley.API.Entities.ICashPaymentEvent>
     {
         ICashPaymentEvent SetTaxLocally(ICashPaymentEvent cashPaymentEvent, int lineIndex, ITaxCode taxCode, IDictionary<int, ITaxCode> taxCodeMetaData);
 
