@@ -1,0 +1,82 @@
+using System;
+using System.Linq;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Entities;
+using Xunit;
+
+namespace Huxley.Services.Tests.Accounting
+{
+    public class SaleEventServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public SaleEventServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        private ISaleEventService Service => _file.Application.CreateService<ISaleEventService>(_file.CompanyFile);
+
+        private ITaxCode Gst => _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile).GetTaxCodeByCode("GST");
+
+        /// <summary>A sale on the receivables account (11) with a header and one service line on account 12, taxed with GST.</summary>
+        private ISaleEvent NewSale(string eventId, decimal amount)
+        {
+            var sale = Service.GetNewItem();
+            sale.EventId = eventId;
+            sale.DateOccurred = new DateTime(2026, 3, 12);
+            sale.AccountId = 11;
+            sale.Memo = "consulting";
+            var header = Service.GetNewHeaderLine();
+            header.Description = "March";
+            sale.Lines.Add(header);
+            var line = Service.GetNewLine();
+            line.AccountId = 12;
+            line.Amount.Value = amount;
+            line.Description = "advice";
+            sale.Lines.Add(line);
+            return Service.SetTax(sale, 1, Gst);
+        }
+
+        [Fact]
+        public void InsertItem_SavesTheSaleWithItsTax_AndAJournalDebitingReceivablesWithTheTotal()
+        {
+            var saved = Service.InsertItem(NewSale("IV0001", 200m));
+
+            var read = Service.GetItemById(saved.Id);
+            Assert.Equal(200m, read.Amount.Value);
+            Assert.Equal(20m, read.EffectiveTaxAmount.Value);
+            Assert.Equal("March", read.Lines.OfType<ISaleEventHeaderLine>().Single().Description);
+            Assert.Equal(Gst.Id, read.Lines.OfType<ISaleEventLine>().Single().TaxTransaction.TaxCodeId);
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
+            Assert.Equal(220m, journal.JournalLines.Single(l => l.AccountId == 11 && !l.IsCredit).Amount.Value);
+            Assert.Equal(200m, journal.JournalLines.Single(l => l.AccountId == 12 && l.IsCredit).Amount.Value);
+        }
+
+        [Fact]
+        public void GetReversal_TakesTheAmountsAndTaxBack_AndItsJournalCreditsReceivables()
+        {
+            var saved = Service.InsertItem(NewSale("IV0002", 50m));
+
+            var reversal = Service.GetReversal(Service.GetItemById(saved.Id));
+            Assert.True(reversal.IsReversal);
+            Assert.Equal(-55m, reversal.Amount.Value + reversal.EffectiveTaxAmount.Value);
+            var savedReversal = Service.InsertItem(reversal);
+
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(savedReversal.Id).Single();
+            Assert.Equal(55m, journal.JournalLines.Where(l => l.AccountId == 11).Sum(l => l.IsCredit ? l.Amount.Value : -l.Amount.Value));
+        }
+
+        [Fact]
+        public void SetTax_RefusesTheHeaderLine_WhichCarriesNoTax()
+        {
+            var sale = NewSale("IV0003", 10m);
+
+            var error = Assert.Throws<HuxleyApplicationException>(() => Service.SetTax(sale, 0, Gst));
+            Assert.Equal(ExceptionCodes.ParameterValueInvalid, error.Code);
+        }
+    }
+}
