@@ -13,7 +13,7 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string BuyingUnitOfMeasure { get; set; }
 
-        double NumberItemsPerBuyingUnit { get; set; }
+        double? NumberItemsPerBuyingUnit { get; set; }
 
         int? BuyTaxCodeId { get; set; }
 
