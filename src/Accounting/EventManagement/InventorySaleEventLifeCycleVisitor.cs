@@ -22,7 +22,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
     /// Inventory life cycle for sale events: creates, rebuilds or reverses sold stock movements,
     /// posts their cost-of-goods-sold journal lines and keeps the item register's sales totals.
     /// </summary>
-    internal class InventorySaleEventLifeCycleVisitor : InventoryEventLifeCycleVisitor<ISaleEvent, ISAPISaleEvent, ISaleEventItemLine>
+    internal partial class InventorySaleEventLifeCycleVisitor : InventoryEventLifeCycleVisitor<ISaleEvent, ISAPISaleEvent, ISaleEventItemLine>
     {
         public InventorySaleEventLifeCycleVisitor(ICompanyFile cf) : base(cf) { }
 
