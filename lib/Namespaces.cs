@@ -583,6 +583,16 @@ namespace VALNEVIK.Huxley.Utilities.ExceptionTypes { }
 namespace VALNEVIK.Huxley.Utilities.Memento { }
 namespace VALNEVIK.Huxley.Utilities.Validation { }
 namespace VALNEVIK.Huxley.API.Services.Reporting { }
+namespace VALNEVIK.Huxley.API.HuxleyFramework { }
+namespace VALNEVIK.Huxley.API.Services.Synchronising.Subscription { }
+namespace VALNEVIK.Huxley.API.UserContextInformation { }
+namespace VALNEVIK.Huxley.BusinessLayer.Framework.Extensions { }
+namespace VALNEVIK.Huxley.BusinessLayer.ServiceServices.Synchronising { }
+namespace VALNEVIK.Huxley.BusinessLayer.ServiceServices.Synchronising.API.Subscription { }
+namespace VALNEVIK.Huxley.Data.API { }
+namespace VALNEVIK.Huxley.DataAccessLayer.DataMapping { }
+namespace VALNEVIK.Huxley.Services.API.Synchronising.API.Subscription { }
+namespace VALNEVIK.Huxley.ValidationFramework.Framework { }
 namespace VALNEVIK.Huxley.API.Services.SupplyChain { }
 namespace VALNEVIK.Huxley.Services.API.SupplyChain { }
 namespace VALNEVIK.Huxley.Data.Repositories { }
@@ -604,3 +614,5 @@ namespace VALNEVIK.Huxley.Services.DataAccess.Entities { }
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation.SaleEvent.TimeBilling { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.EntityStates { }
 namespace VALNEVIK.Huxley.API.Outbound { }
+namespace VALNEVIK.Huxley.Businesslayer.Services.PayrollAU.Builders { }
+namespace VALNEVIK.Huxley.API.Services.PayrollAU.EventManagement { }

@@ -8,7 +8,7 @@ using VALNEVIK.Huxley.API.Services.Core;
 namespace VALNEVIK.Huxley.API.Services.Accounting
 {
     /// <summary>Sales (invoices) to customers: their lines of every layout, tax, payment schedules and queries.</summary>
-    public interface ISaleEventService : IBusinessObjectService<ISaleEvent>
+    public interface ISaleEventService : IEventService<ISaleEvent>
     {
         ISaleEventLine GetNewLine();
 
