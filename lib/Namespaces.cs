@@ -604,3 +604,7 @@ namespace VALNEVIK.Huxley.Services.DataAccess.Entities { }
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation.SaleEvent.TimeBilling { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.EntityStates { }
 namespace VALNEVIK.Huxley.API.Outbound { }
+namespace Component.Resources { }
+namespace VALNEVIK.Huxley.BusinessLayer.Core.HuxleyExceptions.DataServiceException { }
+namespace VALNEVIK.Huxley.API.Services.Core.Core { }
+namespace VALNEVIK.Huxley.Services.Accounting.History.Core { }

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.Entities.Lines;
+
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
@@ -5,5 +8,10 @@ namespace VALNEVIK.Huxley.API.Entities
     /// </summary>
     public interface IInventoryAdjustmentEvent : IBusinessEventBase
     {
+        IList<IInventoryAdjustmentEventLine> Lines { get; }
+
+        bool DateOccurredIs13Period { get; set; }
+
+        int? CategoryId { get; set; }
     }
 }

@@ -66,8 +66,6 @@ namespace VALNEVIK.Huxley.API.Enums
         GeneralAccountingEvent,
         Reversing,
         ReversingJournalTransaction,
-        InventoryAdjustment,
-        BuildItem,
         EmployeeReversal,
         EmployeeWage,
         PayLiabilityEventElectronicPayment,
@@ -76,5 +74,10 @@ namespace VALNEVIK.Huxley.API.Enums
         // The pays paid by electronic payment are numbered from their own sequence.
         EmployeeCashPayment,
         ManualBilling,
+
+        /// <summary>Inventory adjustments and auto-builds are numbered in the inventory journal (IJ).</summary>
+        InventoryAdjustment = Item,
+
+        BuildItem = Item
     }
 }

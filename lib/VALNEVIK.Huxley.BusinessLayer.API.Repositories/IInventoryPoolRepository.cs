@@ -19,7 +19,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         double GetQuantityOnHandByItemAndLocation(IUnitOfWork uow, int itemId, int locationId);
 
-        decimal GetQuantityOnHandForPurchasesAndAdjustmentsByLocation(IUnitOfWork uow, int itemId, int locationId);
+        double GetQuantityOnHandForPurchasesAndAdjustmentsByLocation(VALNEVIK.Huxley.API.Core.IDataSession uow, int itemId, int locationId);
 
         bool HasOpenInventoryPool(IUnitOfWork uow, InventoryPoolType inventoryPoolType);
 

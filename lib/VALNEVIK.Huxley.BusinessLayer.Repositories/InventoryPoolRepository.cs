@@ -47,9 +47,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).Where(p => p.ItemId == itemId && p.LocationId == locationId).Select(p => p.Quantity).AsEnumerable().Sum();
         }
 
-        public decimal GetQuantityOnHandForPurchasesAndAdjustmentsByLocation(IUnitOfWork uow, int itemId, int locationId)
+        public double GetQuantityOnHandForPurchasesAndAdjustmentsByLocation(IDataSession uow, int itemId, int locationId)
         {
-            return (decimal)Table(uow).Where(p => p.ItemId == itemId && p.LocationId == locationId
+            return Table(uow).Where(p => p.ItemId == itemId && p.LocationId == locationId
                     && p.PoolType == InventoryPoolType.InventoryPurchaseOrAdjustment && !p.IsClosed)
                 .Select(p => p.Quantity).AsEnumerable().Sum();
         }

@@ -311,6 +311,7 @@ namespace VALNEVIK.Huxley.ValidationFramework
         DefaultAccountSetting_UsuallyIncome,
         DefaultAccountSetting_UsuallyLiability,
         DefaultAccountsCannotBeChangedByEditingRegister,
+        DeleteInventoryAdjustmentEventItemCostExistedZeroCount,
         DeleteInventoryAdjustmentEventItemCountOrCostCredit,
         DeleteInventoryAdjustmentEventItemCountOrCostNegativeAllowed,
         DeleteInventoryAdjustmentEventItemCountOrCostNegativeNotAllowed,

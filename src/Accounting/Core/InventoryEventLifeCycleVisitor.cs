@@ -433,7 +433,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.Core
             throw new HuxleyDataException(ExceptionCodes.InventoryTransactionAccountNotSet);
         }
 
-        protected void AddCostOfGoodSoldJournalLinesToJournalTransaction(IList<IJournalTransaction> journalTransactions, IEnumerable<ISAPIInventoryTransaction> transactionList, bool isSale)
+        protected void AddCostOfGoodSoldJournalLinesToJournalTransaction(IList<IJournalTransaction> journalTransactions, IEnumerable<ISAPIInventoryTransaction> transactionList, bool isSale = false)
         {
             // Only a single journal transaction is supported. For an empty list, FirstOrDefault
             // passes null to the consolidation call.

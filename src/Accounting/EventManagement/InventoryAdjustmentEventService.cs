@@ -40,7 +40,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
     [RegisterProfiledTypeAttribute(typeof (IInventoryAdjustmentEventService),
         ProductCode.Unspecified, ComplianceRegion.Unspecified)]
     [EndpointContract(typeof (IIntInventoryAdjustmentEventService))]
-    public class InventoryAdjustmentEventService :
+    public partial class InventoryAdjustmentEventService :
         InventoryEventManagementServiceBase<IInventoryAdjustmentEvent, ISAPIInventoryAdjustmentEvent,
             IInventoryAdjustmentEventLine>, ISAPIInventoryAdjustmentEventService
     {

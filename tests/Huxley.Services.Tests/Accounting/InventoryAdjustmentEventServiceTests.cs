@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Entities;
+using Xunit;
+
+namespace Huxley.Services.Tests.Accounting
+{
+    public class InventoryAdjustmentEventServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public InventoryAdjustmentEventServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        private T Service<T>()
+        {
+            return _file.Application.CreateService<T>(_file.CompanyFile);
+        }
+
+        private int DetailAccount(AccountType type)
+        {
+            return Service<IAccountService>().GetAllItems().First(a => a.AccountType == type && !a.IsHeader).Id;
+        }
+
+        private int NewInventoriedItem(string number)
+        {
+            var items = Service<IItemService>();
+            var item = items.GetNewItem();
+            item.ItemNumber = number;
+            item.ItemName = "Stocked " + number;
+            item = items.MakeInventoried(item, true);
+            item.AssetAccountId = DetailAccount(AccountType.Asset);
+            return items.InsertItem(item).Id;
+        }
+
+        [Fact]
+        public void Adjustment_PutsUnitsInStock_AndPostsItsJournal()
+        {
+            var itemId = NewInventoriedItem("ADJ-1");
+            var service = Service<IInventoryAdjustmentEventService>();
+            var adjustment = service.GetNewItem();
+            adjustment.DateOccurred = new DateTime(2026, 8, 4);
+            adjustment.Memo = "stocktake";
+            var line = ((dynamic)service).GetNewLine();
+            line.ItemId = itemId;
+            line.LocationId = 0;
+            line.UnitCount = 8m;
+            line.UnitAmount = 2.50m;
+            line.Amount.Value = 20m;
+            line.AccountId = DetailAccount(AccountType.CostOfSales);
+            adjustment.Lines.Add(line);
+
+            var saved = service.InsertItem(adjustment);
+
+            Assert.False(string.IsNullOrEmpty(saved.EventId));
+            Assert.Equal(8, Service<IInventoryPoolService>().GetQuantityOnHandByItem(itemId));
+            Assert.Equal(2.50m, Service<IInventoryPoolService>().GetAverageOrLastKnownCostForItem(itemId));
+            var journal = Service<IJournalService>().GetTransactionsByEvent(saved.Id).Single();
+            Assert.Equal(SourceJournalType.InventoryAdjustment, journal.SourceJournalType);
+            Assert.Equal(20m, journal.JournalLines.Single(l => l.AccountId == DetailAccount(AccountType.Asset) && !l.IsCredit).Amount.Value);
+            Assert.Equal(20m, journal.JournalLines.Single(l => l.AccountId == DetailAccount(AccountType.CostOfSales) && l.IsCredit).Amount.Value);
+            Assert.Single(Service<IInventoryTransactionService>().GetTransactionsByEventId(saved.Id));
+        }
+    }
+}
