@@ -14,7 +14,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// A sale (invoice) to a customer: its lines and payment schedule (read with it), totals worked out from the
     /// lines, what has been received on it, and the figures it had when it was read from the file.
     /// </summary>
-    public class SaleEvent : BusinessEvent, ISAPISaleEvent
+    public class SaleEvent : BusinessEvent, ISAPISaleEvent, VALNEVIK.Huxley.BusinessLayer.API.IInventoryBasedEvent
     {
         private LineList _lines;
         private LoadedFigures _loaded;
@@ -204,6 +204,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         [NotMapped]
         public int? FirstLoadedCategoryId => Loaded.CategoryId;
+
+        /// <summary>A reversal takes back the stock of the sale it reverses.</summary>
+        [NotMapped]
+        public int? InventoryReversalBusinessEventId => IsReversal ? ReversalBusinessEventId : null;
+
+        [NotMapped]
+        public DateTime InventoryDateOccurred => DateOccurred;
+
+        /// <summary>The item lines, which move stock.</summary>
+        [NotMapped]
+        public IEnumerable<VALNEVIK.Huxley.BusinessLayer.API.IInventoryBasedEventLine> InventoryEventLines =>
+            SaleEventLines.OrderBy(l => l.LineNumber).OfType<VALNEVIK.Huxley.BusinessLayer.API.IInventoryBasedEventLine>().ToList();
 
         /// <summary>The figures read from the file (the current ones while the sale is new).</summary>
         private LoadedFigures Loaded => _loaded ?? Current();
