@@ -618,5 +618,7 @@ namespace Component.Resources { }
 namespace VALNEVIK.Huxley.BusinessLayer.Core.HuxleyExceptions.DataServiceException { }
 namespace VALNEVIK.Huxley.API.Services.Core.Core { }
 namespace VALNEVIK.Huxley.Services.Accounting.History.Core { }
+namespace VALNEVIK.Huxley.ValidationFramework.CommonRules { }
+namespace VALNEVIK.Huxley.Core.General { }
 namespace VALNEVIK.Huxley.Businesslayer.Services.PayrollAU.Builders { }
 namespace VALNEVIK.Huxley.API.Services.PayrollAU.EventManagement { }
