@@ -4,7 +4,10 @@ using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.EntityServices;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -68,6 +71,42 @@ namespace Huxley.Services.Tests.Accounting
 
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(savedReversal.Id).Single();
             Assert.Equal(55m, journal.JournalLines.Where(l => l.AccountId == 11).Sum(l => l.IsCredit ? l.Amount.Value : -l.Amount.Value));
+        }
+
+        [Fact]
+        public void AddAllocationAmount_PaysTheInstalmentsInTurn_AndTheSaleClosesWhenPaidInFull()
+        {
+            var sale = NewSale("IV0006", 100m);
+            foreach (var (number, amount) in new[] { (1, 60m), (2, 50m) })
+            {
+                var schedule = Service.GetNewPaymentSchedule();
+                schedule.InstallmentNumber = number;
+                schedule.ReceivableAmount = amount;
+                schedule.DueDate = new DateTime(2026, 3 + number, 1);
+                sale.PaymentSchedules.Add(schedule);
+            }
+            var saved = Service.InsertItem(sale);
+            var day = new DateTime(2026, 3, 12);
+
+            Allocate(saved.Id, 70m);
+            var read = Service.GetItemById(saved.Id);
+            Assert.Equal(new[] { InvoicePaymentScheduleStatus.FullyPaid, InvoicePaymentScheduleStatus.PartialPaid },
+                read.PaymentSchedules.OrderBy(p => p.InstallmentNumber).Select(p => p.ScheduleStatus));
+            Assert.Contains(Service.GetSaleEvents(null, day, day, InvoiceStatus.Open), s => s.Id == saved.Id);
+
+            Allocate(saved.Id, 40m);
+            Assert.Contains(Service.GetSaleEvents(null, day, day, InvoiceStatus.Closed), s => s.Id == saved.Id);
+            Assert.DoesNotContain(Service.GetSaleEvents(null, day, day, InvoiceStatus.Open), s => s.Id == saved.Id);
+        }
+
+        private void Allocate(int saleId, decimal amount)
+        {
+            var service = (ISAPISaleEventService)Service;
+            using (var uow = ((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
+            {
+                service.AddAllocationAmount(uow, saleId, amount);
+                uow.SubmitChanges();
+            }
         }
 
         [Fact]
