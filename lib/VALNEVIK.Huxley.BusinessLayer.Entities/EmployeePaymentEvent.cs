@@ -65,10 +65,24 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? ActivitySlipTransactionId { get; set; }
 
+        /// <summary>The description a pay recorded by another payroll (NZ) carries.</summary>
+        public string Description { get; set; }
+
+        /// <summary>How a pay recorded by another payroll (NZ) was paid (a PaymentMethodEmployee value).</summary>
+        public int EmployeePaymentMethod { get; set; }
+
+        /// <summary>The bank account allocations under the name the NZ payroll uses.</summary>
+        [NotMapped]
+        public List<EmployeePaymentEventAllocation> EmployeePaymentEventAllocation => Allocations;
+
+        /// <summary>The event's journal transactions under the name the NZ payroll uses.</summary>
+        [NotMapped]
+        public List<JournalTransaction> JournalTransaction => JournalTransactions;
+
         [InverseProperty(nameof(EmployeePaymentEventLineBase.EmployeePaymentEvent))]
         public List<EmployeePaymentEventLineBase> EventLines { get; set; } = new List<EmployeePaymentEventLineBase>();
 
-        [ForeignKey(nameof(EmployeePaymentEventAllocation.EmployeePaymentEventID))]
+        [ForeignKey(nameof(Entities.EmployeePaymentEventAllocation.EmployeePaymentEventID))]
         public List<EmployeePaymentEventAllocation> Allocations { get; set; } = new List<EmployeePaymentEventAllocation>();
 
         [ForeignKey(nameof(PayRunTimeAllocationData.EmployeePaymentEventID))]

@@ -16,6 +16,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int AllocationKey { get; set; }
 
+        /// <summary>The key under the name the NZ payroll uses.</summary>
+        [NotMapped]
+        public int AllocationIndex
+        {
+            get { return AllocationKey; }
+            set { AllocationKey = value; }
+        }
+
         public decimal AllocationAmount { get; set; }
 
         public AllocationType AllocationType { get; set; }

@@ -94,6 +94,21 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         }
 
         /// <summary>
+        /// Adds lines to the transaction after it was built: to the working list and to the stored lines.
+        /// </summary>
+        public void AttachJournalLines(IEnumerable<JournalLine> lines)
+        {
+            foreach (var line in lines)
+            {
+                JournalLines.Add(line);
+                if (!JournalLine.Contains(line))
+                {
+                    JournalLine.Add(line);
+                }
+            }
+        }
+
+        /// <summary>
         /// An unsaved copy with copies of the lines (so that reversing the copy leaves the original alone).
         /// </summary>
         public override EntityBase Duplicate()

@@ -10,6 +10,8 @@ namespace VALNEVIK.Huxley.Services.API.Journal
     /// <summary>The journal inside the services: building, consolidating, posting, deleting and auditing transactions.</summary>
     public interface ISAPIJournalService : IIntJournalService
     {
+        IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IValidationResult> Validate(object entity);
+
         IJournalLine GetNewJournalLine(int accountId, decimal amount, decimal amountForeign, bool isCredit, int? jobId, string description, decimal? unitCount = null);
 
         IJournalLine GetNewNormalizedJournalLine(int accountId, decimal amount, decimal amountForeign, bool isCredit, int? jobId = null, string description = null, decimal? unitCount = null);

@@ -43,7 +43,7 @@ namespace VALNEVIK.Huxley.Services.PayrollNZ
                     },
                     AllocationIndex = allocation.AllocationIndex,
                     AllocationAmount = allocation.AllocationAmount,
-                    AllocationType = (int)allocation.AllocationType
+                    AllocationType = allocation.AllocationType
                 };
 
                 // Allocations are appended in input order; AllocationIndex is copied as given, not

@@ -29,7 +29,7 @@ namespace VALNEVIK.Huxley.Services.PayrollNZ
     /// <inheritdoc cref="INZEmployeePaymentEventService"/>
     [RegisterProfiledType(typeof(INZEmployeePaymentEventService), ProductCode.Bus, ComplianceRegion.Nz)]
     [EndpointContract(typeof(IIntNZEmployeePaymentEventService))]
-    public class NZEmployeePaymentEventService
+    public partial class NZEmployeePaymentEventService
         : BaseTransferEventManagementService<API_Entities.IEmployeePaymentEvent, ISAPIEmployeePaymentEvent>,
             ISAPINZEmployeePaymentEventService
     {
@@ -62,7 +62,7 @@ namespace VALNEVIK.Huxley.Services.PayrollNZ
                         Description = nzEmployeePaymentEvent.Description,
                         EmployeePaymentMethod = (int)nzEmployeePaymentEvent.EmployeePaymentMethod,
                         Memo = nzEmployeePaymentEvent.Memo,
-                        NumberOfPayPeriods = nzEmployeePaymentEvent.NumberOfPayPeriods,
+                        NumberOfPayPeriods = (int)nzEmployeePaymentEvent.NumberOfPayPeriods,
                         PayPeriodStart = nzEmployeePaymentEvent.PayPeriodStart,
                         PayPeriodEnd = nzEmployeePaymentEvent.PayPeriodEnd,
                     };
