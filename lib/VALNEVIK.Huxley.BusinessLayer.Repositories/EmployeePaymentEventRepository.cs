@@ -35,6 +35,21 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return item;
         }
 
+        /// <summary>
+        /// Numbers the lines in their order and saves the pay at once: what follows its insert (the pay event of a
+        /// reversal) names it by its id.
+        /// </summary>
+        public override void Insert(IUnitOfWork uow, ISAPIEmployeePaymentEvent item)
+        {
+            var pay = (EmployeePaymentEvent)item;
+            for (var i = 0; i < pay.EventLines.Count; i++)
+            {
+                pay.EventLines[i].LineNumber = i;
+            }
+            base.Insert(uow, item);
+            uow.SubmitChanges();
+        }
+
         public override IQueryable<ISAPIEmployeePaymentEvent> GetAllItemsE(IUnitOfWork uow)
         {
             return WithParts(uow);

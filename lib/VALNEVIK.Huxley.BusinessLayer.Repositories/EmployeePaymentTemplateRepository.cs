@@ -31,6 +31,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return WithParts(uow).FirstOrDefault(t => t.RecordID == id);
         }
 
+        /// <summary>Numbers the lines in their order.</summary>
+        public override void Insert(IUnitOfWork uow, ISAPIEmployeePaymentTemplate item)
+        {
+            var template = (EmployeePaymentTemplate)item;
+            for (var i = 0; i < template.TemplateLines.Count; i++)
+            {
+                template.TemplateLines[i].LineNumber = i;
+            }
+            base.Insert(uow, item);
+        }
+
         public override IQueryable<ISAPIEmployeePaymentTemplate> GetAllItemsE(IUnitOfWork uow)
         {
             return WithParts(uow);

@@ -55,7 +55,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             }
             else
             {
-                Update((IUnitOfWork)ds, item);
+                base.Update((IUnitOfWork)ds, item);
             }
         }
 

@@ -3,7 +3,10 @@ using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
 using Xunit;
@@ -85,6 +88,38 @@ namespace Huxley.Services.Tests.PayrollAU
             Assert.Equal(1000m, registers.Single(r => r.PayrollCategoryId == 501).Registers.ElementAt(0).Value.Value);
             Assert.Equal(2.92m, registers.Single(r => r.PayrollCategoryId == 505).Registers.ElementAt(0).Value.Value);
             Assert.Equal(505, details.EntitlementAccruals.Single(a => a.PayrollYear == 2027).EntitlementPayrollCategoryId);
+        }
+
+        [Fact]
+        public void ReversingAPay_PaysItBack_TakesItOffTheRegisters_AndRecordsTheReversalsPayEvent()
+        {
+            var sequences = Service<ISAPIIdentifierSequenceService>();
+            var sequence = sequences.GetNewIdentifierSequence();
+            sequence.SequenceType = IdentifierSequenceEventType.EmployeeReversal;
+            sequence.Prefix = "ER";
+            sequence.FormatSpecifier = "000";
+            sequence.MaxValue = 999;
+            sequences.InsertItem(sequence);
+            var employeeId = _file.NewEmployee("Haddad");
+            var saved = Pays.InsertItem(_file.NewPay(employeeId, 700m, 60m));
+
+            var reversal = Pays.GetReversal(Pays.GetItemById(saved.Id));
+            reversal.EventId = null;
+            reversal = Pays.InsertItem(reversal);
+
+            Assert.Equal("ER001", reversal.EventId);
+            Assert.Equal(saved.Id, reversal.ReversedEmployeePaymentEventId);
+            Assert.Equal(-640m, reversal.Amount.Value);
+            var journal = Service<IJournalService>().GetTransactionsByEvent(reversal.Id).Single();
+            Assert.Equal(640m, journal.JournalLines.Where(l => l.AccountId == BankAccount).Sum(l => l.IsCredit ? -l.Amount.Value : l.Amount.Value));
+            var details = Service<IEmployeePayrollDetailsService>().GetEmployeePayrollDetailsByEmployee(employeeId);
+            var registers = ((ISAPIEmployeePayrollCategoryRegistersService)Service<IEmployeePayrollCategoryRegistersService>())
+                .GetRegistersByEmployeePayrollDetailsAndYear(details.Id, 2027);
+            Assert.Equal(0m, registers.Single(r => r.PayrollCategoryId == 501).Registers.Sum(r => r.Value.Value));
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                Assert.Equal("Created", uow.GetTable<EmployeePayEvent>().Single(p => p.EmployeePaymentEventId == reversal.Id).EventType);
+            }
         }
     }
 }
