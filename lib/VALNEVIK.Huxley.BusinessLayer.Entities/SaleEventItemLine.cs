@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.API.Entities.Lines;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>An item line of a sale: a number of units of an item, sold from a location, at a unit price.</summary>
-    public class SaleEventItemLine : SaleEventFinancialLine, ISaleEventItemLine
+    public class SaleEventItemLine : SaleEventFinancialLine, ISaleEventItemLine, VALNEVIK.Huxley.BusinessLayer.API.IInventoryAmountEventLine, VALNEVIK.Huxley.BusinessLayer.API.IInventoryBasedEventLine
     {
         public int? ItemId { get; set; }
 
@@ -31,6 +31,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             get => UnitCount ?? 0m;
             set => UnitCount = value;
         }
+
+        decimal VALNEVIK.Huxley.BusinessLayer.API.IInventoryBasedEventLine.UnitCount => UnitCount ?? 0m;
+
+        decimal VALNEVIK.Huxley.BusinessLayer.API.IInventoryAmountEventLine.UnitCount => UnitCount ?? 0m;
+
+        /// <summary>The amount of the units sold with their tax.</summary>
+        [NotMapped]
+        public decimal TotalAmount => AmountValue + (TaxTransaction?.EffectiveTaxAmount.Value ?? 0m);
 
         IMutableAmount IItemLine.UnitAmount => new MutableAmount(() => UnitAmount, v => UnitAmount = v);
     }
