@@ -17,6 +17,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     {
         IPurchaseEventLine GetNewLine();
 
+        /// <summary>A new purchase with the template's supplier, settings and lines, not saved yet; it remembers its template.</summary>
+        IPurchaseEvent GetNewItem(ISAPIPurchaseEventTemplate template);
+
         IPurchaseEventItemLine GetNewItemLine();
 
         IPurchaseEventFreightLine GetNewFreightLine();

@@ -36,6 +36,23 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public IPurchaseEventLine GetNewLine() => new PurchaseEventLine();
 
+        public IPurchaseEvent GetNewItem(ISAPIPurchaseEventTemplate template)
+        {
+            var source = (PurchaseEventTemplate)template;
+            var purchase = new PurchaseEvent { SourceTemplateId = source.Id };
+            EntityCopy.Properties(source, purchase);
+            purchase.Properties[EventPropertyKeys.IsTaxInclusiveOnScreen] = new PropertyObject(source.TaxInclusiveAmounts);
+            foreach (var templateLine in source.Lines.Cast<PurchaseEventLineTemplateBase>())
+            {
+                var line = EntityCopy.Line<PurchaseEventLineBase>(templateLine, "Template", "");
+                if (line != null)
+                {
+                    purchase.Lines.Add(line);
+                }
+            }
+            return purchase;
+        }
+
         public IPurchaseEventItemLine GetNewItemLine() => new PurchaseEventItemLine();
 
         public IPurchaseEventFreightLine GetNewFreightLine() => new PurchaseEventFreightLine();

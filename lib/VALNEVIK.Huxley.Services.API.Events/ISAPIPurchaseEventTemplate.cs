@@ -8,5 +8,10 @@ namespace VALNEVIK.Huxley.Services.API.Events
     /// </summary>
     public interface ISAPIPurchaseEventTemplate : IPurchaseEventTemplate, ICloneable<ISAPIPurchaseEventTemplate>
     {
+        int? CardId { get; set; }
+
+        int? CategoryId { get; set; }
+
+        int? ShippingMethodId { get; set; }
     }
 }
