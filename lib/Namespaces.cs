@@ -599,3 +599,7 @@ namespace VALNEVIK.Huxley.Services.DataAccess.Entities { }
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation.SaleEvent.TimeBilling { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.EntityStates { }
 namespace VALNEVIK.Huxley.API.Outbound { }
+namespace VALNEVIK.Huxley.Services.EntityServices.EntityValidation { }
+namespace VALNEVIK.Huxley.API.Enums.Entities { }
+namespace VALNEVIK.Huxley.Utilities.Constants { }
+namespace VALNEVIK.Huxley.Core.Validation.Rules { }

@@ -13,6 +13,11 @@ namespace VALNEVIK.Huxley.ValidationFramework
         private static readonly Dictionary<string, RuleParameter[]> Parameters = new Dictionary<string, RuleParameter[]>
         {
             { "ICard.CardImage_ImageMaxLength", new[] { new RuleParameter("MaxLength", "200000") } },
+            { "IContactLog.ElapseTime_ElapseTimeMaxValue", new[] { new RuleParameter("MaxValue", "6000") } },
+            { "ICard.Addresses_AddressesMaxCount", new[] { new RuleParameter("MaxCount", "5") } },
+            { "ICard.Tags_TagsMaxCount", new[] { new RuleParameter("MaxCount", "10") } },
+            { "ICard.CustomListValues_CustomListValuesMax", new[] { new RuleParameter("MaxCount", "3") } },
+            { "ICard.CustomFieldValues_CustomFieldValuesMax", new[] { new RuleParameter("MaxCount", "3") } },
             { "IItem.ItemImage_ImageMaxLength", new[] { new RuleParameter("MaxLength", "200000") } },
         };
 

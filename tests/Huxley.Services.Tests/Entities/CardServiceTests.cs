@@ -1,6 +1,8 @@
 using System.Linq;
+using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.Entities
@@ -38,6 +40,17 @@ namespace Huxley.Services.Tests.Entities
             Assert.Contains(Service.GetAllCustomers(), c => c.Id == saved.Id);
             Assert.Equal(saved.Id, Service.GetCardIdByIdentifier("cus001"));
             Assert.Equal("Harbour Cafe", Service.GetCardFullName(read));
+        }
+
+        [Fact]
+        public void CompanyCard_WithoutACompanyName_IsRefused()
+        {
+            var supplier = Service.GetNewSupplier();
+            supplier.Identifier = "SUP-NONAME";
+
+            var error = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(supplier));
+            Assert.Contains(error.Results, r => r.Code == ValidationCodes.IsRequired);
+            Assert.Null(Service.GetCardIdByIdentifier("SUP-NONAME"));
         }
     }
 }
