@@ -114,7 +114,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities.Event { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.GeneralLedger { }
 namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs { }
 namespace VALNEVIK.Huxley.BusinessLayer.EntityServices { }
-namespace VALNEVIK.Huxley.BusinessLayer.Extensions { }
 namespace VALNEVIK.Huxley.BusinessLayer.InventoryServices { }
 namespace VALNEVIK.Huxley.BusinessLayer.ItemSummary { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries { }
@@ -584,6 +583,22 @@ namespace VALNEVIK.Huxley.Utilities.ExceptionTypes { }
 namespace VALNEVIK.Huxley.Utilities.Memento { }
 namespace VALNEVIK.Huxley.Utilities.Validation { }
 namespace VALNEVIK.Huxley.API.Services.Reporting { }
+namespace VALNEVIK.Huxley.API.HuxleyFramework { }
+namespace VALNEVIK.Huxley.API.Services.Synchronising.Subscription { }
+namespace VALNEVIK.Huxley.API.UserContextInformation { }
+namespace VALNEVIK.Huxley.BusinessLayer.Framework.Extensions { }
+namespace VALNEVIK.Huxley.BusinessLayer.ServiceServices.Synchronising { }
+namespace VALNEVIK.Huxley.BusinessLayer.ServiceServices.Synchronising.API.Subscription { }
+namespace VALNEVIK.Huxley.Data.API { }
+namespace VALNEVIK.Huxley.DataAccessLayer.DataMapping { }
+namespace VALNEVIK.Huxley.Services.API.Synchronising.API.Subscription { }
+namespace VALNEVIK.Huxley.ValidationFramework.Framework { }
+namespace VALNEVIK.Huxley.API.Services.SupplyChain { }
+namespace VALNEVIK.Huxley.Services.API.SupplyChain { }
+namespace VALNEVIK.Huxley.Data.Repositories { }
+namespace VALNEVIK.Huxley.Data.Repositories.Util { }
+namespace VALNEVIK.Huxley.Services.Constants { }
+namespace VALNEVIK.Huxley.API.Journal { }
 namespace Huxley.Services.API.Core { }
 namespace VALNEVIK.Huxley.API.Repository { }
 namespace VALNEVIK.Huxley.API.Services.Tax { }
@@ -603,3 +618,5 @@ namespace VALNEVIK.Huxley.Services.EntityServices.EntityValidation { }
 namespace VALNEVIK.Huxley.API.Enums.Entities { }
 namespace VALNEVIK.Huxley.Utilities.Constants { }
 namespace VALNEVIK.Huxley.Core.Validation.Rules { }
+namespace VALNEVIK.Huxley.Businesslayer.Services.PayrollAU.Builders { }
+namespace VALNEVIK.Huxley.API.Services.PayrollAU.EventManagement { }
