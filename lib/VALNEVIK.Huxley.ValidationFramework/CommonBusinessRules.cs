@@ -14,7 +14,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
     /// </summary>
     public static class CommonBusinessRules
     {
-        private static readonly Regex Number = new Regex(@"-?\d[\d,]*(\.\d+)?", RegexOptions.Compiled);
+        // A number in a message stands alone: the digits of a name (Name2, Phone01) are no bound.
+        private static readonly Regex Number = new Regex(@"(?<![\w.])-?\d[\d,]*(\.\d+)?", RegexOptions.Compiled);
         private static readonly string[] Words = { "zero", "one", "two", "three", "four", "five", "six", "seven", "eight", "nine", "ten" };
 
         public static bool StringRequired(object target, BusinessRuleArgs e)
