@@ -618,5 +618,7 @@ namespace VALNEVIK.Huxley.Services.EntityServices.EntityValidation { }
 namespace VALNEVIK.Huxley.API.Enums.Entities { }
 namespace VALNEVIK.Huxley.Utilities.Constants { }
 namespace VALNEVIK.Huxley.Core.Validation.Rules { }
+namespace VALNEVIK.Huxley.ValidationFramework.CommonRules { }
+namespace VALNEVIK.Huxley.Core.General { }
 namespace VALNEVIK.Huxley.Businesslayer.Services.PayrollAU.Builders { }
 namespace VALNEVIK.Huxley.API.Services.PayrollAU.EventManagement { }
