@@ -7,6 +7,7 @@ using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
 using Xunit;
 
@@ -107,6 +108,60 @@ namespace Huxley.Services.Tests.Accounting
                 service.AddAllocationAmount(uow, saleId, amount);
                 uow.SubmitChanges();
             }
+        }
+
+        [Fact]
+        public void InsertItem_OfAnItemLine_TakesTheUnitsFromStockAtTheirCost()
+        {
+            var itemId = NewStockedItem("SI-1", 10, 2.00m);
+            var sale = Service.GetNewItem();
+            sale.EventId = "IV0007";
+            sale.DateOccurred = new DateTime(2026, 3, 12);
+            sale.AccountId = 11;
+            var line = Service.GetNewItemLine();
+            line.ItemId = itemId;
+            line.LocationId = 0;
+            line.UnitCount = 4;
+            line.UnitAmount.Value = 5.00m;
+            line.AccountId = 12;
+            line.Amount.Value = 20.00m;
+            sale.Lines.Add(line);
+
+            var saved = Service.InsertItem(sale);
+
+            Assert.Equal(6, _file.Application.CreateService<IInventoryPoolService>(_file.CompanyFile).GetQuantityOnHandByItem(itemId));
+            var moved = _file.Application.CreateService<IInventoryTransactionService>(_file.CompanyFile).GetTransactionsByEventId(saved.Id);
+            Assert.Equal(-4, moved.Sum(t => t.Quantity));
+            Assert.Equal(-8.00m, moved.Sum(t => t.TotalAmount));
+        }
+
+        private int DetailAccount(AccountType type)
+        {
+            return _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems().First(a => a.AccountType == type && !a.IsHeader).Id;
+        }
+
+        /// <summary>An item that is stocked and sold, with units adjusted into stock (location 0) at a unit cost.</summary>
+        private int NewStockedItem(string number, double quantity, decimal unitCost)
+        {
+            var items = _file.Application.CreateService<IItemService>(_file.CompanyFile);
+            var item = items.GetNewItem();
+            item.ItemNumber = number;
+            item.ItemName = "Stocked " + number;
+            item = items.MakeInventoried(item, true);
+            item = items.MakeSold(item, true);
+            item.AssetAccountId = DetailAccount(AccountType.Asset);
+            item.CostOfSalesAccountId = DetailAccount(AccountType.Expense);
+            item.IncomeAccountId = DetailAccount(AccountType.Income);
+            item.SoldItem.SellTaxCodeId = _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile).GetTaxCodeByCode("N-T").Id;
+            var itemId = items.InsertItem(item).Id;
+            var transactions = (ISAPIInventoryTransactionService)_file.Application.CreateService<IInventoryTransactionService>(_file.CompanyFile);
+            using (var uow = ((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
+            {
+                transactions.CreateAdjustItemTransaction(uow, new global::System.Collections.Generic.List<ISAPIInventoryTransaction>(), new DateTime(2026, 3, 1), null,
+                    quantity, unitCost, (decimal)quantity * unitCost, DetailAccount(AccountType.Asset), DetailAccount(AccountType.CostOfSales), itemId, 0).ToList();
+                uow.SubmitChanges();
+            }
+            return itemId;
         }
 
         [Fact]
