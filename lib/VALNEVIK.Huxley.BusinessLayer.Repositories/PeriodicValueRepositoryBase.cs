@@ -69,8 +69,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             }
             else
             {
+                // A register attached unchanged (the service attaches a copy it changed before) is saved whole.
                 var context = (HuxleyDataContext)ds;
-                if (context.Entry(entity).State == Microsoft.EntityFrameworkCore.EntityState.Detached)
+                var state = context.Entry(entity).State;
+                if (state == Microsoft.EntityFrameworkCore.EntityState.Detached || state == Microsoft.EntityFrameworkCore.EntityState.Unchanged)
                 {
                     context.Update(entity);
                 }

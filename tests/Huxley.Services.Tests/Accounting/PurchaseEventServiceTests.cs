@@ -4,7 +4,10 @@ using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.EntityServices;
 using Xunit;
 
@@ -105,6 +108,34 @@ namespace Huxley.Services.Tests.Accounting
         public void GetNewDiscount_RefusesADiscountOfNothing()
         {
             Assert.Throws<ArgumentException>(() => Service.GetNewDiscount(NewBill("PB0006", 10m), 0m));
+        }
+
+        [Fact]
+        public void InsertItem_OfASuppliersBill_AddsItsTotalToTheSuppliersBalance()
+        {
+            var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
+            var supplier = cards.GetNewSupplier();
+            supplier.CompanyName = "Paper Mill";
+            supplier.Identifier = "SUP001";
+            var cardId = cards.InsertItem(supplier).Id;
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                // The supplier's register of the bill's month, as the card's registers of the year are kept.
+                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = cardId, Year = 2026, Month = MonthsOfYear.March });
+                uow.SubmitChanges();
+            }
+            var bill = NewBill("PB0008", 40m);
+            bill.CardId = cardId;
+
+            Service.InsertItem(bill);
+
+            var balance = _file.Application.CreateService<ICardBalanceAndHistoryService>(_file.CompanyFile).GetItemByCardId(cardId);
+            Assert.Equal(44m, balance.CurrentBalance);
+            Assert.Equal(new DateTime(2026, 3, 10), balance.HistoryLastTransaction);
+            using (var read = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                Assert.Equal(40m, read.GetTable<CardRegister>().Single(r => r.CardId == cardId).Activity);
+            }
         }
     }
 }
