@@ -46,7 +46,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public ISAPIReceivePaymentEvent GetDuplicateItem(IReceivePaymentEvent item)
         {
-            return GetDuplicateItem((ISAPIReceivePaymentEvent)item);
+            return base.GetDuplicateItem((ISAPIReceivePaymentEvent)item);
         }
 
         public IReceivePaymentToSaleEventLine GetNewSaleEventLine()
