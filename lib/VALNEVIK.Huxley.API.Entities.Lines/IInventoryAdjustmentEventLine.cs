@@ -6,7 +6,7 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// A line of an inventory adjustment: units of an item at a location in (positive) or out (negative), at a unit
     /// cost, the amount posted against the line's account (and the item's asset account).
     /// </summary>
-    public interface IInventoryAdjustmentEventLine : IFinanceLine, IInventoryAmountEventLine
+    public interface IInventoryAdjustmentEventLine : IFinanceLine, IInventoryAmountEventLine, IInventoryBasedEventLine
     {
         new int? ItemId { get; set; }
 

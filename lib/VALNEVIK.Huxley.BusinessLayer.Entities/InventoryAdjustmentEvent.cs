@@ -10,7 +10,7 @@ using VALNEVIK.Huxley.Services.API.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>An inventory adjustment: units of items in or out of stock at a cost, posted against the lines' accounts.</summary>
-    public class InventoryAdjustmentEvent : BusinessEvent, ISAPIInventoryAdjustmentEvent, IBaseInventoryBasedEvent
+    public class InventoryAdjustmentEvent : BusinessEvent, ISAPIInventoryAdjustmentEvent, IInventoryBasedEvent
     {
         private LineList _lines;
 
@@ -35,6 +35,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         [NotMapped]
         public DateTime InventoryDateOccurred => DateOccurred;
+
+        [NotMapped]
+        public IEnumerable<IInventoryBasedEventLine> InventoryEventLines => InventoryAdjustmentEventLines;
 
         /// <summary>The reversal takes the units and their amounts back.</summary>
         public override void Reverse()

@@ -1,7 +1,7 @@
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 
-namespace VALNEVIK.Huxley.Services.API.Entities
+namespace VALNEVIK.Huxley.API.Entities
 {
     public interface ISAPIInventoryMoveEvent : IInventoryMoveEvent, VALNEVIK.Huxley.Services.API.Events.ISAPIBusinessEvent, ICloneable<ISAPIInventoryMoveEvent>
     {

@@ -1,0 +1,11 @@
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.Services.API.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
+{
+    public interface IInventoryMoveEventRepository : IRepository<ISAPIInventoryMoveEvent>
+    {
+        IInventoryMoveEventLine GetNewLine();
+    }
+}
