@@ -1,4 +1,8 @@
 // Namespaces that only a using line names, and that hold no type the code uses.
+namespace VALNEVIK.Huxley.Services.EntityServices.EntityValidation { }
+namespace VALNEVIK.Huxley.API.Enums.Entities { }
+namespace VALNEVIK.Huxley.Utilities.Constants { }
+namespace VALNEVIK.Huxley.Core.Validation.Rules { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Data { }
 namespace VALNEVIK.Huxley.ProductManagement.Tp.Access { }
 namespace VALNEVIK.Huxley.ServiceModel.Core { }
