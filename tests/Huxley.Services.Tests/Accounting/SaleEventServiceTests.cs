@@ -61,6 +61,23 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         [Fact]
+        public void InsertItem_ForACustomer_AddsTheTotalWithTaxToTheCustomersBalance()
+        {
+            var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
+            var customer = cards.GetNewCustomer();
+            customer.CompanyName = "Corner Bakery";
+            customer.Identifier = "CUS-SALE";
+            var cardId = cards.InsertItem(customer).Id;
+            var sale = NewSale("IV0008", 40m);
+            sale.CardId = cardId;
+
+            Service.InsertItem(sale);
+
+            var balances = (ISAPICardBalanceAndHistoryService)_file.Application.CreateService<ICardBalanceAndHistoryService>(_file.CompanyFile);
+            Assert.Equal(44m, balances.GetCardBalanceByCardId(cardId).CurrentBalance);
+        }
+
+        [Fact]
         public void GetReversal_TakesTheAmountsAndTaxBack_AndItsJournalCreditsReceivables()
         {
             var saved = Service.InsertItem(NewSale("IV0002", 50m));
