@@ -3,7 +3,7 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// <summary>
     /// A line of a customer payment: the amount applied to one sale or sale order, on the receivables account.
     /// </summary>
-    public interface IReceivePaymentEventLineBase : IBusinessEventLine, IAmountsLine
+    public interface IReceivePaymentEventLineBase : IBusinessEventLine, IAmountsLine, VALNEVIK.Huxley.API.Core.IBusinessObject
     {
         int? AccountId { get; set; }
 

@@ -16,6 +16,9 @@ namespace VALNEVIK.Huxley.API.Entities
         /// <summary>The account the event posts its total to (the bank or the receivable/payable account).</summary>
         int? AccountId { get; set; }
 
+        /// <summary>The customer or supplier of the event (none for events without one).</summary>
+        int? CardId { get; set; }
+
         decimal? AmountForeign { get; set; }
 
         int? ForeignCurrencyId { get; set; }

@@ -10,6 +10,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         int? CardId { get; set; }
 
+        VALNEVIK.Huxley.API.ValueObjects.IPaymentDetails PaymentBankingDetails { get; set; }
+
         new int? ForeignCurrencyId { get; set; }
 
         new decimal? CurrencyExchangeRate { get; set; }

@@ -88,5 +88,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         bool IsSalesExistsByCustomer(IUnitOfWork uow, int cardId);
 
         IEnumerable<ISAPISaleLineProjection> GetSaleEventLines(IUnitOfWork uow, int saleEventId);
+
+        /// <summary>The number of the customer's sales.</summary>
+        int GetSalesByCustomerCount(VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile companyFile, int cardId);
+
+        /// <summary>The number of the given sales that are the customer's.</summary>
+        int GetSalesByCustomer(VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile companyFile, int cardId, int[] saleEventIds);
     }
 }

@@ -60,6 +60,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         /// <summary>Whether any of the orders has been made into a sale (the order names the sale made from it).</summary>
         bool IsConvertedToInvoice(VALNEVIK.Huxley.API.Core.IDataSession ds, IEnumerable<int> saleOrderIds);
 
+        /// <summary>The number of the customer's open sale orders (not yet made into a sale).</summary>
+        int GetNumberOfOpenSaleOrders(VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile companyFile, int cardId);
+
+        /// <summary>The number of the given sale orders that are the customer's open orders.</summary>
+        int GetNumberOfOpenSaleOrders(VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile companyFile, int cardId, int[] saleOrderIds);
+
         bool HasOrdersWithPayments(IUnitOfWork uow, VALNEVIK.Huxley.API.Core.SaleOrderStatus status);
     }
 }

@@ -98,6 +98,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public IMutableAmount EffectiveTaxAmount => new MutableAmount(() => EffectiveTaxAmountValue, v => EffectiveTaxAmountValue = v);
 
+        public bool IsPropertyDirty(string propertyName)
+        {
+            return LoadedValues.IsDirty(this, propertyName);
+        }
+
+        /// <summary>Remembers the values read from the file.</summary>
+        public void RememberLoadedValues()
+        {
+            MarkLoaded();
+            LoadedValues.Remember(this);
+        }
+
         /// <summary>The reversal takes the money back out: the event's and every line's amounts change sign.</summary>
         public override void Reverse()
         {

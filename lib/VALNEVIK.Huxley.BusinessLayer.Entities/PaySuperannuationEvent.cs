@@ -31,6 +31,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? ReversedPaySuperannuationEventId { get; set; }
 
+        /// <summary>The card the payment is made to (a superannuation fund's supplier card), when it has one.</summary>
+        public int? CardId { get; set; }
+
         [InverseProperty(nameof(PaySuperannuationEventLine.PaySuperannuationEvent))]
         public List<PaySuperannuationEventLine> EventLines { get; set; } = new List<PaySuperannuationEventLine>();
 

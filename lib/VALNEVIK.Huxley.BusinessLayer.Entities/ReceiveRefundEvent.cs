@@ -42,6 +42,19 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? PaymentMethodId { get; set; }
 
+        public string PaymentNotes { get; set; }
+
+        [NotMapped]
+        public VALNEVIK.Huxley.API.ValueObjects.IPaymentDetails PaymentBankingDetails
+        {
+            get { return PaymentMethodId.HasValue ? new VALNEVIK.Huxley.BusinessLayer.ValueObjects.PaymentDetailsVO { PaymentMethodId = PaymentMethodId.Value, PaymentNotes = PaymentNotes } : null; }
+            set
+            {
+                PaymentMethodId = value?.PaymentMethodId;
+                PaymentNotes = (value as VALNEVIK.Huxley.BusinessLayer.ValueObjects.PaymentDetailsVO)?.PaymentNotes;
+            }
+        }
+
         [InverseProperty(nameof(ReceiveRefundForPurchaseEventLine.ReceiveRefundEvent))]
         public List<ReceiveRefundForPurchaseEventLine> ReceiveRefundEventLines { get; set; } = new List<ReceiveRefundForPurchaseEventLine>();
 

@@ -23,7 +23,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public override ISAPICashReceiptEvent GetItemById(IUnitOfWork uow, int id)
         {
             var item = WithLines(uow).FirstOrDefault(e => e.RecordID == id);
-            item?.MarkLoaded();
+            item?.RememberLoadedValues();
             return item;
         }
 

@@ -205,6 +205,23 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return sale == null ? Enumerable.Empty<ISAPISaleLineProjection>() : sale.Lines.Cast<ISAPISaleLineProjection>().ToList();
         }
 
+        public int GetSalesByCustomerCount(VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile companyFile, int cardId)
+        {
+            using (var uow = companyFile.GetNewUnitOfWork(true))
+            {
+                return Table(uow).Count(e => e.CardId == cardId);
+            }
+        }
+
+        public int GetSalesByCustomer(VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile companyFile, int cardId, int[] saleEventIds)
+        {
+            var ids = saleEventIds.ToList();
+            using (var uow = companyFile.GetNewUnitOfWork(true))
+            {
+                return Table(uow).Count(e => e.CardId == cardId && ids.Contains(e.RecordID));
+            }
+        }
+
         private static void AddLine(SaleEvent sale, EntityBase sourceLine, string sourceKind)
         {
             var line = EntityCopy.Line<SaleEventLineBase>(sourceLine, sourceKind, "SaleEvent");

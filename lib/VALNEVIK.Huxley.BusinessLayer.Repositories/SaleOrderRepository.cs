@@ -167,6 +167,23 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(ds).Any(o => ids.Contains(o.RecordID) && o.BackOrderedEventId != null);
         }
 
+        public int GetNumberOfOpenSaleOrders(VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile companyFile, int cardId)
+        {
+            using (var uow = companyFile.GetNewUnitOfWork(true))
+            {
+                return Table(uow).Count(o => o.CardId == cardId && o.BackOrderedEventId == null);
+            }
+        }
+
+        public int GetNumberOfOpenSaleOrders(VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile companyFile, int cardId, int[] saleOrderIds)
+        {
+            var ids = saleOrderIds.ToList();
+            using (var uow = companyFile.GetNewUnitOfWork(true))
+            {
+                return Table(uow).Count(o => o.CardId == cardId && o.BackOrderedEventId == null && ids.Contains(o.RecordID));
+            }
+        }
+
         public bool HasOrdersWithPayments(IUnitOfWork uow, SaleOrderStatus status)
         {
             var value = (int)status;

@@ -22,6 +22,8 @@ namespace VALNEVIK.Huxley.Services.API.Events
         /// <summary>The amount of the receipt that later events have allocated.</summary>
         IMutableAmount PaidToDate { get; }
 
+        bool IsPropertyDirty(string propertyName);
+
         /// <summary>The screen settings kept with the receipt while it is worked on (not stored).</summary>
         IDictionary<string, PropertyObject> Properties { get; }
     }

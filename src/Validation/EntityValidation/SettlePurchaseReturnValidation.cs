@@ -48,7 +48,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         /// <summary>
         /// A new service is created for each line.
         /// </summary>
-        private static bool ValidateLineCurrencyId(int? eventCurrencyId, int purchaseEventId, VALNEVIK.Huxley.API.Core.ISAPICompanyFile companyFile, BusinessRuleArgs args)
+        private static bool ValidateLineCurrencyId(int? eventCurrencyId, int purchaseEventId, VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile companyFile, BusinessRuleArgs args)
         {
             var purchaseService = companyFile.Application.CreateService<IPurchaseEventService>(companyFile);
             var purchase = purchaseService.GetItemById(purchaseEventId);

@@ -17,7 +17,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         /// </summary>
         public static bool ValidationAmountCantBeGreaterThanSaleAmount(object businessObject, BusinessRuleArgs args)
         {
-            var companyFile = (VALNEVIK.Huxley.API.Core.ISAPICompanyFile)args.CompanyFile;
+            var companyFile = (VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile)args.CompanyFile;
             var salesReturnSettleToSalesEvent = (ISettleSaleReturnToSaleEventLine)businessObject;
 
             var saleEvent =
@@ -41,7 +41,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         public static bool ValidateSaleEventIdExists(object businessObject, BusinessRuleArgs args)
         {
             var settleSaleReturnEvent = (ISettleSaleReturnEvent)businessObject;
-            var companyFile = args.CompanyFile as VALNEVIK.Huxley.API.Core.ISAPICompanyFile;
+            var companyFile = args.CompanyFile as VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile;
             
             if (!settleSaleReturnEvent.SaleEventId.HasValue)
             {
