@@ -7,5 +7,7 @@ namespace VALNEVIK.Huxley.API.Entities
         int Id { get; }
 
         string Description { get; set; }
+
+        PaymentType Type { get; set; }
     }
 }

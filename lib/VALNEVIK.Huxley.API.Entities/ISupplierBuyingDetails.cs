@@ -9,9 +9,9 @@ namespace VALNEVIK.Huxley.API.Entities
     /// </summary>
     public interface ISupplierBuyingDetails : IDomainObject
     {
-        int? TaxCodeId { get; set; }
+        int TaxCodeId { get; set; }
 
-        int? FreightTaxCodeId { get; set; }
+        int FreightTaxCodeId { get; set; }
 
         ITerm CreditTerms { get; }
 

@@ -8,9 +8,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     [Owned]
     public class SupplierBuyingDetails : ISupplierBuyingDetails
     {
-        public int? TaxCodeId { get; set; }
+        public int TaxCodeId { get; set; }
 
-        public int? FreightTaxCodeId { get; set; }
+        public int FreightTaxCodeId { get; set; }
 
         public Term CreditTerms { get; set; } = new Term();
 

@@ -5,5 +5,9 @@ namespace VALNEVIK.Huxley.Services.API.Entities
 {
     public interface ISAPIPaymentMethod : IPaymentMethod, ICloneable<ISAPIPaymentMethod>
     {
+        /// <summary>The description as it was read from the company file.</summary>
+        TrackingReference<string> TrackedDescription { get; }
+
+        TrackingReference<VALNEVIK.Huxley.API.Entities.PaymentType> TrackedType { get; }
     }
 }

@@ -1228,6 +1228,10 @@ namespace VALNEVIK.Huxley.ValidationFramework
         /// <summary>A purchase line's tax code is of the luxury car tax type.</summary>
         PurchaseTaxCodeTypeIsLCT,
         /// <summary>The freight line's account is not the linked freight account.</summary>
-        FreightAccountWasNotTheExpectedLinkAccount
+        FreightAccountWasNotTheExpectedLinkAccount,
+        /// <summary>A number is below the least value the rule allows.</summary>
+        NumberLessThanMinValue,
+        /// <summary>A number is above the greatest value the rule allows.</summary>
+        NumberGreaterThanMaxValue
     }
 }

@@ -31,8 +31,8 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
             this.Add(new BusinessRule(new BusinessRuleHandler(SupplierBuyingDetailsValidation.PurchaseCommentIdIsValid), Severity.Error, PROPERTY_PURCHASE_COMMENT_ID, "SupplierBuyingDetails must have a valid PurchaseCommentId.", RuleType.Validation));
             // Min and max are separate rules on the same property, so an out-of-range value
             // reports only the bound it crosses.
-            this.Add(new BusinessRule(new BusinessRuleHandler(CommonBusinessRules.DecimalMinValue), Severity.Error, PROPERTY_COST_PER_HOUR, "CostPerHour should not be less than 0.", RuleType.Validation, CoreValidationCodes.NumberLessThanMinValue, false));
-            this.Add(new BusinessRule(new BusinessRuleHandler(CommonBusinessRules.DecimalMaxValue), Severity.Error, PROPERTY_COST_PER_HOUR, "CostPerHour should not be more than 99,999,999.99.", RuleType.Validation, CoreValidationCodes.NumberGreaterThanMaxValue, false));
+            this.Add(new BusinessRule(new BusinessRuleHandler(CommonBusinessRules.DecimalMinValue), Severity.Error, PROPERTY_COST_PER_HOUR, "CostPerHour should not be less than 0.", RuleType.Validation, ValidationCodes.NumberLessThanMinValue, false));
+            this.Add(new BusinessRule(new BusinessRuleHandler(CommonBusinessRules.DecimalMaxValue), Severity.Error, PROPERTY_COST_PER_HOUR, "CostPerHour should not be more than 99,999,999.99.", RuleType.Validation, ValidationCodes.NumberGreaterThanMaxValue, false));
             // The LCT tax code type is refused both here and for freight, so both tax code fields
             // are checked independently.
             this.Add(new BusinessRule(new BusinessRuleHandler(SupplierBuyingDetailsValidation.TaxCodeIdNoLCT), Severity.Error, PROPERTY_TAX_CODE_ID, "SupplierBuyingDetails should not have LCT tax code type.", RuleType.Validation));

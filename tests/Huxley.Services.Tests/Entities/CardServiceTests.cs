@@ -52,5 +52,19 @@ namespace Huxley.Services.Tests.Entities
             Assert.Contains(error.Results, r => r.Code == ValidationCodes.IsRequired);
             Assert.Null(Service.GetCardIdByIdentifier("SUP-NONAME"));
         }
+
+        [Fact]
+        public void Customer_WhoseSalespersonIsNoEmployee_IsRefused()
+        {
+            var other = Service.GetNewCustomer();
+            other.CompanyName = "Not Staff Pty Ltd";
+            var otherId = Service.InsertItem(other).Id;
+            var customer = Service.GetNewCustomer();
+            customer.CompanyName = "Bayside Bakery";
+            customer.SellingDetails.SalesPersonId = otherId;
+
+            var error = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(customer));
+            Assert.Contains(error.Results, r => r.Code == ValidationCodes.InvalidCardType);
+        }
     }
 }
