@@ -66,5 +66,20 @@ namespace Huxley.Services.Tests.Entities
             var error = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(customer));
             Assert.Contains(error.Results, r => r.Code == ValidationCodes.InvalidCardType);
         }
+
+        [Fact]
+        public void PersonalCard_IsDeleted_WithItsBalanceAndHistory()
+        {
+            var personal = Service.GetNewPersonal();
+            personal.IsIndividual = true;
+            personal.Name = "Nguyen";
+            var id = Service.InsertItem(personal).Id;
+            var history = _file.Application.CreateService<ICardBalanceAndHistoryService>(_file.CompanyFile);
+            Assert.NotNull(history.GetItemByCardId(id));
+
+            Service.DeleteItem(id);
+            Assert.Null(Service.GetItemById(id));
+            Assert.Null(history.GetItemByCardId(id));
+        }
     }
 }

@@ -1,0 +1,64 @@
+using System.Linq;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.Services.Entities;
+using Xunit;
+
+namespace Huxley.Services.Tests.Entities
+{
+    public class CardRegisterAndBalanceServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public CardRegisterAndBalanceServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        private int NewSupplierId()
+        {
+            var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
+            var supplier = cards.GetNewSupplier();
+            supplier.CompanyName = "Hillside Timber";
+            return cards.InsertItem(supplier).Id;
+        }
+
+        [Fact]
+        public void CardRegisters_AreSaved_ReadInBulkByKey_AndTotalledOverAPeriod()
+        {
+            var cardId = NewSupplierId();
+            var service = (CardRegisterService)_file.Application.CreateService<ICardRegisterService>(_file.CompanyFile);
+            var march = service.GetNewItem(new CardRegisterKey(cardId, 2026, MonthsOfYear.March));
+            march.Register.Activity.Value = 120m;
+            var june = service.GetNewItem(new CardRegisterKey(cardId, 2026, MonthsOfYear.June));
+            june.Register.Activity.Value = 30m;
+            june.Register.Adjustment.Value = 5m;
+            service.Update(new[] { march, june });
+
+            var read = service.GetItems(new[] { new CardRegisterKey(cardId, 2026, MonthsOfYear.June), new CardRegisterKey(cardId, 2026, MonthsOfYear.July) }).ToList();
+            Assert.Single(read);
+            Assert.Equal(35m, read[0].Register.Value.Value);
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                Assert.Equal(120m, service.GetTotalByDateRange(ds, cardId, 2026, MonthsOfYear.January, 2026, MonthsOfYear.April));
+                Assert.Equal(155m, service.GetTotal(ds, cardId));
+            }
+        }
+
+        [Fact]
+        public void CardBalance_ChangesByTheSignedAmounts()
+        {
+            var cardId = NewSupplierId();
+            var service = (ISAPICardBalanceAndHistoryService)_file.Application.CreateService<ICardBalanceAndHistoryService>(_file.CompanyFile);
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(false))
+            {
+                service.UpdateCardBalance(ds, cardId, 250m);
+                service.UpdateCardBalance(ds, cardId, -100m);
+                ((VALNEVIK.Huxley.DataAccessLayer.Data.ISubmittableContext)ds).SubmitChanges();
+            }
+
+            Assert.Equal(150m, service.GetCardBalanceByCardId(cardId).CurrentBalance);
+        }
+    }
+}
