@@ -3,7 +3,7 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     /// <summary>
     /// A field of the payment summary that an electronic reporting template reports.
     /// </summary>
-    public interface IReportablePaymentSummaryField
+    public interface IReportablePaymentSummaryField : VALNEVIK.Huxley.API.Core.IDomainObject
     {
         int Id { get; }
 

@@ -13,5 +13,11 @@ namespace VALNEVIK.Huxley.API.Enums
         ExpRepI,
         SupRemRepI,
         WHTExpI,
+        /// <summary>A wages category (the employee's wages of type B, as the field settings name it).</summary>
+        WagesEmpExpTypeB0 = WagesEmpExpTypeB,
+        /// <summary>A wages category added to the field as a second kind of the employee's wages.</summary>
+        WagesEmpExpTypeB1 = 8,
+        /// <summary>An hourly group category.</summary>
+        WagesEmpExpTypeB2 = 9,
     }
 }

@@ -3,7 +3,7 @@ namespace VALNEVIK.Huxley.API.ValueObjects
     /// <summary>
     /// The payer's contact person and numbers on the payment summaries.
     /// </summary>
-    public interface IPaymentSummaryCompanyContactDetails
+    public interface IPaymentSummaryCompanyContactDetails : VALNEVIK.Huxley.API.Core.IDomainObject
     {
         string Name { get; set; }
 

@@ -3,7 +3,7 @@ namespace VALNEVIK.Huxley.API.ValueObjects
     /// <summary>
     /// The payer's name and address on the payment summaries.
     /// </summary>
-    public interface IPaymentSummaryCompanyDetails
+    public interface IPaymentSummaryCompanyDetails : VALNEVIK.Huxley.API.Core.IDomainObject
     {
         string CompanyName { get; set; }
 

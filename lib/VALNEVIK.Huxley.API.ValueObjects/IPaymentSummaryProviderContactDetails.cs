@@ -3,7 +3,7 @@ namespace VALNEVIK.Huxley.API.ValueObjects
     /// <summary>
     /// The contact of the one who sends the annual report for the payer (a provider), with its postal address.
     /// </summary>
-    public interface IPaymentSummaryProviderContactDetails
+    public interface IPaymentSummaryProviderContactDetails : VALNEVIK.Huxley.API.Core.IDomainObject
     {
         string Name { get; set; }
 

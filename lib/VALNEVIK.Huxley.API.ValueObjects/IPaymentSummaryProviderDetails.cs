@@ -3,7 +3,7 @@ namespace VALNEVIK.Huxley.API.ValueObjects
     /// <summary>
     /// The name and street address of the one who sends the annual report for the payer (a provider).
     /// </summary>
-    public interface IPaymentSummaryProviderDetails
+    public interface IPaymentSummaryProviderDetails : VALNEVIK.Huxley.API.Core.IDomainObject
     {
         string CompanyName { get; set; }
 

@@ -14,6 +14,12 @@ namespace VALNEVIK.Huxley.ValidationFramework
         {
             { "ICard.CardImage_ImageMaxLength", new[] { new RuleParameter("MaxLength", "200000") } },
             { "IItem.ItemImage_ImageMaxLength", new[] { new RuleParameter("MaxLength", "200000") } },
+            // The address lines of the payment summary details are 38 characters, as the annual report holds them
+            // (their messages name the line's number, not its length).
+            { "IPaymentSummaryCompanyDetails.StreetAddress1_StringMaxLength", new[] { new RuleParameter("MaxLength", "38") } },
+            { "IPaymentSummaryCompanyDetails.StreetAddress2_StringMaxLength", new[] { new RuleParameter("MaxLength", "38") } },
+            { "IPaymentSummaryProviderContactDetails.Address1_StringMaxLength", new[] { new RuleParameter("MaxLength", "38") } },
+            { "IPaymentSummaryProviderContactDetails.Address2_StringMaxLength", new[] { new RuleParameter("MaxLength", "38") } },
         };
 
         public static IEnumerable<RuleParameter> For(Type type, string ruleName)

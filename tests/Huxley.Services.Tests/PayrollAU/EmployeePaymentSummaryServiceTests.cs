@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
 using VALNEVIK.Huxley.Services.API.ValueObjects;
 using Xunit;
@@ -15,6 +16,7 @@ namespace Huxley.Services.Tests.PayrollAU
         public EmployeePaymentSummaryServiceTests(TestCompanyFile file)
         {
             _file = file;
+            _file.PreparePayroll();
         }
 
         private T Service<T>()
@@ -22,16 +24,32 @@ namespace Huxley.Services.Tests.PayrollAU
             return _file.Application.CreateService<T>(_file.CompanyFile);
         }
 
-        /// <summary>A session whose template reports gross payments (wage category 601) and tax withheld (tax category 602).</summary>
+        private int _wagesId;
+        private int _taxId;
+
+        /// <summary>A session whose template reports gross payments (a wages category) and tax withheld (a tax category).</summary>
         private IPaymentSummarySession NewSession()
         {
+            var wages = Service<IWagesPayrollCategoryService>().GetNewHourlyWagesItem();
+            wages.Description = "Base Hourly " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            _wagesId = Service<IWagesPayrollCategoryService>().InsertItem(wages).Id;
+            var tax = Service<ITaxPayrollCategoryService>().GetNewItem();
+            tax.Description = "PAYG " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            tax.StpCategory = STPCategory.IncomeTax;
+            _taxId = Service<ITaxPayrollCategoryService>().InsertItem(tax).Id;
+
             var templates = Service<IElectronicReportingSpecificationDataTemplateService>();
             var template = templates.GetNewItem();
-            foreach (var (name, categoryId) in new[] { ("Gross Payments", 601), ("Total Tax Withheld", 602) })
+            foreach (var (name, categoryId, kind) in new[]
+                     {
+                         ("Gross Payments", _wagesId, StandardPaymentSummaryFieldPayrollCategoryType.WagesEmpExpTypeB0),
+                         ("Total Tax Withheld", _taxId, StandardPaymentSummaryFieldPayrollCategoryType.WHTExpI)
+                     })
             {
                 var field = templates.GetNewStandardPaymentSummaryField(name, name);
                 var related = templates.GetNewStandardPaymentSummaryFieldPayrollCategoryRef();
                 related.PayrollCategoryId = categoryId;
+                related.PayrollCategoryTypeEnum = kind;
                 field.RelatedPayrollCategories.Add(related);
                 template.Lines.Add(field);
             }
@@ -67,8 +85,8 @@ namespace Huxley.Services.Tests.PayrollAU
         public void GeneratedAmounts_AreTheWholeDollarsOfThePayHistory_AndKeepTheOverride()
         {
             var session = NewSession();
-            AddRegister(7001, 601, PayrollCategoryType.Wage, 51234.56m);
-            AddRegister(7001, 602, PayrollCategoryType.Tax, 12000.40m);
+            AddRegister(7001, _wagesId, PayrollCategoryType.Wage, 51234.56m);
+            AddRegister(7001, _taxId, PayrollCategoryType.Tax, 12000.40m);
 
             var service = Service<IEmployeePaymentSummaryService>();
             var summary = service.GetNewItem();
@@ -85,7 +103,7 @@ namespace Huxley.Services.Tests.PayrollAU
             var read = service.GetItemById(summary.Id);
             read.Lines.OrderBy(l => l.ReportablePaymentSummaryFieldId).First().Amount += 100m;
             service.UpdateItem(read);
-            AddRegister(7001, 601, PayrollCategoryType.Wage, 1000m);
+            AddRegister(7001, _wagesId, PayrollCategoryType.Wage, 1000m);
             Assert.Equal(52334m, service.CalculateGeneratedAmounts(session.Id, summary.Id).Lines.First().Amount);
         }
 
@@ -93,8 +111,8 @@ namespace Huxley.Services.Tests.PayrollAU
         public void TheSessionsSummaries_IncludeEmployeesPaidInTheYearWithoutOne()
         {
             var session = NewSession();
-            AddRegister(7101, 601, PayrollCategoryType.Wage, 800m);
-            AddRegister(7102, 601, PayrollCategoryType.Wage, 900m);
+            AddRegister(7101, _wagesId, PayrollCategoryType.Wage, 800m);
+            AddRegister(7102, _wagesId, PayrollCategoryType.Wage, 900m);
             var service = Service<IEmployeePaymentSummaryService>();
             var summary = service.GetNewItem();
             summary.EmployeePayrollDetailsId = 7101;

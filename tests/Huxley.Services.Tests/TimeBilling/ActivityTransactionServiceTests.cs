@@ -18,10 +18,14 @@ namespace Huxley.Services.Tests.TimeBilling
         [Fact]
         public void ATransactionsHistory_AddsItsLinesToTheActivityOfItsMonth()
         {
+            var activities = _file.Application.CreateService<IActivityService>(_file.CompanyFile);
+            var activity = activities.GetNewItem();
+            activity.Identifier = "HIST01";
+            var activityId = activities.InsertItem(activity).Id;
             var service = _file.Application.CreateService<IActivityTransactionService>(_file.CompanyFile);
             var transaction = service.GetNewItem();
             transaction.ActivityTransactionDate = new DateTime(2026, 9, 15);
-            transaction.Lines.Add(((ISAPIActivityTransactionService)service).GetNewLine(5, 3m, 450m, 120m));
+            transaction.Lines.Add(((ISAPIActivityTransactionService)service).GetNewLine(activityId, 3m, 450m, 120m));
             transaction = service.InsertItem(transaction);
             using (var uow = _file.CompanyFile.GetNewUnitOfWork())
             {
@@ -29,8 +33,8 @@ namespace Huxley.Services.Tests.TimeBilling
                 uow.SubmitChanges();
             }
 
-            Assert.True(service.IsActivityReferenced(5));
-            var history = _file.Application.CreateService<ITimeBillingTaskRegistersService>(_file.CompanyFile).GetRegistersByTimeBillingTask(5).Single();
+            Assert.True(service.IsActivityReferenced(activityId));
+            var history = _file.Application.CreateService<ITimeBillingTaskRegistersService>(_file.CompanyFile).GetRegistersByTimeBillingTask(activityId).Single();
             Assert.Equal(450m, history.Registers.Sum(r => r.Sales));
             Assert.Equal(3m, history.Registers.Single(r => r.Units != 0).Units);
         }

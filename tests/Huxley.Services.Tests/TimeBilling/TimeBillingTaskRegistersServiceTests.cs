@@ -18,10 +18,14 @@ namespace Huxley.Services.Tests.TimeBilling
         [Fact]
         public void AnActivityHistory_KeepsTwelveMonths_AndGoesWithTheActivity()
         {
+            var activities = _file.Application.CreateService<IActivityService>(_file.CompanyFile);
+            var activity = activities.GetNewItem();
+            activity.Identifier = "REGS01";
+            var activityId = activities.InsertItem(activity).Id;
             var service = (ISAPITimeBillingTaskRegistersService)_file.Application.CreateService<ITimeBillingTaskRegistersService>(_file.CompanyFile);
             using (var uow = _file.CompanyFile.GetNewUnitOfWork())
             {
-                var history = service.GetItemByKey(uow, new TimeBillingTaskRegistersKey(2027, 14));
+                var history = service.GetItemByKey(uow, new TimeBillingTaskRegistersKey(2027, activityId));
                 Assert.True(history.IsNew);
                 Assert.Equal(12, history.Registers.Count());
                 history.Registers.ElementAt(2).Units += 7.5m;
@@ -30,13 +34,13 @@ namespace Huxley.Services.Tests.TimeBilling
                 uow.SubmitChanges();
             }
 
-            var saved = service.GetRegistersByTimeBillingTask(14).Single();
+            var saved = service.GetRegistersByTimeBillingTask(activityId).Single();
             Assert.Equal(7.5m, saved.Registers.ElementAt(2).Units);
             Assert.Equal(900m, saved.Registers.Sum(r => r.Sales));
-            Assert.Empty(service.GetRegistersByTimeBillingTaskandYear(14, 2025, 2026));
+            Assert.Empty(service.GetRegistersByTimeBillingTaskandYear(activityId, 2025, 2026));
 
-            service.DeleteRegistersByTimeBillingTask(14);
-            Assert.Empty(service.GetRegistersByTimeBillingTask(14));
+            service.DeleteRegistersByTimeBillingTask(activityId);
+            Assert.Empty(service.GetRegistersByTimeBillingTask(activityId));
         }
     }
 }
