@@ -6,6 +6,8 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>The company file's preferences.</summary>
     public interface ICompanyPreferences : VALNEVIK.Huxley.API.Core.IDomainObject
     {
+        bool UseHybridLayout { get; set; }
+
         /// <summary>Whether stock may go below zero.</summary>
         bool AllowNegativeInventory { get; }
 

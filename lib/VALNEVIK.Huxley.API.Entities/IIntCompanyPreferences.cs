@@ -8,8 +8,6 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool AutoAllocateBankFeedInvoiceBill { get; set; }
 
-        bool UseHybridLayout { get; set; }
-
         bool? TaxablePaymentsReporting { get; set; }
 
 

@@ -16,5 +16,11 @@ namespace VALNEVIK.Huxley.API.Entities
         int? JobId { get; set; }
 
         IMutableAmount Amount { get; }
+
+        decimal UnitCount { get; set; }
+
+        decimal PercentDiscount { get; set; }
+
+        IMutableAmount UnitAmount { get; }
     }
 }

@@ -20,5 +20,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public decimal? UnitAmountInclusive { get; set; }
 
         public decimal PercentDiscount { get; set; }
+
+        [NotMapped]
+        public IMutableAmount UnitAmount => new MutableAmount(() => UnitPrice, v => UnitPrice = v);
     }
 }

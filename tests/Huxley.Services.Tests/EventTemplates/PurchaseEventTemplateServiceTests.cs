@@ -10,6 +10,8 @@ using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.API.Services.EventTemplates;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.DataAccessLayer;
 using Xunit;
 
 namespace Huxley.Services.Tests.EventTemplates
@@ -29,10 +31,22 @@ namespace Huxley.Services.Tests.EventTemplates
         public void BillFromTemplate_OnTheDefaultPayablesAccount_WithTheLinesTax_AndTheActionRecordsIt()
         {
             ((ISAPIDefaultAccountSettingsService)Service<IDefaultAccountSettingsService>()).UpdateOrInsertDefaultAccount(DefaultAccountSettingType.PurchaseEventAccount, 11);
+            int supplierId;
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var supplier = new Card { Type = CardType.Supplier, Name = "Spotless Cleaning" };
+                uow.GetTable<Card>().InsertOnSubmit(supplier);
+                uow.SubmitChanges();
+                supplierId = supplier.Id;
+                uow.GetTable<CardBalanceAndHistory>().InsertOnSubmit(new CardBalanceAndHistory { CardId = supplierId });
+                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = supplierId, Year = 2026, Month = MonthsOfYear.September });
+                uow.SubmitChanges();
+            }
             var bills = Service<IPurchaseEventService>();
             var bill = bills.GetNewItem();
             bill.AccountId = 11;
             bill.Memo = "Cleaning";
+            bill.CardId = supplierId;
             var line = (PurchaseEventLine)bills.GetNewLine();
             line.AccountId = 12;
             line.Amount.Value = 100m;

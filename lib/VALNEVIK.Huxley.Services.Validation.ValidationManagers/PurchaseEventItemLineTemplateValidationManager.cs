@@ -1,0 +1,25 @@
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.Services.Validation.Core;
+using VALNEVIK.Huxley.Services.Validation.EntityValidation;
+using VALNEVIK.Huxley.Services.Validation.RuleCollections;
+using VALNEVIK.Huxley.Utilities.Reflection;
+using VALNEVIK.Huxley.ValidationFramework;
+
+namespace VALNEVIK.Huxley.Services.Validation.ValidationManagers
+{
+    /// <summary>
+    /// Runs the rules of PurchaseEventItemLineTemplateRuleCollection on IPurchaseEventItemLineTemplate.
+    /// </summary>
+    [RegisterHuxleyValidationManager(typeof(IPurchaseEventItemLineTemplate))]
+    public class PurchaseEventItemLineTemplateValidationManager : ValidationManager<IPurchaseEventItemLineTemplate>
+    {
+        public PurchaseEventItemLineTemplateValidationManager(ICompanyFile companyFile)
+            : base(companyFile)
+        {
+            AddBusinessRules(new PurchaseEventItemLineTemplateRuleCollection().Rules);
+        }
+    }
+}
