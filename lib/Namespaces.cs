@@ -626,3 +626,5 @@ namespace VALNEVIK.Huxley.ValidationFramework.CommonRules { }
 namespace VALNEVIK.Huxley.Core.General { }
 namespace VALNEVIK.Huxley.Businesslayer.Services.PayrollAU.Builders { }
 namespace VALNEVIK.Huxley.API.Services.PayrollAU.EventManagement { }
+namespace VALNEVIK.Huxley.DataAccessLayer.Repositories { }
+namespace VALNEVIK.Huxley.VersionIndependent.CoreBusiness { }

@@ -6,5 +6,8 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IBusinessDocument : IBusinessObject
     {
         DateTime DateOccurred { get; }
+
+        /// <summary>The document's number.</summary>
+        string EventId { get; set; }
     }
 }

@@ -8,7 +8,7 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         int Id { get; }
 
-        string EventId { get; set; }
+        new string EventId { get; set; }
 
         new DateTime DateOccurred { get; set; }
 

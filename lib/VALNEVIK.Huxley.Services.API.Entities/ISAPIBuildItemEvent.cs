@@ -7,5 +7,8 @@ namespace VALNEVIK.Huxley.Services.API.Entities
         /// <summary>Whether the event's money has gone into a bank deposit.</summary>
         bool IsDeposited { get; set; }
 
+        /// <summary>The build this one reverses.</summary>
+        int? ReversedBuildItemEventId { get; set; }
+
     }
 }
