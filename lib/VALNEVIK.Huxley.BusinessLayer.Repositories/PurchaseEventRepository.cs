@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.EntityFrameworkCore;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
@@ -32,6 +33,61 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             var item = (PurchaseEvent)base.GetItemById(uow, attachToContext, id);
             item?.MarkPurchaseLoaded();
             return item;
+        }
+
+        /// <summary>
+        /// Saves the bill with its lines as they are now: the lines it still has (changed or new), the ones it no
+        /// longer has deleted, and the tax transactions the lines no longer hold deleted.
+        /// </summary>
+        public override void Update(IUnitOfWork uow, ISAPIPurchaseEvent item)
+        {
+            var context = (HuxleyDataContext)uow;
+            var purchase = (PurchaseEvent)item;
+            var stored = context.Set<PurchaseEventLineBase>().AsNoTracking().Where(l => l.PurchaseEventId == purchase.RecordID).ToList();
+            var kept = new HashSet<int>(purchase.PurchaseEventLines.Where(l => !l.IsNew).Select(l => l.RecordID));
+            var heldTaxTransactions = new HashSet<int>(purchase.PurchaseEventLines.Select(TaxTransactionIdOf).Where(id => id.HasValue).Select(id => id.Value));
+
+            base.Update(uow, item);
+            foreach (var line in purchase.PurchaseEventLines)
+            {
+                line.PurchaseEventId = purchase.RecordID;
+                var entry = context.Entry(line);
+                entry.State = line.IsNew ? EntityState.Added : EntityState.Modified;
+                var storedLine = stored.FirstOrDefault(l => l.RecordID == line.RecordID);
+                if (storedLine != null && TaxTransactionIdOf(storedLine).HasValue)
+                {
+                    // The tax transaction the stored line holds, so that the line lets go of it before it is deleted.
+                    entry.Property("TaxTransactionId").OriginalValue = TaxTransactionIdOf(storedLine);
+                }
+            }
+
+            foreach (var line in stored.Where(l => !kept.Contains(l.RecordID)))
+            {
+                context.Remove(context.Set<PurchaseEventLineBase>().Local.FirstOrDefault(l => l.RecordID == line.RecordID) ?? line);
+            }
+
+            foreach (var taxTransactionId in stored.Select(TaxTransactionIdOf).Where(id => id.HasValue && !heldTaxTransactions.Contains(id.Value)).Select(id => id.Value).Distinct())
+            {
+                var taxTransaction = context.Set<TaxTransaction>().Local.FirstOrDefault(t => t.RecordID == taxTransactionId)
+                    ?? context.Set<TaxTransaction>().FirstOrDefault(t => t.RecordID == taxTransactionId);
+                if (taxTransaction != null)
+                {
+                    context.Remove(taxTransaction);
+                }
+            }
+        }
+
+        private static int? TaxTransactionIdOf(PurchaseEventLineBase line)
+        {
+            switch (line)
+            {
+                case PurchaseEventFinancialLine financialLine:
+                    return financialLine.StoredTaxTransaction?.RecordID > 0 ? financialLine.StoredTaxTransaction.RecordID : financialLine.TaxTransactionId;
+                case PurchaseEventHistoricalLine historicalLine:
+                    return historicalLine.StoredTaxTransaction?.RecordID > 0 ? historicalLine.StoredTaxTransaction.RecordID : historicalLine.TaxTransactionId;
+                default:
+                    return null;
+            }
         }
 
         public IPurchaseEventLine GetNewLine() => new PurchaseEventLine();

@@ -26,16 +26,23 @@ namespace Huxley.Services.Tests.Accounting
 
         private ITaxCode Gst => _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile).GetTaxCodeByCode("GST");
 
-        /// <summary>A bill on the payables account (11) with one service line on account 12, taxed with GST.</summary>
+        private int Payables => DetailAccount(AccountType.Liability);
+
+        private int Expense => DetailAccount(AccountType.Expense);
+
+        private int DetailAccount(AccountType type) =>
+            _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == type).Id;
+
+        /// <summary>A bill on the payables account with one service line on the default expense account, taxed with GST.</summary>
         private IPurchaseEvent NewBill(string eventId, decimal amount)
         {
             var bill = Service.GetNewItem();
             bill.EventId = eventId;
-            bill.DateOccurred = new DateTime(2026, 3, 10);
-            bill.AccountId = 11;
+            bill.DateOccurred = new DateTime(2026, 9, 10);
+            bill.AccountId = Payables;
             bill.Memo = "office supplies";
             var line = Service.GetNewLine();
-            line.AccountId = 12;
+            line.AccountId = Expense;
             line.Amount.Value = amount;
             line.Description = "paper";
             bill.Lines.Add(line);
@@ -52,9 +59,9 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(10m, read.EffectiveTaxAmount.Value);
             Assert.Equal(Gst.Id, read.Lines.OfType<IPurchaseEventLine>().Single().TaxTransaction.TaxCodeId);
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
-            Assert.Equal(110m, journal.JournalLines.Single(l => l.AccountId == 11 && l.IsCredit).Amount.Value);
-            Assert.Equal(100m, journal.JournalLines.Single(l => l.AccountId == 12 && !l.IsCredit).Amount.Value);
-            Assert.Equal(10m, journal.JournalLines.Single(l => !l.IsCredit && l.AccountId != 12).Amount.Value);
+            Assert.Equal(110m, journal.JournalLines.Single(l => l.AccountId == Payables && l.IsCredit).Amount.Value);
+            Assert.Equal(100m, journal.JournalLines.Single(l => l.AccountId == Expense && !l.IsCredit).Amount.Value);
+            Assert.Equal(10m, journal.JournalLines.Single(l => !l.IsCredit && l.AccountId != Expense).Amount.Value);
         }
 
         [Fact]
@@ -70,19 +77,19 @@ namespace Huxley.Services.Tests.Accounting
             var savedReversal = Service.InsertItem(reversal);
 
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(savedReversal.Id).Single();
-            Assert.Equal(55m, journal.JournalLines.Single(l => l.AccountId == 11 && !l.IsCredit).Amount.Value);
-            Assert.Equal(50m, journal.JournalLines.Single(l => l.AccountId == 12 && l.IsCredit).Amount.Value);
+            Assert.Equal(55m, journal.JournalLines.Single(l => l.AccountId == Payables && !l.IsCredit).Amount.Value);
+            Assert.Equal(50m, journal.JournalLines.Single(l => l.AccountId == Expense && l.IsCredit).Amount.Value);
         }
 
         [Fact]
         public void GetPurchaseEvents_FindsTheOpenBillsOfThePeriod_AndAPaymentAllocatedStaysOnTheBill()
         {
             var bill = NewBill("PB0003", 200m);
-            bill.DateOccurred = new DateTime(2026, 4, 2);
+            bill.DateOccurred = new DateTime(2026, 10, 2);
             var saved = Service.InsertItem(bill);
 
-            Assert.Contains(Service.GetPurchaseEvents(null, new DateTime(2026, 4, 1), new DateTime(2026, 4, 30), InvoiceStatus.OpenOnly), p => p.Id == saved.Id);
-            Assert.DoesNotContain(Service.GetPurchaseEvents(null, new DateTime(2026, 4, 1), new DateTime(2026, 4, 30), InvoiceStatus.ClosedOnly), p => p.Id == saved.Id);
+            Assert.Contains(Service.GetPurchaseEvents(null, new DateTime(2026, 10, 1), new DateTime(2026, 10, 31), InvoiceStatus.OpenOnly), p => p.Id == saved.Id);
+            Assert.DoesNotContain(Service.GetPurchaseEvents(null, new DateTime(2026, 10, 1), new DateTime(2026, 10, 31), InvoiceStatus.ClosedOnly), p => p.Id == saved.Id);
 
             using (var uow = _file.CompanyFile.GetNewUnitOfWork())
             {
@@ -121,7 +128,7 @@ namespace Huxley.Services.Tests.Accounting
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
                 // The supplier's register of the bill's month, as the card's registers of the year are kept.
-                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = cardId, Year = 2026, Month = MonthsOfYear.March });
+                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = cardId, Year = 2026, Month = MonthsOfYear.September });
                 uow.SubmitChanges();
             }
             var bill = NewBill("PB0008", 40m);
@@ -131,11 +138,25 @@ namespace Huxley.Services.Tests.Accounting
 
             var balance = _file.Application.CreateService<ICardBalanceAndHistoryService>(_file.CompanyFile).GetItemByCardId(cardId);
             Assert.Equal(44m, balance.CurrentBalance);
-            Assert.Equal(new DateTime(2026, 3, 10), balance.HistoryLastTransaction);
+            Assert.Equal(new DateTime(2026, 9, 10), balance.HistoryLastTransaction);
             using (var read = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork(true))
             {
                 Assert.Equal(40m, read.GetTable<CardRegister>().Single(r => r.CardId == cardId).Activity);
             }
+        }
+
+        [Fact]
+        public void UpdateItem_ReplacesTheJournalWithOneOfTheNewAmount()
+        {
+            var saved = Service.InsertItem(NewBill("PB0009", 60m));
+
+            var bill = Service.GetItemById(saved.Id);
+            bill.Lines.OfType<IPurchaseEventLine>().Single().Amount.Value = 80m;
+            Service.UpdateItem(Service.SetTax(bill, 0, Gst));
+
+            Assert.Equal(80m, Service.GetItemById(saved.Id).Amount.Value);
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
+            Assert.Equal(88m, journal.JournalLines.Single(l => l.AccountId == Payables && l.IsCredit).Amount.Value);
         }
     }
 }
