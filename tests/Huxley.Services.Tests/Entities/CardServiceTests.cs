@@ -52,5 +52,34 @@ namespace Huxley.Services.Tests.Entities
             Assert.Contains(error.Results, r => r.Code == ValidationCodes.IsRequired);
             Assert.Null(Service.GetCardIdByIdentifier("SUP-NONAME"));
         }
+
+        [Fact]
+        public void Customer_WhoseSalespersonIsNoEmployee_IsRefused()
+        {
+            var other = Service.GetNewCustomer();
+            other.CompanyName = "Not Staff Pty Ltd";
+            var otherId = Service.InsertItem(other).Id;
+            var customer = Service.GetNewCustomer();
+            customer.CompanyName = "Bayside Bakery";
+            customer.SellingDetails.SalesPersonId = otherId;
+
+            var error = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(customer));
+            Assert.Contains(error.Results, r => r.Code == ValidationCodes.InvalidCardType);
+        }
+
+        [Fact]
+        public void PersonalCard_IsDeleted_WithItsBalanceAndHistory()
+        {
+            var personal = Service.GetNewPersonal();
+            personal.IsIndividual = true;
+            personal.Name = "Nguyen";
+            var id = Service.InsertItem(personal).Id;
+            var history = _file.Application.CreateService<ICardBalanceAndHistoryService>(_file.CompanyFile);
+            Assert.NotNull(history.GetItemByCardId(id));
+
+            Service.DeleteItem(id);
+            Assert.Null(Service.GetItemById(id));
+            Assert.Null(history.GetItemByCardId(id));
+        }
     }
 }
