@@ -80,5 +80,33 @@ namespace Huxley.Services.Tests.TimeBilling
             var refused = Assert.Throws<HuxleyValidationException>(() => slips.DeleteItems(new[] { slip.Id }));
             Assert.Contains(refused.ValidationResults, r => r.Code == ValidationCodes.ActivitySlipUsedInPayrollCannotDelete);
         }
+    
+        [Fact]
+        public void BillingASlip_AddsToWhatIsBilled_AndHoldsTheSlipUntilTheBillGoes()
+        {
+            var activity = NewActivity(_file.Application.CreateService<IActivityService>(_file.CompanyFile), "BILLACT", null);
+            var slips = _file.Application.CreateService<IActivitySlipService>(_file.CompanyFile);
+            var slip = slips.GetNewItem();
+            slip.Date = new DateTime(2026, 10, 7);
+            slip.ProviderCardId = 9003;
+            slip.ActivityId = activity.Id;
+            slip.UnitCount = 4m;
+            slip = slips.InsertItem(slip);
+
+            var billing = _file.Application.CreateService<IActivitySlipTransactionService>(_file.CompanyFile);
+            var transaction = billing.GetNewItem();
+            transaction.ActivitySlipTransactionDate = new DateTime(2026, 10, 31);
+            transaction.Lines.Add(billing.GetNewLine(slip.Id, 360m, 3m));
+            transaction = billing.InsertItem(transaction);
+
+            var billed = slips.GetItemById(slip.Id);
+            Assert.Equal(360m, billed.AlreadyBilledAmount);
+            Assert.Equal(3m, billed.AlreadyBilledCount);
+            var refused = Assert.Throws<HuxleyValidationException>(() => slips.DeleteItems(new[] { slip.Id }));
+            Assert.Contains(refused.ValidationResults, r => r.Code == ValidationCodes.ActivitySlipReferencedByItemCannotDelete);
+
+            billing.DeleteItem(transaction.Id);
+            Assert.Equal(0m, slips.GetItemById(slip.Id).AlreadyBilledAmount);
+        }
     }
 }
