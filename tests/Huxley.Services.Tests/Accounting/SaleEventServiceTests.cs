@@ -6,6 +6,8 @@ using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
@@ -89,6 +91,22 @@ namespace Huxley.Services.Tests.Accounting
 
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(savedReversal.Id).Single();
             Assert.Equal(55m, journal.JournalLines.Where(l => l.AccountId == 11).Sum(l => l.IsCredit ? l.Amount.Value : -l.Amount.Value));
+        }
+
+        [Fact]
+        public void DeleteItem_RemovesASaleWithNothingPaidOnIt_WithItsJournal()
+        {
+            var saved = Service.InsertItem(NewSale("IV0005", 30m));
+            using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
+            {
+                uow.GetTable<CompanyPreferences>().First().ChangeableTransactions = true;
+                uow.SubmitChanges();
+            }
+
+            Service.DeleteItem(saved.Id);
+
+            Assert.Null(Service.GetItemById(saved.Id));
+            Assert.Empty(_file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id));
         }
 
         [Fact]
@@ -179,6 +197,18 @@ namespace Huxley.Services.Tests.Accounting
                 uow.SubmitChanges();
             }
             return itemId;
+        }
+
+        [Fact]
+        public void InsertItem_WithoutANumber_TakesTheNumberShownAsNext_AndMovesItOn()
+        {
+            var next = Service.GetNextEventId();
+            var sale = NewSale(null, 15m);
+
+            var saved = Service.InsertItem(sale);
+
+            Assert.Equal(next, saved.EventId);
+            Assert.Equal(int.Parse(next) + 1, int.Parse(Service.GetNextEventId()));
         }
 
         [Fact]
