@@ -9,6 +9,7 @@ using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -157,6 +158,31 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(80m, Service.GetItemById(saved.Id).Amount.Value);
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
             Assert.Equal(88m, journal.JournalLines.Single(l => l.AccountId == Payables && l.IsCredit).Amount.Value);
+        }
+
+        [Fact]
+        public void DeleteItem_IsRefusedForABillWithAPaymentApplied()
+        {
+            AllowChangeableTransactions();
+            var paid = Service.InsertItem(NewBill("PB0010", 30m));
+            using (var uow = _file.CompanyFile.GetNewUnitOfWork())
+            {
+                ((ISAPIPurchaseEventService)Service).AddAllocationAmount(uow, paid.Id, 10m);
+                uow.SubmitChanges();
+            }
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => Service.DeleteItem(paid.Id));
+            Assert.Contains(refused.Results, r => r.Code == ValidationCodes.DeleteLinkedVoucher);
+            Assert.NotNull(Service.GetItemById(paid.Id));
+        }
+
+        private void AllowChangeableTransactions()
+        {
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<CompanyPreferences>().First().ChangeableTransactions = true;
+                uow.SubmitChanges();
+            }
         }
     }
 }
