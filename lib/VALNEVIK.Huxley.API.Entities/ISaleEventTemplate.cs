@@ -13,5 +13,7 @@ namespace VALNEVIK.Huxley.API.Entities
         IMutableAmount Amount { get; }
 
         IList<ISaleEventLineTemplate> Lines { get; }
+
+        bool TaxInclusiveAmounts { get; set; }
     }
 }

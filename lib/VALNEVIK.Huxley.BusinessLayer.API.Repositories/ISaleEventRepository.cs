@@ -19,6 +19,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         ISaleEventLine GetNewLine();
 
+        /// <summary>A new sale with the template's customer, settings and lines, not saved yet; it remembers its template.</summary>
+        ISaleEvent GetNewItem(ISAPISaleEventTemplate template);
+
         ISaleEventItemLine GetNewItemLine();
 
         ISaleEventFreightLine GetNewFreightLine();

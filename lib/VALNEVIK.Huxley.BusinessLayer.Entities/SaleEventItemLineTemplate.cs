@@ -1,10 +1,27 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// An item line (SaleEventItemLineTemplate); declared here as far as the item model names it (the item it is of).
+    /// An item line of a sale template: the item, its location, count, unit price and discount.
     /// </summary>
-    public class SaleEventItemLineTemplate : EntityBase
+    public class SaleEventItemLineTemplate : SaleEventFinancialLineTemplate, ISaleEventItemLineTemplate
     {
         public int? ItemId { get; set; }
+
+        public int? LocationId { get; set; }
+
+        public decimal? UnitCount { get; set; }
+
+        public decimal UnitAmount { get; set; }
+
+        public decimal? UnitAmountInclusive { get; set; }
+
+        public decimal PercentDiscount { get; set; }
+
+        public string UnitOfMeasure { get; set; }
     }
 }

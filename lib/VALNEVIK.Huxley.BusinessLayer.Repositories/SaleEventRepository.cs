@@ -30,6 +30,23 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public ISaleEventLine GetNewLine() => new SaleEventLine();
 
+        public ISaleEvent GetNewItem(ISAPISaleEventTemplate template)
+        {
+            var source = (SaleEventTemplate)template;
+            var sale = new SaleEvent { SourceTemplateId = source.Id };
+            EntityCopy.Properties(source, sale);
+            sale.Properties[EventPropertyKeys.IsTaxInclusiveOnScreen] = new PropertyObject(source.TaxInclusiveAmounts);
+            foreach (var templateLine in source.Lines.Cast<SaleEventLineTemplateBase>())
+            {
+                var line = EntityCopy.Line<SaleEventLineBase>(templateLine, "Template", "");
+                if (line != null)
+                {
+                    sale.Lines.Add(line);
+                }
+            }
+            return sale;
+        }
+
         public ISaleEventItemLine GetNewItemLine() => new SaleEventItemLine();
 
         public ISaleEventFreightLine GetNewFreightLine() => new SaleEventFreightLine();

@@ -8,6 +8,10 @@ namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
     public interface ISAPISaleEventService : IIntSaleEventService, ISAPIEventManagementService<ISaleEvent>
     {
+        ISaleEvent SetTaxLocally(ISaleEvent saleEvent, int lineIndex, ITaxCode taxCode, IDictionary<int, ITaxCode> taxCodeMetaData);
+
+        ISaleEvent SetTaxLocally(ISaleEvent saleEvent, int lineIndex, ITaxCode taxCode, decimal taxInclusiveAmount, IDictionary<int, ITaxCode> taxCodeMetaData);
+
         bool HasEventsReferenceShippingMethodId(IDataSession ds, int shippingMethodId);
 
         /// <summary>Adds a payment's (or allocation's) amount to what has been paid on the sale.</summary>

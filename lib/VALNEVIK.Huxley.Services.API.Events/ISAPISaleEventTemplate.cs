@@ -8,5 +8,14 @@ namespace VALNEVIK.Huxley.Services.API.Events
     /// </summary>
     public interface ISAPISaleEventTemplate : ISaleEventTemplate, ICloneable<ISAPISaleEventTemplate>
     {
+        int? CardId { get; set; }
+
+        int? CategoryId { get; set; }
+
+        int? ShippingMethodId { get; set; }
+
+        int? SalesPersonId { get; set; }
+
+        int? ReferralSourceId { get; set; }
     }
 }

@@ -1,0 +1,26 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// A line of a sale template with an amount, an account, a job and a tax code.
+    /// </summary>
+    public abstract class SaleEventFinancialLineTemplate : SaleEventLineTemplateBase, ISaleEventFinancialLineTemplate
+    {
+        public int? AccountId { get; set; }
+
+        public int? JobId { get; set; }
+
+        public int? TaxCodeId { get; set; }
+
+        [Column("Amount")]
+        public decimal AmountValue { get; set; }
+
+        public decimal? AmountForeign { get; set; }
+
+        [NotMapped]
+        public IMutableAmount Amount => new MutableAmount(() => AmountValue, v => AmountValue = v);
+    }
+}

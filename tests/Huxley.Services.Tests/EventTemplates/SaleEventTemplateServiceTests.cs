@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.API.Services.EventTemplates;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.Services.API.Core;
+using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
+using Xunit;
+
+namespace Huxley.Services.Tests.EventTemplates
+{
+    public class SaleEventTemplateServiceTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public SaleEventTemplateServiceTests(TestCompanyFile file)
+        {
+            _file = file;
+        }
+
+        private T Service<T>() => _file.Application.CreateService<T>(_file.CompanyFile);
+
+        [Fact]
+        public void InvoiceFromTemplate_HasTheCustomerAndTheLinesTax_AndTheActionRecordsIt()
+        {
+            ((ISAPIDefaultAccountSettingsService)Service<IDefaultAccountSettingsService>()).UpdateOrInsertDefaultAccount(DefaultAccountSettingType.RetainedEarnings, 11);
+            var cards = Service<ICardService>();
+            var customer = cards.GetNewCustomer();
+            customer.CompanyName = "Harbour Cafe";
+            customer.Identifier = "CUS-TPL";
+            var customerId = cards.InsertItem(customer).Id;
+
+            var sales = Service<ISaleEventService>();
+            var sale = sales.GetNewItem();
+            sale.CardId = customerId;
+            sale.Memo = "Monthly bookkeeping";
+            var line = (SaleEventLine)sales.GetNewLine();
+            line.AccountId = 12;
+            line.Amount.Value = 300m;
+            line.Description = "Bookkeeping";
+            line.TaxCodeId = Service<ITaxCodeService>().GetTaxCodeByCode("GST").Id;
+            sale.Lines.Add(line);
+            var templates = Service<ISaleEventTemplateService>();
+            var template = templates.CreateTemplateFromEvent(sale);
+            template.Name = "Bookkeeping";
+            template = templates.InsertItem(template);
+
+            var made = templates.CreateEventFromTemplate(templates.GetItemById(template.Id));
+            Assert.Equal(template.Id, made.SourceTemplateId);
+            Assert.Equal(customerId, made.CardId);
+            Assert.Equal(30m, made.Lines.OfType<ISaleEventLine>().Single().TaxTransaction.EffectiveTaxAmount.Value);
+
+            var action = new CreateSaleEventFromTemplateAction { TemplateId = template.Id, UseCustomNumber = true, CustomNumber = "IV0300" };
+            IBaseTransferEvent recorded;
+            using (var uow = _file.CompanyFile.GetNewUnitOfWork())
+            {
+                recorded = Service<ISAPICreateSaleEventFromTemplateActionService>().PerformAction(uow, action, new DateTime(2026, 9, 1));
+                uow.SubmitChanges();
+            }
+            var read = sales.GetItemById(recorded.Id);
+            Assert.Equal("IV0300", read.EventId);
+            Assert.Equal(300m, read.Amount.Value);
+            Assert.Equal(30m, read.EffectiveTaxAmount.Value);
+        }
+    }
+}
