@@ -19,6 +19,12 @@ namespace VALNEVIK.Huxley.ValidationFramework
             { "ICard.CustomListValues_CustomListValuesMax", new[] { new RuleParameter("MaxCount", "3") } },
             { "ICard.CustomFieldValues_CustomFieldValuesMax", new[] { new RuleParameter("MaxCount", "3") } },
             { "IItem.ItemImage_ImageMaxLength", new[] { new RuleParameter("MaxLength", "200000") } },
+            // The address lines of the payment summary details are 38 characters, as the annual report holds them
+            // (their messages name the line's number, not its length).
+            { "IPaymentSummaryCompanyDetails.StreetAddress1_StringMaxLength", new[] { new RuleParameter("MaxLength", "38") } },
+            { "IPaymentSummaryCompanyDetails.StreetAddress2_StringMaxLength", new[] { new RuleParameter("MaxLength", "38") } },
+            { "IPaymentSummaryProviderContactDetails.Address1_StringMaxLength", new[] { new RuleParameter("MaxLength", "38") } },
+            { "IPaymentSummaryProviderContactDetails.Address2_StringMaxLength", new[] { new RuleParameter("MaxLength", "38") } },
         };
 
         public static IEnumerable<RuleParameter> For(Type type, string ruleName)
