@@ -22,11 +22,26 @@ namespace Huxley.Services.Tests.Accounting
 
         private ISaleOrderService Orders => _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
 
-        private ISaleOrder NewOrder(string eventId, decimal amount)
+        private int NewCard(VALNEVIK.Huxley.API.Entities.CardType type, string name)
+        {
+            using (var uow = (VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var card = new VALNEVIK.Huxley.BusinessLayer.Entities.Card { Type = type, Name = name };
+                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.Card>().InsertOnSubmit(card);
+                uow.SubmitChanges();
+                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.CardBalanceAndHistory>().InsertOnSubmit(new VALNEVIK.Huxley.BusinessLayer.Entities.CardBalanceAndHistory { CardId = card.Id });
+                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.CardRegister>().InsertOnSubmit(new VALNEVIK.Huxley.BusinessLayer.Entities.CardRegister { CardId = card.Id, Year = 2026, Month = VALNEVIK.Huxley.API.Enums.MonthsOfYear.March });
+                uow.SubmitChanges();
+                return card.Id;
+            }
+        }
+
+        private ISaleOrder NewOrder(string eventId, decimal amount, int customerId)
         {
             var order = Orders.GetNewItem();
             order.DateOccurred = new DateTime(2026, 3, 2);
             order.EventId = eventId;
+            order.CardId = customerId;
             var line = Orders.GetNewItemLine();
             line.Description = "Widgets";
             line.UnitCount = 1;
@@ -36,11 +51,12 @@ namespace Huxley.Services.Tests.Accounting
             return Orders.InsertItem(order);
         }
 
-        private ISaleEvent NewSale(string eventId)
+        private ISaleEvent NewSale(string eventId, int customerId)
         {
             var sales = _file.Application.CreateService<ISaleEventService>(_file.CompanyFile);
             var sale = sales.GetNewItem();
             sale.EventId = eventId;
+            sale.CardId = customerId;
             sale.DateOccurred = new DateTime(2026, 3, 2);
             sale.AccountId = 11;
             var line = sales.GetNewLine();
@@ -52,11 +68,12 @@ namespace Huxley.Services.Tests.Accounting
             return sales.InsertItem(sales.SetTax(sale, 0, gst));
         }
 
-        private IReceivePaymentEvent NewPayment(string eventId, int saleEventId, decimal amount)
+        private IReceivePaymentEvent NewPayment(string eventId, int customerId, int saleEventId, decimal amount)
         {
             var payment = Service.GetNewItem();
             payment.EventId = eventId;
             payment.DateOccurred = new DateTime(2026, 3, 9);
+            payment.CardId = customerId;
             payment.AccountId = 13;
             payment.Amount.Value = amount;
             var line = Service.GetNewSaleEventLine();
@@ -67,11 +84,12 @@ namespace Huxley.Services.Tests.Accounting
             return payment;
         }
 
-        private IReceivePaymentEvent NewDeposit(string eventId, int saleOrderId, decimal amount)
+        private IReceivePaymentEvent NewDeposit(string eventId, int customerId, int saleOrderId, decimal amount)
         {
             var payment = Service.GetNewItem();
             payment.EventId = eventId;
             payment.DateOccurred = new DateTime(2026, 3, 5);
+            payment.CardId = customerId;
             payment.AccountId = 11;
             payment.Amount.Value = amount;
             var line = Service.GetNewSaleOrderLine();
@@ -94,9 +112,10 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void InsertItem_ReceivesADepositOnASaleOrder_WithItsJournal_AndPaysTheOrder()
         {
-            var order = NewOrder("SO0101", 100m);
+            var customer = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Acme");
+            var order = NewOrder("SO0101", 100m, customer);
 
-            var saved = Service.InsertItem(NewDeposit("RP0001", order.Id, 40m));
+            var saved = Service.InsertItem(NewDeposit("RP0001", customer, order.Id, 40m));
 
             var read = Service.GetItemById(saved.Id);
             Assert.Equal(order.Id, ((IReceivePaymentToSaleOrderLine)read.Lines.Single()).SaleOrderId);
@@ -110,9 +129,10 @@ namespace Huxley.Services.Tests.Accounting
         public void InsertItem_PaysTheSale_AndItsReversalTakesThePaymentBack()
         {
             var sales = _file.Application.CreateService<ISaleEventService>(_file.CompanyFile);
-            var sale = NewSale("IVP001");
+            var customer = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Crane");
+            var sale = NewSale("IVP001", customer);
 
-            var saved = Service.InsertItem(NewPayment("RP0101", sale.Id, 110m));
+            var saved = Service.InsertItem(NewPayment("RP0101", customer, sale.Id, 110m));
 
             Assert.Equal(110m, sales.GetItemById(sale.Id).PaidToDate.Value);
             Assert.Equal(saved.Id, Service.GetPaymentsBySaleEventId(sale.Id).Single().Id);
@@ -129,10 +149,23 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         [Fact]
+        public void InsertItem_RefusesAPaymentOfAnotherCustomersSale()
+        {
+            var customer = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Dune");
+            var other = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Echo");
+            var sale = NewSale("IVP002", other);
+
+            var refused = Assert.Throws<VALNEVIK.Huxley.API.HuxleyValidationException>(() => Service.InsertItem(NewPayment("RP0102", customer, sale.Id, 110m)));
+
+            Assert.Contains(refused.ValidationResults, r => r.Code == VALNEVIK.Huxley.ValidationFramework.ValidationCodes.ReceivePaymentEventValidationInvalidSaleId);
+        }
+
+        [Fact]
         public void DeleteItem_TakesTheDepositOffTheOrder()
         {
-            var order = NewOrder("SO0102", 80m);
-            var saved = Service.InsertItem(NewDeposit("RP0002", order.Id, 30m));
+            var customer = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Bolt");
+            var order = NewOrder("SO0102", 80m, customer);
+            var saved = Service.InsertItem(NewDeposit("RP0002", customer, order.Id, 30m));
             AllowChangingTransactions();
 
             Service.DeleteItem(saved.Id);

@@ -21,11 +21,26 @@ namespace Huxley.Services.Tests.Accounting
 
         private IPurchaseEventService Purchases => _file.Application.CreateService<IPurchaseEventService>(_file.CompanyFile);
 
+        private int NewCard(VALNEVIK.Huxley.API.Entities.CardType type, string name)
+        {
+            using (var uow = (VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var card = new VALNEVIK.Huxley.BusinessLayer.Entities.Card { Type = type, Name = name };
+                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.Card>().InsertOnSubmit(card);
+                uow.SubmitChanges();
+                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.CardBalanceAndHistory>().InsertOnSubmit(new VALNEVIK.Huxley.BusinessLayer.Entities.CardBalanceAndHistory { CardId = card.Id });
+                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.CardRegister>().InsertOnSubmit(new VALNEVIK.Huxley.BusinessLayer.Entities.CardRegister { CardId = card.Id, Year = 2026, Month = VALNEVIK.Huxley.API.Enums.MonthsOfYear.March });
+                uow.SubmitChanges();
+                return card.Id;
+            }
+        }
+
         /// <summary>A supplier debit (a purchase of -50 on the payables account 11).</summary>
-        private IPurchaseEvent NewDebit(string eventId)
+        private IPurchaseEvent NewDebit(string eventId, int supplierId)
         {
             var debit = Purchases.GetNewItem();
             debit.EventId = eventId;
+            debit.CardId = supplierId;
             debit.DateOccurred = new DateTime(2026, 3, 10);
             debit.AccountId = 11;
             var line = Purchases.GetNewLine();
@@ -36,11 +51,12 @@ namespace Huxley.Services.Tests.Accounting
             return Purchases.InsertItem(debit);
         }
 
-        private IReceiveRefundEvent NewRefund(int? accountId, int purchaseEventId)
+        private IReceiveRefundEvent NewRefund(int? accountId, int supplierId, int purchaseEventId)
         {
             var refund = Service.GetNewItem();
             refund.DateOccurred = new DateTime(2026, 3, 15);
             refund.AccountId = accountId;
+            refund.CardId = supplierId;
             refund.Amount.Value = 50m;
             var line = Service.GetNewEventLine();
             line.PurchaseEventId = purchaseEventId;
@@ -53,9 +69,10 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void InsertItem_ReceivesTheSuppliersRefund_NumberedFromItsSequence_AndSettlesTheDebit()
         {
-            var debit = NewDebit("PD0001");
+            var supplier = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Supplier, "Paper Mill");
+            var debit = NewDebit("PD0001", supplier);
 
-            var saved = Service.InsertItem(NewRefund(13, debit.Id));
+            var saved = Service.InsertItem(NewRefund(13, supplier, debit.Id));
 
             Assert.Equal("000001", saved.EventId);
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
@@ -67,9 +84,10 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void InsertItem_RefusesARefundWithoutAnAccount()
         {
-            var debit = NewDebit("PD0002");
+            var supplier = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Supplier, "Ink Works");
+            var debit = NewDebit("PD0002", supplier);
 
-            var refused = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(NewRefund(null, debit.Id)));
+            var refused = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(NewRefund(null, supplier, debit.Id)));
 
             Assert.Contains(refused.ValidationResults, r => r.Code == ValidationCodes.Field_IsRequiredField);
         }
