@@ -129,7 +129,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             var order = (SaleOrder)saleOrder;
             var sale = new SaleEvent { SourceSaleOrderId = order.Id };
-            EntityCopy.Properties(order, sale, "EventId", "DateOccurred", "Status", "PaidToDateValue", "PaidToDateForeign", "DocumentActionPerformed");
+            EntityCopy.Properties(order, sale, "EventId", "DateOccurred", "Status", "PaidToDateValue", "PaidToDateForeign", "DocumentActionPerformed", "AmountForeign", "AmountTotal", "EffectiveTaxTotal");
             foreach (var orderLine in order.Lines.Cast<SaleOrderLineBase>())
             {
                 AddLine(sale, orderLine, "SaleOrder");
@@ -142,7 +142,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             var quote = (SaleQuote)saleQuote;
             var sale = new SaleEvent { SourceSaleQuoteId = quote.Id };
-            EntityCopy.Properties(quote, sale, "EventId", "DateOccurred", "Status", "PaidToDateValue", "PaidToDateForeign", "DocumentActionPerformed");
+            EntityCopy.Properties(quote, sale, "EventId", "DateOccurred", "Status", "PaidToDateValue", "PaidToDateForeign", "DocumentActionPerformed", "AmountForeign", "AmountTotal", "EffectiveTaxTotal");
             foreach (var quoteLine in quote.Lines.Cast<SaleQuoteLineBase>())
             {
                 AddLine(sale, quoteLine, "SaleQuote");

@@ -6,6 +6,8 @@ using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Core;
@@ -209,6 +211,56 @@ namespace Huxley.Services.Tests.Accounting
 
             Assert.Equal(next, saved.EventId);
             Assert.Equal(int.Parse(next) + 1, int.Parse(Service.GetNextEventId()));
+        }
+
+        [Fact]
+        public void InsertItem_OfASaleMadeFromAnOrder_MovesTheOrdersDepositOntoTheSale()
+        {
+            var orders = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
+            var order = orders.GetNewItem();
+            order.DateOccurred = new DateTime(2026, 3, 2);
+            order.EventId = "SO0801";
+            var orderLine = orders.GetNewItemLine();
+            orderLine.Description = "Widgets";
+            orderLine.AccountId = 12;
+            orderLine.UnitCount = 1;
+            orderLine.UnitAmount.Value = 100m;
+            orderLine.Amount.Value = 100m;
+            order.Lines.Add(orderLine);
+            order = orders.InsertItem(order);
+            var payments = _file.Application.CreateService<IReceivePaymentEventService>(_file.CompanyFile);
+            var deposit = payments.GetNewItem();
+            deposit.EventId = "RP0801";
+            deposit.DateOccurred = new DateTime(2026, 3, 5);
+            deposit.AccountId = 11;
+            deposit.Amount.Value = 40m;
+            var depositLine = payments.GetNewSaleOrderLine();
+            depositLine.SaleOrderId = order.Id;
+            depositLine.AccountId = 12;
+            depositLine.Amount.Value = 40m;
+            deposit.Lines.Add(depositLine);
+            payments.InsertItem(deposit);
+            using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
+            {
+                foreach (var (type, accountId) in new[] { (DefaultAccountSettingType.CashOnHand, 10), (DefaultAccountSettingType.Revenue, 12) })
+                {
+                    if (!uow.GetTable<DefaultAccountSetting>().Any(d => d.SettingType == type))
+                    {
+                        uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = type, AccountId = accountId });
+                    }
+                }
+                uow.SubmitChanges();
+            }
+
+            var sale = Service.GetSaleEvent(orders.GetItemById(order.Id));
+            sale.EventId = "IV0801";
+            sale.DateOccurred = new DateTime(2026, 3, 12);
+            sale.AccountId = 11;
+            var saved = Service.InsertItem(sale);
+
+            var read = Service.GetItemById(saved.Id);
+            Assert.Equal(order.Id, read.SourceSaleOrderId);
+            Assert.Equal(40m, read.PaidToDate.Value);
         }
 
         [Fact]
