@@ -618,3 +618,4 @@ namespace VALNEVIK.Huxley.ValidationFramework.CommonRules { }
 namespace VALNEVIK.Huxley.Core.General { }
 namespace VALNEVIK.Huxley.Businesslayer.Services.PayrollAU.Builders { }
 namespace VALNEVIK.Huxley.API.Services.PayrollAU.EventManagement { }
+namespace VALNEVIK.Huxley.API.ValueObjects.ValidationContext.Payroll { }

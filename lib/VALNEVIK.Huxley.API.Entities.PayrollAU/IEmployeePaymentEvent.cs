@@ -37,9 +37,14 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 
         int? ReversedEmployeePaymentEventId { get; set; }
 
-        DateTime PayPeriodStart { get; set; }
+        DateTime? PayPeriodStart { get; set; }
 
-        DateTime PayPeriodEnd { get; set; }
+        DateTime? PayPeriodEnd { get; set; }
+
+        VALNEVIK.Huxley.API.Enums.Payroll.PaymentMethodEmployee PaymentMethod { get; set; }
+
+        /// <summary>The address the cheque is sent to.</summary>
+        string Address { get; set; }
 
         int NumberOfPayPeriods { get; set; }
 

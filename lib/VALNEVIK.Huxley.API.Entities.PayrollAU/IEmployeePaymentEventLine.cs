@@ -3,6 +3,6 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     /// <summary>A wages (salary) line of the pay.</summary>
     public interface IEmployeePaymentEventLine : IEmployeePaymentEventFinancialAndHourlyLine
     {
-        int WagesPayrollCategoryId { get; set; }
+        int PayrollCategoryId { get; set; }
     }
 }

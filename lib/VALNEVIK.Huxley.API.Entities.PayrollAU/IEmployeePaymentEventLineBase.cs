@@ -1,7 +1,7 @@
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>A line of an employee's pay (event).</summary>
-    public interface IEmployeePaymentEventLineBase
+    public interface IEmployeePaymentEventLineBase : VALNEVIK.Huxley.API.Core.IDomainObject
     {
         int Id { get; }
     }

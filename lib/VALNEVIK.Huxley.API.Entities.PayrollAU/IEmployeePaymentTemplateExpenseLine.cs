@@ -5,6 +5,6 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     {
         int ExpensePayrollCategoryId { get; set; }
 
-        int? ExpenseAccountId { get; set; }
+        int ExpenseAccountId { get; set; }
     }
 }

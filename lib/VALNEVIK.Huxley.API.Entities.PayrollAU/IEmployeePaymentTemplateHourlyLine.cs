@@ -4,5 +4,9 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     public interface IEmployeePaymentTemplateHourlyLine : IEmployeePaymentTemplateLineBase
     {
         decimal Hours { get; set; }
+
+        System.DateTime? StartDate { get; set; }
+
+        System.DateTime? EndDate { get; set; }
     }
 }

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.API.Core;
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>A line of a liability payment: the amount paid off the liability account for one payroll category.</summary>
-    public interface IPayLiabilityEventLineBase
+    public interface IPayLiabilityEventLineBase : IDomainObject
     {
         int Id { get; }
 

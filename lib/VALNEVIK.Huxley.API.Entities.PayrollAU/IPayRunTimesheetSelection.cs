@@ -11,6 +11,9 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 
         DateTime StartDate { get; set; }
 
+        /// <summary>The first day of the timesheet week (its start date).</summary>
+        DateTime DateStart { get; }
+
         bool Selected { get; set; }
     }
 }

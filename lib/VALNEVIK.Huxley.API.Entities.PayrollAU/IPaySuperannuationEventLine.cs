@@ -1,7 +1,7 @@
 namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 {
     /// <summary>The superannuation of one line of an employee's pay, paid to the employee's fund.</summary>
-    public interface IPaySuperannuationEventLine
+    public interface IPaySuperannuationEventLine : VALNEVIK.Huxley.API.Core.IDomainObject
     {
         int Id { get; }
 

@@ -6,6 +6,9 @@ namespace VALNEVIK.Huxley.API.Entities
     /// <summary>The company file's preferences.</summary>
     public interface ICompanyPreferences : VALNEVIK.Huxley.API.Core.IDomainObject
     {
+        /// <summary>Whether a line without a job is warned about.</summary>
+        bool WarnTransactionNoJobAssigned { get; }
+
         /// <summary>Whether stock may go below zero.</summary>
         bool AllowNegativeInventory { get; }
 

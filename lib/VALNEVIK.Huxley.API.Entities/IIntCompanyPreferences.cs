@@ -22,8 +22,6 @@ namespace VALNEVIK.Huxley.API.Entities
 
         int? DefaultSupplierFreightTaxCodeId { get; }
 
-        bool WarnTransactionNoJobAssigned { get; }
-
         bool AutoLogForPurchases { get; set; }
 
         bool AutoLogForCheques { get; set; }

@@ -48,9 +48,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? ReversedEmployeePaymentEventId { get; set; }
 
-        public DateTime PayPeriodStart { get; set; }
+        public DateTime? PayPeriodStart { get; set; }
 
-        public DateTime PayPeriodEnd { get; set; }
+        public DateTime? PayPeriodEnd { get; set; }
+
+        public VALNEVIK.Huxley.API.Enums.Payroll.PaymentMethodEmployee PaymentMethod { get; set; }
+
+        public string Address { get; set; }
 
         public int NumberOfPayPeriods { get; set; }
 

@@ -23,5 +23,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public override PayrollCategoryType FacetPayrollCategoryType => PayrollCategoryType.Entitlement;
 
         public decimal Hours { get; set; }
+
+        public DateTime? StartDate { get; set; }
+
+        public DateTime? EndDate { get; set; }
     }
 }

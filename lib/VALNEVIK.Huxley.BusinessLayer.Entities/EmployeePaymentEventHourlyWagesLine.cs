@@ -13,7 +13,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     public class EmployeePaymentEventHourlyWagesLine : EmployeePaymentEventFinancialAndHourlyLine, ISAPIEmployeePaymentEventHourlyWagesLine
     {
         [NotMapped]
-        public int WagesPayrollCategoryId
+        public int HourlyWagesPayrollCategoryId
         {
             get { return PayrollCategoryId; }
             set { PayrollCategoryId = value; }
@@ -23,5 +23,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public override PayrollCategoryType FacetPayrollCategoryType => PayrollCategoryType.Wages;
 
         public int? EntitlementPayrollCategoryId { get; set; }
+
+        public string Notes { get; set; }
     }
 }

@@ -22,6 +22,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public override PayrollCategoryType FacetPayrollCategoryType => PayrollCategoryType.Expense;
 
-        public int? ExpenseAccountId { get; set; }
+        public int ExpenseAccountId { get; set; }
     }
 }

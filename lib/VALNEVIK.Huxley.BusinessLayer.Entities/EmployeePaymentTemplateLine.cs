@@ -13,13 +13,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     public class EmployeePaymentTemplateLine : EmployeePaymentTemplateFinancialAndHourlyLine, IEmployeePaymentTemplateLine
     {
         [NotMapped]
-        public int WagesPayrollCategoryId
-        {
-            get { return PayrollCategoryId; }
-            set { PayrollCategoryId = value; }
-        }
-
-        [NotMapped]
         public override PayrollCategoryType FacetPayrollCategoryType => PayrollCategoryType.Wages;
     }
 }

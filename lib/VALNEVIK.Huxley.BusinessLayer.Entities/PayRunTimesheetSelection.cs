@@ -11,6 +11,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public DateTime StartDate { get; set; }
 
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public DateTime DateStart => StartDate;
+
         public bool Selected { get; set; }
     }
 }

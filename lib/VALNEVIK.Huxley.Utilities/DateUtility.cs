@@ -26,6 +26,19 @@ namespace VALNEVIK.Huxley.Utilities
         /// <summary>
         /// The time on the client's clock.
         /// </summary>
+        /// <summary>The last day (30 June) of the Australian financial year that the client's today falls in.</summary>
+        public static DateTime GetCurrentClientEndOfFinancialYearDayAU()
+        {
+            var today = NowForClient().Date;
+            return new DateTime(GetPayrollYear(today), 6, 30);
+        }
+
+        /// <summary>The first day of the payroll year before this one.</summary>
+        public static DateTime PayrollPreviousYearStartDate(this int payrollYear)
+        {
+            return (payrollYear - 1).PayrollYearStartDate();
+        }
+
         /// <summary>
         /// The first day of a payroll year: 1 July of the year before (payroll year 2027 starts on 1 July 2026).
         /// </summary>

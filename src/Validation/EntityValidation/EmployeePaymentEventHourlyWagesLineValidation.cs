@@ -48,7 +48,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 if (!EntityValidation.EntityIdExists<ISAPIEntitlementPayrollCategory>(
                             args.CompanyFile,
                             args.DataSession as IUnitOfWork,
-                            (System.Guid) tempValue.EntitlementPayrollCategoryId)
+                            (int) tempValue.EntitlementPayrollCategoryId)
                     )
                 {
                     args.Result.Code = code;

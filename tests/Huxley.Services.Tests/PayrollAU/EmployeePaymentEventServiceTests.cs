@@ -15,12 +15,12 @@ namespace Huxley.Services.Tests.PayrollAU
 {
     public class EmployeePaymentEventServiceTests : IClassFixture<TestCompanyFile>
     {
-        private const int BankAccount = 11;
-        private const int WagesAccount = 12;
-        private const int WithholdingAccount = 13;
-        private const int DeductionsAccount = 14;
-        private const int SuperPayableAccount = 15;
-        private const int SuperExpenseAccount = 16;
+        private int BankAccount => _file.Bank();
+        private int WagesAccount => _file.WagesExpense();
+        private int WithholdingAccount => _file.WithholdingPayable();
+        private int DeductionsAccount => _file.Account("Union Fees Payable", AccountType.Liability);
+        private int SuperPayableAccount => _file.Account("Superannuation Payable", AccountType.Liability);
+        private int SuperExpenseAccount => _file.Account("Superannuation Expense", AccountType.Expense);
 
         private readonly TestCompanyFile _file;
 
@@ -85,7 +85,7 @@ namespace Huxley.Services.Tests.PayrollAU
             var details = Service<IEmployeePayrollDetailsService>().GetEmployeePayrollDetailsByEmployee(employeeId);
             var registers = ((ISAPIEmployeePayrollCategoryRegistersService)Service<IEmployeePayrollCategoryRegistersService>())
                 .GetRegistersByEmployeePayrollDetailsAndYear(details.Id, 2027);
-            Assert.Equal(1000m, registers.Single(r => r.PayrollCategoryId == 501).Registers.ElementAt(0).Value.Value);
+            Assert.Equal(1000m, registers.Single(r => r.PayrollCategoryId == _file.HourlyWages()).Registers.ElementAt(0).Value.Value);
             Assert.Equal(2.92m, registers.Single(r => r.PayrollCategoryId == 505).Registers.ElementAt(0).Value.Value);
             Assert.Equal(505, details.EntitlementAccruals.Single(a => a.PayrollYear == 2027).EntitlementPayrollCategoryId);
         }
@@ -115,7 +115,7 @@ namespace Huxley.Services.Tests.PayrollAU
             var details = Service<IEmployeePayrollDetailsService>().GetEmployeePayrollDetailsByEmployee(employeeId);
             var registers = ((ISAPIEmployeePayrollCategoryRegistersService)Service<IEmployeePayrollCategoryRegistersService>())
                 .GetRegistersByEmployeePayrollDetailsAndYear(details.Id, 2027);
-            Assert.Equal(0m, registers.Single(r => r.PayrollCategoryId == 501).Registers.Sum(r => r.Value.Value));
+            Assert.Equal(0m, registers.Single(r => r.PayrollCategoryId == _file.HourlyWages()).Registers.Sum(r => r.Value.Value));
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork(true))
             {
                 Assert.Equal("Created", uow.GetTable<EmployeePayEvent>().Single(p => p.EmployeePaymentEventId == reversal.Id).EventType);

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Accounting;
@@ -53,7 +54,7 @@ namespace Huxley.Services.Tests.PayrollAU
 
             var liabilities = _file.Service<IPayLiabilityEventService>();
             var payment = liabilities.GetNewItem();
-            payment.AccountId = 11;
+            payment.AccountId = _file.Bank();
             payment.DateOccurred = new DateTime(2026, 8, 21);
             var line = liabilities.GetNewTaxLine(new[] { pays.GetItemById(first.Id), pays.GetItemById(second.Id) }, withholding.Id);
             payment.Lines.Add(line);
@@ -62,7 +63,7 @@ namespace Huxley.Services.Tests.PayrollAU
 
             Assert.Equal(160m, line.Amount.Value);
             Assert.Equal(withholding.AccountId, line.AccountId);
-            Assert.Equal(-160m, Posted(saved.Id, 11));
+            Assert.Equal(-160m, Posted(saved.Id, _file.Bank()));
             Assert.Equal(160m, Posted(saved.Id, line.AccountId));
             Assert.True(IsTaxPaid(first.Id));
             Assert.True(IsTaxPaid(second.Id));
@@ -82,7 +83,7 @@ namespace Huxley.Services.Tests.PayrollAU
             reversal = liabilities.InsertItem(reversal);
 
             Assert.Equal("PR001", reversal.EventId);
-            Assert.Equal(160m, Posted(reversal.Id, 11));
+            Assert.Equal(160m, Posted(reversal.Id, _file.Bank()));
             Assert.False(IsTaxPaid(first.Id));
             Assert.False(IsTaxPaid(second.Id));
         }
@@ -98,8 +99,8 @@ namespace Huxley.Services.Tests.PayrollAU
             var pay = _file.NewPay(_file.NewEmployee("Silva", fund.Id), 1000m, 150m);
             var super = pays.GetNewSuperannuationExpenseLine();
             super.SuperannuationExpensePayrollCategoryId = 504;
-            super.AccountId = 15;
-            super.ExpenseAccountId = 16;
+            super.AccountId = _file.Account("Superannuation Payable", AccountType.Liability);
+            super.ExpenseAccountId = _file.Account("Superannuation Expense", AccountType.Expense);
             super.Amount.Value = 115m;
             pay.Lines.Add(super);
             pay = pays.GetItemById(pays.InsertItem(pay).Id);
@@ -114,7 +115,7 @@ namespace Huxley.Services.Tests.PayrollAU
             sequences.InsertItem(sequence);
             var superPayments = _file.Service<IPaySuperannuationEventService>();
             var payment = superPayments.GetNewItem();
-            payment.AccountId = 11;
+            payment.AccountId = _file.Bank();
             payment.DateOccurred = new DateTime(2026, 10, 28);
             var line = superPayments.GetNewLine(pay, pay.Lines.OfType<IEmployeePaymentEventSuperannuationExpenseLine>().Single());
             payment.Lines.Add(line);
@@ -123,8 +124,8 @@ namespace Huxley.Services.Tests.PayrollAU
 
             Assert.Equal("PS001", saved.EventId);
             Assert.Equal(fund.Id, line.SuperannuationFundId);
-            Assert.Equal(-115m, Posted(saved.Id, 11));
-            Assert.Equal(115m, Posted(saved.Id, 15));
+            Assert.Equal(-115m, Posted(saved.Id, _file.Bank()));
+            Assert.Equal(115m, Posted(saved.Id, super.AccountId));
             Assert.True(pays.GetItemById(pay.Id).Lines.OfType<ISAPIEmployeePaymentEventSuperannuationExpenseLine>().Single().IsLiabilityPaid);
             var noFund = Assert.Throws<HuxleyApplicationException>(() => superPayments.GetNewLine(payWithoutFund, payWithoutFund.Lines.OfType<IEmployeePaymentEventTaxLine>().Single()));
             Assert.Equal(ExceptionCodes.ArgumentException, noFund.Code);

@@ -45,14 +45,14 @@ namespace Huxley.Services.Tests.PayrollAU
             template.PaymentMethod = PaymentMethodEmployee.Bank;
             template.Memo = "Pay Okafor";
             var wages = templates.GetNewHourlyWagesLine();
-            wages.WagesPayrollCategoryId = 601;
-            wages.AccountId = 12;
+            wages.HourlyWagesPayrollCategoryId = _file.HourlyWages();
+            wages.AccountId = _file.WagesExpense();
             wages.Hours = 40m;
             wages.Amount.Value = 1200m;
             template.Lines.Add(wages);
             var tax = templates.GetNewTaxLine();
             tax.TaxPayrollCategoryId = 602;
-            tax.AccountId = 13;
+            tax.AccountId = _file.WithholdingPayable();
             tax.Amount.Value = 200m;
             template.Lines.Add(tax);
             template.EmployeePaymentTemplateAllocations.Add(1, templates.GetNewEmployeePaymentTemplateAllocation(30m, AllocationType.Percentage, new BankingDetails { AccountName = "Savings" }));
@@ -63,7 +63,7 @@ namespace Huxley.Services.Tests.PayrollAU
 
             var pay = Service<IEmployeePaymentEventService>().GetItemById(pays.Single().Id);
             Assert.Equal(employeeId, pay.CardId);
-            Assert.Equal(11, pay.AccountId);
+            Assert.Equal(_file.Bank(), pay.AccountId);
             Assert.Equal(new DateTime(2026, 7, 17), pay.DateOccurred);
             Assert.Equal(1000m, pay.Amount.Value);
             Assert.Equal(new[] { 300m, 700m }, pay.EmployeePaymentEventAllocations.OrderBy(a => a.Key).Select(a => a.Value.CalculatedAmount));

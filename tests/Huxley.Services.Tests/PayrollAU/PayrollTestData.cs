@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
@@ -19,7 +20,7 @@ namespace Huxley.Services.Tests.PayrollAU
             return file.Application.CreateService<T>(file.CompanyFile);
         }
 
-        /// <summary>The payroll year 2027, pays made from account 11 (10 in cash), tax withheld payable to account 13.</summary>
+        /// <summary>The payroll year 2027, pays made from the payroll bank account, tax withheld payable to its account.</summary>
         public static void PreparePayroll(this TestCompanyFile file)
         {
             var settings = file.Service<IPayrollSettingsService>();
@@ -35,7 +36,7 @@ namespace Huxley.Services.Tests.PayrollAU
                 {
                     if (!uow.GetTable<DefaultAccountSetting>().Any(d => d.SettingType == type))
                     {
-                        uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = type, AccountId = type == DefaultAccountSettingType.Cash ? 10 : type == DefaultAccountSettingType.PaygWithholdlingPayableAccount ? 13 : 11 });
+                        uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = type, AccountId = type == DefaultAccountSettingType.PaygWithholdlingPayableAccount ? file.WithholdingPayable() : file.Bank() });
                     }
                 }
                 uow.SubmitChanges();
@@ -59,25 +60,69 @@ namespace Huxley.Services.Tests.PayrollAU
             return employee.Id;
         }
 
-        /// <summary>A pay of 38 hours' wages (category 501, account 12) with the tax withheld (category 502, account 13), from account 11.</summary>
+        /// <summary>The postable account of the name (made the first time it is asked for).</summary>
+        public static int Account(this TestCompanyFile file, string name, AccountType type, SubAccountType? subType = null)
+        {
+            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
+            {
+                var account = uow.GetTable<Account>().FirstOrDefault(a => a.AccountName == name && !a.IsHeader);
+                if (account == null)
+                {
+                    account = new Account { Identifier = Guid.NewGuid().ToString("N").Substring(0, 8), AccountName = name, AccountType = type };
+                    if (subType.HasValue)
+                    {
+                        account.SubType = subType.Value;
+                    }
+                    uow.GetTable<Account>().InsertOnSubmit(account);
+                    uow.SubmitChanges();
+                    uow.GetTable<AccountBalance>().InsertOnSubmit(new AccountBalance { AccountId = account.Id });
+                    uow.SubmitChanges();
+                }
+                return account.Id;
+            }
+        }
+
+        public static int Bank(this TestCompanyFile file) => file.Account("Payroll Cheque Account", AccountType.Banking, SubAccountType.Bank);
+
+        public static int WagesExpense(this TestCompanyFile file) => file.Account("Wages Expense", AccountType.Expense);
+
+        public static int WithholdingPayable(this TestCompanyFile file) => file.Account("PAYG Withholding Payable", AccountType.Liability);
+
+        /// <summary>The hourly wages category "Base Hourly" (made the first time it is asked for).</summary>
+        public static int HourlyWages(this TestCompanyFile file)
+        {
+            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
+            {
+                var wages = uow.GetTable<WagesPayrollCategory>().FirstOrDefault(w => w.Description == "Base Hourly");
+                if (wages == null)
+                {
+                    wages = new WagesPayrollCategory { Description = "Base Hourly", WageType = WagePayrollCategoryType.HourlyWage };
+                    uow.GetTable<WagesPayrollCategory>().InsertOnSubmit(wages);
+                    uow.SubmitChanges();
+                }
+                return wages.Id;
+            }
+        }
+
+        /// <summary>A pay of 38 hours' base hourly wages with the tax withheld (category 502), from the payroll bank account.</summary>
         public static IEmployeePaymentEvent NewPay(this TestCompanyFile file, int employeeId, decimal wages, decimal tax)
         {
             var pays = file.Service<IEmployeePaymentEventService>();
             var pay = pays.GetNewItem();
             pay.CardId = employeeId;
-            pay.AccountId = 11;
+            pay.AccountId = file.Bank();
             pay.DateOccurred = new DateTime(2026, 7, 10);
             pay.PayPeriodStart = new DateTime(2026, 7, 4);
             pay.PayPeriodEnd = new DateTime(2026, 7, 10);
             var hourly = pays.GetNewHourlyWagesLine();
-            hourly.WagesPayrollCategoryId = 501;
-            hourly.AccountId = 12;
+            hourly.HourlyWagesPayrollCategoryId = file.HourlyWages();
+            hourly.AccountId = file.WagesExpense();
             hourly.Hours = 38m;
             hourly.Amount.Value = wages;
             pay.Lines.Add(hourly);
             var taxLine = pays.GetNewTaxLine();
             taxLine.TaxPayrollCategoryId = 502;
-            taxLine.AccountId = 13;
+            taxLine.AccountId = file.WithholdingPayable();
             taxLine.Amount.Value = tax;
             pay.Lines.Add(taxLine);
             return pay;

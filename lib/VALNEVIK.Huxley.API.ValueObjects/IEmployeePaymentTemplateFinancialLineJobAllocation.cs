@@ -1,9 +1,9 @@
 using VALNEVIK.Huxley.API.Core;
 
-namespace VALNEVIK.Huxley.API.Entities.PayrollAU
+namespace VALNEVIK.Huxley.API.ValueObjects
 {
     /// <summary>The part of a pay line's amount that goes to a job.</summary>
-    public interface IEmployeePaymentEventFinancialLineJobAllocation
+    public interface IEmployeePaymentTemplateFinancialLineJobAllocation : IDomainObject
     {
         int JobId { get; set; }
 
