@@ -1,4 +1,8 @@
 // Namespaces that only a using line names, and that hold no type the code uses.
+namespace VALNEVIK.Huxley.Services.EntityServices.EntityValidation { }
+namespace VALNEVIK.Huxley.API.Enums.Entities { }
+namespace VALNEVIK.Huxley.Utilities.Constants { }
+namespace VALNEVIK.Huxley.Core.Validation.Rules { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Data { }
 namespace VALNEVIK.Huxley.ProductManagement.Tp.Access { }
 namespace VALNEVIK.Huxley.ServiceModel.Core { }
@@ -614,6 +618,10 @@ namespace VALNEVIK.Huxley.Services.DataAccess.Entities { }
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation.SaleEvent.TimeBilling { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.EntityStates { }
 namespace VALNEVIK.Huxley.API.Outbound { }
+namespace Component.Resources { }
+namespace VALNEVIK.Huxley.BusinessLayer.Core.HuxleyExceptions.DataServiceException { }
+namespace VALNEVIK.Huxley.API.Services.Core.Core { }
+namespace VALNEVIK.Huxley.Services.Accounting.History.Core { }
 namespace VALNEVIK.Huxley.ValidationFramework.CommonRules { }
 namespace VALNEVIK.Huxley.Core.General { }
 namespace VALNEVIK.Huxley.Businesslayer.Services.PayrollAU.Builders { }
