@@ -9,6 +9,8 @@ namespace VALNEVIK.Huxley.API.Entities
         /// <summary>Whether a line without a job is warned about.</summary>
         bool WarnTransactionNoJobAssigned { get; }
 
+        bool UseHybridLayout { get; set; }
+
         /// <summary>Whether stock may go below zero.</summary>
         bool AllowNegativeInventory { get; }
 
