@@ -627,3 +627,5 @@ namespace VALNEVIK.Huxley.Core.General { }
 namespace VALNEVIK.Huxley.Businesslayer.Services.PayrollAU.Builders { }
 namespace VALNEVIK.Huxley.API.Services.PayrollAU.EventManagement { }
 namespace VALNEVIK.Huxley.API.ValueObjects.ValidationContext.Payroll { }
+namespace VALNEVIK.Huxley.DataAccessLayer.Repositories { }
+namespace VALNEVIK.Huxley.VersionIndependent.CoreBusiness { }
