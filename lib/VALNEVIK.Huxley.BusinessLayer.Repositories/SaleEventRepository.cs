@@ -30,6 +30,23 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public ISaleEventLine GetNewLine() => new SaleEventLine();
 
+        public ISaleEvent GetNewItem(ISAPISaleEventTemplate template)
+        {
+            var source = (SaleEventTemplate)template;
+            var sale = new SaleEvent { SourceTemplateId = source.Id };
+            EntityCopy.Properties(source, sale);
+            sale.Properties[EventPropertyKeys.IsTaxInclusiveOnScreen] = new PropertyObject(source.TaxInclusiveAmounts);
+            foreach (var templateLine in source.Lines.Cast<SaleEventLineTemplateBase>())
+            {
+                var line = EntityCopy.Line<SaleEventLineBase>(templateLine, "Template", "");
+                if (line != null)
+                {
+                    sale.Lines.Add(line);
+                }
+            }
+            return sale;
+        }
+
         public ISaleEventItemLine GetNewItemLine() => new SaleEventItemLine();
 
         public ISaleEventFreightLine GetNewFreightLine() => new SaleEventFreightLine();
@@ -203,6 +220,23 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             var sale = Table(uow).FirstOrDefault(e => e.RecordID == saleEventId);
             return sale == null ? Enumerable.Empty<ISAPISaleLineProjection>() : sale.Lines.Cast<ISAPISaleLineProjection>().ToList();
+        }
+
+        public int GetSalesByCustomerCount(VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile companyFile, int cardId)
+        {
+            using (var uow = companyFile.GetNewUnitOfWork(true))
+            {
+                return Table(uow).Count(e => e.CardId == cardId);
+            }
+        }
+
+        public int GetSalesByCustomer(VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile companyFile, int cardId, int[] saleEventIds)
+        {
+            var ids = saleEventIds.ToList();
+            using (var uow = companyFile.GetNewUnitOfWork(true))
+            {
+                return Table(uow).Count(e => e.CardId == cardId && ids.Contains(e.RecordID));
+            }
         }
 
         private static void AddLine(SaleEvent sale, EntityBase sourceLine, string sourceKind)
