@@ -196,6 +196,7 @@ namespace VALNEVIK.Huxley.API.Core.ValueTypes { }
 namespace VALNEVIK.Huxley.API.Entities.Events { }
 namespace VALNEVIK.Huxley.API.Entities.Extensions { }
 namespace VALNEVIK.Huxley.API.Entities.Templates { }
+namespace VALNEVIK.Huxley.API.Entities.Templates.Lines { }
 namespace VALNEVIK.Huxley.API.Entities.Versions._1811 { }
 namespace VALNEVIK.Huxley.API.ErrorHandling { }
 namespace VALNEVIK.Huxley.API.Forms { }

@@ -16,5 +16,13 @@ namespace VALNEVIK.Huxley.API.Entities
         int? JobId { get; set; }
 
         IMutableAmount Amount { get; }
+
+        int? ItemId { get; set; }
+
+        decimal UnitCount { get; set; }
+
+        decimal PercentDiscount { get; set; }
+
+        IMutableAmount UnitAmount { get; }
     }
 }

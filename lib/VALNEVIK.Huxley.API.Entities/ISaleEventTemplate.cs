@@ -15,5 +15,7 @@ namespace VALNEVIK.Huxley.API.Entities
         IList<ISaleEventLineTemplate> Lines { get; }
 
         bool TaxInclusiveAmounts { get; set; }
+
+        int? CardId { get; set; }
     }
 }

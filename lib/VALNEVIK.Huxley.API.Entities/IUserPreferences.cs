@@ -11,6 +11,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool UseEasyFill { get; set; }
 
+        /// <summary>Whether time billing invoices may also hold item lines.</summary>
+        bool IncludeItemsonTimeBillingInvoices { get; set; }
+
         bool UseExpandableEntryFields { get; set; }
 
         bool EnterEmulatesTab { get; set; }

@@ -23,5 +23,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public decimal PercentDiscount { get; set; }
 
         public string UnitOfMeasure { get; set; }
+
+        decimal ISaleEventItemLineTemplate.UnitCount
+        {
+            get { return UnitCount ?? 0m; }
+            set { UnitCount = value; }
+        }
+
+        IMutableAmount ISaleEventItemLineTemplate.UnitAmount => new MutableAmount(() => UnitAmount, v => UnitAmount = v);
     }
 }

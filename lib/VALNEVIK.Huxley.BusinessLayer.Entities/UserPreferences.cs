@@ -14,6 +14,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool UseEasyFill { get; set; }
 
+        public bool IncludeItemsonTimeBillingInvoices { get; set; }
+
         public bool UseExpandableEntryFields { get; set; }
 
         public bool EnterEmulatesTab { get; set; }

@@ -8,8 +8,6 @@ namespace VALNEVIK.Huxley.Services.API.Events
     /// </summary>
     public interface ISAPISaleEventTemplate : ISaleEventTemplate, ICloneable<ISAPISaleEventTemplate>
     {
-        int? CardId { get; set; }
-
         int? CategoryId { get; set; }
 
         int? ShippingMethodId { get; set; }

@@ -10,6 +10,8 @@ using VALNEVIK.Huxley.API.Services.EventTemplates;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.EventTemplates
@@ -24,6 +26,22 @@ namespace Huxley.Services.Tests.EventTemplates
         }
 
         private T Service<T>() => _file.Application.CreateService<T>(_file.CompanyFile);
+
+        [Fact]
+        public void InsertItem_OfATemplateWithTwoFreightLinesOrTwoLayouts_IsRefused()
+        {
+            var templates = Service<ISaleEventTemplateService>();
+            var template = templates.GetNewItem();
+            template.Name = "Mixed";
+            template.Lines.Add(templates.GetNewFreightLine());
+            template.Lines.Add(templates.GetNewFreightLine());
+            template.Lines.Add(templates.GetNewProfessionalLine());
+            template.Lines.Add(templates.GetNewMiscellaneousLine());
+
+            var error = Assert.Throws<HuxleyValidationException>(() => templates.InsertItem(template));
+            Assert.Contains(error.ValidationResults, r => r.Code == ValidationCodes.CannotAddMoreThanOneFreightLine);
+            Assert.Contains(error.ValidationResults, r => r.Code == ValidationCodes.MultipleLayoutTypes);
+        }
 
         [Fact]
         public void InvoiceFromTemplate_HasTheCustomerAndTheLinesTax_AndTheActionRecordsIt()
