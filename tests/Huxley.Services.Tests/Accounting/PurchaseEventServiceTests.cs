@@ -176,6 +176,37 @@ namespace Huxley.Services.Tests.Accounting
             Assert.NotNull(Service.GetItemById(paid.Id));
         }
 
+        [Fact]
+        public void InsertItem_OfAnItemLine_PutsTheUnitsInStock()
+        {
+            var items = _file.Application.CreateService<IItemService>(_file.CompanyFile);
+            var item = items.GetNewItem();
+            item.ItemNumber = "BUY-1";
+            item.ItemName = "Copier toner";
+            item = items.MakePurchased(items.MakeInventoried(item, true), true);
+            item.AssetAccountId = DetailAccount(AccountType.Asset);
+            item.PurchasedItem.BuyTaxCodeId = Gst.Id;
+            var itemId = items.InsertItem(item).Id;
+            var bill = Service.GetNewItem();
+            bill.EventId = "PB0012";
+            bill.DateOccurred = new DateTime(2026, 9, 12);
+            bill.AccountId = Payables;
+            var line = Service.GetNewItemLine();
+            line.ItemId = itemId;
+            line.LocationId = 0;
+            line.UnitCount = 4m;
+            line.UnitAmount.Value = 5m;
+            line.Amount.Value = 20m;
+            line.AccountId = DetailAccount(AccountType.Asset);
+            bill.Lines.Add(line);
+
+            var saved = Service.InsertItem(bill);
+
+            Assert.Equal(4, _file.Application.CreateService<IInventoryPoolService>(_file.CompanyFile).GetQuantityOnHandByItem(itemId));
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
+            Assert.Equal(20m, journal.JournalLines.Single(l => l.AccountId == Payables && l.IsCredit).Amount.Value);
+        }
+
         private void AllowChangeableTransactions()
         {
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
