@@ -628,3 +628,4 @@ namespace VALNEVIK.Huxley.Businesslayer.Services.PayrollAU.Builders { }
 namespace VALNEVIK.Huxley.API.Services.PayrollAU.EventManagement { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Repositories { }
 namespace VALNEVIK.Huxley.VersionIndependent.CoreBusiness { }
+namespace VALNEVIK.Huxley.BusinessLayer.Lines { }

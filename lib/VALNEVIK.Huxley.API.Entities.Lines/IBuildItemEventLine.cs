@@ -10,7 +10,7 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     {
         new int? ItemId { get; set; }
 
-        int? LocationId { get; set; }
+        new int? LocationId { get; set; }
 
         new decimal UnitCount { get; set; }
 

@@ -5,11 +5,11 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// <summary>
     /// A line of an inventory move: units of an item out of (negative) or into (positive) a location.
     /// </summary>
-    public interface IInventoryMoveEventLine : IBusinessObjectLine, IInventoryBasedEventLine
+    public interface IInventoryMoveEventLine : INonFinancialInventoryEventLine, IInventoryBasedEventLine
     {
         new int? ItemId { get; set; }
 
-        int? LocationId { get; set; }
+        new int? LocationId { get; set; }
 
         new decimal UnitCount { get; set; }
 

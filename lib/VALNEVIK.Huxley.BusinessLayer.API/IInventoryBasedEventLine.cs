@@ -6,5 +6,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API
         int? ItemId { get; }
 
         decimal UnitCount { get; }
+
+        /// <summary>The location the units move at.</summary>
+        int? LocationId { get; }
     }
 }

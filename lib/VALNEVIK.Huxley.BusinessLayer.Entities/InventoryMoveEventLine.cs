@@ -19,6 +19,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public decimal UnitCount { get; set; }
 
+        public int? JobId { get; set; }
+
         public string Description { get; set; }
 
         public InventoryMoveEventLine CloneLine()

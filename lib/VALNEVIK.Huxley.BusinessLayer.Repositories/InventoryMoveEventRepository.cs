@@ -1,3 +1,4 @@
+using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
@@ -14,6 +15,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public IInventoryMoveEventLine GetNewLine()
         {
             return new InventoryMoveEventLine();
+        }
+
+        public int HasInventoriedItem(VALNEVIK.Huxley.BusinessLayer.Core.IUnitOfWork uow)
+        {
+            return ((VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)uow).GetTable<InventoriedItem>().Count();
         }
     }
 }

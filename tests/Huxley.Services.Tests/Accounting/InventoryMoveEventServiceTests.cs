@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -83,6 +85,32 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(4, pools.GetQuantityOnHandByItemIdAndLocationId(itemId, to));
             Assert.Equal(10, pools.GetQuantityOnHandByItem(itemId));
             Assert.Equal(2, service.GetItemById(saved.Id).Lines.Count);
+        }
+    
+        [Fact]
+        public void Move_ThatTakesOutMoreThanItPutsIn_IsRefused()
+        {
+            var from = NewLocation("MV-C");
+            var to = NewLocation("MV-D");
+            var itemId = NewStockedItem("MOVE-2", from, 5);
+            var service = Service<IInventoryMoveEventService>();
+            var move = service.GetNewItem();
+            move.DateOccurred = new DateTime(2026, 8, 5);
+            var outLine = service.GetNewLine();
+            outLine.ItemId = itemId;
+            outLine.LocationId = from;
+            outLine.UnitCount = -3;
+            var inLine = service.GetNewLine();
+            inLine.ItemId = itemId;
+            inLine.LocationId = to;
+            inLine.UnitCount = 2;
+            move.Lines.Add(outLine);
+            move.Lines.Add(inLine);
+
+            var error = Assert.Throws<HuxleyValidationException>(() => service.InsertItem(move));
+
+            Assert.Contains(error.ValidationResults, r => r.Code == ValidationCodes.InventoryMoveEventNotBalance);
+            Assert.Equal(5, Service<IInventoryPoolService>().GetQuantityOnHandByItemIdAndLocationId(itemId, from));
         }
     }
 }
