@@ -196,6 +196,7 @@ namespace VALNEVIK.Huxley.API.Core.ValueTypes { }
 namespace VALNEVIK.Huxley.API.Entities.Events { }
 namespace VALNEVIK.Huxley.API.Entities.Extensions { }
 namespace VALNEVIK.Huxley.API.Entities.Templates { }
+namespace VALNEVIK.Huxley.API.Entities.Templates.Lines { }
 namespace VALNEVIK.Huxley.API.Entities.Versions._1811 { }
 namespace VALNEVIK.Huxley.API.ErrorHandling { }
 namespace VALNEVIK.Huxley.API.Forms { }
@@ -628,3 +629,4 @@ namespace VALNEVIK.Huxley.Businesslayer.Services.PayrollAU.Builders { }
 namespace VALNEVIK.Huxley.API.Services.PayrollAU.EventManagement { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Repositories { }
 namespace VALNEVIK.Huxley.VersionIndependent.CoreBusiness { }
+namespace VALNEVIK.Huxley.BusinessLayer.Lines { }
