@@ -216,10 +216,22 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void InsertItem_OfASaleMadeFromAnOrder_MovesTheOrdersDepositOntoTheSale()
         {
+            int customerId;
+            using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
+            {
+                var customer = new Card { Type = CardType.Customer, Name = "Deposit Customer" };
+                uow.GetTable<Card>().InsertOnSubmit(customer);
+                uow.SubmitChanges();
+                customerId = customer.Id;
+                uow.GetTable<CardBalanceAndHistory>().InsertOnSubmit(new CardBalanceAndHistory { CardId = customerId });
+                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = customerId, Year = 2026, Month = MonthsOfYear.March });
+                uow.SubmitChanges();
+            }
             var orders = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
             var order = orders.GetNewItem();
             order.DateOccurred = new DateTime(2026, 3, 2);
             order.EventId = "SO0801";
+            order.CardId = customerId;
             var orderLine = orders.GetNewItemLine();
             orderLine.Description = "Widgets";
             orderLine.AccountId = 12;
@@ -231,6 +243,7 @@ namespace Huxley.Services.Tests.Accounting
             var payments = _file.Application.CreateService<IReceivePaymentEventService>(_file.CompanyFile);
             var deposit = payments.GetNewItem();
             deposit.EventId = "RP0801";
+            deposit.CardId = customerId;
             deposit.DateOccurred = new DateTime(2026, 3, 5);
             deposit.AccountId = 11;
             deposit.Amount.Value = 40m;
