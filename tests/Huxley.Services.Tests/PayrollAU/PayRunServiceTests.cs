@@ -81,5 +81,17 @@ namespace Huxley.Services.Tests.PayrollAU
 
             Assert.Equal(ValidationCodes.EmptyRequest, refused.Results.Single().Code);
         }
+
+        [Fact]
+        public void AnEmploymentClassificationNamedLikeAnother_IsRefused()
+        {
+            var classifications = Service<IEmploymentClassificationService>();
+            var duplicate = classifications.GetNewItem();
+            duplicate.Description = "construction worker level 2 (cw2)";
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => classifications.InsertItem(duplicate));
+
+            Assert.Equal(ValidationCodes.EmploymentClassificationDescriptionLinkedAlreadyExists, refused.Results.Single().Code);
+        }
     }
 }
