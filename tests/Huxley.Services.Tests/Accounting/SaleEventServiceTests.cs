@@ -264,6 +264,24 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         [Fact]
+        public void InsertItem_OfAMiscellaneousSale_NumbersItFromTheMiscellaneousSequence()
+        {
+            var next = Service.GetNextMiscEventId();
+            var sale = Service.GetNewItem();
+            sale.DateOccurred = new DateTime(2026, 3, 12);
+            sale.AccountId = 11;
+            var line = Service.GetNewMiscellaneousLine();
+            line.AccountId = 12;
+            line.Amount.Value = 9m;
+            sale.Lines.Add(line);
+
+            var saved = Service.InsertItem(sale);
+
+            Assert.Equal(next, saved.EventId);
+            Assert.Equal(9m, Service.GetItemById(saved.Id).Lines.OfType<ISaleEventMiscellaneousLine>().Single().Amount.Value);
+        }
+
+        [Fact]
         public void SetTax_RefusesTheHeaderLine_WhichCarriesNoTax()
         {
             var sale = NewSale("IV0003", 10m);
