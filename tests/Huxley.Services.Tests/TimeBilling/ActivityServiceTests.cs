@@ -108,5 +108,25 @@ namespace Huxley.Services.Tests.TimeBilling
             billing.DeleteItem(transaction.Id);
             Assert.Equal(0m, slips.GetItemById(slip.Id).AlreadyBilledAmount);
         }
+    
+        [Fact]
+        public void AnActivityRatedByCustomer_TakesTheCustomersBillingRate()
+        {
+            var cards = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.Entities.ICardService>(_file.CompanyFile);
+            var customer = cards.GetNewCustomer();
+            customer.CompanyName = "Bay Bakery";
+            customer.Identifier = "CUSRATE";
+            customer.SellingDetails.BillingRate = 95m;
+            customer = (VALNEVIK.Huxley.API.Entities.ICustomer)cards.InsertItem(customer);
+            var service = _file.Application.CreateService<IActivityService>(_file.CompanyFile);
+            var activity = service.GetNewItem();
+            activity.Identifier = "BYCUST";
+            activity.ActivityRateType = ActivityRateSource.Customer;
+            activity = service.InsertItem(activity);
+
+            Assert.Equal(95m, service.GetDefaultRate(activity.Id, null, customer.Id));
+            // No customer given: no card is read and the rate is 0.
+            Assert.Equal(0m, service.GetDefaultRate(activity.Id, null, null));
+        }
     }
 }
