@@ -207,6 +207,26 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(20m, journal.JournalLines.Single(l => l.AccountId == Payables && l.IsCredit).Amount.Value);
         }
 
+        [Fact]
+        public void SetDateClosedForNewPayment_ClosesABillPaidInFull_OnThePaymentsDate()
+        {
+            var saved = Service.InsertItem(NewBill("PB0013", 100m));
+            var payment = new CashPaymentEvent { DateOccurred = new DateTime(2026, 9, 20) };
+
+            using (var uow = _file.CompanyFile.GetNewUnitOfWork())
+            {
+                var purchases = (ISAPIPurchaseEventService)Service;
+                purchases.AddAllocationAmount(uow, saved.Id, 110m);
+                uow.SubmitChanges();
+                purchases.SetDateClosedForNewPayment(uow, saved.Id, payment);
+                uow.SubmitChanges();
+            }
+
+            var read = Service.GetItemById(saved.Id);
+            Assert.False(read.IsOpen);
+            Assert.Equal(new DateTime(2026, 9, 20), read.DateClosed);
+        }
+
         private void AllowChangeableTransactions()
         {
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
