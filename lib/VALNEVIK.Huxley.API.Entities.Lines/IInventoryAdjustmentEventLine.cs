@@ -15,5 +15,8 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
         new decimal UnitCount { get; set; }
 
         decimal UnitAmount { get; set; }
+
+        /// <summary>The value the line moves (its amount).</summary>
+        new decimal TotalAmount { get; set; }
     }
 }

@@ -25,6 +25,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         bool HasNegativeInventory(IUnitOfWork uow);
 
+        /// <summary>The pools that the event's inventory transactions moved units of.</summary>
+        IEnumerable<ISAPIInventoryPool> GetInventoryPoolsByInventoryTransactionBusinessEventId(IUnitOfWork uow, int businessEventId);
+
         int GetLocationIdByInventoryPoolId(IUnitOfWork uow, int inventoryPoolId);
 
         IList<IInventoryPool> GetOpenNormalPool(IUnitOfWork uow);

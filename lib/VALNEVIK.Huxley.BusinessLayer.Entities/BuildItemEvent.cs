@@ -51,6 +51,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             }
         }
 
+        public bool IsPropertyDirty(string propertyName)
+        {
+            return LoadedValues.IsDirty(this, propertyName);
+        }
+
+        /// <summary>Remembers the values read from the file.</summary>
+        public void RememberLoadedValues()
+        {
+            MarkLoaded();
+            LoadedValues.Remember(this);
+        }
+
         public override EntityBase Duplicate()
         {
             var copy = (BuildItemEvent)base.Duplicate();

@@ -38,7 +38,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The value the line adds to (or takes from) the stock.</summary>
         [NotMapped]
-        public decimal TotalAmount => AmountValue;
+        public decimal TotalAmount
+        {
+            get { return AmountValue; }
+            set { AmountValue = value; }
+        }
 
         public BuildItemEventLine CloneLine()
         {

@@ -12,6 +12,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
     /// </summary>
     public class BuildItemEventRepository : BusinessEventRepositoryBase<BuildItemEvent, ISAPIBuildItemEvent>, IBuildItemEventRepository
     {
+        public override ISAPIBuildItemEvent GetItemById(IUnitOfWork uow, int id)
+        {
+            var item = (BuildItemEvent)base.GetItemById(uow, id);
+            item?.RememberLoadedValues();
+            return item;
+        }
+
         public ISAPIBuildItemEventLine GetNewLine()
         {
             return new BuildItemEventLine();

@@ -59,6 +59,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).Any(p => p.PoolType == inventoryPoolType && !p.IsClosed && p.Quantity != 0);
         }
 
+        public IEnumerable<ISAPIInventoryPool> GetInventoryPoolsByInventoryTransactionBusinessEventId(IUnitOfWork uow, int businessEventId)
+        {
+            var poolIds = ((DataAccessLayer.HuxleyDataContext)uow).GetTable<InventoryTransaction>()
+                .Where(t => t.BusinessEventId == businessEventId).Select(t => t.InventoryPoolId).Distinct().ToList();
+            return Table(uow).Where(p => poolIds.Contains(p.RecordID)).ToList();
+        }
+
         public bool HasNegativeInventory(IUnitOfWork uow)
         {
             return HasOpenInventoryPool(uow, InventoryPoolType.InventoryNegativeSale);

@@ -10,5 +10,8 @@ namespace VALNEVIK.Huxley.Services.API.Entities
         /// <summary>The build this one reverses.</summary>
         int? ReversedBuildItemEventId { get; set; }
 
+        /// <summary>Whether the property's value differs from the one read from the file.</summary>
+        bool IsPropertyDirty(string propertyName);
+
     }
 }

@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -64,6 +66,31 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(20m, journal.JournalLines.Single(l => l.AccountId == DetailAccount(AccountType.Asset) && !l.IsCredit).Amount.Value);
             Assert.Equal(20m, journal.JournalLines.Single(l => l.AccountId == DetailAccount(AccountType.CostOfSales) && l.IsCredit).Amount.Value);
             Assert.Single(Service<IInventoryTransactionService>().GetTransactionsByEventId(saved.Id));
+        }
+    
+        [Fact]
+        public void Adjustment_OfAnItemNotKeptInStock_IsRefused()
+        {
+            var items = Service<IItemService>();
+            var service = items.GetNewItem();
+            service.ItemNumber = "SVC-1";
+            service.ItemName = "Labour";
+            var itemId = items.InsertItem(service).Id;
+            var adjustments = Service<IInventoryAdjustmentEventService>();
+            var adjustment = adjustments.GetNewItem();
+            adjustment.DateOccurred = new DateTime(2026, 8, 4);
+            var line = ((dynamic)adjustments).GetNewLine();
+            line.ItemId = itemId;
+            line.LocationId = 0;
+            line.UnitCount = 1m;
+            line.UnitAmount = 1m;
+            line.Amount.Value = 1m;
+            line.AccountId = DetailAccount(AccountType.CostOfSales);
+            adjustment.Lines.Add(line);
+
+            var error = Assert.Throws<HuxleyValidationException>(() => adjustments.InsertItem(adjustment));
+
+            Assert.Contains(error.ValidationResults, r => r.Code == ValidationCodes.NotInventoriedItem);
         }
     }
 }
