@@ -196,6 +196,7 @@ namespace VALNEVIK.Huxley.API.Core.ValueTypes { }
 namespace VALNEVIK.Huxley.API.Entities.Events { }
 namespace VALNEVIK.Huxley.API.Entities.Extensions { }
 namespace VALNEVIK.Huxley.API.Entities.Templates { }
+namespace VALNEVIK.Huxley.API.Entities.Templates.Lines { }
 namespace VALNEVIK.Huxley.API.Entities.Versions._1811 { }
 namespace VALNEVIK.Huxley.API.ErrorHandling { }
 namespace VALNEVIK.Huxley.API.Forms { }
@@ -626,6 +627,7 @@ namespace VALNEVIK.Huxley.ValidationFramework.CommonRules { }
 namespace VALNEVIK.Huxley.Core.General { }
 namespace VALNEVIK.Huxley.Businesslayer.Services.PayrollAU.Builders { }
 namespace VALNEVIK.Huxley.API.Services.PayrollAU.EventManagement { }
+namespace VALNEVIK.Huxley.API.ValueObjects.ValidationContext.Payroll { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Repositories { }
 namespace VALNEVIK.Huxley.VersionIndependent.CoreBusiness { }
 namespace VALNEVIK.Huxley.BusinessLayer.Lines { }

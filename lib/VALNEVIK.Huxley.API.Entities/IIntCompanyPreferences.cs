@@ -20,8 +20,6 @@ namespace VALNEVIK.Huxley.API.Entities
 
         int? DefaultSupplierFreightTaxCodeId { get; }
 
-        bool WarnTransactionNoJobAssigned { get; }
-
         bool AutoLogForPurchases { get; set; }
 
         bool AutoLogForCheques { get; set; }
