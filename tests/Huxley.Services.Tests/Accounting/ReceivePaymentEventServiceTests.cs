@@ -149,6 +149,21 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         [Fact]
+        public void Reallocation_AppliesTheLineAndTheDiscountToTheSale_NumberedAsATransfer()
+        {
+            var customer = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Fjord");
+            var sale = NewSale("IVP003", customer);
+            var reallocations = _file.Application.CreateService<VALNEVIK.Huxley.Services.API.EntityServices.ISAPIReallocateReceivePaymentEventService>(_file.CompanyFile);
+            var reallocation = NewPayment(string.Empty, customer, sale.Id, 100m);
+
+            var saved = reallocations.InsertItem(reallocation, 10m, null);
+
+            Assert.Equal("000001", saved.EventId);
+            Assert.True(((VALNEVIK.Huxley.Services.API.Events.ISAPIReceivePaymentEvent)Service.GetItemById(saved.Id)).IsTransfer);
+            Assert.Equal(110m, _file.Application.CreateService<ISaleEventService>(_file.CompanyFile).GetItemById(sale.Id).PaidToDate.Value);
+        }
+
+        [Fact]
         public void InsertItem_RefusesAPaymentOfAnotherCustomersSale()
         {
             var customer = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Dune");
