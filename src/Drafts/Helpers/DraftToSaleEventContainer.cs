@@ -51,8 +51,8 @@ namespace VALNEVIK.Huxley.Services.Drafts.Helpers
 
             return new Term
             {
-                ChargeForLatePayment = (double)draftEntityTerm.ChargeForLatePayment,
-                DiscountForEarlyPayment = (double)draftEntityTerm.DiscountForEarlyPayment,
+                ChargeForLatePayment = draftEntityTerm.ChargeForLatePayment,
+                DiscountForEarlyPayment = draftEntityTerm.DiscountForEarlyPayment,
                 NumberOfDaysForBalanceDue = draftEntityTerm.NumberOfDaysForBalanceDue,
                 NumberOfDaysForDiscount = draftEntityTerm.NumberOfDaysForDiscount,
                 PaymentType = draftEntityTerm.PaymentType

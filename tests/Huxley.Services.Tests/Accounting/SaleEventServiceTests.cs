@@ -282,6 +282,29 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         [Fact]
+        public void Finalise_MakesTheDraftASale_WithItsLinesMappedByTheLayout()
+        {
+            var drafts = _file.Application.CreateService<IDraftSaleEventService>(_file.CompanyFile);
+            var draft = (DraftSaleEvent)drafts.GetNewItem();
+            draft.DateOccurred = new DateTime(2026, 3, 12);
+            draft.AccountId = 11;
+            draft.Description = " draft invoice ";
+            draft.Layout = (int)SaleLayoutType.Item;
+            draft.Lines.Add(new DraftSaleEventLine { Type = 0, AccountId = 12, Description = "advice", UnitCount = 2, UnitAmount = 15m, AmountValue = 30m });
+            var draftId = drafts.SaveAsDraft(draft).Id;
+
+            var saleId = drafts.Finalise(draftId);
+
+            var sale = Service.GetItemById(saleId);
+            Assert.Equal("draft invoice", sale.Description);
+            var line = sale.Lines.OfType<ISaleEventLine>().Single();
+            Assert.Equal(30m, line.Amount.Value);
+            Assert.Equal(2m, line.UnitCount);
+            Assert.Equal(DraftState.Finalised, ((DraftSaleEvent)drafts.GetItemById(draftId)).DraftState);
+            Assert.Throws<HuxleyApplicationException>(() => drafts.Finalise(draftId));
+        }
+
+        [Fact]
         public void SetTax_RefusesTheHeaderLine_WhichCarriesNoTax()
         {
             var sale = NewSale("IV0003", 10m);
