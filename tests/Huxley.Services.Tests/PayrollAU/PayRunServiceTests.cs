@@ -69,7 +69,30 @@ namespace Huxley.Services.Tests.PayrollAU
             Assert.Equal(new[] { 300m, 700m }, pay.EmployeePaymentEventAllocations.OrderBy(a => a.Key).Select(a => a.Value.CalculatedAmount));
             Assert.Equal("Savings", pay.EmployeePaymentEventAllocations[1].BankingDetails.AccountName);
             Assert.Equal(new DateTime(2026, 7, 11), pay.Lines.OfType<IEmployeePaymentEventHourlyWagesLine>().Single().StartDate);
-            Assert.Empty(templates.GetAllItems());
+            Assert.DoesNotContain(templates.GetAllItems(), t => t.PayRunId == payRun.Id);
+        }
+
+        [Fact]
+        public void PreviewingATemplate_ShowsThePaysJournal_WithoutSavingIt()
+        {
+            var payRun = NewPayRun();
+            var templates = Service<IEmployeePaymentTemplateService>();
+            var template = templates.GetNewItem();
+            template.EmployeeId = _file.NewEmployee("Mensah");
+            template.PayRunId = payRun.Id;
+            template.PaymentMethod = PaymentMethodEmployee.Cheque;
+            var wages = templates.GetNewHourlyWagesLine();
+            wages.HourlyWagesPayrollCategoryId = _file.HourlyWages();
+            wages.AccountId = _file.WagesExpense();
+            wages.Amount.Value = 500m;
+            template.Lines.Add(wages);
+            template = templates.InsertItem(template);
+
+            var journal = templates.PreviewEventFromTemplate(templates.GetItemById(template.Id)).Single();
+
+            Assert.Equal(500m, journal.JournalLines.Single(l => l.AccountId == _file.Bank() && l.IsCredit).Amount.Value);
+            Assert.Equal(500m, journal.JournalLines.Single(l => l.AccountId == _file.WagesExpense() && !l.IsCredit).Amount.Value);
+            Assert.Empty(Service<IEmployeePaymentEventService>().GetAllItems().Where(p => p.CardId == template.EmployeeId));
         }
 
         [Fact]
