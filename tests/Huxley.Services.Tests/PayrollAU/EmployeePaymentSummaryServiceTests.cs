@@ -124,5 +124,26 @@ namespace Huxley.Services.Tests.PayrollAU
             Assert.Contains(all, s => s.EmployeePayrollDetailsId == 7102 && s.Id == 0);
             Assert.True(service.AreEmployeePaymentSummariesForSession(session.Id));
         }
+    
+        [Fact]
+        public void AnAmountOnAFieldTheEmployerNames_NeedsADescription()
+        {
+            var session = NewSession();
+            var templates = Service<IElectronicReportingSpecificationDataTemplateService>();
+            var specification = Service<IElectronicReportingSpecificationService>().GetItemById(session.ElectronicReportingSpecificationId);
+            var template = templates.GetItemById(specification.ElectronicReportingSpecificationDataTemplateId);
+            template.Lines.Add(templates.GetNewNameablePaymentSummaryField("Allowance 1", ""));
+            template = templates.UpdateItem(template);
+
+            var service = Service<IEmployeePaymentSummaryService>();
+            var summary = service.GetNewItem();
+            summary.EmployeePayrollDetailsId = 7201;
+            summary.PaymentSummarySessionId = session.Id;
+            service.AddDefaultLinesToEmployeePaymentSummary(summary, template);
+            summary.Lines.OfType<INameableEmployeePaymentSummaryField>().Single().Amount = 300m;
+
+            var refused = Assert.Throws<VALNEVIK.Huxley.API.HuxleyValidationException>(() => service.InsertItem(summary));
+            Assert.Contains(refused.ValidationResults, r => r.Code == VALNEVIK.Huxley.ValidationFramework.ValidationCodes.PaySummaryFieldDescriptionExists);
+        }
     }
 }
