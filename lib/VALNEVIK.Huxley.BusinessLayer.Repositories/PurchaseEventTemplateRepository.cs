@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.EntityFrameworkCore;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
@@ -63,7 +64,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         }
 
         /// <summary>
-        /// Saves the template as it now is: lines it no longer has are deleted.
+        /// Saves the template as it now is: lines it no longer has are deleted, the others saved with it.
         /// </summary>
         public override void Update(IUnitOfWork uow, ISAPIPurchaseEventTemplate item)
         {
@@ -73,6 +74,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             var lines = ((HuxleyDataContext)uow).GetTable<PurchaseEventLineTemplateBase>();
             lines.DeleteAllOnSubmit(lines.Where(l => l.PurchaseEventTemplateId == template.RecordID && !kept.Contains(l.RecordID)).ToList());
             base.Update(uow, item);
+            // Lines the context already tracks unchanged (a template attached before it was changed) are saved as they now are.
+            foreach (var line in template.LineItems)
+            {
+                ((HuxleyDataContext)uow).Entry(line).State = line.RecordID == 0 ? EntityState.Added : EntityState.Modified;
+            }
         }
 
         private static void CopyPurchase(PurchaseEvent purchase, PurchaseEventTemplate template)

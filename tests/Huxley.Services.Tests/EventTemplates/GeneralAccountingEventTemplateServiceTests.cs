@@ -72,6 +72,28 @@ namespace Huxley.Services.Tests.EventTemplates
         }
 
         [Fact]
+        public void RemovingAJob_ClearsItFromTheTemplateLinesThatReferToIt()
+        {
+            var templates = Service<IGeneralAccountingEventTemplateService>();
+            var template = (GeneralAccountingEventTemplate)templates.GetItemById(ExpenseTemplate("Job accrual").Id);
+            ((GeneralAccountingEventLineTemplate)template.Lines[0]).JobId = 7;
+            templates.UpdateItem(template);
+            Assert.Equal(7, templates.GetItemById(template.Id).Lines[0].JobId);
+
+            var service = Service<ISAPIGeneralAccountingEventTemplateService>();
+            using (var uow = _file.CompanyFile.GetNewUnitOfWork())
+            {
+                Assert.True(service.HasReferenceJobId(uow, 7));
+                service.RemoveJobReferencedByEvents(uow, 7);
+                uow.SubmitChanges();
+                Assert.False(service.HasReferenceJobId(uow, 7));
+            }
+
+            var read = templates.GetItemById(template.Id);
+            Assert.All(read.Lines, l => Assert.Null(l.JobId));
+        }
+
+        [Fact]
         public void PerformAction_RecordsTheEntryFromTheTemplate_OnTheDueDate()
         {
             var template = ExpenseTemplate("Monthly accrual");
