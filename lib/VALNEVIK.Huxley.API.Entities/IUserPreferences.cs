@@ -26,5 +26,8 @@ namespace VALNEVIK.Huxley.API.Entities
         bool ShowFieldHelp { get; set; }
 
         bool PromptForOldTaxTables { get; set; }
+
+        /// <summary>The user whose preferences these are.</summary>
+        int UserRecordId { get; }
     }
 }

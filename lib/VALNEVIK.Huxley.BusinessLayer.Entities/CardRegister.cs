@@ -7,7 +7,7 @@ using VALNEVIK.Huxley.Services.API.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>A card's activity and adjustment in one month.</summary>
-    public class CardRegister : EntityBase, ISAPICardRegister
+    public class CardRegister : EntityBase, ISAPICardRegister, IOriginalValueTracking
     {
         public CardRegister()
         {
@@ -30,9 +30,32 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public decimal Adjustment { get; set; }
 
+        /// <summary>The activity and adjustment as they were read (none for a new register).</summary>
+        private decimal _readActivity;
+        private decimal _readAdjustment;
+
         [NotMapped]
         public IDecimalRegister Register =>
-            new DecimalRegister(() => Activity, v => Activity = v, () => Adjustment, v => Adjustment = v);
+            new DecimalRegister(() => Activity, v => Activity = v, () => Adjustment, v => Adjustment = v, IsAmountChanged);
+
+        public void AcceptOriginalValues()
+        {
+            _readActivity = Activity;
+            _readAdjustment = Adjustment;
+        }
+
+        private bool IsAmountChanged(string propertyName)
+        {
+            switch (propertyName)
+            {
+                case nameof(Activity):
+                    return Activity != _readActivity;
+                case nameof(Adjustment):
+                    return Adjustment != _readAdjustment;
+                default:
+                    return false;
+            }
+        }
 
         public CardRegisterKey GetKey()
         {

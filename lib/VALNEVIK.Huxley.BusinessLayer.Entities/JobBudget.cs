@@ -26,9 +26,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public IAmount FirstLoadedBudget => new MutableAmount(() => _firstLoadedBudget, v => { });
 
+        /// <summary>The job and account as they were read (none for a new budget).</summary>
+        [NotMapped]
+        public TrackingReference<int?> TrackJobId { get; private set; } = new TrackingReference<int?>(null);
+
+        [NotMapped]
+        public TrackingReference<int?> TrackAccountId { get; private set; } = new TrackingReference<int?>(null);
+
         public void AcceptOriginalValues()
         {
             _firstLoadedBudget = BudgetAmount;
+            TrackJobId = new TrackingReference<int?>(JobId);
+            TrackAccountId = new TrackingReference<int?>(AccountId);
         }
 
         public ISAPIJobBudget Clone()

@@ -10,6 +10,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     {
         public int UserId { get; set; }
 
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public int UserRecordId => UserId;
+
         public bool ShowCurrencySymbols { get; set; }
 
         public bool UseEasyFill { get; set; }

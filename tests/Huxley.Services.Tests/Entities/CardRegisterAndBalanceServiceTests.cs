@@ -1,8 +1,10 @@
 using System.Linq;
+using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
 using VALNEVIK.Huxley.Services.Entities;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.Entities
@@ -32,8 +34,7 @@ namespace Huxley.Services.Tests.Entities
             var march = service.GetNewItem(new CardRegisterKey(cardId, 2026, MonthsOfYear.March));
             march.Register.Activity.Value = 120m;
             var june = service.GetNewItem(new CardRegisterKey(cardId, 2026, MonthsOfYear.June));
-            june.Register.Activity.Value = 30m;
-            june.Register.Adjustment.Value = 5m;
+            june.Register.Activity.Value = 35m;
             service.Update(new[] { march, june });
 
             var read = service.GetItems(new[] { new CardRegisterKey(cardId, 2026, MonthsOfYear.June), new CardRegisterKey(cardId, 2026, MonthsOfYear.July) }).ToList();
@@ -44,6 +45,17 @@ namespace Huxley.Services.Tests.Entities
                 Assert.Equal(120m, service.GetTotalByDateRange(ds, cardId, 2026, MonthsOfYear.January, 2026, MonthsOfYear.April));
                 Assert.Equal(155m, service.GetTotal(ds, cardId));
             }
+        }
+
+        [Fact]
+        public void AnAdjustment_AfterTheConversionMonth_IsRefused()
+        {
+            var service = (CardRegisterService)_file.Application.CreateService<ICardRegisterService>(_file.CompanyFile);
+            var register = service.GetNewItem(new CardRegisterKey(NewSupplierId(), 2099, MonthsOfYear.June));
+            register.Register.Adjustment.Value = 5m;
+
+            var error = Assert.Throws<HuxleyValidationException>(() => service.Update(new[] { register }));
+            Assert.Contains(error.Results, r => r.Code == ValidationCodes.AdjustmentCannotBeSetAfterConversionMonth);
         }
 
         [Fact]
