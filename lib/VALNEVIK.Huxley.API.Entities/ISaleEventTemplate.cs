@@ -13,5 +13,9 @@ namespace VALNEVIK.Huxley.API.Entities
         IMutableAmount Amount { get; }
 
         IList<ISaleEventLineTemplate> Lines { get; }
+
+        bool TaxInclusiveAmounts { get; set; }
+
+        int? CardId { get; set; }
     }
 }

@@ -17,6 +17,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool UseEasyFill { get; set; }
 
+        public bool IncludeItemsonTimeBillingInvoices { get; set; }
+
         public bool UseExpandableEntryFields { get; set; }
 
         public bool EnterEmulatesTab { get; set; }

@@ -30,6 +30,23 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public ISaleEventLine GetNewLine() => new SaleEventLine();
 
+        public ISaleEvent GetNewItem(ISAPISaleEventTemplate template)
+        {
+            var source = (SaleEventTemplate)template;
+            var sale = new SaleEvent { SourceTemplateId = source.Id };
+            EntityCopy.Properties(source, sale);
+            sale.Properties[EventPropertyKeys.IsTaxInclusiveOnScreen] = new PropertyObject(source.TaxInclusiveAmounts);
+            foreach (var templateLine in source.Lines.Cast<SaleEventLineTemplateBase>())
+            {
+                var line = EntityCopy.Line<SaleEventLineBase>(templateLine, "Template", "");
+                if (line != null)
+                {
+                    sale.Lines.Add(line);
+                }
+            }
+            return sale;
+        }
+
         public ISaleEventItemLine GetNewItemLine() => new SaleEventItemLine();
 
         public ISaleEventFreightLine GetNewFreightLine() => new SaleEventFreightLine();
@@ -112,7 +129,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             var order = (SaleOrder)saleOrder;
             var sale = new SaleEvent { SourceSaleOrderId = order.Id };
-            EntityCopy.Properties(order, sale, "EventId", "DateOccurred", "Status", "PaidToDateValue", "PaidToDateForeign", "DocumentActionPerformed");
+            EntityCopy.Properties(order, sale, "EventId", "DateOccurred", "Status", "PaidToDateValue", "PaidToDateForeign", "DocumentActionPerformed", "AmountForeign", "AmountTotal", "EffectiveTaxTotal");
             foreach (var orderLine in order.Lines.Cast<SaleOrderLineBase>())
             {
                 AddLine(sale, orderLine, "SaleOrder");
@@ -125,7 +142,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             var quote = (SaleQuote)saleQuote;
             var sale = new SaleEvent { SourceSaleQuoteId = quote.Id };
-            EntityCopy.Properties(quote, sale, "EventId", "DateOccurred", "Status", "PaidToDateValue", "PaidToDateForeign", "DocumentActionPerformed");
+            EntityCopy.Properties(quote, sale, "EventId", "DateOccurred", "Status", "PaidToDateValue", "PaidToDateForeign", "DocumentActionPerformed", "AmountForeign", "AmountTotal", "EffectiveTaxTotal");
             foreach (var quoteLine in quote.Lines.Cast<SaleQuoteLineBase>())
             {
                 AddLine(sale, quoteLine, "SaleQuote");
@@ -203,6 +220,23 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             var sale = Table(uow).FirstOrDefault(e => e.RecordID == saleEventId);
             return sale == null ? Enumerable.Empty<ISAPISaleLineProjection>() : sale.Lines.Cast<ISAPISaleLineProjection>().ToList();
+        }
+
+        public int GetSalesByCustomerCount(VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile companyFile, int cardId)
+        {
+            using (var uow = companyFile.GetNewUnitOfWork(true))
+            {
+                return Table(uow).Count(e => e.CardId == cardId);
+            }
+        }
+
+        public int GetSalesByCustomer(VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile companyFile, int cardId, int[] saleEventIds)
+        {
+            var ids = saleEventIds.ToList();
+            using (var uow = companyFile.GetNewUnitOfWork(true))
+            {
+                return Table(uow).Count(e => e.CardId == cardId && ids.Contains(e.RecordID));
+            }
         }
 
         private static void AddLine(SaleEvent sale, EntityBase sourceLine, string sourceKind)

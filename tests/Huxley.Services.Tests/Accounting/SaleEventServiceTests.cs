@@ -6,6 +6,10 @@ using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
@@ -89,6 +93,22 @@ namespace Huxley.Services.Tests.Accounting
 
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(savedReversal.Id).Single();
             Assert.Equal(55m, journal.JournalLines.Where(l => l.AccountId == 11).Sum(l => l.IsCredit ? l.Amount.Value : -l.Amount.Value));
+        }
+
+        [Fact]
+        public void DeleteItem_RemovesASaleWithNothingPaidOnIt_WithItsJournal()
+        {
+            var saved = Service.InsertItem(NewSale("IV0005", 30m));
+            using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
+            {
+                uow.GetTable<CompanyPreferences>().First().ChangeableTransactions = true;
+                uow.SubmitChanges();
+            }
+
+            Service.DeleteItem(saved.Id);
+
+            Assert.Null(Service.GetItemById(saved.Id));
+            Assert.Empty(_file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id));
         }
 
         [Fact]
@@ -179,6 +199,68 @@ namespace Huxley.Services.Tests.Accounting
                 uow.SubmitChanges();
             }
             return itemId;
+        }
+
+        [Fact]
+        public void InsertItem_WithoutANumber_TakesTheNumberShownAsNext_AndMovesItOn()
+        {
+            var next = Service.GetNextEventId();
+            var sale = NewSale(null, 15m);
+
+            var saved = Service.InsertItem(sale);
+
+            Assert.Equal(next, saved.EventId);
+            Assert.Equal(int.Parse(next) + 1, int.Parse(Service.GetNextEventId()));
+        }
+
+        [Fact]
+        public void InsertItem_OfASaleMadeFromAnOrder_MovesTheOrdersDepositOntoTheSale()
+        {
+            var orders = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
+            var order = orders.GetNewItem();
+            order.DateOccurred = new DateTime(2026, 3, 2);
+            order.EventId = "SO0801";
+            var orderLine = orders.GetNewItemLine();
+            orderLine.Description = "Widgets";
+            orderLine.AccountId = 12;
+            orderLine.UnitCount = 1;
+            orderLine.UnitAmount.Value = 100m;
+            orderLine.Amount.Value = 100m;
+            order.Lines.Add(orderLine);
+            order = orders.InsertItem(order);
+            var payments = _file.Application.CreateService<IReceivePaymentEventService>(_file.CompanyFile);
+            var deposit = payments.GetNewItem();
+            deposit.EventId = "RP0801";
+            deposit.DateOccurred = new DateTime(2026, 3, 5);
+            deposit.AccountId = 11;
+            deposit.Amount.Value = 40m;
+            var depositLine = payments.GetNewSaleOrderLine();
+            depositLine.SaleOrderId = order.Id;
+            depositLine.AccountId = 12;
+            depositLine.Amount.Value = 40m;
+            deposit.Lines.Add(depositLine);
+            payments.InsertItem(deposit);
+            using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
+            {
+                foreach (var (type, accountId) in new[] { (DefaultAccountSettingType.CashOnHand, 10), (DefaultAccountSettingType.Revenue, 12) })
+                {
+                    if (!uow.GetTable<DefaultAccountSetting>().Any(d => d.SettingType == type))
+                    {
+                        uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = type, AccountId = accountId });
+                    }
+                }
+                uow.SubmitChanges();
+            }
+
+            var sale = Service.GetSaleEvent(orders.GetItemById(order.Id));
+            sale.EventId = "IV0801";
+            sale.DateOccurred = new DateTime(2026, 3, 12);
+            sale.AccountId = 11;
+            var saved = Service.InsertItem(sale);
+
+            var read = Service.GetItemById(saved.Id);
+            Assert.Equal(order.Id, read.SourceSaleOrderId);
+            Assert.Equal(40m, read.PaidToDate.Value);
         }
 
         [Fact]
