@@ -227,6 +227,28 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(new DateTime(2026, 9, 20), read.DateClosed);
         }
 
+        [Fact]
+        public void InsertItem_OfAHistoricalBill_PostsItsTotalAndTaxToItsOwnAccountOnly()
+        {
+            var bill = Service.GetNewItem();
+            bill.EventId = "PB0014";
+            bill.DateOccurred = new DateTime(2026, 9, 14);
+            bill.AccountId = Payables;
+            bill.IsHistorical = true;
+            var line = Service.GetNewHistoricalLine();
+            line.Amount.Value = 100m;
+            bill.Lines.Add(line);
+            bill = Service.SetTax(bill, 0, Gst);
+
+            var saved = Service.InsertItem(bill);
+
+            Assert.Equal(10m, Service.GetItemById(saved.Id).EffectiveTaxAmount.Value);
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
+            Assert.All(journal.JournalLines, l => Assert.Equal(Payables, l.AccountId));
+            Assert.Equal(110m, journal.JournalLines.Where(l => !l.IsCredit).Sum(l => l.Amount.Value));
+            Assert.Equal(110m, journal.JournalLines.Where(l => l.IsCredit).Sum(l => l.Amount.Value));
+        }
+
         private void AllowChangeableTransactions()
         {
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
