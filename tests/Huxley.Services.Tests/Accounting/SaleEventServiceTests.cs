@@ -318,6 +318,36 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         [Fact]
+        public void InsertItem_OfATimeBillingLine_RecordsTheActivitysTransaction()
+        {
+            var activities = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.TimeBilling.IActivityService>(_file.CompanyFile);
+            var activity = activities.GetNewItem();
+            activity.Identifier = "SALEACT";
+            activity.Name = "Consulting";
+            activity.ActivityUnitType = VALNEVIK.Huxley.API.Entities.TimeBilling.ActivityUnit.Hourly;
+            activity.ActivityRateType = VALNEVIK.Huxley.API.Entities.TimeBilling.ActivityRateSource.Activity;
+            activity.Rate = 50m;
+            var activityId = activities.InsertItem(activity).Id;
+            var sale = Service.GetNewItem();
+            sale.EventId = "IV0901";
+            sale.DateOccurred = new DateTime(2026, 3, 12);
+            sale.AccountId = 11;
+            var line = Service.GetNewTimeBillingLine();
+            line.ActivityId = activityId;
+            line.AccountId = 12;
+            line.UnitCount = 3;
+            line.UnitAmount.Value = 50m;
+            line.Amount.Value = 150m;
+            sale.Lines.Add(line);
+
+            var saved = Service.InsertItem(sale);
+
+            var read = Service.GetItemById(saved.Id);
+            Assert.NotNull(read.ActivityTransactionId);
+            Assert.Equal(3m, read.Lines.OfType<ISaleEventTimeBillingLine>().Single().UnitCount);
+        }
+
+        [Fact]
         public void SetTax_RefusesTheHeaderLine_WhichCarriesNoTax()
         {
             var sale = NewSale("IV0003", 10m);
