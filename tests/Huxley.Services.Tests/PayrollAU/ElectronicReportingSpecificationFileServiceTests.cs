@@ -22,14 +22,13 @@ namespace Huxley.Services.Tests.PayrollAU
             return _file.Application.CreateService<T>(_file.CompanyFile);
         }
 
-        [Fact]
-        public void TheAnnualReport_HasThePayerAndAnIndividualRecordPerEmployeePaid()
+        private IEmployeePayrollDetails NewEmployee(string identifier, string surname, EmploymentType basis)
         {
             var cards = Service<ICardService>();
             var employee = cards.GetNewEmployee();
-            employee.Identifier = "EMP100";
+            employee.Identifier = identifier;
             employee.IsIndividual = true;
-            employee.Name = "Citizen";
+            employee.Name = surname;
             employee.Name2 = "Jane Mary";
             var address = cards.GetNewAddress();
             address.Street = "12 Long Street\nUnit 4";
@@ -42,10 +41,17 @@ namespace Huxley.Services.Tests.PayrollAU
             var payrollDetails = Service<IEmployeePayrollDetailsService>();
             var details = payrollDetails.GetNewItem();
             details.EmployeeId = card.Id;
-            details.EmploymentBasis = EmploymentType.Individual;
+            details.EmploymentBasis = basis;
             details.TaxFileNumber = "123 456 782";
             details.DateOfBirth = new DateTime(1990, 3, 15);
-            details = payrollDetails.InsertItem(details);
+            return payrollDetails.InsertItem(details);
+        }
+
+        [Fact]
+        public void TheAnnualReport_HasThePayerAndAnIndividualRecordPerEmployeePaid()
+        {
+            var details = NewEmployee("EMP100", "Citizen", EmploymentType.Individual);
+            var labourHire = NewEmployee("EMP200", "Hirer", EmploymentType.Labour);
 
             var templates = Service<IElectronicReportingSpecificationDataTemplateService>();
             var template = templates.GetNewItem();
@@ -83,6 +89,12 @@ namespace Huxley.Services.Tests.PayrollAU
             summary.Lines[0].Amount = 52000m;
             summary.Lines[1].Amount = 11000m;
             summaries.InsertItem(summary);
+            var hired = summaries.GetNewItem();
+            hired.EmployeePayrollDetailsId = labourHire.Id;
+            hired.PaymentSummarySessionId = session.Id;
+            summaries.AddDefaultLinesToEmployeePaymentSummary(hired, template);
+            hired.Lines[0].Amount = 8000m;
+            summaries.InsertItem(hired);
 
             var file = Service<IElectronicReportingSpecificationFileService>().AddErsFileContent(session, "Accounts");
 
@@ -93,6 +105,9 @@ namespace Huxley.Services.Tests.PayrollAU
             Assert.Contains("12 LONG STREET", individual);
             Assert.Contains("01072026" + "30062027" + "00011000" + "00052000", individual);
             Assert.Contains("51824753556", file);
+            // The labour hire employee has a record of its own, after the individuals.
+            Assert.Single(Regex.Matches(file, "628DLVP"));
+            Assert.True(file.IndexOf("628DLVP", StringComparison.Ordinal) > file.IndexOf("628DINB", StringComparison.Ordinal));
         }
     }
 }
