@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.EntityFrameworkCore;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
@@ -74,6 +75,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             NumberLines((PurchaseQuoteTemplate)item);
             base.Update(uow, item);
+            // Lines the context already tracks unchanged (a template attached before it was changed) are saved as they now are.
+            foreach (var line in ((PurchaseQuoteTemplate)item).LineItems)
+            {
+                ((HuxleyDataContext)uow).Entry(line).State = line.RecordID == 0 ? EntityState.Added : EntityState.Modified;
+            }
         }
 
         private static void CopyQuote(PurchaseQuote quote, PurchaseQuoteTemplate template)

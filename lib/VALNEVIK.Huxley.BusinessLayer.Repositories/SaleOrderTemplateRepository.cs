@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.EntityFrameworkCore;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Enums;
@@ -81,6 +82,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             NumberLines((SaleOrderTemplate)item);
             base.Update(uow, item);
+            // Lines the context already tracks unchanged (a template attached before it was changed) are saved as they now are.
+            foreach (var line in ((SaleOrderTemplate)item).LineItems)
+            {
+                ((HuxleyDataContext)uow).Entry(line).State = line.RecordID == 0 ? EntityState.Added : EntityState.Modified;
+            }
         }
 
         private static void CopyOrder(SaleOrder order, SaleOrderTemplate template)
