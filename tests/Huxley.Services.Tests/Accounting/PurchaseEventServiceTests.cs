@@ -249,6 +249,20 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(110m, journal.JournalLines.Where(l => l.IsCredit).Sum(l => l.Amount.Value));
         }
 
+        [Fact]
+        public void GetNewDiscount_ScalesTheBillsLinesAndTax_OntoTheDiscountAccount()
+        {
+            _file.CompanyFile.DefaultAccountSettingsService.UpdateOrInsertDefaultAccount(VALNEVIK.Huxley.API.Core.DefaultAccountSettingType.PurchaseDiscountAccount, Expense);
+            var saved = Service.InsertItem(NewBill("PB0015", 100m));
+
+            var discount = Service.GetNewDiscount(Service.GetItemById(saved.Id), 11m);
+
+            Assert.Equal(VoucherOrigin.Discount, discount.Origin);
+            Assert.Equal(-10m, discount.Amount.Value);
+            Assert.Equal(-1m, discount.EffectiveTaxAmount.Value);
+            Assert.Equal(Expense, discount.Lines.OfType<IPurchaseEventFinancialLine>().Single().AccountId);
+        }
+
         private void AllowChangeableTransactions()
         {
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
