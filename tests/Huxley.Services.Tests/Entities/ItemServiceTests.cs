@@ -82,5 +82,24 @@ namespace Huxley.Services.Tests.Entities
             Assert.Contains(error.ValidationResults, r => r.Code == ValidationCodes.BuiltInventoriedItemIdNotFound);
             Assert.Contains(error.ValidationResults, r => r.Code == ValidationCodes.ValueTooSmall);
         }
+    
+        [Fact]
+        public void ItemImage_IsKeptWithTheItem_AndATooLargeOneIsRefused()
+        {
+            var item = Service.GetNewItem();
+            item.ItemNumber = "PIC-1";
+            item.ItemName = "Pictured";
+            var itemId = Service.InsertItem(item).Id;
+
+            var image = Service.GetNewItemImage(itemId);
+            image.ItemImage = new byte[] { 1, 2, 3 };
+            Service.SetItemImage(image);
+            Assert.Equal(new byte[] { 1, 2, 3 }, Service.GetItemImage(itemId).ItemImage);
+
+            var tooLarge = Service.GetNewItemImage(itemId);
+            tooLarge.ItemImage = new byte[200001];
+            var error = Assert.Throws<HuxleyValidationException>(() => Service.SetItemImage(tooLarge));
+            Assert.Contains(error.ValidationResults, r => r.Code == ValidationCodes.ImageTooBig);
+        }
     }
 }
