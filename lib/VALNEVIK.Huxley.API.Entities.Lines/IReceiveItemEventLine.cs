@@ -4,5 +4,7 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     public interface IReceiveItemEventLine : IBusinessObjectLine
     {
         int? PurchaseOrderItemLineId { get; set; }
+
+        int? ItemId { get; set; }
     }
 }

@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         new global::System.DateTime DateOccurred { get; set; }
 
-        IMutableAmount Amount { get; }
+        new IMutableAmount Amount { get; }
 
         IMutableAmount EffectiveTaxAmount { get; }
 

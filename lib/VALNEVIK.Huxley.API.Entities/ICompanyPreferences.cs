@@ -24,6 +24,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool WarnDuplicateInvoice { get; }
 
+        bool WarnDuplicateCheque { get; set; }
+
         PreferencesWarnForDuplicateOnSaleAction DuplicateSaleWarningType { get; }
 
         bool WarnDuplicatePO { get; }

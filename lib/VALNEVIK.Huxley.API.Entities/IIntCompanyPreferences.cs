@@ -25,7 +25,6 @@ namespace VALNEVIK.Huxley.API.Entities
         bool AutoLogForCheques { get; set; }
 
         /// <summary>Whether a cheque number already used from the account is refused (the next free one is taken).</summary>
-        bool WarnDuplicateCheque { get; set; }
 
         new bool AutoLogForDeposits { get; set; }
 

@@ -33,7 +33,7 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string EventId { get; set; }
 
-        IMutableAmount Amount { get; }
+        new IMutableAmount Amount { get; }
 
         IMutableAmount EffectiveTaxAmount { get; }
 

@@ -42,6 +42,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         IMutableAmount IBaseTransferEvent.Amount => new MutableAmount(() => Amount, v => Amount = v);
 
+        IMutableAmount IBaseTransferEventBase.Amount => ((IBaseTransferEvent)this).Amount;
+
         [NotMapped]
         public IMutableAmount EffectiveTaxAmount => new MutableAmount(() => EffectiveTaxAmountValue, v => EffectiveTaxAmountValue = v);
 

@@ -39,16 +39,16 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         public static bool VoidTransactionWarning(object businessObject, BusinessRuleArgs args)
         {
             var bankTransfer = (IBaseTransferEvent)businessObject;
-            if (businessObject is Entities.ISaleEvent && ((Entities.ISaleEvent)businessObject).IsHistorical)
+            if (businessObject is VALNEVIK.Huxley.API.Entities.ISaleEvent && ((VALNEVIK.Huxley.API.Entities.ISaleEvent)businessObject).IsHistorical)
                 return true;
 
-            if (businessObject is Entities.IPurchaseEvent && ((Entities.IPurchaseEvent)businessObject).IsHistorical)
+            if (businessObject is VALNEVIK.Huxley.API.Entities.IPurchaseEvent && ((VALNEVIK.Huxley.API.Entities.IPurchaseEvent)businessObject).IsHistorical)
                 return true;
 
             // A receive item event whose lines all refer to items that are not inventoried passes
             // without the zero amount warning. An event with no lines falls through to the amount
             // check.
-            var receiveItemEvent = businessObject as Entities.IReceiveItemEvent;
+            var receiveItemEvent = businessObject as VALNEVIK.Huxley.API.Entities.IReceiveItemEvent;
             if (receiveItemEvent != null)
             {
                 int lineCount = receiveItemEvent.Lines.Count;

@@ -1,4 +1,5 @@
 using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.Services.API.EntityServices;

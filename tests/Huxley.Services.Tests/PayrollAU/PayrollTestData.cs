@@ -39,6 +39,10 @@ namespace Huxley.Services.Tests.PayrollAU
                         uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = type, AccountId = type == DefaultAccountSettingType.PaygWithholdlingPayableAccount ? file.WithholdingPayable() : file.Bank() });
                     }
                 }
+                if (!uow.GetTable<DefaultAccountSetting>().Any(d => d.SettingType == DefaultAccountSettingType.PayLiabilitiesBankFromAccount))
+                {
+                    uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = DefaultAccountSettingType.PayLiabilitiesBankFromAccount, AccountId = file.ElectronicClearing() });
+                }
                 uow.SubmitChanges();
             }
         }
@@ -46,7 +50,7 @@ namespace Huxley.Services.Tests.PayrollAU
         /// <summary>An employee card (written straight to the file: cards are not what these tests are about) and its payroll details.</summary>
         public static int NewEmployee(this TestCompanyFile file, string lastName, int? superannuationFundId = null)
         {
-            var employee = new Card { Type = CardType.PayrollEmployee, IsIndividual = true, Name = lastName };
+            var employee = new Card { Type = CardType.Employee, IsIndividual = true, Name = lastName };
             using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
             {
                 uow.GetTable<Card>().InsertOnSubmit(employee);
@@ -83,6 +87,9 @@ namespace Huxley.Services.Tests.PayrollAU
         }
 
         public static int Bank(this TestCompanyFile file) => file.Account("Payroll Cheque Account", AccountType.Banking, SubAccountType.Bank);
+
+        /// <summary>The bank account that pay liabilities are paid electronically from.</summary>
+        public static int ElectronicClearing(this TestCompanyFile file) => file.Account("Electronic Clearing Account", AccountType.Banking, SubAccountType.Bank);
 
         public static int WagesExpense(this TestCompanyFile file) => file.Account("Wages Expense", AccountType.Expense);
 
