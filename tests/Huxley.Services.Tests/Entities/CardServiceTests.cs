@@ -81,5 +81,26 @@ namespace Huxley.Services.Tests.Entities
             Assert.Null(Service.GetItemById(id));
             Assert.Null(history.GetItemByCardId(id));
         }
+
+        [Fact]
+        public void ContactLog_TakingLongerThan5999Minutes_IsRefused()
+        {
+            var personal = Service.GetNewPersonal();
+            personal.IsIndividual = true;
+            personal.Name = "Okafor";
+            var cardId = Service.InsertItem(personal).Id;
+            var logs = _file.Application.CreateService<IContactLogService>(_file.CompanyFile);
+            var tooLong = logs.GetNewItem(cardId);
+            tooLong.Notes = "Workshop";
+            tooLong.ElapseTime = 6000;
+
+            var error = Assert.Throws<HuxleyValidationException>(() => logs.InsertItem(tooLong));
+            Assert.Contains(error.Results, r => r.Code == ValidationCodes.LineOutOfRange);
+
+            var call = logs.GetNewItem(cardId);
+            call.Notes = "Workshop";
+            call.ElapseTime = 5999;
+            Assert.NotEqual(0, logs.InsertItem(call).Id);
+        }
     }
 }
