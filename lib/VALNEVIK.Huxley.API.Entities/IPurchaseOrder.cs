@@ -16,5 +16,16 @@ namespace VALNEVIK.Huxley.API.Entities
         int? SourceTemplateId { get; set; }
 
         bool IsForeignPurchase { get; }
+
+        PurchaseOrderStatus Status { get; set; }
+
+        /// <summary>The receipt of items that left the order back-ordered, if any.</summary>
+        int? BackOrderedEventId { get; set; }
+
+        /// <summary>Whether saving the order is not part of receiving items (none when not said).</summary>
+        bool? NotInvolveReceiveItem { get; set; }
+
+        /// <summary>Settings carried with the order while it is worked on (not saved).</summary>
+        IDictionary<string, PropertyObject> Properties { get; }
     }
 }

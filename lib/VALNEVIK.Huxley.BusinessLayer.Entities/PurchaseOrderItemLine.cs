@@ -1,10 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.Services.API.OrderQuotes;
+
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// An item line (PurchaseOrderItemLine); declared here as far as the item model names it (the item it is of).
+    /// An item line of a PurchaseOrder: a number of units at a unit price.
     /// </summary>
-    public class PurchaseOrderItemLine : EntityBase
+    public class PurchaseOrderItemLine : PurchaseOrderFinancialLine, IPurchaseOrderItemLine
     {
+        public decimal UnitCount { get; set; }
+
+        /// <summary>
+        /// The unit price (tax exclusive), as stored.
+        /// </summary>
+        public decimal UnitPrice { get; set; }
+
+        [NotMapped]
+        public IMutableAmount UnitAmount => new MutableAmount(() => UnitPrice, v => UnitPrice = v);
+
+        public decimal? UnitAmountInclusive { get; set; }
+
         public int? ItemId { get; set; }
+
+        public int? LocationId { get; set; }
+
+        public decimal PercentDiscount { get; set; }
+
+        public decimal? UnitAmountForeign { get; set; }
+
+        public decimal? UnitAmountInclusiveForeign { get; set; }
+
+        /// <summary>The order the line is on.</summary>
+        [NotMapped]
+        public int ParentPurchaseOrderId => PurchaseOrderId;
     }
 }

@@ -8,15 +8,17 @@ namespace VALNEVIK.Huxley.Services.API.OrderQuotes
     /// </summary>
     public interface ISAPIPurchaseOrder : IPurchaseOrder, ICloneable<ISAPIPurchaseOrder>
     {
-        PurchaseOrderStatus Status { get; set; }
-
-        /// <summary>The receipt of items that left the order back-ordered, if any.</summary>
-        int? BackOrderedEventId { get; set; }
-
         /// <summary>The total of the lines in the order's currency (none for a local-currency order).</summary>
         decimal? AmountForeign { get; }
 
         /// <summary>The tax of the lines in the order's currency (none for a local-currency order).</summary>
         decimal? EffectiveTaxAmountForeign { get; }
+
+        int? CategoryId { get; set; }
+
+        /// <summary>The purchase quote the order was made from, if any.</summary>
+        int? OriginatingQuoteId { get; set; }
+
+        bool? TaxablePaymentsReporting { get; set; }
     }
 }
