@@ -5,9 +5,9 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// <summary>
     /// A time-billing line of a sale event: units of an activity at a rate.
     /// </summary>
-    public interface ISaleEventTimeBillingLine : ISaleEventFinancialLine
+    public interface ISaleEventTimeBillingLine : ISaleEventFinancialLine, ITimeBillingLine
     {
-        int? ActivityId { get; set; }
+        new int? ActivityId { get; set; }
 
         decimal UnitCount { get; set; }
 

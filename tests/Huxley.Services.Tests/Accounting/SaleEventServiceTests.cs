@@ -348,6 +348,24 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         [Fact]
+        public void InsertItem_RefusesATimeBillingLineWithoutAnActivity()
+        {
+            var sale = Service.GetNewItem();
+            sale.EventId = "IV0902";
+            sale.DateOccurred = new DateTime(2026, 3, 12);
+            sale.AccountId = 11;
+            var line = Service.GetNewTimeBillingLine();
+            line.AccountId = 12;
+            line.UnitCount = 1;
+            line.Amount.Value = 10m;
+            sale.Lines.Add(line);
+
+            var error = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(sale));
+
+            Assert.Contains(error.ValidationResults, r => r.Code == VALNEVIK.Huxley.ValidationFramework.ValidationCodes.MissingActivityOnTimeBillingLines);
+        }
+
+        [Fact]
         public void SetTax_RefusesTheHeaderLine_WhichCarriesNoTax()
         {
             var sale = NewSale("IV0003", 10m);
