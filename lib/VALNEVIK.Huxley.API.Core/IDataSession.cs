@@ -9,6 +9,9 @@ namespace VALNEVIK.Huxley.API.Core
     {
         bool SubmitChanges();
 
+        /// <summary>Reads again from the file the records marked for deletion in the session (those gone are let go).</summary>
+        void ReloadDeletedEntities();
+
         Memoizer Memoizer { get; }
 
         bool IsCloseAYearPairollFlow { get; set; }

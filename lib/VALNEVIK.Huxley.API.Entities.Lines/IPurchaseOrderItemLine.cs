@@ -22,5 +22,9 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
         int? LocationId { get; set; }
 
         decimal PercentDiscount { get; set; }
+
+        decimal? UnitAmountForeign { get; set; }
+
+        decimal? UnitAmountInclusiveForeign { get; set; }
     }
 }

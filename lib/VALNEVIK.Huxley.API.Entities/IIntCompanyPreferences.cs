@@ -12,6 +12,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
 
         bool DeleteInvoiceQuote { get; set; }
+
+        /// <summary>Whether purchase orders price items at their standard cost (otherwise the last purchase price).</summary>
+        bool UseInventoryPrice { get; set; }
         int? DefaultCustomerTaxStatusTaxCodeId { get; }
 
         int? DefaultCustomerFreightTaxCodeId { get; }

@@ -17,6 +17,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string ItemDescription { get; set; }
 
+        /// <summary>Whether sales and purchases describe the item by its description (otherwise by its name).</summary>
+        bool UseItemDescriptionOnSalesPurchases { get; set; }
+
         bool IsInactive { get; set; }
 
         bool IsSold { get; }

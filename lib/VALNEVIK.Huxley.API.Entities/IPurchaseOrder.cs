@@ -25,6 +25,8 @@ namespace VALNEVIK.Huxley.API.Entities
         /// <summary>Whether saving the order is not part of receiving items (none when not said).</summary>
         bool? NotInvolveReceiveItem { get; set; }
 
+        IdentifierSequenceEventType GetIdentifierSequenceEventType();
+
         /// <summary>Settings carried with the order while it is worked on (not saved).</summary>
         IDictionary<string, PropertyObject> Properties { get; }
     }

@@ -21,8 +21,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         int? SupplierId { get; set; }
 
-        double RestockingAlertLevel { get; set; }
+        double? RestockingAlertLevel { get; set; }
 
-        double DefaultReorderQuantity { get; set; }
+        double? DefaultReorderQuantity { get; set; }
     }
 }

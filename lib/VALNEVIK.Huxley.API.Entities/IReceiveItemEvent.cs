@@ -10,6 +10,9 @@ namespace VALNEVIK.Huxley.API.Entities
         /// <summary>The purchase order whose items are received.</summary>
         int? SourcePurchaseOrderId { get; set; }
 
+        /// <summary>The receipt this one reverses, if it is a reversal.</summary>
+        int? ReversedReceiveItemEventId { get; set; }
+
         IList<IReceiveItemEventLine> Lines { get; }
 
     }

@@ -11,6 +11,6 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string TrackedSellingUnitOfMeasure { get; }
 
-        double TrackedNumberItemsPerSellingUnit { get; }
+        double? TrackedNumberItemsPerSellingUnit { get; }
     }
 }

@@ -16,7 +16,7 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string SellingUnitOfMeasure { get; set; }
 
-        double NumberItemsPerSellingUnit { get; set; }
+        double? NumberItemsPerSellingUnit { get; set; }
 
         int? SellTaxCodeId { get; set; }
 

@@ -78,6 +78,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         IEnumerable<ISAPIItem> GetItemByAccountId(IUnitOfWork uow, int accountId);
 
+        /// <summary>The items with the ids, with their buying, selling and stock details.</summary>
+        IEnumerable<ISAPIItem> GetMultipleItemsWithDetailsByIds(IUnitOfWork uow, IEnumerable<int> itemIds);
+
         IEnumerable<ISAPIItem> GetInventoriedItemByLocation(IUnitOfWork uow, int locationId);
 
         decimal GetLastCostForItem(IUnitOfWork uow, int itemId);

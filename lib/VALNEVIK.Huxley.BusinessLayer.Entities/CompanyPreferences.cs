@@ -15,6 +15,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool LockPeriods { get; set; }
 
+        public bool UseInventoryPrice { get; set; }
+
         public bool UseTimesheets { get; set; }
 
         public PreferencesUseTimesheetsAction UseTimesheetsAction { get; set; }

@@ -18,6 +18,16 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string ItemDescription { get; set; }
 
+        public bool UseItemDescriptionOnSalesPurchases { get; set; }
+
+        /// <summary>The account an inventoried item is bought into (its asset account).</summary>
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public int? InventoriedAcctId => AssetAccountId;
+
+        /// <summary>The account a non-inventoried item is bought to (its expense account).</summary>
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public int? BuyAcctId => ExpenseAccountId;
+
         public bool IsInactive { get; set; }
 
         public int? IncomeAccountId { get; set; }

@@ -129,6 +129,31 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             set { Status = (int)value; }
         }
 
+        /// <summary>The order's number sequence.</summary>
+        public IdentifierSequenceEventType GetIdentifierSequenceEventType()
+        {
+            return GetIdentifierSequenceEventType(false);
+        }
+
+        /// <summary>The amount of the order before it was reversed.</summary>
+        [NotMapped]
+        public decimal CachedAmount { get; set; }
+
+        /// <summary>Makes this (duplicated) order the reversal of the order it was made from: its quantities and amounts change sign.</summary>
+        public void Reverse()
+        {
+            foreach (var line in LineItems.OfType<PurchaseOrderFinancialLine>())
+            {
+                line.LineAmount = -line.LineAmount;
+                line.AmountForeign = -line.AmountForeign;
+                line.TaxAmount = -line.TaxAmount;
+                if (line is PurchaseOrderItemLine itemLine)
+                {
+                    itemLine.UnitCount = -itemLine.UnitCount;
+                }
+            }
+        }
+
         public ISAPIPurchaseOrder Clone()
         {
             return CloneAs<ISAPIPurchaseOrder>();

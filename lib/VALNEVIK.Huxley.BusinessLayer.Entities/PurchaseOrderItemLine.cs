@@ -15,7 +15,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// </summary>
     public class PurchaseOrderItemLine : PurchaseOrderFinancialLine, IPurchaseOrderItemLine
     {
-        public decimal UnitCount { get; set; }
+        /// <summary>The number of units ordered, as stored.</summary>
+        public decimal? UnitCount { get; set; }
+
+        decimal IPurchaseOrderItemLine.UnitCount
+        {
+            get { return UnitCount ?? 0m; }
+            set { UnitCount = value; }
+        }
+
+        /// <summary>The receipt lines that received the line's items.</summary>
+        public List<ReceiveItemEventLine> ReceiveItemEventLine { get; set; } = new List<ReceiveItemEventLine>();
 
         /// <summary>
         /// The unit price (tax exclusive), as stored.

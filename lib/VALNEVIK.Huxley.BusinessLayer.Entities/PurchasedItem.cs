@@ -24,9 +24,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? SupplierId { get; set; }
 
-        public double RestockingAlertLevel { get; set; }
+        public double? RestockingAlertLevel { get; set; }
 
-        public double DefaultReorderQuantity { get; set; }
+        public double? DefaultReorderQuantity { get; set; }
 
         [NotMapped]
         public double? TrackedNumberItemsPerBuyingUnit { get; private set; }

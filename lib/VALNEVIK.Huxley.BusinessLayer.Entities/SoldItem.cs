@@ -19,7 +19,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string SellingUnitOfMeasure { get; set; }
 
-        public double NumberItemsPerSellingUnit { get; set; } = 1;
+        public double? NumberItemsPerSellingUnit { get; set; } = 1;
 
         public int? SellTaxCodeId { get; set; }
 
@@ -30,7 +30,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public string TrackedSellingUnitOfMeasure { get; private set; }
 
         [NotMapped]
-        public double TrackedNumberItemsPerSellingUnit { get; private set; }
+        public double? TrackedNumberItemsPerSellingUnit { get; private set; }
 
         public void AcceptOriginalValues()
         {

@@ -260,6 +260,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).Where(ItemOfAccount(accountId)).ToList();
         }
 
+        /// <summary>The items with the ids (their buying, selling and stock details are read with them).</summary>
+        public IEnumerable<ISAPIItem> GetMultipleItemsWithDetailsByIds(IUnitOfWork uow, IEnumerable<int> itemIds)
+        {
+            var ids = itemIds.ToList();
+            return Table(uow).Where(i => ids.Contains(i.RecordID)).ToList();
+        }
+
         public IEnumerable<ISAPIItem> GetInventoriedItemByLocation(IUnitOfWork uow, int locationId)
         {
             return Table(uow).Where(i => i.InventoriedItem != null
@@ -315,7 +322,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             return Table(uow).Where(i => i.SoldItem != null && i.SoldItem.NumberItemsPerSellingUnit > 0)
                 .Select(i => new { i.RecordID, i.SoldItem.NumberItemsPerSellingUnit })
-                .ToDictionary(i => i.RecordID, i => i.NumberItemsPerSellingUnit);
+                .ToDictionary(i => i.RecordID, i => i.NumberItemsPerSellingUnit.Value);
         }
 
         public bool HasSaleTransactionsByItem(IUnitOfWork uow, int itemId)

@@ -84,6 +84,14 @@ namespace VALNEVIK.Huxley.DataAccessLayer
                 entries.Where(e => e.State == EntityState.Deleted).Select(e => e.Entity).ToList());
         }
 
+        public void ReloadDeletedEntities()
+        {
+            foreach (var entry in ChangeTracker.Entries().Where(e => e.State == EntityState.Deleted).ToList())
+            {
+                entry.Reload();
+            }
+        }
+
         public bool SubmitChanges()
         {
             SaveChanges();
