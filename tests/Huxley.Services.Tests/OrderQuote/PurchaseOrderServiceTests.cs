@@ -1,7 +1,10 @@
 using System;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
 using Xunit;
 
 namespace Huxley.Services.Tests.OrderQuote
@@ -16,8 +19,17 @@ namespace Huxley.Services.Tests.OrderQuote
         }
 
         [Fact]
-        public void InsertItem_SavesTheOrderWithItsItemLine()
+        public void InsertItem_SavesTheOrderWithItsItemLineAndMovesThePurchaseNumbers()
         {
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<IdentifierSequence>().InsertOnSubmit(new IdentifierSequence
+                {
+                    SequenceType = IdentifierSequenceEventType.PurchaseOrderNumber, Prefix = "PO", FormatSpecifier = "0000",
+                    MaxValue = 9999, SequenceNumber = new SequenceNumber()
+                });
+                uow.SubmitChanges();
+            }
             var service = _file.Application.CreateService<IPurchaseOrderService>(_file.CompanyFile);
             var order = service.GetNewItem();
             order.DateOccurred = new DateTime(2026, 3, 2);
@@ -37,6 +49,10 @@ namespace Huxley.Services.Tests.OrderQuote
             Assert.Equal("Paper", readLine.Description);
             Assert.Equal(4m, readLine.UnitCount);
             Assert.Equal(80m, read.Amount.Value);
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                Assert.Equal(1, uow.GetTable<IdentifierSequence>().Where(q => q.SequenceType == IdentifierSequenceEventType.PurchaseOrderNumber).Select(q => q.SequenceNumber.LastNumber).Single());
+            }
         }
     }
 }
