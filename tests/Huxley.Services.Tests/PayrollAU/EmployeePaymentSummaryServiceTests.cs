@@ -69,6 +69,8 @@ namespace Huxley.Services.Tests.PayrollAU
             return sessions.InsertItem(session);
         }
 
+        private int NewEmployeeDetails(string lastName) => Service<IEmployeePayrollDetailsService>().GetEmployeePayrollDetailsByEmployee(_file.NewEmployee(lastName)).Id;
+
         private void AddRegister(int employeePayrollDetailsId, int categoryId, PayrollCategoryType type, decimal amount)
         {
             var registers = Service<IEmployeePayrollCategoryRegistersService>();
@@ -85,12 +87,13 @@ namespace Huxley.Services.Tests.PayrollAU
         public void GeneratedAmounts_AreTheWholeDollarsOfThePayHistory_AndKeepTheOverride()
         {
             var session = NewSession();
-            AddRegister(7001, _wagesId, PayrollCategoryType.Wage, 51234.56m);
-            AddRegister(7001, _taxId, PayrollCategoryType.Tax, 12000.40m);
+            var employee = NewEmployeeDetails("Kowalski");
+            AddRegister(employee, _wagesId, PayrollCategoryType.Wage, 51234.56m);
+            AddRegister(employee, _taxId, PayrollCategoryType.Tax, 12000.40m);
 
             var service = Service<IEmployeePaymentSummaryService>();
             var summary = service.GetNewItem();
-            summary.EmployeePayrollDetailsId = 7001;
+            summary.EmployeePayrollDetailsId = employee;
             summary.PaymentSummarySessionId = session.Id;
             summary = service.InsertItem(summary);
 
@@ -103,7 +106,7 @@ namespace Huxley.Services.Tests.PayrollAU
             var read = service.GetItemById(summary.Id);
             read.Lines.OrderBy(l => l.ReportablePaymentSummaryFieldId).First().Amount += 100m;
             service.UpdateItem(read);
-            AddRegister(7001, _wagesId, PayrollCategoryType.Wage, 1000m);
+            AddRegister(employee, _wagesId, PayrollCategoryType.Wage, 1000m);
             Assert.Equal(52334m, service.CalculateGeneratedAmounts(session.Id, summary.Id).Lines.First().Amount);
         }
 
@@ -111,17 +114,19 @@ namespace Huxley.Services.Tests.PayrollAU
         public void TheSessionsSummaries_IncludeEmployeesPaidInTheYearWithoutOne()
         {
             var session = NewSession();
-            AddRegister(7101, _wagesId, PayrollCategoryType.Wage, 800m);
-            AddRegister(7102, _wagesId, PayrollCategoryType.Wage, 900m);
+            var withSummary = NewEmployeeDetails("Lindqvist");
+            var withoutSummary = NewEmployeeDetails("Mensah");
+            AddRegister(withSummary, _wagesId, PayrollCategoryType.Wage, 800m);
+            AddRegister(withoutSummary, _wagesId, PayrollCategoryType.Wage, 900m);
             var service = Service<IEmployeePaymentSummaryService>();
             var summary = service.GetNewItem();
-            summary.EmployeePayrollDetailsId = 7101;
+            summary.EmployeePayrollDetailsId = withSummary;
             summary.PaymentSummarySessionId = session.Id;
             service.InsertItem(summary);
 
             var all = service.GetEmployeePaymentSummaries(session.Id).ToList();
-            Assert.Contains(all, s => s.EmployeePayrollDetailsId == 7101 && s.Id != 0);
-            Assert.Contains(all, s => s.EmployeePayrollDetailsId == 7102 && s.Id == 0);
+            Assert.Contains(all, s => s.EmployeePayrollDetailsId == withSummary && s.Id != 0);
+            Assert.Contains(all, s => s.EmployeePayrollDetailsId == withoutSummary && s.Id == 0);
             Assert.True(service.AreEmployeePaymentSummariesForSession(session.Id));
         }
     

@@ -56,19 +56,22 @@ namespace Huxley.Services.Tests.PayrollAU
         {
             var registers = _file.Application.CreateService<IEmployeePayrollCategoryRegistersService>(_file.CompanyFile);
             var sapi = (ISAPIEmployeePayrollCategoryRegistersService)registers;
+            var details = _file.Application.CreateService<IEmployeePayrollDetailsService>(_file.CompanyFile).GetEmployeePayrollDetailsByEmployee(_file.NewEmployee("Okafor")).Id;
+            var category = _file.HourlyWages();
             var register = registers.GetNewItem();
-            register.EmployeePayrollDetailsId = 55;
-            register.PayrollCategoryId = 321;
+            register.EmployeePayrollDetailsId = details;
+            register.PayrollCategoryId = category;
+            register.PayrollCategoryType = PayrollCategoryType.Wages;
             register.Year = 2027;
             ((ISAPIDecimalRegister)register.Registers.ElementAt(2)).AddActivity(1250.50m);
             registers.InsertItem(register);
 
-            Assert.Equal(1250.50m, sapi.GetRegistersByEmployeePayrollDetailsAndYear(55, 2027).Single().Registers.Sum(r => r.Value.Value));
-            Assert.Empty(sapi.GetRegistersByEmployeePayrollDetailsAndYear(55, 2026));
+            Assert.Equal(1250.50m, sapi.GetRegistersByEmployeePayrollDetailsAndYear(details, 2027).Single().Registers.Sum(r => r.Value.Value));
+            Assert.Empty(sapi.GetRegistersByEmployeePayrollDetailsAndYear(details, 2026));
             using (var uow = _file.CompanyFile.GetNewUnitOfWork(true))
             {
-                Assert.True(sapi.HasReferenceToPayrollCategory(uow, 321));
-                Assert.False(sapi.HasReferenceToPayrollCategory(uow, 322));
+                Assert.True(sapi.HasReferenceToPayrollCategory(uow, category));
+                Assert.False(sapi.HasReferenceToPayrollCategory(uow, category + 1000));
             }
         }
     }
