@@ -130,7 +130,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             var candidates = Candidates.GetOrAdd(typeof(T), FindCandidates);
             if (candidates.Count == 0)
             {
-                throw new InvalidOperationException("No service is registered for " + typeof(T).FullName);
+                // The callers check for a service that is not there (e.g. payment methods keep their defaults).
+                return default;
             }
             var profile = companyFile?.ProductProfile;
             var implementation = candidates.OrderByDescending(r => Fit(r.Value, profile)).First().Key;
