@@ -89,6 +89,18 @@ namespace Huxley.Services.Tests.PayrollAU
         }
 
         [Fact]
+        public void PayingLiabilitiesElectronically_NeedsTheStatementText()
+        {
+            var liabilities = _file.Service<IPayLiabilityEventService>();
+            var payment = liabilities.GetNewItem();
+            payment.AccountId = _file.ElectronicClearing();
+            payment.DateOccurred = new DateTime(2026, 8, 21);
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => liabilities.InsertItem(payment));
+            Assert.Contains(ValidationCodes.PayLiabilitiesValidationStatementMustBeProvided, refused.Results.Select(r => r.Code));
+        }
+
+        [Fact]
         public void PayingSuper_PaysTheEmployeesFundFromThePayLine_AndNeedsAFund()
         {
             var funds = _file.Service<ISuperannuationFundService>();
