@@ -7,7 +7,7 @@ namespace VALNEVIK.Huxley.ValidationFramework
     /// One rule of a type: the test that its handler runs on an object, the property it is about, and the code,
     /// severity and message of a breach. Its parameters (bounds, patterns) are named values the test reads.
     /// </summary>
-    public class BusinessRule : IBusinessRule
+    public class BusinessRule : IBusinessRule, IRule
     {
         public BusinessRule(BusinessRuleHandler handler, string propertyName, string messageTemplate)
             : this(handler, Severity.Error, propertyName, messageTemplate)
@@ -60,6 +60,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
         public RuleParameterCollection Parameters { get; set; } = new RuleParameterCollection();
 
         IEnumerable<RuleParameter> IBusinessRule.Parameters => Parameters;
+
+        IEnumerable<RuleParameter> IRule.Parameters => Parameters;
 
         /// <summary>
         /// The rule's name in a validation policy (its RuleName).

@@ -25,6 +25,9 @@ namespace VALNEVIK.Huxley.ValidationFramework
             { "IPaymentSummaryCompanyDetails.StreetAddress2_StringMaxLength", new[] { new RuleParameter("MaxLength", "38") } },
             { "IPaymentSummaryProviderContactDetails.Address1_StringMaxLength", new[] { new RuleParameter("MaxLength", "38") } },
             { "IPaymentSummaryProviderContactDetails.Address2_StringMaxLength", new[] { new RuleParameter("MaxLength", "38") } },
+            { "IEmployee.PayAllocations_PayAllocationsMinCount", new[] { new RuleParameter("MinCount", "1") } },
+            { "IEmployee.PayAllocations_PayAllocationsMaxCount", new[] { new RuleParameter("MaxCount", "3") } },
+            { "IEmployee.PayAllocations_PayAllocationsMaxPercentage", new[] { new RuleParameter("MaxPercentage", "100") } },
         };
 
         public static IEnumerable<RuleParameter> For(Type type, string ruleName)

@@ -30,6 +30,7 @@ namespace Huxley.Services.Tests.PayrollAU
             employee.IsIndividual = true;
             employee.Name = surname;
             employee.Name2 = "Jane Mary";
+            employee.PaymentMethod = VALNEVIK.Huxley.API.Entities.PayMethod.Cash;
             var address = cards.GetNewAddress();
             address.Street = "12 Long Street\nUnit 4";
             address.City = "Hobart";
