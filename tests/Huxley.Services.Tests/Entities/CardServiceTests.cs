@@ -40,6 +40,9 @@ namespace Huxley.Services.Tests.Entities
             Assert.Contains(Service.GetAllCustomers(), c => c.Id == saved.Id);
             Assert.Equal(saved.Id, Service.GetCardIdByIdentifier("cus001"));
             Assert.Equal("Harbour Cafe", Service.GetCardFullName(read));
+
+            Service.DeleteItem(saved.Id);
+            Assert.Null(Service.GetCardIdByIdentifier("CUS001"));
         }
 
         [Fact]
