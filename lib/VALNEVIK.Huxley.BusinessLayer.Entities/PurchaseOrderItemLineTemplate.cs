@@ -1,10 +1,31 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.BusinessLayer.API;
+using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.Services.API.Templates;
+
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// An item line (PurchaseOrderItemLineTemplate); declared here as far as the item model names it (the item it is of).
+    /// An item line of a PurchaseOrder template: a number of units at a unit price.
     /// </summary>
-    public class PurchaseOrderItemLineTemplate : EntityBase
+    public class PurchaseOrderItemLineTemplate : PurchaseOrderFinancialLineTemplate, IPurchaseOrderItemLineTemplate
     {
+        public decimal UnitCount { get; set; }
+
+        public decimal UnitPrice { get; set; }
+
+        public decimal? UnitAmountInclusive { get; set; }
+
         public int? ItemId { get; set; }
+
+        public int? LocationId { get; set; }
+
+        public decimal PercentDiscount { get; set; }
     }
 }

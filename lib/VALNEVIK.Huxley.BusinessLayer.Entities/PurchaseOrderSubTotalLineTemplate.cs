@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.BusinessLayer.API;
+using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.Services.API.Templates;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
+{
+    /// <summary>
+    /// A subtotal line of a PurchaseOrder template.
+    /// </summary>
+    public class PurchaseOrderSubTotalLineTemplate : PurchaseOrderLineTemplateBase, IPurchaseOrderSubTotalLineTemplate
+    {
+    }
+}
