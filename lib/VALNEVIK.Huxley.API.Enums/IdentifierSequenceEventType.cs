@@ -32,6 +32,8 @@ namespace VALNEVIK.Huxley.API.Enums
         SettlePR,
         CashReceipt,
         TMBActivitySlip,
+        // Bills are numbered from a sequence a new company file creates, and their delete gives the number back.
+        PurchaseBill,
         // The sales are numbered from sequences a new company file creates.
         IncSale,
         InvSale,
@@ -50,7 +52,6 @@ namespace VALNEVIK.Huxley.API.Enums
         ApplicationEvent,
         PurchaseInvoice,
         PurchaseOrderNumber,
-        PurchaseBill,
         PurchaseQuote,
         PurchaseMiscellaneous,
         MiscPurchase,

@@ -161,9 +161,13 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         [Fact]
-        public void DeleteItem_IsRefusedForABillWithAPaymentApplied()
+        public void DeleteItem_RemovesAnUnpaidBill_AndIsRefusedForABillWithAPaymentApplied()
         {
             AllowChangeableTransactions();
+            var unpaid = Service.InsertItem(NewBill("PB0011", 20m));
+            Service.DeleteItem(unpaid.Id);
+            Assert.Null(Service.GetItemById(unpaid.Id));
+
             var paid = Service.InsertItem(NewBill("PB0010", 30m));
             using (var uow = _file.CompanyFile.GetNewUnitOfWork())
             {
