@@ -50,6 +50,22 @@ namespace Huxley.Services.Tests.Accounting
             return Service.SetTax(bill, 0, Gst);
         }
 
+        /// <summary>A supplier with its register of the bills' month, as the card's registers of the year are kept.</summary>
+        private int Supplier(string name, string identifier)
+        {
+            var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
+            var supplier = cards.GetNewSupplier();
+            supplier.CompanyName = name;
+            supplier.Identifier = identifier;
+            var cardId = cards.InsertItem(supplier).Id;
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = cardId, Year = 2026, Month = MonthsOfYear.September });
+                uow.SubmitChanges();
+            }
+            return cardId;
+        }
+
         [Fact]
         public void InsertItem_SavesTheBillWithItsTax_AndAJournalCreditingPayablesWithTheTotal()
         {
@@ -121,17 +137,7 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void InsertItem_OfASuppliersBill_AddsItsTotalToTheSuppliersBalance()
         {
-            var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
-            var supplier = cards.GetNewSupplier();
-            supplier.CompanyName = "Paper Mill";
-            supplier.Identifier = "SUP001";
-            var cardId = cards.InsertItem(supplier).Id;
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                // The supplier's register of the bill's month, as the card's registers of the year are kept.
-                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = cardId, Year = 2026, Month = MonthsOfYear.September });
-                uow.SubmitChanges();
-            }
+            var cardId = Supplier("Paper Mill", "SUP001");
             var bill = NewBill("PB0008", 40m);
             bill.CardId = cardId;
 
@@ -229,6 +235,32 @@ namespace Huxley.Services.Tests.Accounting
             var read = Service.GetItemById(saved.Id);
             Assert.False(read.IsOpen);
             Assert.Equal(new DateTime(2026, 9, 20), read.DateClosed);
+        }
+
+        [Fact]
+        public void PayBill_PaysTheBill_WithAJournalDebitingPayables()
+        {
+            var bill = NewBill("PB0015", 100m);
+            bill.CardId = Supplier("Ink Works", "SUP002");
+            var saved = Service.InsertItem(bill);
+            var payBills = _file.Application.CreateService<IPayBillEventService>(_file.CompanyFile);
+            var payment = payBills.GetNewItem();
+            payment.EventId = "PAY0015";
+            payment.DateOccurred = new DateTime(2026, 9, 21);
+            payment.CardId = saved.CardId;
+            payment.AccountId = DetailAccount(AccountType.Bank);
+            payment.Amount.Value = 110m;
+            var line = payBills.GetNewEventLine();
+            line.PurchaseEventId = saved.Id;
+            line.AccountId = Payables;
+            line.Amount.Value = 110m;
+            payment.Lines.Add(line);
+
+            var paid = payBills.InsertItem(payment);
+
+            Assert.Equal(110m, Service.GetItemById(saved.Id).PaidToDate.Value);
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(paid.Id).Single();
+            Assert.Equal(110m, journal.JournalLines.Single(l => l.AccountId == Payables && !l.IsCredit).Amount.Value);
         }
 
         [Fact]
