@@ -32,8 +32,9 @@ namespace VALNEVIK.Huxley.API.Enums
         SettlePR,
         CashReceipt,
         TMBActivitySlip,
-        // Bills are numbered from a sequence a new company file creates, and their delete gives the number back.
+        // Bills and purchase orders are numbered from sequences a new company file creates; a deleted bill gives its number back.
         PurchaseBill,
+        PurchaseOrderNumber,
         // The sales are numbered from sequences a new company file creates.
         IncSale,
         InvSale,
@@ -51,7 +52,6 @@ namespace VALNEVIK.Huxley.API.Enums
         MiscSale,
         ApplicationEvent,
         PurchaseInvoice,
-        PurchaseOrderNumber,
         PurchaseQuote,
         PurchaseMiscellaneous,
         MiscPurchase,

@@ -21,15 +21,6 @@ namespace Huxley.Services.Tests.OrderQuote
         [Fact]
         public void InsertItem_SavesTheOrderWithItsItemLineAndMovesThePurchaseNumbers()
         {
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<IdentifierSequence>().InsertOnSubmit(new IdentifierSequence
-                {
-                    SequenceType = IdentifierSequenceEventType.PurchaseOrderNumber, Prefix = "PO", FormatSpecifier = "0000",
-                    MaxValue = 9999, SequenceNumber = new SequenceNumber()
-                });
-                uow.SubmitChanges();
-            }
             var service = _file.Application.CreateService<IPurchaseOrderService>(_file.CompanyFile);
             var order = service.GetNewItem();
             order.DateOccurred = new DateTime(2026, 3, 2);
