@@ -118,6 +118,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                     SellingDetails = SellingDetails ?? new CustomerSellingDetails();
                     CustomerPaymentDetails = CustomerPaymentDetails ?? new CardPaymentDetails();
                     break;
+                case CardType.Employee:
+                    CustomerPaymentDetails = CustomerPaymentDetails ?? new CardPaymentDetails();
+                    break;
                 case CardType.Supplier:
                     BuyingDetails = BuyingDetails ?? new SupplierBuyingDetails();
                     SupplierPaymentDetails = SupplierPaymentDetails ?? new SupplierPaymentDetails();
