@@ -11,6 +11,7 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// </summary>
     public interface ISaleOrderFreightLine : ISaleOrderFinancialLine
     {
-
+        /// <summary>Whether the line has not been saved yet.</summary>
+        bool IsNew { get; }
     }
 }

@@ -11,6 +11,8 @@ namespace VALNEVIK.Huxley.API.Entities
     /// </summary>
     public interface ISaleEventFreightLineTemplate : ISaleEventLineTemplate, IFinanceTaxCodeLine
     {
+        /// <summary>Whether the line has not been saved yet.</summary>
+        bool IsNew { get; }
         int? AccountId { get; set; }
 
         int? JobId { get; set; }

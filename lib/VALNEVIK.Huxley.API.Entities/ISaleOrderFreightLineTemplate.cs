@@ -11,6 +11,7 @@ namespace VALNEVIK.Huxley.API.Entities
     /// </summary>
     public interface ISaleOrderFreightLineTemplate : ISaleOrderFinancialLineTemplate
     {
-
+        /// <summary>Whether the line has not been saved yet.</summary>
+        bool IsNew { get; }
     }
 }

@@ -51,6 +51,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         bool IsHeaderAccount(IUnitOfWork uow, int accountId);
 
+        /// <summary>Whether the account is of one of the types.</summary>
+        bool IsAccountType(IUnitOfWork uow, int accountId, IEnumerable<AccountType> types);
+
         IEnumerable<ISAPIAccount> GetAccountsByIdentifier(IUnitOfWork uow, string identifier);
 
         IAccount GetAccountByIdentifier(IUnitOfWork uow, string identifier);

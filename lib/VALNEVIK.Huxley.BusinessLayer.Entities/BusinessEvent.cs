@@ -10,7 +10,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// The common part of every business event (one row in BusinessEvent; each kind of event adds its own
     /// table). A duplicate remembers the event it was made from, so that Reverse can point back at it.
     /// </summary>
-    public class BusinessEvent : EntityBase, ISAPIBusinessEvent
+    public class BusinessEvent : VALNEVIK.Huxley.BusinessLayer.Core.BusinessEventBase, ISAPIBusinessEvent
     {
         private DateTime? _firstLoadedDateOccurred;
 

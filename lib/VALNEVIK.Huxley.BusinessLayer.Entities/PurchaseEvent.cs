@@ -7,7 +7,9 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.BusinessLayer.API;
+using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.Services.API.Events;
+using VALNEVIK.Huxley.Services.API.Validation;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
@@ -15,7 +17,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// A purchase (bill) from a supplier: its lines (read with it), totals worked out from them, what has been paid
     /// on it, and the figures it had when it was read from the file.
     /// </summary>
-    public class PurchaseEvent : BusinessEvent, ISAPIPurchaseEvent, IInventoryBasedEvent
+    public class PurchaseEvent : BusinessEvent, ISAPIPurchaseEvent, IInventoryBasedEvent,
+        ISalePurchase, ISalePurchaseRoot, IShipping, IEventRoot, IOccurredEvent
     {
         private LineList _lines;
         private LoadedFigures _loaded;
@@ -33,6 +36,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The supplier's own number for the bill (their invoice number).</summary>
         public string ReferenceForCard { get; set; }
+
+        public string Comment { get; set; }
+
+        /// <summary>The credit terms of the bill.</summary>
+        public Term Term { get; set; }
+
+        /// <summary>The bill's credit terms; a bill given none has terms of nothing (no discount, charge or days).</summary>
+        ITerm ISalePurchaseRoot.CreditTerms => Term ?? new Term();
 
         public int? ForeignCurrencyId { get; set; }
 

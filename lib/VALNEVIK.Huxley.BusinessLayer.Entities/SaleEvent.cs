@@ -6,7 +6,9 @@ using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.Services.API.Events;
+using VALNEVIK.Huxley.Services.API.Validation;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
@@ -14,7 +16,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// A sale (invoice) to a customer: its lines and payment schedule (read with it), totals worked out from the
     /// lines, what has been received on it, and the figures it had when it was read from the file.
     /// </summary>
-    public class SaleEvent : BusinessEvent, ISAPISaleEvent, VALNEVIK.Huxley.BusinessLayer.API.IInventoryBasedEvent
+    public class SaleEvent : BusinessEvent, ISAPISaleEvent, VALNEVIK.Huxley.BusinessLayer.API.IInventoryBasedEvent,
+        ISale, ISalePurchase, ISalePurchaseRoot, IShipping, IEventRoot, IOccurredEvent
     {
         private LineList _lines;
         private LoadedFigures _loaded;
@@ -44,6 +47,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The credit terms of the sale.</summary>
         public Term Term { get; set; }
+
+        /// <summary>The sale's credit terms; a sale given none has terms of nothing (no discount, charge or days).</summary>
+        ITerm ISalePurchaseRoot.CreditTerms => Term ?? new Term();
 
         public int? ForeignCurrencyId { get; set; }
 

@@ -134,6 +134,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).Any(a => a.RecordID == accountId && !a.IsHeader && !a.PostingDisabled);
         }
 
+        public bool IsAccountType(IUnitOfWork uow, int accountId, IEnumerable<AccountType> types)
+        {
+            var values = types.Select(t => (short)t).ToList();
+            return Table(uow).Any(a => a.RecordID == accountId && values.Contains(a.AcctType));
+        }
+
         public bool IsHeaderAccount(IUnitOfWork uow, int accountId)
         {
             return Table(uow).Any(a => a.RecordID == accountId && a.IsHeader);
