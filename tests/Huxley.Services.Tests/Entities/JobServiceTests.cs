@@ -3,6 +3,8 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
+using VALNEVIK.Huxley.DataAccessLayer.Data;
+using VALNEVIK.Huxley.Services.API.EntityServices;
 using Xunit;
 
 namespace Huxley.Services.Tests.Entities
@@ -54,6 +56,42 @@ namespace Huxley.Services.Tests.Entities
             Assert.Contains(child.Id, Service.GetItemById(header.Id).Children);
             var caches = _file.Application.CreateService<IJobCacheService>(_file.CompanyFile).GetAllItems();
             Assert.Contains(caches, c => ((JobCache)c).JobId == child.Id);
+        }
+            [Fact]
+        public void JobBalancesAndRegisters_RollUpToTheHeaderJob()
+        {
+            var header = Service.GetNewItem();
+            header.Identifier = "R1";
+            header.Name = "Roll-up";
+            header.IsHeader = true;
+            header = Service.InsertItem(header);
+            var child = Service.GetNewItem();
+            child.Identifier = "R1-1";
+            child.Name = "Roll-up child";
+            child.ParentJobId = header.Id;
+            child = Service.InsertItem(child);
+            var accounts = _file.Application.CreateService<IAccountService>(_file.CompanyFile);
+            var income = accounts.GetNewItem();
+            income.Identifier = "4-1950";
+            income.AccountName = "Job income";
+            income.AccountType = AccountType.Income;
+            income.Level = 2;
+            var incomeId = accounts.InsertItem(income).Id;
+
+            var balances = (ISAPIJobBalanceService)_file.Application.CreateService<IJobBalanceService>(_file.CompanyFile);
+            balances.SetOpeningBalanceAndUpdateChanges(child, incomeId, 250m);
+            var registers = (ISAPIJobRegisterService)_file.Application.CreateService<IJobRegisterService>(_file.CompanyFile);
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(false))
+            {
+                registers.AddToRegister(ds, child.Id, incomeId, 2026, 11, 80m, false);
+                ((ISubmittableContext)ds).SubmitChanges();
+            }
+
+            Assert.Equal(250m, balances.GetItemsByJobId(header.Id).Single(b => b.AccountId == incomeId).OpeningBalance);
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                Assert.Equal(80m, registers.GetItemsByJob(ds, header.Id).Single().Income);
+            }
         }
     }
 }
