@@ -17,6 +17,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool IsForeignPurchase { get; }
 
+        /// <summary>The code of the order's foreign currency (none for the local currency).</summary>
+        string ForeignCurrencyCode { get; set; }
+
         PurchaseOrderStatus Status { get; set; }
 
         /// <summary>The receipt of items that left the order back-ordered, if any.</summary>

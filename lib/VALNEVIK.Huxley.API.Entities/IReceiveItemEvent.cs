@@ -3,9 +3,10 @@ using VALNEVIK.Huxley.API.Entities.Lines;
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
-    /// The business event that receives ordered items.
+    /// The business event that receives ordered items: the items of a purchase order come into stock before the
+    /// supplier's bill, against the items-received-not-invoiced account.
     /// </summary>
-    public interface IReceiveItemEvent : IBusinessEventBase
+    public interface IReceiveItemEvent : IBaseTransferEvent, IForeignCurrencyDetails
     {
         /// <summary>The purchase order whose items are received.</summary>
         int? SourcePurchaseOrderId { get; set; }
@@ -13,7 +14,12 @@ namespace VALNEVIK.Huxley.API.Entities
         /// <summary>The receipt this one reverses, if it is a reversal.</summary>
         int? ReversedReceiveItemEventId { get; set; }
 
-        IList<IReceiveItemEventLine> Lines { get; }
+        int? CategoryId { get; set; }
 
+        new int? ForeignCurrencyId { get; set; }
+
+        new decimal? CurrencyExchangeRate { get; set; }
+
+        IList<IReceiveItemEventLine> Lines { get; }
     }
 }

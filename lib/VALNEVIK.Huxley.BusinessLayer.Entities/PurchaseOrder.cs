@@ -26,6 +26,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? ForeignCurrencyId { get; set; }
 
+        public string ForeignCurrencyCode { get; set; }
+
         public decimal? CurrencyExchangeRate { get; set; }
 
         public int? SourceTemplateId { get; set; }

@@ -25,6 +25,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         }
 
         /// <summary>The receipt lines that received the line's items.</summary>
+        [ForeignKey(nameof(Entities.ReceiveItemEventLine.PurchaseOrderItemLineId))]
         public List<ReceiveItemEventLine> ReceiveItemEventLine { get; set; } = new List<ReceiveItemEventLine>();
 
         /// <summary>

@@ -491,6 +491,14 @@ namespace VALNEVIK.Huxley.ValidationFramework
         FormReceiveItemsCantLoseNegativeInvItem,
         FormReceiveItemsCantLoseNegativeInvLocated,
         FormReceiveItemsCantLoseNegativeInvLocatedItem,
+        /// <summary>Deleting the receipt of items would leave an item's stock below zero.</summary>
+        InventoryNegative,
+        /// <summary>Deleting the receipt of items would leave an item's stock at a location below zero.</summary>
+        InventoryNegativeForItemAtLocation,
+        /// <summary>Deleting the receipt of items leaves an item's stock below zero (negative inventory allowed).</summary>
+        InventoryNegativeWarning,
+        /// <summary>Deleting the receipt of items leaves an item's stock at a location below zero (negative inventory allowed).</summary>
+        InventoryNegativeByItemAndLocationWarning,
         FormSettings_DefaultTemplateMustExist,
         FormSettings_DuplicateTemplateName,
         FormSettings_InvalidHeaderBusinessStyle,

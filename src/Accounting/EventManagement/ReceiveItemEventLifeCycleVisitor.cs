@@ -90,7 +90,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                 var pilbc = (itemRetrieved.PurchasedItem == null) ? 1 : itemRetrieved.PurchasedItem.NumberItemsPerBuyingUnit.GetValueOrDefault(1);
                 // Quantity is turned into stocking units and cost into cost per stocking unit. For
                 // example, 3 boxes of 12 at 30.00 a box becomes 36 units at 2.50 each.
-                double receivedQuantityInStockingUnit = item.UnitCount.Value*pilbc;
+                double receivedQuantityInStockingUnit = (double)item.UnitCount*pilbc;
                 decimal cost = item.UnitAmount.Value/(decimal)pilbc;
 
                 // only items with an asset account get an inventory transaction

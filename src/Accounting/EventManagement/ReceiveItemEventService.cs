@@ -12,7 +12,6 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 	using VALNEVIK.Huxley.API.Services.Accounting;
 	using VALNEVIK.Huxley.API.Services.Core;
 	using VALNEVIK.Huxley.API.Services.Entities;
-	using VALNEVIK.Huxley.API.SourceJournalType;
 	using VALNEVIK.Huxley.API.ValidationCodes;
 	using VALNEVIK.Huxley.BusinessLayer.API;
 	using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
@@ -407,8 +406,8 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 				var order = CompanyFile.Application.CreateService<ISAPIPurchaseOrderService>(CompanyFile).GetItemById(accountingEvent.SourcePurchaseOrderId.Value);
 				// Freight on the source order is summed across all freight lines, so an order with
 				// freight lines of 10 and 5 posts one pair of 15.
-				var freightAmount = order.Lines.OfType<PurchaseOrderFreightLine>().Sum(x => ((PurchaseOrderFinancialLine)x).Amount);
-				var freightAmountForeign = order.Lines.OfType<PurchaseOrderFreightLine>().Sum(x => ((PurchaseOrderFinancialLine)x).AmountForeign);
+				var freightAmount = order.Lines.OfType<PurchaseOrderFreightLine>().Sum(x => ((PurchaseOrderFinancialLine)x).Amount.Value);
+				var freightAmountForeign = order.Lines.OfType<PurchaseOrderFreightLine>().Sum(x => ((PurchaseOrderFinancialLine)x).AmountForeign ?? 0m);
 
 				if (freightAmount != decimal.Zero)
 				{
