@@ -43,5 +43,10 @@ namespace VALNEVIK.Huxley.API.Entities
         bool UseTimesheets { get; }
 
         PreferencesUseTimesheetsAction UseTimesheetsAction { get; }
+
+        /// <summary>Whether transactions are tracked by category (turned on by the first category).</summary>
+        bool TrackCategories { get; set; }
+
+        PreferencesUseCategoryTrackingAction RequireCategory { get; set; }
     }
 }

@@ -35,11 +35,6 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool DeletePOQuote { get; set; }
 
-        /// <summary>Whether transactions are tracked by category (turned on by the first category).</summary>
-        bool TrackCategories { get; set; }
-
-        VALNEVIK.Huxley.API.Enums.PreferencesUseCategoryTrackingAction RequireCategory { get; set; }
-
         /// <summary>The credit terms that a new customer starts with.</summary>
         VALNEVIK.Huxley.API.ValueObjects.ITerm CustomerCreditTerms { get; }
 

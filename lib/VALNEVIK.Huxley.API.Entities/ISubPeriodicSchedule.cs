@@ -8,5 +8,11 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface ISubPeriodicSchedule : IPeriodicSchedule
     {
         DateTime? SubPeriodNextDue { get; set; }
+
+        /// <summary>How often it falls due within a period.</summary>
+        ScheduleFrequency SubPeriodFrequency { get; set; }
+
+        /// <summary>How many days before the period's due date the sub-period due dates begin.</summary>
+        int AdvancedDaysReminder { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.BankFeeds;
 using VALNEVIK.Huxley.API.Services.Core;
 
 namespace VALNEVIK.Huxley.API.Services.BankFeeds
@@ -14,5 +15,7 @@ namespace VALNEVIK.Huxley.API.Services.BankFeeds
         bool HasReferencedToCategory(int categoryId);
 
         void RemoveCategoryReferenced(int categoryId);
+
+        IBankFeedRule GetItemByName(string name);
     }
 }

@@ -1,11 +1,12 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
     /// The business activity statement options of a company file (one record).
     /// </summary>
-    public class BaslinkOptions : EntityBase, IBASLinkOptions
+    public class BaslinkOptions : EntityBase, ISAPIBASLinkOptions
     {
         public double GSTFreeSalesRate { get; set; }
 
@@ -18,5 +19,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public decimal PAYGInstalmentAmount { get; set; }
 
         public decimal FBTInstalmentAmount { get; set; }
+
+        public ISAPIBASLinkOptions Clone()
+        {
+            return CloneAs<ISAPIBASLinkOptions>();
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -10,6 +11,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     public class SubPeriodicSchedule : PeriodicSchedule, ISAPISubPeriodicSchedule
     {
         public DateTime? SubPeriodNextDue { get; set; }
+
+        public ScheduleFrequency SubPeriodFrequency { get; set; } = ScheduleFrequency.Daily;
+
+        public int AdvancedDaysReminder { get; set; }
 
         ISAPISubPeriodicSchedule ICloneable<ISAPISubPeriodicSchedule>.Clone()
         {

@@ -221,6 +221,16 @@ namespace VALNEVIK.Huxley.ValidationFramework
             return Exists(target, e, "Category", ValidationCodes.EntityIdDoesNotExist);
         }
 
+        public static bool TaxCodeIdExists(object target, BusinessRuleArgs e)
+        {
+            return Exists(target, e, "TaxCode", ValidationCodes.TaxCodeDoesNotExist);
+        }
+
+        public static bool JobIdExists(object target, BusinessRuleArgs e)
+        {
+            return Exists(target, e, "Job", ValidationCodes.JobNotFound);
+        }
+
         /// <summary>
         /// An id that is set names a stored record of the entity class; an id not set passes.
         /// </summary>

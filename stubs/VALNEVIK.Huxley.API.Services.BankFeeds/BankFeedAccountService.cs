@@ -19,5 +19,10 @@ namespace VALNEVIK.Huxley.API.Services.BankFeeds
         {
             return false;
         }
+
+        public bool HasBankFeedAccount(int bankFeedAccountId)
+        {
+            return false;
+        }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the online bank feed service's allocation rules, which cannot be reached: the rules live there, not in
 // the company file, so no rule is known here to refer to a job or a category and there is none to change.
+using VALNEVIK.Huxley.API.BankFeeds;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
@@ -40,6 +41,11 @@ namespace VALNEVIK.Huxley.API.Services.BankFeeds
 
         public void RemoveCategoryReferenced(int categoryId)
         {
+        }
+
+        public IBankFeedRule GetItemByName(string name)
+        {
+            return null;
         }
     }
 }

@@ -16,7 +16,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 {
     public static class CalendarDayValidation
     {
-        [ApplyToEntity(typeof(CalendarDay))]
+        [ApplyToEntity(typeof(VALNEVIK.Huxley.BusinessLayer.Entities.CalendarDay))]
         public static bool ValidateCalendarDayDate(object entity, BusinessRuleArgs args)
         {
             // A soft cast: any object that is not an ICalendarDay passes.

@@ -17,7 +17,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 {
     public static class CalendarEventValidation
     {
-        [ApplyToEntity(typeof(CalendarEvent))]  
+        [ApplyToEntity(typeof(VALNEVIK.Huxley.BusinessLayer.Entities.CalendarEvent))]  
         public static bool ValidateMonthDoesntAlreadyExist(object entity, BusinessRuleArgs args)
         {
             var calendarEvent = entity as ICalendarEvent;

@@ -1,3 +1,4 @@
+using static VALNEVIK.Huxley.API.Core.Validation.RuleType;
 namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
 {
     using VALNEVIK.Huxley.API.ValueObjects;
@@ -6,7 +7,6 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
     using VALNEVIK.Huxley.Utilities.Reflection;
     using System.Linq.Expressions;
     using static VALNEVIK.Huxley.API.Core.Validation.Severity;
-    using static VALNEVIK.Huxley.API.Core.Validation.RuleType;
     using static VALNEVIK.Huxley.ValidationFramework.CommonBusinessRules;
     using VALNEVIK.Huxley.Services.Validation.EntityValidation;
     using VALNEVIK.Huxley.API.BankFeeds;
