@@ -3,6 +3,8 @@ using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.API.Services.BankFeeds;
+using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
@@ -149,6 +151,30 @@ namespace Huxley.Services.Tests.Entities
             }
 
             Assert.Equal(new DateTime(2026, 11, 9), service.GetLastAccessTime(77));
+        }
+            [Fact]
+        public void BankFeedTransaction_GoesBackToWaiting_WhenItsJournalLineMatchIsDeleted()
+        {
+            var transaction = new BankFeedTransaction { Status = FeedTransactionStatus.Waiting };
+            Seed(transaction);
+            var transactions = Service<ISAPIBankFeedTransactionService>();
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(false))
+            {
+                transactions.UpdateStatus(ds, new[] { transaction.RecordID }, FeedTransactionStatus.Approved);
+                ds.SubmitChanges();
+            }
+            var match = new BankFeedJournalLine { BankFeedTransactionId = transaction.RecordID, MatchingType = 1 };
+            Seed(match);
+            Assert.Equal(FeedTransactionStatus.Approved, transactions.GetItemById(transaction.RecordID).Status);
+
+            var lines = Service<ISAPIBankFeedJournalLineService>();
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(false))
+            {
+                lines.DeleteItem(ds, lines.GetItemsByBankFeedTransactionId(ds, transaction.RecordID).Single());
+                ds.SubmitChanges();
+            }
+
+            Assert.Equal(FeedTransactionStatus.Waiting, transactions.GetItemById(transaction.RecordID).Status);
         }
     }
 }
