@@ -631,3 +631,12 @@ namespace VALNEVIK.Huxley.API.ValueObjects.ValidationContext.Payroll { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Repositories { }
 namespace VALNEVIK.Huxley.VersionIndependent.CoreBusiness { }
 namespace VALNEVIK.Huxley.BusinessLayer.Lines { }
+namespace Huxley.Core { }
+namespace Huxley.Core.Entities.Extensions { }
+namespace VALNEVIK.Huxley.API.Services.Currency { }
+namespace VALNEVIK.Huxley.API.Repository.Finance { }
+namespace VALNEVIK.Huxley.API.Event { }
+namespace VALNEVIK.Huxley.Utilities.Error { }
+namespace VALNEVIK.Huxley.ServiceModel.Utilities { }
+namespace VALNEVIK.Huxley.Services.Sales { }
+namespace VALNEVIK.Huxley.API.Entities.Parameters { }

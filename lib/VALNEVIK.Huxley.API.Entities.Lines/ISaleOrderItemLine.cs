@@ -16,6 +16,8 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
         IMutableAmount UnitAmount { get; }
 
         decimal? UnitAmountInclusive { get; set; }
+        decimal? UnitAmountForeign { get; set; }
+        decimal? UnitAmountInclusiveForeign { get; set; }
 
         int? ItemId { get; set; }
 

@@ -11,6 +11,10 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// </summary>
     public interface ISaleQuoteItemLineTemplate : ISaleQuoteFinancialLineTemplate
     {
+        decimal UnitCount { get; set; }
+        IMutableAmount UnitAmount { get; }
+        int? ItemId { get; set; }
+        decimal PercentDiscount { get; set; }
 
     }
 }

@@ -24,6 +24,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool WarnDuplicateInvoice { get; }
 
+        /// <summary>Whether a sale, order or quote that takes a customer over its credit limit is warned about.</summary>
+        bool UseCreditLimitWarning { get; }
+
         bool WarnDuplicateCheque { get; set; }
 
         PreferencesWarnForDuplicateOnSaleAction DuplicateSaleWarningType { get; }

@@ -15,7 +15,7 @@ namespace VALNEVIK.Huxley.API.Entities
 
         ITerm CreditTerms { get; }
 
-        decimal CreditLimit { get; set; }
+        decimal? CreditLimit { get; set; }
 
         bool IsOnHold { get; set; }
 

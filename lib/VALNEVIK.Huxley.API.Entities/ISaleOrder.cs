@@ -19,6 +19,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         int? CategoryId { get; set; }
 
+        /// <summary>The customer's own reference for the order (its purchase order number).</summary>
+        string ReferenceForCard { get; set; }
+
         int? OriginatingQuoteId { get; set; }
 
         int? BackOrderedEventId { get; set; }

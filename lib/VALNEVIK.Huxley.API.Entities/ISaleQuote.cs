@@ -31,6 +31,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         int? CategoryId { get; set; }
 
+        /// <summary>The customer's own reference for the quote (its purchase order number).</summary>
+        string ReferenceForCard { get; set; }
+
         IdentifierSequenceEventType GetIdentifierSequenceEventType(bool separateSalesIdentifiers);
 
         new bool IsNew { get; }

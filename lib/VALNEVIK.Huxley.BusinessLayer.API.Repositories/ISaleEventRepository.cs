@@ -76,6 +76,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         /// <summary>The number of another sale of the customer with the customer's purchase order number, or null.</summary>
         string IsDuplicateCustomerPo(IDataSession ds, int cardId, string customerPO, int excludeThisRecordId);
 
+        /// <summary>Whether another sale (not the one whose id is given) has this number.</summary>
+        bool IsDuplicateEventId(IDataSession ds, string eventId, int excludeThisRecordId);
+
         /// <summary>For each sale order of the list that a sale was made from: the order's id and the sale's.</summary>
         Dictionary<int, int> GetSaleEventIdListBySourceSaleOrderIdList(IDataSession ds, List<int> saleOrderIdList);
 

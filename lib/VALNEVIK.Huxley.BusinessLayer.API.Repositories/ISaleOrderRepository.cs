@@ -52,6 +52,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         void RemoveSaleOrderTemplateReferenceBySourceTemplateId(IUnitOfWork uow, int sourceTemplateId);
 
+        /// <summary>Whether another sale order (not the one whose id is given) has this number.</summary>
+        bool IsDuplicateEventId(VALNEVIK.Huxley.API.Core.IDataSession ds, string eventId, int excludeThisRecordId);
+
+        /// <summary>The number of a sale order of the customer (other than the one whose id is given) with this customer PO
+        /// reference; null when there is none.</summary>
+        string GetDuplicateItemByCustomerPO(VALNEVIK.Huxley.API.Core.IDataSession ds, int cardId, string customerPO, int? excludeThisRecordId = null);
+
         void UpdateDocumentAction(IUnitOfWork uow, IEnumerable<int> eventIds, DocumentAction documentActionPerformed);
 
         /// <summary>

@@ -29,6 +29,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool WarnDuplicateInvoice { get; set; }
 
+        public bool UseCreditLimitWarning { get; set; }
+
         public PreferencesWarnForDuplicateOnSaleAction DuplicateSaleWarningType { get; set; }
 
         public bool WarnDuplicatePO { get; set; }

@@ -34,6 +34,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? CategoryId { get; set; }
 
+        public string ReferenceForCard { get; set; }
+
         public int? OriginatingQuoteId { get; set; }
 
         public int? BackOrderedEventId { get; set; }

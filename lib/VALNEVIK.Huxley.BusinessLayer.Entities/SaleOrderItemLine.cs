@@ -27,6 +27,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public decimal? UnitAmountInclusive { get; set; }
 
+        public decimal? UnitAmountForeign { get; set; }
+
+        public decimal? UnitAmountInclusiveForeign { get; set; }
+
         public int? ItemId { get; set; }
 
         public int? LocationId { get; set; }

@@ -161,6 +161,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return eventIds.FirstOrDefault(id => !used.Contains(id));
         }
 
+        public bool IsDuplicateEventId(IDataSession ds, string eventId, int excludeThisRecordId)
+        {
+            return !string.IsNullOrEmpty(eventId) && Table(ds).Any(e => e.EventId == eventId && e.RecordID != excludeThisRecordId);
+        }
+
         public string IsDuplicateCustomerPo(IDataSession ds, int cardId, string customerPO, int excludeThisRecordId)
         {
             if (string.IsNullOrEmpty(customerPO))

@@ -120,6 +120,22 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             }
         }
 
+        public bool IsDuplicateEventId(IDataSession ds, string eventId, int excludeThisRecordId)
+        {
+            return !string.IsNullOrEmpty(eventId) && Table(ds).Any(o => o.EventId == eventId && o.RecordID != excludeThisRecordId);
+        }
+
+        public string GetDuplicateItemByCustomerPO(IDataSession ds, int cardId, string customerPO, int? excludeThisRecordId = null)
+        {
+            if (string.IsNullOrEmpty(customerPO))
+            {
+                return null;
+            }
+            var exclude = excludeThisRecordId.GetValueOrDefault();
+            return Table(ds).Where(o => o.CardId == cardId && o.ReferenceForCard == customerPO && o.RecordID != exclude)
+                .Select(o => o.EventId).FirstOrDefault();
+        }
+
         public void UpdateDocumentAction(IUnitOfWork uow, IEnumerable<int> eventIds, DocumentAction documentActionPerformed)
         {
             var ids = eventIds.ToList();

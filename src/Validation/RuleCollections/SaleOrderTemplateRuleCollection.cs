@@ -18,7 +18,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
 
     using VALNEVIK.Huxley.API.Entities;
 
-    using API.Repository.Finance;
+    using VALNEVIK.Huxley.API.Repository.Finance;
 
     /// <summary>
     /// Entity Validation for SaleOrderTemplate

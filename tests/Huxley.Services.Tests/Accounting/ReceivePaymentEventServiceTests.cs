@@ -44,6 +44,7 @@ namespace Huxley.Services.Tests.Accounting
             order.CardId = customerId;
             var line = Orders.GetNewItemLine();
             line.Description = "Widgets";
+            line.AccountId = Huxley.Services.Tests.OrderQuote.OrderTestData.IncomeAccount(_file);
             line.UnitCount = 1;
             line.UnitAmount.Value = amount;
             line.Amount.Value = amount;

@@ -30,6 +30,7 @@ namespace Huxley.Services.Tests.OrderQuote
             header.Description = "Parts";
             var line = service.GetNewItemLine();
             line.Description = "Widgets";
+            line.AccountId = _file.IncomeAccount();
             line.UnitCount = 4;
             line.UnitAmount.Value = 25m;
             line.Amount.Value = 100m;

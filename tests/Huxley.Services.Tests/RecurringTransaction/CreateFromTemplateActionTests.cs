@@ -66,6 +66,7 @@ namespace Huxley.Services.Tests.RecurringTransaction
             template.Name = "Standing order";
             var line = templates.GetNewItemLine();
             line.Description = "Coffee beans";
+            line.AccountId = Huxley.Services.Tests.OrderQuote.OrderTestData.IncomeAccount(_file);
             line.Amount.Value = 64m;
             template.Lines.Add(line);
             template = templates.InsertItem(template);
