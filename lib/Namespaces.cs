@@ -640,3 +640,6 @@ namespace VALNEVIK.Huxley.Utilities.Error { }
 namespace VALNEVIK.Huxley.ServiceModel.Utilities { }
 namespace VALNEVIK.Huxley.Services.Sales { }
 namespace VALNEVIK.Huxley.API.Entities.Parameters { }
+namespace VALNEVIK.Huxley.API.Core.EventManagement { }
+namespace VALNEVIK.Huxley.BusinessLayer.EventVisitor { }
+namespace VALNEVIK.Huxley.DataAccessLayer.DataRepository { }
