@@ -1,3 +1,5 @@
+using VALNEVIK.Huxley.API.Enums;
+
 namespace VALNEVIK.Huxley.API.Core
 {
     /// <summary>
@@ -16,5 +18,19 @@ namespace VALNEVIK.Huxley.API.Core
         decimal PAYGInstalmentAmount { get; set; }
 
         decimal FBTInstalmentAmount { get; set; }
+
+        BASGSTReportinFreq GSTReportingFreq { get; set; }
+
+        BASCalcMethod GSTCalcMethod { get; set; }
+
+        bool IsSimplifiedAccountingMethod { get; set; }
+
+        BASGSTOption GSTOption { get; set; }
+
+        BASPAYGInstallmentRepFreq PAYGInstallmentRepFreq { get; set; }
+
+        BASPAYGInstalmentOption PAYGInstalmentOption { get; set; }
+
+        bool HasFBTObligations { get; set; }
     }
 }

@@ -52,6 +52,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Core
             stored.PAYGInstalmentRate = options.PAYGInstalmentRate;
             stored.PAYGInstalmentAmount = options.PAYGInstalmentAmount;
             stored.FBTInstalmentAmount = options.FBTInstalmentAmount;
+            stored.GSTReportingFreq = options.GSTReportingFreq;
+            stored.GSTCalcMethod = options.GSTCalcMethod;
+            stored.IsSimplifiedAccountingMethod = options.IsSimplifiedAccountingMethod;
+            stored.GSTOption = options.GSTOption;
+            stored.PAYGInstallmentRepFreq = options.PAYGInstallmentRepFreq;
+            stored.PAYGInstalmentOption = options.PAYGInstalmentOption;
+            stored.HasFBTObligations = options.HasFBTObligations;
         }
     }
 }

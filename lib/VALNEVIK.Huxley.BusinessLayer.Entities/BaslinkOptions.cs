@@ -1,4 +1,5 @@
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -19,6 +20,20 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public decimal PAYGInstalmentAmount { get; set; }
 
         public decimal FBTInstalmentAmount { get; set; }
+
+        public BASGSTReportinFreq GSTReportingFreq { get; set; }
+
+        public BASCalcMethod GSTCalcMethod { get; set; }
+
+        public bool IsSimplifiedAccountingMethod { get; set; }
+
+        public BASGSTOption GSTOption { get; set; }
+
+        public BASPAYGInstallmentRepFreq PAYGInstallmentRepFreq { get; set; }
+
+        public BASPAYGInstalmentOption PAYGInstalmentOption { get; set; }
+
+        public bool HasFBTObligations { get; set; }
 
         public ISAPIBASLinkOptions Clone()
         {

@@ -28,6 +28,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
             { "IEmployee.PayAllocations_PayAllocationsMinCount", new[] { new RuleParameter("MinCount", "1") } },
             { "IEmployee.PayAllocations_PayAllocationsMaxCount", new[] { new RuleParameter("MaxCount", "3") } },
             { "IEmployee.PayAllocations_PayAllocationsMaxPercentage", new[] { new RuleParameter("MaxPercentage", "100") } },
+            // A BSB, as the message's "999-999 format" says.
+            { "IFormPaymentSettings.BankNumber_RegularExpressionMatch", new[] { new RuleParameter("Pattern", @"^\d{3}-\d{3}$") } },
         };
 
         public static IEnumerable<RuleParameter> For(Type type, string ruleName)

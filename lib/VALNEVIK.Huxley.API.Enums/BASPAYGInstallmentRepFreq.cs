@@ -1,0 +1,10 @@
+namespace VALNEVIK.Huxley.API.Enums
+{
+    /// <summary>
+    /// How often PAYG instalments are reported.
+    /// </summary>
+    public enum BASPAYGInstallmentRepFreq
+    {
+        NoPAYGInstallment
+    }
+}
