@@ -106,9 +106,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             Table(uow).InsertOnSubmit((TEntity)item);
         }
 
+        /// <summary>Marks the item changed; an item inserted in the same unit of work stays an insert.</summary>
         public virtual void Update(IUnitOfWork uow, TINT item)
         {
-            ((HuxleyDataContext)uow).Update((TEntity)item);
+            var context = (HuxleyDataContext)uow;
+            if (context.Entry((TEntity)item).State == EntityState.Added)
+            {
+                return;
+            }
+            context.Update((TEntity)item);
         }
 
         public void Delete(IUnitOfWork uow, TINT item)
