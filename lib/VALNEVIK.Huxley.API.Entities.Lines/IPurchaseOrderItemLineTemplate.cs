@@ -11,6 +11,11 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// </summary>
     public interface IPurchaseOrderItemLineTemplate : IPurchaseOrderFinancialLineTemplate
     {
+        decimal UnitCount { get; set; }
+
+        IMutableAmount UnitAmount { get; }
+
+        decimal PercentDiscount { get; set; }
 
     }
 }

@@ -11,6 +11,7 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// </summary>
     public interface IPurchaseQuoteLineBase : IOrderVoucherLineBase
     {
+        int Id { get; }
 
     }
 }

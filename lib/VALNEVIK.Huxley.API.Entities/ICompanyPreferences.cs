@@ -32,6 +32,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         PreferencesWarnForDuplicateOnPurchasesAction DuplicatePurchaseWarningType { get; }
 
+        /// <summary>Whether a purchase from a supplier without an ABN is warned about.</summary>
+        bool WarnVendorHasNoABN { get; }
+
         bool SeparateSalesIdentifiers { get; }
 
         bool LinkQuoteToInvoice { get; }

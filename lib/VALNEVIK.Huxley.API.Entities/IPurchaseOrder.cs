@@ -13,6 +13,13 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         string Memo { get; set; }
 
+        /// <summary>The supplier's invoice number.</summary>
+        string ReferenceForCard { get; set; }
+
+        int? CategoryId { get; set; }
+
+        bool? TaxablePaymentsReporting { get; set; }
+
         int? SourceTemplateId { get; set; }
 
         bool IsForeignPurchase { get; }

@@ -15,6 +15,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string EventId { get; set; }
 
+        /// <summary>The supplier's invoice number.</summary>
+        string ReferenceForCard { get; set; }
+
         IMutableAmount Amount { get; }
 
         IMutableAmount EffectiveTaxAmount { get; }

@@ -15,7 +15,7 @@ namespace VALNEVIK.Huxley.API.Entities
 
         ITerm CreditTerms { get; }
 
-        decimal CreditLimit { get; set; }
+        IMutableAmount CreditLimit { get; }
 
         IABN ABN { get; set; }
 

@@ -13,6 +13,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         TaxCodeType CodeType { get; }
 
+        /// <summary>Whether the tax of a purchase on this code is claimed only from a supplier with a tax authority identifier (ABN).</summary>
+        bool IsTaxAuthorityIdentifierRequired { get; }
+
         IEnumerable<int> Children { get; }
 
         double Rate { get; set; }

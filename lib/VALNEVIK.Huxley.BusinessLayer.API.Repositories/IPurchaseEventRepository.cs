@@ -54,6 +54,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         bool IsDuplicatePurchaseEvent(IUnitOfWork uow, string eventId);
 
+        /// <summary>
+        /// Whether another bill, purchase order or purchase quote has the purchase number; the record being saved
+        /// and the order and quote it was made from (where given) are not counted.
+        /// </summary>
+        bool IsDuplicatePurchaseEvent(IUnitOfWork uow, string eventId, int? purchaseEventId, int? purchaseOrderId, int? purchaseQuoteId);
+
         /// <summary>The other bills of the supplier with the supplier's invoice number.</summary>
         IEnumerable<int> IsDuplicateSupplierInvoice(IUnitOfWork uow, int cardId, string referenceForCard, int excludeThisRecordId);
 

@@ -44,5 +44,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         void RemovePurchaseQuoteTemplateReferenceBySourceTemplateId(IDataSession ds, int sourceTemplateId);
 
         void UpdateDocumentAction(IDataSession ds, IEnumerable<int> eventIds, DocumentAction documentActionPerformed);
+
+        /// <summary>
+        /// Whether another purchase order or quote of the supplier has the supplier's invoice number (the record with
+        /// the id is not counted); its number comes back in eventId.
+        /// </summary>
+        bool IsDuplicateSupplierInvoice(IUnitOfWork uow, int cardId, string referenceForCard, int excludeThisRecordId, out string eventId);
     }
 }

@@ -35,6 +35,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public PreferencesWarnForDuplicateOnPurchasesAction DuplicatePurchaseWarningType { get; set; }
 
+        public bool WarnVendorHasNoABN { get; set; }
+
         public bool UseAlphaAccountIdentifier { get; set; }
 
         public bool AutoApproveBankFeedMatches { get; set; }

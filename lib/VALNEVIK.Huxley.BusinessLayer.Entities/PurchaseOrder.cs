@@ -39,6 +39,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string Memo { get; set; }
 
+        public string ReferenceForCard { get; set; }
+
         public bool? TaxablePaymentsReporting { get; set; }
 
         [NotMapped]

@@ -20,6 +20,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string EventId { get; set; }
 
+        public string ReferenceForCard { get; set; }
+
         public DateTime DateOccurred { get; set; }
 
         public int? CardId { get; set; }

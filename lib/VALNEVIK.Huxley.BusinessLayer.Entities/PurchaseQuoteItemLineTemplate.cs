@@ -20,6 +20,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public decimal UnitPrice { get; set; }
 
+        [NotMapped]
+        public IMutableAmount UnitAmount => new MutableAmount(() => UnitPrice, v => UnitPrice = v);
+
         public decimal? UnitAmountInclusive { get; set; }
 
         public int? ItemId { get; set; }

@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Core;
 using Microsoft.EntityFrameworkCore;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.ValueObjects;
@@ -37,6 +38,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public decimal CostPerHour { get; set; }
 
         ITerm ISupplierBuyingDetails.CreditTerms => CreditTerms;
+
+        IMutableAmount ISupplierBuyingDetails.CreditLimit => new MutableAmount(() => CreditLimit, v => CreditLimit = v);
 
         IABN ISupplierBuyingDetails.ABN
         {

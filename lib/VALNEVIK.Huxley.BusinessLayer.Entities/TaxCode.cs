@@ -78,6 +78,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public global::VALNEVIK.Huxley.API.Entities.TaxCodeType CodeType => (global::VALNEVIK.Huxley.API.Entities.TaxCodeType)TaxCodeType;
 
+        /// <summary>A goods and services tax code: its tax is claimed only with the supplier's ABN.</summary>
+        [NotMapped]
+        public bool IsTaxAuthorityIdentifierRequired => CodeType == global::VALNEVIK.Huxley.API.Entities.TaxCodeType.GST;
+
         [NotMapped]
         public bool IsWithholding => CodeType == global::VALNEVIK.Huxley.API.Entities.TaxCodeType.Withholding;
 

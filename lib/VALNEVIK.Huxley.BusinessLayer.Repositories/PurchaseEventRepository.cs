@@ -174,6 +174,19 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).Count(e => e.EventId == eventId) > 1;
         }
 
+        public bool IsDuplicatePurchaseEvent(IUnitOfWork uow, string eventId, int? purchaseEventId, int? purchaseOrderId, int? purchaseQuoteId)
+        {
+            if (string.IsNullOrEmpty(eventId))
+            {
+                return false;
+            }
+
+            var context = (HuxleyDataContext)uow;
+            return Table(uow).Any(e => e.EventId == eventId && (purchaseEventId == null || e.RecordID != purchaseEventId))
+                || context.GetTable<PurchaseOrder>().Any(o => o.EventId == eventId && (purchaseOrderId == null || o.RecordID != purchaseOrderId))
+                || context.GetTable<PurchaseQuote>().Any(q => q.EventId == eventId && (purchaseQuoteId == null || q.RecordID != purchaseQuoteId));
+        }
+
         public IEnumerable<int> IsDuplicateSupplierInvoice(IUnitOfWork uow, int cardId, string referenceForCard, int excludeThisRecordId)
         {
             if (string.IsNullOrEmpty(referenceForCard))

@@ -87,6 +87,28 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             }
         }
 
+        public bool IsDuplicateSupplierInvoice(IUnitOfWork uow, int cardId, string referenceForCard, int excludeThisRecordId, out string eventId)
+        {
+            eventId = string.Empty;
+            if (string.IsNullOrEmpty(referenceForCard))
+            {
+                return false;
+            }
+
+            var found = ((HuxleyDataContext)uow).GetTable<PurchaseOrder>()
+                            .Where(o => o.CardId == cardId && o.ReferenceForCard == referenceForCard && o.RecordID != excludeThisRecordId)
+                            .Select(o => new { o.EventId }).FirstOrDefault()
+                        ?? Table(uow).Where(q => q.CardId == cardId && q.ReferenceForCard == referenceForCard && q.RecordID != excludeThisRecordId)
+                            .Select(q => new { q.EventId }).FirstOrDefault();
+            if (found == null)
+            {
+                return false;
+            }
+
+            eventId = found.EventId ?? string.Empty;
+            return true;
+        }
+
         public override void Insert(IUnitOfWork uow, ISAPIPurchaseQuote item)
         {
             PrepareLines((PurchaseQuote)item);

@@ -12,9 +12,6 @@ using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.OrderQuotes;
 using VALNEVIK.Huxley.Services.API.Events;
 using VALNEVIK.Huxley.ValidationFramework;
-using VALNEVIK.Huxley.Services.BusinessLayer.ChequeDocument;
-using VALNEVIK.Huxley.Services.BusinessLayer.PaymentDocument;
-using VALNEVIK.Huxley.Services.BusinessLayer.OrderQuote;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.API.Configuration;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities.Lines;
-using VALNEVIK.Huxley.Services.BusinessLayer.Helpers;
 using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.API;
 

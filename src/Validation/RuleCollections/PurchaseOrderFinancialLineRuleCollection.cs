@@ -27,7 +27,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
                 PROPERTY_ACCOUNT_ID,
                 "The account is usually an expense or cost account.",
                 RuleType.Invariant,
-                ValidationCodeWarning.PurchaseOrderNonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSales));
+                ValidationCodes.PurchaseOrderNonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSales));
 
             // Same LCT tax code rule as bills, reported as an error with the purchase order code.
             Add(new BusinessRule(TaxableLineValidation.ValidationPurchaseTaxCodeType,

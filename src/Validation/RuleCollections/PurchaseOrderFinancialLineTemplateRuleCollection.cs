@@ -27,7 +27,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
                 PROPERTY_ACCOUNT_ID,
                 "The account is usually an expense or cost account.",
                 RuleType.Invariant,
-                ValidationCodeWarning.PurchaseOrderNonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSalesTemplate));
+                ValidationCodes.PurchaseOrderNonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSalesTemplate));
 
             // The template-specific error code separates template failures from order failures.
             Add(new BusinessRule(FinanceTaxCodeLineValidation.ValidationPurchaseTaxCodeType,

@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
 using Xunit;
@@ -30,6 +32,7 @@ namespace Huxley.Services.Tests.OrderQuote
             line.UnitCount = 4;
             line.UnitAmount.Value = 20m;
             line.Amount.Value = 80m;
+            line.AccountId = _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == AccountType.Expense).Id;
             order.Lines.Add(line);
 
             var saved = service.InsertItem(order);
