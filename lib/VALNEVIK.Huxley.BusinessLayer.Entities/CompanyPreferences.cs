@@ -29,11 +29,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool WarnDuplicateInvoice { get; set; }
 
+        public bool UseCreditLimitWarning { get; set; }
+
         public PreferencesWarnForDuplicateOnSaleAction DuplicateSaleWarningType { get; set; }
 
         public bool WarnDuplicatePO { get; set; }
 
         public PreferencesWarnForDuplicateOnPurchasesAction DuplicatePurchaseWarningType { get; set; }
+
+        public bool WarnVendorHasNoABN { get; set; }
 
         public bool UseAlphaAccountIdentifier { get; set; }
 

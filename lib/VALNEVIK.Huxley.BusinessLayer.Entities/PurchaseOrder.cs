@@ -41,6 +41,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string Memo { get; set; }
 
+        public string ReferenceForCard { get; set; }
+
         public bool? TaxablePaymentsReporting { get; set; }
 
         [NotMapped]
