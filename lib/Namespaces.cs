@@ -631,6 +631,8 @@ namespace VALNEVIK.Huxley.API.ValueObjects.ValidationContext.Payroll { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Repositories { }
 namespace VALNEVIK.Huxley.VersionIndependent.CoreBusiness { }
 namespace VALNEVIK.Huxley.BusinessLayer.Lines { }
+namespace VALNEVIK.Huxley.API.Calculation.Entities { }
+namespace VALNEVIK.Huxley.API.Core.Entities { }
 namespace Huxley.Core { }
 namespace Huxley.Core.Entities.Extensions { }
 namespace VALNEVIK.Huxley.API.Services.Currency { }
