@@ -39,6 +39,8 @@ namespace VALNEVIK.Huxley.API.Enums
         IncSale,
         InvSale,
         MiscInvSale,
+        // Transfers of money are numbered from a sequence a new company file creates.
+        SpendReceiveMoney,
         Invoice,
         SaleInvoice,
         SaleInvoiceNumber,
@@ -59,7 +61,6 @@ namespace VALNEVIK.Huxley.API.Enums
         PayableBillNumber,
         PayableReturnNumber,
         PayablePaymentNumber,
-        SpendReceiveMoney,
         MiscellaneousTransfer,
         CashPaymentEFT,
         CashPaymentReversal,

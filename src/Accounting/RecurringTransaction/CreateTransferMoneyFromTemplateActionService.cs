@@ -54,12 +54,12 @@ namespace VALNEVIK.Huxley.Services.Accounting.RecurringTransaction
         {
             ITransferMoneyEvent ret = null;
             var tservice = GetService<ISAPITransferMoneyTemplateService>();
-            // Unlike the sale services, this template lookup takes no data session, and
-            // SourceTemplateId is left as the template sets it.
+            // Unlike the sale services, this template lookup takes no data session.
             var template = tservice.GetItemById(action.TemplateId);
             if (template != null)
             {
                 ret = tservice.CreateEventFromTemplate(template);
+                ret.SourceTemplateId = null;
                 ret.DateOccurred = dateOccured;
                 // The custom number is used only when UseCustomNumber is set; otherwise EventId
                 // keeps the template-generated value.

@@ -1,4 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Entities;
+using Huxley.Services.API.PeriodicScheduleServices;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.RecurringTransaction;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
@@ -91,6 +96,34 @@ namespace Huxley.Services.Tests
             var service = _file.Application.CreateService<IPeriodicScheduleService>(_file.CompanyFile);
 
             Assert.Equal(before, service.GetDueRecurringTransactionsCount(Today, 1, null));
+        }
+
+        [Fact]
+        public void NewEngineRun_MakesEachMissedTransferOfAMonthlySchedule_AndCountsDownItsRepeats()
+        {
+            var banks = _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems()
+                .Where(a => a.AccountType == AccountType.Bank && !a.IsHeader).Take(2).ToList();
+            var schedule = Schedule("sweep", DateTime.Today, RepetitionType.RepeatXTimes, remaining: 5);
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var template = new TransferMoneyTemplate { Name = "Sweep", FromAccountId = banks[0].Id, ToAccountId = banks[1].Id, Amount = 20m };
+                uow.GetTable<TransferMoneyTemplate>().InsertOnSubmit(template);
+                uow.SubmitChanges();
+                var action = new CreateTransferMoneyEventFromTemplateAction { TemplateId = template.Id };
+                uow.GetTable<CreateTransferMoneyEventFromTemplateAction>().InsertOnSubmit(action);
+                uow.SubmitChanges();
+                schedule.Actions = new List<int> { action.Id };
+            }
+            schedule = (PeriodicSchedule)_file.Application.CreateService<IPeriodicScheduleService>(_file.CompanyFile).InsertItem(schedule);
+
+            var run = _file.Application.CreateService<INEPeriodicScheduleService>(_file.CompanyFile)
+                .PerformScheduleActions(DateTime.Today.AddMonths(2), new List<int> { (int)ActionTemplateType.CreateTransferMoneyEvent }).Single();
+
+            Assert.True(run.IsSuccessed);
+            Assert.Equal(3, run.Events.Count());
+            var after = _file.Application.CreateService<IPeriodicScheduleService>(_file.CompanyFile).GetItemById(schedule.Id);
+            Assert.Equal(2, after.RemainingTimes);
+            Assert.Equal(DateTime.Today.AddMonths(3), after.NextDueDate);
         }
     }
 }
