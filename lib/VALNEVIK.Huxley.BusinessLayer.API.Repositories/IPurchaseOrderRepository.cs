@@ -61,6 +61,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         int GetPurchaseStatus(IUnitOfWork uow, int orderId);
 
+        /// <summary>The units ordered on the purchase order item line (0 when there is no such line).</summary>
+        decimal GetPurchaseOrderItemLineUnitCount(IUnitOfWork uow, int purchaseOrderItemLineId);
+
         void RemovePurchaseOrderTemplateReferenceBySourceTemplateId(IUnitOfWork uow, int sourceTemplateId);
 
         IEnumerable<ISAPIPurchaseOrder> GetPurchaseOrdersByJobId(IUnitOfWork uow, int jobId);

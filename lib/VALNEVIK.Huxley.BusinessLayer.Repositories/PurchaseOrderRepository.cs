@@ -129,6 +129,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).Where(o => o.RecordID == orderId).Select(o => o.Status).FirstOrDefault();
         }
 
+        public decimal GetPurchaseOrderItemLineUnitCount(IUnitOfWork uow, int purchaseOrderItemLineId)
+        {
+            return ((HuxleyDataContext)uow).GetTable<PurchaseOrderItemLine>().Where(l => l.RecordID == purchaseOrderItemLineId).Select(l => l.UnitCount).FirstOrDefault() ?? 0m;
+        }
+
         public void RemovePurchaseOrderTemplateReferenceBySourceTemplateId(IUnitOfWork uow, int sourceTemplateId)
         {
             foreach (var order in Table(uow).Where(o => o.SourceTemplateId == sourceTemplateId).ToList())

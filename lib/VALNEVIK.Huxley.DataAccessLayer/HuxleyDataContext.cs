@@ -2,6 +2,7 @@ using System;
 using System.Data.Common;
 using System.Linq;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Storage;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
@@ -94,6 +95,13 @@ namespace VALNEVIK.Huxley.DataAccessLayer
 
         public bool SubmitChanges()
         {
+            // A unit of work opened before a transaction scope began (or kept after it ended) writes in the
+            // connection's current transaction, if any.
+            var current = _connection.CurrentTransaction;
+            if (Database.CurrentTransaction?.GetDbTransaction() != current)
+            {
+                Database.UseTransaction(current);
+            }
             SaveChanges();
             return true;
         }

@@ -2,8 +2,8 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 {
     using System.Collections.Generic;
     using System.Linq;
-    using API.Core;
-    using API.Entities;
+    using VALNEVIK.Huxley.Services.API.Core;
+    using VALNEVIK.Huxley.Services.API.Entities;
     using Huxley.API.Core;
     using Huxley.API.Entities;
     using Huxley.API.Entities.Lines;
@@ -13,7 +13,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
     using BusinessLayer.Entities;
     using ValidationFramework;
     using BusinessLayer.API.Repositories;
-    using API.OrderQuotes;
+    using VALNEVIK.Huxley.Services.API.OrderQuotes;
     using Core;
 
     /// <summary>

@@ -1,12 +1,17 @@
 using System;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
+using Huxley.Services.Tests.Accounting;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.OrderQuote
@@ -47,6 +52,95 @@ namespace Huxley.Services.Tests.OrderQuote
             {
                 Assert.Equal(1, uow.GetTable<IdentifierSequence>().Where(q => q.SequenceType == IdentifierSequenceEventType.PurchaseOrderNumber).Select(q => q.SequenceNumber.LastNumber).Single());
             }
+        }
+
+        [Fact]
+        public void BackOrder_OfAPartlyBilledOrder_IsFoundByItsBill_AndLosesTheReferenceWhenTheBillIsDeleted()
+        {
+            _file.SetReceiveItemAccounts();
+            _file.SetChangeableTransactions(true);
+            var itemId = _file.NewStockItem("BACK-1");
+            var order = _file.NewOrder("PO0201", itemId, 4m, 6m);
+            var purchases = _file.Service<IPurchaseEventService>();
+            var bill = purchases.GetPurchaseEvent(order);
+            bill.EventId = "PB0201";
+            bill.AccountId = _file.Accrual();
+            var billed = bill.Lines.OfType<IPurchaseEventItemLine>().Single();
+            billed.UnitCount = 2m;
+            billed.Amount.Value = 12m;
+            bill = purchases.InsertItem(bill);
+            var orders = _file.Service<IPurchaseOrderService>();
+            var backOrder = orders.GetDuplicatePOWithoutRI(order);
+            backOrder.EventId = "PO0202";
+            backOrder.BackOrderedEventId = bill.Id;
+            var rest = backOrder.Lines.OfType<IPurchaseOrderItemLine>().Single();
+            rest.UnitCount = 2m;
+            rest.Amount.Value = 12m;
+            backOrder = orders.InsertItem(backOrder);
+
+            Assert.Equal(backOrder.Id, orders.GetPurchaseOrdersByBackOrderPurchaseEventId(bill.Id).Id);
+            Assert.True(orders.IsPurchaseOrderItemLayout(bill.Id));
+
+            purchases.DeleteItem(bill.Id);
+            Assert.Null(orders.GetPurchaseOrdersByBackOrderPurchaseEventId(bill.Id));
+            Assert.Equal(2m, ((IPurchaseOrderItemLine)orders.GetItemById(backOrder.Id).Lines.Single()).UnitCount);
+        }
+
+        [Fact]
+        public void DeleteItem_OfAReceivedOrder_DeletesItsReceipt_WhenTransactionsAreChangeable()
+        {
+            _file.SetReceiveItemAccounts();
+            _file.SetChangeableTransactions(true);
+            var itemId = _file.NewStockItem("DEL-1");
+            var order = _file.NewOrder("PO0203", itemId, 5m, 2m);
+            var received = _file.Receive(order);
+            var orders = _file.Service<IPurchaseOrderService>();
+
+            orders.DeleteItem(order.Id);
+
+            Assert.Null(orders.GetItemById(order.Id));
+            Assert.Null(_file.Service<IReceiveItemEventService>().GetItemById(received.Id));
+            Assert.Equal(0, _file.Service<IInventoryPoolService>().GetQuantityOnHandByItem(itemId));
+        }
+
+        [Fact]
+        public void DeleteItem_OfAReceivedOrder_ReversesItInstead_WhenTransactionsAreNotChangeable()
+        {
+            _file.SetReceiveItemAccounts();
+            _file.SetChangeableTransactions(false);
+            var itemId = _file.NewStockItem("DEL-2");
+            var order = _file.NewOrder("PO0204", itemId, 5m, 2m);
+            var received = _file.Receive(order);
+            var orders = _file.Service<IPurchaseOrderService>();
+
+            orders.DeleteItem(order.Id);
+
+            Assert.Equal(PurchaseOrderStatus.Completed, orders.GetItemById(order.Id).Status);
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                var reversal = uow.GetTable<ReceiveItemEvent>().Single(r => r.ReversedReceiveItemEventId == received.Id);
+                Assert.NotEqual(order.Id, reversal.SourcePurchaseOrderId);
+                Assert.False(uow.GetTable<ReceiveItemEvent>().Single(r => r.RecordID == received.Id).IsFinanciallyEditable);
+            }
+            Assert.Equal(0, _file.Service<IInventoryPoolService>().GetQuantityOnHandByItem(itemId));
+        }
+
+        [Fact]
+        public void DeleteItem_OfAnOrderWithAPaymentApplied_IsRefused()
+        {
+            _file.SetChangeableTransactions(true);
+            var order = _file.NewOrder("PO0205", _file.NewStockItem("DEL-3"), 1m, 30m);
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<PurchaseOrder>().Single(o => o.RecordID == order.Id).PaidToDateValue = 10m;
+                uow.SubmitChanges();
+            }
+            var orders = _file.Service<IPurchaseOrderService>();
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => orders.DeleteItem(order.Id));
+
+            Assert.Contains(refused.Results, r => r.Code == ValidationCodes.PurchaseOrderHasAssociatedPayments);
+            Assert.NotNull(orders.GetItemById(order.Id));
         }
     }
 }

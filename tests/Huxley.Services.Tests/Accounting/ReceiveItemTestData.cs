@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
+
+namespace Huxley.Services.Tests.Accounting
+{
+    /// <summary>Stock items, purchase orders and the accounts a receipt of items needs, on a test company file.</summary>
+    internal static class ReceiveItemTestData
+    {
+        public static T Service<T>(this TestCompanyFile file) => file.Application.CreateService<T>(file.CompanyFile);
+
+        public static int DetailAccount(this TestCompanyFile file, AccountType type) =>
+            file.Service<IAccountService>().GetDetailAccounts().First(a => a.AccountType == type).Id;
+
+        /// <summary>The items-received-not-invoiced (and accruals switch) account: a liability.</summary>
+        public static int Accrual(this TestCompanyFile file) => file.DetailAccount(AccountType.Liability);
+
+        public static void SetReceiveItemAccounts(this TestCompanyFile file)
+        {
+            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
+            {
+                foreach (var type in new[] { DefaultAccountSettingType.ItemsReceivedNotInvoicedAccount, DefaultAccountSettingType.AccrualsSwitchAccount })
+                {
+                    if (!uow.GetTable<DefaultAccountSetting>().Any(d => d.SettingType == type))
+                    {
+                        uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = type, AccountId = file.Accrual() });
+                    }
+                }
+                uow.SubmitChanges();
+            }
+        }
+
+        public static void SetChangeableTransactions(this TestCompanyFile file, bool changeable)
+        {
+            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<CompanyPreferences>().First().ChangeableTransactions = changeable;
+                uow.SubmitChanges();
+            }
+        }
+
+        public static int NewStockItem(this TestCompanyFile file, string number)
+        {
+            var items = file.Service<IItemService>();
+            var item = items.GetNewItem();
+            item.ItemNumber = number;
+            item.ItemName = "Stocked " + number;
+            item = items.MakePurchased(items.MakeInventoried(item, true), true);
+            item.AssetAccountId = file.DetailAccount(AccountType.Asset);
+            item.PurchasedItem.BuyTaxCodeId = file.Service<ITaxCodeService>().GetTaxCodeByCode("GST").Id;
+            return items.InsertItem(item).Id;
+        }
+
+        public static IPurchaseOrder NewOrder(this TestCompanyFile file, string number, int itemId, decimal units, decimal unitCost)
+        {
+            var orders = file.Service<IPurchaseOrderService>();
+            var order = orders.GetNewItem();
+            order.DateOccurred = new DateTime(2026, 9, 1);
+            order.EventId = number;
+            var line = orders.GetNewItemLine();
+            line.ItemId = itemId;
+            line.LocationId = 0;
+            line.UnitCount = units;
+            line.UnitAmount.Value = unitCost;
+            line.Amount.Value = units * unitCost;
+            line.AccountId = file.DetailAccount(AccountType.Asset);
+            order.Lines.Add(line);
+            return orders.InsertItem(order);
+        }
+
+        /// <summary>The order's items received and saved.</summary>
+        public static IReceiveItemEvent Receive(this TestCompanyFile file, IPurchaseOrder order)
+        {
+            var receipts = file.Service<IReceiveItemEventService>();
+            return receipts.InsertItem(receipts.GetNewReceiveItemFromPurchaseOrder(order));
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using System.Linq;
+using Huxley.Services.Tests.Accounting;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Core.Validation;
+using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.ValidationFramework;
+using Xunit;
+
+namespace Huxley.Services.Tests.Validation
+{
+    public class ReceiveItemSaveValidationTests : IClassFixture<TestCompanyFile>
+    {
+        private readonly TestCompanyFile _file;
+
+        public ReceiveItemSaveValidationTests(TestCompanyFile file)
+        {
+            _file = file;
+            _file.SetReceiveItemAccounts();
+        }
+
+        [Fact]
+        public void ReceiveItems_MoreUnitsThanOrderedAreRefused_TheOrderedUnitsAreSaved()
+        {
+            var order = _file.NewOrder("PO0301", _file.NewStockItem("VAL-1"), 2m, 4m);
+            var service = _file.Service<IReceiveItemEventService>();
+            var receipt = service.GetNewReceiveItemFromPurchaseOrder(order);
+            receipt.Lines.Single().UnitCount = 3m;
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => service.InsertItem(receipt));
+            var result = refused.Results.Single(r => r.Code == ValidationCodes.FromPurchaseOrderUnitCountExceeded);
+            Assert.Equal(Severity.Error, result.Severity);
+
+            receipt.Lines.Single().UnitCount = 2m;
+            Assert.True(service.InsertItem(receipt).Id > 0);
+        }
+    }
+}
