@@ -161,7 +161,6 @@ namespace VALNEVIK.Huxley.ApplicationServices.Container { }
 namespace VALNEVIK.Huxley.BusinessEventPublisher.API { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.BusinessProvidersApi.BusinessProviders { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Framework.Data { }
-namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs.PetaPoco { }
 namespace VALNEVIK.Huxley.BusinessLayer.EntityServices.Core { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Card { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.CardRegister { }

@@ -10,6 +10,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     {
         T GetItemByKey(IUnitOfWork uow, TKey key);
 
+        /// <summary>
+        /// A new, unsaved record carrying the key.
+        /// </summary>
+        T GetNewItem(TKey key);
+
         void Update(IDataSession ds, T item);
     }
 }

@@ -30,6 +30,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public decimal Adjustment { get; set; }
 
+        /// <summary>The row's change counter, a column that the batch read selects.</summary>
+        public byte[] ChangeCtr { get; set; }
+
         /// <summary>The activity and adjustment as they were read (none for a new register).</summary>
         private decimal _readActivity;
         private decimal _readAdjustment;

@@ -35,13 +35,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             }
             return Table(uow).FirstOrDefault(r => r.EmployeePayrollDetailsId == key.EmployeePayrollDetailsId && r.PayrollCategoryId == key.PayrollCategoryId
                     && r.PayrollCategoryType == key.PayrollCategoryType && r.Year == key.Year)
-                ?? new EmployeePayrollCategoryRegisters
-                {
-                    EmployeePayrollDetailsId = key.EmployeePayrollDetailsId,
-                    PayrollCategoryId = key.PayrollCategoryId,
-                    PayrollCategoryType = key.PayrollCategoryType,
-                    Year = key.Year
-                };
+                ?? GetNewItem(key);
+        }
+
+        public ISAPIEmployeePayrollCategoryRegisters GetNewItem(EmployeePayrollCategoryRegistersKey key)
+        {
+            return new EmployeePayrollCategoryRegisters
+            {
+                EmployeePayrollDetailsId = key.EmployeePayrollDetailsId,
+                PayrollCategoryId = key.PayrollCategoryId,
+                PayrollCategoryType = key.PayrollCategoryType,
+                Year = key.Year
+            };
         }
 
         /// <summary>

@@ -21,12 +21,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public ISAPITimeBillingTaskRegisters GetItemByKey(IUnitOfWork uow, TimeBillingTaskRegistersKey key)
         {
             return Histories(uow).FirstOrDefault(r => r.TimeBillingTaskId == key.TimeBillingTaskId && r.Year == key.Year)
-                ?? new TimeBillingTaskRegisters
-                {
-                    TimeBillingTaskId = key.TimeBillingTaskId,
-                    Year = key.Year,
-                    MonthRegisters = Enumerable.Range(1, 12).Select(p => new TimeBillingTaskRegister { Position = p }).ToList()
-                };
+                ?? GetNewItem(key);
+        }
+
+        public ISAPITimeBillingTaskRegisters GetNewItem(TimeBillingTaskRegistersKey key)
+        {
+            return new TimeBillingTaskRegisters
+            {
+                TimeBillingTaskId = key.TimeBillingTaskId,
+                Year = key.Year,
+                MonthRegisters = Enumerable.Range(1, 12).Select(p => new TimeBillingTaskRegister { Position = p }).ToList()
+            };
         }
 
         public override ISAPITimeBillingTaskRegisters GetItemById(IUnitOfWork uow, int id)

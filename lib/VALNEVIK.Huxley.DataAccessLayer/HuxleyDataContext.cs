@@ -16,7 +16,8 @@ namespace VALNEVIK.Huxley.DataAccessLayer
     /// All the contexts of a company file share its connection, and join the transaction that a
     /// HuxleyTransactionScope holds on it.
     /// </summary>
-    public class HuxleyDataContext : DbContext, IUnitOfWork, IDataContext, VALNEVIK.Huxley.DataAccessLayer.Data.ISubmittableContext
+    public class HuxleyDataContext : DbContext, IUnitOfWork, IDataContext, VALNEVIK.Huxley.DataAccessLayer.Data.ISubmittableContext,
+        IDynamicQueryContext
     {
         private static readonly Type[] EntityTypes = typeof(EntityBase).Assembly.GetTypes()
             .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && typeof(EntityBase).IsAssignableFrom(t))
@@ -96,6 +97,14 @@ namespace VALNEVIK.Huxley.DataAccessLayer
         {
             SaveChanges();
             return true;
+        }
+
+        /// <summary>
+        /// Runs the SQL on the company file's connection, in the transaction that the connection holds.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<T> ExecuteQuery<T>(string sql, object parameters)
+        {
+            return global::Dapper.SqlMapper.Query<T>(Connection, sql, parameters, _connection.CurrentTransaction).ToList();
         }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)

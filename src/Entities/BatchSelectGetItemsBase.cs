@@ -15,7 +15,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 	/// Loads stored records for many keys with one query and, when CreateNew is set, appends a new
 	/// item for each key that has no stored record.
 	/// </summary>
-	internal abstract class BatchSelectGetItemsBase<TAggregateRoot, TSapi, TKey> : PeriodicValueServiceReadStrategy<TAggregateRoot, TSapi, TKey>
+	internal abstract partial class BatchSelectGetItemsBase<TAggregateRoot, TSapi, TKey> : PeriodicValueServiceReadStrategy<TAggregateRoot, TSapi, TKey>
 		where TAggregateRoot : class, IAggregateRoot 
 		where TSapi : TAggregateRoot, ICloneable<TSapi>
 	{

@@ -72,5 +72,40 @@ namespace Huxley.Services.Tests.Entities
 
             Assert.Equal(150m, service.GetCardBalanceByCardId(cardId).CurrentBalance);
         }
+
+        [Fact]
+        public void CardRegisters_ReadInABatch_ComeWithANewRegisterForAKeyWithNone()
+        {
+            var cardId = NewSupplierId();
+            var service = (CardRegisterService)_file.Application.CreateService<ICardRegisterService>(_file.CompanyFile);
+            var may = service.GetNewItem(new CardRegisterKey(cardId, 2026, MonthsOfYear.May));
+            may.Register.Activity.Value = 42.5m;
+            service.Update(new[] { may });
+
+            service.RetrieveStrategy = new CardRegisterServiceBatchSelect();
+            var read = service.GetItems(new[] { new CardRegisterKey(cardId, 2026, MonthsOfYear.May), new CardRegisterKey(cardId, 2026, MonthsOfYear.August) }).ToList();
+
+            Assert.Equal(2, read.Count);
+            Assert.Equal(42.5m, read.Single(r => r.Month == MonthsOfYear.May).Register.Activity.Value);
+            Assert.True(read.Single(r => r.Month == MonthsOfYear.August).IsNew);
+        }
+
+        [Fact]
+        public void ForeignCardBalance_IsCreatedOnce_PerCardAndCurrency()
+        {
+            var cardId = NewSupplierId();
+            var service = (ISAPICardBalanceForeignService)_file.Application.CreateService<ICardBalanceForeignService>(_file.CompanyFile);
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(false))
+            {
+                service.GetOrCreateItemByCardIdAndCurrencyId(ds, 2, cardId).CurrentBalanceForeign = 80m;
+                ((VALNEVIK.Huxley.DataAccessLayer.Data.ISubmittableContext)ds).SubmitChanges();
+            }
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(false))
+            {
+                Assert.Equal(80m, service.GetOrCreateItemByCardIdAndCurrencyId(ds, 2, cardId).CurrentBalanceForeign);
+            }
+
+            Assert.Equal(2, service.GetItemsByCardId(cardId).Single().ForeignCurrencyId);
+        }
     }
 }
