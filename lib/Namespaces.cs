@@ -631,3 +631,4 @@ namespace VALNEVIK.Huxley.API.ValueObjects.ValidationContext.Payroll { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Repositories { }
 namespace VALNEVIK.Huxley.VersionIndependent.CoreBusiness { }
 namespace VALNEVIK.Huxley.BusinessLayer.Lines { }
+namespace VALNEVIK.Huxley.API.Core.Entities { }

@@ -3,7 +3,7 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// <summary>
     /// A line of a bill payment: the amount applied to one bill or purchase order, on the payables account.
     /// </summary>
-    public interface IPayBillEventLineBase : IBusinessEventLine, IAmountsLine
+    public interface IPayBillEventLineBase : IBusinessEventLine, IAmountsLine, VALNEVIK.Huxley.API.Core.IBusinessObject
     {
         int? AccountId { get; set; }
 

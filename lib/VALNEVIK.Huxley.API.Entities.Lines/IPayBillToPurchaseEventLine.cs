@@ -4,5 +4,7 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     public interface IPayBillToPurchaseEventLine : IPayBillEventLineBase
     {
         int PurchaseEventId { get; set; }
+
+        int? JobId { get; set; }
     }
 }

@@ -31,5 +31,15 @@ namespace VALNEVIK.Huxley.API.Entities
         new int? ForeignCurrencyId { get; set; }
 
         new decimal? CurrencyExchangeRate { get; set; }
+
+        /// <summary>The statement text of an electronic payment (the lodgement reference).</summary>
+        string Text01 { get; set; }
+
+        string Text02 { get; set; }
+
+        string Text03 { get; set; }
+
+        /// <summary>Whether the payment is reported as a taxable payment (to a supplier).</summary>
+        bool? TaxablePaymentsReporting { get; set; }
     }
 }

@@ -15,5 +15,9 @@ namespace VALNEVIK.Huxley.API.Entities
         IList<ICashPaymentEventLineTemplate> Lines { get; }
 
         bool TaxInclusiveAmounts { get; set; }
+
+        int? AccountId { get; set; }
+
+        int? CardId { get; set; }
     }
 }

@@ -18,5 +18,7 @@ namespace VALNEVIK.Huxley.API.Entities
         IList<ICashReceiptEventLineTemplate> Lines { get; }
 
         bool TaxInclusiveAmounts { get; set; }
+
+        int? AccountId { get; set; }
     }
 }

@@ -19,5 +19,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         /// <summary>Screen settings kept with the entry (e.g. EventPropertyKeys.IsTaxInclusiveOnScreen).</summary>
         IDictionary<string, string> Properties { get; }
+
+        /// <summary>Whether the entry is in a foreign currency.</summary>
+        bool IsForeignGeneralJournal { get; }
     }
 }

@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.BusinessLayer.API;
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>A line of a general journal entry: a debit or credit of one account, with its tax.</summary>
-    public interface IGeneralAccountingEventLine : IFinanceLine
+    public interface IGeneralAccountingEventLine : IFinanceLine, VALNEVIK.Huxley.API.Entities.Lines.IBusinessEventLine
     {
         decimal? UnitCount { get; set; }
 

@@ -29,5 +29,8 @@ namespace VALNEVIK.Huxley.API.Entities
         bool Is13Period { get; set; }
 
         bool IsPostedToAccounts { get; }
+
+        /// <summary>The debits less the credits of the lines (zero when the transaction balances).</summary>
+        IAmount Balance { get; }
     }
 }

@@ -27,5 +27,18 @@ namespace VALNEVIK.Huxley.API.Entities
         bool ChequeAlreadyPrinted { get; set; }
 
         bool? IsElectronicallyProcessed { get; set; }
+
+        /// <summary>Whether the payment has lines (bills or orders it pays).</summary>
+        bool HasLines { get; }
+
+        /// <summary>The supplier's address printed on the payment.</summary>
+        string Address { get; set; }
+
+        /// <summary>The statement text of an electronic payment (the lodgement reference).</summary>
+        string Text01 { get; set; }
+
+        string Text02 { get; set; }
+
+        string Text03 { get; set; }
     }
 }

@@ -21,6 +21,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         decimal ThresholdRate { get; set; }
 
+        /// <summary>Whether the code is a threshold (luxury car) tax.</summary>
+        bool IsThresholdTax { get; }
+
         string CalculationMethod { get; set; }
 
         string RoundingMethod { get; set; }

@@ -38,6 +38,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         int GetPurchasesByJobIdCount(IUnitOfWork uow, int jobId);
 
+        /// <summary>How many purchases the card has.</summary>
+        int GetPurchasesByCardIdCount(IUnitOfWork uow, int cardId);
+
+        /// <summary>Whether any purchase names the card.</summary>
+        bool HasReferencedCard(IUnitOfWork uow, int cardId);
+
         IEnumerable<ISAPIPurchaseEvent> GetPurchasesByJobId(IUnitOfWork uow, int jobId);
 
         IEnumerable<IBusinessEventBase> GetPurchasesByTaxCodeId(IUnitOfWork uow, int taxCodeId);

@@ -18,6 +18,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         /// <summary>Whether any of the orders has been made into a bill.</summary>
         bool IsConvertedToBill(IDataSession ds, IEnumerable<int> purchaseOrderIds);
 
+        /// <summary>How many purchase orders the card has.</summary>
+        int GetPurchaseOrdersByCardCount(IUnitOfWork uow, int cardId);
+
         IPurchaseOrderLine GetNewLine();
 
         IPurchaseOrderItemLine GetNewItemLine();

@@ -10,7 +10,7 @@ using VALNEVIK.Huxley.Services.API.Events;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>Money paid out of an account (spend money, a cheque or an electronic payment).</summary>
-    public class CashPaymentEvent : BusinessEvent, ISAPICashPaymentEvent
+    public class CashPaymentEvent : BusinessEvent, ISAPICashPaymentEvent, VALNEVIK.Huxley.Services.API.Validation.ITransferEvent
     {
         private LineList _lines;
 
@@ -59,6 +59,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool IsDeposited { get; set; }
 
+        public string Text01 { get; set; }
+
+        public string Text02 { get; set; }
+
+        public string Text03 { get; set; }
+
+        public bool? TaxablePaymentsReporting { get; set; }
+
         [InverseProperty(nameof(CashPaymentEventLineBase.CashPaymentEvent))]
         public List<CashPaymentEventLineBase> CashPaymentEventLines { get; set; } = new List<CashPaymentEventLineBase>();
 
@@ -72,6 +80,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         [NotMapped]
         public bool IsElectronicPayment => CashPaymentEventLines.OfType<ICashPaymentEventElectronicPaymentLine>().Any();
+
+        public bool IsPropertyDirty(string propertyName)
+        {
+            return LoadedValues.IsDirty(this, propertyName);
+        }
+
+        /// <summary>Remembers the values read from the file.</summary>
+        public void RememberLoadedValues()
+        {
+            MarkLoaded();
+            LoadedValues.Remember(this);
+        }
 
         [NotMapped]
         public IMutableAmount Amount => new MutableAmount(() => AmountValue, v => AmountValue = v);

@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.Services.API.Events;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>An electronic payment line paying out an earlier spend money event.</summary>
-    public class CashPaymentEventElectronicPaymentFromCashPaymentLine : CashPaymentEventLineBase, ICashPaymentEventElectronicPaymentFromCashPaymentLine
+    public class CashPaymentEventElectronicPaymentFromCashPaymentLine : CashPaymentEventElectronicPaymentLine, ICashPaymentEventElectronicPaymentFromCashPaymentLine
     {
         public int CashPaymentEventId { get; set; }
     }

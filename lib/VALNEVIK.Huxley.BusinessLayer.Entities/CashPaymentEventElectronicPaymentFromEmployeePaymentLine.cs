@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.Services.API.Events;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>An electronic payment line paying out an employee's pay.</summary>
-    public class CashPaymentEventElectronicPaymentFromEmployeePaymentLine : CashPaymentEventLineBase, ICashPaymentEventElectronicPaymentFromEmployeePaymentLine
+    public class CashPaymentEventElectronicPaymentFromEmployeePaymentLine : CashPaymentEventElectronicPaymentLine, ICashPaymentEventElectronicPaymentFromEmployeePaymentLine
     {
         public int EmployeePaymentEventId { get; set; }
     }

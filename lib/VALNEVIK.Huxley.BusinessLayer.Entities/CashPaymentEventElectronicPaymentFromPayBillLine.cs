@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.Services.API.Events;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>An electronic payment line paying out a bill payment.</summary>
-    public class CashPaymentEventElectronicPaymentFromPayBillLine : CashPaymentEventLineBase, ICashPaymentEventElectronicPaymentFromPayBillLine
+    public class CashPaymentEventElectronicPaymentFromPayBillLine : CashPaymentEventElectronicPaymentLine, ICashPaymentEventElectronicPaymentFromPayBillLine
     {
         public int PayBillEventId { get; set; }
     }

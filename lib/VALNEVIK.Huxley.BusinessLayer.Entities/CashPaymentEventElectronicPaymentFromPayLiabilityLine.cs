@@ -4,7 +4,7 @@ using VALNEVIK.Huxley.Services.API.Events;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>An electronic payment line paying out a payroll liability payment.</summary>
-    public class CashPaymentEventElectronicPaymentFromPayLiabilityLine : CashPaymentEventLineBase, ICashPaymentEventElectronicPaymentFromPayLiabilityLine
+    public class CashPaymentEventElectronicPaymentFromPayLiabilityLine : CashPaymentEventElectronicPaymentLine, ICashPaymentEventElectronicPaymentFromPayLiabilityLine
     {
         public int PayLiabilityEventId { get; set; }
     }

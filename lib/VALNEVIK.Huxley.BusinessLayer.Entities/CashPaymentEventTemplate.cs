@@ -11,7 +11,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// A spend money template: the account, payee, settings and lines that the payments made from it start with.
     /// Of its screen settings (Properties) the grouping with the electronic payments is stored.
     /// </summary>
-    public class CashPaymentEventTemplate : EntityBase, ISAPICashPaymentEventTemplate
+    public class CashPaymentEventTemplate : EntityBase, ISAPICashPaymentEventTemplate, VALNEVIK.Huxley.Services.API.Validation.ITransferEvent
     {
         public const string GroupWithElectronicPaymentsKey = "GroupWithElectronicPayments";
 

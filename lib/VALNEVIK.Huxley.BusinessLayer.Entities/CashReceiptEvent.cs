@@ -12,7 +12,7 @@ using VALNEVIK.Huxley.Services.API.Events;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>Money received into an account (a receipt), or a bank deposit of the money earlier events received.</summary>
-    public class CashReceiptEvent : BusinessEvent, ISAPICashReceiptEvent
+    public class CashReceiptEvent : BusinessEvent, ISAPICashReceiptEvent, VALNEVIK.Huxley.Services.API.Validation.ITransferEvent
     {
         private IDictionary<string, PropertyObject> _properties;
 

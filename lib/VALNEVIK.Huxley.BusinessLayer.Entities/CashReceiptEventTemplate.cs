@@ -13,7 +13,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// A receive money template: the account, payer, payment method, settings and lines that the receipts made from it start with.
     /// Of its screen settings (Properties) the grouping with the undeposited funds is stored.
     /// </summary>
-    public class CashReceiptEventTemplate : EntityBase, ISAPICashReceiptEventTemplate
+    public class CashReceiptEventTemplate : EntityBase, ISAPICashReceiptEventTemplate, VALNEVIK.Huxley.Services.API.Validation.ITransferEvent
     {
         public const string GroupWithUndepositedFundsKey = "GroupWithUndepositedFunds";
 

@@ -18,6 +18,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int? ForeignCurrencyId { get; set; }
 
+        [NotMapped]
+        public bool IsForeignGeneralJournal => ForeignCurrencyId.HasValue;
+
         public string ForeignCurrencyCode { get; set; }
 
         public decimal? CurrencyExchangeRate { get; set; }

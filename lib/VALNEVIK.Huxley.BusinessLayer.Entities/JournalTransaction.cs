@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
@@ -36,6 +37,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         [NotMapped]
         public bool IsPostedToAccounts => DatePosted.HasValue;
+
+        [NotMapped]
+        public IAmount Balance => new ComputedAmount(() => JournalLines.Sum(l => l.IsCredit ? -l.Amount.Value : l.Amount.Value));
 
         public int? ForeignCurrencyId { get; set; }
 

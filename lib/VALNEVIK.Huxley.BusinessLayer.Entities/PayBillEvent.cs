@@ -48,6 +48,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public bool IsTransfer { get; set; }
 
+        public string Address { get; set; }
+
+        public string Text01 { get; set; }
+
+        public string Text02 { get; set; }
+
+        public string Text03 { get; set; }
+
+        [NotMapped]
+        public bool HasLines => PayBillEventLines.Count > 0;
+
         [InverseProperty(nameof(PayBillEventLineBase.PayBillEvent))]
         public List<PayBillEventLineBase> PayBillEventLines { get; set; } = new List<PayBillEventLineBase>();
 

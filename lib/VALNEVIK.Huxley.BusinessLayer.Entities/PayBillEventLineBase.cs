@@ -6,7 +6,7 @@ using VALNEVIK.Huxley.BusinessLayer.API;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>A line of a bill payment: the amount applied to one bill or purchase order; the line kinds extend it.</summary>
-    public class PayBillEventLineBase : EntityBase, IPayBillEventLineBase, IFinanceLine, IGainLossInfoProvider
+    public class PayBillEventLineBase : EntityBase, VALNEVIK.Huxley.Services.API.Events.ISAPIPayBillEventLineBase, IFinanceLine, IGainLossInfoProvider
     {
         public int? PayBillEventID { get; set; }
 

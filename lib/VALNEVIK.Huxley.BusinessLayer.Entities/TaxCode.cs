@@ -79,6 +79,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public global::VALNEVIK.Huxley.API.Entities.TaxCodeType CodeType => (global::VALNEVIK.Huxley.API.Entities.TaxCodeType)TaxCodeType;
 
         [NotMapped]
+        public bool IsThresholdTax => CodeType == global::VALNEVIK.Huxley.API.Entities.TaxCodeType.Threshold;
+
+        [NotMapped]
         public bool IsWithholding => CodeType == global::VALNEVIK.Huxley.API.Entities.TaxCodeType.Withholding;
 
         TransactionType ITaxCode.CollectedBehaviour => (TransactionType)CollectedBehaviour;

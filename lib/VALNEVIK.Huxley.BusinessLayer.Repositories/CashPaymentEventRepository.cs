@@ -22,7 +22,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public override ISAPICashPaymentEvent GetItemById(IUnitOfWork uow, int id)
         {
             var item = WithLines(uow).FirstOrDefault(e => e.RecordID == id);
-            item?.MarkLoaded();
+            item?.RememberLoadedValues();
             return item;
         }
 

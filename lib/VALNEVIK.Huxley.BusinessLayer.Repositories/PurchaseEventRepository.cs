@@ -133,6 +133,16 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return WithJob(uow, jobId).Count();
         }
 
+        public int GetPurchasesByCardIdCount(IUnitOfWork uow, int cardId)
+        {
+            return Table(uow).Count(e => e.CardId == cardId);
+        }
+
+        public bool HasReferencedCard(IUnitOfWork uow, int cardId)
+        {
+            return Table(uow).Any(e => e.CardId == cardId);
+        }
+
         public IEnumerable<ISAPIPurchaseEvent> GetPurchasesByJobId(IUnitOfWork uow, int jobId)
         {
             return Loaded(WithJob(uow, jobId));

@@ -24,6 +24,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public IPurchaseOrderLine GetNewLine() => new PurchaseOrderLine();
 
+        public int GetPurchaseOrdersByCardCount(IUnitOfWork uow, int cardId)
+        {
+            return Table(uow).Count(o => o.CardId == cardId);
+        }
+
         public IPurchaseOrderItemLine GetNewItemLine() => new PurchaseOrderItemLine();
 
         public IPurchaseOrderFinancialLine GetNewFinancialLine() => new PurchaseOrderLine();

@@ -21,5 +21,7 @@ namespace VALNEVIK.Huxley.Services.API.Events
 
         /// <summary>The screen settings kept with the payment while it is worked on (not stored).</summary>
         IDictionary<string, PropertyObject> Properties { get; }
+
+        bool IsPropertyDirty(string propertyName);
     }
 }
