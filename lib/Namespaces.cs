@@ -632,3 +632,6 @@ namespace VALNEVIK.Huxley.DataAccessLayer.Repositories { }
 namespace VALNEVIK.Huxley.VersionIndependent.CoreBusiness { }
 namespace VALNEVIK.Huxley.BusinessLayer.Lines { }
 namespace VALNEVIK.Huxley.API.Core.Entities { }
+namespace VALNEVIK.Huxley.API.Core.EventManagement { }
+namespace VALNEVIK.Huxley.BusinessLayer.EventVisitor { }
+namespace VALNEVIK.Huxley.DataAccessLayer.DataRepository { }
