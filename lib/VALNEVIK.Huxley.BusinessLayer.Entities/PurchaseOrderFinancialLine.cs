@@ -10,7 +10,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// A purchase order line that carries an amount and its tax; the order it belongs to is its parent.
     /// </summary>
-    public abstract class PurchaseOrderFinancialLine : PurchaseOrderLineBase, IPurchaseOrderFinancialLine
+    public abstract class PurchaseOrderFinancialLine : PurchaseOrderLineBase, IPurchaseOrderFinancialLine, VALNEVIK.Huxley.BusinessLayer.API.IFinanceLine, VALNEVIK.Huxley.BusinessLayer.API.ITaxableLine
     {
         [NotMapped]
         public IAggregateRoot Parent { get; set; }

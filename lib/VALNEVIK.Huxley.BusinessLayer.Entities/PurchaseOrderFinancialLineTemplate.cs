@@ -14,7 +14,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// A line of a PurchaseOrder template with an amount, an account, a job and a tax code.
     /// </summary>
-    public class PurchaseOrderFinancialLineTemplate : PurchaseOrderLineTemplateBase, IPurchaseOrderFinancialLineTemplate
+    public class PurchaseOrderFinancialLineTemplate : PurchaseOrderLineTemplateBase, IPurchaseOrderFinancialLineTemplate, VALNEVIK.Huxley.BusinessLayer.API.IFinanceLine
     {
         public int? AccountId { get; set; }
 

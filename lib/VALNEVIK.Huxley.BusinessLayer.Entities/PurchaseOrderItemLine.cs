@@ -13,12 +13,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// An item line of a PurchaseOrder: a number of units at a unit price.
     /// </summary>
-    public class PurchaseOrderItemLine : PurchaseOrderFinancialLine, IPurchaseOrderItemLine
+    public class PurchaseOrderItemLine : PurchaseOrderFinancialLine, IPurchaseOrderItemLine, IItemLine
     {
         /// <summary>The number of units ordered, as stored.</summary>
         public decimal? UnitCount { get; set; }
 
         decimal IPurchaseOrderItemLine.UnitCount
+        {
+            get { return UnitCount ?? 0m; }
+            set { UnitCount = value; }
+        }
+
+        decimal IItemLine.UnitCount
         {
             get { return UnitCount ?? 0m; }
             set { UnitCount = value; }

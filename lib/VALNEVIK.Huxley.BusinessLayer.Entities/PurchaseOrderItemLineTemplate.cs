@@ -14,7 +14,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// An item line of a PurchaseOrder template: a number of units at a unit price.
     /// </summary>
-    public class PurchaseOrderItemLineTemplate : PurchaseOrderFinancialLineTemplate, IPurchaseOrderItemLineTemplate
+    public class PurchaseOrderItemLineTemplate : PurchaseOrderFinancialLineTemplate, IPurchaseOrderItemLineTemplate, IItemLine
     {
         public decimal UnitCount { get; set; }
 
@@ -30,5 +30,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public int? LocationId { get; set; }
 
         public decimal PercentDiscount { get; set; }
+
+        public decimal? UnitAmountForeign { get; set; }
+
+        public decimal? UnitAmountInclusiveForeign { get; set; }
     }
 }

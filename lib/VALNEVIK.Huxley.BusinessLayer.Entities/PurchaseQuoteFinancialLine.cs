@@ -10,7 +10,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// A sale quote line that carries an amount and its tax; the quote it belongs to is its parent.
     /// </summary>
-    public abstract class PurchaseQuoteFinancialLine : PurchaseQuoteLineBase, IPurchaseQuoteFinancialLine
+    public abstract class PurchaseQuoteFinancialLine : PurchaseQuoteLineBase, IPurchaseQuoteFinancialLine, VALNEVIK.Huxley.BusinessLayer.API.IFinanceLine, VALNEVIK.Huxley.BusinessLayer.API.ITaxableLine
     {
         [NotMapped]
         public IAggregateRoot Parent { get; set; }

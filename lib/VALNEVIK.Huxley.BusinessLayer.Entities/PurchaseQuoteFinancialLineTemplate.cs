@@ -14,7 +14,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// A line of a PurchaseQuote template with an amount, an account, a job and a tax code.
     /// </summary>
-    public class PurchaseQuoteFinancialLineTemplate : PurchaseQuoteLineTemplateBase, IPurchaseQuoteFinancialLineTemplate
+    public class PurchaseQuoteFinancialLineTemplate : PurchaseQuoteLineTemplateBase, IPurchaseQuoteFinancialLineTemplate, VALNEVIK.Huxley.BusinessLayer.API.IFinanceLine
     {
         public int? AccountId { get; set; }
 

@@ -13,7 +13,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// An item line of a PurchaseQuote: a number of units at a unit price.
     /// </summary>
-    public class PurchaseQuoteItemLine : PurchaseQuoteFinancialLine, IPurchaseQuoteItemLine
+    public class PurchaseQuoteItemLine : PurchaseQuoteFinancialLine, IPurchaseQuoteItemLine, IItemLine
     {
         public decimal UnitCount { get; set; }
 

@@ -28,6 +28,10 @@ namespace VALNEVIK.Huxley.ValidationFramework
             { "IEmployee.PayAllocations_PayAllocationsMinCount", new[] { new RuleParameter("MinCount", "1") } },
             { "IEmployee.PayAllocations_PayAllocationsMaxCount", new[] { new RuleParameter("MaxCount", "3") } },
             { "IEmployee.PayAllocations_PayAllocationsMaxPercentage", new[] { new RuleParameter("MaxPercentage", "100") } },
+            // A purchase from a supplier without an ABN is checked above 75 (ex tax, the amount below which no ABN is
+            // asked for); a line whose tax code needs the ABN passes only at the rate 0.
+            { "IPurchaseOrder.Lines_ValidationSupplierHasABNNumber", new[] { new RuleParameter("MinimumAmount", "75"), new RuleParameter("ExemptTaxRate", "0") } },
+            { "IPurchaseQuote.Lines_ValidationSupplierHasABNNumber", new[] { new RuleParameter("MinimumAmount", "75"), new RuleParameter("ExemptTaxRate", "0") } },
         };
 
         public static IEnumerable<RuleParameter> For(Type type, string ruleName)
