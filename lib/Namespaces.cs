@@ -631,3 +631,8 @@ namespace VALNEVIK.Huxley.API.ValueObjects.ValidationContext.Payroll { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Repositories { }
 namespace VALNEVIK.Huxley.VersionIndependent.CoreBusiness { }
 namespace VALNEVIK.Huxley.BusinessLayer.Lines { }
+namespace VALNEVIK.Huxley.IAPI.Service.PayrollAU { }
+namespace VALNEVIK.Huxley.IAPI.Service.PayrollAU.UIDCards { }
+namespace VALNEVIK.Huxley.Services.Data.Core.EntityConversion { }
+namespace VALNEVIK.Huxley.DataAccessLayer.API.CommonDataObjects { }
+namespace VALNEVIK.Huxley.Utilities.ExtensionMethods.Collection { }

@@ -3,7 +3,7 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
     /// <summary>
     /// A line of an employee's standard pay.
     /// </summary>
-    public interface IEmployeePayrollDetailsLineBase
+    public interface IEmployeePayrollDetailsLineBase : VALNEVIK.Huxley.API.Core.IDomainObject
     {
         int Id { get; }
     }

@@ -13,6 +13,22 @@ namespace VALNEVIK.Huxley.API.Entities.PayrollAU
 
         ExpenseCalculationBasis CalculationBasis { get; set; }
 
+        decimal CalculationBasisPercentage { get; set; }
+
+        decimal CalculationBasisAmount { get; set; }
+
+        ExpenseCalculationBasisPeriod CalculationBasisPeriod { get; set; }
+
+        PayrollCategoryLimit LimitType { get; set; }
+
+        decimal LimitPercentage { get; set; }
+
+        decimal LimitAmount { get; set; }
+
+        PayrollLimitBasisPeriod LimitBasisPeriod { get; set; }
+
+        decimal Threshold { get; set; }
+
         IExpenseCalculationBasisPayrollCategoryRef CalculationBasisPayrollCategory { get; set; }
 
         IExpenseLimitPayrollCategoryRef LimitPayrollCategory { get; set; }

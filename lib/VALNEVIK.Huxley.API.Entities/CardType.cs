@@ -1,20 +1,23 @@
 namespace VALNEVIK.Huxley.API.Entities
 {
+    /// <summary>
+    /// The kinds of card. The code names the employee card Employee, PayrollEmployee and WageEmployee: one kind.
+    /// </summary>
     public enum CardType
     {
-        Customer,
-        Employee,
-        Government,
-        Joint,
-        None,
-        PayrollEmployee,
-        Personal,
-        PersonalInfo,
-        Supplier,
-        TaxOffice,
-        ThisCompany,
-        Unknown,
-        Vendor,
-        WageEmployee
+        Customer = 0,
+        Employee = 1,
+        Government = 2,
+        Joint = 3,
+        None = 4,
+        PayrollEmployee = Employee,
+        Personal = 6,
+        PersonalInfo = 7,
+        Supplier = 8,
+        TaxOffice = 9,
+        ThisCompany = 10,
+        Unknown = 11,
+        Vendor = 12,
+        WageEmployee = Employee
     }
 }

@@ -6,5 +6,10 @@ namespace VALNEVIK.Huxley.API.ValueObjects
     public interface IPayrollCategoryRef
     {
         int PayrollCategoryId { get; set; }
+
+        /// <summary>
+        /// The kind of payroll category referred to, as the number of the reference's own kind enum.
+        /// </summary>
+        int PayrollCategoryTypeEnumAsInt { get; }
     }
 }

@@ -23,5 +23,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         IEnumerable<IDeductionExemptPayrollCategorySummary> GetAllAllowableExemptions(IDataSession ds);
 
         IEnumerable<ISAPIDeductionPayrollCategory> GetDeductionByExemptionTax(IDataSession ds, IDeductionExemptPayrollCategoryRef exemption);
+
+        ISAPIDeductionPayrollCategory GetDeductionPayrollCategoryByName(IDataSession ds, string name);
+
+        bool ExemptionsAreTaxCategoryType(IDataSession ds, IList<int> payrollCategoryIds);
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.ValueObjects;
+using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
@@ -105,6 +106,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         IEnumerable<IEmployeePayrollDetails> GetItemsByIds(IDataSession ds, int[] ids);
 
         IEnumerable<IEmployeePayrollDetails> GetItemsByTaxTable(IDataSession ds, int taxTableId);
+
+        bool ContainsSalaryWagesSystemCategoryLine(IUnitOfWork uow, IList<IEmployeePayrollDetailsLineBase> lines);
+
+        bool ContainsHourlyWagesSystemCategoryLine(IUnitOfWork uow, IList<IEmployeePayrollDetailsLineBase> lines);
+
+        bool ContainsNotTransitinedLumpSumE(IUnitOfWork uow, IList<IEmployeePayrollDetailsLineBase> lines);
 
         IEnumerable<IEmployeePayrollCategoryRegisters> CalculatePayHistory(IDataSession ds, int employeeId, int payrollYear, DateTime payrollYearStart);
     }

@@ -23,5 +23,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         IEnumerable<IExpenseExemptPayrollCategorySummary> GetAllAllowableExemptions(IDataSession ds);
 
         IEnumerable<ISAPIExpensePayrollCategory> GetExpenseByExemptionWages(IDataSession ds, IExpenseExemptPayrollCategoryRef exemption);
+
+        ISAPIExpensePayrollCategory GetExpensePayrollCategoryByName(IDataSession ds, string name);
+
+        bool ExemptionsAreWagesCategoryType(IDataSession ds, IList<int> payrollCategoryIds);
     }
 }

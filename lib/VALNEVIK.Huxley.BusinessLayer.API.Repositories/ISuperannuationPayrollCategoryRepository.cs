@@ -29,5 +29,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         bool HasReferenceToSuperannuationPayrollCategory(IDataSession ds, int superannuationPayrollCategoryId);
 
         bool IsAccountReferenced(IDataSession ds, int accountId);
+
+        TSapi GetSuperannuationPayrollCategoryByName(IDataSession ds, string name);
     }
 }

@@ -22,6 +22,22 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public ExpenseCalculationBasis CalculationBasis { get; set; }
 
+        public decimal CalculationBasisPercentage { get; set; }
+
+        public decimal CalculationBasisAmount { get; set; }
+
+        public ExpenseCalculationBasisPeriod CalculationBasisPeriod { get; set; }
+
+        public PayrollCategoryLimit LimitType { get; set; }
+
+        public decimal LimitPercentage { get; set; }
+
+        public decimal LimitAmount { get; set; }
+
+        public PayrollLimitBasisPeriod LimitBasisPeriod { get; set; }
+
+        public decimal Threshold { get; set; }
+
         [NotMapped]
         public IExpenseCalculationBasisPayrollCategoryRef CalculationBasisPayrollCategory { get; set; }
 

@@ -64,6 +64,25 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return ((HuxleyDataContext)ds).GetTable<T>().ToList().Select(summary).ToList();
         }
 
+        /// <summary>
+        /// The category of this kind whose description is the name, ignoring case; null when there is none.
+        /// </summary>
+        protected TINT ByName(IDataSession ds, string name)
+        {
+            var lower = (name ?? string.Empty).ToLower();
+            return Table(ds).FirstOrDefault(c => c.Description.ToLower() == lower);
+        }
+
+        /// <summary>
+        /// Whether every id names a payroll category of the kind T (true for none).
+        /// </summary>
+        protected static bool AllAre<T>(IDataSession ds, IList<int> payrollCategoryIds)
+            where T : PayrollCategory
+        {
+            var ids = payrollCategoryIds.Distinct().ToList();
+            return ((HuxleyDataContext)ds).GetTable<T>().Count(c => ids.Contains(c.RecordID)) == ids.Count;
+        }
+
         private bool Refers(IDataSession ds, int payrollCategoryId)
         {
             return Table(ds).AsEnumerable().Any(c => References(c).Any(r => r != null && r.PayrollCategoryId == payrollCategoryId));

@@ -32,5 +32,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             return Referring(ds, exemption);
         }
+
+        /// <summary>
+        /// The deduction category whose description is the name, ignoring case; null when there is none.
+        /// </summary>
+        public ISAPIDeductionPayrollCategory GetDeductionPayrollCategoryByName(IDataSession ds, string name)
+        {
+            return ByName(ds, name);
+        }
+
+        public bool ExemptionsAreTaxCategoryType(IDataSession ds, IList<int> payrollCategoryIds)
+        {
+            return AllAre<TaxPayrollCategory>(ds, payrollCategoryIds);
+        }
     }
 }

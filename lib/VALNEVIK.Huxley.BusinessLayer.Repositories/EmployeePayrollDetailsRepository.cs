@@ -4,6 +4,8 @@ using System.Linq;
 using Microsoft.EntityFrameworkCore;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Enums.Payroll;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.ValueObjects;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
@@ -259,6 +261,41 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             var context = (HuxleyDataContext)ds;
             var detailsIds = Table(ds).Where(e => e.EmployeeId == employeeId).Select(e => e.RecordID).ToList();
             return context.GetTable<EmployeePayrollCategoryRegisters>().Where(r => detailsIds.Contains(r.EmployeePayrollDetailsId) && r.Year == payrollYear).ToList();
+        }
+
+        /// <summary>
+        /// Whether a salary line of the standard pay is paid from a salary wages category that the company file made.
+        /// </summary>
+        public bool ContainsSalaryWagesSystemCategoryLine(IUnitOfWork uow, IList<IEmployeePayrollDetailsLineBase> lines)
+        {
+            var ids = WagesIds(lines.OfType<IEmployeePayrollDetailsLine>().Select(l => l.SalaryWagesPayrollCategoryId));
+            return ((HuxleyDataContext)uow).GetTable<WagesPayrollCategory>().Any(w => ids.Contains(w.RecordID) && w.IsSystem && w.WageType == WagePayrollCategoryType.Salary);
+        }
+
+        /// <summary>
+        /// Whether an hourly line of the standard pay is paid from an hourly wages category that the company file made.
+        /// </summary>
+        public bool ContainsHourlyWagesSystemCategoryLine(IUnitOfWork uow, IList<IEmployeePayrollDetailsLineBase> lines)
+        {
+            var ids = WagesIds(lines.OfType<IEmployeePayrollDetailsHourlyWagesLine>().Select(l => l.HourlyWagesPayrollCategoryId));
+            return ((HuxleyDataContext)uow).GetTable<WagesPayrollCategory>().Any(w => ids.Contains(w.RecordID) && w.IsSystem && w.WageType == WagePayrollCategoryType.Hourly);
+        }
+
+        /// <summary>
+        /// Whether a wages line of the standard pay is paid from a category still reported as the first phase's
+        /// lump sum E (back payments), not moved to a second phase category.
+        /// </summary>
+        public bool ContainsNotTransitinedLumpSumE(IUnitOfWork uow, IList<IEmployeePayrollDetailsLineBase> lines)
+        {
+            var ids = WagesIds(lines.OfType<IEmployeePayrollDetailsLine>().Select(l => l.SalaryWagesPayrollCategoryId)
+                .Concat(lines.OfType<IEmployeePayrollDetailsHourlyWagesLine>().Select(l => l.HourlyWagesPayrollCategoryId)));
+            return ((HuxleyDataContext)uow).GetTable<WagesPayrollCategory>().Any(w => ids.Contains(w.RecordID)
+                && w.Stp2Category == STPCategory.NonIndividualNonBusinessPaymentsAndBackPaymentOfSalaryOrWages);
+        }
+
+        private static List<int> WagesIds(IEnumerable<int> ids)
+        {
+            return ids.Distinct().ToList();
         }
 
         private static IQueryable<EmployeePayrollDetails> Details(IDataSession ds)

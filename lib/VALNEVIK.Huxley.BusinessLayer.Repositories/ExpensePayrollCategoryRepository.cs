@@ -32,5 +32,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             return Referring(ds, exemption);
         }
+
+        /// <summary>
+        /// The expense category whose description is the name, ignoring case; null when there is none.
+        /// </summary>
+        public ISAPIExpensePayrollCategory GetExpensePayrollCategoryByName(IDataSession ds, string name)
+        {
+            return ByName(ds, name);
+        }
+
+        public bool ExemptionsAreWagesCategoryType(IDataSession ds, IList<int> payrollCategoryIds)
+        {
+            return AllAre<WagesPayrollCategory>(ds, payrollCategoryIds);
+        }
     }
 }

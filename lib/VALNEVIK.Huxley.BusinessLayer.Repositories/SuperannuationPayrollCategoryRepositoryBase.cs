@@ -71,6 +71,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         }
 
         /// <summary>
+        /// The category of this kind whose description is the name, ignoring case; null when there is none.
+        /// </summary>
+        public TSapi GetSuperannuationPayrollCategoryByName(IDataSession ds, string name)
+        {
+            var lower = (name ?? string.Empty).ToLower();
+            return Table(ds).FirstOrDefault(c => c.Description.ToLower() == lower);
+        }
+
+        /// <summary>
         /// Whether a category of this kind is calculated from, limited by or leaves out the payroll category
         /// (payroll category ids are unique over all the kinds).
         /// </summary>

@@ -14,6 +14,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.ValueObjects
 
         public TEnum PayrollCategoryTypeEnum { get; set; }
 
+        public int PayrollCategoryTypeEnumAsInt => Convert.ToInt32(PayrollCategoryTypeEnum);
+
         public override bool Equals(object obj)
         {
             var other = obj as PayrollCategoryRefVO<TEnum>;

@@ -54,7 +54,7 @@ namespace VALNEVIK.Huxley.DataAccessLayer
                         FeatureSetMask = (int)featureSetMask,
                         DateCreated = DateTime.Now
                     });
-                    context.Set<Role>().Add(new Role { Name = AdministratorRoleName, SystemRoleId = API.Enums.SystemRoleId.AdministratorRole });
+                    context.Set<Role>().Add(new Role { Name = AdministratorRoleName, SystemRoleId = VALNEVIK.Huxley.API.Enums.SystemRoleId.AdministratorRole });
                     context.SaveChanges();
                 }
             }

@@ -8,7 +8,9 @@ namespace VALNEVIK.Huxley.Services.Validation.AggregatedValidationManagers
     using VALNEVIK.Huxley.Services.API.Entities;
     using VALNEVIK.Huxley.Services.API.Validation;
     using VALNEVIK.Huxley.Services.Validation.API;
-    using static VALNEVIK.Huxley.Utilities.Extensions;
+    using VALNEVIK.Huxley.Utilities.Extensions;
+    using VALNEVIK.Huxley.API.Entities.PayrollAU;
+    using VALNEVIK.Huxley.Services.API.PayrollAU.Entities;
 
     /// <summary>
     /// Registered as the aggregate validator for ISAPIEmployeePayrollDetails; validates the root

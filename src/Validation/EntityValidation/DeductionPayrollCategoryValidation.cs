@@ -87,13 +87,13 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         {            
             var unitOfWork = (IUnitOfWork)args.DataSession;
 
-            if (payrollCategoryRef.PayrollCategoryTypeEnumAsInt == (int)Huxley.API.Enums.Payroll.PayrollCategoryType.Wage)
+            if (payrollCategoryRef.PayrollCategoryTypeEnumAsInt == (int)Huxley.API.Enums.Payroll.DeductionCalculationBasisPayrollCategoryType.Wage)
             {                
                 // Wage references resolve through the wages service; a null result means the id
                 // does not exist.
                 return (args.Context.GetObjectById<ISAPIWagesPayrollCategoryService, IWagesPayrollCategory>(args.DataSession, payrollCategoryRef.PayrollCategoryId) != null);
             }
-            if (payrollCategoryRef.PayrollCategoryTypeEnumAsInt == (int)Huxley.API.Enums.Payroll.PayrollCategoryType.WageLine)
+            if (payrollCategoryRef.PayrollCategoryTypeEnumAsInt == (int)Huxley.API.Enums.Payroll.DeductionCalculationBasisPayrollCategoryType.WagesGroup)
             {
                 // WageLine references point at a wages group category, so they are checked against
                 // that entity instead.

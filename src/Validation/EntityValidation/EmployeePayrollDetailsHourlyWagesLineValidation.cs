@@ -56,7 +56,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 		{
 			// Only a category whose WageType is Salary passes. Any other wage type, or a null
 			// category, reports the unknown-category code.
-			if (payrollCategory != null && payrollCategory.WageType == WagePayrollCategoryType.Salary)
+			if (payrollCategory != null && payrollCategory.WageType == WagePayrollCategoryType.Hourly)
 			{
 				return true;
 			}

@@ -327,7 +327,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             IIntCompanyPreferences preference = args.Context.Preferences;
             // A category is demanded only when tracking is on and set to Compulsory. Otherwise a
             // missing category passes.
-            if (preference.TrackCategories && preference.RequireCategory == Enums.PreferencesUseCategoryTrackingAction.Compulsory)
+            if (preference.TrackCategories && preference.RequireCategory == VALNEVIK.Huxley.API.Enums.PreferencesUseCategoryTrackingAction.Compulsory)
             {
                 if (!employeePayrollDetail.CategoryId.HasValue)
                 {
@@ -472,7 +472,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (!context.TryGetFromCache("StpPhase2Registration", out isCompanyRegisterForSTP2))
             {
                 var property = context.GetService<ICompanyPropertyService>()
-                    .GetProperty(Enums.KnownCompanyProperty.StpPhase2Registration);
+                    .GetProperty(VALNEVIK.Huxley.API.Enums.KnownCompanyProperty.StpPhase2Registration);
                 // A null or non-boolean property is treated as not registered.
                 bool value = (property as ICompanyPropertyBool)?.Value ?? default(bool);
                 isCompanyRegisterForSTP2 = value;

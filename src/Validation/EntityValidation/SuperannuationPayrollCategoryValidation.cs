@@ -25,7 +25,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             ISuperannuationPayrollCategory superannuationPayrollCategoryFromDB = null;
             IDataSession dataSession = args.DataSession;
             
-            var companyFile = args.CompanyFile as VALNEVIK.Huxley.API.Core.ISAPICompanyFile;
+            var companyFile = args.CompanyFile as VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile;
                 
             if (superannuationPayrollCategory is ISuperannuationDeductionBeforeTaxPayrollCategory)
             {

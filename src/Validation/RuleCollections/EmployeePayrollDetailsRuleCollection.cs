@@ -3,9 +3,9 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
     using System;
     using System.Collections.Generic;
     using VALNEVIK.Huxley.API.Entities.PayrollAU;
-    using API.Core;
+    using VALNEVIK.Huxley.API.Core;
     using VALNEVIK.Huxley.API.Core.Validation;
-    using API.Entities;
+    using VALNEVIK.Huxley.API.Entities;
     using Core;
     using ValidationCodes = VALNEVIK.Huxley.ValidationFramework.ValidationCodes;
 

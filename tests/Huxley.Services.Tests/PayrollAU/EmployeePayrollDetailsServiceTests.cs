@@ -1,6 +1,10 @@
 using System;
 using System.Linq;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Enums.Payroll;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
 using VALNEVIK.Huxley.Services.API.ValueObjects;
@@ -25,6 +29,12 @@ namespace Huxley.Services.Tests.PayrollAU
             fund.Description = "Industry Fund";
             fund = funds.InsertItem(fund);
 
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<Card>().InsertOnSubmit(new Card { RecordID = 901, Type = CardType.Employee, IsIndividual = true, Name = "Tui" });
+                uow.GetTable<WagesPayrollCategory>().InsertOnSubmit(new WagesPayrollCategory { RecordID = 77, Description = "Hourly 77", WageType = WagePayrollCategoryType.Hourly, PayRateMultiplier = 1m });
+                uow.SubmitChanges();
+            }
             var service = _file.Application.CreateService<IEmployeePayrollDetailsService>(_file.CompanyFile);
             var details = service.GetNewItem();
             details.EmployeeId = 901;

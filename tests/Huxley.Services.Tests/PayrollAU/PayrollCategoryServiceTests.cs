@@ -49,19 +49,30 @@ namespace Huxley.Services.Tests.PayrollAU
         [Fact]
         public void Deduction_KeepsItsReferences_AndRemovingItTakesItOffTheWagesExemptions()
         {
+            var group = new WagesGroupPayrollCategory { Description = "Union dues wages" };
+            using (var uow = (VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<WagesGroupPayrollCategory>().InsertOnSubmit(group);
+                uow.SubmitChanges();
+            }
             var deductions = Service<IDeductionPayrollCategoryService>();
             IDeductionPayrollCategory deduction = new DeductionPayrollCategory { Description = "Union Fee" };
+            deduction.AccountId = Service<VALNEVIK.Huxley.API.Services.Entities.IAccountService>().GetAllItems().First(a => a.AccountType == VALNEVIK.Huxley.API.Entities.AccountType.Liability && !a.IsHeader).Id;
             var basis = deductions.GetNewDeductionCalculationBasisPayrollCategoryRef();
             basis.PayrollCategoryTypeEnum = DeductionCalculationBasisPayrollCategoryType.WagesGroup;
-            basis.PayrollCategoryId = 4242;
+            basis.PayrollCategoryId = group.Id;
             deduction.CalculationBasisPayrollCategory = basis;
+            var limit = deductions.GetNewDeductionLimitPayrollCategoryRef();
+            limit.PayrollCategoryTypeEnum = DeductionLimitPayrollCategoryType.WagesGroup;
+            limit.PayrollCategoryId = group.Id;
+            deduction.LimitPayrollCategory = limit;
             deduction.CalculationBasis = DeductionCalculationBasis.PercentageOfThisTypeOfWages;
             deduction = deductions.InsertItem(deduction);
 
             var read = deductions.GetItemById(deduction.Id);
-            Assert.Equal(4242, read.CalculationBasisPayrollCategory.PayrollCategoryId);
+            Assert.Equal(group.Id, read.CalculationBasisPayrollCategory.PayrollCategoryId);
             Assert.Equal(DeductionCalculationBasisPayrollCategoryType.WagesGroup, read.CalculationBasisPayrollCategory.PayrollCategoryTypeEnum);
-            Assert.Null(read.LimitPayrollCategory);
+            Assert.Equal(group.Id, read.LimitPayrollCategory.PayrollCategoryId);
 
             var wagesService = Service<IWagesPayrollCategoryService>();
             var wages = wagesService.GetNewHourlyWagesItem();

@@ -78,12 +78,15 @@ namespace Huxley.Services.Tests.Validation
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
                 uow.GetTable<Account>().InsertOnSubmit(new Account { RecordID = 61, AccountName = "Super expense", AccountType = AccountType.Expense });
+                uow.GetTable<WagesGroupPayrollCategory>().InsertOnSubmit(new WagesGroupPayrollCategory { RecordID = 62, Description = "Super wages" });
                 uow.SubmitChanges();
             }
             var service = _file.Application.CreateService<ISuperannuationExpensePayrollCategoryService>(_file.CompanyFile);
             var category = new SuperannuationExpensePayrollCategory();
             category.Description = "Employer super";
             category.ExpenseAccountId = 61;
+            category.CalculationBasisPayrollCategory = new VALNEVIK.Huxley.BusinessLayer.ValueObjects.SuperannuationCalculationBasisPayrollCategoryRefVO { PayrollCategoryId = 62 };
+            category.LimitPayrollCategory = new VALNEVIK.Huxley.BusinessLayer.ValueObjects.SuperannuationLimitPayrollCategoryRefVO { PayrollCategoryId = 62 };
 
             var refused = Assert.Throws<HuxleyValidationException>(() => service.InsertItem(category));
             Assert.Contains(refused.Results, r => r.PropertyName == "AccountId" && r.Code == ValidationCodes.RequiredField);
