@@ -636,3 +636,15 @@ namespace VALNEVIK.Huxley.IAPI.Service.PayrollAU.UIDCards { }
 namespace VALNEVIK.Huxley.Services.Data.Core.EntityConversion { }
 namespace VALNEVIK.Huxley.DataAccessLayer.API.CommonDataObjects { }
 namespace VALNEVIK.Huxley.Utilities.ExtensionMethods.Collection { }
+namespace Huxley.Core { }
+namespace Huxley.Core.Entities.Extensions { }
+namespace VALNEVIK.Huxley.API.Services.Currency { }
+namespace VALNEVIK.Huxley.API.Repository.Finance { }
+namespace VALNEVIK.Huxley.API.Event { }
+namespace VALNEVIK.Huxley.Utilities.Error { }
+namespace VALNEVIK.Huxley.ServiceModel.Utilities { }
+namespace VALNEVIK.Huxley.Services.Sales { }
+namespace VALNEVIK.Huxley.API.Entities.Parameters { }
+namespace VALNEVIK.Huxley.API.Core.EventManagement { }
+namespace VALNEVIK.Huxley.BusinessLayer.EventVisitor { }
+namespace VALNEVIK.Huxley.DataAccessLayer.DataRepository { }

@@ -24,6 +24,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool WarnDuplicateInvoice { get; }
 
+        /// <summary>Whether a sale, order or quote that takes a customer over its credit limit is warned about.</summary>
+        bool UseCreditLimitWarning { get; }
+
         bool WarnDuplicateCheque { get; set; }
 
         PreferencesWarnForDuplicateOnSaleAction DuplicateSaleWarningType { get; }
@@ -43,5 +46,10 @@ namespace VALNEVIK.Huxley.API.Entities
         bool UseTimesheets { get; }
 
         PreferencesUseTimesheetsAction UseTimesheetsAction { get; }
+
+        /// <summary>Whether transactions are tracked by category (turned on by the first category).</summary>
+        bool TrackCategories { get; set; }
+
+        PreferencesUseCategoryTrackingAction RequireCategory { get; set; }
     }
 }
