@@ -636,6 +636,8 @@ namespace VALNEVIK.Huxley.IAPI.Service.PayrollAU.UIDCards { }
 namespace VALNEVIK.Huxley.Services.Data.Core.EntityConversion { }
 namespace VALNEVIK.Huxley.DataAccessLayer.API.CommonDataObjects { }
 namespace VALNEVIK.Huxley.Utilities.ExtensionMethods.Collection { }
+namespace VALNEVIK.Huxley.API.Calculation.Entities { }
+namespace VALNEVIK.Huxley.API.Core.Entities { }
 namespace Huxley.Core { }
 namespace Huxley.Core.Entities.Extensions { }
 namespace VALNEVIK.Huxley.API.Services.Currency { }
