@@ -8,5 +8,8 @@ namespace VALNEVIK.Huxley.API.Services.Forms
     /// </summary>
     public interface IFormTemplateSettingsService : IBusinessObjectService<IFormTemplateSettings>
     {
+        IFormTemplateSettings GetTemplateSettingsByName(string templateName);
+
+        IFormTemplateSettings GetDefaultTemplateSettings();
     }
 }

@@ -28,6 +28,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
             { "IEmployee.PayAllocations_PayAllocationsMinCount", new[] { new RuleParameter("MinCount", "1") } },
             { "IEmployee.PayAllocations_PayAllocationsMaxCount", new[] { new RuleParameter("MaxCount", "3") } },
             { "IEmployee.PayAllocations_PayAllocationsMaxPercentage", new[] { new RuleParameter("MaxPercentage", "100") } },
+            // The one theme that a template can be made in: the theme of the template that a new company file gets.
+            { "IFormTemplateSettings.Theme_ValidationTheme", new[] { new RuleParameter("Theme", "Neo") } },
             // A BSB, as the message's "999-999 format" says.
             { "IFormPaymentSettings.BankNumber_RegularExpressionMatch", new[] { new RuleParameter("Pattern", @"^\d{3}-\d{3}$") } },
         };
