@@ -18,6 +18,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         /// <summary>Whether any of the orders has been made into a bill.</summary>
         bool IsConvertedToBill(IDataSession ds, IEnumerable<int> purchaseOrderIds);
 
+        /// <summary>How many purchase orders the card has.</summary>
+        int GetPurchaseOrdersByCardCount(IUnitOfWork uow, int cardId);
+
         IPurchaseOrderLine GetNewLine();
 
         IPurchaseOrderItemLine GetNewItemLine();
@@ -60,6 +63,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         bool IsPurchaseOrderItemLayout(IUnitOfWork uow, int purchaseEventId);
 
         int GetPurchaseStatus(IUnitOfWork uow, int orderId);
+
+        /// <summary>The units ordered on the purchase order item line (0 when there is no such line).</summary>
+        decimal GetPurchaseOrderItemLineUnitCount(IUnitOfWork uow, int purchaseOrderItemLineId);
 
         void RemovePurchaseOrderTemplateReferenceBySourceTemplateId(IUnitOfWork uow, int sourceTemplateId);
 

@@ -24,6 +24,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public IPurchaseOrderLine GetNewLine() => new PurchaseOrderLine();
 
+        public int GetPurchaseOrdersByCardCount(IUnitOfWork uow, int cardId)
+        {
+            return Table(uow).Count(o => o.CardId == cardId);
+        }
+
         public IPurchaseOrderItemLine GetNewItemLine() => new PurchaseOrderItemLine();
 
         public IPurchaseOrderFinancialLine GetNewFinancialLine() => new PurchaseOrderLine();
@@ -127,6 +132,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public int GetPurchaseStatus(IUnitOfWork uow, int orderId)
         {
             return Table(uow).Where(o => o.RecordID == orderId).Select(o => o.Status).FirstOrDefault();
+        }
+
+        public decimal GetPurchaseOrderItemLineUnitCount(IUnitOfWork uow, int purchaseOrderItemLineId)
+        {
+            return ((HuxleyDataContext)uow).GetTable<PurchaseOrderItemLine>().Where(l => l.RecordID == purchaseOrderItemLineId).Select(l => l.UnitCount).FirstOrDefault() ?? 0m;
         }
 
         public void RemovePurchaseOrderTemplateReferenceBySourceTemplateId(IUnitOfWork uow, int sourceTemplateId)
