@@ -5,6 +5,7 @@ using VALNEVIK.Huxley.API.Entities.ProfitSplit;
 using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
 using Xunit;
 
 namespace Huxley.Services.Tests.Entities
@@ -47,6 +48,26 @@ namespace Huxley.Services.Tests.Entities
             var ids = service.GetAllUsedAccounts().Select(a => a.Id).ToList();
             Assert.Contains(used.Id, ids);
             Assert.Contains(used.ParentAccountId.Value, ids);
+        }
+            [Fact]
+        public void DeletingACategory_DeletesItsBalancesAndCaches()
+        {
+            var service = _file.Application.CreateService<ICategoryService>(_file.CompanyFile);
+            var category = service.GetNewItem();
+            category.Identifier = "STH";
+            category.Name = "South branch";
+            var id = service.InsertItem(category).Id;
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.AddRange(new CategoryBalance { CategoryId = id, AccountId = 1 },
+                             new CategoryCache { CategoryId = id, AccountId = 1, Year = 2026, Month = 11 });
+                uow.SubmitChanges();
+            }
+
+            service.DeleteItem(id);
+
+            Assert.DoesNotContain(_file.Application.CreateService<ICategoryBalanceService>(_file.CompanyFile).GetAllItems(), b => ((CategoryBalance)b).CategoryId == id);
+            Assert.DoesNotContain(_file.Application.CreateService<ICategoryCacheService>(_file.CompanyFile).GetAllItems(), c => ((CategoryCache)c).CategoryId == id);
         }
     }
 }
