@@ -17,7 +17,7 @@ namespace VALNEVIK.Huxley.API.Entities
         TaxOffice = 9,
         ThisCompany = 10,
         Unknown = 11,
-        Vendor = 12,
+        Vendor = Supplier,
         WageEmployee = Employee
     }
 }
