@@ -9,12 +9,16 @@ namespace VALNEVIK.Huxley.API.Entities.Lines
     /// <summary>
     /// A line of a SaleQuote template with an amount, an account and a tax code.
     /// </summary>
-    public interface ISaleQuoteFinancialLineTemplate : ISaleQuoteLineTemplateBase, IFinanceTaxCodeLine
+    public interface ISaleQuoteFinancialLineTemplate : ISaleQuoteLineTemplateBase, IFinanceTaxCodeLine, IFinanceLine
     {
-        int? AccountId { get; set; }
+        new int? AccountId { get; set; }
 
-        int? JobId { get; set; }
+        new int? JobId { get; set; }
 
-        IMutableAmount Amount { get; }
+        new IMutableAmount Amount { get; }
+
+        new string Description { get; set; }
+
+        new decimal? AmountForeign { get; set; }
     }
 }

@@ -14,7 +14,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public Term CreditTerms { get; set; } = new Term();
 
-        public decimal? CreditLimit { get; set; }
+        public decimal? CreditLimit { get; set; } = 0m;
 
         public bool IsOnHold { get; set; }
 

@@ -1,11 +1,15 @@
 using System.Linq;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
 
 namespace Huxley.Services.Tests.OrderQuote
 {
     /// <summary>
-    /// Records of the new company file that order and quote lines need to be valid.
+    /// Records of the company file that order and quote lines need to be valid.
     /// </summary>
     public static class OrderTestData
     {
@@ -14,6 +18,42 @@ namespace Huxley.Services.Tests.OrderQuote
         {
             return file.Application.CreateService<IAccountService>(file.CompanyFile).GetAllItems()
                 .First(a => a.AccountType == AccountType.Income && !a.IsHeader).Id;
+        }
+
+        /// <summary>The freight linked account (an income account, linked the first time it is asked for) that freight lines must use.</summary>
+        public static int FreightAccount(this TestCompanyFile file)
+        {
+            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
+            {
+                var setting = uow.GetTable<DefaultAccountSetting>().FirstOrDefault(d => d.SettingType == DefaultAccountSettingType.Freight);
+                if (setting == null)
+                {
+                    setting = new DefaultAccountSetting { SettingType = DefaultAccountSettingType.Freight, AccountId = file.IncomeAccount() };
+                    uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(setting);
+                    uow.SubmitChanges();
+                }
+                return setting.AccountId.Value;
+            }
+        }
+
+        /// <summary>A new customer card of the name (with the credit limit given), saved through the card service.</summary>
+        public static int NewCustomer(this TestCompanyFile file, string name, decimal creditLimit = 0m)
+        {
+            var cards = file.Application.CreateService<ICardService>(file.CompanyFile);
+            var customer = cards.GetNewCustomer();
+            customer.CompanyName = name;
+            customer.SellingDetails.CreditLimit = creditLimit;
+            return cards.InsertItem(customer).Id;
+        }
+
+        /// <summary>Lets recorded transactions be changed and deleted (the preference a new company file has off).</summary>
+        public static void AllowChangingTransactions(this TestCompanyFile file)
+        {
+            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<CompanyPreferences>().First().ChangeableTransactions = true;
+                uow.SubmitChanges();
+            }
         }
     }
 }

@@ -1,11 +1,14 @@
 using System;
 using System.Linq;
+using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.OrderQuote
@@ -45,6 +48,74 @@ namespace Huxley.Services.Tests.OrderQuote
             Assert.Equal(100m, read.Amount.Value);
         }
     
+        [Fact]
+        public void DeleteItem_RemovesAnUnpaidOrder_AndRefusesOnePaidOn()
+        {
+            var service = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
+            var order = service.GetNewItem();
+            order.DateOccurred = new DateTime(2026, 3, 2);
+            order.EventId = "SO0002";
+            var line = service.GetNewItemLine();
+            line.AccountId = _file.IncomeAccount();
+            line.UnitCount = 1;
+            line.UnitAmount.Value = 50m;
+            line.Amount.Value = 50m;
+            order.Lines.Add(line);
+            var saved = service.InsertItem(order);
+            int paidId;
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var paid = new SaleOrder { EventId = "SO0003", PaidToDateValue = 10m };
+                uow.GetTable<SaleOrder>().InsertOnSubmit(paid);
+                uow.SubmitChanges();
+                paidId = paid.Id;
+            }
+
+            service.DeleteItem(saved.Id);
+            var refused = Assert.Throws<HuxleyValidationException>(() => service.DeleteItem(paidId));
+
+            Assert.Null(service.GetItemById(saved.Id));
+            Assert.Contains(refused.Results, r => r.Code == ValidationCodes.EventReferredToByOtherEvent);
+            Assert.NotNull(service.GetItemById(paidId));
+        }
+
+        [Fact]
+        public void AnInvoiceMadeFromTheOrder_RefersToIt_LeavesItToBeBackOrdered_AndItsDeleteFreesTheBackOrder()
+        {
+            var orders = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
+            var sales = _file.Application.CreateService<ISaleEventService>(_file.CompanyFile);
+            var order = orders.GetNewItem();
+            order.DateOccurred = new DateTime(2026, 3, 2);
+            order.EventId = "SO0004";
+            var line = orders.GetNewItemLine();
+            line.AccountId = _file.IncomeAccount();
+            line.UnitCount = 1;
+            line.UnitAmount.Value = 80m;
+            line.Amount.Value = 80m;
+            order.Lines.Add(line);
+            order = orders.InsertItem(order);
+
+            var sale = sales.GetSaleEvent(orders.GetItemById(order.Id));
+            sale.EventId = "IV0004";
+            sale.DateOccurred = new DateTime(2026, 8, 9);
+            sale.AccountId = 11;
+            sale = sales.InsertItem(sale);
+
+            Assert.Equal(order.Id, sales.GetItemById(sale.Id).SourceSaleOrderId);
+            Assert.Equal(80m, sales.GetItemById(sale.Id).Amount.Value);
+            Assert.Equal(SaleOrderStatus.ToBeBackOrdered, orders.GetItemById(order.Id).Status);
+
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<SaleOrder>().Single(o => o.RecordID == order.Id).BackOrderedEventId = sale.Id;
+                uow.SubmitChanges();
+            }
+            _file.AllowChangingTransactions();
+            sales.DeleteItem(sale.Id);
+
+            Assert.Null(orders.GetItemById(order.Id).BackOrderedEventId);
+        }
+
         [Fact]
         public void DeleteInvoiceReferences_UnlinksTheBackOrderFromTheDeletedSale()
         {

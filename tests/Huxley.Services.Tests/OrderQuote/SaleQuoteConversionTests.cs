@@ -42,5 +42,34 @@ namespace Huxley.Services.Tests.OrderQuote
             Assert.Equal(260m, order.Amount.Value);
             Assert.Null(order.EventId);
         }
+
+        [Fact]
+        public void AnInvoiceMadeFromTheQuote_MarksItInvoiced_AndItsDeleteGivesTheQuoteItsStatusBack()
+        {
+            var quotes = _file.Application.CreateService<ISaleQuoteService>(_file.CompanyFile);
+            var sales = _file.Application.CreateService<ISaleEventService>(_file.CompanyFile);
+            var quote = quotes.GetNewItem();
+            quote.DateOccurred = new DateTime(2026, 2, 1);
+            quote.EventId = "Q0002";
+            var line = quotes.GetNewLine();
+            line.AccountId = _file.IncomeAccount();
+            line.Amount.Value = 75m;
+            quote.Lines.Add(line);
+            quote = quotes.InsertItem(quote);
+
+            var sale = sales.GetSaleEvent(quotes.GetItemById(quote.Id));
+            sale.EventId = "IV0002";
+            sale.DateOccurred = new DateTime(2026, 8, 8);
+            sale.AccountId = 11;
+            sale = sales.InsertItem(sale);
+
+            Assert.Equal(quote.Id, sales.GetItemById(sale.Id).SourceSaleQuoteId);
+            Assert.Equal(SaleQuoteStatus.Invoiced, quotes.GetItemById(quote.Id).Status);
+
+            _file.AllowChangingTransactions();
+            sales.DeleteItem(sale.Id);
+
+            Assert.Equal(SaleQuoteStatus.Open, quotes.GetItemById(quote.Id).Status);
+        }
     }
 }

@@ -25,7 +25,9 @@ namespace Huxley.Services.Tests.RecurringTransaction
             var templates = _file.Application.CreateService<ISaleOrderTemplateService>(_file.CompanyFile);
             var template = templates.GetNewItem();
             template.Name = "Weekly delivery";
+            template.CardId = Huxley.Services.Tests.OrderQuote.OrderTestData.NewCustomer(_file, "Weekly Customer");
             var line = templates.GetNewFreightLine();
+            line.AccountId = Huxley.Services.Tests.OrderQuote.OrderTestData.FreightAccount(_file);
             line.Amount.Value = 30m;
             template.Lines.Add(line);
             template = templates.InsertItem(template);

@@ -64,6 +64,7 @@ namespace Huxley.Services.Tests.RecurringTransaction
             var templates = _file.Application.CreateService<ISaleOrderTemplateService>(_file.CompanyFile);
             var template = templates.GetNewItem();
             template.Name = "Standing order";
+            template.CardId = Huxley.Services.Tests.OrderQuote.OrderTestData.NewCustomer(_file, "Standing Customer");
             var line = templates.GetNewItemLine();
             line.Description = "Coffee beans";
             line.AccountId = Huxley.Services.Tests.OrderQuote.OrderTestData.IncomeAccount(_file);
