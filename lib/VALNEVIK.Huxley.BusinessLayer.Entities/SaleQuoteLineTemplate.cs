@@ -12,9 +12,9 @@ using VALNEVIK.Huxley.Services.API.Templates;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>
-    /// A description-only line of a SaleQuote template.
+    /// A line of a SaleQuote template that an account is sold on (the template of a SaleQuoteLine).
     /// </summary>
-    public class SaleQuoteLineTemplate : SaleQuoteLineTemplateBase, ISaleQuoteLineTemplate
+    public class SaleQuoteLineTemplate : SaleQuoteFinancialLineTemplate, ISaleQuoteLineTemplate
     {
     }
 }

@@ -125,5 +125,34 @@ namespace Huxley.Services.Tests
             Assert.Equal(2, after.RemainingTimes);
             Assert.Equal(DateTime.Today.AddMonths(3), after.NextDueDate);
         }
+            [Fact]
+        public void SubPeriodicSchedule_ASubPeriodIsSetAlone_AndARescheduleClearsItAndMovesThePeriodOn()
+        {
+            var schedule = new SubPeriodicSchedule
+            {
+                Name = "sub", Frequency = ScheduleFrequency.Monthly, Recurrence = RepetitionType.RepeatXTimes, RemainingTimes = 4,
+                StartDate = new DateTime(2026, 4, 1), NextDueDate = new DateTime(2026, 4, 1)
+            };
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var action = new PromptUserToCreateMoneyTransferEventFromTemplateAction();
+                uow.GetTable<PromptUserToCreateMoneyTransferEventFromTemplateAction>().InsertOnSubmit(action);
+                uow.SubmitChanges();
+                schedule.Actions.Add(action.Id);
+                uow.GetTable<SubPeriodicSchedule>().InsertOnSubmit(schedule);
+                uow.SubmitChanges();
+            }
+            var service = _file.Application.CreateService<ISubPeriodicScheduleService>(_file.CompanyFile);
+
+            service.Reschedule(service.GetItemById(schedule.Id), new DateTime(2026, 4, 8));
+            Assert.Equal(new DateTime(2026, 4, 8), service.GetItemById(schedule.Id).SubPeriodNextDue);
+            Assert.Equal(new DateTime(2026, 4, 1), service.GetItemById(schedule.Id).NextDueDate);
+
+            service.Reschedule(service.GetItemById(schedule.Id));
+            var after = service.GetItemById(schedule.Id);
+            Assert.Null(after.SubPeriodNextDue);
+            Assert.Equal(new DateTime(2026, 5, 1), after.NextDueDate);
+            Assert.Equal(3, after.RemainingTimes);
+        }
     }
 }
