@@ -2,6 +2,7 @@ using System;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.Services.API.Core;
+using Huxley.Services.Tests.PayrollAU;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -22,8 +23,8 @@ namespace Huxley.Services.Tests.Accounting
             var transfer = transfers.GetNewItem();
             transfer.EventId = "TR0100";
             transfer.DateOccurred = new DateTime(2026, 4, 2);
-            transfer.FromAccountId = 21;
-            transfer.ToAccountId = 22;
+            transfer.FromAccountId = _file.Account("Transfer Cheque Account", AccountType.Asset, SubAccountType.Bank);
+            transfer.ToAccountId = _file.Account("Transfer Savings Account", AccountType.Asset, SubAccountType.Bank);
             transfer.Amount = 80m;
             var saved = transfers.InsertItem(transfer);
 

@@ -5,6 +5,7 @@ using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.Services.API.Entities;
+using Huxley.Services.Tests.PayrollAU;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -18,6 +19,9 @@ namespace Huxley.Services.Tests.Accounting
             _file = file;
         }
 
+        /// <summary>A cash account (an asset of the bank balance kind) that spend money is paid from.</summary>
+        private int Bank => _file.Account("Cheque Account", AccountType.Asset, SubAccountType.BankBalance);
+
         private ICashPaymentService Service => _file.Application.CreateService<ICashPaymentService>(_file.CompanyFile);
 
         private ICashPaymentEvent NewPayment(string eventId, decimal amount)
@@ -25,7 +29,7 @@ namespace Huxley.Services.Tests.Accounting
             var payment = Service.GetNewItem();
             payment.EventId = eventId;
             payment.DateOccurred = new DateTime(2026, 3, 2);
-            payment.AccountId = 11;
+            payment.AccountId = Bank;
             payment.Amount.Value = amount;
             payment.Memo = "stationery";
             var line = Service.GetNewLine();
@@ -44,7 +48,7 @@ namespace Huxley.Services.Tests.Accounting
             var read = Service.GetItemById(saved.Id);
             Assert.Equal("paper", read.Lines.Single().Description);
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
-            Assert.Equal(80m, journal.JournalLines.Single(l => l.AccountId == 11 && l.IsCredit).Amount.Value);
+            Assert.Equal(80m, journal.JournalLines.Single(l => l.AccountId == Bank && l.IsCredit).Amount.Value);
             Assert.Equal(80m, journal.JournalLines.Single(l => l.AccountId == 12 && !l.IsCredit).Amount.Value);
         }
 

@@ -6,6 +6,7 @@ using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.ValidationFramework;
+using Huxley.Services.Tests.PayrollAU;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -19,6 +20,11 @@ namespace Huxley.Services.Tests.Accounting
             _file = file;
         }
 
+        /// <summary>The cash accounts (assets of the bank balance kind) money is received into and deposited to.</summary>
+        private int Undeposited => _file.Account("Undeposited Funds", AccountType.Asset, SubAccountType.BankBalance);
+
+        private int Bank => _file.Account("Cheque Account", AccountType.Asset, SubAccountType.BankBalance);
+
         private ICashReceiptService Service => _file.Application.CreateService<ICashReceiptService>(_file.CompanyFile);
 
         private IJournalService Journals => _file.Application.CreateService<IJournalService>(_file.CompanyFile);
@@ -28,7 +34,7 @@ namespace Huxley.Services.Tests.Accounting
             var receipt = Service.GetNewItem();
             receipt.EventId = eventId;
             receipt.DateOccurred = new DateTime(2026, 3, 2);
-            receipt.AccountId = 11;
+            receipt.AccountId = Undeposited;
             receipt.Amount.Value = amount;
             receipt.Memo = "rent received";
             var line = Service.GetNewLine();
@@ -47,7 +53,7 @@ namespace Huxley.Services.Tests.Accounting
             var read = Service.GetItemById(saved.Id);
             Assert.Equal("rent", read.Lines.Single().Description);
             var journal = Journals.GetTransactionsByEvent(saved.Id).Single();
-            Assert.Equal(120m, journal.JournalLines.Single(l => l.AccountId == 11 && !l.IsCredit).Amount.Value);
+            Assert.Equal(120m, journal.JournalLines.Single(l => l.AccountId == Undeposited && !l.IsCredit).Amount.Value);
             Assert.Equal(120m, journal.JournalLines.Single(l => l.AccountId == 12 && l.IsCredit).Amount.Value);
         }
 
@@ -58,19 +64,19 @@ namespace Huxley.Services.Tests.Accounting
             var deposit = Service.GetNewItem();
             deposit.EventId = "BD0001";
             deposit.DateOccurred = new DateTime(2026, 3, 3);
-            deposit.AccountId = 13;
+            deposit.AccountId = Bank;
             deposit.Amount.Value = 75m;
             var line = Service.GetNewBankDepositFromCashReceiptLine();
             line.CashReceiptEventId = receipt.Id;
-            line.AccountId = 11;
+            line.AccountId = Undeposited;
             line.Amount.Value = 75m;
             deposit.Lines.Add(line);
 
             var savedDeposit = Service.InsertItem(deposit);
 
             var journal = Journals.GetTransactionsByEvent(savedDeposit.Id).Single();
-            Assert.Equal(75m, journal.JournalLines.Single(l => l.AccountId == 13 && !l.IsCredit).Amount.Value);
-            Assert.Equal(75m, journal.JournalLines.Single(l => l.AccountId == 11 && l.IsCredit).Amount.Value);
+            Assert.Equal(75m, journal.JournalLines.Single(l => l.AccountId == Bank && !l.IsCredit).Amount.Value);
+            Assert.Equal(75m, journal.JournalLines.Single(l => l.AccountId == Undeposited && l.IsCredit).Amount.Value);
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
                 Assert.True(uow.GetTable<CashReceiptEvent>().Single(e => e.RecordID == receipt.Id).IsDeposited);

@@ -3,8 +3,12 @@ using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Events;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.ValidationFramework;
+using Huxley.Services.Tests.PayrollAU;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -22,6 +26,34 @@ namespace Huxley.Services.Tests.Accounting
 
         private ISaleEventService Sales => _file.Application.CreateService<ISaleEventService>(_file.CompanyFile);
 
+        /// <summary>The cash account (an asset of the bank balance kind) refunds are paid from.</summary>
+        private int Bank => _file.Account("Cheque Account", AccountType.Asset, SubAccountType.BankBalance);
+
+        private int _customerId;
+
+        /// <summary>The customer refunded (made the first time, with its register of March 2026).</summary>
+        private int Customer()
+        {
+            if (_customerId == 0)
+            {
+                using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+                {
+                    var customer = uow.GetTable<Card>().FirstOrDefault(c => c.Name == "Refund Customer");
+                    if (customer == null)
+                    {
+                        customer = new Card { Type = CardType.Customer, Name = "Refund Customer" };
+                        uow.GetTable<Card>().InsertOnSubmit(customer);
+                        uow.SubmitChanges();
+                        uow.GetTable<CardBalanceAndHistory>().InsertOnSubmit(new CardBalanceAndHistory { CardId = customer.Id });
+                        uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = customer.Id, Year = 2026, Month = MonthsOfYear.March });
+                        uow.SubmitChanges();
+                    }
+                    _customerId = customer.Id;
+                }
+            }
+            return _customerId;
+        }
+
         /// <summary>A customer credit (a sale of -50 on the receivables account 11).</summary>
         private ISaleEvent NewCredit(string eventId)
         {
@@ -29,6 +61,7 @@ namespace Huxley.Services.Tests.Accounting
             credit.EventId = eventId;
             credit.DateOccurred = new DateTime(2026, 3, 2);
             credit.AccountId = 11;
+            credit.CardId = Customer();
             var line = Sales.GetNewLine();
             line.AccountId = 12;
             line.Amount.Value = -50m;
@@ -42,7 +75,8 @@ namespace Huxley.Services.Tests.Accounting
             var refund = Service.GetNewItem();
             refund.EventId = eventId;
             refund.DateOccurred = new DateTime(2026, 3, 6);
-            refund.AccountId = 13;
+            refund.AccountId = Bank;
+            refund.CardId = Customer();
             refund.Amount.Value = 50m;
             var line = Service.GetNewLine();
             line.SaleEventId = saleEventId;
@@ -60,7 +94,7 @@ namespace Huxley.Services.Tests.Accounting
             var saved = Service.InsertItem(NewRefund("CHQR01", credit.Id));
 
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
-            Assert.Equal(50m, journal.JournalLines.Single(l => l.AccountId == 13 && l.IsCredit).Amount.Value);
+            Assert.Equal(50m, journal.JournalLines.Single(l => l.AccountId == Bank && l.IsCredit).Amount.Value);
             Assert.Equal(50m, journal.JournalLines.Single(l => l.AccountId == 11 && !l.IsCredit).Amount.Value);
             Assert.Equal(-50m, Sales.GetItemById(credit.Id).PaidToDate.Value);
             Assert.Equal(saved.Id, Service.GetRefundsBySaleEventId(credit.Id).Single().Id);

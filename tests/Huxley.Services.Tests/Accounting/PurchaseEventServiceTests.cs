@@ -32,7 +32,7 @@ namespace Huxley.Services.Tests.Accounting
         private int Expense => DetailAccount(AccountType.Expense);
 
         private int DetailAccount(AccountType type) =>
-            _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == type).Id;
+            _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == type && a.IsPostable).Id;
 
         /// <summary>A bill on the payables account with one service line on the default expense account, taxed with GST.</summary>
         private IPurchaseEvent NewBill(string eventId, decimal amount)

@@ -75,7 +75,7 @@ namespace Huxley.Services.Tests.Accounting
             payment.EventId = eventId;
             payment.DateOccurred = new DateTime(2026, 3, 9);
             payment.CardId = customerId;
-            payment.AccountId = 13;
+            payment.AccountId = 4;
             payment.Amount.Value = amount;
             var line = Service.GetNewSaleEventLine();
             line.SaleEventId = saleEventId;

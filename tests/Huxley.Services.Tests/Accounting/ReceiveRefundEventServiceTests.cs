@@ -72,11 +72,11 @@ namespace Huxley.Services.Tests.Accounting
             var supplier = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Supplier, "Paper Mill");
             var debit = NewDebit("PD0001", supplier);
 
-            var saved = Service.InsertItem(NewRefund(13, supplier, debit.Id));
+            var saved = Service.InsertItem(NewRefund(4, supplier, debit.Id));
 
             Assert.Equal("000001", saved.EventId);
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
-            Assert.Equal(50m, journal.JournalLines.Single(l => l.AccountId == 13 && !l.IsCredit).Amount.Value);
+            Assert.Equal(50m, journal.JournalLines.Single(l => l.AccountId == 4 && !l.IsCredit).Amount.Value);
             Assert.Equal(50m, journal.JournalLines.Single(l => l.AccountId == 11 && l.IsCredit).Amount.Value);
             Assert.Equal(-50m, Purchases.GetItemById(debit.Id).PaidToDate.Value);
         }

@@ -6,6 +6,7 @@ using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.ValidationFramework;
+using Huxley.Services.Tests.PayrollAU;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -19,6 +20,11 @@ namespace Huxley.Services.Tests.Accounting
             _file = file;
         }
 
+        /// <summary>Two bank accounts (assets of the bank kind) money is transferred between.</summary>
+        private int Cheque => _file.Account("Transfer Cheque Account", AccountType.Asset, SubAccountType.Bank);
+
+        private int Savings => _file.Account("Transfer Savings Account", AccountType.Asset, SubAccountType.Bank);
+
         private ITransferMoneyEventService Service => _file.Application.CreateService<ITransferMoneyEventService>(_file.CompanyFile);
 
         private ITransferMoneyEvent NewTransfer(string eventId)
@@ -26,8 +32,8 @@ namespace Huxley.Services.Tests.Accounting
             var transfer = Service.GetNewItem();
             transfer.EventId = eventId;
             transfer.DateOccurred = new DateTime(2026, 3, 1);
-            transfer.FromAccountId = 11;
-            transfer.ToAccountId = 12;
+            transfer.FromAccountId = Cheque;
+            transfer.ToAccountId = Savings;
             transfer.Amount = 250m;
             transfer.Memo = "to savings";
             return transfer;
@@ -41,13 +47,13 @@ namespace Huxley.Services.Tests.Accounting
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
             Assert.Equal(SourceJournalType.Banking, journal.SourceJournalType);
             Assert.Equal("to savings", journal.Description);
-            Assert.Equal(250m, journal.JournalLines.Single(l => l.AccountId == 11 && l.IsCredit).Amount.Value);
-            Assert.Equal(250m, journal.JournalLines.Single(l => l.AccountId == 12 && !l.IsCredit).Amount.Value);
+            Assert.Equal(250m, journal.JournalLines.Single(l => l.AccountId == Cheque && l.IsCredit).Amount.Value);
+            Assert.Equal(250m, journal.JournalLines.Single(l => l.AccountId == Savings && !l.IsCredit).Amount.Value);
 
             var reversal = Service.GetReversal(Service.GetItemById(saved.Id));
             Assert.True(reversal.IsReversal);
-            Assert.Equal(12, reversal.FromAccountId);
-            Assert.Equal(11, reversal.ToAccountId);
+            Assert.Equal(Savings, reversal.FromAccountId);
+            Assert.Equal(Cheque, reversal.ToAccountId);
             Assert.Null(reversal.EventId);
         }
     

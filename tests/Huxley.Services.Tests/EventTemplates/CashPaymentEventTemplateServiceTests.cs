@@ -8,6 +8,7 @@ using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
 using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
 using VALNEVIK.Huxley.Services.API.Events;
+using Huxley.Services.Tests.PayrollAU;
 using Xunit;
 
 namespace Huxley.Services.Tests.EventTemplates
@@ -23,14 +24,17 @@ namespace Huxley.Services.Tests.EventTemplates
 
         private T Service<T>() => _file.Application.CreateService<T>(_file.CompanyFile);
 
+        /// <summary>The cash account (an asset of the bank balance kind) the rent is paid from.</summary>
+        private int Bank => _file.Account("Cheque Account", AccountType.Asset, SubAccountType.BankBalance);
+
         /// <summary>
-        /// A saved template of a rent payment of 110 from account 11, its line on account 12 with GST.
+        /// A saved template of a rent payment of 110 from the cash account, its line on account 12 with GST.
         /// </summary>
         private ICashPaymentEventTemplate RentTemplate(string name, bool saveChanges = false)
         {
             var payments = Service<ICashPaymentService>();
             var payment = payments.GetNewItem();
-            payment.AccountId = 11;
+            payment.AccountId = Bank;
             payment.Amount.Value = 110m;
             payment.Memo = "Rent";
             var line = (CashPaymentEventLine)payments.GetNewLine();
@@ -57,7 +61,7 @@ namespace Huxley.Services.Tests.EventTemplates
             var payment = templates.CreateEventFromTemplate(templates.GetItemById(template.Id));
 
             Assert.Equal(template.Id, payment.SourceTemplateId);
-            Assert.Equal(11, payment.AccountId);
+            Assert.Equal(Bank, payment.AccountId);
             Assert.Equal("Rent", payment.Memo);
             var line = (CashPaymentEventLine)payment.Lines.Single();
             Assert.Equal("Office rent", line.Description);

@@ -7,6 +7,7 @@ using VALNEVIK.Huxley.API.Services.EventTemplates;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
 using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
+using Huxley.Services.Tests.PayrollAU;
 using Xunit;
 
 namespace Huxley.Services.Tests.EventTemplates
@@ -27,7 +28,7 @@ namespace Huxley.Services.Tests.EventTemplates
         {
             var receipts = Service<ICashReceiptService>();
             var receipt = receipts.GetNewItem();
-            receipt.AccountId = 11;
+            receipt.AccountId = _file.Account("Cheque Account", AccountType.Asset, SubAccountType.BankBalance);
             receipt.Amount.Value = 220m;
             receipt.Memo = "Sublet";
             var line = (CashReceiptEventLine)receipts.GetNewLine();

@@ -163,7 +163,7 @@ namespace Huxley.Services.Tests.Journal
         [Fact]
         public void DeleteTransaction_VoidsAndDetachesTheOriginalAndPostsItsReversalInTheSameGroup()
         {
-            var original = (ISAPIJournalTransaction)Post(new DateTime(2026, 11, 2), (null, 75m, false), (null, 75m, true));
+            var original = (ISAPIJournalTransaction)Post(new DateTime(2026, 11, 2), (NewAccount(), 75m, false), (NewAccount(), 75m, true));
             var eventId = original.BusinessEventID.Value;
 
             using (var ds = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())

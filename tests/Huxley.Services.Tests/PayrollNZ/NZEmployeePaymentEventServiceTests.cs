@@ -22,7 +22,7 @@ namespace Huxley.Services.Tests.PayrollNZ
         private NZEmployeePaymentEvent NewPay(int externalId, decimal wages, decimal paid)
         {
             var accounts = _file.Application.CreateService<IAccountService>(_file.CompanyFile);
-            var bank = accounts.GetAccountByIdentifier("1-1110");
+            var bank = accounts.GetAccountByIdentifier("1-1120");
             var wagesAccount = accounts.GetAllItems().First(a => a.AccountType == AccountType.Expense && !a.IsHeader);
             return new NZEmployeePaymentEvent
             {

@@ -9,6 +9,7 @@ using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.API.Services.RecurringTransaction;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
+using Huxley.Services.Tests.PayrollAU;
 using Xunit;
 
 namespace Huxley.Services.Tests.RecurringTransaction
@@ -44,7 +45,12 @@ namespace Huxley.Services.Tests.RecurringTransaction
             int templateId;
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
-                var template = new TransferMoneyTemplate { Name = "Savings", Amount = 150m };
+                var template = new TransferMoneyTemplate
+                {
+                    Name = "Savings", Amount = 150m,
+                    FromAccountId = _file.Account("Transfer Cheque Account", AccountType.Asset, SubAccountType.Bank),
+                    ToAccountId = _file.Account("Transfer Savings Account", AccountType.Asset, SubAccountType.Bank)
+                };
                 uow.GetTable<TransferMoneyTemplate>().InsertOnSubmit(template);
                 uow.SubmitChanges();
                 templateId = template.Id;
