@@ -161,7 +161,6 @@ namespace VALNEVIK.Huxley.ApplicationServices.Container { }
 namespace VALNEVIK.Huxley.BusinessEventPublisher.API { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.BusinessProvidersApi.BusinessProviders { }
 namespace VALNEVIK.Huxley.BusinessLayer.API.Framework.Data { }
-namespace VALNEVIK.Huxley.BusinessLayer.Entities.ORMs.PetaPoco { }
 namespace VALNEVIK.Huxley.BusinessLayer.EntityServices.Core { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.Card { }
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.CardRegister { }
@@ -631,6 +630,11 @@ namespace VALNEVIK.Huxley.API.ValueObjects.ValidationContext.Payroll { }
 namespace VALNEVIK.Huxley.DataAccessLayer.Repositories { }
 namespace VALNEVIK.Huxley.VersionIndependent.CoreBusiness { }
 namespace VALNEVIK.Huxley.BusinessLayer.Lines { }
+namespace VALNEVIK.Huxley.IAPI.Service.PayrollAU { }
+namespace VALNEVIK.Huxley.IAPI.Service.PayrollAU.UIDCards { }
+namespace VALNEVIK.Huxley.Services.Data.Core.EntityConversion { }
+namespace VALNEVIK.Huxley.DataAccessLayer.API.CommonDataObjects { }
+namespace VALNEVIK.Huxley.Utilities.ExtensionMethods.Collection { }
 namespace VALNEVIK.Huxley.API.Calculation.Entities { }
 namespace VALNEVIK.Huxley.API.Core.Entities { }
 namespace Huxley.Core { }

@@ -2,6 +2,7 @@ using System;
 using System.Data.Common;
 using System.Linq;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Storage;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
@@ -16,7 +17,8 @@ namespace VALNEVIK.Huxley.DataAccessLayer
     /// All the contexts of a company file share its connection, and join the transaction that a
     /// HuxleyTransactionScope holds on it.
     /// </summary>
-    public class HuxleyDataContext : DbContext, IUnitOfWork, IDataContext, VALNEVIK.Huxley.DataAccessLayer.Data.ISubmittableContext
+    public class HuxleyDataContext : DbContext, IUnitOfWork, IDataContext, VALNEVIK.Huxley.DataAccessLayer.Data.ISubmittableContext,
+        IDynamicQueryContext
     {
         private static readonly Type[] EntityTypes = typeof(EntityBase).Assembly.GetTypes()
             .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && typeof(EntityBase).IsAssignableFrom(t))
@@ -94,8 +96,23 @@ namespace VALNEVIK.Huxley.DataAccessLayer
 
         public bool SubmitChanges()
         {
+            // A unit of work opened before a transaction scope began (or kept after it ended) writes in the
+            // connection's current transaction, if any.
+            var current = _connection.CurrentTransaction;
+            if (Database.CurrentTransaction?.GetDbTransaction() != current)
+            {
+                Database.UseTransaction(current);
+            }
             SaveChanges();
             return true;
+        }
+
+        /// <summary>
+        /// Runs the SQL on the company file's connection, in the transaction that the connection holds.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<T> ExecuteQuery<T>(string sql, object parameters)
+        {
+            return global::Dapper.SqlMapper.Query<T>(Connection, sql, parameters, _connection.CurrentTransaction).ToList();
         }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
