@@ -8,6 +8,7 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.RecurringTransaction;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
+using Huxley.Services.Tests.PayrollAU;
 using Xunit;
 
 namespace Huxley.Services.Tests
@@ -101,12 +102,13 @@ namespace Huxley.Services.Tests
         [Fact]
         public void NewEngineRun_MakesEachMissedTransferOfAMonthlySchedule_AndCountsDownItsRepeats()
         {
-            var banks = _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems()
-                .Where(a => a.AccountType == AccountType.Bank && !a.IsHeader).Take(2).ToList();
+            // Two bank accounts (assets of the bank kind, postable), as a transfer's rules ask.
+            var from = _file.Account("Sweep Cheque Account", AccountType.Asset, SubAccountType.Bank);
+            var to = _file.Account("Sweep Savings Account", AccountType.Asset, SubAccountType.Bank);
             var schedule = Schedule("sweep", DateTime.Today, RepetitionType.RepeatXTimes, remaining: 5);
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
-                var template = new TransferMoneyTemplate { Name = "Sweep", FromAccountId = banks[0].Id, ToAccountId = banks[1].Id, Amount = 20m };
+                var template = new TransferMoneyTemplate { Name = "Sweep", FromAccountId = from, ToAccountId = to, Amount = 20m };
                 uow.GetTable<TransferMoneyTemplate>().InsertOnSubmit(template);
                 uow.SubmitChanges();
                 var action = new CreateTransferMoneyEventFromTemplateAction { TemplateId = template.Id };
