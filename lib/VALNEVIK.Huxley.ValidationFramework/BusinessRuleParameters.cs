@@ -28,6 +28,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
             { "IEmployee.PayAllocations_PayAllocationsMinCount", new[] { new RuleParameter("MinCount", "1") } },
             { "IEmployee.PayAllocations_PayAllocationsMaxCount", new[] { new RuleParameter("MaxCount", "3") } },
             { "IEmployee.PayAllocations_PayAllocationsMaxPercentage", new[] { new RuleParameter("MaxPercentage", "100") } },
+            // A payslip goes to one e-mail address: a name, an @ and a domain with a dot.
+            { "IEmployeePayrollDetails.PaySlipEmail_RegularExpressionMatch", new[] { new RuleParameter("Pattern", @"^[^@\s]+@[^@\s]+\.[^@\s]+$") } },
             // The one theme that a template can be made in: the theme of the template that a new company file gets.
             { "IFormTemplateSettings.Theme_ValidationTheme", new[] { new RuleParameter("Theme", "Neo") } },
             // A purchase from a supplier without an ABN is checked above 75 (ex tax, the amount below which no ABN is
