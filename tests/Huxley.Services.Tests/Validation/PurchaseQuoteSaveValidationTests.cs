@@ -5,12 +5,15 @@ using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.Validation
 {
-    /// <summary>Purchase quotes: a quote beyond the supplier's credit limit is refused, one within it is saved.</summary>
+    /// <summary>Purchase quotes: the supplier's credit limit, and the duplicate purchase and supplier invoice numbers.</summary>
     public class PurchaseQuoteSaveValidationTests : IClassFixture<TestCompanyFile>
     {
         private readonly TestCompanyFile _file;
@@ -44,6 +47,45 @@ namespace Huxley.Services.Tests.Validation
             Assert.Equal((Severity.Error, ValidationCodes.PurchaseQuote_CreditLimitExceeded), (result.Severity, result.Code));
 
             line.Amount.Value = 90m;
+            Assert.True(quotes.InsertItem(quote).Id > 0);
+        }
+
+        [Fact]
+        public void PurchaseQuote_ANumberOrSupplierInvoiceAnOrderHasIsRefusedWhenDuplicatesAreWarnedOf()
+        {
+            var preferencesService = _file.Application.CreateService<ICompanyPreferencesService>(_file.CompanyFile);
+            var preferences = (CompanyPreferences)preferencesService.GetPreferences();
+            preferences.WarnDuplicatePO = true;
+            preferences.DuplicatePurchaseWarningType = PreferencesWarnForDuplicateOnPurchasesAction.WarnForDuplicates;
+            preferencesService.SetPreferences(preferences);
+            var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
+            var supplier = cards.GetNewSupplier();
+            supplier.CompanyName = "Ink Works";
+            var supplierId = cards.InsertItem(supplier).Id;
+            var orders = _file.Application.CreateService<IPurchaseOrderService>(_file.CompanyFile);
+            var order = orders.GetNewItem();
+            order.CardId = supplierId;
+            order.EventId = "PO0300";
+            order.ReferenceForCard = "INV-77";
+            order.DateOccurred = new DateTime(2026, 6, 1);
+            orders.InsertItem(order);
+            var quotes = _file.Application.CreateService<IPurchaseQuoteService>(_file.CompanyFile);
+            var quote = quotes.GetNewItem();
+            quote.CardId = supplierId;
+            quote.EventId = "PO0300";
+            quote.DateOccurred = new DateTime(2026, 6, 2);
+
+            var number = Assert.Throws<HuxleyValidationException>(() => quotes.InsertItem(quote));
+            Assert.Equal(ValidationCodes.PurchaseQuote_Purchase_DuplicatePurchaseNumber, Assert.Single(number.Results).Code);
+
+            quote.EventId = "PQ0300";
+            quote.ReferenceForCard = "INV-77";
+            var invoice = Assert.Throws<HuxleyValidationException>(() => quotes.InsertItem(quote));
+            var result = Assert.Single(invoice.Results);
+            Assert.Equal(ValidationCodes.PurchaseQuote_Purchase_DuplicateBillNumber, result.Code);
+            Assert.Equal(new object[] { "INV-77", "PO0300" }, ((ValidationResult)result).Parameters);
+
+            quote.ReferenceForCard = "INV-78";
             Assert.True(quotes.InsertItem(quote).Id > 0);
         }
     }
