@@ -39,6 +39,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         bool HasReferenceToJob(IUnitOfWork uow, int jobId);
 
+        /// <summary>Whether the business event has journal transactions dated before the date.</summary>
+        bool HasJournalTransactionsBeforeDate(IUnitOfWork uow, int businessEventId, DateTime date);
+
         IEnumerable<ISAPIJournalTransaction> GetJournalTransactionsByCardId(IUnitOfWork uow, int cardId);
 
         IEnumerable<ISAPIJournalTransaction> GetJournalTransactionsByBusinessEventIds(IUnitOfWork uow, int[] businessEventIds);

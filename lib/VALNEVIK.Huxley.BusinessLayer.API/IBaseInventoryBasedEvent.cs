@@ -11,6 +11,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.API
         /// <summary>The date the event moves the stock on.</summary>
         DateTime InventoryDateOccurred { get; }
 
+        /// <summary>The event's number.</summary>
+        string InventoryEventId { get; }
+
+        /// <summary>The event's category, if any.</summary>
+        int? InventoryCategoryId { get; }
+
+        string InventoryMemo { get; }
+
         void Reverse();
     }
 }

@@ -36,6 +36,16 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public DateTime InventoryDateOccurred => DateOccurred;
 
+        /// <summary>The number, category and memo the inventory event rules check.</summary>
+        [NotMapped]
+        public string InventoryEventId => EventId;
+
+        [NotMapped]
+        public int? InventoryCategoryId => CategoryId;
+
+        [NotMapped]
+        public string InventoryMemo => Memo;
+
         [NotMapped]
         public IEnumerable<IInventoryBasedEventLine> InventoryEventLines => InventoryAdjustmentEventLines;
 

@@ -189,6 +189,16 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public DateTime InventoryDateOccurred => DateOccurred;
 
+        /// <summary>The number, category and memo the inventory event rules check.</summary>
+        [NotMapped]
+        public string InventoryEventId => EventId;
+
+        [NotMapped]
+        public int? InventoryCategoryId => CategoryId;
+
+        [NotMapped]
+        public string InventoryMemo => Memo;
+
         /// <summary>The item lines, which move stock.</summary>
         [NotMapped]
         public IEnumerable<IInventoryBasedEventLine> InventoryEventLines =>

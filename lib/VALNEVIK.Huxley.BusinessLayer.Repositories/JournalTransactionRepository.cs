@@ -16,6 +16,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
     public class JournalTransactionRepository : RepositoryBase<JournalTransaction, ISAPIJournalTransaction>, IJournalTransactionRepository
     {
+        public bool HasJournalTransactionsBeforeDate(IUnitOfWork uow, int businessEventId, System.DateTime date)
+        {
+            var day = date.Date;
+            return Table(uow).Any(t => t.BusinessEventID == businessEventId && t.DateOccurred < day);
+        }
+
         private static IQueryable<JournalTransaction> WithLines(IUnitOfWork uow)
         {
             return Table(uow).Include(t => t.JournalLine);

@@ -28,6 +28,12 @@ namespace VALNEVIK.Huxley.ValidationFramework
             AllowSaveToContinue = allowSaveToContinue;
         }
 
+        /// <summary>A rule whose breach the user may override (save anyway) when isOverRidable.</summary>
+        public BusinessRule(BusinessRuleHandler handler, Severity severity, string propertyName, string messageTemplate, bool isOverRidable)
+            : this(handler, severity, propertyName, messageTemplate, RuleType.Default, ValidationCodes.Success, false, isOverRidable)
+        {
+        }
+
         public BusinessRuleHandler Handler { get; }
 
         public string PropertyName { get; }

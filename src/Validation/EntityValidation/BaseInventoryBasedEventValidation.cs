@@ -11,10 +11,10 @@ using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.Validation;
 using VALNEVIK.Huxley.Utilities.Context;
 using VALNEVIK.Huxley.ValidationFramework;
-using Entities = VALNEVIK.Huxley.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 {
+    using Entities = VALNEVIK.Huxley.API.Entities;
 
     public static class BaseInventoryBasedEventValidation
     {
