@@ -5,7 +5,7 @@ namespace VALNEVIK.Huxley.API.Core
     /// <summary>
     /// The options a company file keeps for its GST returns (New Zealand).
     /// </summary>
-    public interface INZGSTReturnOptions
+    public interface INZGSTReturnOptions : IDomainObject
     {
         DateTime? LastReportingDate { get; set; }
     }
