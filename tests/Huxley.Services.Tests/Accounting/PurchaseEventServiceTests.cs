@@ -264,6 +264,31 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         [Fact]
+        public void ReallocatePayBill_AppliesThePaymentAndItsDiscountToTheBill_NumberedAsATransfer()
+        {
+            var bill = NewBill("PB0016", 100m);
+            bill.CardId = Supplier("Quill Co", "SUP003");
+            var saved = Service.InsertItem(bill);
+            var reallocations = _file.Application.CreateService<ISAPIReallocatePayBillEventService>(_file.CompanyFile);
+            var payment = reallocations.GetNewItem();
+            payment.DateOccurred = new DateTime(2026, 9, 22);
+            payment.CardId = saved.CardId;
+            payment.AccountId = DetailAccount(AccountType.Bank);
+            payment.Amount.Value = 100m;
+            var line = reallocations.GetNewEventLine();
+            line.PurchaseEventId = saved.Id;
+            line.AccountId = Payables;
+            line.Amount.Value = 100m;
+            payment.Lines.Add(line);
+
+            var moved = reallocations.InsertItem(payment, 10m, null);
+
+            Assert.Equal("000001", moved.EventId);
+            Assert.True(((VALNEVIK.Huxley.Services.API.Events.ISAPIPayBillEvent)reallocations.GetItemById(moved.Id)).IsTransfer);
+            Assert.Equal(110m, Service.GetItemById(saved.Id).PaidToDate.Value);
+        }
+
+        [Fact]
         public void InsertItem_OfAHistoricalBill_PostsItsTotalAndTaxToItsOwnAccountOnly()
         {
             var bill = Service.GetNewItem();
