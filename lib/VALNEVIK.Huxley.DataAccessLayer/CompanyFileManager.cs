@@ -55,6 +55,8 @@ namespace VALNEVIK.Huxley.DataAccessLayer
                         DateCreated = DateTime.Now
                     });
                     context.Set<Role>().Add(new Role { Name = AdministratorRoleName, SystemRoleId = VALNEVIK.Huxley.API.Enums.SystemRoleId.AdministratorRole });
+                    // The inventory services receive, sell and count stock at the default (primary) location.
+                    context.Set<Location>().Add(new Location { Identifier = "PRIMARY", Name = "Primary Location", IsPrimary = true });
                     context.SaveChanges();
                 }
             }

@@ -43,7 +43,7 @@ namespace Huxley.Services.Tests.Accounting
                 using (var uow = _file.CompanyFile.GetNewUnitOfWork(false))
                 {
                     transactions.CreateAdjustItemTransaction(uow, new List<ISAPIInventoryTransaction>(), new DateTime(2026, 8, 1), null,
-                        units, unitCost, (decimal)units * unitCost, DetailAccount(AccountType.Asset), DetailAccount(AccountType.CostOfSales), itemId, 0).ToList();
+                        units, unitCost, (decimal)units * unitCost, DetailAccount(AccountType.Asset), DetailAccount(AccountType.CostOfSales), itemId, _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId()).ToList();
                     uow.SubmitChanges();
                 }
             }
@@ -61,13 +61,13 @@ namespace Huxley.Services.Tests.Accounting
             build.Memo = "kits";
             var taken = ((dynamic)service).GetNewLine();
             taken.ItemId = component;
-            taken.LocationId = 0;
+            taken.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
             taken.UnitCount = -4m;
             taken.UnitAmount = 2.00m;
             taken.Amount.Value = -8m;
             var made = ((dynamic)service).GetNewLine();
             made.ItemId = built;
-            made.LocationId = 0;
+            made.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
             made.UnitCount = 1m;
             made.UnitAmount = 8.00m;
             made.Amount.Value = 8m;

@@ -49,7 +49,7 @@ namespace Huxley.Services.Tests.Accounting
             adjustment.Memo = "stocktake";
             var line = ((dynamic)service).GetNewLine();
             line.ItemId = itemId;
-            line.LocationId = 0;
+            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
             line.UnitCount = 8m;
             line.UnitAmount = 2.50m;
             line.Amount.Value = 20m;
@@ -81,7 +81,7 @@ namespace Huxley.Services.Tests.Accounting
             adjustment.DateOccurred = new DateTime(2026, 8, 4);
             var line = ((dynamic)adjustments).GetNewLine();
             line.ItemId = itemId;
-            line.LocationId = 0;
+            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
             line.UnitCount = 1m;
             line.UnitAmount = 1m;
             line.Amount.Value = 1m;

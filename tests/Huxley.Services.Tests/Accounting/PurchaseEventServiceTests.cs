@@ -203,7 +203,7 @@ namespace Huxley.Services.Tests.Accounting
             bill.AccountId = Payables;
             var line = Service.GetNewItemLine();
             line.ItemId = itemId;
-            line.LocationId = 0;
+            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
             line.UnitCount = 4m;
             line.UnitAmount.Value = 5m;
             line.Amount.Value = 20m;

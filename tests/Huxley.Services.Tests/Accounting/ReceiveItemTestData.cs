@@ -65,7 +65,7 @@ namespace Huxley.Services.Tests.Accounting
             order.EventId = number;
             var line = orders.GetNewItemLine();
             line.ItemId = itemId;
-            line.LocationId = 0;
+            line.LocationId = file.Service<ILocationService>().GetDefaultLocationId();
             line.UnitCount = units;
             line.UnitAmount.Value = unitCost;
             line.Amount.Value = units * unitCost;

@@ -157,7 +157,7 @@ namespace Huxley.Services.Tests.Accounting
             sale.AccountId = 11;
             var line = Service.GetNewItemLine();
             line.ItemId = itemId;
-            line.LocationId = 0;
+            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
             line.UnitCount = 4;
             line.UnitAmount.Value = 5.00m;
             line.AccountId = 12;
@@ -177,7 +177,7 @@ namespace Huxley.Services.Tests.Accounting
             return _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems().First(a => a.AccountType == type && !a.IsHeader).Id;
         }
 
-        /// <summary>An item that is stocked and sold, with units adjusted into stock (location 0) at a unit cost.</summary>
+        /// <summary>An item that is stocked and sold, with units adjusted into stock (the default location) at a unit cost.</summary>
         private int NewStockedItem(string number, double quantity, decimal unitCost)
         {
             var items = _file.Application.CreateService<IItemService>(_file.CompanyFile);
@@ -195,7 +195,7 @@ namespace Huxley.Services.Tests.Accounting
             using (var uow = ((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
             {
                 transactions.CreateAdjustItemTransaction(uow, new global::System.Collections.Generic.List<ISAPIInventoryTransaction>(), new DateTime(2026, 3, 1), null,
-                    quantity, unitCost, (decimal)quantity * unitCost, DetailAccount(AccountType.Asset), DetailAccount(AccountType.CostOfSales), itemId, 0).ToList();
+                    quantity, unitCost, (decimal)quantity * unitCost, DetailAccount(AccountType.Asset), DetailAccount(AccountType.CostOfSales), itemId, _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId()).ToList();
                 uow.SubmitChanges();
             }
             return itemId;

@@ -35,6 +35,11 @@ namespace Huxley.Services.Tests.Entities
         [Fact]
         public void Locations_AreFoundByIdentifier_AndThePrimaryIsTheDefault()
         {
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<Location>().Where(l => l.IsPrimary).ToList().ForEach(l => l.IsPrimary = false);
+                uow.SubmitChanges();
+            }
             var warehouse = new Location { Identifier = "WH1", Name = "Warehouse", IsPrimary = true, CanSell = false };
             Seed(warehouse, new Location { Identifier = "SHOP", Name = "Shop" });
 

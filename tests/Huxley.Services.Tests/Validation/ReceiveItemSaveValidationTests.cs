@@ -57,6 +57,19 @@ namespace Huxley.Services.Tests.Validation
             Assert.True(service.InsertItem(receipt).Id > 0);
         }
 
+        [Fact]
+        public void InventoryLine_AtALocationThatDoesNotExistIsRefused()
+        {
+            var order = _file.NewOrder("PO0303", _file.NewStockItem("VAL-3"), 1m, 4m);
+            var service = _file.Service<IReceiveItemEventService>();
+            var receipt = service.GetNewReceiveItemFromPurchaseOrder(order);
+            receipt.Lines.Single().LocationId = 999;
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => service.InsertItem(receipt));
+
+            Assert.Contains(refused.Results, r => r.Code == ValidationCodes.ErrorLocationDoesNotExist && r.PropertyName == "LocationId");
+        }
+
         private void RequireCategories(bool required)
         {
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
