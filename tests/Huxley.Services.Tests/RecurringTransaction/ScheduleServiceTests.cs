@@ -8,6 +8,7 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.RecurringTransaction;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
+using Huxley.Services.Tests.PayrollAU;
 using Xunit;
 
 namespace Huxley.Services.Tests
@@ -101,12 +102,13 @@ namespace Huxley.Services.Tests
         [Fact]
         public void NewEngineRun_MakesEachMissedTransferOfAMonthlySchedule_AndCountsDownItsRepeats()
         {
-            var banks = _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems()
-                .Where(a => a.AccountType == AccountType.Bank && !a.IsHeader).Take(2).ToList();
+            // Two bank accounts (assets of the bank kind, postable), as a transfer's rules ask.
+            var from = _file.Account("Sweep Cheque Account", AccountType.Asset, SubAccountType.Bank);
+            var to = _file.Account("Sweep Savings Account", AccountType.Asset, SubAccountType.Bank);
             var schedule = Schedule("sweep", DateTime.Today, RepetitionType.RepeatXTimes, remaining: 5);
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
-                var template = new TransferMoneyTemplate { Name = "Sweep", FromAccountId = banks[0].Id, ToAccountId = banks[1].Id, Amount = 20m };
+                var template = new TransferMoneyTemplate { Name = "Sweep", FromAccountId = from, ToAccountId = to, Amount = 20m };
                 uow.GetTable<TransferMoneyTemplate>().InsertOnSubmit(template);
                 uow.SubmitChanges();
                 var action = new CreateTransferMoneyEventFromTemplateAction { TemplateId = template.Id };
@@ -124,6 +126,35 @@ namespace Huxley.Services.Tests
             var after = _file.Application.CreateService<IPeriodicScheduleService>(_file.CompanyFile).GetItemById(schedule.Id);
             Assert.Equal(2, after.RemainingTimes);
             Assert.Equal(DateTime.Today.AddMonths(3), after.NextDueDate);
+        }
+            [Fact]
+        public void SubPeriodicSchedule_ASubPeriodIsSetAlone_AndARescheduleClearsItAndMovesThePeriodOn()
+        {
+            var schedule = new SubPeriodicSchedule
+            {
+                Name = "sub", Frequency = ScheduleFrequency.Monthly, Recurrence = RepetitionType.RepeatXTimes, RemainingTimes = 4,
+                StartDate = new DateTime(2026, 4, 1), NextDueDate = new DateTime(2026, 4, 1)
+            };
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var action = new PromptUserToCreateMoneyTransferEventFromTemplateAction();
+                uow.GetTable<PromptUserToCreateMoneyTransferEventFromTemplateAction>().InsertOnSubmit(action);
+                uow.SubmitChanges();
+                schedule.Actions.Add(action.Id);
+                uow.GetTable<SubPeriodicSchedule>().InsertOnSubmit(schedule);
+                uow.SubmitChanges();
+            }
+            var service = _file.Application.CreateService<ISubPeriodicScheduleService>(_file.CompanyFile);
+
+            service.Reschedule(service.GetItemById(schedule.Id), new DateTime(2026, 4, 8));
+            Assert.Equal(new DateTime(2026, 4, 8), service.GetItemById(schedule.Id).SubPeriodNextDue);
+            Assert.Equal(new DateTime(2026, 4, 1), service.GetItemById(schedule.Id).NextDueDate);
+
+            service.Reschedule(service.GetItemById(schedule.Id));
+            var after = service.GetItemById(schedule.Id);
+            Assert.Null(after.SubPeriodNextDue);
+            Assert.Equal(new DateTime(2026, 5, 1), after.NextDueDate);
+            Assert.Equal(3, after.RemainingTimes);
         }
     }
 }
