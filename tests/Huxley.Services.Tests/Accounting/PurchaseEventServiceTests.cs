@@ -203,7 +203,7 @@ namespace Huxley.Services.Tests.Accounting
             bill.AccountId = Payables;
             var line = Service.GetNewItemLine();
             line.ItemId = itemId;
-            line.LocationId = 0;
+            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
             line.UnitCount = 4m;
             line.UnitAmount.Value = 5m;
             line.Amount.Value = 20m;
@@ -261,6 +261,31 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(110m, Service.GetItemById(saved.Id).PaidToDate.Value);
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(paid.Id).Single();
             Assert.Equal(110m, journal.JournalLines.Single(l => l.AccountId == Payables && !l.IsCredit).Amount.Value);
+        }
+
+        [Fact]
+        public void ReallocatePayBill_AppliesThePaymentAndItsDiscountToTheBill_NumberedAsATransfer()
+        {
+            var bill = NewBill("PB0016", 100m);
+            bill.CardId = Supplier("Quill Co", "SUP003");
+            var saved = Service.InsertItem(bill);
+            var reallocations = _file.Application.CreateService<ISAPIReallocatePayBillEventService>(_file.CompanyFile);
+            var payment = reallocations.GetNewItem();
+            payment.DateOccurred = new DateTime(2026, 9, 22);
+            payment.CardId = saved.CardId;
+            payment.AccountId = DetailAccount(AccountType.Bank);
+            payment.Amount.Value = 100m;
+            var line = reallocations.GetNewEventLine();
+            line.PurchaseEventId = saved.Id;
+            line.AccountId = Payables;
+            line.Amount.Value = 100m;
+            payment.Lines.Add(line);
+
+            var moved = reallocations.InsertItem(payment, 10m, null);
+
+            Assert.Equal("000001", moved.EventId);
+            Assert.True(((VALNEVIK.Huxley.Services.API.Events.ISAPIPayBillEvent)reallocations.GetItemById(moved.Id)).IsTransfer);
+            Assert.Equal(110m, Service.GetItemById(saved.Id).PaidToDate.Value);
         }
 
         [Fact]
