@@ -12,7 +12,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>An auto-build: components taken out of stock (negative lines) and the built item put in (positive lines), at cost.</summary>
     public class BuildItemEvent : BusinessEvent, ISAPIBuildItemEvent, IInventoryBasedEvent
     {
-        private LineList _lines;
+        private LineList<IBuildItemEventLine, BuildItemEventLine> _lines;
 
         public bool DateOccurredIs13Period { get; set; }
 
@@ -28,7 +28,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The lines in their order; a line added here is stored with the build.</summary>
         [NotMapped]
-        public IList<IBuildItemEventLine> Lines => _lines ?? (_lines = new LineList(this));
+        public IList<IBuildItemEventLine> Lines => _lines ?? (_lines = new LineList<IBuildItemEventLine, BuildItemEventLine>(() => BuildItemEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
 
         [NotMapped]
         public int? InventoryReversalBusinessEventId => IsReversal ? ReversalBusinessEventId : null;
@@ -92,54 +92,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                 return line;
             }).ToList();
             return copy;
-        }
-
-        /// <summary>The lines seen through the API interface, kept in the stored collection in line order.</summary>
-        private sealed class LineList : System.Collections.ObjectModel.Collection<IBuildItemEventLine>
-        {
-            private readonly BuildItemEvent _owner;
-
-            public LineList(BuildItemEvent owner)
-                : base(owner.BuildItemEventLines.OrderBy(l => l.LineNumber).Cast<IBuildItemEventLine>().ToList())
-            {
-                _owner = owner;
-            }
-
-            protected override void InsertItem(int index, IBuildItemEventLine item)
-            {
-                base.InsertItem(index, item);
-                _owner.BuildItemEventLines.Add((BuildItemEventLine)item);
-                Renumber();
-            }
-
-            protected override void RemoveItem(int index)
-            {
-                _owner.BuildItemEventLines.Remove((BuildItemEventLine)this[index]);
-                base.RemoveItem(index);
-                Renumber();
-            }
-
-            protected override void SetItem(int index, IBuildItemEventLine item)
-            {
-                _owner.BuildItemEventLines.Remove((BuildItemEventLine)this[index]);
-                base.SetItem(index, item);
-                _owner.BuildItemEventLines.Add((BuildItemEventLine)item);
-                Renumber();
-            }
-
-            protected override void ClearItems()
-            {
-                _owner.BuildItemEventLines.Clear();
-                base.ClearItems();
-            }
-
-            private void Renumber()
-            {
-                for (var i = 0; i < Count; i++)
-                {
-                    ((BuildItemEventLine)this[i]).LineNumber = i;
-                }
-            }
         }
     }
 }

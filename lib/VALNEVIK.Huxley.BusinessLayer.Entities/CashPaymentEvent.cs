@@ -12,7 +12,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>Money paid out of an account (spend money, a cheque or an electronic payment).</summary>
     public class CashPaymentEvent : BusinessEvent, ISAPICashPaymentEvent, VALNEVIK.Huxley.Services.API.Validation.ITransferEvent
     {
-        private LineList _lines;
+        private LineList<ICashPaymentEventLineBase, CashPaymentEventLineBase> _lines;
 
         private IDictionary<string, PropertyObject> _properties;
 
@@ -72,7 +72,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The lines in their order; a line added here is stored with the event.</summary>
         [NotMapped]
-        public IList<ICashPaymentEventLineBase> Lines => _lines ?? (_lines = new LineList(this));
+        public IList<ICashPaymentEventLineBase> Lines => _lines ?? (_lines = new LineList<ICashPaymentEventLineBase, CashPaymentEventLineBase>(() => CashPaymentEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
 
         /// <summary>The screen settings kept with the payment while it is worked on (not stored).</summary>
         [NotMapped]
@@ -139,54 +139,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                 return line;
             }).ToList();
             return copy;
-        }
-
-        /// <summary>The lines seen through the API interface, kept in the stored collection in line order.</summary>
-        private sealed class LineList : System.Collections.ObjectModel.Collection<ICashPaymentEventLineBase>
-        {
-            private readonly CashPaymentEvent _owner;
-
-            public LineList(CashPaymentEvent owner)
-                : base(owner.CashPaymentEventLines.OrderBy(l => l.LineNumber).Cast<ICashPaymentEventLineBase>().ToList())
-            {
-                _owner = owner;
-            }
-
-            protected override void InsertItem(int index, ICashPaymentEventLineBase item)
-            {
-                base.InsertItem(index, item);
-                _owner.CashPaymentEventLines.Add((CashPaymentEventLineBase)item);
-                Renumber();
-            }
-
-            protected override void RemoveItem(int index)
-            {
-                _owner.CashPaymentEventLines.Remove((CashPaymentEventLineBase)this[index]);
-                base.RemoveItem(index);
-                Renumber();
-            }
-
-            protected override void SetItem(int index, ICashPaymentEventLineBase item)
-            {
-                _owner.CashPaymentEventLines.Remove((CashPaymentEventLineBase)this[index]);
-                base.SetItem(index, item);
-                _owner.CashPaymentEventLines.Add((CashPaymentEventLineBase)item);
-                Renumber();
-            }
-
-            protected override void ClearItems()
-            {
-                _owner.CashPaymentEventLines.Clear();
-                base.ClearItems();
-            }
-
-            private void Renumber()
-            {
-                for (var i = 0; i < Count; i++)
-                {
-                    ((CashPaymentEventLineBase)this[i]).LineNumber = i;
-                }
-            }
         }
     }
 }

@@ -10,7 +10,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>A general journal entry: debit and credit lines that balance.</summary>
     public class GeneralAccountingEvent : BusinessEvent, ISAPIGeneralAccountingEvent
     {
-        private LineList _lines;
+        private LineList<IGeneralAccountingEventLine, GeneralAccountingEventLine> _lines;
 
         public bool IsSystem { get; set; }
 
@@ -36,7 +36,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The lines in their order; a line added here is stored with the entry.</summary>
         [NotMapped]
-        public IList<IGeneralAccountingEventLine> Lines => _lines ?? (_lines = new LineList(this));
+        public IList<IGeneralAccountingEventLine> Lines => _lines ?? (_lines = new LineList<IGeneralAccountingEventLine, GeneralAccountingEventLine>(() => GeneralAccountingEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
 
         [NotMapped]
         public IDictionary<string, string> Properties { get; } = new Dictionary<string, string>();
@@ -71,54 +71,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                 return line;
             }).ToList();
             return copy;
-        }
-
-        /// <summary>The lines seen through the API interface, kept in the stored collection in line order.</summary>
-        private sealed class LineList : System.Collections.ObjectModel.Collection<IGeneralAccountingEventLine>
-        {
-            private readonly GeneralAccountingEvent _owner;
-
-            public LineList(GeneralAccountingEvent owner)
-                : base(owner.GeneralAccountingEventLines.OrderBy(l => l.LineNumber).Cast<IGeneralAccountingEventLine>().ToList())
-            {
-                _owner = owner;
-            }
-
-            protected override void InsertItem(int index, IGeneralAccountingEventLine item)
-            {
-                base.InsertItem(index, item);
-                _owner.GeneralAccountingEventLines.Add((GeneralAccountingEventLine)item);
-                Renumber();
-            }
-
-            protected override void RemoveItem(int index)
-            {
-                _owner.GeneralAccountingEventLines.Remove((GeneralAccountingEventLine)this[index]);
-                base.RemoveItem(index);
-                Renumber();
-            }
-
-            protected override void SetItem(int index, IGeneralAccountingEventLine item)
-            {
-                _owner.GeneralAccountingEventLines.Remove((GeneralAccountingEventLine)this[index]);
-                base.SetItem(index, item);
-                _owner.GeneralAccountingEventLines.Add((GeneralAccountingEventLine)item);
-                Renumber();
-            }
-
-            protected override void ClearItems()
-            {
-                _owner.GeneralAccountingEventLines.Clear();
-                base.ClearItems();
-            }
-
-            private void Renumber()
-            {
-                for (var i = 0; i < Count; i++)
-                {
-                    ((GeneralAccountingEventLine)this[i]).LineNumber = i;
-                }
-            }
         }
     }
 }

@@ -12,7 +12,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>An inventory adjustment: units of items in or out of stock at a cost, posted against the lines' accounts.</summary>
     public class InventoryAdjustmentEvent : BusinessEvent, ISAPIInventoryAdjustmentEvent, IInventoryBasedEvent
     {
-        private LineList _lines;
+        private LineList<IInventoryAdjustmentEventLine, InventoryAdjustmentEventLine> _lines;
 
         public bool DateOccurredIs13Period { get; set; }
 
@@ -28,7 +28,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The lines in their order; a line added here is stored with the adjustment.</summary>
         [NotMapped]
-        public IList<IInventoryAdjustmentEventLine> Lines => _lines ?? (_lines = new LineList(this));
+        public IList<IInventoryAdjustmentEventLine> Lines => _lines ?? (_lines = new LineList<IInventoryAdjustmentEventLine, InventoryAdjustmentEventLine>(() => InventoryAdjustmentEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
 
         [NotMapped]
         public int? InventoryReversalBusinessEventId => IsReversal ? ReversalBusinessEventId : null;
@@ -80,54 +80,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                 return line;
             }).ToList();
             return copy;
-        }
-
-        /// <summary>The lines seen through the API interface, kept in the stored collection in line order.</summary>
-        private sealed class LineList : System.Collections.ObjectModel.Collection<IInventoryAdjustmentEventLine>
-        {
-            private readonly InventoryAdjustmentEvent _owner;
-
-            public LineList(InventoryAdjustmentEvent owner)
-                : base(owner.InventoryAdjustmentEventLines.OrderBy(l => l.LineNumber).Cast<IInventoryAdjustmentEventLine>().ToList())
-            {
-                _owner = owner;
-            }
-
-            protected override void InsertItem(int index, IInventoryAdjustmentEventLine item)
-            {
-                base.InsertItem(index, item);
-                _owner.InventoryAdjustmentEventLines.Add((InventoryAdjustmentEventLine)item);
-                Renumber();
-            }
-
-            protected override void RemoveItem(int index)
-            {
-                _owner.InventoryAdjustmentEventLines.Remove((InventoryAdjustmentEventLine)this[index]);
-                base.RemoveItem(index);
-                Renumber();
-            }
-
-            protected override void SetItem(int index, IInventoryAdjustmentEventLine item)
-            {
-                _owner.InventoryAdjustmentEventLines.Remove((InventoryAdjustmentEventLine)this[index]);
-                base.SetItem(index, item);
-                _owner.InventoryAdjustmentEventLines.Add((InventoryAdjustmentEventLine)item);
-                Renumber();
-            }
-
-            protected override void ClearItems()
-            {
-                _owner.InventoryAdjustmentEventLines.Clear();
-                base.ClearItems();
-            }
-
-            private void Renumber()
-            {
-                for (var i = 0; i < Count; i++)
-                {
-                    ((InventoryAdjustmentEventLine)this[i]).LineNumber = i;
-                }
-            }
         }
     }
 }

@@ -12,7 +12,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>A move of units of items between locations: units out of one location and into another (no journal).</summary>
     public class InventoryMoveEvent : BusinessEvent, ISAPIInventoryMoveEvent, IInventoryBasedEvent
     {
-        private LineList _lines;
+        private LineList<IInventoryMoveEventLine, InventoryMoveEventLine> _lines;
 
         [IncludeWithParent]
         [InverseProperty(nameof(InventoryMoveEventLine.InventoryMoveEvent))]
@@ -20,7 +20,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The lines in their order; a line added here is stored with the adjustment.</summary>
         [NotMapped]
-        public IList<IInventoryMoveEventLine> Lines => _lines ?? (_lines = new LineList(this));
+        public IList<IInventoryMoveEventLine> Lines => _lines ?? (_lines = new LineList<IInventoryMoveEventLine, InventoryMoveEventLine>(() => InventoryMoveEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
 
         [NotMapped]
         public int? InventoryReversalBusinessEventId => IsReversal ? ReversalBusinessEventId : null;
@@ -70,54 +70,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                 return line;
             }).ToList();
             return copy;
-        }
-
-        /// <summary>The lines seen through the API interface, kept in the stored collection in line order.</summary>
-        private sealed class LineList : System.Collections.ObjectModel.Collection<IInventoryMoveEventLine>
-        {
-            private readonly InventoryMoveEvent _owner;
-
-            public LineList(InventoryMoveEvent owner)
-                : base(owner.InventoryMoveEventLines.OrderBy(l => l.LineNumber).Cast<IInventoryMoveEventLine>().ToList())
-            {
-                _owner = owner;
-            }
-
-            protected override void InsertItem(int index, IInventoryMoveEventLine item)
-            {
-                base.InsertItem(index, item);
-                _owner.InventoryMoveEventLines.Add((InventoryMoveEventLine)item);
-                Renumber();
-            }
-
-            protected override void RemoveItem(int index)
-            {
-                _owner.InventoryMoveEventLines.Remove((InventoryMoveEventLine)this[index]);
-                base.RemoveItem(index);
-                Renumber();
-            }
-
-            protected override void SetItem(int index, IInventoryMoveEventLine item)
-            {
-                _owner.InventoryMoveEventLines.Remove((InventoryMoveEventLine)this[index]);
-                base.SetItem(index, item);
-                _owner.InventoryMoveEventLines.Add((InventoryMoveEventLine)item);
-                Renumber();
-            }
-
-            protected override void ClearItems()
-            {
-                _owner.InventoryMoveEventLines.Clear();
-                base.ClearItems();
-            }
-
-            private void Renumber()
-            {
-                for (var i = 0; i < Count; i++)
-                {
-                    ((InventoryMoveEventLine)this[i]).LineNumber = i;
-                }
-            }
         }
     }
 }

@@ -20,7 +20,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     public class PurchaseEvent : BusinessEvent, ISAPIPurchaseEvent, IInventoryBasedEvent,
         ISalePurchase, ISalePurchaseRoot, IShipping, IEventRoot, IOccurredEvent
     {
-        private LineList _lines;
+        private LineList<IPurchaseEventLineBase, PurchaseEventLineBase> _lines;
         private LoadedFigures _loaded;
         private Dictionary<string, PropertyObject> _properties;
 
@@ -101,7 +101,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public List<PurchaseEventLineBase> PurchaseEventLines { get; set; } = new List<PurchaseEventLineBase>();
 
         [NotMapped]
-        public IList<IPurchaseEventLineBase> Lines => _lines ?? (_lines = new LineList(this));
+        public IList<IPurchaseEventLineBase> Lines => _lines ?? (_lines = new LineList<IPurchaseEventLineBase, PurchaseEventLineBase>(() => PurchaseEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
 
         [NotMapped]
         public bool IsForeignPurchase => ForeignCurrencyId.HasValue;
@@ -289,54 +289,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             public decimal InclusiveAmount;
             public decimal InclusiveAmountForeign;
             public decimal FreightAmount;
-        }
-
-        /// <summary>The lines seen through the API interface, kept in the stored collection in line order.</summary>
-        private sealed class LineList : System.Collections.ObjectModel.Collection<IPurchaseEventLineBase>
-        {
-            private readonly PurchaseEvent _owner;
-
-            public LineList(PurchaseEvent owner)
-                : base(owner.PurchaseEventLines.OrderBy(l => l.LineNumber).Cast<IPurchaseEventLineBase>().ToList())
-            {
-                _owner = owner;
-            }
-
-            protected override void InsertItem(int index, IPurchaseEventLineBase item)
-            {
-                base.InsertItem(index, item);
-                _owner.PurchaseEventLines.Add((PurchaseEventLineBase)item);
-                Renumber();
-            }
-
-            protected override void RemoveItem(int index)
-            {
-                _owner.PurchaseEventLines.Remove((PurchaseEventLineBase)this[index]);
-                base.RemoveItem(index);
-                Renumber();
-            }
-
-            protected override void SetItem(int index, IPurchaseEventLineBase item)
-            {
-                _owner.PurchaseEventLines.Remove((PurchaseEventLineBase)this[index]);
-                base.SetItem(index, item);
-                _owner.PurchaseEventLines.Add((PurchaseEventLineBase)item);
-                Renumber();
-            }
-
-            protected override void ClearItems()
-            {
-                _owner.PurchaseEventLines.Clear();
-                base.ClearItems();
-            }
-
-            private void Renumber()
-            {
-                for (var i = 0; i < Count; i++)
-                {
-                    ((PurchaseEventLineBase)this[i]).LineNumber = i;
-                }
-            }
         }
     }
 }

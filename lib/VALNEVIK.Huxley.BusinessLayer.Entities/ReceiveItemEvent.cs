@@ -15,7 +15,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// </summary>
     public class ReceiveItemEvent : BusinessEvent, ISAPIReceiveItemEvent, IInventoryBasedEvent
     {
-        private LineList _lines;
+        private LineList<IReceiveItemEventLine, ReceiveItemEventLine> _lines;
 
         public int? AccountId { get; set; }
 
@@ -54,7 +54,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The lines in their order; a line added here is stored with the receipt.</summary>
         [NotMapped]
-        public IList<IReceiveItemEventLine> Lines => _lines ?? (_lines = new LineList(this));
+        public IList<IReceiveItemEventLine> Lines => _lines ?? (_lines = new LineList<IReceiveItemEventLine, ReceiveItemEventLine>(() => ReceiveItemEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
 
         [NotMapped]
         public IMutableAmount Amount => new MutableAmount(() => AmountTotal, v => throw new InvalidOperationException("The amount of a receipt of items is the total of its lines"));
@@ -122,54 +122,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                 return line;
             }).ToList();
             return copy;
-        }
-
-        /// <summary>The lines seen through the API interface, kept in the stored collection in line order.</summary>
-        private sealed class LineList : System.Collections.ObjectModel.Collection<IReceiveItemEventLine>
-        {
-            private readonly ReceiveItemEvent _owner;
-
-            public LineList(ReceiveItemEvent owner)
-                : base(owner.ReceiveItemEventLines.OrderBy(l => l.LineNumber).Cast<IReceiveItemEventLine>().ToList())
-            {
-                _owner = owner;
-            }
-
-            protected override void InsertItem(int index, IReceiveItemEventLine item)
-            {
-                base.InsertItem(index, item);
-                _owner.ReceiveItemEventLines.Add((ReceiveItemEventLine)item);
-                Renumber();
-            }
-
-            protected override void RemoveItem(int index)
-            {
-                _owner.ReceiveItemEventLines.Remove((ReceiveItemEventLine)this[index]);
-                base.RemoveItem(index);
-                Renumber();
-            }
-
-            protected override void SetItem(int index, IReceiveItemEventLine item)
-            {
-                _owner.ReceiveItemEventLines.Remove((ReceiveItemEventLine)this[index]);
-                base.SetItem(index, item);
-                _owner.ReceiveItemEventLines.Add((ReceiveItemEventLine)item);
-                Renumber();
-            }
-
-            protected override void ClearItems()
-            {
-                _owner.ReceiveItemEventLines.Clear();
-                base.ClearItems();
-            }
-
-            private void Renumber()
-            {
-                for (var i = 0; i < Count; i++)
-                {
-                    ((ReceiveItemEventLine)this[i]).LineNumber = i;
-                }
-            }
         }
     }
 }

@@ -19,7 +19,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     public class SaleEvent : BusinessEvent, ISAPISaleEvent, VALNEVIK.Huxley.BusinessLayer.API.IInventoryBasedEvent,
         ISale, ISalePurchase, ISalePurchaseRoot, IShipping, IEventRoot, IOccurredEvent
     {
-        private LineList _lines;
+        private LineList<ISaleEventLineBase, SaleEventLineBase> _lines;
         private LoadedFigures _loaded;
         private Dictionary<string, PropertyObject> _properties;
 
@@ -121,7 +121,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public List<InvoicePaymentSchedule> InvoicePaymentSchedules { get; set; } = new List<InvoicePaymentSchedule>();
 
         [NotMapped]
-        public IList<ISaleEventLineBase> Lines => _lines ?? (_lines = new LineList(this));
+        public IList<ISaleEventLineBase> Lines => _lines ?? (_lines = new LineList<ISaleEventLineBase, SaleEventLineBase>(() => SaleEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
 
         [NotMapped]
         public IList<IInvoicePaymentSchedule> PaymentSchedules => new InterfaceList<IInvoicePaymentSchedule, InvoicePaymentSchedule>(InvoicePaymentSchedules);
@@ -333,54 +333,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             public decimal FreightAmount;
             public int? SalesPersonId;
             public int? CategoryId;
-        }
-
-        /// <summary>The lines seen through the API interface, kept in the stored collection in line order.</summary>
-        private sealed class LineList : System.Collections.ObjectModel.Collection<ISaleEventLineBase>
-        {
-            private readonly SaleEvent _owner;
-
-            public LineList(SaleEvent owner)
-                : base(owner.SaleEventLines.OrderBy(l => l.LineNumber).Cast<ISaleEventLineBase>().ToList())
-            {
-                _owner = owner;
-            }
-
-            protected override void InsertItem(int index, ISaleEventLineBase item)
-            {
-                base.InsertItem(index, item);
-                _owner.SaleEventLines.Add((SaleEventLineBase)item);
-                Renumber();
-            }
-
-            protected override void RemoveItem(int index)
-            {
-                _owner.SaleEventLines.Remove((SaleEventLineBase)this[index]);
-                base.RemoveItem(index);
-                Renumber();
-            }
-
-            protected override void SetItem(int index, ISaleEventLineBase item)
-            {
-                _owner.SaleEventLines.Remove((SaleEventLineBase)this[index]);
-                base.SetItem(index, item);
-                _owner.SaleEventLines.Add((SaleEventLineBase)item);
-                Renumber();
-            }
-
-            protected override void ClearItems()
-            {
-                _owner.SaleEventLines.Clear();
-                base.ClearItems();
-            }
-
-            private void Renumber()
-            {
-                for (var i = 0; i < Count; i++)
-                {
-                    ((SaleEventLineBase)this[i]).LineNumber = i;
-                }
-            }
         }
     }
 }
