@@ -4,8 +4,6 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.Entities;
-using VALNEVIK.Huxley.BusinessLayer.Entities;
-using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.OrderQuotes;
 using Xunit;
 
@@ -44,11 +42,6 @@ namespace Huxley.Services.Tests.OrderQuote
             Assert.Equal(60m, read.Amount.Value);
             Assert.Equal(3m, Assert.IsAssignableFrom<IPurchaseQuoteItemLine>(read.Lines.Single()).UnitCount);
 
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<Location>().InsertOnSubmit(new Location { Identifier = "MAIN", Name = "Primary", IsPrimary = true, CanSell = true });
-                uow.SubmitChanges();
-            }
             var orders = _file.Application.CreateService<IPurchaseOrderService>(_file.CompanyFile);
             var order = orders.GetPurchaseOrder(read);
             order.EventId = "PO0101";
