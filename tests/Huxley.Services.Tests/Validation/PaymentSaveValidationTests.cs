@@ -5,14 +5,15 @@ using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.Validation
 {
     /// <summary>
-    /// Payments (spend money): a payment out of an account that is not a cash account, or with a statement text
-    /// longer than its rule allows, is refused through the service's save; a good one is saved.
+    /// Payments (spend money) and general journals: what their rules refuse through the service's save, and a good one
+    /// saved.
     /// </summary>
     public class PaymentSaveValidationTests : IClassFixture<TestCompanyFile>
     {
@@ -55,6 +56,29 @@ namespace Huxley.Services.Tests.Validation
 
             var saved = Service.InsertItem(NewPayment("CP0903", bank, "STATEMENT 12345678"));
             Assert.Equal("STATEMENT 12345678", Service.GetItemById(saved.Id).Text01);
+        }
+
+        [Fact]
+        public void GeneralJournal_AnUnbalancedOrOneSidedZeroEntryIsRefused_ABalancedOneIsSaved()
+        {
+            var journals = _file.Application.CreateService<IGeneralAccountingService>(_file.CompanyFile);
+            IGeneralAccountingEvent Entry(string eventId, decimal debit, decimal credit, bool creditSide = true)
+            {
+                var entry = journals.GetNewItem();
+                entry.EventId = eventId;
+                entry.DateOccurred = new DateTime(2026, 8, 5);
+                entry.Lines.Add(new GeneralAccountingEventLine { AccountId = 22, IsCredit = false, AmountValue = debit });
+                entry.Lines.Add(new GeneralAccountingEventLine { AccountId = 12, IsCredit = creditSide, AmountValue = credit });
+                return entry;
+            }
+
+            var unbalanced = Assert.Throws<HuxleyValidationException>(() => journals.InsertItem(Entry("GJ0901", 120m, 100m)));
+            Assert.Contains(unbalanced.Results, r => r.Code == ValidationCodes.BusinessEventLinesHaveRoundingError && r.Severity == Severity.Error);
+
+            var oneSided = Assert.Throws<HuxleyValidationException>(() => journals.InsertItem(Entry("GJ0902", 0m, 0m, creditSide: false)));
+            Assert.Contains(oneSided.Results, r => r.Code == ValidationCodes.GeneralJournalCannotHaveOnlyOneDebitOrCreditLine);
+
+            Assert.True(journals.InsertItem(Entry("GJ0903", 75m, 75m)).Id > 0);
         }
     }
 }
