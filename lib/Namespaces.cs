@@ -256,7 +256,6 @@ namespace VALNEVIK.Huxley.Services.Entities.PayrollAU { }
 namespace VALNEVIK.Huxley.Services.Inventory { }
 namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.States { }
 namespace VALNEVIK.Huxley.Services.Reporting { }
-namespace VALNEVIK.Huxley.Services.Validation.AspectAttributes { }
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation.Attributes { }
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation.Payroll { }
 namespace VALNEVIK.Huxley.Services.Validation.PropertyValidation { }
@@ -607,7 +606,6 @@ namespace VALNEVIK.Huxley.API.Journal { }
 namespace Huxley.Services.API.Core { }
 namespace VALNEVIK.Huxley.API.Repository { }
 namespace VALNEVIK.Huxley.API.Services.Tax { }
-namespace VALNEVIK.Huxley.BusinessLayer.API.Core { }
 namespace VALNEVIK.Huxley.Core.Utilities { }
 namespace VALNEVIK.Huxley.Services.DataAccess { }
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation.SaleEvent { }

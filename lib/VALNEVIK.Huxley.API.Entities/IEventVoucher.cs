@@ -6,5 +6,8 @@ namespace VALNEVIK.Huxley.API.Entities
     public interface IEventVoucher
     {
         SaleLayoutType Layout { get; }
+
+        /// <summary>Where the voucher was made (in the program, or outside it).</summary>
+        VoucherOrigin Origin { get; }
     }
 }

@@ -46,5 +46,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         void UpdateJournalLinesClearStatus(IUnitOfWork uow, int[] journalLineIds, bool isCleared);
 
         decimal GetAccountTransactionTotal(IUnitOfWork uow, int accountId, DateTime fromDate, DateTime toDate);
+
+        /// <summary>Whether the business event has a journal transaction dated before the date.</summary>
+        bool HasJournalTransactionsBeforeDate(IUnitOfWork uow, int businessEventId, DateTime date);
     }
 }

@@ -7,7 +7,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// A line of a purchase template with an amount, an account, a job and a tax code.
     /// </summary>
-    public abstract class PurchaseEventFinancialLineTemplate : PurchaseEventLineTemplateBase, IPurchaseEventFinancialLineTemplate
+    public abstract class PurchaseEventFinancialLineTemplate : PurchaseEventLineTemplateBase, IPurchaseEventFinancialLineTemplate,
+        VALNEVIK.Huxley.BusinessLayer.API.IFinanceLine
     {
         public int? AccountId { get; set; }
 

@@ -7,7 +7,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// A line of a sale template with an amount, an account, a job and a tax code.
     /// </summary>
-    public abstract class SaleEventFinancialLineTemplate : SaleEventLineTemplateBase, ISaleEventFinancialLineTemplate
+    public abstract class SaleEventFinancialLineTemplate : SaleEventLineTemplateBase, ISaleEventFinancialLineTemplate,
+        VALNEVIK.Huxley.BusinessLayer.API.IFinanceLine
     {
         public int? AccountId { get; set; }
 

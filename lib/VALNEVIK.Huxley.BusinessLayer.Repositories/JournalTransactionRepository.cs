@@ -26,6 +26,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return WithLines(uow).Where(t => t.BusinessEventID == businessEventId).OrderBy(t => t.RecordID).ToList();
         }
 
+        public bool HasJournalTransactionsBeforeDate(IUnitOfWork uow, int businessEventId, DateTime date)
+        {
+            var day = date.Date;
+            return Table(uow).Any(t => t.BusinessEventID == businessEventId && t.DateOccurred < day);
+        }
+
         public IEnumerable<ISAPIJournalTransaction> GetAllActiveTransactions(IUnitOfWork uow)
         {
             return WithLines(uow).Where(t => t.EntryStatus != JStatus.Voided).ToList();

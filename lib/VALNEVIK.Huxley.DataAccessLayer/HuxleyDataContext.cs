@@ -16,7 +16,7 @@ namespace VALNEVIK.Huxley.DataAccessLayer
     /// All the contexts of a company file share its connection, and join the transaction that a
     /// HuxleyTransactionScope holds on it.
     /// </summary>
-    public class HuxleyDataContext : DbContext, IUnitOfWork, IDataContext, VALNEVIK.Huxley.DataAccessLayer.Data.ISubmittableContext
+    public class HuxleyDataContext : DbContext, IUnitOfWork, IDataContext, VALNEVIK.Huxley.BusinessLayer.API.Core.IDbContext, VALNEVIK.Huxley.DataAccessLayer.Data.ISubmittableContext
     {
         private static readonly Type[] EntityTypes = typeof(EntityBase).Assembly.GetTypes()
             .Where(t => t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && typeof(EntityBase).IsAssignableFrom(t))

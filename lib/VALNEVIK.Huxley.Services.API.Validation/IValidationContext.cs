@@ -20,7 +20,7 @@ namespace VALNEVIK.Huxley.Services.API.Validation
         /// <summary>
         /// The company file's preferences, read once for the run.
         /// </summary>
-        ICompanyPreferences Preferences { get; }
+        IIntCompanyPreferences Preferences { get; }
 
         IAccountingProperties AccountingProperties { get; }
 

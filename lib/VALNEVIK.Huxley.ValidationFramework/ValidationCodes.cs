@@ -1232,6 +1232,16 @@ namespace VALNEVIK.Huxley.ValidationFramework
         /// <summary>A number is below the least value the rule allows.</summary>
         NumberLessThanMinValue,
         /// <summary>A number is above the greatest value the rule allows.</summary>
-        NumberGreaterThanMaxValue
+        NumberGreaterThanMaxValue,
+        NonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSales,
+        NonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSalesTemplate,
+        PurchaseOrderNonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSales,
+        PurchaseOrderNonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSalesTemplate,
+        PurchaseTaxCodeTypeIsLCTTemplate,
+        RecieveMoneyEvtIncParTaxCodeNotAvailG,
+        SaleEvtFinacLineIncomeAccountRequiredE,
+        SaleEvtFrmTmpInputTaxedCodeNotAllowedE,
+        SaleEvtFrmTmpIncomeAccRequiredE,
+        FreightAccountNotIncomeAccountG
     }
 }

@@ -35,11 +35,11 @@ namespace VALNEVIK.Huxley.ValidationFramework
 
         public bool IgnoreWarnings { get; set; }
 
-        private ICompanyPreferences _preferences;
+        private IIntCompanyPreferences _preferences;
         private IAccountingProperties _accountingProperties;
         private List<IDefaultAccountSetting> _defaultAccounts;
 
-        public ICompanyPreferences Preferences => _preferences ?? (_preferences = GetService<ICompanyPreferencesService>().GetPreferences());
+        public IIntCompanyPreferences Preferences => _preferences ?? (_preferences = (IIntCompanyPreferences)GetService<ICompanyPreferencesService>().GetPreferences());
 
         public IAccountingProperties AccountingProperties => _accountingProperties ?? (_accountingProperties = CompanyFile.AccountingProperties);
 

@@ -32,7 +32,6 @@ using VALNEVIK.Huxley.API.Mappings.PackageOrder;
 
 using VALNEVIK.Huxley.Services.API.Events;
 using VALNEVIK.Huxley.Services.DataAccess.Entities;
-using VALNEVIK.Huxley.Services.Services;
 using VALNEVIK.Huxley.Services.Entities;
 using VALNEVIK.Huxley.Services.Utilities;
 using VALNEVIK.Huxley.Services.Validation.Rules;

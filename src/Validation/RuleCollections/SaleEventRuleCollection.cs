@@ -8,7 +8,6 @@ using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.ValidationFramework.Implementation;
 using VALNEVIK.Huxley.Services.Validation.Core;
 using VALNEVIK.Huxley.Services.Validation.EntityValidation;
-using VALNEVIK.Huxley.Services.Validation.EntityValidation.Utilities;
 
 namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
 {

@@ -61,12 +61,14 @@ namespace Huxley.Services.Tests.Accounting
             build.Memo = "kits";
             var taken = ((dynamic)service).GetNewLine();
             taken.ItemId = component;
+            taken.AccountId = DetailAccount(AccountType.Asset);
             taken.LocationId = 0;
             taken.UnitCount = -4m;
             taken.UnitAmount = 2.00m;
             taken.Amount.Value = -8m;
             var made = ((dynamic)service).GetNewLine();
             made.ItemId = built;
+            made.AccountId = DetailAccount(AccountType.Asset);
             made.LocationId = 0;
             made.UnitCount = 1m;
             made.UnitAmount = 8.00m;

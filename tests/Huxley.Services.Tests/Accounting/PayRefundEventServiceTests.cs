@@ -29,6 +29,7 @@ namespace Huxley.Services.Tests.Accounting
             credit.EventId = eventId;
             credit.DateOccurred = new DateTime(2026, 3, 2);
             credit.AccountId = 11;
+            credit.CardId = Customer("Refunded Customer " + eventId, "CUS-" + eventId);
             var line = Sales.GetNewLine();
             line.AccountId = 12;
             line.Amount.Value = -50m;
@@ -37,9 +38,19 @@ namespace Huxley.Services.Tests.Accounting
             return Sales.InsertItem(credit);
         }
 
+        private int Customer(string name, string identifier)
+        {
+            var cards = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.Entities.ICardService>(_file.CompanyFile);
+            var customer = cards.GetNewCustomer();
+            customer.CompanyName = name;
+            customer.Identifier = identifier;
+            return cards.InsertItem(customer).Id;
+        }
+
         private IPayRefundEvent NewRefund(string eventId, int saleEventId)
         {
             var refund = Service.GetNewItem();
+            refund.CardId = Sales.GetItemById(saleEventId)?.CardId;
             refund.EventId = eventId;
             refund.DateOccurred = new DateTime(2026, 3, 6);
             refund.AccountId = 13;

@@ -34,13 +34,16 @@ namespace Huxley.Services.Tests.Accounting
         private int DetailAccount(AccountType type) =>
             _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == type).Id;
 
-        /// <summary>A bill on the payables account with one service line on the default expense account, taxed with GST.</summary>
+        private static int _suppliers;
+
+        /// <summary>A bill from a new supplier on the payables account with one service line on the default expense account, taxed with GST.</summary>
         private IPurchaseEvent NewBill(string eventId, decimal amount)
         {
             var bill = Service.GetNewItem();
             bill.EventId = eventId;
             bill.DateOccurred = new DateTime(2026, 9, 10);
             bill.AccountId = Payables;
+            bill.CardId = Supplier("Office Supplier " + ++_suppliers, "SUP-B" + _suppliers);
             bill.Memo = "office supplies";
             var line = Service.GetNewLine();
             line.AccountId = Expense;
@@ -51,7 +54,7 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         /// <summary>A supplier with its register of the bills' month, as the card's registers of the year are kept.</summary>
-        private int Supplier(string name, string identifier)
+        private int Supplier(string name, string identifier, DateTime? month = null)
         {
             var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
             var supplier = cards.GetNewSupplier();
@@ -60,7 +63,7 @@ namespace Huxley.Services.Tests.Accounting
             var cardId = cards.InsertItem(supplier).Id;
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
-                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = cardId, Year = 2026, Month = MonthsOfYear.September });
+                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = cardId, Year = month?.Year ?? 2026, Month = (MonthsOfYear)(month?.Month ?? 9) });
                 uow.SubmitChanges();
             }
             return cardId;
@@ -103,6 +106,7 @@ namespace Huxley.Services.Tests.Accounting
         {
             var bill = NewBill("PB0003", 200m);
             bill.DateOccurred = new DateTime(2026, 10, 2);
+            bill.CardId = Supplier("October Supplier", "SUP-OCT", bill.DateOccurred);
             var saved = Service.InsertItem(bill);
 
             Assert.Contains(Service.GetPurchaseEvents(null, new DateTime(2026, 10, 1), new DateTime(2026, 10, 31), InvoiceStatus.OpenOnly), p => p.Id == saved.Id);
@@ -201,6 +205,7 @@ namespace Huxley.Services.Tests.Accounting
             bill.EventId = "PB0012";
             bill.DateOccurred = new DateTime(2026, 9, 12);
             bill.AccountId = Payables;
+            bill.CardId = Supplier("Parts Supplier", "SUP-PARTS");
             var line = Service.GetNewItemLine();
             line.ItemId = itemId;
             line.LocationId = 0;
@@ -268,8 +273,9 @@ namespace Huxley.Services.Tests.Accounting
         {
             var bill = Service.GetNewItem();
             bill.EventId = "PB0014";
-            bill.DateOccurred = new DateTime(2026, 9, 14);
+            bill.DateOccurred = new DateTime(2025, 6, 14);
             bill.AccountId = Payables;
+            bill.CardId = Supplier("Old Supplier", "SUP-OLD", bill.DateOccurred);
             bill.IsHistorical = true;
             var line = Service.GetNewHistoricalLine();
             line.Amount.Value = 100m;

@@ -30,13 +30,26 @@ namespace Huxley.Services.Tests.Accounting
 
         private ITaxCode Gst => _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile).GetTaxCodeByCode("GST");
 
-        /// <summary>A sale on the receivables account (11) with a header and one service line on account 12, taxed with GST.</summary>
+        private static int _customers;
+
+        /// <summary>A new customer, as every sale is to a card.</summary>
+        private int Customer()
+        {
+            var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
+            var customer = cards.GetNewCustomer();
+            customer.CompanyName = "Customer " + ++_customers;
+            customer.Identifier = "CUS-" + _customers;
+            return cards.InsertItem(customer).Id;
+        }
+
+        /// <summary>A sale to a new customer on the receivables account (11) with a header and one service line on account 12, taxed with GST.</summary>
         private ISaleEvent NewSale(string eventId, decimal amount)
         {
             var sale = Service.GetNewItem();
             sale.EventId = eventId;
             sale.DateOccurred = new DateTime(2026, 3, 12);
             sale.AccountId = 11;
+            sale.CardId ??= Customer();
             sale.Memo = "consulting";
             var header = Service.GetNewHeaderLine();
             header.Description = "March";
@@ -155,6 +168,7 @@ namespace Huxley.Services.Tests.Accounting
             sale.EventId = "IV0007";
             sale.DateOccurred = new DateTime(2026, 3, 12);
             sale.AccountId = 11;
+            sale.CardId ??= Customer();
             var line = Service.GetNewItemLine();
             line.ItemId = itemId;
             line.LocationId = 0;
@@ -269,6 +283,7 @@ namespace Huxley.Services.Tests.Accounting
             sale.EventId = "IV0801";
             sale.DateOccurred = new DateTime(2026, 3, 12);
             sale.AccountId = 11;
+            sale.CardId ??= Customer();
             var saved = Service.InsertItem(sale);
 
             var read = Service.GetItemById(saved.Id);
@@ -283,6 +298,7 @@ namespace Huxley.Services.Tests.Accounting
             var sale = Service.GetNewItem();
             sale.DateOccurred = new DateTime(2026, 3, 12);
             sale.AccountId = 11;
+            sale.CardId ??= Customer();
             var line = Service.GetNewMiscellaneousLine();
             line.AccountId = 12;
             line.Amount.Value = 9m;
@@ -301,6 +317,7 @@ namespace Huxley.Services.Tests.Accounting
             var draft = (DraftSaleEvent)drafts.GetNewItem();
             draft.DateOccurred = new DateTime(2026, 3, 12);
             draft.AccountId = 11;
+            draft.CardId = Customer();
             draft.Description = " draft invoice ";
             draft.Layout = (int)SaleLayoutType.Item;
             draft.Lines.Add(new DraftSaleEventLine { Type = 0, AccountId = 12, Description = "advice", UnitCount = 2, UnitAmount = 15m, AmountValue = 30m });
@@ -332,6 +349,7 @@ namespace Huxley.Services.Tests.Accounting
             sale.EventId = "IV0901";
             sale.DateOccurred = new DateTime(2026, 3, 12);
             sale.AccountId = 11;
+            sale.CardId ??= Customer();
             var line = Service.GetNewTimeBillingLine();
             line.ActivityId = activityId;
             line.AccountId = 12;
@@ -354,6 +372,7 @@ namespace Huxley.Services.Tests.Accounting
             sale.EventId = "IV0902";
             sale.DateOccurred = new DateTime(2026, 3, 12);
             sale.AccountId = 11;
+            sale.CardId ??= Customer();
             var line = Service.GetNewTimeBillingLine();
             line.AccountId = 12;
             line.UnitCount = 1;

@@ -20,12 +20,22 @@ namespace Huxley.Services.Tests.Accounting
 
         private ISaleEventService Sales => _file.Application.CreateService<ISaleEventService>(_file.CompanyFile);
 
-        private ISaleEvent NewSale(string eventId, decimal amount)
+        private int Customer(string name, string identifier)
+        {
+            var cards = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.Entities.ICardService>(_file.CompanyFile);
+            var customer = cards.GetNewCustomer();
+            customer.CompanyName = name;
+            customer.Identifier = identifier;
+            return cards.InsertItem(customer).Id;
+        }
+
+        private ISaleEvent NewSale(string eventId, decimal amount, int customerId)
         {
             var sale = Sales.GetNewItem();
             sale.EventId = eventId;
             sale.DateOccurred = new DateTime(2026, 3, 2);
             sale.AccountId = 11;
+            sale.CardId = customerId;
             var line = Sales.GetNewLine();
             line.AccountId = 12;
             line.Amount.Value = amount;
@@ -37,8 +47,9 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void InsertItem_AppliesTheCustomersCreditToAnInvoice_BothAllocated()
         {
-            var invoice = NewSale("SSI001", 90m);
-            var credit = NewSale("SSC001", -25m);
+            var customerId = Customer("Returning Customer", "CUS-SSR");
+            var invoice = NewSale("SSI001", 90m, customerId);
+            var credit = NewSale("SSC001", -25m, customerId);
             var settlement = Service.GetNewItem(credit);
             settlement.DateOccurred = new DateTime(2026, 3, 4);
             settlement.AccountId = 11;

@@ -27,12 +27,15 @@ namespace Huxley.Services.Tests.EventTemplates
 
         private T Service<T>() => _file.Application.CreateService<T>(_file.CompanyFile);
 
+        private int IncomeAccount => Service<IAccountService>().GetAllItems().First(a => a.AccountType == AccountType.Income && !a.IsHeader).Id;
+
         [Fact]
         public void InsertItem_OfATemplateWithTwoFreightLinesOrTwoLayouts_IsRefused()
         {
             var templates = Service<ISaleEventTemplateService>();
             var template = templates.GetNewItem();
             template.Name = "Mixed";
+            ((ISAPIDefaultAccountSettingsService)Service<IDefaultAccountSettingsService>()).UpdateOrInsertDefaultAccount(DefaultAccountSettingType.Freight, IncomeAccount);
             template.Lines.Add(templates.GetNewFreightLine());
             template.Lines.Add(templates.GetNewFreightLine());
             template.Lines.Add(templates.GetNewProfessionalLine());
@@ -58,7 +61,7 @@ namespace Huxley.Services.Tests.EventTemplates
             sale.CardId = customerId;
             sale.Memo = "Monthly bookkeeping";
             var line = (SaleEventLine)sales.GetNewLine();
-            line.AccountId = 12;
+            line.AccountId = IncomeAccount;
             line.Amount.Value = 300m;
             line.Description = "Bookkeeping";
             line.TaxCodeId = Service<ITaxCodeService>().GetTaxCodeByCode("GST").Id;
