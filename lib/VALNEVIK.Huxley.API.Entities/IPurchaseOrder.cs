@@ -13,9 +13,19 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         string Memo { get; set; }
 
+        /// <summary>The supplier's invoice number.</summary>
+        string ReferenceForCard { get; set; }
+
+        int? CategoryId { get; set; }
+
+        bool? TaxablePaymentsReporting { get; set; }
+
         int? SourceTemplateId { get; set; }
 
         bool IsForeignPurchase { get; }
+
+        /// <summary>The code of the order's foreign currency (none for the local currency).</summary>
+        string ForeignCurrencyCode { get; set; }
 
         PurchaseOrderStatus Status { get; set; }
 

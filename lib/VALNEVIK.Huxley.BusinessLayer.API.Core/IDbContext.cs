@@ -1,7 +1,7 @@
 namespace VALNEVIK.Huxley.BusinessLayer.API.Core
 {
     /// <summary>
-    /// A data context of a company file (HuxleyDataContext).
+    /// A database context of the business layer; the sale and quote validations name it through a using alias.
     /// </summary>
     public interface IDbContext
     {
