@@ -1255,8 +1255,6 @@ namespace VALNEVIK.Huxley.ValidationFramework
         NumberGreaterThanMaxValue,
         NonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSales,
         NonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSalesTemplate,
-        PurchaseOrderNonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSales,
-        PurchaseOrderNonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSalesTemplate,
         PurchaseTaxCodeTypeIsLCTTemplate,
         RecieveMoneyEvtIncParTaxCodeNotAvailG,
         SaleEvtFinacLineIncomeAccountRequiredE,
