@@ -39,6 +39,22 @@ namespace Huxley.Services.Tests.Accounting
 
         private int Accrual => DetailAccount(AccountType.Liability);
 
+        /// <summary>A supplier with its register of the bill's month, as the card's registers of the year are kept.</summary>
+        private int Supplier(string name, string identifier)
+        {
+            var cards = Service<ICardService>();
+            var supplier = cards.GetNewSupplier();
+            supplier.CompanyName = name;
+            supplier.Identifier = identifier;
+            var cardId = cards.InsertItem(supplier).Id;
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = cardId, Year = 2026, Month = VALNEVIK.Huxley.API.Enums.MonthsOfYear.September });
+                uow.SubmitChanges();
+            }
+            return cardId;
+        }
+
         private int NewStockItem(string number)
         {
             var items = Service<IItemService>();
@@ -103,6 +119,7 @@ namespace Huxley.Services.Tests.Accounting
             bill.EventId = "PB0102";
             bill.DateOccurred = new DateTime(2026, 9, 5);
             bill.AccountId = Accrual;
+            bill.CardId = Supplier("Stock Supplier", "SUP-RCV");
             var saved = purchases.InsertItem(bill);
 
             Assert.Equal(order.Id, purchases.GetItemById(saved.Id).SourcePurchaseOrderId);

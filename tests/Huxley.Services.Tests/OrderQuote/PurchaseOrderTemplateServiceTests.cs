@@ -1,3 +1,5 @@
+using System.Linq;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
@@ -22,6 +24,7 @@ namespace Huxley.Services.Tests.OrderQuote
             order.CardId = 12;
             var line = orders.GetNewItemLine();
             line.Description = "Paper";
+            line.AccountId = _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == AccountType.Expense).Id;
             line.Amount.Value = 80m;
             order.Lines.Add(line);
             var templates = _file.Application.CreateService<IPurchaseOrderTemplateService>(_file.CompanyFile);
