@@ -65,6 +65,8 @@ namespace Huxley.Services.Tests.OrderQuote
             var bill = purchases.GetPurchaseEvent(order);
             bill.EventId = "PB0201";
             bill.AccountId = _file.Accrual();
+            bill.DateOccurred = new DateTime(2026, 9, 5);
+            bill.CardId = _file.Supplier("Back Order Supplier", "SUP-BO");
             var billed = bill.Lines.OfType<IPurchaseEventItemLine>().Single();
             billed.UnitCount = 2m;
             billed.Amount.Value = 12m;
