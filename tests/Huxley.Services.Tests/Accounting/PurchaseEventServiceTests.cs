@@ -32,7 +32,7 @@ namespace Huxley.Services.Tests.Accounting
         private int Expense => DetailAccount(AccountType.Expense);
 
         private int DetailAccount(AccountType type) =>
-            _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == type).Id;
+            _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == type && a.IsPostable).Id;
 
         private static int _suppliers;
 
