@@ -87,6 +87,7 @@ namespace Huxley.Services.Tests.OrderQuote
             var order = orders.GetNewItem();
             order.DateOccurred = new DateTime(2026, 3, 2);
             order.EventId = "SO0004";
+            order.CardId = _file.NewCustomer("CUS-SO4");
             var line = orders.GetNewItemLine();
             line.AccountId = _file.IncomeAccount();
             line.UnitCount = 1;

@@ -18,6 +18,15 @@ namespace Huxley.Services.Tests.OrderQuote
             _file = file;
         }
 
+        private int NewJob(string identifier)
+        {
+            var jobs = _file.Application.CreateService<IJobService>(_file.CompanyFile);
+            var job = jobs.GetNewItem();
+            job.Identifier = identifier;
+            job.Name = "Job " + identifier;
+            return jobs.InsertItem(job).Id;
+        }
+
         private ISaleOrderTemplate SaveTemplateFromOrder(string name, int jobId)
         {
             var orders = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
@@ -28,6 +37,7 @@ namespace Huxley.Services.Tests.OrderQuote
             line.UnitCount = 2;
             line.UnitAmount.Value = 50m;
             line.Amount.Value = 100m;
+            line.AccountId = _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == AccountType.Income).Id;
             line.JobId = jobId;
             order.Lines.Add(line);
 
@@ -40,7 +50,7 @@ namespace Huxley.Services.Tests.OrderQuote
         [Fact]
         public void CreateTemplateFromEvent_KeepsTheOrdersCardAndLines()
         {
-            var saved = SaveTemplateFromOrder("Service", 3);
+            var saved = SaveTemplateFromOrder("Service", NewJob("TPL-SVC"));
 
             var read = _file.Application.CreateService<ISaleOrderTemplateService>(_file.CompanyFile).GetItemById(saved.Id);
 
@@ -54,19 +64,20 @@ namespace Huxley.Services.Tests.OrderQuote
         [Fact]
         public void RemoveJobReferencedByEvents_ClearsTheJobOnTheTemplatesLines()
         {
-            var saved = SaveTemplateFromOrder("Job work", 42);
+            var jobId = NewJob("TPL-JOB");
+            var saved = SaveTemplateFromOrder("Job work", jobId);
             var service = _file.Application.CreateService<ISAPISaleOrderTemplateService>(_file.CompanyFile);
 
             using (var ds = _file.CompanyFile.GetNewUnitOfWork())
             {
-                Assert.True(service.HasReferenceJobId(ds, 42));
-                service.RemoveJobReferencedByEvents(ds, 42);
+                Assert.True(service.HasReferenceJobId(ds, jobId));
+                service.RemoveJobReferencedByEvents(ds, jobId);
                 ds.SubmitChanges();
             }
 
             using (var ds = _file.CompanyFile.GetNewUnitOfWork())
             {
-                Assert.False(service.HasReferenceJobId(ds, 42));
+                Assert.False(service.HasReferenceJobId(ds, jobId));
                 var line = (ISaleOrderFinancialLineTemplate)service.GetItemById(ds, saved.Id).Lines.Single();
                 Assert.Null(line.JobId);
             }

@@ -51,6 +51,7 @@ namespace Huxley.Services.Tests.OrderQuote
             var quote = quotes.GetNewItem();
             quote.DateOccurred = new DateTime(2026, 2, 1);
             quote.EventId = "Q0002";
+            quote.CardId = _file.NewCustomer("CUS-Q2");
             var line = quotes.GetNewLine();
             line.AccountId = _file.IncomeAccount();
             line.Amount.Value = 75m;
