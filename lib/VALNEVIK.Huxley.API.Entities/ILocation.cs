@@ -13,5 +13,8 @@ namespace VALNEVIK.Huxley.API.Entities
         bool IsPrimary { get; }
 
         bool CanSell { get; set; }
+
+        /// <summary>The location's address.</summary>
+        VALNEVIK.Huxley.API.ValueObjects.IAddress Address { get; }
     }
 }
