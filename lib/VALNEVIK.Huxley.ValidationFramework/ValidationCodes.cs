@@ -1252,6 +1252,14 @@ namespace VALNEVIK.Huxley.ValidationFramework
         /// <summary>A number is below the least value the rule allows.</summary>
         NumberLessThanMinValue,
         /// <summary>A number is above the greatest value the rule allows.</summary>
-        NumberGreaterThanMaxValue
+        NumberGreaterThanMaxValue,
+        NonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSales,
+        NonItemLinePurchaseAccountTypeIsNotExpenseOrCostOfSalesTemplate,
+        PurchaseTaxCodeTypeIsLCTTemplate,
+        RecieveMoneyEvtIncParTaxCodeNotAvailG,
+        SaleEvtFinacLineIncomeAccountRequiredE,
+        SaleEvtFrmTmpInputTaxedCodeNotAllowedE,
+        SaleEvtFrmTmpIncomeAccRequiredE,
+        FreightAccountNotIncomeAccountG
     }
 }
