@@ -17,7 +17,7 @@ namespace VALNEVIK.Huxley.DataAccessLayer
     /// All the contexts of a company file share its connection, and join the transaction that a
     /// HuxleyTransactionScope holds on it.
     /// </summary>
-    public class HuxleyDataContext : DbContext, IUnitOfWork, IDataContext, VALNEVIK.Huxley.DataAccessLayer.Data.ISubmittableContext,
+    public class HuxleyDataContext : DbContext, IUnitOfWork, IDataContext, VALNEVIK.Huxley.BusinessLayer.API.Core.IDbContext, VALNEVIK.Huxley.DataAccessLayer.Data.ISubmittableContext,
         IDynamicQueryContext
     {
         private static readonly Type[] EntityTypes = typeof(EntityBase).Assembly.GetTypes()
