@@ -31,20 +31,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public IList<IBuildItemEventLine> Lines => _lines ?? (_lines = new LineList<IBuildItemEventLine, BuildItemEventLine>(() => BuildItemEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
 
         [NotMapped]
-        public int? InventoryReversalBusinessEventId => IsReversal ? ReversalBusinessEventId : null;
-
-        [NotMapped]
-        public DateTime InventoryDateOccurred => DateOccurred;
-
-        /// <summary>The number, category and memo the inventory event rules check.</summary>
-        [NotMapped]
-        public string InventoryEventId => EventId;
-
-        [NotMapped]
         public int? InventoryCategoryId => CategoryId;
-
-        [NotMapped]
-        public string InventoryMemo => Memo;
 
         [NotMapped]
         public IEnumerable<IInventoryBasedEventLine> InventoryEventLines => BuildItemEventLines;

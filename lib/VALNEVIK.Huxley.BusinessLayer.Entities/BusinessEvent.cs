@@ -37,6 +37,19 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public bool IsNew => RecordID == 0;
 
+        /// <summary>The reversal, date, number and memo that the inventory event rules check (a reversal takes back the stock of the event it reverses).</summary>
+        [NotMapped]
+        public int? InventoryReversalBusinessEventId => IsReversal ? ReversalBusinessEventId : null;
+
+        [NotMapped]
+        public DateTime InventoryDateOccurred => DateOccurred;
+
+        [NotMapped]
+        public string InventoryEventId => EventId;
+
+        [NotMapped]
+        public string InventoryMemo => Memo;
+
         [NotMapped]
         public int? DuplicatedFromId { get; private set; }
 

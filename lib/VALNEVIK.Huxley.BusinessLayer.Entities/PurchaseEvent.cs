@@ -182,22 +182,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public decimal FirstLoadedFreightAmount => Loaded.FreightAmount;
 
-        /// <summary>A reversal takes back the stock of the bill it reverses.</summary>
-        [NotMapped]
-        public int? InventoryReversalBusinessEventId => IsReversal ? ReversalBusinessEventId : null;
-
-        [NotMapped]
-        public DateTime InventoryDateOccurred => DateOccurred;
-
-        /// <summary>The number, category and memo the inventory event rules check.</summary>
-        [NotMapped]
-        public string InventoryEventId => EventId;
-
         [NotMapped]
         public int? InventoryCategoryId => CategoryId;
-
-        [NotMapped]
-        public string InventoryMemo => Memo;
 
         /// <summary>The item lines, which move stock.</summary>
         [NotMapped]

@@ -73,22 +73,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public IMutableAmount AllocatedAmount => new MutableAmount(() => AllocatedAmountValue, v => AllocatedAmountValue = v);
 
-        /// <summary>A reversal takes back the stock of the receipt it reverses.</summary>
-        [NotMapped]
-        public int? InventoryReversalBusinessEventId => IsReversal ? ReversalBusinessEventId : null;
-
-        [NotMapped]
-        public DateTime InventoryDateOccurred => DateOccurred;
-
-        /// <summary>The number, category and memo the inventory event rules check.</summary>
-        [NotMapped]
-        public string InventoryEventId => EventId;
-
         [NotMapped]
         public int? InventoryCategoryId => CategoryId;
-
-        [NotMapped]
-        public string InventoryMemo => Memo;
 
         [NotMapped]
         public IEnumerable<IInventoryBasedEventLine> InventoryEventLines => ReceiveItemEventLines.OrderBy(l => l.LineNumber).ToList();
