@@ -80,5 +80,28 @@ namespace Huxley.Services.Tests.Validation
 
             Assert.True(journals.InsertItem(Entry("GJ0903", 75m, 75m)).Id > 0);
         }
+
+        [Fact]
+        public void PayBill_ToACardThatIsNotASupplierIsRefused()
+        {
+            int customerId;
+            using (var uow = (VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var customer = new Card { Type = CardType.Customer, Name = "Not A Supplier" };
+                uow.GetTable<Card>().InsertOnSubmit(customer);
+                uow.SubmitChanges();
+                customerId = customer.Id;
+            }
+            var payBills = _file.Application.CreateService<IPayBillEventService>(_file.CompanyFile);
+            var payment = payBills.GetNewItem();
+            payment.EventId = "PAY0901";
+            payment.DateOccurred = new DateTime(2026, 5, 6);
+            payment.CardId = customerId;
+            payment.AccountId = 4;
+            payment.Amount.Value = 10m;
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => payBills.InsertItem(payment));
+            Assert.Contains(refused.Results, r => r.Code == ValidationCodes.CardMustBeSupplierToBill && r.PropertyName == "CardId");
+        }
     }
 }
