@@ -120,6 +120,8 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             }
 
             payBillToPurchaseEventLine.PurchaseEventId = insertedPurchase.Id;
+            payBillEvent.Amount.Value = payBillToPurchaseEventLine.Amount.Value;
+            payBillEvent.AmountForeign = payBillToPurchaseEventLine.AmountForeign;
             payBillEvent.Lines.Add(payBillToPurchaseEventLine);
 
             // The discount and gain/loss adjustment are handed over together as the reallocated

@@ -97,6 +97,8 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             }
 
             receivePaymentSaleLine.SaleEventId = insertedSale.Id;
+            receivePayment.Amount.Value = receivePaymentSaleLine.Amount.Value;
+            receivePayment.AmountForeign = receivePaymentSaleLine.AmountForeign;
 
             receivePayment.Lines.Add(receivePaymentSaleLine);
 

@@ -289,6 +289,10 @@ namespace Huxley.Services.Tests.Accounting
             var read = Service.GetItemById(saved.Id);
             Assert.Equal(order.Id, read.SourceSaleOrderId);
             Assert.Equal(40m, read.PaidToDate.Value);
+            var moved = payments.GetPaymentsBySaleEventId(saved.Id).Single();
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(moved.Id).Single();
+            Assert.Equal(0m, journal.Balance.Value);
+            Assert.Equal(40m, journal.JournalLines.Single(l => l.AccountId == 10 && !l.IsCredit).Amount.Value);
         }
 
         [Fact]

@@ -28,14 +28,15 @@ namespace Huxley.Services.Tests.EventTemplates
         private int Bank => _file.Account("Cheque Account", AccountType.Asset, SubAccountType.BankBalance);
 
         /// <summary>
-        /// A saved template of a rent payment of 110 from the cash account, its line on account 12 with GST.
+        /// A saved template of a rent payment of 110 (100 and 10 GST) from the cash account, its line on account 12 with GST.
         /// </summary>
         private ICashPaymentEventTemplate RentTemplate(string name, bool saveChanges = false)
         {
             var payments = Service<ICashPaymentService>();
             var payment = payments.GetNewItem();
             payment.AccountId = Bank;
-            payment.Amount.Value = 110m;
+            // The event's amount is net of tax (its tax is journalled against the paying account): 110 with GST is 100.
+            payment.Amount.Value = 100m;
             payment.Memo = "Rent";
             var line = (CashPaymentEventLine)payments.GetNewLine();
             line.AccountId = 12;

@@ -29,7 +29,8 @@ namespace Huxley.Services.Tests.EventTemplates
             var receipts = Service<ICashReceiptService>();
             var receipt = receipts.GetNewItem();
             receipt.AccountId = _file.Account("Cheque Account", AccountType.Asset, SubAccountType.BankBalance);
-            receipt.Amount.Value = 220m;
+            // The event's amount is net of tax (its tax is journalled against the bank account): 220 with GST is 200.
+            receipt.Amount.Value = 200m;
             receipt.Memo = "Sublet";
             var line = (CashReceiptEventLine)receipts.GetNewLine();
             line.AccountId = 12;
