@@ -292,6 +292,85 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         [Fact]
+        public void InsertItem_OfAForeignSaleFromAnOrder_PostsTheDepositsExchangeGain()
+        {
+            var currencyId = _file.Application.CreateService<ICurrencyService>(_file.CompanyFile)
+                .InsertItem(new Currency { Code = "EUR", Name = "Euro", ManualExchangeRate = 0.8m, RetrievedExchangeRate = 0.8m }).Id;
+            var customerId = Customer();
+            var orders = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
+            var order = (SaleOrder)orders.GetNewItem();
+            order.DateOccurred = new DateTime(2026, 8, 2);
+            order.EventId = "SO0901";
+            order.CardId = customerId;
+            order.ForeignCurrencyId = currencyId;
+            order.CurrencyExchangeRate = 0.8m;
+            var orderLine = orders.GetNewItemLine();
+            orderLine.Description = "Widgets";
+            orderLine.AccountId = 12;
+            orderLine.UnitCount = 1;
+            orderLine.UnitAmount.Value = 125m;
+            orderLine.Amount.Value = 125m;
+            ((SaleOrderFinancialLine)orderLine).AmountForeign = 100m;
+            order.Lines.Add(orderLine);
+            var orderId = orders.InsertItem(order).Id;
+            // A deposit of 40 euros at 0.8 euros a dollar: 50 dollars.
+            var payments = _file.Application.CreateService<IReceivePaymentEventService>(_file.CompanyFile);
+            var deposit = (ReceivePaymentEvent)payments.GetNewItem();
+            deposit.EventId = "RP0901";
+            deposit.CardId = customerId;
+            deposit.DateOccurred = new DateTime(2026, 8, 5);
+            deposit.AccountId = 11;
+            deposit.ForeignCurrencyId = currencyId;
+            deposit.ForeignCurrencyCode = "EUR";
+            deposit.CurrencyExchangeRate = 0.8m;
+            deposit.Amount.Value = 50m;
+            deposit.AmountForeign = 40m;
+            var depositLine = payments.GetNewSaleOrderLine();
+            depositLine.SaleOrderId = orderId;
+            depositLine.AccountId = 12;
+            depositLine.Amount.Value = 50m;
+            ((ReceivePaymentEventLineBase)depositLine).AmountForeign = 40m;
+            deposit.Lines.Add(depositLine);
+            payments.InsertItem(deposit);
+            using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
+            {
+                foreach (var (type, accountId) in new[] { (DefaultAccountSettingType.CashOnHand, 10), (DefaultAccountSettingType.Revenue, 12) })
+                {
+                    if (!uow.GetTable<DefaultAccountSetting>().Any(d => d.SettingType == type))
+                    {
+                        uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = type, AccountId = accountId });
+                    }
+                }
+                uow.SubmitChanges();
+            }
+
+            // Invoiced when the euro is at par: the 40 euros paid are now worth 40 dollars.
+            var sale = (SaleEvent)Service.GetSaleEvent(orders.GetItemById(orderId));
+            sale.EventId = "IV0901";
+            sale.DateOccurred = new DateTime(2026, 8, 12);
+            sale.AccountId = 11;
+            sale.CurrencyExchangeRate = 1m;
+            foreach (var line in sale.Lines.OfType<ISaleEventLine>())
+            {
+                line.Amount.Value = line.AmountForeign.GetValueOrDefault();
+            }
+            var saved = Service.InsertItem(sale);
+
+            var read = Service.GetItemById(saved.Id);
+            Assert.Equal(currencyId, read.ForeignCurrencyId);
+            Assert.Equal(40m, read.PaidToDateForeign);
+            int movingPaymentId;
+            using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork(true))
+            {
+                var moved = uow.GetTable<ReceivePaymentToSaleEventLine>().Single(l => l.SaleEventId == saved.Id);
+                Assert.Equal(10m, moved.GainLossAmount);
+                movingPaymentId = moved.ReceivePaymentEventID.Value;
+            }
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(movingPaymentId).Single();
+            Assert.Contains(journal.JournalLines, l => l.AccountId == 12 && l.IsCredit && l.Amount.Value == 10m);
+        }
+
+        [Fact]
         public void InsertItem_OfAMiscellaneousSale_NumbersItFromTheMiscellaneousSequence()
         {
             var next = Service.GetNextMiscEventId();
