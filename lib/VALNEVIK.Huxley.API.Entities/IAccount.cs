@@ -51,5 +51,11 @@ namespace VALNEVIK.Huxley.API.Entities
         bool IsBalanceSheetAccount { get; }
 
         IAccountBankDetail BankingDetails { get; set; }
+
+        /// <summary>Where the account's movements show in the statement of cash flows (0 none, 1 operating, 2 investing, 3 financing).</summary>
+        short ClassificationForStatementOfCashFlow { get; set; }
+
+        /// <summary>The code that links the account to the accountant's chart of accounts, if any.</summary>
+        string AccountantLinkCode { get; set; }
     }
 }

@@ -12,6 +12,6 @@ namespace VALNEVIK.Huxley.API.Entities
 
         int Month { get; set; }
 
-        decimal? Amount { get; set; }
+        decimal Amount { get; set; }
     }
 }

@@ -17,5 +17,8 @@ namespace VALNEVIK.Huxley.API.Entities
         string Country { get; set; }
 
         string Postcode { get; set; }
+
+        /// <summary>The company's payee number with the tax office (eight digits, the last a check digit), if any.</summary>
+        string PayeeNumber { get; set; }
     }
 }

@@ -43,5 +43,17 @@ namespace VALNEVIK.Huxley.API.Entities
         bool UseTimesheets { get; }
 
         PreferencesUseTimesheetsAction UseTimesheetsAction { get; }
+
+        /// <summary>Whether accounts are identified by free text (up to ten characters) instead of "1-1200" numbers.</summary>
+        bool UseAlphaAccountIdentifier { get; }
+
+        /// <summary>Whether balances are aged by days (the three periods below) instead of by months.</summary>
+        bool UseDailyAging { get; }
+
+        int DaysInFirstAgePeriod { get; }
+
+        int DaysInSecondAgePeriod { get; }
+
+        int DaysInThirdAgePeriod { get; }
     }
 }

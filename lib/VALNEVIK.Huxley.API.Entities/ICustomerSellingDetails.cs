@@ -7,12 +7,8 @@ namespace VALNEVIK.Huxley.API.Entities
     /// How a customer is sold to: credit terms and limit, the tax codes its sales and their freight start with,
     /// the income account, salesperson, comment, shipping method and price level its sales default to.
     /// </summary>
-    public interface ICustomerSellingDetails : IDomainObject
+    public interface ICustomerSellingDetails : VALNEVIK.Huxley.Services.API.Validation.IBuyingSellingDetails
     {
-        int TaxCodeId { get; set; }
-
-        int FreightTaxCodeId { get; set; }
-
         ITerm CreditTerms { get; }
 
         decimal CreditLimit { get; set; }
@@ -24,8 +20,6 @@ namespace VALNEVIK.Huxley.API.Entities
         IABN ABN { get; set; }
 
         string TaxIdNumber { get; set; }
-
-        int? ShippingMethodId { get; set; }
 
         int? SaleCommentId { get; set; }
 

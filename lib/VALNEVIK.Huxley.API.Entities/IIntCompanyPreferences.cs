@@ -2,7 +2,7 @@ namespace VALNEVIK.Huxley.API.Entities
 {
     public interface IIntCompanyPreferences : ICompanyPreferences
     {
-        bool UseAlphaAccountIdentifier { get; set; }
+        new bool UseAlphaAccountIdentifier { get; set; }
 
         bool AutoApproveBankFeedMatches { get; set; }
 

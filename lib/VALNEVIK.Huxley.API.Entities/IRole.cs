@@ -8,6 +8,11 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string Name { get; }
 
+        string Description { get; }
+
         bool IsSystem { get; }
+
+        /// <summary>Which built-in role a system role is (none for a role the users made).</summary>
+        VALNEVIK.Huxley.API.Enums.SystemRoleId? SystemRoleId { get; }
     }
 }

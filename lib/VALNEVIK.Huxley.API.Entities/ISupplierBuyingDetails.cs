@@ -7,12 +7,8 @@ namespace VALNEVIK.Huxley.API.Entities
     /// How a supplier is bought from: credit terms and limit, the tax codes its purchases and their freight
     /// start with, the expense account, comment and shipping method its purchases default to.
     /// </summary>
-    public interface ISupplierBuyingDetails : IDomainObject
+    public interface ISupplierBuyingDetails : VALNEVIK.Huxley.Services.API.Validation.IBuyingSellingDetails
     {
-        int TaxCodeId { get; set; }
-
-        int FreightTaxCodeId { get; set; }
-
         ITerm CreditTerms { get; }
 
         decimal CreditLimit { get; set; }
@@ -26,8 +22,6 @@ namespace VALNEVIK.Huxley.API.Entities
         decimal VolumeDiscountRate { get; set; }
 
         bool? TaxablePaymentsReporting { get; set; }
-
-        int? ShippingMethodId { get; set; }
 
         int? PurchaseCommentId { get; set; }
 

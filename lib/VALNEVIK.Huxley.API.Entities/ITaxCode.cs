@@ -11,6 +11,11 @@ namespace VALNEVIK.Huxley.API.Entities
     {
         int Id { get; }
 
+        string Code { get; }
+
+        /// <summary>The card (a tax office) that the code's tax is paid to or claimed from, if any.</summary>
+        int? LinkedCardId { get; set; }
+
         TaxCodeType CodeType { get; }
 
         IEnumerable<int> Children { get; }

@@ -11,6 +11,12 @@ namespace VALNEVIK.Huxley.API.Entities
         Collected = 1,
         Payed = 2,
         Expensed = 3,
-        PostEvent = 4
+        PostEvent = 4,
+
+        // The names the tax code rules use for the same behaviours.
+        NotUsed = None,
+        TaxPayedOrReceived = Collected,
+        WithholdingPayable = Payed,
+        AccruedDutyPayable = PostEvent
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using VALNEVIK.Huxley.API.BankFeeds;
 using VALNEVIK.Huxley.API.Services.Core;
 
 namespace VALNEVIK.Huxley.API.Services.BankFeeds
@@ -8,5 +10,10 @@ namespace VALNEVIK.Huxley.API.Services.BankFeeds
         /// True when any account of the file is linked to a bank feed.
         /// </summary>
         bool IsBankFeedsSetup();
+
+        /// <summary>
+        /// The bank feeds linked to any of the accounts.
+        /// </summary>
+        IEnumerable<IBankFeedAccount> GetBankFeedAccountsByAccountIds(IEnumerable<int> accountIds);
     }
 }

@@ -40,6 +40,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public short ClassificationForStatementOfCashFlow { get; set; }
 
+        public string AccountantLinkCode { get; set; }
+
         public bool IsVisible { get; set; } = true;
 
         public bool IsSystem { get; set; }

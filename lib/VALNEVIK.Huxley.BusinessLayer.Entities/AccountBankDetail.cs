@@ -14,5 +14,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public bool CreateBankFile { get; set; }
 
         public bool IncludeSelfBalancingTransaction { get; set; }
+
+        public BankingDetails BankingDetails { get; set; }
+
+        IBankingDetails IAccountBankDetail.BankDetails
+        {
+            get { return BankingDetails; }
+            set { BankingDetails = (BankingDetails)value; }
+        }
     }
 }

@@ -10,7 +10,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public int Month { get; set; }
 
-        public decimal? Amount { get; set; }
+        public decimal Amount { get; set; }
 
         public ISAPIAccountBudget Clone()
         {

@@ -8,7 +8,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     {
         public int AccountId { get; set; }
 
-        public IdentifierSequenceEventType SequenceType { get; set; }
+        /// <summary>An account's sequence numbers its bank account's documents (cheques and payments).</summary>
+        public IdentifierSequenceEventType SequenceType { get; set; } = IdentifierSequenceEventType.BankAccount;
 
         public string Prefix { get; set; }
 

@@ -17,6 +17,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public string Postcode { get; set; }
 
+        public string PayeeNumber { get; set; }
+
         public ISAPICompany Clone()
         {
             return CloneAs<ISAPICompany>();

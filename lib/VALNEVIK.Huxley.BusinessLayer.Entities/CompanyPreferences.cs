@@ -8,8 +8,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// The company's preferences: period locking, duplicate warnings, the subjects of the emails it sends, and
     /// the tax codes that new customers and suppliers start with (one record).
     /// </summary>
-    public class CompanyPreferences : EntityBase, ISAPICompanyPreferences
+    public class CompanyPreferences : EntityBase, ISAPICompanyPreferences, IOriginalValueTracking
     {
+        public CompanyPreferences()
+        {
+            AcceptOriginalValues();
+        }
+
         [System.ComponentModel.DataAnnotations.Schema.NotMapped]
         public bool IsNew => RecordID == 0;
 
@@ -116,6 +121,22 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public bool AutoLogForDeposits { get; set; }
 
         public bool LinkQuoteToPO { get; set; }
+
+        public bool UseDailyAging { get; set; }
+
+        public int DaysInFirstAgePeriod { get; set; } = 30;
+
+        public int DaysInSecondAgePeriod { get; set; } = 60;
+
+        public int DaysInThirdAgePeriod { get; set; } = 90;
+
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        public TrackingReference<ISAPICompanyPreferences> TrackCompanyPreferences { get; private set; }
+
+        public void AcceptOriginalValues()
+        {
+            TrackCompanyPreferences = new TrackingReference<ISAPICompanyPreferences>(Clone());
+        }
 
         public bool DeletePOQuote { get; set; }
     }

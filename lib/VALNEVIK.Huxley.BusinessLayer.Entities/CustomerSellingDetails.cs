@@ -6,12 +6,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>A customer's selling details, kept in the customer's columns.</summary>
     [Owned]
-    public class CustomerSellingDetails : ICustomerSellingDetails
+    public class CustomerSellingDetails : VALNEVIK.Huxley.Services.API.Validation.BuyingSellingDetails, ICustomerSellingDetails
     {
-        public int TaxCodeId { get; set; }
-
-        public int FreightTaxCodeId { get; set; }
-
         public Term CreditTerms { get; set; } = new Term();
 
         public decimal CreditLimit { get; set; }
@@ -23,8 +19,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public ABN ABN { get; set; }
 
         public string TaxIdNumber { get; set; }
-
-        public int? ShippingMethodId { get; set; }
 
         public int? SaleCommentId { get; set; }
 

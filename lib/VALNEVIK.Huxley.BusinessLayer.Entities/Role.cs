@@ -9,6 +9,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     {
         public string Name { get; set; }
 
+        public string Description { get; set; }
+
         public SystemRoleId? SystemRoleId { get; set; }
 
         [NotMapped]

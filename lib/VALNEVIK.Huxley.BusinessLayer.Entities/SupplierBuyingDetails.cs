@@ -6,12 +6,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>A supplier's buying details, kept in the supplier's columns.</summary>
     [Owned]
-    public class SupplierBuyingDetails : ISupplierBuyingDetails
+    public class SupplierBuyingDetails : VALNEVIK.Huxley.Services.API.Validation.BuyingSellingDetails, ISupplierBuyingDetails
     {
-        public int TaxCodeId { get; set; }
-
-        public int FreightTaxCodeId { get; set; }
-
         public Term CreditTerms { get; set; } = new Term();
 
         public decimal CreditLimit { get; set; }
@@ -25,8 +21,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public decimal VolumeDiscountRate { get; set; }
 
         public bool? TaxablePaymentsReporting { get; set; }
-
-        public int? ShippingMethodId { get; set; }
 
         public int? PurchaseCommentId { get; set; }
 

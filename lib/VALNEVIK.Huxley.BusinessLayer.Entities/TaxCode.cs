@@ -12,8 +12,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// A tax code. The kind (TaxCodeType) and the collected and paid behaviours are stored as numbers; the
     /// child codes of a consolidated code are loaded into ChildrenCalculationCollection.
     /// </summary>
-    public class TaxCode : EntityBase, ISAPITaxCode
+    public class TaxCode : EntityBase, ISAPITaxCode, IOriginalValueTracking
     {
+        public TaxCode()
+        {
+            AcceptOriginalValues();
+        }
+
         public string Code { get; set; }
 
         public string Description { get; set; }
@@ -41,6 +46,33 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public int? CollectedAccountId { get; set; }
 
         public int? PaidAccountId { get; set; }
+
+        public int? LinkedCardId { get; set; }
+
+        [NotMapped]
+        public TrackedValue<string> TrackedTaxCode { get; private set; }
+
+        [NotMapped]
+        public TrackedValue<global::VALNEVIK.Huxley.API.Entities.TaxCodeType> TrackedTaxCodeType { get; private set; }
+
+        [NotMapped]
+        public TrackedValue<double> TrackedRate { get; private set; }
+
+        [NotMapped]
+        public TrackingReference<int?> TrackedCollectedAccount { get; private set; }
+
+        [NotMapped]
+        public TrackingReference<int?> TrackedPaidAccount { get; private set; }
+
+        /// <summary>Keeps the code's values as read, to see what a save changes.</summary>
+        public void AcceptOriginalValues()
+        {
+            TrackedTaxCode = new TrackedValue<string>(Code, () => Code, v => Code = v);
+            TrackedTaxCodeType = new TrackedValue<global::VALNEVIK.Huxley.API.Entities.TaxCodeType>(CodeType, () => CodeType, v => TaxCodeType = (short)v);
+            TrackedRate = new TrackedValue<double>(Rate, () => Rate, v => Rate = v);
+            TrackedCollectedAccount = new TrackingReference<int?>(CollectedAccountId);
+            TrackedPaidAccount = new TrackingReference<int?>(PaidAccountId);
+        }
 
         /// <summary>
         /// For a consolidated code, the codes it is made of.

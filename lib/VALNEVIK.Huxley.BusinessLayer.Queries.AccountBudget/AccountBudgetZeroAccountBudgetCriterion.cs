@@ -18,7 +18,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Queries.AccountBudget
 
         public bool IsMatch(IDataSession ds, ISAPIAccountBudget item)
         {
-            return item.AccountId == _accountId && item.Amount.GetValueOrDefault() != 0m;
+            return item.AccountId == _accountId && item.Amount != 0m;
         }
     }
 }

@@ -53,7 +53,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
                 row = new AccountBudget { AccountId = accountId, Year = budget.Year, Month = budget.Month };
                 Table(uow).InsertOnSubmit(row);
             }
-            row.Amount = (row.Amount ?? 0m) + (budget.Amount ?? 0m);
+            row.Amount = row.Amount + (budget.Amount ?? 0m);
         }
 
         private IEnumerable<AccountBudget> InPeriod(IUnitOfWork uow, int yearFrom, int monthFrom, int yearTo, int monthTo)

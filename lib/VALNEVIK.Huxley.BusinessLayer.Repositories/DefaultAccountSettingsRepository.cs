@@ -25,9 +25,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).OrderBy(s => s.SettingType).ToList();
         }
 
+        /// <summary>
+        /// The setting of the type; a setting that links no account when the file has no row for it yet.
+        /// </summary>
         public IDefaultAccountSetting GetDefaultAccount(IUnitOfWork uow, DefaultAccountSettingType settingType)
         {
-            return Table(uow).FirstOrDefault(s => s.SettingType == settingType);
+            return Table(uow).FirstOrDefault(s => s.SettingType == settingType)
+                ?? new DefaultAccountSetting { SettingType = settingType };
         }
 
         public bool IsDefaultAccount(IUnitOfWork uow, int accountId)
@@ -47,15 +51,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return ((HuxleyDataContext)uow).GetTable<Account>().FirstOrDefault(a => a.RecordID == accountId);
         }
 
+        /// <summary>
+        /// Stores the setting's account (the file's first row of the type when it has none yet, as GetDefaultAccount
+        /// hands out an unstored setting for a type without a row).
+        /// </summary>
         public void UpdateItem(IUnitOfWork uow, IDefaultAccountSetting setting)
         {
-            var settingType = setting.SettingType;
-            var stored = Table(uow).FirstOrDefault(s => s.SettingType == settingType);
-            if (stored == null)
-            {
-                throw new InvalidOperationException("No linked account of type " + settingType + " is stored.");
-            }
-            stored.AccountId = setting.AccountId;
+            UpdateOrInsertItem(uow, setting);
         }
 
         public void UpdateOrInsertItem(IUnitOfWork uow, IDefaultAccountSetting setting)

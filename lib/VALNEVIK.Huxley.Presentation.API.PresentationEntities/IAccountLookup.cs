@@ -14,5 +14,7 @@ namespace VALNEVIK.Huxley.Presentation.API.PresentationEntities
         AccountType AccountType { get; }
 
         int? ParentPtr { get; }
+
+        bool IsHeader { get; }
     }
 }

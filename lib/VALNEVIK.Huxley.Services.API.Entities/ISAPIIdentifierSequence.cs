@@ -4,11 +4,9 @@ using VALNEVIK.Huxley.API.Enums;
 namespace VALNEVIK.Huxley.Services.API.Entities
 {
     /// <summary>A running document-number sequence: prefix, number format, maximum and its last number.</summary>
-    public interface ISAPIIdentifierSequence : IAggregateRoot, ICloneable<ISAPIIdentifierSequence>
+    public interface ISAPIIdentifierSequence : VALNEVIK.Huxley.API.Entities.IIdentifierSequence, IAggregateRoot, ICloneable<ISAPIIdentifierSequence>
     {
         int Id { get; }
-
-        IdentifierSequenceEventType SequenceType { get; set; }
 
         string Prefix { get; set; }
 

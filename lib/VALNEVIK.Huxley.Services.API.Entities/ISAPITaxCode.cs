@@ -9,7 +9,21 @@ namespace VALNEVIK.Huxley.Services.API.Entities
     /// </summary>
     public interface ISAPITaxCode : ITaxCode, ICloneable<ISAPITaxCode>
     {
-        string Code { get; set; }
+        new string Code { get; set; }
+
+        bool IsSystem { get; }
+
+        /// <summary>The code as it was read (OldValue).</summary>
+        TrackedValue<string> TrackedTaxCode { get; }
+
+        TrackedValue<TaxCodeType> TrackedTaxCodeType { get; }
+
+        TrackedValue<double> TrackedRate { get; }
+
+        /// <summary>The collected account as it was read (Value).</summary>
+        TrackingReference<int?> TrackedCollectedAccount { get; }
+
+        TrackingReference<int?> TrackedPaidAccount { get; }
 
         bool IsWithholding { get; }
 

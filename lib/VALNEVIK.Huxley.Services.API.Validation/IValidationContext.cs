@@ -43,6 +43,11 @@ namespace VALNEVIK.Huxley.Services.API.Validation
             where TService : IIntBusinessObjectService<TEntity>
             where TEntity : class, IAggregateRoot;
 
+        /// <summary>The object with the id; none for no id.</summary>
+        TEntity GetObjectById<TService, TEntity>(IDataSession dataSession, int? id)
+            where TService : IIntBusinessObjectService<TEntity>
+            where TEntity : class, IAggregateRoot;
+
         bool ItemExists<TService, TEntity>(IDataSession dataSession, int id)
             where TService : IIntBusinessObjectService<TEntity>
             where TEntity : class, IAggregateRoot;

@@ -14,5 +14,7 @@ namespace VALNEVIK.Huxley.Services.Presentation
         public AccountType AccountType { get; set; }
 
         public int? ParentPtr { get; set; }
+
+        public bool IsHeader { get; set; }
     }
 }

@@ -35,7 +35,8 @@ namespace VALNEVIK.Huxley.Services.Presentation
                     Identifier = a.Identifier,
                     AccountName = a.AccountName,
                     AccountType = a.AccountType,
-                    ParentPtr = a.ParentAccountId
+                    ParentPtr = a.ParentAccountId,
+                    IsHeader = a.IsHeader
                 })
                 .ToList();
         }

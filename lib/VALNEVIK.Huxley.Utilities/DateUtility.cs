@@ -119,10 +119,10 @@ namespace VALNEVIK.Huxley.Utilities
         /// year: 1 for the month after the last month of the previous year, ... 12 for the last month; 13 for the
         /// 13th (year-end adjustment) period.
         /// </summary>
-        public static void GetFinancialYearAndPeriod(DateTime date, bool is13Period, int lastFiscalMonth, int currentFiscalYear, out int yearIndex, out int periodIndex)
+        public static void GetFinancialYearAndPeriod(DateTime date, bool isTaxPeriod, int lastFiscalMonth, int currentFiscalYear, out int yearIndex, out int periodIndex)
         {
             yearIndex = date.Month > lastFiscalMonth ? date.Year + 1 : date.Year;
-            periodIndex = is13Period ? 13 : ((date.Month - lastFiscalMonth - 1 + 24) % 12) + 1;
+            periodIndex = isTaxPeriod ? 13 : ((date.Month - lastFiscalMonth - 1 + 24) % 12) + 1;
         }
 
         public static DateTime GetFirstDayOfThisMonth(DateTime date)

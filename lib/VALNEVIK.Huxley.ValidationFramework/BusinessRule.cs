@@ -15,6 +15,12 @@ namespace VALNEVIK.Huxley.ValidationFramework
         }
 
         public BusinessRule(BusinessRuleHandler handler, Severity severity, string propertyName, string messageTemplate,
+            ValidationCodes validationCode, bool exitOnFail)
+            : this(handler, severity, propertyName, messageTemplate, RuleType.Default, validationCode, exitOnFail)
+        {
+        }
+
+        public BusinessRule(BusinessRuleHandler handler, Severity severity, string propertyName, string messageTemplate,
             RuleType ruleType = RuleType.Default, ValidationCodes validationCode = ValidationCodes.Success,
             bool exitOnFail = false, bool allowSaveToContinue = false)
         {

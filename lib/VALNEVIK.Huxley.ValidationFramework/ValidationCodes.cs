@@ -527,6 +527,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
         IntCardNotFound,
         InvalidAbn,
         InvalidAccountForPayrollCategory,
+        /// <summary>The account is missing or not of the kind the record needs.</summary>
+        InvalidAccountId,
         InvalidAccountPairedForReclassificationDiffStatementCashFlow,
         InvalidAccountPairedForReclassificationHasAccLinkCode,
         InvalidAccountPairedForReclassificationHasBankFeeds,
@@ -546,6 +548,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
         InvalidForNonSystemUser,
         InvalidForSpecifiedCard,
         InvalidForSystemUser,
+        /// <summary>A number sequence of another type than the record needs.</summary>
+        InvalidIdentifierSequenceType,
         InvalidIntegrationItem,
         InvalidItemId,
         InvalidItemImageSize,

@@ -98,6 +98,13 @@ namespace VALNEVIK.Huxley.ValidationFramework
             return entity;
         }
 
+        public TEntity GetObjectById<TService, TEntity>(IDataSession dataSession, int? id)
+            where TService : IIntBusinessObjectService<TEntity>
+            where TEntity : class, IAggregateRoot
+        {
+            return id.HasValue ? GetObjectById<TService, TEntity>(dataSession, id.Value) : null;
+        }
+
         public bool ItemExists<TService, TEntity>(IDataSession dataSession, int id)
             where TService : IIntBusinessObjectService<TEntity>
             where TEntity : class, IAggregateRoot

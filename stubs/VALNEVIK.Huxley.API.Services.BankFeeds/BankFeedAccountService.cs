@@ -1,5 +1,8 @@
 // Stand-in for the bank-feeds online service, which links a company file's accounts to bank feeds. That service
 // cannot be had, so no account of any file is ever linked to a bank feed through it.
+using System.Collections.Generic;
+using System.Linq;
+using VALNEVIK.Huxley.API.BankFeeds;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
@@ -18,6 +21,11 @@ namespace VALNEVIK.Huxley.API.Services.BankFeeds
         public bool IsBankFeedsSetup()
         {
             return false;
+        }
+
+        public IEnumerable<IBankFeedAccount> GetBankFeedAccountsByAccountIds(IEnumerable<int> accountIds)
+        {
+            return Enumerable.Empty<IBankFeedAccount>();
         }
     }
 }

@@ -19,7 +19,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         public static bool ValidateCommentDescriptionIsUnique(object businessObject, BusinessRuleArgs e)
         {
             var comment = (IComment) businessObject;
-            var duplicateComment = e.CompanyFile.Application.CreateService<ICommentService>(e.CompanyFile)
+            var duplicateComment = e.CompanyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Entities.ICommentService>(e.CompanyFile)
                 .GetAllItems()
                 .Where(c => c.Description == comment.Description)
                 .SingleOrDefault();

@@ -1,6 +1,7 @@
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.Validation.Core;
 using VALNEVIK.Huxley.ValidationFramework;
+using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Enums;
 using System.Linq.Expressions;
 using VALNEVIK.Huxley.Utilities.Reflection;

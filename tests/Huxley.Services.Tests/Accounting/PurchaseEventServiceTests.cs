@@ -57,6 +57,7 @@ namespace Huxley.Services.Tests.Accounting
             var supplier = cards.GetNewSupplier();
             supplier.CompanyName = name;
             supplier.Identifier = identifier;
+            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
             var cardId = cards.InsertItem(supplier).Id;
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {

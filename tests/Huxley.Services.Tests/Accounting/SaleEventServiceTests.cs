@@ -71,6 +71,7 @@ namespace Huxley.Services.Tests.Accounting
             var customer = cards.GetNewCustomer();
             customer.CompanyName = "Corner Bakery";
             customer.Identifier = "CUS-SALE";
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
             var cardId = cards.InsertItem(customer).Id;
             var sale = NewSale("IV0008", 40m);
             sale.CardId = cardId;

@@ -67,16 +67,17 @@ namespace Huxley.Services.Tests.Core
         {
             var service = Service<IUserPreferencesService>();
 
-            var preferences = service.GetPreferences(7);
+            var userId = Service<VALNEVIK.Huxley.API.Services.Entities.IUserService>().GetUser(TestCompanyFile.Administrator).Id;
+            var preferences = service.GetPreferences(userId);
             Assert.True(preferences.ShowCurrencySymbols);
             Assert.True(preferences.PromptForDataBackupOnClose);
             preferences.ShowCurrencySymbols = false;
             service.SetPreferences(preferences);
-            var saved = service.GetPreferences(7);
+            var saved = service.GetPreferences(userId);
             saved.UseEasyFill = false;
             service.SetPreferences(saved);
 
-            var read = service.GetPreferences(7);
+            var read = service.GetPreferences(userId);
             Assert.False(read.ShowCurrencySymbols);
             Assert.False(read.UseEasyFill);
             Assert.True(service.GetPreferences(8).UseEasyFill);

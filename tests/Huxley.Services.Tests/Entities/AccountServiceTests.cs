@@ -30,6 +30,7 @@ namespace Huxley.Services.Tests.Entities
             account.AccountName = "Cleaning";
             account.AccountType = AccountType.Expense;
             account.Level = 2;
+            account.TaxCodeId = 1;
             Service.InsertItem(account);
 
             using (var ds = _file.CompanyFile.GetNewUnitOfWork(true))
@@ -68,6 +69,7 @@ namespace Huxley.Services.Tests.Entities
             income.AccountName = "Consulting";
             income.AccountType = AccountType.Income;
             income.Level = 2;
+            income.TaxCodeId = 1;
             income = Service.InsertItem(income);
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {

@@ -23,6 +23,7 @@ namespace Huxley.Services.Tests.Entities
             var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
             var supplier = cards.GetNewSupplier();
             supplier.CompanyName = "Hillside Timber";
+            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
             return cards.InsertItem(supplier).Id;
         }
 

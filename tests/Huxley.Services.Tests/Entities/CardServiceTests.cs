@@ -28,6 +28,7 @@ namespace Huxley.Services.Tests.Entities
             customer.CompanyName = "Harbour Cafe";
             customer.Identifier = "CUS001";
             customer.SellingDetails.CreditLimit = 500m;
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
             var address = Service.GetNewAddress();
             address.City = "Hobart";
             customer.Addresses.Add(1, address);
@@ -61,10 +62,12 @@ namespace Huxley.Services.Tests.Entities
         {
             var other = Service.GetNewCustomer();
             other.CompanyName = "Not Staff Pty Ltd";
+            other.SellingDetails.TaxCodeId = other.SellingDetails.FreightTaxCodeId = 1;
             var otherId = Service.InsertItem(other).Id;
             var customer = Service.GetNewCustomer();
             customer.CompanyName = "Bayside Bakery";
             customer.SellingDetails.SalesPersonId = otherId;
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
 
             var error = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(customer));
             Assert.Contains(error.Results, r => r.Code == ValidationCodes.InvalidCardType);

@@ -25,6 +25,7 @@ namespace Huxley.Services.Tests.Entities
             account.AccountName = name;
             account.AccountType = AccountType.Expense;
             account.Level = 2;
+            account.TaxCodeId = 1;
             return service.InsertItem(account);
         }
 

@@ -51,6 +51,7 @@ namespace Huxley.Services.Tests.EventTemplates
             var customer = cards.GetNewCustomer();
             customer.CompanyName = "Harbour Cafe";
             customer.Identifier = "CUS-TPL";
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
             var customerId = cards.InsertItem(customer).Id;
 
             var sales = Service<ISaleEventService>();

@@ -117,6 +117,7 @@ namespace Huxley.Services.Tests.TimeBilling
             customer.CompanyName = "Bay Bakery";
             customer.Identifier = "CUSRATE";
             customer.SellingDetails.BillingRate = 95m;
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
             customer = (VALNEVIK.Huxley.API.Entities.ICustomer)cards.InsertItem(customer);
             var service = _file.Application.CreateService<IActivityService>(_file.CompanyFile);
             var activity = service.GetNewItem();

@@ -28,7 +28,7 @@ namespace Huxley.Services.Tests.Validation
         public void Currency_ADuplicateOrNumericCodeIsRefused_AGoodOneIsSaved()
         {
             var service = _file.Application.CreateService<ICurrencyService>(_file.CompanyFile);
-            var saved = service.InsertItem(new Currency { Code = "NZD", Name = "New Zealand Dollar", ManualExchangeRate = 1.1m, RetrievedExchangeRate = 1.1m });
+            var saved = service.InsertItem(new Currency { Code = "NZD", Name = "New Zealand Dollar", CurrencySymbol = "$", DecimalSymbol = ".", DigitGroupingSymbol = ",", NumberOfDigitsAfterDecimal = 2, NumberOfDigitsInGroup = 3, ManualExchangeRate = 1.1m, RetrievedExchangeRate = 1.1m });
             Assert.True(saved.Id > 0);
 
             var duplicate = Assert.Throws<HuxleyValidationException>(() =>
