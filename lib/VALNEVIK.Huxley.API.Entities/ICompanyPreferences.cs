@@ -24,6 +24,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         bool WarnDuplicateInvoice { get; }
 
+        /// <summary>Whether a sale, order or quote that takes a customer over its credit limit is warned about.</summary>
+        bool UseCreditLimitWarning { get; }
+
         bool WarnDuplicateCheque { get; set; }
 
         PreferencesWarnForDuplicateOnSaleAction DuplicateSaleWarningType { get; }
@@ -31,6 +34,9 @@ namespace VALNEVIK.Huxley.API.Entities
         bool WarnDuplicatePO { get; }
 
         PreferencesWarnForDuplicateOnPurchasesAction DuplicatePurchaseWarningType { get; }
+
+        /// <summary>Whether a purchase from a supplier without an ABN is warned about.</summary>
+        bool WarnVendorHasNoABN { get; }
 
         bool SeparateSalesIdentifiers { get; }
 
@@ -55,5 +61,10 @@ namespace VALNEVIK.Huxley.API.Entities
         int DaysInSecondAgePeriod { get; }
 
         int DaysInThirdAgePeriod { get; }
+
+        /// <summary>Whether transactions are tracked by category (turned on by the first category).</summary>
+        bool TrackCategories { get; set; }
+
+        PreferencesUseCategoryTrackingAction RequireCategory { get; set; }
     }
 }

@@ -15,5 +15,10 @@ namespace VALNEVIK.Huxley.API.Services.BankFeeds
         /// The bank feeds linked to any of the accounts.
         /// </summary>
         IEnumerable<IBankFeedAccount> GetBankFeedAccountsByAccountIds(IEnumerable<int> accountIds);
+
+        /// <summary>
+        /// True when the bank feed account of this id is linked to the file.
+        /// </summary>
+        bool HasBankFeedAccount(int bankFeedAccountId);
     }
 }

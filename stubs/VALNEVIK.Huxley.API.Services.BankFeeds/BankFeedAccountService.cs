@@ -27,5 +27,10 @@ namespace VALNEVIK.Huxley.API.Services.BankFeeds
         {
             return Enumerable.Empty<IBankFeedAccount>();
         }
+
+        public bool HasBankFeedAccount(int bankFeedAccountId)
+        {
+            return false;
+        }
     }
 }
