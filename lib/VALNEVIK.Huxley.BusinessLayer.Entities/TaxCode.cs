@@ -115,6 +115,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public bool IsTaxAuthorityIdentifierRequired => CodeType == global::VALNEVIK.Huxley.API.Entities.TaxCodeType.GST;
 
         [NotMapped]
+        public bool IsThresholdTax => CodeType == global::VALNEVIK.Huxley.API.Entities.TaxCodeType.Threshold;
+
+        [NotMapped]
         public bool IsWithholding => CodeType == global::VALNEVIK.Huxley.API.Entities.TaxCodeType.Withholding;
 
         TransactionType ITaxCode.CollectedBehaviour => (TransactionType)CollectedBehaviour;
