@@ -56,6 +56,7 @@ namespace Huxley.Services.Tests.Entities
             var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
             var customer = cards.GetNewCustomer();
             customer.CompanyName = name;
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
             var id = cards.InsertItem(customer).Id;
             var balances = (ISAPICardBalanceAndHistoryService)_file.Application.CreateService<ICardBalanceAndHistoryService>(_file.CompanyFile);
             using (var ds = _file.CompanyFile.GetNewUnitOfWork(false))

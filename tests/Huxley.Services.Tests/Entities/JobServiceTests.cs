@@ -76,6 +76,7 @@ namespace Huxley.Services.Tests.Entities
             income.AccountName = "Job income";
             income.AccountType = AccountType.Income;
             income.Level = 2;
+            income.TaxCodeId = 1;
             var incomeId = accounts.InsertItem(income).Id;
 
             var balances = (ISAPIJobBalanceService)_file.Application.CreateService<IJobBalanceService>(_file.CompanyFile);

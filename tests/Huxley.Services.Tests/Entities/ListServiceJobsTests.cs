@@ -81,6 +81,7 @@ namespace Huxley.Services.Tests.Entities
             var customer = cards.GetNewCustomer();
             customer.CompanyName = "Comment Cafe";
             customer.SellingDetails.SaleCommentId = usedId;
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
             cards.InsertItem(customer);
 
             var error = Assert.Throws<HuxleyValidationException>(() => service.DeleteItem(usedId));
