@@ -26,7 +26,7 @@ namespace Huxley.Services.Tests.Accounting
 
         private int DetailAccount(AccountType type)
         {
-            return Service<IAccountService>().GetAllItems().First(a => a.AccountType == type && !a.IsHeader).Id;
+            return Service<IAccountService>().GetAllItems().First(a => a.AccountType == type && a.IsPostable).Id;
         }
 
         private int NewStockedItem(string number, double units, decimal unitCost)

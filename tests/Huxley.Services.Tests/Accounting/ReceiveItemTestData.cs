@@ -16,7 +16,7 @@ namespace Huxley.Services.Tests.Accounting
         public static T Service<T>(this TestCompanyFile file) => file.Application.CreateService<T>(file.CompanyFile);
 
         public static int DetailAccount(this TestCompanyFile file, AccountType type) =>
-            file.Service<IAccountService>().GetDetailAccounts().First(a => a.AccountType == type).Id;
+            file.Service<IAccountService>().GetDetailAccounts().First(a => a.AccountType == type && a.IsPostable).Id;
 
         /// <summary>The items-received-not-invoiced (and accruals switch) account: a liability.</summary>
         public static int Accrual(this TestCompanyFile file) => file.DetailAccount(AccountType.Liability);

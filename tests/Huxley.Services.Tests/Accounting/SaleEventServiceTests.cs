@@ -175,7 +175,7 @@ namespace Huxley.Services.Tests.Accounting
 
         private int DetailAccount(AccountType type)
         {
-            return _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems().First(a => a.AccountType == type && !a.IsHeader).Id;
+            return _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems().First(a => a.AccountType == type && a.IsPostable).Id;
         }
 
         /// <summary>An item that is stocked and sold, with units adjusted into stock (the default location) at a unit cost.</summary>

@@ -50,6 +50,7 @@ namespace Huxley.Services.Tests.Entities
         public void CompanyCard_WithoutACompanyName_IsRefused()
         {
             var supplier = Service.GetNewSupplier();
+            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
             supplier.Identifier = "SUP-NONAME";
 
             var error = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(supplier));

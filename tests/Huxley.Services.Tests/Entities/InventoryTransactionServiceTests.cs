@@ -27,7 +27,7 @@ namespace Huxley.Services.Tests.Entities
 
         private int DetailAccount(AccountType type)
         {
-            return Service<IAccountService>().GetAllItems().First(a => a.AccountType == type && !a.IsHeader).Id;
+            return Service<IAccountService>().GetAllItems().First(a => a.AccountType == type && a.IsPostable).Id;
         }
 
         private int NewInventoriedItem(string number)

@@ -24,7 +24,7 @@ namespace Huxley.Services.Tests.Entities
         private int DetailAccount(AccountType type)
         {
             return _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems()
-                .First(a => a.AccountType == type && !a.IsHeader).Id;
+                .First(a => a.AccountType == type && a.IsPostable).Id;
         }
 
         private int TaxCode(string code)

@@ -41,6 +41,7 @@ namespace Huxley.Services.Tests.OrderQuote
         {
             var cards = file.Application.CreateService<ICardService>(file.CompanyFile);
             var customer = cards.GetNewCustomer();
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
             customer.CompanyName = name;
             customer.SellingDetails.CreditLimit = creditLimit;
             return cards.InsertItem(customer).Id;

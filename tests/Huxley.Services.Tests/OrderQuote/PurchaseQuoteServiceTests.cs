@@ -25,6 +25,7 @@ namespace Huxley.Services.Tests.OrderQuote
         {
             var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
             var supplier = cards.GetNewSupplier();
+            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
             supplier.CompanyName = "Paper Mill";
             var supplierId = cards.InsertItem(supplier).Id;
             var quotes = _file.Application.CreateService<IPurchaseQuoteService>(_file.CompanyFile);

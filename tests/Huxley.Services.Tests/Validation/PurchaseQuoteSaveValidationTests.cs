@@ -28,6 +28,7 @@ namespace Huxley.Services.Tests.Validation
         {
             var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
             var supplier = cards.GetNewSupplier();
+            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
             supplier.CompanyName = "Timber Yard";
             supplier.BuyingDetails.CreditLimit.Value = 100m;
             var supplierId = cards.InsertItem(supplier).Id;
@@ -60,6 +61,7 @@ namespace Huxley.Services.Tests.Validation
             preferencesService.SetPreferences(preferences);
             var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
             var supplier = cards.GetNewSupplier();
+            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
             supplier.CompanyName = "Ink Works";
             var supplierId = cards.InsertItem(supplier).Id;
             var orders = _file.Application.CreateService<IPurchaseOrderService>(_file.CompanyFile);
