@@ -10,6 +10,7 @@ namespace Huxley.Services.Tests
         {
             var cards = file.Application.CreateService<ICardService>(file.CompanyFile);
             var customer = cards.GetNewCustomer();
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
             customer.CompanyName = "Customer " + identifier;
             customer.Identifier = identifier;
             return cards.InsertItem(customer).Id;

@@ -50,6 +50,7 @@ namespace Huxley.Services.Tests.Accounting
         {
             var cards = file.Service<ICardService>();
             var supplier = cards.GetNewSupplier();
+            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
             supplier.CompanyName = name;
             supplier.Identifier = identifier;
             var cardId = cards.InsertItem(supplier).Id;

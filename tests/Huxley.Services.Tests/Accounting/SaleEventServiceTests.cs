@@ -37,6 +37,7 @@ namespace Huxley.Services.Tests.Accounting
         {
             var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
             var customer = cards.GetNewCustomer();
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
             customer.CompanyName = "Customer " + ++_customers;
             customer.Identifier = "CUS-" + _customers;
             return cards.InsertItem(customer).Id;

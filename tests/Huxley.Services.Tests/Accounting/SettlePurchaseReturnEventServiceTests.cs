@@ -24,6 +24,7 @@ namespace Huxley.Services.Tests.Accounting
         {
             var cards = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.Entities.ICardService>(_file.CompanyFile);
             var supplier = cards.GetNewSupplier();
+            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
             supplier.CompanyName = name;
             supplier.Identifier = identifier;
             var cardId = cards.InsertItem(supplier).Id;

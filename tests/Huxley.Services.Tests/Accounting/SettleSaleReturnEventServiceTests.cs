@@ -24,6 +24,7 @@ namespace Huxley.Services.Tests.Accounting
         {
             var cards = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.Entities.ICardService>(_file.CompanyFile);
             var customer = cards.GetNewCustomer();
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
             customer.CompanyName = name;
             customer.Identifier = identifier;
             return cards.InsertItem(customer).Id;
