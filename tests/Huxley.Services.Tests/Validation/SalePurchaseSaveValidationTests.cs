@@ -26,7 +26,7 @@ namespace Huxley.Services.Tests.Validation
         }
 
         private int DetailAccount(AccountType type) =>
-            _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == type).Id;
+            _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == type && a.IsPostable).Id;
 
         [Fact]
         public void Sale_WithoutACardIsRefused_ToACustomerIsSaved()
@@ -54,6 +54,7 @@ namespace Huxley.Services.Tests.Validation
         {
             var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
             var supplier = cards.GetNewSupplier();
+            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
             supplier.CompanyName = "Terms Supplier";
             supplier.Identifier = "SUP-TERMS";
             var supplierId = cards.InsertItem(supplier).Id;
