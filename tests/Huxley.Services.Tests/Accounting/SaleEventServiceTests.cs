@@ -37,6 +37,7 @@ namespace Huxley.Services.Tests.Accounting
         {
             var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
             var customer = cards.GetNewCustomer();
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
             customer.CompanyName = "Customer " + ++_customers;
             customer.Identifier = "CUS-" + _customers;
             return cards.InsertItem(customer).Id;
@@ -84,6 +85,7 @@ namespace Huxley.Services.Tests.Accounting
             var customer = cards.GetNewCustomer();
             customer.CompanyName = "Corner Bakery";
             customer.Identifier = "CUS-SALE";
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
             var cardId = cards.InsertItem(customer).Id;
             var sale = NewSale("IV0008", 40m);
             sale.CardId = cardId;
@@ -188,7 +190,7 @@ namespace Huxley.Services.Tests.Accounting
 
         private int DetailAccount(AccountType type)
         {
-            return _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems().First(a => a.AccountType == type && !a.IsHeader).Id;
+            return _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems().First(a => a.AccountType == type && a.IsPostable).Id;
         }
 
         /// <summary>An item that is stocked and sold, with units adjusted into stock (the default location) at a unit cost.</summary>
