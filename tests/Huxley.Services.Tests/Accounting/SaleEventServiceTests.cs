@@ -297,7 +297,7 @@ namespace Huxley.Services.Tests.Accounting
         public void InsertItem_OfAForeignSaleFromAnOrder_PostsTheDepositsExchangeGain()
         {
             var currencyId = _file.Application.CreateService<ICurrencyService>(_file.CompanyFile)
-                .InsertItem(new Currency { Code = "EUR", Name = "Euro", ManualExchangeRate = 0.8m, RetrievedExchangeRate = 0.8m }).Id;
+                .InsertItem(new Currency { Code = "EUR", Name = "Euro", CurrencySymbol = "€", DecimalSymbol = ".", DigitGroupingSymbol = ",", NumberOfDigitsAfterDecimal = 2, NumberOfDigitsInGroup = 3, ManualExchangeRate = 0.8m, RetrievedExchangeRate = 0.8m }).Id;
             var customerId = Customer();
             var orders = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
             var order = (SaleOrder)orders.GetNewItem();
