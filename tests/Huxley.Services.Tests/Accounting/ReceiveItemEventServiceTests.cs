@@ -1,11 +1,13 @@
 using System;
 using System.Linq;
+using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Events;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -64,6 +66,32 @@ namespace Huxley.Services.Tests.Accounting
                 var reversal = uow.GetTable<ReceiveItemEvent>().Single(r => r.ReversedReceiveItemEventId == received.Id);
                 Assert.Equal(-3m, reversal.ReceiveItemEventLines.Single().UnitCount);
             }
+        }
+    
+        [Fact]
+        public void DeleteItem_OfAReceiptWhoseUnitsAreGone_IsRefused_AsTheStockWouldGoNegative()
+        {
+            _file.SetChangeableTransactions(true);
+            var itemId = _file.NewStockItem("RCV-3");
+            var received = _file.Receive(_file.NewOrder("PO0103", itemId, 4m, 5m));
+            var adjustments = _file.Service<IInventoryAdjustmentEventService>();
+            var adjustment = adjustments.GetNewItem();
+            adjustment.DateOccurred = new DateTime(2026, 9, 2);
+            var line = ((dynamic)adjustments).GetNewLine();
+            line.ItemId = itemId;
+            line.LocationId = _file.Service<ILocationService>().GetDefaultLocationId();
+            line.UnitCount = -3m;
+            line.UnitAmount = 5m;
+            line.Amount.Value = -15m;
+            line.AccountId = _file.DetailAccount(AccountType.CostOfSales);
+            adjustment.Lines.Add(line);
+            adjustments.InsertItem(adjustment);
+            var receipts = _file.Service<IReceiveItemEventService>();
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => receipts.DeleteItem(received.Id));
+
+            Assert.Contains(refused.Results, r => r.Code == ValidationCodes.InventoryNegative);
+            Assert.NotNull(receipts.GetItemById(received.Id));
         }
     }
 }
