@@ -536,6 +536,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
         IntCardNotFound,
         InvalidAbn,
         InvalidAccountForPayrollCategory,
+        /// <summary>The account is missing or not of the kind the record needs.</summary>
+        InvalidAccountId,
         InvalidAccountPairedForReclassificationDiffStatementCashFlow,
         InvalidAccountPairedForReclassificationHasAccLinkCode,
         InvalidAccountPairedForReclassificationHasBankFeeds,
@@ -555,6 +557,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
         InvalidForNonSystemUser,
         InvalidForSpecifiedCard,
         InvalidForSystemUser,
+        /// <summary>A number sequence of another type than the record needs.</summary>
+        InvalidIdentifierSequenceType,
         InvalidIntegrationItem,
         InvalidItemId,
         InvalidItemImageSize,

@@ -28,6 +28,7 @@ namespace Huxley.Services.Tests.Entities
             customer.CompanyName = "Harbour Cafe";
             customer.Identifier = "CUS001";
             customer.SellingDetails.CreditLimit = 500m;
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
             var address = Service.GetNewAddress();
             address.City = "Hobart";
             customer.Addresses.Add(1, address);
@@ -49,6 +50,7 @@ namespace Huxley.Services.Tests.Entities
         public void CompanyCard_WithoutACompanyName_IsRefused()
         {
             var supplier = Service.GetNewSupplier();
+            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
             supplier.Identifier = "SUP-NONAME";
 
             var error = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(supplier));
@@ -61,10 +63,12 @@ namespace Huxley.Services.Tests.Entities
         {
             var other = Service.GetNewCustomer();
             other.CompanyName = "Not Staff Pty Ltd";
+            other.SellingDetails.TaxCodeId = other.SellingDetails.FreightTaxCodeId = 1;
             var otherId = Service.InsertItem(other).Id;
             var customer = Service.GetNewCustomer();
             customer.CompanyName = "Bayside Bakery";
             customer.SellingDetails.SalesPersonId = otherId;
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
 
             var error = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(customer));
             Assert.Contains(error.Results, r => r.Code == ValidationCodes.InvalidCardType);
