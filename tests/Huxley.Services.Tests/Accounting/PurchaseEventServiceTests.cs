@@ -295,6 +295,39 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         [Fact]
+        public void InsertItem_OfAForeignBill_PostsItsLocalAmount_WithTheForeignAmountBeside()
+        {
+            var currencyId = _file.Application.CreateService<ICurrencyService>(_file.CompanyFile).InsertItem(new Currency
+            {
+                Code = "EUR", Name = "Euro", CurrencySymbol = "€", DecimalSymbol = ".", DigitGroupingSymbol = ",",
+                NumberOfDigitsAfterDecimal = 2, NumberOfDigitsInGroup = 3, ManualExchangeRate = 0.8m, RetrievedExchangeRate = 0.8m
+            }).Id;
+            // 100 euros at 0.8 euros a dollar: 125 dollars.
+            var bill = (PurchaseEvent)Service.GetNewItem();
+            bill.EventId = "PB0901";
+            bill.DateOccurred = new DateTime(2026, 9, 10);
+            bill.AccountId = Payables;
+            bill.CardId = Supplier("Euro Supplier", "SUP-EUR");
+            bill.ForeignCurrencyId = currencyId;
+            bill.ForeignCurrencyCode = "EUR";
+            bill.CurrencyExchangeRate = 0.8m;
+            var line = (PurchaseEventFinancialLine)Service.GetNewLine();
+            line.AccountId = Expense;
+            line.Amount.Value = 125m;
+            line.AmountForeign = 100m;
+            line.Description = "parts";
+            bill.Lines.Add(line);
+
+            var saved = Service.InsertItem(bill);
+
+            var read = Service.GetItemById(saved.Id);
+            Assert.Equal((currencyId, 0.8m), (read.ForeignCurrencyId, read.CurrencyExchangeRate));
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
+            var payable = journal.JournalLines.Single(l => l.AccountId == Payables && l.IsCredit);
+            Assert.Equal((125m, 100m), (payable.Amount.Value, payable.AmountForeign));
+        }
+
+        [Fact]
         public void InsertItem_OfAHistoricalBill_PostsItsTotalAndTaxToItsOwnAccountOnly()
         {
             var bill = Service.GetNewItem();
