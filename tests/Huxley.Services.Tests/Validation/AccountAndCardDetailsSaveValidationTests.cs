@@ -62,5 +62,20 @@ namespace Huxley.Services.Tests.Validation
             supplier.BuyingDetails.TaxCodeId = 1;
             Assert.True(cards.InsertItem(supplier).Id > 0);
         }
+
+        [Fact]
+        public void Company_WithAPayeeNumberFailingItsCheckDigitIsRefused_AGoodOneIsSaved()
+        {
+            var service = _file.Application.CreateService<ICompanyService>(_file.CompanyFile);
+            var company = service.GetCompany();
+            company.PayeeNumber = "12345678";
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => service.UpdateItem(company));
+            Assert.Equal(ValidationCodes.PayeeNumberChecksumIsInvalid, Assert.Single(refused.Results).Code);
+
+            company.PayeeNumber = "12345674";
+            service.UpdateItem(company);
+            Assert.Equal("12345674", service.GetCompany().PayeeNumber);
+        }
     }
 }
