@@ -14,7 +14,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// A PurchaseOrder: its lines (read with it), totals worked out from them, and what has been paid on it.
     /// </summary>
-    public class PurchaseOrder : EntityBase, ISAPIPurchaseOrder
+    public class PurchaseOrder : EntityBase, ISAPIPurchaseOrder, VALNEVIK.Huxley.Services.API.Validation.IEventRoot,
+        VALNEVIK.Huxley.Services.API.Validation.IOccurredEvent
     {
         private bool _linesOrdered;
 

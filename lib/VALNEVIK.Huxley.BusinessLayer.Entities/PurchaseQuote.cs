@@ -14,7 +14,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// A PurchaseQuote: its lines (read with it), totals worked out from them, and what has been paid on it.
     /// </summary>
-    public class PurchaseQuote : EntityBase, ISAPIPurchaseQuote
+    public class PurchaseQuote : EntityBase, ISAPIPurchaseQuote, VALNEVIK.Huxley.Services.API.Validation.IOccurredEvent
     {
         private bool _linesOrdered;
 

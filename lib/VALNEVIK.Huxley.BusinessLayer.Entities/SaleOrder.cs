@@ -14,7 +14,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// A SaleOrder: its lines (read with it), totals worked out from them, and what has been paid on it.
     /// </summary>
-    public class SaleOrder : EntityBase, ISAPISaleOrder
+    public class SaleOrder : EntityBase, ISAPISaleOrder, VALNEVIK.Huxley.Services.API.Validation.IOccurredEvent
     {
         private bool _linesOrdered;
 

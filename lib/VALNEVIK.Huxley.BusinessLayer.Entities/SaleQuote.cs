@@ -14,7 +14,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>
     /// A SaleQuote: its lines (read with it), totals worked out from them, and what has been paid on it.
     /// </summary>
-    public class SaleQuote : EntityBase, ISAPISaleQuote
+    public class SaleQuote : EntityBase, ISAPISaleQuote, VALNEVIK.Huxley.Services.API.Validation.ISale,
+        VALNEVIK.Huxley.Services.API.Validation.IOccurredEvent
     {
         private bool _linesOrdered;
 

@@ -36,7 +36,7 @@ namespace Huxley.Services.Tests.Validation
             var quote = quotes.GetNewItem();
             quote.CardId = supplierId;
             quote.EventId = "PQ0002";
-            quote.DateOccurred = new DateTime(2026, 5, 4);
+            quote.DateOccurred = new DateTime(2026, 8, 4);
             var line = quotes.GetNewLine();
             line.Description = "Planks";
             line.AccountId = _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == AccountType.Expense).Id;
@@ -69,13 +69,13 @@ namespace Huxley.Services.Tests.Validation
             order.CardId = supplierId;
             order.EventId = "PO0300";
             order.ReferenceForCard = "INV-77";
-            order.DateOccurred = new DateTime(2026, 6, 1);
+            order.DateOccurred = new DateTime(2026, 8, 1);
             orders.InsertItem(order);
             var quotes = _file.Application.CreateService<IPurchaseQuoteService>(_file.CompanyFile);
             var quote = quotes.GetNewItem();
             quote.CardId = supplierId;
             quote.EventId = "PO0300";
-            quote.DateOccurred = new DateTime(2026, 6, 2);
+            quote.DateOccurred = new DateTime(2026, 8, 2);
 
             var number = Assert.Throws<HuxleyValidationException>(() => quotes.InsertItem(quote));
             Assert.Equal(ValidationCodes.PurchaseQuote_Purchase_DuplicatePurchaseNumber, Assert.Single(number.Results).Code);
