@@ -39,8 +39,10 @@ namespace VALNEVIK.Huxley.API.Enums
         IncSale,
         InvSale,
         MiscInvSale,
-        // Transfers of money are numbered from a sequence a new company file creates.
+        // Transfers of money are numbered from a sequence a new company file creates, and the end-of-year adjustments of
+        // an event dated in a closed year from another.
         SpendReceiveMoney,
+        AccountingEvent,
         Invoice,
         SaleInvoice,
         SaleInvoiceNumber,
@@ -65,7 +67,6 @@ namespace VALNEVIK.Huxley.API.Enums
         CashPaymentEFT,
         CashPaymentReversal,
         BankAccount,
-        AccountingEvent,
         GeneralAccountingEvent,
         Reversing,
         ReversingJournalTransaction,

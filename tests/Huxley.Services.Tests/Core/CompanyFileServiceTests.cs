@@ -30,7 +30,7 @@ namespace Huxley.Services.Tests.Core
             Assert.NotNull(app.CreateService<ITaxCodeService>(cf).GetTaxCodeByCode("GST"));
             Assert.Equal("Business Bank Account", app.CreateService<IAccountService>(cf).GetAccountByIdentifier("1-1110").AccountName);
             Assert.NotNull(app.CreateService<IUserService>(cf).GetUser(TestCompanyFile.Administrator));
-            Assert.Equal(35, app.CreateService<VALNEVIK.Huxley.Services.API.Entities.ISAPIIdentifierSequenceService>(cf).ItemCount());
+            Assert.Equal(36, app.CreateService<VALNEVIK.Huxley.Services.API.Entities.ISAPIIdentifierSequenceService>(cf).ItemCount());
             Assert.Equal(ComplianceRegion.AU, cf.ProductProfile.ComplianceRegion);
             var licence = app.CreateService<ILicenceService>(cf).GetCompanyFileLicence();
             Assert.False(licence.IsActivated);

@@ -48,7 +48,6 @@ namespace Huxley.Services.Tests.Journal
                 }
                 Add(uow, new DefaultAccountSetting { SettingType = DefaultAccountSettingType.CurrentEarnings, AccountId = currentEarnings });
                 Add(uow, new DefaultAccountSetting { SettingType = DefaultAccountSettingType.RetainedEarnings, AccountId = retainedEarnings });
-                Add(uow, new IdentifierSequence { SequenceType = IdentifierSequenceEventType.AccountingEvent, Prefix = "GJ", FormatSpecifier = "000000" });
                 eventId = Add(uow, new BusinessEvent { EventId = "GJ000001", DateOccurred = new DateTime(2026, 6, 15) });
             }
 
