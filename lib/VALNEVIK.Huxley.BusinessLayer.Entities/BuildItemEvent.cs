@@ -12,7 +12,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>An auto-build: components taken out of stock (negative lines) and the built item put in (positive lines), at cost.</summary>
     public class BuildItemEvent : BusinessEvent, ISAPIBuildItemEvent, IInventoryBasedEvent
     {
-        private LineList<IBuildItemEventLine, BuildItemEventLine> _lines;
+        private LineCollection<IBuildItemEventLine, BuildItemEventLine> _lines;
 
         public bool DateOccurredIs13Period { get; set; }
 
@@ -28,7 +28,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The lines in their order; a line added here is stored with the build.</summary>
         [NotMapped]
-        public IList<IBuildItemEventLine> Lines => _lines ?? (_lines = new LineList<IBuildItemEventLine, BuildItemEventLine>(() => BuildItemEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
+        public IList<IBuildItemEventLine> Lines => _lines ?? (_lines = new LineCollection<IBuildItemEventLine, BuildItemEventLine>(BuildItemEventLines, l => l.LineNumber, (l, n) => l.LineNumber = n));
 
         [NotMapped]
         public int? InventoryCategoryId => CategoryId;

@@ -12,7 +12,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>Money paid out of an account (spend money, a cheque or an electronic payment).</summary>
     public class CashPaymentEvent : BusinessEvent, ISAPICashPaymentEvent, VALNEVIK.Huxley.Services.API.Validation.ITransferEvent
     {
-        private LineList<ICashPaymentEventLineBase, CashPaymentEventLineBase> _lines;
+        private LineCollection<ICashPaymentEventLineBase, CashPaymentEventLineBase> _lines;
 
         private IDictionary<string, PropertyObject> _properties;
 
@@ -72,7 +72,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The lines in their order; a line added here is stored with the event.</summary>
         [NotMapped]
-        public IList<ICashPaymentEventLineBase> Lines => _lines ?? (_lines = new LineList<ICashPaymentEventLineBase, CashPaymentEventLineBase>(() => CashPaymentEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
+        public IList<ICashPaymentEventLineBase> Lines => _lines ?? (_lines = new LineCollection<ICashPaymentEventLineBase, CashPaymentEventLineBase>(CashPaymentEventLines, l => l.LineNumber, (l, n) => l.LineNumber = n));
 
         /// <summary>The screen settings kept with the payment while it is worked on (not stored).</summary>
         [NotMapped]

@@ -10,7 +10,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>A general journal entry: debit and credit lines that balance.</summary>
     public class GeneralAccountingEvent : BusinessEvent, ISAPIGeneralAccountingEvent
     {
-        private LineList<IGeneralAccountingEventLine, GeneralAccountingEventLine> _lines;
+        private LineCollection<IGeneralAccountingEventLine, GeneralAccountingEventLine> _lines;
 
         public bool IsSystem { get; set; }
 
@@ -36,7 +36,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The lines in their order; a line added here is stored with the entry.</summary>
         [NotMapped]
-        public IList<IGeneralAccountingEventLine> Lines => _lines ?? (_lines = new LineList<IGeneralAccountingEventLine, GeneralAccountingEventLine>(() => GeneralAccountingEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
+        public IList<IGeneralAccountingEventLine> Lines => _lines ?? (_lines = new LineCollection<IGeneralAccountingEventLine, GeneralAccountingEventLine>(GeneralAccountingEventLines, l => l.LineNumber, (l, n) => l.LineNumber = n));
 
         [NotMapped]
         public IDictionary<string, string> Properties { get; } = new Dictionary<string, string>();

@@ -12,7 +12,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>An inventory adjustment: units of items in or out of stock at a cost, posted against the lines' accounts.</summary>
     public class InventoryAdjustmentEvent : BusinessEvent, ISAPIInventoryAdjustmentEvent, IInventoryBasedEvent
     {
-        private LineList<IInventoryAdjustmentEventLine, InventoryAdjustmentEventLine> _lines;
+        private LineCollection<IInventoryAdjustmentEventLine, InventoryAdjustmentEventLine> _lines;
 
         public bool DateOccurredIs13Period { get; set; }
 
@@ -28,7 +28,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The lines in their order; a line added here is stored with the adjustment.</summary>
         [NotMapped]
-        public IList<IInventoryAdjustmentEventLine> Lines => _lines ?? (_lines = new LineList<IInventoryAdjustmentEventLine, InventoryAdjustmentEventLine>(() => InventoryAdjustmentEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
+        public IList<IInventoryAdjustmentEventLine> Lines => _lines ?? (_lines = new LineCollection<IInventoryAdjustmentEventLine, InventoryAdjustmentEventLine>(InventoryAdjustmentEventLines, l => l.LineNumber, (l, n) => l.LineNumber = n));
 
         [NotMapped]
         public int? InventoryCategoryId => CategoryId;

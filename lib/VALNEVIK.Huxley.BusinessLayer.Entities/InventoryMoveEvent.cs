@@ -12,7 +12,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// <summary>A move of units of items between locations: units out of one location and into another (no journal).</summary>
     public class InventoryMoveEvent : BusinessEvent, ISAPIInventoryMoveEvent, IInventoryBasedEvent
     {
-        private LineList<IInventoryMoveEventLine, InventoryMoveEventLine> _lines;
+        private LineCollection<IInventoryMoveEventLine, InventoryMoveEventLine> _lines;
 
         [IncludeWithParent]
         [InverseProperty(nameof(InventoryMoveEventLine.InventoryMoveEvent))]
@@ -20,7 +20,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The lines in their order; a line added here is stored with the adjustment.</summary>
         [NotMapped]
-        public IList<IInventoryMoveEventLine> Lines => _lines ?? (_lines = new LineList<IInventoryMoveEventLine, InventoryMoveEventLine>(() => InventoryMoveEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
+        public IList<IInventoryMoveEventLine> Lines => _lines ?? (_lines = new LineCollection<IInventoryMoveEventLine, InventoryMoveEventLine>(InventoryMoveEventLines, l => l.LineNumber, (l, n) => l.LineNumber = n));
 
         [NotMapped]
         public int? InventoryCategoryId => (int?)null;

@@ -20,7 +20,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     public class PurchaseEvent : BusinessEvent, ISAPIPurchaseEvent, IInventoryBasedEvent,
         ISalePurchase, ISalePurchaseRoot, IShipping, IEventRoot, IOccurredEvent
     {
-        private LineList<IPurchaseEventLineBase, PurchaseEventLineBase> _lines;
+        private LineCollection<IPurchaseEventLineBase, PurchaseEventLineBase> _lines;
         private LoadedFigures _loaded;
         private Dictionary<string, PropertyObject> _properties;
 
@@ -101,7 +101,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public List<PurchaseEventLineBase> PurchaseEventLines { get; set; } = new List<PurchaseEventLineBase>();
 
         [NotMapped]
-        public IList<IPurchaseEventLineBase> Lines => _lines ?? (_lines = new LineList<IPurchaseEventLineBase, PurchaseEventLineBase>(() => PurchaseEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
+        public IList<IPurchaseEventLineBase> Lines => _lines ?? (_lines = new LineCollection<IPurchaseEventLineBase, PurchaseEventLineBase>(PurchaseEventLines, l => l.LineNumber, (l, n) => l.LineNumber = n));
 
         [NotMapped]
         public bool IsForeignPurchase => ForeignCurrencyId.HasValue;

@@ -15,7 +15,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     /// </summary>
     public class ReceiveItemEvent : BusinessEvent, ISAPIReceiveItemEvent, IInventoryBasedEvent
     {
-        private LineList<IReceiveItemEventLine, ReceiveItemEventLine> _lines;
+        private LineCollection<IReceiveItemEventLine, ReceiveItemEventLine> _lines;
 
         public int? AccountId { get; set; }
 
@@ -54,7 +54,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         /// <summary>The lines in their order; a line added here is stored with the receipt.</summary>
         [NotMapped]
-        public IList<IReceiveItemEventLine> Lines => _lines ?? (_lines = new LineList<IReceiveItemEventLine, ReceiveItemEventLine>(() => ReceiveItemEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
+        public IList<IReceiveItemEventLine> Lines => _lines ?? (_lines = new LineCollection<IReceiveItemEventLine, ReceiveItemEventLine>(ReceiveItemEventLines, l => l.LineNumber, (l, n) => l.LineNumber = n));
 
         [NotMapped]
         public IMutableAmount Amount => new MutableAmount(() => AmountTotal, v => throw new InvalidOperationException("The amount of a receipt of items is the total of its lines"));

@@ -19,7 +19,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
     public class SaleEvent : BusinessEvent, ISAPISaleEvent, VALNEVIK.Huxley.BusinessLayer.API.IInventoryBasedEvent,
         ISale, ISalePurchase, ISalePurchaseRoot, IShipping, IEventRoot, IOccurredEvent
     {
-        private LineList<ISaleEventLineBase, SaleEventLineBase> _lines;
+        private LineCollection<ISaleEventLineBase, SaleEventLineBase> _lines;
         private LoadedFigures _loaded;
         private Dictionary<string, PropertyObject> _properties;
 
@@ -121,7 +121,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public List<InvoicePaymentSchedule> InvoicePaymentSchedules { get; set; } = new List<InvoicePaymentSchedule>();
 
         [NotMapped]
-        public IList<ISaleEventLineBase> Lines => _lines ?? (_lines = new LineList<ISaleEventLineBase, SaleEventLineBase>(() => SaleEventLines, l => l.LineNumber, (l, i) => l.LineNumber = i));
+        public IList<ISaleEventLineBase> Lines => _lines ?? (_lines = new LineCollection<ISaleEventLineBase, SaleEventLineBase>(SaleEventLines, l => l.LineNumber, (l, n) => l.LineNumber = n));
 
         [NotMapped]
         public IList<IInvoicePaymentSchedule> PaymentSchedules => new InterfaceList<IInvoicePaymentSchedule, InvoicePaymentSchedule>(InvoicePaymentSchedules);
