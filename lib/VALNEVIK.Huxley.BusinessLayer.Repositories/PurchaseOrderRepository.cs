@@ -124,7 +124,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// <summary>Whether the order back-ordered by the purchase has item lines.</summary>
         public bool IsPurchaseOrderItemLayout(IUnitOfWork uow, int purchaseEventId)
         {
-            var order = Table(uow).FirstOrDefault(o => o.BackOrderedEventId == purchaseEventId);
+            var order = (PurchaseOrder)GetPurchaseOrdersByBackOrderPurchaseEventId(uow, purchaseEventId);
             return order != null && order.LineItems.OfType<PurchaseOrderItemLine>().Any();
         }
 

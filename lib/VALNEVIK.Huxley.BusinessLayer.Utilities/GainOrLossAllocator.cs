@@ -67,9 +67,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Utilities
             where TPurchaseLine : class, TILine
         {
             var debitId = evt.GetType().GetProperty("PurchaseEventId")?.GetValue(evt) as int?;
-            var debit = debitId.HasValue
-                ? _companyFile.Application.CreateService<IPurchaseEventService>(_companyFile).GetItemById(debitId.Value)
-                : null;
+            var debit = debitId.HasValue ? GetPurchase(debitId.Value) : null;
             AddNegativeVoucherGainLoss<TPurchaseLine>(evt, debit == null ? 0m : GetNegativeEventVoucherGainLoss<TIEvent, TEvent, TINTEvent, IPurchaseEvent>(evt, debit));
         }
 
@@ -79,11 +77,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Utilities
         /// </summary>
         public void ProcessGainLossForCreditNote(VALNEVIK.Huxley.BusinessLayer.Entities.SettleSaleReturnEvent evt)
         {
-            var credit = evt.SaleEventId.HasValue
-                ? _companyFile.Application.CreateService<ISaleEventService>(_companyFile).GetItemById(evt.SaleEventId.Value)
-                : null;
+            var credit = evt.SaleEventId.HasValue ? GetSale(evt.SaleEventId.Value) : null;
             AddNegativeVoucherGainLoss<VALNEVIK.Huxley.BusinessLayer.Entities.SettleSaleReturnToSaleEventLine>(evt,
-                credit == null ? 0m : GetNegativeEventVoucherGainLoss<VALNEVIK.Huxley.API.Entities.ISettleSaleReturnEvent, VALNEVIK.Huxley.BusinessLayer.Entities.SettleSaleReturnEvent, ISAPISettleSaleReturnEvent, ISaleEvent>(evt, credit));
+                credit == null ? 0m : GetNegativeEventVoucherGainLoss(evt, credit));
         }
 
         /// <summary>Sets the gain or loss of every line of the credit note settlement that pays a sale.</summary>
@@ -134,8 +130,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Utilities
                 return 0m;
             }
 
-            var booked = decimal.Round(evt.AmountForeign.Value / voucherRate.Value, 2, MidpointRounding.AwayFromZero);
-            return evt.Amount.Value - booked;
+            return evt.Amount.Value - Booked(evt.AmountForeign.Value, voucherRate.Value);
         }
 
         private void Process<TLine>(IBaseTransferEvent evt, string voucherIdProperty, Func<int, decimal?> bookedRate)
@@ -165,7 +160,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Utilities
                     continue;
                 }
 
-                var booked = decimal.Round(amounts.AmountForeign.Value / rate.Value, 2, MidpointRounding.AwayFromZero);
+                var booked = Booked(amounts.AmountForeign.Value, rate.Value);
                 var difference = moneyIn ? amounts.Amount.Value - booked : booked - amounts.Amount.Value;
                 gainLoss.GainLossAmount = difference == 0m ? (decimal?)null : difference;
                 if (difference != 0m)
@@ -176,16 +171,30 @@ namespace VALNEVIK.Huxley.BusinessLayer.Utilities
             }
         }
 
+        /// <summary>The local amount a foreign amount was booked at, at the given rate.</summary>
+        private static decimal Booked(decimal amountForeign, decimal rate)
+        {
+            return decimal.Round(amountForeign / rate, 2, MidpointRounding.AwayFromZero);
+        }
+
+        private ISaleEvent GetSale(int saleEventId)
+        {
+            return _companyFile.Application.CreateService<ISaleEventService>(_companyFile).GetItemById(saleEventId);
+        }
+
+        private IPurchaseEvent GetPurchase(int purchaseEventId)
+        {
+            return _companyFile.Application.CreateService<IPurchaseEventService>(_companyFile).GetItemById(purchaseEventId);
+        }
+
         private decimal? SaleRate(int saleEventId)
         {
-            var sale = (ISAPISaleEvent)_companyFile.Application.CreateService<ISaleEventService>(_companyFile).GetItemById(saleEventId);
-            return sale?.CurrencyExchangeRate;
+            return ((ISAPISaleEvent)GetSale(saleEventId))?.CurrencyExchangeRate;
         }
 
         private decimal? PurchaseRate(int purchaseEventId)
         {
-            var purchase = (ISAPIPurchaseEvent)_companyFile.Application.CreateService<IPurchaseEventService>(_companyFile).GetItemById(purchaseEventId);
-            return purchase?.CurrencyExchangeRate;
+            return ((ISAPIPurchaseEvent)GetPurchase(purchaseEventId))?.CurrencyExchangeRate;
         }
 
         private int? CurrencyGainLossAccountId()

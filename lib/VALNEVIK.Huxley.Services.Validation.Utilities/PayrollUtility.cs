@@ -32,12 +32,7 @@ namespace VALNEVIK.Huxley.Services.Validation.Utilities
         /// <summary>A WPN whose digits, weighted 10,7,8,4,6,3,5,2,1, add up to a multiple of 11.</summary>
         public static bool IsValidWpn(string wpn)
         {
-            var digits = Digits(wpn);
-            if (digits.Length != 9 || !digits.All(char.IsDigit))
-            {
-                return false;
-            }
-            return digits.Select((c, i) => (c - '0') * WpnWeights[i]).Sum() % 11 == 0;
+            return LooksLikeWpn(wpn) && Digits(wpn).Select((c, i) => (c - '0') * WpnWeights[i]).Sum() % 11 == 0;
         }
 
         /// <summary>

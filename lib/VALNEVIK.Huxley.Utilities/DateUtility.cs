@@ -20,17 +20,10 @@ namespace VALNEVIK.Huxley.Utilities
             return date.Month >= 7 ? date.Year + 1 : date.Year;
         }
 
-        /// <summary>
-        /// Today's date (no time of day) as the services record it.
-        /// </summary>
-        /// <summary>
-        /// The time on the client's clock.
-        /// </summary>
         /// <summary>The last day (30 June) of the Australian financial year that the client's today falls in.</summary>
         public static DateTime GetCurrentClientEndOfFinancialYearDayAU()
         {
-            var today = NowForClient().Date;
-            return new DateTime(GetPayrollYear(today), 6, 30);
+            return GetPayrollYear(NowForClient().Date).PayrollYearEndDate();
         }
 
         /// <summary>The first day of the payroll year before this one.</summary>
@@ -85,11 +78,17 @@ namespace VALNEVIK.Huxley.Utilities
             return date.ToString("ddMMyyyy");
         }
 
+        /// <summary>
+        /// The time on the client's clock.
+        /// </summary>
         public static DateTime NowForClient()
         {
             return DateTime.Now;
         }
 
+        /// <summary>
+        /// Today's date (no time of day) as the services record it.
+        /// </summary>
         public static DateTime TodayForServices()
         {
             return NowForServices().Date;
