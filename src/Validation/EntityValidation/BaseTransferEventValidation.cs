@@ -3,7 +3,6 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.ValidationFramework;
 using System.Linq;
-using Entities = VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -14,6 +13,8 @@ using VALNEVIK.Huxley.Services.API.Events;
 
 namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 {
+    using Entities = VALNEVIK.Huxley.API.Entities;
+
     public static class BaseTransferEventValidation
     {
         public static bool ValidationAccountExists(object businessObject, BusinessRuleArgs args)
@@ -39,16 +40,16 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         public static bool VoidTransactionWarning(object businessObject, BusinessRuleArgs args)
         {
             var bankTransfer = (IBaseTransferEvent)businessObject;
-            if (businessObject is VALNEVIK.Huxley.API.Entities.ISaleEvent && ((VALNEVIK.Huxley.API.Entities.ISaleEvent)businessObject).IsHistorical)
+            if (businessObject is Entities.ISaleEvent && ((Entities.ISaleEvent)businessObject).IsHistorical)
                 return true;
 
-            if (businessObject is VALNEVIK.Huxley.API.Entities.IPurchaseEvent && ((VALNEVIK.Huxley.API.Entities.IPurchaseEvent)businessObject).IsHistorical)
+            if (businessObject is Entities.IPurchaseEvent && ((Entities.IPurchaseEvent)businessObject).IsHistorical)
                 return true;
 
             // A receive item event whose lines all refer to items that are not inventoried passes
             // without the zero amount warning. An event with no lines falls through to the amount
             // check.
-            var receiveItemEvent = businessObject as VALNEVIK.Huxley.API.Entities.IReceiveItemEvent;
+            var receiveItemEvent = businessObject as Entities.IReceiveItemEvent;
             if (receiveItemEvent != null)
             {
                 int lineCount = receiveItemEvent.Lines.Count;

@@ -47,14 +47,14 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 		}
 
 		/// <summary>
-		/// Tests for salary wage type.
+		/// Tests for the hourly wage type of the line's category.
 		/// </summary>
 		/// <param name="payrollCategory">The payroll category.</param>
 		/// <param name="args">The args.</param>
 		/// <returns>A boolean representing success or failure.</returns>
 		private static Boolean TestForSalaryWageType(IWagesPayrollCategory payrollCategory, BusinessRuleArgs args)
 		{
-			// Only a category whose WageType is Salary passes. Any other wage type, or a null
+			// Only a category whose WageType is Hourly passes. Any other wage type, or a null
 			// category, reports the unknown-category code.
 			if (payrollCategory != null && payrollCategory.WageType == WagePayrollCategoryType.Hourly)
 			{

@@ -1,3 +1,4 @@
+using static VALNEVIK.Huxley.API.Core.Validation.RuleType;
 namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
 {
     using VALNEVIK.Huxley.API.ValueObjects;
@@ -5,8 +6,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
     using VALNEVIK.Huxley.ValidationFramework;
     using VALNEVIK.Huxley.Utilities.Reflection;
     using System.Linq.Expressions;
-    using Severity = VALNEVIK.Huxley.API.Core.Validation.Severity;
-    using static VALNEVIK.Huxley.API.Core.Validation.RuleType;
+    using static VALNEVIK.Huxley.API.Core.Validation.Severity;
     using static VALNEVIK.Huxley.ValidationFramework.CommonBusinessRules;
     using VALNEVIK.Huxley.Services.Validation.EntityValidation;
     using VALNEVIK.Huxley.API.BankFeeds;
@@ -40,23 +40,23 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
 
         public AddressRuleCollection() : base()
         {
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_STREET, "Street should not have more than 255 characters.", INVARIENT));
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_CITY, "City should not have more than 255 characters.", INVARIENT));
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_STATE, "State should not have more than 255 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_STREET, "Street should not have more than 255 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_CITY, "City should not have more than 255 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_STATE, "State should not have more than 255 characters.", INVARIENT));
             // PostalCode, the phone fields, Fax, Salutation and ContactName have much tighter
             // limits than the 255 used elsewhere, and Email and CCEmail allow 4000. Changing a
             // message does not change the limit it describes.
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_POSTAL_CODE, "PostalCode should not have more than 10 characters.", INVARIENT));
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_COUNTRY, "Country should not have more than 255 characters.", INVARIENT));
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_PHONE01, "Phone01 should not have more than 21 characters.", INVARIENT));
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_PHONE02, "Phone02 should not have more than 21 characters.", INVARIENT));
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_PHONE03, "Phone03 should not have more than 21 characters.", INVARIENT));
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_FAX, "Fax should not have more than 21 characters.", INVARIENT));
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_EMAIL, "Email should not have more than 4000 characters.", INVARIENT));
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_CCEMAIL, "CCEmail should not have more than 4000 characters.", INVARIENT));
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_WEB_ADDRESS, "WebAddress should not have more than 255 characters.", INVARIENT));
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_SALUTATION, "Salutation should not have more than 15 characters.", INVARIENT));
-            this.Add(new BusinessRule(StringMaxLength, Severity.Error, PROPERTY_CONTACT_NAME, "ContactName should not have more than 25 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_POSTAL_CODE, "PostalCode should not have more than 10 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_COUNTRY, "Country should not have more than 255 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_PHONE01, "Phone01 should not have more than 21 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_PHONE02, "Phone02 should not have more than 21 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_PHONE03, "Phone03 should not have more than 21 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_FAX, "Fax should not have more than 21 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_EMAIL, "Email should not have more than 4000 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_CCEMAIL, "CCEmail should not have more than 4000 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_WEB_ADDRESS, "WebAddress should not have more than 255 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_SALUTATION, "Salutation should not have more than 15 characters.", INVARIENT));
+            this.Add(new BusinessRule(StringMaxLength, Error, PROPERTY_CONTACT_NAME, "ContactName should not have more than 25 characters.", INVARIENT));
         }
     }
 }
