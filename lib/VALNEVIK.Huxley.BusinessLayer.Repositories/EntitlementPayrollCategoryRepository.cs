@@ -26,8 +26,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// </summary>
         public ISAPIEntitlementPayrollCategory GetEntitlementCategoryByName(IDataSession ds, string name)
         {
-            var lower = (name ?? string.Empty).ToLower();
-            return Table(ds).FirstOrDefault(c => c.Description.ToLower() == lower);
+            return ByName(ds, name);
         }
 
         /// <summary>

@@ -23,8 +23,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// </summary>
         public ISAPITaxPayrollCategory GetTaxPayrollCategoryByName(IDataSession ds, string name)
         {
-            var lower = (name ?? string.Empty).ToLower();
-            return Table(ds).FirstOrDefault(c => c.Description.ToLower() == lower);
+            return ByName(ds, name);
         }
     }
 }

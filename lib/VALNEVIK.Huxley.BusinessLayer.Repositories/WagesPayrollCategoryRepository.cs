@@ -63,8 +63,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// </summary>
         public ISAPIWagesPayrollCategory GetWagesPayrollCategoryByName(IDataSession ds, string name)
         {
-            var lower = (name ?? string.Empty).ToLower();
-            return Table(ds).FirstOrDefault(c => c.Description.ToLower() == lower);
+            return ByName(ds, name);
         }
 
         /// <summary>
