@@ -63,11 +63,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             var lines = ((HuxleyDataContext)uow).GetTable<CashReceiptEventLineTemplate>();
             lines.DeleteAllOnSubmit(lines.Where(l => l.CashReceiptEventTemplateId == template.RecordID && !kept.Contains(l.RecordID)).ToList());
             base.Update(uow, item);
-            // Lines the context already tracks unchanged (a template attached before it was changed) are saved as they now are.
-            foreach (var line in template.LineItems)
-            {
-                ((HuxleyDataContext)uow).Entry(line).State = line.RecordID == 0 ? EntityState.Added : EntityState.Modified;
-            }
+            SaveLines(uow, template.LineItems);
         }
 
         private static void CopyReceipt(CashReceiptEvent receipt, CashReceiptEventTemplate template)

@@ -35,10 +35,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
                 context.Remove(removed);
             }
             base.Update(uow, item);
-            foreach (var field in summary.Fields)
-            {
-                context.Entry(field).State = field.RecordID == 0 ? EntityState.Added : EntityState.Modified;
-            }
+            SaveLines(uow, summary.Fields);
         }
 
         public IEtpDetails GetNewEtpInformation()

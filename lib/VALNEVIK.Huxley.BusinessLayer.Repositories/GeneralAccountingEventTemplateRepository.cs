@@ -65,11 +65,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             var lines = ((HuxleyDataContext)uow).GetTable<GeneralAccountingEventLineTemplate>();
             lines.DeleteAllOnSubmit(lines.Where(l => l.GeneralAccountingEventTemplateId == template.RecordID && !kept.Contains(l.RecordID)).ToList());
             base.Update(uow, item);
-            // Lines the context already tracks unchanged (a template attached before it was changed) are saved as they now are.
-            foreach (var line in template.LineItems)
-            {
-                ((HuxleyDataContext)uow).Entry(line).State = line.RecordID == 0 ? EntityState.Added : EntityState.Modified;
-            }
+            SaveLines(uow, template.LineItems);
         }
 
         private static void CopyEntry(GeneralAccountingEvent entry, GeneralAccountingEventTemplate template)

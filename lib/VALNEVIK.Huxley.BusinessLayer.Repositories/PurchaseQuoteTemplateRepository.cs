@@ -75,11 +75,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             NumberLines((PurchaseQuoteTemplate)item);
             base.Update(uow, item);
-            // Lines the context already tracks unchanged (a template attached before it was changed) are saved as they now are.
-            foreach (var line in ((PurchaseQuoteTemplate)item).LineItems)
-            {
-                ((HuxleyDataContext)uow).Entry(line).State = line.RecordID == 0 ? EntityState.Added : EntityState.Modified;
-            }
+            SaveLines(uow, ((PurchaseQuoteTemplate)item).LineItems);
         }
 
         private static void CopyQuote(PurchaseQuote quote, PurchaseQuoteTemplate template)

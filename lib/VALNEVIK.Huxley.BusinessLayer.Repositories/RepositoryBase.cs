@@ -106,6 +106,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             Table(uow).InsertOnSubmit((TEntity)item);
         }
 
+        /// <summary>
+        /// Saves an aggregate's lines as they now are: a new line is added, the others are updated, also those the
+        /// context already tracks unchanged (an aggregate attached before it was changed).
+        /// </summary>
+        protected static void SaveLines<TLine>(IUnitOfWork uow, IEnumerable<TLine> lines) where TLine : EntityBase
+        {
+            foreach (var line in lines)
+            {
+                ((HuxleyDataContext)uow).Entry(line).State = line.RecordID == 0 ? EntityState.Added : EntityState.Modified;
+            }
+        }
+
         /// <summary>Marks the item changed; an item inserted in the same unit of work stays an insert.</summary>
         public virtual void Update(IUnitOfWork uow, TINT item)
         {

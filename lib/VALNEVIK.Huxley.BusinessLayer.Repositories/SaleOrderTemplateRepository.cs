@@ -82,11 +82,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             NumberLines((SaleOrderTemplate)item);
             base.Update(uow, item);
-            // Lines the context already tracks unchanged (a template attached before it was changed) are saved as they now are.
-            foreach (var line in ((SaleOrderTemplate)item).LineItems)
-            {
-                ((HuxleyDataContext)uow).Entry(line).State = line.RecordID == 0 ? EntityState.Added : EntityState.Modified;
-            }
+            SaveLines(uow, ((SaleOrderTemplate)item).LineItems);
         }
 
         private static void CopyOrder(SaleOrder order, SaleOrderTemplate template)

@@ -83,11 +83,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             NumberLines((SaleQuoteTemplate)item);
             base.Update(uow, item);
-            // Lines the context already tracks unchanged (a template attached before it was changed) are saved as they now are.
-            foreach (var line in ((SaleQuoteTemplate)item).LineItems)
-            {
-                ((HuxleyDataContext)uow).Entry(line).State = line.RecordID == 0 ? EntityState.Added : EntityState.Modified;
-            }
+            SaveLines(uow, ((SaleQuoteTemplate)item).LineItems);
         }
 
         private static void CopyQuote(SaleQuote quote, SaleQuoteTemplate template)
