@@ -8,11 +8,18 @@ namespace Huxley.Services.Tests
         /// <summary>A new customer with the identifier (and a name after it).</summary>
         public static int NewCustomer(this TestCompanyFile file, string identifier)
         {
-            var cards = file.Application.CreateService<ICardService>(file.CompanyFile);
+            return file.NewCustomer("Customer " + identifier, 0m, identifier);
+        }
+
+        /// <summary>A new customer with the name and credit limit, on the tax codes the card details rule asks for.</summary>
+        public static int NewCustomer(this TestCompanyFile file, string name, decimal creditLimit, string identifier = null)
+        {
+            var cards = file.Service<ICardService>();
             var customer = cards.GetNewCustomer();
             customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
-            customer.CompanyName = "Customer " + identifier;
+            customer.CompanyName = name;
             customer.Identifier = identifier;
+            customer.SellingDetails.CreditLimit = creditLimit;
             return cards.InsertItem(customer).Id;
         }
     }

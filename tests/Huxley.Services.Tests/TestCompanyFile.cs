@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using VALNEVIK.Huxley.API.Configuration;
 using VALNEVIK.Huxley.API.Enums;
@@ -37,6 +38,21 @@ namespace Huxley.Services.Tests
         public CompanyFile CompanyFile { get; }
 
         public string Path { get; }
+
+        public T Service<T>() where T : class
+        {
+            return Application.CreateService<T>(CompanyFile);
+        }
+
+        /// <summary>Lets recorded transactions be changed and deleted, or not (a new company file does not).</summary>
+        public void SetChangeableTransactions(bool changeable)
+        {
+            using (var uow = (VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.CompanyPreferences>().First().ChangeableTransactions = changeable;
+                uow.SubmitChanges();
+            }
+        }
 
         /// <summary>
         /// The settings of a new AU company file at the path, with the full accounts list.

@@ -174,7 +174,7 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void DeleteItem_RemovesAnUnpaidBill_AndIsRefusedForABillWithAPaymentApplied()
         {
-            AllowChangeableTransactions();
+            _file.SetChangeableTransactions(true);
             var unpaid = Service.InsertItem(NewBill("PB0011", 20m));
             Service.DeleteItem(unpaid.Id);
             Assert.Null(Service.GetItemById(unpaid.Id));
@@ -362,15 +362,6 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(-10m, discount.Amount.Value);
             Assert.Equal(-1m, discount.EffectiveTaxAmount.Value);
             Assert.Equal(Expense, discount.Lines.OfType<IPurchaseEventFinancialLine>().Single().AccountId);
-        }
-
-        private void AllowChangeableTransactions()
-        {
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<CompanyPreferences>().First().ChangeableTransactions = true;
-                uow.SubmitChanges();
-            }
         }
     }
 }

@@ -13,8 +13,6 @@ namespace Huxley.Services.Tests.Accounting
     /// <summary>Stock items, purchase orders and the accounts a receipt of items needs, on a test company file.</summary>
     internal static class ReceiveItemTestData
     {
-        public static T Service<T>(this TestCompanyFile file) => file.Application.CreateService<T>(file.CompanyFile);
-
         public static int DetailAccount(this TestCompanyFile file, AccountType type) =>
             file.Service<IAccountService>().GetDetailAccounts().First(a => a.AccountType == type && a.IsPostable).Id;
 
@@ -32,15 +30,6 @@ namespace Huxley.Services.Tests.Accounting
                         uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = type, AccountId = file.Accrual() });
                     }
                 }
-                uow.SubmitChanges();
-            }
-        }
-
-        public static void SetChangeableTransactions(this TestCompanyFile file, bool changeable)
-        {
-            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<CompanyPreferences>().First().ChangeableTransactions = changeable;
                 uow.SubmitChanges();
             }
         }

@@ -101,14 +101,6 @@ namespace Huxley.Services.Tests.Accounting
             return payment;
         }
 
-        private void AllowChangingTransactions()
-        {
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<CompanyPreferences>().First().ChangeableTransactions = true;
-                uow.SubmitChanges();
-            }
-        }
 
         [Fact]
         public void InsertItem_ReceivesADepositOnASaleOrder_WithItsJournal_AndPaysTheOrder()
@@ -182,7 +174,7 @@ namespace Huxley.Services.Tests.Accounting
             var customer = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Bolt");
             var order = NewOrder("SO0102", 80m, customer);
             var saved = Service.InsertItem(NewDeposit("RP0002", customer, order.Id, 30m));
-            AllowChangingTransactions();
+            _file.SetChangeableTransactions(true);
 
             Service.DeleteItem(saved.Id);
 

@@ -114,11 +114,7 @@ namespace Huxley.Services.Tests.Accounting
         public void DeleteItem_RemovesASaleWithNothingPaidOnIt_WithItsJournal()
         {
             var saved = Service.InsertItem(NewSale("IV0005", 30m));
-            using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
-            {
-                uow.GetTable<CompanyPreferences>().First().ChangeableTransactions = true;
-                uow.SubmitChanges();
-            }
+            _file.SetChangeableTransactions(true);
 
             Service.DeleteItem(saved.Id);
 

@@ -65,11 +65,7 @@ namespace Huxley.Services.Tests.Accounting
             var refused = Assert.Throws<HuxleyValidationException>(() => Service.DeleteItem(saved.Id));
             Assert.Contains(refused.ValidationResults, r => r.Code == ValidationCodes.EventChangeableTransactionsDelete);
 
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<CompanyPreferences>().First().ChangeableTransactions = true;
-                uow.SubmitChanges();
-            }
+            _file.SetChangeableTransactions(true);
 
             Service.DeleteItem(saved.Id);
 

@@ -35,26 +35,5 @@ namespace Huxley.Services.Tests.OrderQuote
                 return setting.AccountId.Value;
             }
         }
-
-        /// <summary>A new customer card of the name (with the credit limit given), saved through the card service.</summary>
-        public static int NewCustomer(this TestCompanyFile file, string name, decimal creditLimit = 0m)
-        {
-            var cards = file.Application.CreateService<ICardService>(file.CompanyFile);
-            var customer = cards.GetNewCustomer();
-            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
-            customer.CompanyName = name;
-            customer.SellingDetails.CreditLimit = creditLimit;
-            return cards.InsertItem(customer).Id;
-        }
-
-        /// <summary>Lets recorded transactions be changed and deleted (the preference a new company file has off).</summary>
-        public static void AllowChangingTransactions(this TestCompanyFile file)
-        {
-            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<CompanyPreferences>().First().ChangeableTransactions = true;
-                uow.SubmitChanges();
-            }
-        }
     }
 }

@@ -111,7 +111,7 @@ namespace Huxley.Services.Tests.OrderQuote
                 uow.GetTable<SaleOrder>().Single(o => o.RecordID == order.Id).BackOrderedEventId = sale.Id;
                 uow.SubmitChanges();
             }
-            _file.AllowChangingTransactions();
+            _file.SetChangeableTransactions(true);
             sales.DeleteItem(sale.Id);
 
             Assert.Null(orders.GetItemById(order.Id).BackOrderedEventId);

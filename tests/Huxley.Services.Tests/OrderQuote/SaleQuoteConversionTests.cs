@@ -67,7 +67,7 @@ namespace Huxley.Services.Tests.OrderQuote
             Assert.Equal(quote.Id, sales.GetItemById(sale.Id).SourceSaleQuoteId);
             Assert.Equal(SaleQuoteStatus.Invoiced, quotes.GetItemById(quote.Id).Status);
 
-            _file.AllowChangingTransactions();
+            _file.SetChangeableTransactions(true);
             sales.DeleteItem(sale.Id);
 
             Assert.Equal(SaleQuoteStatus.Open, quotes.GetItemById(quote.Id).Status);

@@ -15,11 +15,6 @@ namespace Huxley.Services.Tests.PayrollAU
     /// <summary>What the pay tests need in a company file: the payroll year, the accounts pays come from, employees.</summary>
     internal static class PayrollTestData
     {
-        public static T Service<T>(this TestCompanyFile file) where T : class
-        {
-            return file.Application.CreateService<T>(file.CompanyFile);
-        }
-
         /// <summary>The payroll year 2027, pays made from the payroll bank account, tax withheld payable to its account.</summary>
         public static void PreparePayroll(this TestCompanyFile file)
         {

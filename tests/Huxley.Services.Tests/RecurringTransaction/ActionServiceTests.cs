@@ -25,7 +25,7 @@ namespace Huxley.Services.Tests.RecurringTransaction
             var templates = _file.Application.CreateService<ISaleOrderTemplateService>(_file.CompanyFile);
             var template = templates.GetNewItem();
             template.Name = "Weekly delivery";
-            template.CardId = Huxley.Services.Tests.OrderQuote.OrderTestData.NewCustomer(_file, "Weekly Customer");
+            template.CardId = _file.NewCustomer("Weekly Customer", 0m);
             var line = templates.GetNewFreightLine();
             line.AccountId = Huxley.Services.Tests.OrderQuote.OrderTestData.FreightAccount(_file);
             line.Amount.Value = 30m;

@@ -70,7 +70,7 @@ namespace Huxley.Services.Tests.RecurringTransaction
             var templates = _file.Application.CreateService<ISaleOrderTemplateService>(_file.CompanyFile);
             var template = templates.GetNewItem();
             template.Name = "Standing order";
-            template.CardId = Huxley.Services.Tests.OrderQuote.OrderTestData.NewCustomer(_file, "Standing Customer");
+            template.CardId = _file.NewCustomer("Standing Customer", 0m);
             var line = templates.GetNewItemLine();
             line.Description = "Coffee beans";
             line.AccountId = Huxley.Services.Tests.OrderQuote.OrderTestData.IncomeAccount(_file);
