@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.Services.API.Entities;
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEvent
 {
     /// <summary>
-    /// Inventory adjustments of one category.
+    /// Built items (build item events) of one category.
     /// </summary>
     public class BuildItemCategoryIdCriterion : IQueryCriterion<ISAPIBuildItemEvent>
     {

@@ -268,8 +268,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// </summary>
         public bool ContainsSalaryWagesSystemCategoryLine(IUnitOfWork uow, IList<IEmployeePayrollDetailsLineBase> lines)
         {
-            var ids = WagesIds(lines.OfType<IEmployeePayrollDetailsLine>().Select(l => l.SalaryWagesPayrollCategoryId));
-            return ((HuxleyDataContext)uow).GetTable<WagesPayrollCategory>().Any(w => ids.Contains(w.RecordID) && w.IsSystem && w.WageType == WagePayrollCategoryType.Salary);
+            return AnySystemWages(uow, lines.OfType<IEmployeePayrollDetailsLine>().Select(l => l.SalaryWagesPayrollCategoryId), WagePayrollCategoryType.Salary);
         }
 
         /// <summary>
@@ -277,8 +276,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// </summary>
         public bool ContainsHourlyWagesSystemCategoryLine(IUnitOfWork uow, IList<IEmployeePayrollDetailsLineBase> lines)
         {
-            var ids = WagesIds(lines.OfType<IEmployeePayrollDetailsHourlyWagesLine>().Select(l => l.HourlyWagesPayrollCategoryId));
-            return ((HuxleyDataContext)uow).GetTable<WagesPayrollCategory>().Any(w => ids.Contains(w.RecordID) && w.IsSystem && w.WageType == WagePayrollCategoryType.Hourly);
+            return AnySystemWages(uow, lines.OfType<IEmployeePayrollDetailsHourlyWagesLine>().Select(l => l.HourlyWagesPayrollCategoryId), WagePayrollCategoryType.Hourly);
         }
 
         /// <summary>
@@ -287,15 +285,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// </summary>
         public bool ContainsNotTransitinedLumpSumE(IUnitOfWork uow, IList<IEmployeePayrollDetailsLineBase> lines)
         {
-            var ids = WagesIds(lines.OfType<IEmployeePayrollDetailsLine>().Select(l => l.SalaryWagesPayrollCategoryId)
-                .Concat(lines.OfType<IEmployeePayrollDetailsHourlyWagesLine>().Select(l => l.HourlyWagesPayrollCategoryId)));
+            var ids = lines.OfType<IEmployeePayrollDetailsLine>().Select(l => l.SalaryWagesPayrollCategoryId)
+                .Concat(lines.OfType<IEmployeePayrollDetailsHourlyWagesLine>().Select(l => l.HourlyWagesPayrollCategoryId)).Distinct().ToList();
             return ((HuxleyDataContext)uow).GetTable<WagesPayrollCategory>().Any(w => ids.Contains(w.RecordID)
                 && w.Stp2Category == STPCategory.NonIndividualNonBusinessPaymentsAndBackPaymentOfSalaryOrWages);
         }
 
-        private static List<int> WagesIds(IEnumerable<int> ids)
+        /// <summary>Whether one of the wages categories is one the company file made, of the wage type.</summary>
+        private static bool AnySystemWages(IUnitOfWork uow, IEnumerable<int> categoryIds, WagePayrollCategoryType wageType)
         {
-            return ids.Distinct().ToList();
+            var ids = categoryIds.Distinct().ToList();
+            return ((HuxleyDataContext)uow).GetTable<WagesPayrollCategory>().Any(w => ids.Contains(w.RecordID) && w.IsSystem && w.WageType == wageType);
         }
 
         private static IQueryable<EmployeePayrollDetails> Details(IDataSession ds)
