@@ -34,16 +34,8 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             foreach (var line in lines)
             {
                 var discountLine = GetNewLine();
-                discountLine.AccountId = discountAccountId;
-                discountLine.JobId = line.JobId;
+                DiscountLine.Fill(discountLine, line, discountAccountId, ratioDiscount, originalSale.IsForeignSale);
                 discountLine.Description = line.Description;
-                discountLine.Amount.Value = -RoundingUtility.Round(line.Amount.Value * ratioDiscount, 2);
-                if (originalSale.IsForeignSale)
-                {
-                    discountLine.AmountForeign = -RoundingUtility.Round(line.AmountForeign.GetValueOrDefault() * ratioDiscount, 2);
-                }
-
-                discountLine.TaxTransaction = PurchaseEventTaxTransactions.Scale(line.TaxTransaction as TaxTransaction, -ratioDiscount);
                 discountEvent.Lines.Add(discountLine);
             }
         }
