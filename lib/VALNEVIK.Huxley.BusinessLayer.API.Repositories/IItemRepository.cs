@@ -97,6 +97,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         Dictionary<int, double> GetSoldItemWithNumberItemsPerSellingUnit(IUnitOfWork uow);
 
+        double GetNumberItemsPerSellingUnit(IUnitOfWork uow, int itemId);
+
+        double GetNumberItemsPerBuyingUnit(IUnitOfWork uow, int itemId);
+
         bool HasSaleTransactionsByItem(IUnitOfWork uow, int itemId);
 
         bool HasPurchaseTransactionsByItem(IUnitOfWork uow, int itemId);

@@ -325,6 +325,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
                 .ToDictionary(i => i.RecordID, i => i.NumberItemsPerSellingUnit.Value);
         }
 
+        /// <summary>The items in one selling unit of the item; 1 when none is set.</summary>
+        public double GetNumberItemsPerSellingUnit(IUnitOfWork uow, int itemId)
+        {
+            return Table(uow).Where(i => i.RecordID == itemId).Select(i => i.SoldItem.NumberItemsPerSellingUnit).SingleOrDefault() ?? 1;
+        }
+
+        /// <summary>The items in one buying unit of the item; 1 when none is set.</summary>
+        public double GetNumberItemsPerBuyingUnit(IUnitOfWork uow, int itemId)
+        {
+            return Table(uow).Where(i => i.RecordID == itemId).Select(i => i.PurchasedItem.NumberItemsPerBuyingUnit).SingleOrDefault() ?? 1;
+        }
+
         public bool HasSaleTransactionsByItem(IUnitOfWork uow, int itemId)
         {
             return HasRowsOfItem(uow, t => t.Name.StartsWith("Sale", StringComparison.Ordinal) && t.Name.EndsWith("Line", StringComparison.Ordinal), itemId);

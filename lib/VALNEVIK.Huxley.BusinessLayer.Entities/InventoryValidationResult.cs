@@ -1,4 +1,6 @@
-namespace VALNEVIK.Huxley.API.Core.Validation
+using VALNEVIK.Huxley.API.Core.Validation;
+
+namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>An item and location whose stock a change would take below zero.</summary>
     public class InventoryValidationResult : IInventoryValidationResult
