@@ -621,7 +621,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Core.HuxleyExceptions.DataServiceExcepti
 namespace VALNEVIK.Huxley.API.Services.Core.Core { }
 namespace VALNEVIK.Huxley.Services.Accounting.History.Core { }
 namespace VALNEVIK.Huxley.ValidationFramework.CommonRules { }
-namespace VALNEVIK.Huxley.Core.General { }
 namespace VALNEVIK.Huxley.Businesslayer.Services.PayrollAU.Builders { }
 namespace VALNEVIK.Huxley.API.Services.PayrollAU.EventManagement { }
 namespace VALNEVIK.Huxley.API.ValueObjects.ValidationContext.Payroll { }

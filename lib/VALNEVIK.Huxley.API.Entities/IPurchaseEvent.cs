@@ -18,6 +18,9 @@ namespace VALNEVIK.Huxley.API.Entities
 
         string Address { get; set; }
 
+        /// <summary>The supplier's own number for the bill (their invoice number).</summary>
+        string ReferenceForCard { get; set; }
+
         new int? ForeignCurrencyId { get; set; }
 
         new decimal? CurrencyExchangeRate { get; set; }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.Core.General;
 using VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
@@ -38,6 +39,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         /// <summary>The value of the item's stock: the total of its inventory transactions.</summary>
         decimal GetCurrentValueByItemId(IDataSession ds, int itemId);
+
+        /// <summary>For each of the items that has stock records: its units in stock and their value.</summary>
+        IDictionary<int, CountAndValue> GetCurrentCountAndValueByItemIds(IUnitOfWork uow, IEnumerable<int> itemIds);
+
+        /// <summary>The items of the list that have an open negative pool, which new stock offsets.</summary>
+        IDictionary<int, bool> CheckIsAnyNegPoolToOffset(IUnitOfWork uow, IEnumerable<int> itemIds);
 
     }
 }

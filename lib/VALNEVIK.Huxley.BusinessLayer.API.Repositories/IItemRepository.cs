@@ -101,6 +101,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         double GetNumberItemsPerBuyingUnit(IUnitOfWork uow, int itemId);
 
+        /// <summary>The items in a buying unit of each item (1 where the item sets none).</summary>
+        IDictionary<int, double> GetNumberItemsPerBuyingUnit(IUnitOfWork uow, int[] itemIds);
+
         bool HasSaleTransactionsByItem(IUnitOfWork uow, int itemId);
 
         bool HasPurchaseTransactionsByItem(IUnitOfWork uow, int itemId);

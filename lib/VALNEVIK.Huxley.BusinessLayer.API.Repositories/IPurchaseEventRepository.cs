@@ -69,6 +69,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         /// <summary>The other bills of the supplier with the supplier's invoice number.</summary>
         IEnumerable<int> IsDuplicateSupplierInvoice(IUnitOfWork uow, int cardId, string referenceForCard, int excludeThisRecordId);
 
+        /// <summary>The purchase number of another bill of the supplier with the supplier's invoice number, or null.</summary>
+        string GetDuplicateSupplierInvoiceId(IUnitOfWork uow, int cardId, string referenceForCard, int excludeThisRecordId);
+
         /// <summary>A new bill made from the purchase order (its lines, supplier and terms).</summary>
         ISAPIPurchaseEvent GetPurchaseEvent(ISAPIPurchaseOrder purchaseOrder);
 

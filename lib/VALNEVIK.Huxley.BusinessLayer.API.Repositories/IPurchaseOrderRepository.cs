@@ -58,6 +58,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         IEnumerable<ISAPIPurchaseOrder> GetOrdersByOriginatingQuoteId(IUnitOfWork uow, int quoteId);
 
+        /// <summary>The id of the quote the order was made from, or null.</summary>
+        int? GetOriginatingQuoteId(IUnitOfWork uow, int purchaseOrderId);
+
         ISAPIPurchaseOrder GetPurchaseOrdersByBackOrderPurchaseEventId(IUnitOfWork uow, int purchaseEventId);
 
         bool IsPurchaseOrderItemLayout(IUnitOfWork uow, int purchaseEventId);

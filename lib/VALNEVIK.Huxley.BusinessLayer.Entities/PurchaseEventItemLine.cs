@@ -31,5 +31,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         /// <summary>The cost of the units with their tax.</summary>
         [NotMapped]
         public decimal TotalAmount => AmountValue + (TaxTransaction?.EffectiveTaxAmount.Value ?? 0m);
+
+        IAmount IPurchaseEventItemLine.TotalAmount => new ComputedAmount(() => TotalAmount);
     }
 }

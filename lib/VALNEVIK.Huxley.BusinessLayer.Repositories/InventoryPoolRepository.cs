@@ -4,6 +4,7 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
+using VALNEVIK.Huxley.Core.General;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
@@ -103,6 +104,29 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         {
             return ((DataAccessLayer.HuxleyDataContext)ds).GetTable<InventoryTransaction>()
                 .Where(t => t.ItemId == itemId).AsEnumerable().Sum(t => t.TotalAmount);
+        }
+
+        /// <summary>The units are what the item's pools hold; the value is the total of its inventory transactions.</summary>
+        public IDictionary<int, CountAndValue> GetCurrentCountAndValueByItemIds(IUnitOfWork uow, IEnumerable<int> itemIds)
+        {
+            var ids = itemIds.Distinct().ToList();
+            var counts = Table(uow).Where(p => ids.Contains(p.ItemId)).Select(p => new { p.ItemId, p.Quantity }).AsEnumerable()
+                .GroupBy(p => p.ItemId).ToDictionary(g => g.Key, g => g.Sum(p => p.Quantity));
+            var values = ((DataAccessLayer.HuxleyDataContext)uow).GetTable<InventoryTransaction>()
+                .Where(t => ids.Contains(t.ItemId)).AsEnumerable()
+                .GroupBy(t => t.ItemId).ToDictionary(g => g.Key, g => g.Sum(t => t.TotalAmount));
+            return counts.Keys.Union(values.Keys).ToDictionary(id => id, id => new CountAndValue
+            {
+                Count = counts.TryGetValue(id, out var count) ? count : 0,
+                Value = values.TryGetValue(id, out var value) ? value : 0m
+            });
+        }
+
+        public IDictionary<int, bool> CheckIsAnyNegPoolToOffset(IUnitOfWork uow, IEnumerable<int> itemIds)
+        {
+            var ids = itemIds.Distinct().ToList();
+            return Table(uow).Where(p => ids.Contains(p.ItemId) && p.PoolType == InventoryPoolType.InventoryNegativeSale && !p.IsClosed && p.Quantity != 0)
+                .Select(p => p.ItemId).Distinct().ToList().ToDictionary(id => id, id => true);
         }
     }
 }

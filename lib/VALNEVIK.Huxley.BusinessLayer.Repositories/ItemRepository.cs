@@ -337,6 +337,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).Where(i => i.RecordID == itemId).Select(i => i.PurchasedItem.NumberItemsPerBuyingUnit).SingleOrDefault() ?? 1;
         }
 
+        public IDictionary<int, double> GetNumberItemsPerBuyingUnit(IUnitOfWork uow, int[] itemIds)
+        {
+            var found = Table(uow).Where(i => itemIds.Contains(i.RecordID))
+                .Select(i => new { i.RecordID, i.PurchasedItem.NumberItemsPerBuyingUnit }).ToList();
+            return itemIds.Distinct().ToDictionary(id => id, id => found.FirstOrDefault(i => i.RecordID == id)?.NumberItemsPerBuyingUnit ?? 1);
+        }
+
         public bool HasSaleTransactionsByItem(IUnitOfWork uow, int itemId)
         {
             return HasRowsOfItem(uow, t => t.Name.StartsWith("Sale", StringComparison.Ordinal) && t.Name.EndsWith("Line", StringComparison.Ordinal), itemId);

@@ -208,6 +208,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
                 .Select(e => e.RecordID).ToList();
         }
 
+        public string GetDuplicateSupplierInvoiceId(IUnitOfWork uow, int cardId, string referenceForCard, int excludeThisRecordId)
+        {
+            if (string.IsNullOrEmpty(referenceForCard))
+            {
+                return null;
+            }
+
+            return Table(uow).Where(e => e.CardId == cardId && e.ReferenceForCard == referenceForCard && e.RecordID != excludeThisRecordId)
+                .OrderBy(e => e.RecordID).Select(e => e.EventId).FirstOrDefault();
+        }
+
         public ISAPIPurchaseEvent GetPurchaseEvent(ISAPIPurchaseOrder purchaseOrder)
         {
             if (purchaseOrder == null)

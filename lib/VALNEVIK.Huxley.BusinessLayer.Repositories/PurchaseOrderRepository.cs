@@ -116,6 +116,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).Where(o => o.OriginatingQuoteId == quoteId).ToList();
         }
 
+        public int? GetOriginatingQuoteId(IUnitOfWork uow, int purchaseOrderId)
+        {
+            return Table(uow).Where(o => o.RecordID == purchaseOrderId).Select(o => o.OriginatingQuoteId).FirstOrDefault();
+        }
+
         public ISAPIPurchaseOrder GetPurchaseOrdersByBackOrderPurchaseEventId(IUnitOfWork uow, int purchaseEventId)
         {
             return Table(uow).FirstOrDefault(o => o.BackOrderedEventId == purchaseEventId);

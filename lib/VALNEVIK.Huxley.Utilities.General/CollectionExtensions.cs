@@ -15,5 +15,13 @@ namespace VALNEVIK.Huxley.Utilities.General
         {
             return source == null || !source.Any();
         }
+
+        /// <summary>
+        /// Whether the sequence has items (a string, characters).
+        /// </summary>
+        public static bool IsNotEmpty<T>(this IEnumerable<T> source)
+        {
+            return !source.IsEmpty();
+        }
     }
 }

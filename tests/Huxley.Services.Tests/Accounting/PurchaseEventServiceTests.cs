@@ -21,6 +21,7 @@ namespace Huxley.Services.Tests.Accounting
         public PurchaseEventServiceTests(TestCompanyFile file)
         {
             _file = file;
+            _file.LinkPayables(Payables);
         }
 
         private IPurchaseEventService Service => _file.Application.CreateService<IPurchaseEventService>(_file.CompanyFile);

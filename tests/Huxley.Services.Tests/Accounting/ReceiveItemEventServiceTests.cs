@@ -19,6 +19,7 @@ namespace Huxley.Services.Tests.Accounting
         public ReceiveItemEventServiceTests(TestCompanyFile file)
         {
             _file = file;
+            _file.LinkPayables(_file.Accrual());
             _file.SetReceiveItemAccounts();
         }
 

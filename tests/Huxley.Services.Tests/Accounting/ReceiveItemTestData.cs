@@ -19,6 +19,10 @@ namespace Huxley.Services.Tests.Accounting
         /// <summary>The items-received-not-invoiced (and accruals switch) account: a liability.</summary>
         public static int Accrual(this TestCompanyFile file) => file.DetailAccount(AccountType.Liability);
 
+        /// <summary>Links the payables (trade creditors) account that the bills are on.</summary>
+        public static void LinkPayables(this TestCompanyFile file, int accountId) =>
+            file.CompanyFile.DefaultAccountSettingsService.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.AccountsPayable, accountId);
+
         public static void SetReceiveItemAccounts(this TestCompanyFile file)
         {
             using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())

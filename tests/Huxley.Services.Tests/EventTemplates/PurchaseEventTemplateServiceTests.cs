@@ -12,6 +12,7 @@ using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.DataAccessLayer;
+using Huxley.Services.Tests.Accounting;
 using Xunit;
 
 namespace Huxley.Services.Tests.EventTemplates
@@ -23,6 +24,7 @@ namespace Huxley.Services.Tests.EventTemplates
         public PurchaseEventTemplateServiceTests(TestCompanyFile file)
         {
             _file = file;
+            _file.LinkPayables(11);
         }
 
         private T Service<T>() => _file.Application.CreateService<T>(_file.CompanyFile);

@@ -21,6 +21,7 @@ namespace Huxley.Services.Tests.OrderQuote
         public PurchaseOrderServiceTests(TestCompanyFile file)
         {
             _file = file;
+            _file.LinkPayables(_file.Accrual());
         }
 
         [Fact]

@@ -9,6 +9,7 @@ using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.ValidationFramework;
+using Huxley.Services.Tests.Accounting;
 using Xunit;
 
 namespace Huxley.Services.Tests.Validation
@@ -23,6 +24,7 @@ namespace Huxley.Services.Tests.Validation
         public SalePurchaseSaveValidationTests(TestCompanyFile file)
         {
             _file = file;
+            _file.LinkPayables(DetailAccount(AccountType.Liability));
         }
 
         private int DetailAccount(AccountType type) =>
