@@ -2,7 +2,8 @@ namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
     /// The sub type of an account, stored as a number (SubAcctType). Bank, BankAccount and BankParent name the
-    /// same sub type (a bank account), as do Credit and CreditCard (a credit card account).
+    /// same sub type (a bank account), as do Credit, CreditCard and LinesOfCredit (a credit card account). BankBalance and
+    /// CashAssets name the cash account that spend and receive money and their templates are paid from or into.
     /// </summary>
     public enum SubAccountType
     {
@@ -13,7 +14,7 @@ namespace VALNEVIK.Huxley.API.Entities
         // A bank account: the names the code uses for the same sub type.
         Bank = BankParent,
         BankAccount = BankParent,
-        CashAssets = 6,
+        CashAssets = BankBalance,
         CostOfSales = 7,
         CreditCard = 9,
         Credit = CreditCard,
@@ -27,7 +28,7 @@ namespace VALNEVIK.Huxley.API.Entities
         GstParent = 17,
         Income = 18,
         Liabilities = 19,
-        LinesOfCredit = 20,
+        LinesOfCredit = CreditCard,
         LongTermDebt = 21,
         OtherAssets = 22,
         OtherCurrentLiability = 23,

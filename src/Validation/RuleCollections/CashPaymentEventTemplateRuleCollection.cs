@@ -18,7 +18,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
 
         public CashPaymentEventTemplateRuleCollection()
         {
-            Add(new BusinessRule(CashPaymentEventValidation.ValidationCardValid, Huxley.API.Core.Validation.Severity.Error, PROPERTY_CARDID, "Card Id Valid rule", Huxley.API.Core.Validation.RuleType.ACCOUNT_RIGHT));
+            Add(new BusinessRule(CashPaymentEventTemplateValidation.ValidationCardValid, Huxley.API.Core.Validation.Severity.Error, PROPERTY_CARDID, "Card Id Valid rule", Huxley.API.Core.Validation.RuleType.ACCOUNT_RIGHT));
             // The existence check and the cash-account check are separate rules, so a missing
             // account may also fail the cash-account rule.
             Add(new BusinessRule(CashPaymentEventTemplateValidation.ValidationAccountExists, Huxley.API.Core.Validation.Severity.Error, PROPERTY_ACCOUNTID, "Account does not exist", Huxley.API.Core.Validation.RuleType.ACCOUNT_RIGHT));
