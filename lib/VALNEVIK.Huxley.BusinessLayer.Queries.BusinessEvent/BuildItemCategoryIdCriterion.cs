@@ -1,24 +1,13 @@
-using VALNEVIK.Huxley.API.Core;
-using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
-using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Queries;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEvent
 {
-    /// <summary>
-    /// Built items (build item events) of one category.
-    /// </summary>
-    public class BuildItemCategoryIdCriterion : IQueryCriterion<ISAPIBuildItemEvent>
+    /// <summary>Built items (build item events) of one category.</summary>
+    public class BuildItemCategoryIdCriterion : PropertyCriterion
     {
-        private readonly int _categoryId;
-
         public BuildItemCategoryIdCriterion(int categoryId)
+            : base("CategoryId", categoryId, false)
         {
-            _categoryId = categoryId;
-        }
-
-        public bool IsMatch(IDataSession ds, ISAPIBuildItemEvent item)
-        {
-            return item.CategoryId == _categoryId;
         }
     }
 }

@@ -1,24 +1,13 @@
-using VALNEVIK.Huxley.API.Core;
-using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
-using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Queries;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEvent
 {
-    /// <summary>
-    /// Inventory adjustments of one category.
-    /// </summary>
-    public class InventoryAdjustmentCategoryIdCriterion : IQueryCriterion<ISAPIInventoryAdjustmentEvent>
+    /// <summary>Inventory adjustments of one category.</summary>
+    public class InventoryAdjustmentCategoryIdCriterion : PropertyCriterion
     {
-        private readonly int _categoryId;
-
         public InventoryAdjustmentCategoryIdCriterion(int categoryId)
+            : base("CategoryId", categoryId, false)
         {
-            _categoryId = categoryId;
-        }
-
-        public bool IsMatch(IDataSession ds, ISAPIInventoryAdjustmentEvent item)
-        {
-            return item.CategoryId == _categoryId;
         }
     }
 }

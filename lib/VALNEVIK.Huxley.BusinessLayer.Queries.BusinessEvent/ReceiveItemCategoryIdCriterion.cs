@@ -1,24 +1,13 @@
-using VALNEVIK.Huxley.API.Core;
-using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
-using VALNEVIK.Huxley.Services.API.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Queries;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Queries.BusinessEvent
 {
-    /// <summary>
-    /// Receipts of items of one category.
-    /// </summary>
-    public class ReceiveItemCategoryIdCriterion : IQueryCriterion<ISAPIReceiveItemEvent>
+    /// <summary>Receipts of items of one category.</summary>
+    public class ReceiveItemCategoryIdCriterion : PropertyCriterion
     {
-        private readonly int _categoryId;
-
         public ReceiveItemCategoryIdCriterion(int categoryId)
+            : base("CategoryId", categoryId, false)
         {
-            _categoryId = categoryId;
-        }
-
-        public bool IsMatch(IDataSession ds, ISAPIReceiveItemEvent item)
-        {
-            return item.CategoryId == _categoryId;
         }
     }
 }
