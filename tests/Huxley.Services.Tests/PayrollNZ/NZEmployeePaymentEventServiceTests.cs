@@ -45,7 +45,7 @@ namespace Huxley.Services.Tests.PayrollNZ
                 },
                 EmployeeAllocations = new[]
                 {
-                    new NZEmployeeAllocation { AccountName = "A NGATA", AccountNumber = "12-3140-0171323-50", BankReference = "PAY", AllocationIndex = 1, AllocationAmount = paid }
+                    new NZEmployeeAllocation { AccountName = "A NGATA", AccountNumber = "12-3140-0171323-50", BankReference = "PAY", AllocationIndex = 1, AllocationType = AllocationType.Amount, AllocationAmount = paid }
                 }
             };
         }
