@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.BusinessLayer.API;
@@ -28,9 +29,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public decimal PercentDiscount { get; set; }
 
-        /// <summary>The cost of the units with their tax.</summary>
+        /// <summary>The cost of the units: their amount with the tax posted to the purchase (not claimed), as their inventory transactions value them.</summary>
         [NotMapped]
-        public decimal TotalAmount => AmountValue + (TaxTransaction?.EffectiveTaxAmount.Value ?? 0m);
+        public decimal TotalAmount => AmountValue + (StoredTaxTransaction?.Component.OfType<PostEventComponent>().Sum(c => c.Amount) ?? 0m);
 
         IAmount IPurchaseEventItemLine.TotalAmount => new ComputedAmount(() => TotalAmount);
     }
