@@ -54,6 +54,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
         /// <summary>Whether another sale quote (not the one whose id is given) has this number.</summary>
         bool IsDuplicateEventId(IDataSession ds, string eventId, int excludeThisRecordId);
 
+        /// <summary>Whether a sale quote has this number.</summary>
+        bool EventIdExists(IDataSession ds, string eventId);
+
         /// <summary>The number of a sale quote of the customer (other than the one whose id is given) with this customer PO
         /// reference; null when there is none.</summary>
         string GetDuplicateItemByCustomerPO(IDataSession ds, int cardId, string customerPO, int? excludeThisRecordId = null);

@@ -104,6 +104,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return !string.IsNullOrEmpty(eventId) && Table(ds).Any(o => o.EventId == eventId && o.RecordID != excludeThisRecordId);
         }
 
+        public bool EventIdExists(IDataSession ds, string eventId)
+        {
+            return IsDuplicateEventId(ds, eventId, 0);
+        }
+
         public string GetDuplicateItemByCustomerPO(IDataSession ds, int cardId, string customerPO, int? excludeThisRecordId = null)
         {
             if (string.IsNullOrEmpty(customerPO))

@@ -27,5 +27,8 @@ namespace VALNEVIK.Huxley.Services.API.Events
         int? FirstLoadedCategoryId { get; }
 
         bool IsPurged { get; set; }
+
+        /// <summary>The sale this one reverses, when it is a reversal (its stock goes back).</summary>
+        int? InventoryReversalBusinessEventId { get; }
     }
 }

@@ -200,9 +200,9 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 return true;
 
             // OnlinePaymentMethod == null is the v1 default (PaymentToken), which is in the allowed list.
-            var effectiveValue = saleEvent.OnlinePaymentMethod ?? OnlinePaymentMethod.PaymentToken;
+            var effectiveValue = saleEvent.OnlinePaymentMethod ?? (int)sdOnlinePaymentMethodType.PaymentToken;
             // Instalment schedules are accepted only with the PaymentToken method.
-            if (effectiveValue == OnlinePaymentMethod.PaymentToken)
+            if (effectiveValue == (int)sdOnlinePaymentMethodType.PaymentToken)
                 return true;
 
             args.Result.Code = ValidationCodes.PaymentScheduleOnlinePaymentMethodNotSupported;
@@ -341,7 +341,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 args.Context.DefaultAccounts.Where(a => a.SettingType == DefaultAccountSettingType.EarnedRevenue)
                     .SingleOrDefault();
 
-            if (businessEvent.AccountId == defaultAccount.AccountId)
+            if (businessEvent.AccountId == defaultAccount?.AccountId)
                 return true;
 
             args.Result.Code = ValidationCodes.SaleEventNonTradeDebtorAccountWarning;
@@ -733,7 +733,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (properties.ContainsKey("Layout"))
             {
                 var layoutString = Convert.ToString(properties["Layout"].Value);
-                var layoutType = LayoutType.SimpleItemOnly;
+                var layoutType = SaleLayoutType.Item;
 
                 // Enum.TryParse also accepts numeric strings, so a value of -1 parses and is then
                 // rejected here.

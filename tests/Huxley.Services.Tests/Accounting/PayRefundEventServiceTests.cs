@@ -41,7 +41,7 @@ namespace Huxley.Services.Tests.Accounting
                     var customer = uow.GetTable<Card>().FirstOrDefault(c => c.Name == "Refund Customer");
                     if (customer == null)
                     {
-                        customer = new Card { Type = CardType.Customer, Name = "Refund Customer" };
+                        customer = new Card { Type = CardType.Customer, Name = "Refund Customer", SellingDetails = new CustomerSellingDetails() };
                         uow.GetTable<Card>().InsertOnSubmit(customer);
                         uow.SubmitChanges();
                         uow.GetTable<CardBalanceAndHistory>().InsertOnSubmit(new CardBalanceAndHistory { CardId = customer.Id });

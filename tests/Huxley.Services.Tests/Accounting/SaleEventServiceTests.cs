@@ -231,7 +231,7 @@ namespace Huxley.Services.Tests.Accounting
             int customerId;
             using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
             {
-                var customer = new Card { Type = CardType.Customer, Name = "Deposit Customer" };
+                var customer = new Card { Type = CardType.Customer, Name = "Deposit Customer", SellingDetails = new CustomerSellingDetails() };
                 uow.GetTable<Card>().InsertOnSubmit(customer);
                 uow.SubmitChanges();
                 customerId = customer.Id;
