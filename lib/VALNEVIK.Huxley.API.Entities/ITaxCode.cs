@@ -21,7 +21,7 @@ namespace VALNEVIK.Huxley.API.Entities
         /// <summary>Whether the tax of a purchase on this code is claimed only from a supplier with a tax authority identifier (ABN).</summary>
         bool IsTaxAuthorityIdentifierRequired { get; }
 
-        IEnumerable<int> Children { get; }
+        ICollection<int> Children { get; }
 
         double Rate { get; set; }
 

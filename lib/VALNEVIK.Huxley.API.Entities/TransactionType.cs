@@ -17,6 +17,12 @@ namespace VALNEVIK.Huxley.API.Entities
         NotUsed = None,
         TaxPayedOrReceived = Collected,
         WithholdingPayable = Payed,
-        AccruedDutyPayable = PostEvent
+        AccruedDutyPayable = PostEvent,
+
+        // Behaviours of another version's tax model that the tax transaction rules name: a code whose tax is
+        // only collected, and tax on freight. None of this model's codes or services takes them (a sale's
+        // claimable tax is Collected), so they stay values of their own.
+        CollectedTax = 5,
+        FreightTax = 6
     }
 }

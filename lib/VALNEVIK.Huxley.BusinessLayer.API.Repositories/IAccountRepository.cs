@@ -47,7 +47,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         IAccount GetVisibleItemWithBankOrCredit(IUnitOfWork uow);
 
-        bool IsPostableAccount(IUnitOfWork uow, int accountId);
+        bool? IsPostableAccount(IUnitOfWork uow, int accountId);
 
         bool IsHeaderAccount(IUnitOfWork uow, int accountId);
 

@@ -85,7 +85,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public List<ConsolidatedTaxCode> ConsolidatedTaxCode { get; set; } = new List<ConsolidatedTaxCode>();
 
         [NotMapped]
-        public IEnumerable<int> Children => ConsolidatedChildren.Select(c => c.ChildTaxCodeId).ToList();
+        public ICollection<int> Children => ConsolidatedChildren.Select(c => c.ChildTaxCodeId).ToList();
 
         public TaxCodeCollectedAccount TaxCodeCollectedAccount { get; set; }
 

@@ -129,9 +129,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).Where(a => a.IsVisible && !a.IsHeader && (a.SubAcctType == bank || a.SubAcctType == credit)).OrderBy(a => a.Identifier).FirstOrDefault();
         }
 
-        public bool IsPostableAccount(IUnitOfWork uow, int accountId)
+        /// <summary>Whether the account takes postings: not a header, posting not disabled; null when there is no such account.</summary>
+        public bool? IsPostableAccount(IUnitOfWork uow, int accountId)
         {
-            return Table(uow).Any(a => a.RecordID == accountId && !a.IsHeader && !a.PostingDisabled);
+            var account = Table(uow).Where(a => a.RecordID == accountId).Select(a => new { a.IsHeader, a.PostingDisabled }).FirstOrDefault();
+            return account == null ? (bool?)null : !account.IsHeader && !account.PostingDisabled;
         }
 
         public bool IsAccountType(IUnitOfWork uow, int accountId, IEnumerable<AccountType> types)

@@ -19,7 +19,7 @@ public static class TaxTransactionValidation
 		{
 			// For a parent code, each child calculation code is checked instead of the parent; an
 			// unknown code yields an empty list, so the rule passes.
-			foreach (int taxCodeId in GetTaxCodeList(args, taxTransaction.TaxCodeID))
+			foreach (int taxCodeId in GetTaxCodeList(args, taxTransaction.TaxCodeId))
 			{
 				ISAPITaxCode taxCode = GetTaxCode(args, taxCodeId);
 				// Collected transactions reject codes whose collected behaviour is collected tax;
