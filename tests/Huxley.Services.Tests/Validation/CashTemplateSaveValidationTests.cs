@@ -56,10 +56,10 @@ namespace Huxley.Services.Tests.Validation
         }
 
         [Fact]
-        public void ReceiveMoneyTemplate_IntoAnAccountThatIsMissingOrNoCashAccount_IsRefused_IntoTheBankItIsSaved()
+        public void ReceiveMoneyTemplate_IntoAnAccountThatIsMissingOrNoCashAccount_IsRefused_IntoTheBankItIsSaved_FromACustomerWithSalesWithAWarning()
         {
             var templates = _file.Application.CreateService<ICashReceiptEventTemplateService>(_file.CompanyFile);
-            CashReceiptEventTemplate Template(int accountId) => new CashReceiptEventTemplate { Name = "Interest", AccountId = accountId, AmountValue = 5m };
+            CashReceiptEventTemplate Template(int accountId, int? cardId = null) => new CashReceiptEventTemplate { Name = "Interest", AccountId = accountId, CardId = cardId, AmountValue = 5m };
 
             var missing = Assert.Throws<HuxleyValidationException>(() => templates.InsertItem(Template(9999)));
             Assert.Contains(missing.Results, r => r.Code == ValidationCodes.CRTMPL_AccountNotFound && r.Severity == Severity.Error);
@@ -68,6 +68,16 @@ namespace Huxley.Services.Tests.Validation
             Assert.Equal(ValidationCodes.CRTEMPL_AccountMustBeBankOrCreditCard, notCash.Results.Single().Code);
 
             Assert.Equal(Bank, templates.GetItemById(templates.InsertItem(Template(Bank)).Id).AccountId);
+
+            var customerId = _file.NewCustomer("Customer With Sales", 0m);
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<SaleEvent>().InsertOnSubmit(new SaleEvent { CardId = customerId, EventId = "S0901" });
+                uow.SubmitChanges();
+            }
+            Assert.True(templates.InsertItem(Template(Bank, customerId), out var results).Id > 0);
+            // The rule reports the customer's sales with the code named for a supplier's.
+            Assert.Equal((ValidationCodes.CAFE_SupplierHasSales, Severity.Warning), results.Select(r => (r.Code, r.Severity)).Single());
         }
     }
 }
