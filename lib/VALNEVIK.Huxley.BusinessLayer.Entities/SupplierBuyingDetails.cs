@@ -35,9 +35,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         IMutableAmount ISupplierBuyingDetails.CreditLimit => new MutableAmount(() => CreditLimit, v => CreditLimit = v);
 
+        /// <summary>The business number; an empty one when the supplier has none.</summary>
         IABN ISupplierBuyingDetails.ABN
         {
-            get { return ABN; }
+            get { return ABN ?? new ABN(); }
             set { ABN = (ABN)value; }
         }
     }

@@ -36,6 +36,7 @@ namespace VALNEVIK.Huxley.ValidationFramework
             // asked for); a line whose tax code needs the ABN passes only at the rate 0.
             { "IPurchaseOrder.Lines_ValidationSupplierHasABNNumber", new[] { new RuleParameter("MinimumAmount", "75"), new RuleParameter("ExemptTaxRate", "0") } },
             { "IPurchaseQuote.Lines_ValidationSupplierHasABNNumber", new[] { new RuleParameter("MinimumAmount", "75"), new RuleParameter("ExemptTaxRate", "0") } },
+            { "IPurchaseEvent.Lines_ValidationSupplierHasABNNumber", new[] { new RuleParameter("MinimumAmount", "75"), new RuleParameter("ExemptTaxRate", "0") } },
             // A BSB, as the message's "999-999 format" says.
             { "IFormPaymentSettings.BankNumber_RegularExpressionMatch", new[] { new RuleParameter("Pattern", @"^\d{3}-\d{3}$") } },
         };

@@ -70,6 +70,29 @@ namespace Huxley.Services.Tests.Validation
         }
 
         [Fact]
+        public void Bill_OnGstFromASupplierWithoutAnAbn_ComesBackWithTheAbnWarningOver75_NotAt70()
+        {
+            var preferencesService = _file.Service<ICompanyPreferencesService>();
+            var preferences = (CompanyPreferences)preferencesService.GetPreferences();
+            preferences.WarnVendorHasNoABN = true;
+            preferencesService.SetPreferences(preferences);
+            var supplierId = _file.Supplier("No Abn Supplier", "SUP-NOABN");
+            var gst = _file.Service<ITaxCodeService>().GetTaxCodeByCode("GST");
+            foreach (var (amount, warned) in new[] { (100m, true), (70m, false) })
+            {
+                var bill = NewBill("PBA" + amount, supplierId);
+                var line = Purchases.GetNewLine();
+                line.AccountId = _file.DetailAccount(AccountType.Expense);
+                line.Amount.Value = amount;
+                bill.Lines.Add(line);
+
+                Purchases.InsertItem(Purchases.SetTax(bill, 0, gst), out var results);
+
+                Assert.Equal(warned, results.Any(r => r.Severity == Severity.Warning && r.Code == ValidationCodes.ValidationTaxAuthorityIdentifierIsRequired));
+            }
+        }
+
+        [Fact]
         public void ItemBill_ReturningMoreUnitsThanInStock_OrLeavingValueWithNoUnits_IsRefused_AFullReturnAtCostIsSaved()
         {
             var supplierId = _file.Supplier("Stock Supplier", "SUP-STK");
