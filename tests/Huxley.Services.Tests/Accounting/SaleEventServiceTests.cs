@@ -159,7 +159,7 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         [Fact]
-        public void InsertItem_OfAnItemLine_TakesTheUnitsFromStockAtTheirCost()
+        public void InsertItem_OfAnItemLine_RefusesMoreUnitsThanInStock_AndTakesTheUnitsFromStockAtTheirCost()
         {
             var itemId = NewStockedItem("SI-1", 10, 2.00m);
             var sale = Service.GetNewItem();
@@ -170,12 +170,17 @@ namespace Huxley.Services.Tests.Accounting
             var line = Service.GetNewItemLine();
             line.ItemId = itemId;
             line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
-            line.UnitCount = 4;
+            line.UnitCount = 11;
             line.UnitAmount.Value = 5.00m;
             line.AccountId = 12;
-            line.Amount.Value = 20.00m;
+            line.Amount.Value = 55.00m;
             sale.Lines.Add(line);
 
+            var refused = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(sale)).ValidationResults.Single(r => r.PropertyName == "UnitCount");
+            Assert.Equal((VALNEVIK.Huxley.API.Core.Validation.Severity.Error, VALNEVIK.Huxley.ValidationFramework.ValidationCodes.NegativeStockItems), (refused.Severity, refused.Code));
+
+            line.UnitCount = 4;
+            line.Amount.Value = 20.00m;
             var saved = Service.InsertItem(sale);
 
             Assert.Equal(6, _file.Application.CreateService<IInventoryPoolService>(_file.CompanyFile).GetQuantityOnHandByItem(itemId));
