@@ -9,5 +9,8 @@ namespace VALNEVIK.Huxley.API.Entities
 
         /// <summary>The document's number.</summary>
         string EventId { get; set; }
+
+        /// <summary>The document's foreign currency (none for the local currency).</summary>
+        int? ForeignCurrencyId { get; }
     }
 }

@@ -23,15 +23,17 @@ namespace VALNEVIK.Huxley.API.Entities
     }
 
     /// <summary>
-    /// An order: a document of lines for a card, numbered in the sequence of its kind.
+    /// An order: a document of lines for a card, numbered in the sequence of its kind (a business document).
     /// </summary>
-    public interface IOrderVoucher<TLine> : IVoucher<TLine>, IOrderVoucher, IBaseTransferEventBase
+    public interface IOrderVoucher<TLine> : IVoucher<TLine>, IOrderVoucher, IBaseTransferEventBase, IBusinessDocument
     {
         new System.DateTime DateOccurred { get; set; }
 
+        new int? ForeignCurrencyId { get; set; }
+
         int? CardId { get; set; }
 
-        string EventId { get; set; }
+        new string EventId { get; set; }
 
         new IMutableAmount Amount { get; }
 

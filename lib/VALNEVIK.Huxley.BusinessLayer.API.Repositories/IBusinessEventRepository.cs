@@ -1,3 +1,4 @@
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.Services.API.Events;
 
@@ -7,5 +8,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
     {
         /// <summary>Whether other events are linked to the event (e.g. payments applied to it, or its reversal).</summary>
         bool HasConnectedEvents(IUnitOfWork uow, int businessEventId);
+
+        /// <summary>Whether the event exists and is of the kind.</summary>
+        bool IsBusinessEventOfType(IUnitOfWork uow, int businessEventId, BusinessEventOfType businessEventType);
+
+        /// <summary>Whether an event reverses the event.</summary>
+        bool HasReversalsApplied(IUnitOfWork uow, int businessEventId);
     }
 }

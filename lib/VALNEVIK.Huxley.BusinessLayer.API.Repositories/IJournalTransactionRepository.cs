@@ -48,6 +48,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.API.Repositories
 
         void UpdateJournalLinesClearStatus(IUnitOfWork uow, int[] journalLineIds, bool isCleared);
 
+        /// <summary>Whether a journal line of the event has been reconciled (it has a reconciled date).</summary>
+        bool JournalTransactionHasReconciledLineItemByBusinessEventId(IUnitOfWork uow, int businessEventId);
+
         decimal GetAccountTransactionTotal(IUnitOfWork uow, int accountId, DateTime fromDate, DateTime toDate);
     }
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.Events;
 
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
@@ -36,6 +38,47 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         [NotMapped]
         public bool IsNew => RecordID == 0;
+
+        /// <summary>The kind of the event, by its class.</summary>
+        [NotMapped]
+        public BusinessEventOfType BusinessEventType
+        {
+            get
+            {
+                switch (this)
+                {
+                    case ISAPIGeneralAccountingEvent _:
+                        return BusinessEventOfType.JournalVoucher;
+                    case ISAPICashPaymentEvent _:
+                        return BusinessEventOfType.CashPayment;
+                    case ISAPICashReceiptEvent _:
+                        return BusinessEventOfType.CashReceipt;
+                    case ISAPISaleEvent _:
+                        return BusinessEventOfType.Sale;
+                    case ISAPIPurchaseEvent _:
+                        return BusinessEventOfType.Purchase;
+                    case ISAPIReceiveItemEvent _:
+                        return BusinessEventOfType.ReceiveItem;
+                    case ISAPIBuildItemEvent _:
+                        return BusinessEventOfType.BuildItem;
+                    case ISAPIInventoryAdjustmentEvent _:
+                        return BusinessEventOfType.InventoryAdjustment;
+                    case ISAPITransferMoneyEvent _:
+                        return BusinessEventOfType.TransferMoney;
+                    default:
+                        return BusinessEventOfType.Unknown;
+                }
+            }
+        }
+
+        // The kinds of event that keep no category or currency (each kind that keeps them has its own columns).
+        int? IBusinessEventBase.CategoryId => null;
+
+        int? IBusinessDocument.ForeignCurrencyId => null;
+
+        string IBusinessEventBase.ForeignCurrencyCode => null;
+
+        decimal? IBusinessEventBase.CurrencyExchangeRate => null;
 
         /// <summary>The reversal, date, number and memo that the inventory event rules check (a reversal takes back the stock of the event it reverses).</summary>
         [NotMapped]

@@ -18,31 +18,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public static BusinessEventOfType GetEventTypeById(IUnitOfWork uow, int eventId)
         {
             var businessEvent = ((HuxleyDataContext)uow).Set<BusinessEvent>().FirstOrDefault(e => e.RecordID == eventId);
-            switch (businessEvent)
-            {
-                case null:
-                    return BusinessEventOfType.Unknown;
-                case ISAPIGeneralAccountingEvent _:
-                    return BusinessEventOfType.JournalVoucher;
-                case ISAPICashPaymentEvent _:
-                    return BusinessEventOfType.CashPayment;
-                case ISAPICashReceiptEvent _:
-                    return BusinessEventOfType.CashReceipt;
-                case ISAPISaleEvent _:
-                    return BusinessEventOfType.Sale;
-                case ISAPIPurchaseEvent _:
-                    return BusinessEventOfType.Purchase;
-                case ISAPIReceiveItemEvent _:
-                    return BusinessEventOfType.ReceiveItem;
-                case ISAPIBuildItemEvent _:
-                    return BusinessEventOfType.BuildItem;
-                case ISAPIInventoryAdjustmentEvent _:
-                    return BusinessEventOfType.InventoryAdjustment;
-                case ISAPITransferMoneyEvent _:
-                    return BusinessEventOfType.TransferMoney;
-                default:
-                    return BusinessEventOfType.Unknown;
-            }
+            return businessEvent?.BusinessEventType ?? BusinessEventOfType.Unknown;
         }
 
         /// <summary>Events made from the template forget it (the template is being deleted).</summary>

@@ -1,4 +1,5 @@
 using System.Linq;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
@@ -12,6 +13,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public bool HasConnectedEvents(IUnitOfWork uow, int businessEventId)
         {
             return Table(uow).Any(e => e.ConnectedBusinessEventId == businessEventId);
+        }
+
+        public bool IsBusinessEventOfType(IUnitOfWork uow, int businessEventId, BusinessEventOfType businessEventType)
+        {
+            var businessEvent = Table(uow).FirstOrDefault(e => e.RecordID == businessEventId);
+            return businessEvent != null && businessEvent.BusinessEventType == businessEventType;
+        }
+
+        public bool HasReversalsApplied(IUnitOfWork uow, int businessEventId)
+        {
+            return Table(uow).Any(e => e.IsReversal && e.ReversalBusinessEventId == businessEventId);
         }
     }
 }

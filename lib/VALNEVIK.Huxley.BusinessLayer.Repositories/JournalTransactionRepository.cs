@@ -175,6 +175,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             }
         }
 
+        public bool JournalTransactionHasReconciledLineItemByBusinessEventId(IUnitOfWork uow, int businessEventId)
+        {
+            return Lines(uow).Any(l => l.JournalTransaction.BusinessEventID == businessEventId && l.ReconciledDate != null);
+        }
+
         private static DbSet<JournalLine> Lines(IUnitOfWork uow)
         {
             return ((HuxleyDataContext)uow).Set<JournalLine>();

@@ -27,6 +27,7 @@ namespace Huxley.Services.Tests.Accounting
             using (var uow = (VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
                 var card = new VALNEVIK.Huxley.BusinessLayer.Entities.Card { Type = type, Name = name };
+                card.SetUpDetails();
                 uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.Card>().InsertOnSubmit(card);
                 uow.SubmitChanges();
                 uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.CardBalanceAndHistory>().InsertOnSubmit(new VALNEVIK.Huxley.BusinessLayer.Entities.CardBalanceAndHistory { CardId = card.Id });

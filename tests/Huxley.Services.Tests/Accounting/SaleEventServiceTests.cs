@@ -232,6 +232,7 @@ namespace Huxley.Services.Tests.Accounting
             using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
             {
                 var customer = new Card { Type = CardType.Customer, Name = "Deposit Customer" };
+                customer.SetUpDetails();
                 uow.GetTable<Card>().InsertOnSubmit(customer);
                 uow.SubmitChanges();
                 customerId = customer.Id;
@@ -351,6 +352,7 @@ namespace Huxley.Services.Tests.Accounting
             sale.EventId = "IV0901";
             sale.DateOccurred = new DateTime(2026, 8, 12);
             sale.AccountId = 11;
+            sale.ForeignCurrencyCode = "EUR";
             sale.CurrencyExchangeRate = 1m;
             foreach (var line in sale.Lines.OfType<ISaleEventLine>())
             {
