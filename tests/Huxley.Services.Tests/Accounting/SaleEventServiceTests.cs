@@ -231,8 +231,7 @@ namespace Huxley.Services.Tests.Accounting
             int customerId;
             using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
             {
-                var customer = new Card { Type = CardType.Customer, Name = "Deposit Customer" };
-                customer.SetUpDetails();
+                var customer = new Card { Type = CardType.Customer, Name = "Deposit Customer", SellingDetails = new CustomerSellingDetails() };
                 uow.GetTable<Card>().InsertOnSubmit(customer);
                 uow.SubmitChanges();
                 customerId = customer.Id;
@@ -352,7 +351,6 @@ namespace Huxley.Services.Tests.Accounting
             sale.EventId = "IV0901";
             sale.DateOccurred = new DateTime(2026, 8, 12);
             sale.AccountId = 11;
-            sale.ForeignCurrencyCode = "EUR";
             sale.CurrencyExchangeRate = 1m;
             foreach (var line in sale.Lines.OfType<ISaleEventLine>())
             {
