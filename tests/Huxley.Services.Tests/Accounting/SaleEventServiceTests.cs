@@ -351,6 +351,7 @@ namespace Huxley.Services.Tests.Accounting
             sale.EventId = "IV0901";
             sale.DateOccurred = new DateTime(2026, 8, 12);
             sale.AccountId = 11;
+            sale.ForeignCurrencyCode = "EUR";
             sale.CurrencyExchangeRate = 1m;
             foreach (var line in sale.Lines.OfType<ISaleEventLine>())
             {
