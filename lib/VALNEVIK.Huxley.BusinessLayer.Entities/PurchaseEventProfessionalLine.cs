@@ -3,7 +3,7 @@ using VALNEVIK.Huxley.API.Entities.Lines;
 namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     /// <summary>A line of a purchase in the professional layout.</summary>
-    public class PurchaseEventProfessionalLine : PurchaseEventLine, IPurchaseEventProfessionalLine
+    public class PurchaseEventProfessionalLine : PurchaseEventUnitLine, IPurchaseEventProfessionalLine
     {
     }
 }

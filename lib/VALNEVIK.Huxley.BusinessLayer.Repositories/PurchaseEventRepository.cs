@@ -418,7 +418,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
                 purchaseLine.AmountValue = financialLine.Amount.Value;
                 purchaseLine.AmountForeign = financialLine.AmountForeign;
                 purchaseLine.TaxTransaction = PurchaseEventTaxTransactions.Copy(financialLine.TaxTransaction as TaxTransaction, false);
-                if (purchaseLine is PurchaseEventLine serviceLine && line is IPurchaseQuoteLine quoteLine)
+                if (purchaseLine is PurchaseEventUnitLine serviceLine && line is IPurchaseQuoteLine quoteLine)
                 {
                     serviceLine.UnitCount = quoteLine.UnitCount;
                     serviceLine.UnitAmount = quoteLine.UnitAmount;

@@ -3,6 +3,7 @@ using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.Core;
@@ -90,6 +91,24 @@ namespace Huxley.Services.Tests.Validation
 
                 Assert.Equal(warned, results.Any(r => r.Severity == Severity.Warning && r.Code == ValidationCodes.ValidationTaxAuthorityIdentifierIsRequired));
             }
+        }
+
+        [Fact]
+        public void Bill_OfServiceAndMiscellaneousLinesIsRefused_OfMiscellaneousLinesOnlyIsSaved()
+        {
+            var bill = NewBill("PBL001", _file.Supplier("Layout Supplier", "SUP-LAY"));
+            foreach (var line in new IPurchaseEventLine[] { Purchases.GetNewMiscellaneousLine(), Purchases.GetNewLine() })
+            {
+                line.AccountId = _file.DetailAccount(AccountType.Expense);
+                line.Amount.Value = 12m;
+                bill.Lines.Add(line);
+            }
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => Purchases.InsertItem(bill));
+            Assert.Equal(ValidationCodes.ValidationPurchaseLayoutNotValid, Assert.Single(refused.Results).Code);
+
+            bill.Lines.RemoveAt(1);
+            Assert.True(Purchases.InsertItem(bill).Id > 0);
         }
 
         [Fact]
