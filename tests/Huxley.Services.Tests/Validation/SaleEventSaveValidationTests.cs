@@ -70,7 +70,7 @@ namespace Huxley.Services.Tests.Validation
         }
 
         [Fact]
-        public void Sale_WithAnInstalmentOfNothingDueWithThePreviousOne_IsRefused_InstalmentsAddingUpAndDueInTurnAreSaved()
+        public void Sale_WithAnInstalmentOfNothingDueWithThePreviousOne_IsRefused_InstalmentsAddingUpAndDueInTurnAreSavedAndUpdated()
         {
             var sale = NewSale("IVPS01", _file.NewCustomer("CUS-PS"));
             foreach (var (number, amount) in new[] { (1, 100m), (2, 0m) })
@@ -91,7 +91,9 @@ namespace Huxley.Services.Tests.Validation
             second.ReceivableAmount = 40m;
             second.DueDate = new DateTime(2026, 10, 1);
             sale.PaymentSchedules.Single(s => s.InstallmentNumber == 1).ReceivableAmount = 60m;
-            Assert.True(Sales.InsertItem(sale).Id > 0);
+            var saved = Sales.GetItemById(Sales.InsertItem(sale).Id);
+            saved.Memo = "in two";
+            Assert.Equal("in two", Sales.UpdateItem(saved).Memo);
         }
 
         [Fact]
