@@ -57,6 +57,10 @@ namespace VALNEVIK.Huxley.DataAccessLayer
                     context.Set<Role>().Add(new Role { Name = AdministratorRoleName, SystemRoleId = VALNEVIK.Huxley.API.Enums.SystemRoleId.AdministratorRole });
                     // The inventory services receive, sell and count stock at the default (primary) location.
                     context.Set<Location>().Add(new Location { Identifier = "PRIMARY", Name = "Primary Location", IsPrimary = true });
+                    // One linked account setting a type, linking none yet: the company file service links them to the
+                    // new chart (UpdateLinkedAccounts).
+                    context.Set<VALNEVIK.Huxley.BusinessLayer.Core.DefaultAccountSetting>().AddRange(Enum.GetValues<DefaultAccountSettingType>().Distinct()
+                        .Select(type => new VALNEVIK.Huxley.BusinessLayer.Core.DefaultAccountSetting { SettingType = type }));
                     context.SaveChanges();
                 }
             }

@@ -54,6 +54,16 @@ namespace Huxley.Services.Tests
             }
         }
 
+        /// <summary>Links the account to the setting type (the file's setting row of the type).</summary>
+        public void Link(VALNEVIK.Huxley.API.Core.DefaultAccountSettingType type, int? accountId)
+        {
+            using (var uow = (VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)CompanyFile.GetNewUnitOfWork())
+            {
+                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Core.DefaultAccountSetting>().Single(d => d.SettingType == type).AccountId = accountId;
+                uow.SubmitChanges();
+            }
+        }
+
         /// <summary>
         /// The settings of a new AU company file at the path, with the full accounts list.
         /// </summary>

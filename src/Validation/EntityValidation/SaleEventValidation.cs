@@ -341,7 +341,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 args.Context.DefaultAccounts.Where(a => a.SettingType == DefaultAccountSettingType.EarnedRevenue)
                     .SingleOrDefault();
 
-            if (businessEvent.AccountId == defaultAccount?.AccountId)
+            if (businessEvent.AccountId == defaultAccount.AccountId)
                 return true;
 
             args.Result.Code = ValidationCodes.SaleEventNonTradeDebtorAccountWarning;

@@ -21,14 +21,13 @@ namespace Huxley.Services.Tests.Accounting
         public PurchaseEventServiceTests(TestCompanyFile file)
         {
             _file = file;
-            _file.LinkPayables(Payables);
         }
 
         private IPurchaseEventService Service => _file.Application.CreateService<IPurchaseEventService>(_file.CompanyFile);
 
         private ITaxCode Gst => _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile).GetTaxCodeByCode("GST");
 
-        private int Payables => DetailAccount(AccountType.Liability);
+        private int Payables => _file.Payables();
 
         private int Expense => DetailAccount(AccountType.Expense);
 

@@ -19,7 +19,6 @@ namespace Huxley.Services.Tests.Accounting
         public ReceiveItemEventServiceTests(TestCompanyFile file)
         {
             _file = file;
-            _file.LinkPayables(_file.Accrual());
             _file.SetReceiveItemAccounts();
         }
 

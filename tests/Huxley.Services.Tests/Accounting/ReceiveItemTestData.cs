@@ -19,23 +19,14 @@ namespace Huxley.Services.Tests.Accounting
         /// <summary>The items-received-not-invoiced (and accruals switch) account: a liability.</summary>
         public static int Accrual(this TestCompanyFile file) => file.DetailAccount(AccountType.Liability);
 
-        /// <summary>Links the payables (trade creditors) account that the bills are on.</summary>
-        public static void LinkPayables(this TestCompanyFile file, int accountId) =>
-            file.CompanyFile.DefaultAccountSettingsService.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.AccountsPayable, accountId);
+        /// <summary>The payables (trade creditors) account a new file links, the bills' account.</summary>
+        public static int Payables(this TestCompanyFile file) =>
+            file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.AccountsPayable).AccountId.Value;
 
         public static void SetReceiveItemAccounts(this TestCompanyFile file)
         {
-            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
-            {
-                foreach (var type in new[] { DefaultAccountSettingType.ItemsReceivedNotInvoicedAccount, DefaultAccountSettingType.AccrualsSwitchAccount })
-                {
-                    if (!uow.GetTable<DefaultAccountSetting>().Any(d => d.SettingType == type))
-                    {
-                        uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = type, AccountId = file.Accrual() });
-                    }
-                }
-                uow.SubmitChanges();
-            }
+            file.Link(DefaultAccountSettingType.ItemsReceivedNotInvoicedAccount, file.Accrual());
+            file.Link(DefaultAccountSettingType.AccrualsSwitchAccount, file.Accrual());
         }
 
         /// <summary>A supplier with its register of September 2026 (the bills' month), as the card's registers of the year are kept.</summary>

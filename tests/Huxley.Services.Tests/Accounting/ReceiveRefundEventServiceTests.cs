@@ -15,7 +15,6 @@ namespace Huxley.Services.Tests.Accounting
         public ReceiveRefundEventServiceTests(TestCompanyFile file)
         {
             _file = file;
-            _file.LinkPayables(11);
         }
 
         private IReceiveRefundEventService Service => _file.Application.CreateService<IReceiveRefundEventService>(_file.CompanyFile);

@@ -270,17 +270,7 @@ namespace Huxley.Services.Tests.Accounting
             depositLine.Amount.Value = 40m;
             deposit.Lines.Add(depositLine);
             payments.InsertItem(deposit);
-            using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
-            {
-                foreach (var (type, accountId) in new[] { (DefaultAccountSettingType.CashOnHand, 10), (DefaultAccountSettingType.Revenue, 12) })
-                {
-                    if (!uow.GetTable<DefaultAccountSetting>().Any(d => d.SettingType == type))
-                    {
-                        uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = type, AccountId = accountId });
-                    }
-                }
-                uow.SubmitChanges();
-            }
+            _file.Link(DefaultAccountSettingType.CashOnHand, 10);
 
             var sale = Service.GetSaleEvent(orders.GetItemById(order.Id));
             sale.EventId = "IV0801";
@@ -339,17 +329,7 @@ namespace Huxley.Services.Tests.Accounting
             ((ReceivePaymentEventLineBase)depositLine).AmountForeign = 40m;
             deposit.Lines.Add(depositLine);
             payments.InsertItem(deposit);
-            using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
-            {
-                foreach (var (type, accountId) in new[] { (DefaultAccountSettingType.CashOnHand, 10), (DefaultAccountSettingType.Revenue, 12) })
-                {
-                    if (!uow.GetTable<DefaultAccountSetting>().Any(d => d.SettingType == type))
-                    {
-                        uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = type, AccountId = accountId });
-                    }
-                }
-                uow.SubmitChanges();
-            }
+            _file.Link(DefaultAccountSettingType.CashOnHand, 10);
 
             // Invoiced when the euro is at par: the 40 euros paid are now worth 40 dollars.
             var sale = (SaleEvent)Service.GetSaleEvent(orders.GetItemById(orderId));
@@ -375,7 +355,8 @@ namespace Huxley.Services.Tests.Accounting
                 movingPaymentId = moved.ReceivePaymentEventID.Value;
             }
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(movingPaymentId).Single();
-            Assert.Contains(journal.JournalLines, l => l.AccountId == 12 && l.IsCredit && l.Amount.Value == 10m);
+            var revenue = _file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.Revenue).AccountId;
+            Assert.Contains(journal.JournalLines, l => l.AccountId == revenue && l.IsCredit && l.Amount.Value == 10m);
         }
 
         [Fact]

@@ -13,7 +13,6 @@ namespace Huxley.Services.Tests.Accounting
         public SettlePurchaseReturnEventServiceTests(TestCompanyFile file)
         {
             _file = file;
-            _file.LinkPayables(11);
         }
 
         private ISettlePurchaseReturnEventService Service => _file.Application.CreateService<ISettlePurchaseReturnEventService>(_file.CompanyFile);

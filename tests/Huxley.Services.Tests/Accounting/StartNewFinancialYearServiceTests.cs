@@ -1,9 +1,4 @@
-using VALNEVIK.Huxley.API.Core;
-using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.System;
-using VALNEVIK.Huxley.BusinessLayer.Core;
-using VALNEVIK.Huxley.BusinessLayer.Entities;
-using VALNEVIK.Huxley.DataAccessLayer;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -20,14 +15,6 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void StartingANewYear_MovesTheFileIntoItsNextFinancialYear()
         {
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                var earnings = new Account { Identifier = "3-8000", AccountType = AccountType.Equity };
-                uow.GetTable<Account>().InsertOnSubmit(earnings);
-                uow.SubmitChanges();
-                uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = DefaultAccountSettingType.CurrentEarnings, AccountId = earnings.RecordID });
-                uow.SubmitChanges();
-            }
             var year = _file.CompanyFile.AccountingProperties.CurrentFiscalYear;
             var lastMonth = _file.CompanyFile.AccountingProperties.LastFiscalMonth;
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
@@ -42,7 +43,7 @@ namespace Huxley.Services.Tests.Core
 
             Assert.Equal(balancing, service.GetDefaultAccount(DefaultAccountSettingType.HistoricalAccount).AccountId);
             Assert.Throws<HuxleyValidationException>(() => service.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.HistoricalAccount, sales));
-            Assert.Equal(balancing, Assert.Single(service.GetDefaultAccounts()).AccountId);
+            Assert.Equal(balancing, service.GetDefaultAccounts().Single(a => a.SettingType == DefaultAccountSettingType.HistoricalAccount).AccountId);
         }
     }
 }

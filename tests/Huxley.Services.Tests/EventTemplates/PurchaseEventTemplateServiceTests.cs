@@ -24,7 +24,6 @@ namespace Huxley.Services.Tests.EventTemplates
         public PurchaseEventTemplateServiceTests(TestCompanyFile file)
         {
             _file = file;
-            _file.LinkPayables(11);
         }
 
         private T Service<T>() => _file.Application.CreateService<T>(_file.CompanyFile);
@@ -32,7 +31,7 @@ namespace Huxley.Services.Tests.EventTemplates
         [Fact]
         public void BillFromTemplate_OnTheDefaultPayablesAccount_WithTheLinesTax_AndTheActionRecordsIt()
         {
-            ((ISAPIDefaultAccountSettingsService)Service<IDefaultAccountSettingsService>()).UpdateOrInsertDefaultAccount(DefaultAccountSettingType.PurchaseEventAccount, 11);
+            var payables = Service<IDefaultAccountSettingsService>().GetDefaultAccount(DefaultAccountSettingType.PurchaseEventAccount).AccountId;
             int supplierId;
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
@@ -46,11 +45,11 @@ namespace Huxley.Services.Tests.EventTemplates
             }
             var bills = Service<IPurchaseEventService>();
             var bill = bills.GetNewItem();
-            bill.AccountId = 11;
+            bill.AccountId = payables;
             bill.Memo = "Cleaning";
             bill.CardId = supplierId;
             var line = (PurchaseEventLine)bills.GetNewLine();
-            line.AccountId = 12;
+            line.AccountId = 22;
             line.Amount.Value = 100m;
             line.Description = "Office cleaning";
             line.TaxCodeId = Service<ITaxCodeService>().GetTaxCodeByCode("GST").Id;
@@ -63,7 +62,7 @@ namespace Huxley.Services.Tests.EventTemplates
             var made = templates.CreateEventFromTemplate(templates.GetItemById(template.Id));
             Assert.Equal(template.Id, made.SourceTemplateId);
             Assert.Equal("Cleaning", made.Memo);
-            Assert.Equal(11, made.AccountId);
+            Assert.Equal(payables, made.AccountId);
             Assert.Equal(10m, made.Lines.OfType<IPurchaseEventLine>().Single().TaxTransaction.EffectiveTaxAmount.Value);
 
             var action = new CreatePurchaseEventFromTemplateAction { TemplateId = template.Id, UseCustomNumber = true, CustomNumber = "PB0300" };

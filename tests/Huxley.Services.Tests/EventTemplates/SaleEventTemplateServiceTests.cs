@@ -35,7 +35,6 @@ namespace Huxley.Services.Tests.EventTemplates
             var templates = Service<ISaleEventTemplateService>();
             var template = templates.GetNewItem();
             template.Name = "Mixed";
-            ((ISAPIDefaultAccountSettingsService)Service<IDefaultAccountSettingsService>()).UpdateOrInsertDefaultAccount(DefaultAccountSettingType.Freight, IncomeAccount);
             template.Lines.Add(templates.GetNewFreightLine());
             template.Lines.Add(templates.GetNewFreightLine());
             template.Lines.Add(templates.GetNewProfessionalLine());

@@ -33,21 +33,19 @@ namespace Huxley.Services.Tests.Journal
         [Fact]
         public void AJournalInTheClosedYearMovesItsProfitFromCurrentToRetainedEarnings()
         {
-            int bank, income, currentEarnings, retainedEarnings, eventId;
+            int bank, income, eventId;
+            var currentEarnings = _file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.CurrentEarnings).AccountId.Value;
+            var retainedEarnings = _file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.RetainedEarnings).AccountId.Value;
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
                 // Financial year 2027 ends in June: it starts on 1 July 2026.
                 Add(uow, new AccountingProperties { CurrentFiscalYear = 2027, LastFiscalMonth = 6, NumberPeriods = 12 });
                 bank = Add(uow, new Account { Identifier = "1-1100", AccountType = AccountType.Asset });
                 income = Add(uow, new Account { Identifier = "4-1000", AccountType = AccountType.Income });
-                currentEarnings = Add(uow, new Account { Identifier = "3-8000", AccountType = AccountType.Equity });
-                retainedEarnings = Add(uow, new Account { Identifier = "3-9000", AccountType = AccountType.Equity });
-                foreach (var account in new[] { bank, income, currentEarnings, retainedEarnings })
+                foreach (var account in new[] { bank, income })
                 {
                     Add(uow, new AccountBalance { AccountId = account });
                 }
-                Add(uow, new DefaultAccountSetting { SettingType = DefaultAccountSettingType.CurrentEarnings, AccountId = currentEarnings });
-                Add(uow, new DefaultAccountSetting { SettingType = DefaultAccountSettingType.RetainedEarnings, AccountId = retainedEarnings });
                 eventId = Add(uow, new BusinessEvent { EventId = "GJ000001", DateOccurred = new DateTime(2026, 6, 15) });
             }
 
@@ -66,7 +64,7 @@ namespace Huxley.Services.Tests.Journal
             var adjustment = _file.Application.CreateService<ISAPIGeneralAccountingEventService>(_file.CompanyFile)
                 .GetEndOfYearAdjustmentTransactions(read, new DateTime(2026, 6, 15), "End of Year Adjustment").Single();
             Assert.Equal(new DateTime(2026, 7, 1), adjustment.DateOccurred);
-            Assert.Equal(new[] { (currentEarnings, false), (retainedEarnings, true) },
+            Assert.Equal(new[] { (currentEarnings, false), (retainedEarnings, true) }.OrderBy(l => l.Item1),
                 adjustment.Lines.Select(l => (l.AccountId.Value, l.IsCredit)).OrderBy(l => l.Item1));
             Assert.All(adjustment.Lines, l => Assert.Equal(200m, l.Amount.Value));
         }

@@ -248,12 +248,6 @@ namespace Huxley.Services.Tests.Journal
         [Fact]
         public void PostRetainedEarnings_NeedsAnEventAndALineOnTheRetainedEarningsAccount()
         {
-            var retainedEarnings = NewAccount();
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = DefaultAccountSettingType.RetainedEarningsAccountId, AccountId = retainedEarnings });
-                uow.SubmitChanges();
-            }
             var transaction = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, new DateTime(2026, 7, 1));
             _service.AddLineIntoTransaction(transaction, _service.GetNewJournalLine(NewAccount(), 10m, 0m, true, null, null));
 

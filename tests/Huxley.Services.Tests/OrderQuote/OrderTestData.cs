@@ -20,20 +20,8 @@ namespace Huxley.Services.Tests.OrderQuote
                 .First(a => a.AccountType == AccountType.Income && !a.IsHeader).Id;
         }
 
-        /// <summary>The freight linked account (an income account, linked the first time it is asked for) that freight lines must use.</summary>
-        public static int FreightAccount(this TestCompanyFile file)
-        {
-            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
-            {
-                var setting = uow.GetTable<DefaultAccountSetting>().FirstOrDefault(d => d.SettingType == DefaultAccountSettingType.Freight);
-                if (setting == null)
-                {
-                    setting = new DefaultAccountSetting { SettingType = DefaultAccountSettingType.Freight, AccountId = file.IncomeAccount() };
-                    uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(setting);
-                    uow.SubmitChanges();
-                }
-                return setting.AccountId.Value;
-            }
-        }
+        /// <summary>The freight linked account (the file's income account) that freight lines must use.</summary>
+        public static int FreightAccount(this TestCompanyFile file) =>
+            file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.Freight).AccountId.Value;
     }
 }

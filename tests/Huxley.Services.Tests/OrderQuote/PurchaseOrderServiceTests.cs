@@ -21,7 +21,6 @@ namespace Huxley.Services.Tests.OrderQuote
         public PurchaseOrderServiceTests(TestCompanyFile file)
         {
             _file = file;
-            _file.LinkPayables(_file.Accrual());
         }
 
         [Fact]

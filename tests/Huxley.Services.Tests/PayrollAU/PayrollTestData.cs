@@ -25,21 +25,12 @@ namespace Huxley.Services.Tests.PayrollAU
                 item.CurrentYear = 2027;
                 settings.InsertItem(item);
             }
-            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
+            foreach (var type in new[] { DefaultAccountSettingType.Cash, DefaultAccountSettingType.ElectronicPayment, DefaultAccountSettingType.ElectronicPaymentAlternate })
             {
-                foreach (var type in new[] { DefaultAccountSettingType.Cash, DefaultAccountSettingType.ElectronicPayment, DefaultAccountSettingType.ElectronicPaymentAlternate, DefaultAccountSettingType.PaygWithholdlingPayableAccount })
-                {
-                    if (!uow.GetTable<DefaultAccountSetting>().Any(d => d.SettingType == type))
-                    {
-                        uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = type, AccountId = type == DefaultAccountSettingType.PaygWithholdlingPayableAccount ? file.WithholdingPayable() : file.Bank() });
-                    }
-                }
-                if (!uow.GetTable<DefaultAccountSetting>().Any(d => d.SettingType == DefaultAccountSettingType.PayLiabilitiesBankFromAccount))
-                {
-                    uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = DefaultAccountSettingType.PayLiabilitiesBankFromAccount, AccountId = file.ElectronicClearing() });
-                }
-                uow.SubmitChanges();
+                file.Link(type, file.Bank());
             }
+            file.Link(DefaultAccountSettingType.PaygWithholdlingPayableAccount, file.WithholdingPayable());
+            file.Link(DefaultAccountSettingType.PayLiabilitiesBankFromAccount, file.ElectronicClearing());
         }
 
         /// <summary>An employee card (written straight to the file: cards are not what these tests are about) and its payroll details.</summary>

@@ -32,10 +32,10 @@ namespace Huxley.Services.Tests.Validation
         public void SpendMoneyTemplate_FromANonCashAccount_OrFromTheBankChargeAccountWithoutACard_IsRefused_WithASupplierItIsSaved()
         {
             var chargesAccount = _file.Account("Bank Charges Account", AccountType.Asset, SubAccountType.BankBalance);
+            _file.Link(DefaultAccountSettingType.BankCharge, chargesAccount);
             int supplierId;
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
             {
-                uow.GetTable<DefaultAccountSetting>().InsertOnSubmit(new DefaultAccountSetting { SettingType = DefaultAccountSettingType.BankCharge, AccountId = chargesAccount });
                 var supplier = new Card { Type = CardType.Supplier, Name = "The Bank" };
                 uow.GetTable<Card>().InsertOnSubmit(supplier);
                 uow.SubmitChanges();

@@ -35,7 +35,7 @@ namespace Huxley.Services.Tests.Validation
             payment.Amount.Value = 40m;
             payment.Text01 = statement;
             var line = Service.GetNewLine();
-            line.AccountId = 12;
+            line.AccountId = 22;
             line.Amount.Value = 40m;
             payment.Lines.Add(line);
             return payment;

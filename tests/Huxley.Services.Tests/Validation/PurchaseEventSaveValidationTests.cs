@@ -25,7 +25,6 @@ namespace Huxley.Services.Tests.Validation
         public PurchaseEventSaveValidationTests(TestCompanyFile file)
         {
             _file = file;
-            _file.LinkPayables(_file.Accrual());
         }
 
         private IPurchaseEventService Purchases => _file.Service<IPurchaseEventService>();
@@ -35,7 +34,7 @@ namespace Huxley.Services.Tests.Validation
             var bill = Purchases.GetNewItem();
             bill.EventId = eventId;
             bill.DateOccurred = new DateTime(2026, 9, 14);
-            bill.AccountId = _file.Accrual();
+            bill.AccountId = _file.Payables();
             bill.CardId = supplierId;
             return bill;
         }

@@ -24,7 +24,6 @@ namespace Huxley.Services.Tests.Validation
         public SalePurchaseSaveValidationTests(TestCompanyFile file)
         {
             _file = file;
-            _file.LinkPayables(DetailAccount(AccountType.Liability));
         }
 
         private int DetailAccount(AccountType type) =>
@@ -69,7 +68,7 @@ namespace Huxley.Services.Tests.Validation
             var bill = (PurchaseEvent)purchases.GetNewItem();
             bill.EventId = "PBV001";
             bill.DateOccurred = new DateTime(2026, 8, 4);
-            bill.AccountId = DetailAccount(AccountType.Liability);
+            bill.AccountId = _file.Payables();
             bill.CardId = supplierId;
             bill.Term = new Term { PaymentType = TermsPaymentType.DaysAfterEndOfThisMonth, NumberOfDaysForBalanceDue = 32 };
             var line = purchases.GetNewLine();
