@@ -130,6 +130,36 @@ namespace Huxley.Services.Tests.Validation
         }
 
         [Fact]
+        public void SaleOrder_InAForeignCurrency_OnAConsolidatedTaxCode_IsRefused()
+        {
+            int groupCodeId;
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var group = new TaxCode { Code = "GRP", Description = "Group", TaxCodeType = (short)TaxCodeType.Consolidated,
+                    CalculationMethod = TaxCodeCalculationMethod.BasicConsolidated, RoundingMethod = "RoundMoney" };
+                uow.GetTable<TaxCode>().InsertOnSubmit(group);
+                uow.SubmitChanges();
+                groupCodeId = group.Id;
+            }
+            var orders = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
+            var order = orders.GetNewItem();
+            order.DateOccurred = new DateTime(2026, 8, 4);
+            order.EventId = "SO0601";
+            order.ForeignCurrencyId = _file.Application.CreateService<ICurrencyService>(_file.CompanyFile)
+                .InsertItem(new Currency { Code = "DKK", Name = "Krone", CurrencySymbol = "kr", DecimalSymbol = ".", DigitGroupingSymbol = ",", NumberOfDigitsAfterDecimal = 2, NumberOfDigitsInGroup = 3, ManualExchangeRate = 5m, RetrievedExchangeRate = 5m }).Id;
+            order.CurrencyExchangeRate = 5m;
+            var line = (SaleOrderItemLine)orders.GetNewItemLine();
+            line.AccountId = OrderQuote.OrderTestData.IncomeAccount(_file);
+            line.UnitCount = 1;
+            line.UnitAmount.Value = 40m;
+            line.Amount.Value = 40m;
+            line.TaxTransaction = new TaxTransaction { TaxCodeId = groupCodeId, IsCollected = true, Date = order.DateOccurred };
+            order.Lines.Add(line);
+
+            AssertRefused(() => orders.InsertItem(order), ValidationCodes.Error_4268_Invalid_Tax_Code_For_Foreign_Trans);
+        }
+
+        [Fact]
         public void PurchaseOrder_WithAnotherOrdersNumberIsRefused_WhenDuplicateNumbersAreChecked()
         {
             using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
