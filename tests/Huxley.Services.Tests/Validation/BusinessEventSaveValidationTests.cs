@@ -84,6 +84,40 @@ namespace Huxley.Services.Tests.Validation
             AssertRefused(() => Journals.InsertItem(entry), ValidationCodes.Error_3127_InvalidForeignCurrencyCode);
         }
 
+        private void RequireCategories(PreferencesUseCategoryTrackingAction action)
+        {
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var preferences = uow.GetTable<CompanyPreferences>().Single();
+                preferences.TrackCategories = true;
+                preferences.RequireCategory = action;
+                uow.SubmitChanges();
+            }
+        }
+
+        [Fact]
+        public void GeneralJournal_WithoutACategory_IsRefusedWhenCategoriesMustBeGiven_WithOneItIsSaved()
+        {
+            var categories = _file.Application.CreateService<ICategoryService>(_file.CompanyFile);
+            var category = categories.GetNewItem();
+            category.Identifier = "EST";
+            category.Name = "East branch";
+            var categoryId = categories.InsertItem(category).Id;
+            RequireCategories(PreferencesUseCategoryTrackingAction.DisplayError);
+            try
+            {
+                var entry = NewEntry("GJ0901");
+                AssertRefused(() => Journals.InsertItem(entry), ValidationCodes.Error_4235_MissingCategory);
+
+                entry.CategoryId = categoryId;
+                Assert.Equal(categoryId, Journals.GetItemById(Journals.InsertItem(entry).Id).CategoryId);
+            }
+            finally
+            {
+                RequireCategories(PreferencesUseCategoryTrackingAction.Prompt);
+            }
+        }
+
         [Fact]
         public void GeneralJournal_ChangedAfterItsLineIsReconciled_ComesBackWithTheReconciledWarning()
         {
