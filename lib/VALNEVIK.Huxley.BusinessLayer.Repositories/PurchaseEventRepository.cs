@@ -44,6 +44,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             var context = (HuxleyDataContext)uow;
             var purchase = (PurchaseEvent)item;
             var stored = context.Set<PurchaseEventLineBase>().AsNoTracking().Where(l => l.PurchaseEventId == purchase.RecordID).ToList();
+            var storedTaxTransactions = stored.ToDictionary(l => l.RecordID, TaxTransactionIdOf);
             var kept = new HashSet<int>(purchase.PurchaseEventLines.Where(l => !l.IsNew).Select(l => l.RecordID));
             var heldTaxTransactions = new HashSet<int>(purchase.PurchaseEventLines.Select(TaxTransactionIdOf).Where(id => id.HasValue).Select(id => id.Value));
 
@@ -53,11 +54,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
                 line.PurchaseEventId = purchase.RecordID;
                 var entry = context.Entry(line);
                 entry.State = line.IsNew ? EntityState.Added : EntityState.Modified;
-                var storedLine = stored.FirstOrDefault(l => l.RecordID == line.RecordID);
-                if (storedLine != null && TaxTransactionIdOf(storedLine).HasValue)
+                if (storedTaxTransactions.TryGetValue(line.RecordID, out var storedTaxTransactionId) && storedTaxTransactionId.HasValue)
                 {
                     // The tax transaction the stored line holds, so that the line lets go of it before it is deleted.
-                    entry.Property("TaxTransactionId").OriginalValue = TaxTransactionIdOf(storedLine);
+                    entry.Property("TaxTransactionId").OriginalValue = storedTaxTransactionId;
                 }
             }
 
@@ -66,7 +66,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
                 context.Remove(context.Set<PurchaseEventLineBase>().Local.FirstOrDefault(l => l.RecordID == line.RecordID) ?? line);
             }
 
-            foreach (var taxTransactionId in stored.Select(TaxTransactionIdOf).Where(id => id.HasValue && !heldTaxTransactions.Contains(id.Value)).Select(id => id.Value).Distinct())
+            foreach (var taxTransactionId in storedTaxTransactions.Values.Where(id => id.HasValue && !heldTaxTransactions.Contains(id.Value)).Select(id => id.Value).Distinct())
             {
                 var taxTransaction = context.Set<TaxTransaction>().Local.FirstOrDefault(t => t.RecordID == taxTransactionId)
                     ?? context.Set<TaxTransaction>().FirstOrDefault(t => t.RecordID == taxTransactionId);
