@@ -1,18 +1,18 @@
 namespace VALNEVIK.Huxley.API.Enums
 {
     /// <summary>
-    /// How strictly the company file asks for a category on its transactions (the names that the versions of
-    /// the product use for each setting).
+    /// How strictly the company file asks for a category on its transactions: a prompt, or an error that makes the
+    /// category required (the other names are the ones the code uses for that error setting).
     /// </summary>
     public enum PreferencesUseCategoryTrackingAction
     {
         Prompt,
         DisplayError,
-        Yes,
-        YesOn,
-        Require,
-        Required,
-        RequireForTransactions,
-        Compulsory
+        Yes = DisplayError,
+        YesOn = DisplayError,
+        Require = DisplayError,
+        Required = DisplayError,
+        RequireForTransactions = DisplayError,
+        Compulsory = DisplayError
     }
 }
