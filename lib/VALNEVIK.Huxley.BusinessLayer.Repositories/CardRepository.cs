@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.ChangeTracking;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.ValueObjects;
@@ -25,6 +27,29 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             }
 
             return card;
+        }
+
+        /// <summary>
+        /// Saves the card with its details (selling, buying, payment and refund details, the supplier's payment
+        /// details and bank account): the service attaches the changed card, so the context tracks these read-with-it
+        /// parts unchanged and marking the card alone changed would lose their changes.
+        /// </summary>
+        public override void Update(IUnitOfWork uow, ISAPICard item)
+        {
+            base.Update(uow, item);
+            SaveDetails(((HuxleyDataContext)uow).Entry((Card)item));
+        }
+
+        private static void SaveDetails(EntityEntry entry)
+        {
+            foreach (var details in entry.References.Where(r => r.Metadata.IsEagerLoaded && r.TargetEntry != null))
+            {
+                if (details.TargetEntry.State == EntityState.Unchanged)
+                {
+                    details.TargetEntry.State = EntityState.Modified;
+                }
+                SaveDetails(details.TargetEntry);
+            }
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.ValidationFramework;
@@ -100,11 +101,10 @@ namespace Huxley.Services.Tests.Validation
         public void Sale_ToACustomerOnHold_IsRefused()
         {
             var customerId = _file.NewCustomer("CUS-HOLD");
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<Card>().Single(c => c.RecordID == customerId).SellingDetails.IsOnHold = true;
-                uow.SubmitChanges();
-            }
+            var cards = _file.Service<ICardService>();
+            var customer = (ICustomer)cards.GetItemById(customerId);
+            customer.SellingDetails.IsOnHold = true;
+            cards.UpdateItem(customer);
 
             var refused = Assert.Throws<HuxleyValidationException>(() => Sales.InsertItem(NewSale("IVHOLD", customerId))).ValidationResults
                 .Single(r => r.PropertyName == "CardId");
