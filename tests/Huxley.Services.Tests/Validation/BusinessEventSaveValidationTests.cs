@@ -84,6 +84,40 @@ namespace Huxley.Services.Tests.Validation
             AssertRefused(() => Journals.InsertItem(entry), ValidationCodes.Error_3127_InvalidForeignCurrencyCode);
         }
 
+        private void RequireCategories(PreferencesUseCategoryTrackingAction action)
+        {
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var preferences = uow.GetTable<CompanyPreferences>().Single();
+                preferences.TrackCategories = true;
+                preferences.RequireCategory = action;
+                uow.SubmitChanges();
+            }
+        }
+
+        [Fact]
+        public void GeneralJournal_WithoutACategory_IsRefusedWhenCategoriesMustBeGiven_WithOneItIsSaved()
+        {
+            var categories = _file.Application.CreateService<ICategoryService>(_file.CompanyFile);
+            var category = categories.GetNewItem();
+            category.Identifier = "EST";
+            category.Name = "East branch";
+            var categoryId = categories.InsertItem(category).Id;
+            RequireCategories(PreferencesUseCategoryTrackingAction.DisplayError);
+            try
+            {
+                var entry = NewEntry("GJ0901");
+                AssertRefused(() => Journals.InsertItem(entry), ValidationCodes.Error_4235_MissingCategory);
+
+                entry.CategoryId = categoryId;
+                Assert.Equal(categoryId, Journals.GetItemById(Journals.InsertItem(entry).Id).CategoryId);
+            }
+            finally
+            {
+                RequireCategories(PreferencesUseCategoryTrackingAction.Prompt);
+            }
+        }
+
         [Fact]
         public void GeneralJournal_ChangedAfterItsLineIsReconciled_ComesBackWithTheReconciledWarning()
         {
@@ -127,6 +161,36 @@ namespace Huxley.Services.Tests.Validation
 
             order.CardId = _file.NewCustomer("Customer In Good Standing", 0m);
             Assert.True(orders.InsertItem(order).Id > 0);
+        }
+
+        [Fact]
+        public void SaleOrder_InAForeignCurrency_OnAConsolidatedTaxCode_IsRefused()
+        {
+            int groupCodeId;
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            {
+                var group = new TaxCode { Code = "GRP", Description = "Group", TaxCodeType = (short)TaxCodeType.Consolidated,
+                    CalculationMethod = TaxCodeCalculationMethod.BasicConsolidated, RoundingMethod = "RoundMoney" };
+                uow.GetTable<TaxCode>().InsertOnSubmit(group);
+                uow.SubmitChanges();
+                groupCodeId = group.Id;
+            }
+            var orders = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
+            var order = orders.GetNewItem();
+            order.DateOccurred = new DateTime(2026, 8, 4);
+            order.EventId = "SO0601";
+            order.ForeignCurrencyId = _file.Application.CreateService<ICurrencyService>(_file.CompanyFile)
+                .InsertItem(new Currency { Code = "DKK", Name = "Krone", CurrencySymbol = "kr", DecimalSymbol = ".", DigitGroupingSymbol = ",", NumberOfDigitsAfterDecimal = 2, NumberOfDigitsInGroup = 3, ManualExchangeRate = 5m, RetrievedExchangeRate = 5m }).Id;
+            order.CurrencyExchangeRate = 5m;
+            var line = (SaleOrderItemLine)orders.GetNewItemLine();
+            line.AccountId = OrderQuote.OrderTestData.IncomeAccount(_file);
+            line.UnitCount = 1;
+            line.UnitAmount.Value = 40m;
+            line.Amount.Value = 40m;
+            line.TaxTransaction = new TaxTransaction { TaxCodeId = groupCodeId, IsCollected = true, Date = order.DateOccurred };
+            order.Lines.Add(line);
+
+            AssertRefused(() => orders.InsertItem(order), ValidationCodes.Error_4268_Invalid_Tax_Code_For_Foreign_Trans);
         }
 
         [Fact]
