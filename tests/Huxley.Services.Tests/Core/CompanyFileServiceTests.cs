@@ -3,6 +3,10 @@ using System.IO;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Enums;
+using Huxley.Services.Tests.Accounting;
+using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.CompanyFile;
 using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.API.Services.Entities;
@@ -35,6 +39,37 @@ namespace Huxley.Services.Tests.Core
             var licence = app.CreateService<ILicenceService>(cf).GetCompanyFileLicence();
             Assert.False(licence.IsActivated);
             Assert.True(licence.NextCheckDate > DateTime.Today);
+        }
+
+        [Fact]
+        public void ANewFile_LinksItsReceivablesAndPayables_SoASaleAndABillOnThemSaveWithoutWarnings()
+        {
+            var accounts = _file.Application.CreateService<IAccountService>(_file.CompanyFile);
+            var sales = _file.Application.CreateService<ISaleEventService>(_file.CompanyFile);
+            var sale = sales.GetNewItem();
+            sale.DateOccurred = new DateTime(2026, 9, 14);
+            sale.AccountId = accounts.GetAccountByIdentifier("1-1200").Id;
+            sale.CardId = _file.NewCustomer("CUS-LINKED");
+            sale.Properties.Add(EventPropertyKeys.Layout, new PropertyObject(SaleLayoutType.Service));
+            var saleLine = sales.GetNewLine();
+            saleLine.AccountId = accounts.GetAccountByIdentifier("4-1000").Id;
+            saleLine.Amount.Value = 40m;
+            sale.Lines.Add(saleLine);
+            sales.InsertItem(sale, out var saleWarnings);
+
+            var bills = _file.Application.CreateService<IPurchaseEventService>(_file.CompanyFile);
+            var bill = bills.GetNewItem();
+            bill.DateOccurred = new DateTime(2026, 9, 14);
+            bill.AccountId = accounts.GetAccountByIdentifier("2-1400").Id;
+            bill.CardId = _file.Supplier("Linked Supplier", "SUP-LINKED");
+            var billLine = bills.GetNewLine();
+            billLine.AccountId = accounts.GetAccountByIdentifier("6-1000").Id;
+            billLine.Amount.Value = 25m;
+            bill.Lines.Add(billLine);
+            bills.InsertItem(bill, out var billWarnings);
+
+            Assert.Empty(saleWarnings);
+            Assert.Empty(billWarnings);
         }
 
         [Fact]
