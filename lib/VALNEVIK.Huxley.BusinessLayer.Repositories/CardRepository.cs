@@ -31,13 +31,29 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         /// <summary>
         /// Saves the card with its details (selling, buying, payment and refund details, the supplier's payment
-        /// details and bank account): the service attaches the changed card, so the context tracks these read-with-it
-        /// parts unchanged and marking the card alone changed would lose their changes.
+        /// details and bank account) and its lists (addresses, custom field values, pay allocations): the service
+        /// attaches the changed card, so the context tracks these read-with-it parts unchanged and marking the card
+        /// alone changed would lose their changes; a list's stored entries the card no longer holds are deleted.
         /// </summary>
         public override void Update(IUnitOfWork uow, ISAPICard item)
         {
             base.Update(uow, item);
-            SaveDetails(((HuxleyDataContext)uow).Entry((Card)item));
+            var context = (HuxleyDataContext)uow;
+            var entry = context.Entry((Card)item);
+            SaveDetails(entry);
+            if (entry.State != EntityState.Modified)
+            {
+                return;
+            }
+            foreach (var list in entry.Collections.Where(c => c.Metadata.IsEagerLoaded))
+            {
+                var held = list.CurrentValue.Cast<EntityBase>().ToList();
+                var kept = held.Select(l => l.RecordID).ToList();
+                var stored = ((IQueryable<EntityBase>)list.Query()).AsNoTracking().AsEnumerable();
+                context.RemoveRange(stored.Where(l => !kept.Contains(l.RecordID)).ToList());
+                SaveLines(uow, held);
+                held.ForEach(l => SaveDetails(context.Entry(l)));
+            }
         }
 
         private static void SaveDetails(EntityEntry entry)

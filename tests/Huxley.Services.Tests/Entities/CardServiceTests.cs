@@ -47,6 +47,29 @@ namespace Huxley.Services.Tests.Entities
         }
 
         [Fact]
+        public void UpdateItem_SavesAChangedAddress_AndDeletesARemovedOne()
+        {
+            var customer = Service.GetNewCustomer();
+            customer.CompanyName = "Quayside Deli";
+            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
+            foreach (var index in new[] { 1, 2 })
+            {
+                customer.Addresses.Add(index, Service.GetNewAddress());
+                customer.Addresses[index].City = "Launceston";
+            }
+            var id = Service.InsertItem(customer).Id;
+
+            var read = Service.GetItemById(id);
+            read.Addresses[1].City = "Devonport";
+            read.Addresses.Remove(2);
+            Service.UpdateItem(read);
+
+            var saved = Service.GetItemById(id);
+            Assert.Equal(new[] { 1 }, saved.Addresses.Keys);
+            Assert.Equal("Devonport", saved.Addresses[1].City);
+        }
+
+        [Fact]
         public void CompanyCard_WithoutACompanyName_IsRefused()
         {
             var supplier = Service.GetNewSupplier();
