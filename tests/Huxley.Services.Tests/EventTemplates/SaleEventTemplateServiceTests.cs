@@ -1,14 +1,11 @@
 using System;
 using System.Linq;
-using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Accounting;
-using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.API.Services.EventTemplates;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
-using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.ValidationFramework;
@@ -48,7 +45,6 @@ namespace Huxley.Services.Tests.EventTemplates
         [Fact]
         public void InvoiceFromTemplate_HasTheCustomerAndTheLinesTax_AndTheActionRecordsIt()
         {
-            ((ISAPIDefaultAccountSettingsService)Service<IDefaultAccountSettingsService>()).UpdateOrInsertDefaultAccount(DefaultAccountSettingType.RetainedEarnings, 11);
             var cards = Service<ICardService>();
             var customer = cards.GetNewCustomer();
             customer.CompanyName = "Harbour Cafe";
