@@ -1,16 +1,16 @@
 namespace VALNEVIK.Huxley.API.Entities
 {
     /// <summary>
-    /// The sub type of an account, stored as a number (SubAcctType). Bank, BankAccount and BankParent name the
-    /// same sub type (a bank account), as do Credit, CreditCard and LinesOfCredit (a credit card account). BankBalance and
-    /// CashAssets name the cash account that spend and receive money and their templates are paid from or into.
+    /// The sub type of an account, stored as a number (SubAcctType). Bank, BankAccount, BankParent, BankBalance and
+    /// CashAssets name the same sub type (a bank account, the cash account that money is spent from, received into and
+    /// transferred between), as do Credit, CreditCard and LinesOfCredit (a credit card account).
     /// </summary>
     public enum SubAccountType
     {
         Assets = 0,
         BankAccounts = 3,
-        BankBalance = 4,
         BankParent = 5,
+        BankBalance = BankParent,
         // A bank account: the names the code uses for the same sub type.
         Bank = BankParent,
         BankAccount = BankParent,
