@@ -134,7 +134,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 args.Context.DefaultAccounts.Where(a => a.SettingType == DefaultAccountSettingType.TaxSuperFund)
                 .SingleOrDefault();
 
-            if (defaultAccount != null && transEvent.AccountId == defaultAccount.AccountId
+            if (transEvent.AccountId == defaultAccount.AccountId
                 && string.IsNullOrEmpty(transEvent.Text01))
             {
                 args.Result.Code = ValidationCodes.AtoPayBillMustHaveStmtNo;
