@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     /// <summary>
     /// The service side of the SuperannuationDeductionAfterTaxPayrollCategory service.
     /// </summary>
-    public interface ISAPISuperannuationDeductionAfterTaxPayrollCategoryService : IIntSuperannuationDeductionAfterTaxPayrollCategoryService, ISAPIBusinessObjectService<ISuperannuationDeductionAfterTaxPayrollCategory>
+    public interface ISAPISuperannuationDeductionAfterTaxPayrollCategoryService : IIntSuperannuationDeductionAfterTaxPayrollCategoryService, ISAPIBusinessObjectService<ISuperannuationDeductionAfterTaxPayrollCategory>, ISAPISuperannuationPayrollCategoryService<ISuperannuationDeductionAfterTaxPayrollCategory>
     {
         bool HasReferenceToDeductionPayrollCategory(IDataSession session, int deductionPayrollCategoryId);
 

@@ -9,7 +9,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     /// <summary>
     /// The service side of the SuperannuationDeductionBeforeTaxPayrollCategory service.
     /// </summary>
-    public interface ISAPISuperannuationDeductionBeforeTaxPayrollCategoryService : IIntSuperannuationDeductionBeforeTaxPayrollCategoryService, ISAPIBusinessObjectService<ISuperannuationDeductionBeforeTaxPayrollCategory>
+    public interface ISAPISuperannuationDeductionBeforeTaxPayrollCategoryService : IIntSuperannuationDeductionBeforeTaxPayrollCategoryService, ISAPIBusinessObjectService<ISuperannuationDeductionBeforeTaxPayrollCategory>, ISAPISuperannuationPayrollCategoryService<ISuperannuationDeductionBeforeTaxPayrollCategory>
     {
         bool HasReferenceToDeductionPayrollCategory(IDataSession session, int deductionPayrollCategoryId);
 

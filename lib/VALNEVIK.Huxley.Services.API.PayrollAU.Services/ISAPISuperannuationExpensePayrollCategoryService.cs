@@ -12,7 +12,7 @@ namespace VALNEVIK.Huxley.Services.API.PayrollAU.Services
     /// <summary>
     /// The service side of the SuperannuationExpensePayrollCategory service.
     /// </summary>
-    public interface ISAPISuperannuationExpensePayrollCategoryService : IIntSuperannuationExpensePayrollCategoryService, ISAPIBusinessObjectService<ISuperannuationExpensePayrollCategory>
+    public interface ISAPISuperannuationExpensePayrollCategoryService : IIntSuperannuationExpensePayrollCategoryService, ISAPIBusinessObjectService<ISuperannuationExpensePayrollCategory>, ISAPISuperannuationPayrollCategoryService<ISuperannuationExpensePayrollCategory>
     {
         bool HasReferenceToDeductionPayrollCategory(IDataSession session, int deductionPayrollCategoryId);
 

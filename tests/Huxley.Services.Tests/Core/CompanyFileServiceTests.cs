@@ -3,6 +3,8 @@ using System.IO;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API.Core;
+using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
 using Huxley.Services.Tests.Accounting;
@@ -70,6 +72,22 @@ namespace Huxley.Services.Tests.Core
 
             Assert.Empty(saleWarnings);
             Assert.Empty(billWarnings);
+        }
+
+        [Fact]
+        public void ANewFilesChart_PassesTheAccountRules_AndItsLinkedAccountsSaveAsTheyAre()
+        {
+            var accounts = _file.Application.CreateService<IAccountService>(_file.CompanyFile);
+            foreach (var account in accounts.GetAllItems())
+            {
+                Assert.DoesNotContain(accounts.Validate(account), r => r.Severity == Severity.Error);
+            }
+            Assert.Equal(accounts.GetAccountByIdentifier("1-5000").Id, accounts.GetAccountByIdentifier("1-5100").ParentAccountId);
+
+            // The undeposited funds account must be set for the linked accounts to be saved.
+            var links = (VALNEVIK.Huxley.Services.API.Core.ISAPIDefaultAccountSettingsService)_file.CompanyFile.DefaultAccountSettingsService;
+            links.UpdateDefaultAccounts(links.GetDefaultAccounts());
+            Assert.Equal("Undeposited Funds", accounts.GetItemById(links.GetDefaultAccount(DefaultAccountSettingType.UndepositedFundsAccount).AccountId.Value).AccountName);
         }
 
         [Fact]

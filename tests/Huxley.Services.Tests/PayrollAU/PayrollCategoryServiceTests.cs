@@ -56,16 +56,9 @@ namespace Huxley.Services.Tests.PayrollAU
                 uow.SubmitChanges();
             }
             var deductions = Service<IDeductionPayrollCategoryService>();
-            IDeductionPayrollCategory deduction = new DeductionPayrollCategory { Description = "Union Fee" };
-            deduction.AccountId = Service<VALNEVIK.Huxley.API.Services.Entities.IAccountService>().GetAllItems().First(a => a.AccountType == VALNEVIK.Huxley.API.Entities.AccountType.Liability && !a.IsHeader).Id;
-            var basis = deductions.GetNewDeductionCalculationBasisPayrollCategoryRef();
-            basis.PayrollCategoryTypeEnum = DeductionCalculationBasisPayrollCategoryType.WagesGroup;
-            basis.PayrollCategoryId = group.Id;
-            deduction.CalculationBasisPayrollCategory = basis;
-            var limit = deductions.GetNewDeductionLimitPayrollCategoryRef();
-            limit.PayrollCategoryTypeEnum = DeductionLimitPayrollCategoryType.WagesGroup;
-            limit.PayrollCategoryId = group.Id;
-            deduction.LimitPayrollCategory = limit;
+            // A new file links its Deductions Payable account, which the new category takes.
+            var deduction = deductions.GetNewItem(group.Id);
+            deduction.Description = "Union Fee";
             deduction.CalculationBasis = DeductionCalculationBasis.PercentageOfThisTypeOfWages;
             deduction = deductions.InsertItem(deduction);
 
