@@ -32,12 +32,12 @@ namespace Huxley.Services.Tests.Entities
         [Fact]
         public void AccountBalance_IsFoundByAccount()
         {
-            Seed(new AccountBalance { AccountId = 41, CurrentBalance = 120.50m });
+            Seed(new AccountBalance { AccountId = 901, CurrentBalance = 120.50m });
 
             var service = Service<IAccountBalanceService>();
 
-            Assert.Equal(120.50m, service.GetItemByAccountId(41).CurrentBalance);
-            Assert.Single(service.GetItemsByAccountIds(new[] { 41, 42 }));
+            Assert.Equal(120.50m, service.GetItemByAccountId(901).CurrentBalance);
+            Assert.Single(service.GetItemsByAccountIds(new[] { 901, 902 }));
         }
 
         [Fact]
