@@ -19,7 +19,6 @@ namespace Huxley.Services.Tests.Accounting
         public ReceiveItemEventServiceTests(TestCompanyFile file)
         {
             _file = file;
-            _file.SetReceiveItemAccounts();
         }
 
         [Fact]

@@ -15,18 +15,13 @@ namespace Huxley.Services.Tests.Accounting
         public static int DetailAccount(this TestCompanyFile file, AccountType type) =>
             file.Service<IAccountService>().GetDetailAccounts().First(a => a.AccountType == type && a.IsPostable).Id;
 
-        /// <summary>The items-received-not-invoiced (and accruals switch) account: a liability.</summary>
-        public static int Accrual(this TestCompanyFile file) => file.DetailAccount(AccountType.Liability);
+        /// <summary>The items-received-not-invoiced (and accruals switch) account a new file links.</summary>
+        public static int Accrual(this TestCompanyFile file) =>
+            file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.ItemsReceivedNotInvoicedAccount).AccountId.Value;
 
         /// <summary>The payables (trade creditors) account a new file links, the bills' account.</summary>
         public static int Payables(this TestCompanyFile file) =>
             file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.AccountsPayable).AccountId.Value;
-
-        public static void SetReceiveItemAccounts(this TestCompanyFile file)
-        {
-            file.Link(DefaultAccountSettingType.ItemsReceivedNotInvoicedAccount, file.Accrual());
-            file.Link(DefaultAccountSettingType.AccrualsSwitchAccount, file.Accrual());
-        }
 
         /// <summary>A supplier with its register of September 2026 (the bills' month), as the card's registers of the year are kept.</summary>
         public static int Supplier(this TestCompanyFile file, string name, string identifier)

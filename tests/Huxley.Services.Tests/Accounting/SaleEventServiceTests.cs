@@ -328,7 +328,6 @@ namespace Huxley.Services.Tests.Accounting
             ((ReceivePaymentEventLineBase)depositLine).AmountForeign = 40m;
             deposit.Lines.Add(depositLine);
             payments.InsertItem(deposit);
-            _file.Link(DefaultAccountSettingType.CashOnHand, 10);
 
             // Invoiced when the euro is at par: the 40 euros paid are now worth 40 dollars.
             var sale = (SaleEvent)Service.GetSaleEvent(orders.GetItemById(orderId));

@@ -55,7 +55,6 @@ namespace Huxley.Services.Tests.OrderQuote
         [Fact]
         public void BackOrder_OfAPartlyBilledOrder_IsFoundByItsBill_AndLosesTheReferenceWhenTheBillIsDeleted()
         {
-            _file.SetReceiveItemAccounts();
             _file.SetChangeableTransactions(true);
             var itemId = _file.NewStockItem("BACK-1");
             var order = _file.NewOrder("PO0201", itemId, 4m, 6m);
@@ -89,7 +88,6 @@ namespace Huxley.Services.Tests.OrderQuote
         [Fact]
         public void DeleteItem_OfAReceivedOrder_DeletesItsReceipt_WhenTransactionsAreChangeable()
         {
-            _file.SetReceiveItemAccounts();
             _file.SetChangeableTransactions(true);
             var itemId = _file.NewStockItem("DEL-1");
             var order = _file.NewOrder("PO0203", itemId, 5m, 2m);
@@ -106,7 +104,6 @@ namespace Huxley.Services.Tests.OrderQuote
         [Fact]
         public void DeleteItem_OfAReceivedOrder_ReversesItInstead_WhenTransactionsAreNotChangeable()
         {
-            _file.SetReceiveItemAccounts();
             _file.SetChangeableTransactions(false);
             var itemId = _file.NewStockItem("DEL-2");
             var order = _file.NewOrder("PO0204", itemId, 5m, 2m);

@@ -14,7 +14,7 @@ namespace Huxley.Services.Tests.PayrollAU
     /// <summary>What the pay tests need in a company file: the payroll year, the accounts pays come from, employees.</summary>
     internal static class PayrollTestData
     {
-        /// <summary>The payroll year 2027, pays made from the payroll bank account, tax withheld payable to its account.</summary>
+        /// <summary>The payroll year 2027, pays made from the payroll bank account (the file links tax withheld and pay liabilities).</summary>
         public static void PreparePayroll(this TestCompanyFile file)
         {
             var settings = file.Service<IPayrollSettingsService>();
@@ -28,8 +28,6 @@ namespace Huxley.Services.Tests.PayrollAU
             {
                 file.Link(type, file.Bank());
             }
-            file.Link(DefaultAccountSettingType.PaygWithholdlingPayableAccount, file.WithholdingPayable());
-            file.Link(DefaultAccountSettingType.PayLiabilitiesBankFromAccount, file.ElectronicClearing());
         }
 
         /// <summary>An employee card (written straight to the file: cards are not what these tests are about) and its payroll details.</summary>
@@ -74,11 +72,14 @@ namespace Huxley.Services.Tests.PayrollAU
         public static int Bank(this TestCompanyFile file) => file.Account("Payroll Cheque Account", AccountType.Banking, SubAccountType.Bank);
 
         /// <summary>The bank account that pay liabilities are paid electronically from.</summary>
-        public static int ElectronicClearing(this TestCompanyFile file) => file.Account("Electronic Clearing Account", AccountType.Banking, SubAccountType.Bank);
+        public static int ElectronicClearing(this TestCompanyFile file) =>
+            file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.PayLiabilitiesBankFromAccount).AccountId.Value;
 
         public static int WagesExpense(this TestCompanyFile file) => file.Account("Wages Expense", AccountType.Expense);
 
-        public static int WithholdingPayable(this TestCompanyFile file) => file.Account("PAYG Withholding Payable", AccountType.Liability);
+        /// <summary>The PAYG withholding payable account the file links.</summary>
+        public static int WithholdingPayable(this TestCompanyFile file) =>
+            file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.PaygWithholdlingPayableAccount).AccountId.Value;
 
         /// <summary>The hourly wages category "Base Hourly" (made the first time it is asked for).</summary>
         public static int HourlyWages(this TestCompanyFile file)

@@ -18,7 +18,6 @@ namespace Huxley.Services.Tests.Validation
         public ReceiveItemSaveValidationTests(TestCompanyFile file)
         {
             _file = file;
-            _file.SetReceiveItemAccounts();
         }
 
         [Fact]
