@@ -87,9 +87,23 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public ICollection<int> Children => ConsolidatedChildren.Select(c => c.ChildTaxCodeId).ToList();
 
-        public TaxCodeCollectedAccount TaxCodeCollectedAccount { get; set; }
+        private TaxCodeCollectedAccount _taxCodeCollectedAccount;
 
-        public TaxCodePaidAccount TaxCodePaidAccount { get; set; }
+        private TaxCodePaidAccount _taxCodePaidAccount;
+
+        /// <summary>The collected account as a row of its own; setting one links the code to its account.</summary>
+        public TaxCodeCollectedAccount TaxCodeCollectedAccount
+        {
+            get { return _taxCodeCollectedAccount; }
+            set { _taxCodeCollectedAccount = value; if (value != null) CollectedAccountId = value.AccountRecordId; }
+        }
+
+        /// <summary>The paid account as a row of its own; setting one links the code to its account.</summary>
+        public TaxCodePaidAccount TaxCodePaidAccount
+        {
+            get { return _taxCodePaidAccount; }
+            set { _taxCodePaidAccount = value; if (value != null) PaidAccountId = value.AccountRecordId; }
+        }
 
         private List<ITaxCode> _childrenCalculationCollection;
 
