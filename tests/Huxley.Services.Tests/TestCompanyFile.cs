@@ -16,7 +16,7 @@ namespace Huxley.Services.Tests
     /// file service makes one file for the test run; each fixture works on a copy of it, opened by the Application
     /// with the administrator logged in.
     /// </summary>
-    public sealed class TestCompanyFile : IDisposable
+    public class TestCompanyFile : IDisposable
     {
         public const string CompanyName = "Test Company";
 
@@ -24,11 +24,15 @@ namespace Huxley.Services.Tests
 
         private static readonly Lazy<string> Template = new Lazy<string>(CreateTemplate, LazyThreadSafetyMode.ExecutionAndPublication);
 
-        public TestCompanyFile()
+        public TestCompanyFile() : this(Template.Value)
+        {
+        }
+
+        protected TestCompanyFile(string template)
         {
             Application = new Application();
             Path = global::System.IO.Path.Combine(global::System.IO.Path.GetTempPath(), Guid.NewGuid() + ".hux");
-            File.Copy(Template.Value, Path);
+            File.Copy(template, Path);
             CompanyFile = (CompanyFile)Application.GetCompanyFileWithFileKeyData(new Connection(Path));
             Application.CreateService<ILoginService>(CompanyFile).Login(Administrator, string.Empty);
         }
@@ -99,10 +103,36 @@ namespace Huxley.Services.Tests
 
         private static string CreateTemplate()
         {
+            return CreateTemplate(NewSettings);
+        }
+
+        protected static string CreateTemplate(Func<string, NewCompanyFileSettings> settings)
+        {
             var path = global::System.IO.Path.Combine(global::System.IO.Path.GetTempPath(), Guid.NewGuid() + ".hux");
-            new Application().CreateService<ICompanyFileService>(null).CreateDatabase(NewSettings(path));
+            new Application().CreateService<ICompanyFileService>(null).CreateDatabase(settings(path));
             AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(path);
             return path;
+        }
+    }
+
+    /// <summary>
+    /// A new NZ company file (the full NZ accounts list), made once for the test run like the AU one.
+    /// </summary>
+    public sealed class TestNZCompanyFile : TestCompanyFile
+    {
+        private static readonly Lazy<string> NZTemplate = new Lazy<string>(() => CreateTemplate(NewNZSettings), LazyThreadSafetyMode.ExecutionAndPublication);
+
+        public TestNZCompanyFile() : base(NZTemplate.Value)
+        {
+        }
+
+        public static NewCompanyFileSettings NewNZSettings(string path)
+        {
+            var settings = NewSettings(path);
+            settings.Country = ComplianceRegion.NewZealand;
+            settings.AccountsListType = (int)AccountsListType.FullNz;
+            settings.LastFinancialMonth = 3;
+            return settings;
         }
     }
 }

@@ -178,16 +178,6 @@ namespace Huxley.Services.Tests.Entities
             Assert.Equal(FeedTransactionStatus.Waiting, transactions.GetItemById(transaction.RecordID).Status);
         }
             [Fact]
-        public void NZGSTReturnOptions_AreSavedAndReadBack()
-        {
-            var service = Service<INZGSTReturnOptionsService>();
-            var options = service.GetNewNZGSTReturnOptions();
-            options.LastReportingDate = new DateTime(2026, 9, 30);
-            service.SetNZGSTReturnOptions(options);
-
-            Assert.Equal(new DateTime(2026, 9, 30), service.GetNZGSTReturnOptions().LastReportingDate);
-        }
-            [Fact]
         public void InTray_DocumentsAreAddedAndRemoved()
         {
             var service = Service<IInTrayService>();

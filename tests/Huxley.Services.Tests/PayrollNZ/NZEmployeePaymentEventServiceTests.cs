@@ -10,11 +10,11 @@ using Xunit;
 
 namespace Huxley.Services.Tests.PayrollNZ
 {
-    public class NZEmployeePaymentEventServiceTests : IClassFixture<TestCompanyFile>
+    public class NZEmployeePaymentEventServiceTests : IClassFixture<TestNZCompanyFile>
     {
-        private readonly TestCompanyFile _file;
+        private readonly TestNZCompanyFile _file;
 
-        public NZEmployeePaymentEventServiceTests(TestCompanyFile file)
+        public NZEmployeePaymentEventServiceTests(TestNZCompanyFile file)
         {
             _file = file;
         }
