@@ -139,5 +139,49 @@ namespace Huxley.Services.Tests.OrderQuote
             Assert.Contains(refused.Results, r => r.Code == ValidationCodes.PurchaseOrderHasAssociatedPayments);
             Assert.NotNull(orders.GetItemById(order.Id));
         }
+
+        [Fact]
+        public void InsertItem_OfABillMadeFromAnOrder_MovesTheOrdersDepositOntoTheBill_ThroughTheFilesDepositsPaidAccount()
+        {
+            var orders = _file.Application.CreateService<IPurchaseOrderService>(_file.CompanyFile);
+            var order = orders.GetNewItem();
+            order.DateOccurred = new DateTime(2026, 9, 2);
+            order.EventId = "PO0801";
+            order.CardId = _file.Supplier("Deposit Supplier", "SUP-DEP");
+            var orderLine = orders.GetNewFinancialLine();
+            orderLine.AccountId = _file.DetailAccount(AccountType.Expense);
+            orderLine.Amount.Value = 100m;
+            order.Lines.Add(orderLine);
+            order = orders.InsertItem(order);
+            var payBills = _file.Application.CreateService<IPayBillEventService>(_file.CompanyFile);
+            var deposit = payBills.GetNewItem();
+            deposit.EventId = "PAY0801";
+            deposit.DateOccurred = new DateTime(2026, 9, 3);
+            deposit.CardId = order.CardId;
+            deposit.AccountId = _file.DetailAccount(AccountType.Bank);
+            deposit.Amount.Value = 40m;
+            var depositLine = payBills.GetNewOrderLine();
+            depositLine.PurchaseOrderId = order.Id;
+            depositLine.AccountId = _file.Payables();
+            depositLine.Amount.Value = 40m;
+            deposit.Lines.Add(depositLine);
+            payBills.InsertItem(deposit);
+
+            var purchases = _file.Application.CreateService<IPurchaseEventService>(_file.CompanyFile);
+            var bill = purchases.GetPurchaseEvent(orders.GetItemById(order.Id));
+            bill.EventId = "PB0801";
+            bill.DateOccurred = new DateTime(2026, 9, 12);
+            bill.AccountId = _file.Payables();
+            var saved = purchases.InsertItem(bill);
+
+            Assert.Equal(40m, purchases.GetItemById(saved.Id).PaidToDate.Value);
+            int moving;
+            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                moving = uow.GetTable<PayBillToPurchaseEventLine>().Single(l => l.PurchaseEventId == saved.Id).PayBillEventID.Value;
+            }
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(moving).Single();
+            Assert.Equal("Deposits Paid", _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetItemById(journal.JournalLines.Single(l => l.IsCredit).AccountId.Value).AccountName);
+        }
     }
 }
