@@ -142,6 +142,7 @@ namespace VALNEVIK.Huxley.Services.Core.ImportExport
             {
                 if (field.IsSelected)
                 {
+                    propertyMapping = new PropertyMapping();
                     propertyMapping.ColumnNumber = field.Order;
                     propertyMapping.Property = field.Label;
                     propertyMappings.Add(propertyMapping);

@@ -1,7 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.CompanyFile.ImportExport;
 using VALNEVIK.Huxley.API.Services.Helpers.ImportExportService;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.Core.ImportExport;
 using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
@@ -32,6 +37,58 @@ namespace Huxley.Services.Tests.Core
             Assert.Empty(service.Validate(settings, "ImportExportType"));
             Assert.True(EmptyImportService.Instance.IsEmptyService);
             Assert.Throws<HuxleyImportException>(() => EmptyImportService.Instance.GetFormats());
+        }
+
+        private static IExportField Field(string label, string name, int order, bool selected = true)
+        {
+            return new ExportField { Label = label, Name = name, Order = order, IsSelected = selected };
+        }
+
+        [Fact]
+        public void ExportFile_WritesTheCustomersWithTheIdentifiers_InColumnOrder_WithAHeader()
+        {
+            _file.NewCustomer("Acme, Ltd", 0m, "XQ");
+            _file.NewCustomer("Other", 0m, "Z");
+            var service = _file.Application.CreateService<IImportExportHelperService>(_file.CompanyFile);
+            var progress = new List<int>();
+            service.ExportProgress += (sender, args) => progress.Add(args.PercentComplete);
+            var criterias = (ExportCriteria)service.GetNewExportCriterias();
+            criterias.Identifiers = "QX";
+            var fileName = Path.GetTempFileName();
+
+            var done = service.ExportFile(ImportExportSubTypes.CardsCustomer, fileName, ImportExportFormat.CommaSeparated.ToString(), true,
+                new[] { Field("CompanyName", "Co./Last Name", 2), Field("Identifier", "Identifiers", 1), Field("Notes", "Notes", 3, false) }, criterias);
+
+            Assert.True(done);
+            Assert.Equal(new[] { "Identifiers,Co./Last Name", "XQ,\"Acme, Ltd\"" }, File.ReadAllLines(fileName));
+            Assert.Equal(new[] { 100 }, progress);
+            File.Delete(fileName);
+        }
+
+        [Fact]
+        public void ExportFile_WritesTheGeneralJournalsDatedInTheRange_TabSeparated()
+        {
+            var journals = _file.Application.CreateService<IGeneralAccountingService>(_file.CompanyFile);
+            foreach (var (id, date) in new[] { ("GJ0101", new DateTime(2026, 8, 4)), ("GJ0102", new DateTime(2026, 9, 10)) })
+            {
+                var entry = journals.GetNewItem();
+                entry.EventId = id;
+                entry.DateOccurred = date;
+                entry.Memo = "accrual " + id;
+                entry.Lines.Add(new GeneralAccountingEventLine { AccountId = 22, IsCredit = false, AmountValue = 50m });
+                entry.Lines.Add(new GeneralAccountingEventLine { AccountId = 12, IsCredit = true, AmountValue = 50m });
+                journals.InsertItem(entry);
+            }
+            var service = _file.Application.CreateService<IImportExportHelperService>(_file.CompanyFile);
+            var criterias = (ExportCriteria)service.GetNewExportCriterias();
+            criterias.FromDate = new DateTime(2026, 9, 1);
+            var fileName = Path.GetTempFileName();
+
+            service.ExportFile(ImportExportSubTypes.GeneralJournals, fileName, ImportExportFormat.TabDelimited.ToString(), false,
+                new[] { Field("EventId", "Journal Number", 1), Field("Memo", "Memo", 2) }, criterias);
+
+            Assert.Equal(new[] { "GJ0102\taccrual GJ0102" }, File.ReadAllLines(fileName));
+            File.Delete(fileName);
         }
     }
 }
