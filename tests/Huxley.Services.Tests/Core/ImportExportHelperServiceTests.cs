@@ -5,6 +5,7 @@ using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.CompanyFile.ImportExport;
+using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.API.Services.Helpers.ImportExportService;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.Core.ImportExport;
@@ -88,6 +89,36 @@ namespace Huxley.Services.Tests.Core
                 new[] { Field("EventId", "Journal Number", 1), Field("Memo", "Memo", 2) }, criterias);
 
             Assert.Equal(new[] { "GJ0102\taccrual GJ0102" }, File.ReadAllLines(fileName));
+            File.Delete(fileName);
+        }
+
+        [Fact]
+        public void ExportFile_WritesTheSalesOfTheStatus()
+        {
+            var sales = _file.Application.CreateService<ISaleEventService>(_file.CompanyFile);
+            var sale = sales.GetNewItem();
+            sale.EventId = "IVX001";
+            sale.CardId = _file.NewCustomer("S");
+            sale.DateOccurred = new DateTime(2026, 3, 2);
+            sale.AccountId = 11;
+            var line = sales.GetNewLine();
+            line.AccountId = 12;
+            line.Amount.Value = 100m;
+            sale.Lines.Add(line);
+            sales.InsertItem(sales.SetTax(sale, 0, _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile).GetTaxCodeByCode("GST")));
+            var service = _file.Application.CreateService<IImportExportHelperService>(_file.CompanyFile);
+            var criterias = (ExportCriteria)service.GetNewExportCriterias();
+            var fileName = Path.GetTempFileName();
+            Func<ExportSaleRegisterType, string[]> export = status =>
+            {
+                criterias.SaleStatus = status;
+                service.ExportFile(ImportExportSubTypes.SaleServiceResigerInvoices, fileName, "TabDelimited", false, new[] { Field("EventId", "Invoice No.", 1) }, criterias);
+                return File.ReadAllLines(fileName);
+            };
+
+            Assert.Equal(new[] { "IVX001" }, export(ExportSaleRegisterType.Open));
+            Assert.Empty(export(ExportSaleRegisterType.Closed));
+            Assert.Empty(export(ExportSaleRegisterType.Credit));
             File.Delete(fileName);
         }
     }
