@@ -19,8 +19,8 @@ namespace Huxley.Services.Tests.Accounting
             _file = file;
         }
 
-        /// <summary>A cash account (an asset of the bank balance kind) that spend money is paid from.</summary>
-        private int Bank => _file.Account("Cheque Account", AccountType.Asset, SubAccountType.BankBalance);
+        /// <summary>The new file's Business Bank Account (1-1110), which spend money is paid from.</summary>
+        private const int Bank = 3;
 
         private ICashPaymentService Service => _file.Application.CreateService<ICashPaymentService>(_file.CompanyFile);
 
