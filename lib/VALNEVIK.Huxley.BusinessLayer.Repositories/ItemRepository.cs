@@ -334,14 +334,15 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// <summary>The items in one buying unit of the item; 1 when none is set.</summary>
         public double GetNumberItemsPerBuyingUnit(IUnitOfWork uow, int itemId)
         {
-            return Table(uow).Where(i => i.RecordID == itemId).Select(i => i.PurchasedItem.NumberItemsPerBuyingUnit).SingleOrDefault() ?? 1;
+            return GetNumberItemsPerBuyingUnit(uow, new[] { itemId })[itemId];
         }
 
         public IDictionary<int, double> GetNumberItemsPerBuyingUnit(IUnitOfWork uow, int[] itemIds)
         {
             var found = Table(uow).Where(i => itemIds.Contains(i.RecordID))
-                .Select(i => new { i.RecordID, i.PurchasedItem.NumberItemsPerBuyingUnit }).ToList();
-            return itemIds.Distinct().ToDictionary(id => id, id => found.FirstOrDefault(i => i.RecordID == id)?.NumberItemsPerBuyingUnit ?? 1);
+                .Select(i => new { i.RecordID, i.PurchasedItem.NumberItemsPerBuyingUnit })
+                .ToDictionary(i => i.RecordID, i => i.NumberItemsPerBuyingUnit);
+            return itemIds.Distinct().ToDictionary(id => id, id => found.TryGetValue(id, out var units) ? units ?? 1 : 1);
         }
 
         public bool HasSaleTransactionsByItem(IUnitOfWork uow, int itemId)
