@@ -23,8 +23,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         /// <summary>
         /// The record of the key: one this unit of work already holds (new ones included), else the stored one.
-        /// A unit of work that writes gets a new record for a key with none (saved by Update): a period with no
-        /// activity yet starts at zero. A read-only one gets null.
+        /// A key with none gets a new record (saved by Update), read-only unit of work or not: a period with no
+        /// activity yet starts at zero.
         /// </summary>
         public TSapi GetItemByKey(IUnitOfWork uow, TKey key)
         {
@@ -32,7 +32,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             var filter = KeyFilter(key);
             return context.Set<TEntity>().Local.AsQueryable().FirstOrDefault(filter)
                 ?? Table(uow).FirstOrDefault(filter)
-                ?? (context.ReadOnly ? null : NewItemForKey(key));
+                ?? NewItemForKey(key);
         }
 
         /// <summary>

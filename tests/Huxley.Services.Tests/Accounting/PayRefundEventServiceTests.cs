@@ -31,25 +31,12 @@ namespace Huxley.Services.Tests.Accounting
 
         private int _customerId;
 
-        /// <summary>The customer refunded (made the first time, with its register of March 2026).</summary>
+        /// <summary>The customer refunded (made the first time).</summary>
         private int Customer()
         {
             if (_customerId == 0)
             {
-                using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-                {
-                    var customer = uow.GetTable<Card>().FirstOrDefault(c => c.Name == "Refund Customer");
-                    if (customer == null)
-                    {
-                        customer = new Card { Type = CardType.Customer, Name = "Refund Customer", SellingDetails = new CustomerSellingDetails() };
-                        uow.GetTable<Card>().InsertOnSubmit(customer);
-                        uow.SubmitChanges();
-                        uow.GetTable<CardBalanceAndHistory>().InsertOnSubmit(new CardBalanceAndHistory { CardId = customer.Id });
-                        uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = customer.Id, Year = 2026, Month = MonthsOfYear.March });
-                        uow.SubmitChanges();
-                    }
-                    _customerId = customer.Id;
-                }
+                _customerId = _file.NewCustomer("Refund Customer", 0m);
             }
             return _customerId;
         }

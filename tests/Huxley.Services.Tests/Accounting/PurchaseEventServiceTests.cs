@@ -53,22 +53,7 @@ namespace Huxley.Services.Tests.Accounting
             return Service.SetTax(bill, 0, Gst);
         }
 
-        /// <summary>A supplier with its register of the bills' month, as the card's registers of the year are kept.</summary>
-        private int Supplier(string name, string identifier, DateTime? month = null)
-        {
-            var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
-            var supplier = cards.GetNewSupplier();
-            supplier.CompanyName = name;
-            supplier.Identifier = identifier;
-            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
-            var cardId = cards.InsertItem(supplier).Id;
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = cardId, Year = month?.Year ?? 2026, Month = (MonthsOfYear)(month?.Month ?? 9) });
-                uow.SubmitChanges();
-            }
-            return cardId;
-        }
+        private int Supplier(string name, string identifier) => _file.NewSupplier(name, identifier);
 
         [Fact]
         public void InsertItem_SavesTheBillWithItsTax_AndAJournalCreditingPayablesWithTheTotal()
@@ -107,7 +92,7 @@ namespace Huxley.Services.Tests.Accounting
         {
             var bill = NewBill("PB0003", 200m);
             bill.DateOccurred = new DateTime(2026, 10, 2);
-            bill.CardId = Supplier("October Supplier", "SUP-OCT", bill.DateOccurred);
+            bill.CardId = Supplier("October Supplier", "SUP-OCT");
             var saved = Service.InsertItem(bill);
 
             Assert.Contains(Service.GetPurchaseEvents(null, new DateTime(2026, 10, 1), new DateTime(2026, 10, 31), InvoiceStatus.OpenOnly), p => p.Id == saved.Id);
@@ -140,7 +125,7 @@ namespace Huxley.Services.Tests.Accounting
         }
 
         [Fact]
-        public void InsertItem_OfASuppliersBill_AddsItsTotalToTheSuppliersBalance()
+        public void InsertItem_OfANewSuppliersBill_AddsItsTotalToTheSuppliersBalanceAndItsRegisterOfTheMonth()
         {
             var cardId = Supplier("Paper Mill", "SUP001");
             var bill = NewBill("PB0008", 40m);
@@ -334,7 +319,7 @@ namespace Huxley.Services.Tests.Accounting
             bill.EventId = "PB0014";
             bill.DateOccurred = new DateTime(2025, 6, 14);
             bill.AccountId = Payables;
-            bill.CardId = Supplier("Old Supplier", "SUP-OLD", bill.DateOccurred);
+            bill.CardId = Supplier("Old Supplier", "SUP-OLD");
             bill.IsHistorical = true;
             var line = Service.GetNewHistoricalLine();
             line.Amount.Value = 100m;

@@ -54,7 +54,7 @@ namespace Huxley.Services.Tests.Accounting
             bill.EventId = "PB0102";
             bill.DateOccurred = new DateTime(2026, 9, 5);
             bill.AccountId = _file.Accrual();
-            bill.CardId = _file.Supplier("Stock Supplier", "SUP-RCV");
+            bill.CardId = _file.NewSupplier("Stock Supplier", "SUP-RCV");
             var saved = purchases.InsertItem(bill);
 
             Assert.Equal(order.Id, purchases.GetItemById(saved.Id).SourcePurchaseOrderId);

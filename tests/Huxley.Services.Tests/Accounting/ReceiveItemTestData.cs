@@ -23,23 +23,6 @@ namespace Huxley.Services.Tests.Accounting
         public static int Payables(this TestCompanyFile file) =>
             file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.AccountsPayable).AccountId.Value;
 
-        /// <summary>A supplier with its register of September 2026 (the bills' month), as the card's registers of the year are kept.</summary>
-        public static int Supplier(this TestCompanyFile file, string name, string identifier)
-        {
-            var cards = file.Service<ICardService>();
-            var supplier = cards.GetNewSupplier();
-            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
-            supplier.CompanyName = name;
-            supplier.Identifier = identifier;
-            var cardId = cards.InsertItem(supplier).Id;
-            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = cardId, Year = 2026, Month = VALNEVIK.Huxley.API.Enums.MonthsOfYear.September });
-                uow.SubmitChanges();
-            }
-            return cardId;
-        }
-
         public static int NewStockItem(this TestCompanyFile file, string number)
         {
             var items = file.Service<IItemService>();

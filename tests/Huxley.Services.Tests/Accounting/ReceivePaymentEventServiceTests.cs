@@ -22,20 +22,6 @@ namespace Huxley.Services.Tests.Accounting
 
         private ISaleOrderService Orders => _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
 
-        private int NewCard(VALNEVIK.Huxley.API.Entities.CardType type, string name)
-        {
-            using (var uow = (VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                var card = new VALNEVIK.Huxley.BusinessLayer.Entities.Card { Type = type, Name = name, SellingDetails = new VALNEVIK.Huxley.BusinessLayer.Entities.CustomerSellingDetails() };
-                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.Card>().InsertOnSubmit(card);
-                uow.SubmitChanges();
-                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.CardBalanceAndHistory>().InsertOnSubmit(new VALNEVIK.Huxley.BusinessLayer.Entities.CardBalanceAndHistory { CardId = card.Id });
-                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.CardRegister>().InsertOnSubmit(new VALNEVIK.Huxley.BusinessLayer.Entities.CardRegister { CardId = card.Id, Year = 2026, Month = VALNEVIK.Huxley.API.Enums.MonthsOfYear.March });
-                uow.SubmitChanges();
-                return card.Id;
-            }
-        }
-
         private ISaleOrder NewOrder(string eventId, decimal amount, int customerId)
         {
             var order = Orders.GetNewItem();
@@ -105,7 +91,7 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void InsertItem_ReceivesADepositOnASaleOrder_WithItsJournal_AndPaysTheOrder()
         {
-            var customer = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Acme");
+            var customer = _file.NewCustomer("Acme", 0m);
             var order = NewOrder("SO0101", 100m, customer);
 
             var saved = Service.InsertItem(NewDeposit("RP0001", customer, order.Id, 40m));
@@ -122,7 +108,7 @@ namespace Huxley.Services.Tests.Accounting
         public void InsertItem_PaysTheSale_AndItsReversalTakesThePaymentBack()
         {
             var sales = _file.Application.CreateService<ISaleEventService>(_file.CompanyFile);
-            var customer = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Crane");
+            var customer = _file.NewCustomer("Crane", 0m);
             var sale = NewSale("IVP001", customer);
 
             var saved = Service.InsertItem(NewPayment("RP0101", customer, sale.Id, 110m));
@@ -144,7 +130,7 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void Reallocation_AppliesTheLineAndTheDiscountToTheSale_NumberedAsATransfer()
         {
-            var customer = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Fjord");
+            var customer = _file.NewCustomer("Fjord", 0m);
             var sale = NewSale("IVP003", customer);
             var reallocations = _file.Application.CreateService<VALNEVIK.Huxley.Services.API.EntityServices.ISAPIReallocateReceivePaymentEventService>(_file.CompanyFile);
             var reallocation = NewPayment(string.Empty, customer, sale.Id, 100m);
@@ -159,8 +145,8 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void InsertItem_RefusesAPaymentOfAnotherCustomersSale()
         {
-            var customer = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Dune");
-            var other = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Echo");
+            var customer = _file.NewCustomer("Dune", 0m);
+            var other = _file.NewCustomer("Echo", 0m);
             var sale = NewSale("IVP002", other);
 
             var refused = Assert.Throws<VALNEVIK.Huxley.API.HuxleyValidationException>(() => Service.InsertItem(NewPayment("RP0102", customer, sale.Id, 110m)));
@@ -171,7 +157,7 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void DeleteItem_TakesTheDepositOffTheOrder()
         {
-            var customer = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Customer, "Bolt");
+            var customer = _file.NewCustomer("Bolt", 0m);
             var order = NewOrder("SO0102", 80m, customer);
             var saved = Service.InsertItem(NewDeposit("RP0002", customer, order.Id, 30m));
             _file.SetChangeableTransactions(true);

@@ -21,20 +21,6 @@ namespace Huxley.Services.Tests.Accounting
 
         private IPurchaseEventService Purchases => _file.Application.CreateService<IPurchaseEventService>(_file.CompanyFile);
 
-        private int NewCard(VALNEVIK.Huxley.API.Entities.CardType type, string name)
-        {
-            using (var uow = (VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                var card = new VALNEVIK.Huxley.BusinessLayer.Entities.Card { Type = type, Name = name };
-                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.Card>().InsertOnSubmit(card);
-                uow.SubmitChanges();
-                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.CardBalanceAndHistory>().InsertOnSubmit(new VALNEVIK.Huxley.BusinessLayer.Entities.CardBalanceAndHistory { CardId = card.Id });
-                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.CardRegister>().InsertOnSubmit(new VALNEVIK.Huxley.BusinessLayer.Entities.CardRegister { CardId = card.Id, Year = 2026, Month = VALNEVIK.Huxley.API.Enums.MonthsOfYear.March });
-                uow.SubmitChanges();
-                return card.Id;
-            }
-        }
-
         /// <summary>A supplier debit (a purchase of -50 on the payables account 11).</summary>
         private IPurchaseEvent NewDebit(string eventId, int supplierId)
         {
@@ -69,7 +55,7 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void InsertItem_ReceivesTheSuppliersRefund_NumberedFromItsSequence_AndSettlesTheDebit()
         {
-            var supplier = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Supplier, "Paper Mill");
+            var supplier = _file.NewSupplier("Paper Mill", "SUP-RR1");
             var debit = NewDebit("PD0001", supplier);
 
             var saved = Service.InsertItem(NewRefund(4, supplier, debit.Id));
@@ -84,7 +70,7 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void InsertItem_RefusesARefundWithoutAnAccount()
         {
-            var supplier = NewCard(VALNEVIK.Huxley.API.Entities.CardType.Supplier, "Ink Works");
+            var supplier = _file.NewSupplier("Ink Works", "SUP-RR2");
             var debit = NewDebit("PD0002", supplier);
 
             var refused = Assert.Throws<HuxleyValidationException>(() => Service.InsertItem(NewRefund(null, supplier, debit.Id)));

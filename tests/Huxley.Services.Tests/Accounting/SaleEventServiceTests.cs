@@ -232,17 +232,7 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void InsertItem_OfASaleMadeFromAnOrder_MovesTheOrdersDepositOntoTheSale()
         {
-            int customerId;
-            using (var uow = (HuxleyDataContext)((ISAPICompanyFile)_file.CompanyFile).GetNewUnitOfWork())
-            {
-                var customer = new Card { Type = CardType.Customer, Name = "Deposit Customer", SellingDetails = new CustomerSellingDetails() };
-                uow.GetTable<Card>().InsertOnSubmit(customer);
-                uow.SubmitChanges();
-                customerId = customer.Id;
-                uow.GetTable<CardBalanceAndHistory>().InsertOnSubmit(new CardBalanceAndHistory { CardId = customerId });
-                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = customerId, Year = 2026, Month = MonthsOfYear.March });
-                uow.SubmitChanges();
-            }
+            var customerId = _file.NewCustomer("Deposit Customer", 0m);
             var orders = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
             var order = orders.GetNewItem();
             order.DateOccurred = new DateTime(2026, 3, 2);

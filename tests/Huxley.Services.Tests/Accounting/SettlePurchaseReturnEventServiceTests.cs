@@ -19,24 +19,6 @@ namespace Huxley.Services.Tests.Accounting
 
         private IPurchaseEventService Purchases => _file.Application.CreateService<IPurchaseEventService>(_file.CompanyFile);
 
-        /// <summary>A supplier with its register of the bills' month, as the card's registers of the year are kept.</summary>
-        private int Supplier(string name, string identifier)
-        {
-            var cards = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.Entities.ICardService>(_file.CompanyFile);
-            var supplier = cards.GetNewSupplier();
-            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
-            supplier.CompanyName = name;
-            supplier.Identifier = identifier;
-            var cardId = cards.InsertItem(supplier).Id;
-            using (var uow = (VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<VALNEVIK.Huxley.BusinessLayer.Entities.CardRegister>().InsertOnSubmit(
-                    new VALNEVIK.Huxley.BusinessLayer.Entities.CardRegister { CardId = cardId, Year = 2026, Month = VALNEVIK.Huxley.API.Enums.MonthsOfYear.March });
-                uow.SubmitChanges();
-            }
-            return cardId;
-        }
-
         private IPurchaseEvent NewPurchase(string eventId, decimal amount, int supplierId)
         {
             var purchase = Purchases.GetNewItem();
@@ -55,7 +37,7 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void InsertItem_SettlesTheSuppliersDebitAgainstABill_BothAllocated_AndNumberedFromItsSequence()
         {
-            var supplierId = Supplier("Returns Supplier", "SUP-SPR");
+            var supplierId = _file.NewSupplier("Returns Supplier", "SUP-SPR");
             var bill = NewPurchase("SPB001", 80m, supplierId);
             var debit = NewPurchase("SPD001", -30m, supplierId);
             var settlement = Service.GetNewItem(debit);

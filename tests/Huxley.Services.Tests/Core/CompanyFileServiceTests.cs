@@ -63,7 +63,7 @@ namespace Huxley.Services.Tests.Core
             var bill = bills.GetNewItem();
             bill.DateOccurred = new DateTime(2026, 9, 14);
             bill.AccountId = accounts.GetAccountByIdentifier("2-1400").Id;
-            bill.CardId = _file.Supplier("Linked Supplier", "SUP-LINKED");
+            bill.CardId = _file.NewSupplier("Linked Supplier", "SUP-LINKED");
             var billLine = bills.GetNewLine();
             billLine.AccountId = accounts.GetAccountByIdentifier("6-1000").Id;
             billLine.Amount.Value = 25m;

@@ -19,7 +19,7 @@ namespace Huxley.Services.Tests.Core
         }
 
         [Fact]
-        public void RegisterValues_AreStoredAndReadByKey_MissingKeysAreDropped()
+        public void RegisterValues_AreStoredAndReadByKey_AMissingKeyComesAsANewRegister()
         {
             var service = (PeriodicValueService<IItemRegister, ISAPIItemRegister, ItemRegisterKey>)
                 _file.Application.CreateService<IItemRegisterService>(_file.CompanyFile);
@@ -34,7 +34,7 @@ namespace Huxley.Services.Tests.Core
             service.Update(new IItemRegister[] { new ItemRegister { ItemId = id, Year = 2024, Month = 7 }, new ItemRegister { ItemId = id, Year = 2024, Month = 8 } });
             var found = service.GetItems(new[] { new ItemRegisterKey(id, 2024, 8), new ItemRegisterKey(id, 2024, 9) }).ToList();
 
-            Assert.Equal(8, Assert.Single(found).Month);
+            Assert.Equal(new[] { (8, false), (9, true) }, found.Select(r => (r.Month, r.IsNew)).OrderBy(r => r.Month));
             Assert.Equal(7, service.GetItemByKey(new ItemRegisterKey(id, 2024, 7)).Month);
             Assert.Empty(service.GetItems(new ItemRegisterKey[0]));
             Assert.Throws<ArgumentNullException>(() => service.RetrieveStrategy = null);

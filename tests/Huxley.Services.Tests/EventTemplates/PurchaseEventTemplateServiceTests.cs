@@ -31,17 +31,7 @@ namespace Huxley.Services.Tests.EventTemplates
         public void BillFromTemplate_OnTheDefaultPayablesAccount_WithTheLinesTax_AndTheActionRecordsIt()
         {
             var payables = Service<IDefaultAccountSettingsService>().GetDefaultAccount(DefaultAccountSettingType.PurchaseEventAccount).AccountId;
-            int supplierId;
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                var supplier = new Card { Type = CardType.Supplier, Name = "Spotless Cleaning" };
-                uow.GetTable<Card>().InsertOnSubmit(supplier);
-                uow.SubmitChanges();
-                supplierId = supplier.Id;
-                uow.GetTable<CardBalanceAndHistory>().InsertOnSubmit(new CardBalanceAndHistory { CardId = supplierId });
-                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = supplierId, Year = 2026, Month = MonthsOfYear.September });
-                uow.SubmitChanges();
-            }
+            var supplierId = _file.NewSupplier("Spotless Cleaning", "SUP-CLEAN");
             var bills = Service<IPurchaseEventService>();
             var bill = bills.GetNewItem();
             bill.AccountId = payables;

@@ -63,7 +63,7 @@ namespace Huxley.Services.Tests.OrderQuote
             bill.EventId = "PB0201";
             bill.AccountId = _file.Accrual();
             bill.DateOccurred = new DateTime(2026, 9, 5);
-            bill.CardId = _file.Supplier("Back Order Supplier", "SUP-BO");
+            bill.CardId = _file.NewSupplier("Back Order Supplier", "SUP-BO");
             var billed = bill.Lines.OfType<IPurchaseEventItemLine>().Single();
             billed.UnitCount = 2m;
             billed.Amount.Value = 12m;
@@ -147,7 +147,7 @@ namespace Huxley.Services.Tests.OrderQuote
             var order = orders.GetNewItem();
             order.DateOccurred = new DateTime(2026, 9, 2);
             order.EventId = "PO0801";
-            order.CardId = _file.Supplier("Deposit Supplier", "SUP-DEP");
+            order.CardId = _file.NewSupplier("Deposit Supplier", "SUP-DEP");
             var orderLine = orders.GetNewFinancialLine();
             orderLine.AccountId = _file.DetailAccount(AccountType.Expense);
             orderLine.Amount.Value = 100m;

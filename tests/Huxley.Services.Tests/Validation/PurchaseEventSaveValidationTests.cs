@@ -47,7 +47,7 @@ namespace Huxley.Services.Tests.Validation
             preferences.WarnDuplicatePO = true;
             preferences.DuplicatePurchaseWarningType = PreferencesWarnForDuplicateOnPurchasesAction.SupplierInvoiceOnly;
             preferencesService.SetPreferences(preferences);
-            var supplierId = _file.Supplier("Invoice Supplier", "SUP-INV");
+            var supplierId = _file.NewSupplier("Invoice Supplier", "SUP-INV");
             Func<string, string, IPurchaseEvent> bill = (eventId, invoice) =>
             {
                 var b = NewBill(eventId, supplierId);
@@ -76,7 +76,7 @@ namespace Huxley.Services.Tests.Validation
             var preferences = (CompanyPreferences)preferencesService.GetPreferences();
             preferences.WarnVendorHasNoABN = true;
             preferencesService.SetPreferences(preferences);
-            var supplierId = _file.Supplier("No Abn Supplier", "SUP-NOABN");
+            var supplierId = _file.NewSupplier("No Abn Supplier", "SUP-NOABN");
             var gst = _file.Service<ITaxCodeService>().GetTaxCodeByCode("GST");
             foreach (var (amount, warned) in new[] { (100m, true), (70m, false) })
             {
@@ -95,7 +95,7 @@ namespace Huxley.Services.Tests.Validation
         [Fact]
         public void Bill_OfServiceAndMiscellaneousLinesIsRefused_OfMiscellaneousLinesOnlyIsSaved()
         {
-            var bill = NewBill("PBL001", _file.Supplier("Layout Supplier", "SUP-LAY"));
+            var bill = NewBill("PBL001", _file.NewSupplier("Layout Supplier", "SUP-LAY"));
             foreach (var line in new IPurchaseEventLine[] { Purchases.GetNewMiscellaneousLine(), Purchases.GetNewLine() })
             {
                 line.AccountId = _file.DetailAccount(AccountType.Expense);
@@ -113,7 +113,7 @@ namespace Huxley.Services.Tests.Validation
         [Fact]
         public void ItemBill_ReturningMoreUnitsThanInStock_OrLeavingValueWithNoUnits_IsRefused_AFullReturnAtCostIsSaved()
         {
-            var supplierId = _file.Supplier("Stock Supplier", "SUP-STK");
+            var supplierId = _file.NewSupplier("Stock Supplier", "SUP-STK");
             var itemId = _file.NewStockItem("STK-1");
             Func<string, decimal, decimal, IPurchaseEvent> bill = (eventId, units, amount) =>
             {

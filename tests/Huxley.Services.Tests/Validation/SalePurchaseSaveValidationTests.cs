@@ -53,17 +53,7 @@ namespace Huxley.Services.Tests.Validation
         [Fact]
         public void Bill_DueMoreThan31DaysAfterTheEndOfTheMonthIsRefused_31IsSaved()
         {
-            var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
-            var supplier = cards.GetNewSupplier();
-            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
-            supplier.CompanyName = "Terms Supplier";
-            supplier.Identifier = "SUP-TERMS";
-            var supplierId = cards.InsertItem(supplier).Id;
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<CardRegister>().InsertOnSubmit(new CardRegister { CardId = supplierId, Year = 2026, Month = MonthsOfYear.August });
-                uow.SubmitChanges();
-            }
+            var supplierId = _file.NewSupplier("Terms Supplier", "SUP-TERMS");
             var purchases = _file.Application.CreateService<IPurchaseEventService>(_file.CompanyFile);
             var bill = (PurchaseEvent)purchases.GetNewItem();
             bill.EventId = "PBV001";
