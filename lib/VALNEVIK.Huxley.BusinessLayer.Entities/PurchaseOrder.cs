@@ -152,6 +152,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                 line.LineAmount = -line.LineAmount;
                 line.AmountForeign = -line.AmountForeign;
                 line.TaxAmount = -line.TaxAmount;
+                line.StoredTaxTransaction = PurchaseEventTaxTransactions.Copy(line.StoredTaxTransaction, true);
                 if (line is PurchaseOrderItemLine itemLine)
                 {
                     itemLine.UnitCount = -itemLine.UnitCount;

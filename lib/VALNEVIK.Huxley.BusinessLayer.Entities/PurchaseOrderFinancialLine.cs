@@ -15,8 +15,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public IAggregateRoot Parent { get; set; }
 
+        /// <summary>The tax transaction of the line, stored with it (a bill made from the order keeps it).</summary>
+        [ForeignKey("TaxTransactionId")]
+        [IncludeWithParent]
+        public TaxTransaction StoredTaxTransaction { get; set; }
+
         [NotMapped]
-        public ITaxTransaction TaxTransaction { get; set; }
+        public ITaxTransaction TaxTransaction
+        {
+            get => StoredTaxTransaction;
+            set => StoredTaxTransaction = (TaxTransaction)value;
+        }
 
         public bool IsTaxBasePrice { get; set; }
 
@@ -46,5 +55,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         /// </summary>
         [NotMapped]
         public decimal EffectiveTax => TaxTransaction != null ? TaxTransaction.EffectiveTaxAmount.Value : TaxAmount;
+
+        public override PurchaseOrderLineBase DuplicateLine()
+        {
+            var copy = (PurchaseOrderFinancialLine)base.DuplicateLine();
+            copy.StoredTaxTransaction = PurchaseEventTaxTransactions.Copy(StoredTaxTransaction, false);
+            return copy;
+        }
     }
 }

@@ -97,6 +97,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             foreach (var sourceLine in lines)
             {
                 var line = EntityCopy.Line<PurchaseOrderLineBase>(sourceLine, sourceKind, targetKind, "PurchaseOrderId");
+                if (line is PurchaseOrderFinancialLine financial)
+                {
+                    // The line gets a copy of the tax transaction, not the one the copied line is stored with.
+                    financial.StoredTaxTransaction = PurchaseEventTaxTransactions.Copy(financial.StoredTaxTransaction, false);
+                }
                 if (line != null)
                 {
                     order.LineItems.Add(line);

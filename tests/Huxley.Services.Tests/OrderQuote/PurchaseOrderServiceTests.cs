@@ -183,5 +183,34 @@ namespace Huxley.Services.Tests.OrderQuote
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(moving).Single();
             Assert.Equal("Deposits Paid", _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetItemById(journal.JournalLines.Single(l => l.IsCredit).AccountId.Value).AccountName);
         }
+
+        [Fact]
+        public void InsertItem_OfABillMadeFromAnOrderWithGst_KeepsTheOrdersTax_AndPostsItToGstPaid()
+        {
+            var orders = _file.Service<IPurchaseOrderService>();
+            var gst = _file.Service<ITaxCodeService>().GetTaxCodeByCode("GST");
+            var order = orders.GetNewItem();
+            order.DateOccurred = new DateTime(2026, 9, 2);
+            order.EventId = "PO0802";
+            order.CardId = _file.NewSupplier("Gst Order Supplier", "SUP-GSTO");
+            var orderLine = orders.GetNewFinancialLine();
+            orderLine.AccountId = _file.DetailAccount(AccountType.Expense);
+            orderLine.Amount.Value = 160m;
+            order.Lines.Add(orderLine);
+            order = orders.InsertItem(orders.SetTax(order, 0, gst));
+            Assert.Equal(16m, orders.GetItemById(order.Id).Lines.OfType<IPurchaseOrderFinancialLine>().Single().TaxTransaction.EffectiveTaxAmount.Value);
+
+            var purchases = _file.Service<IPurchaseEventService>();
+            var bill = purchases.GetPurchaseEvent(orders.GetItemById(order.Id));
+            bill.EventId = "PB0802";
+            bill.DateOccurred = new DateTime(2026, 9, 12);
+            bill.AccountId = _file.Payables();
+            var saved = purchases.InsertItem(bill);
+
+            Assert.Equal(16m, purchases.GetItemById(saved.Id).EffectiveTaxAmount.Value);
+            var journal = _file.Service<IJournalService>().GetTransactionsByEvent(saved.Id).Single();
+            Assert.Equal(176m, journal.JournalLines.Single(l => l.AccountId == _file.Payables() && l.IsCredit).Amount.Value);
+            Assert.Equal(16m, journal.JournalLines.Single(l => l.AccountId == gst.PaidAccountId).Amount.Value);
+        }
     }
 }
