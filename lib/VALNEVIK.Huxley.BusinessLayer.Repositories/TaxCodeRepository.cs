@@ -67,22 +67,22 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public IEnumerable<ISAPITaxCodeCollectedAccount> GetTaxCodeCollectedAccountsByAccount(IUnitOfWork uow, int accountId)
         {
-            return ((HuxleyDataContext)uow).GetTable<TaxCodeCollectedAccount>().Where(a => a.AccountRecordId == accountId).ToList();
+            return CollectedAccounts(Table(uow).Where(t => t.CollectedAccountId == accountId));
         }
 
         public IEnumerable<ISAPITaxCodeCollectedAccount> GetTaxCodeCollectedAccountsByTaxCode(IUnitOfWork uow, int taxCodeId)
         {
-            return ((HuxleyDataContext)uow).GetTable<TaxCodeCollectedAccount>().Where(a => a.TaxCodeId == taxCodeId).ToList();
+            return CollectedAccounts(Table(uow).Where(t => t.RecordID == taxCodeId));
         }
 
         public IEnumerable<ISAPITaxCodePaidAccount> GetTaxCodePaidAccountsByAccount(IUnitOfWork uow, int accountId)
         {
-            return ((HuxleyDataContext)uow).GetTable<TaxCodePaidAccount>().Where(a => a.AccountRecordId == accountId).ToList();
+            return PaidAccounts(Table(uow).Where(t => t.PaidAccountId == accountId));
         }
 
         public IEnumerable<ISAPITaxCodePaidAccount> GetTaxCodePaidAccountsByTaxCode(IUnitOfWork uow, int taxCodeId)
         {
-            return ((HuxleyDataContext)uow).GetTable<TaxCodePaidAccount>().Where(a => a.TaxCodeId == taxCodeId).ToList();
+            return PaidAccounts(Table(uow).Where(t => t.RecordID == taxCodeId));
         }
 
         /// <summary>
@@ -116,6 +116,23 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         public IEnumerable<ISAPITaxCode> GetAllItems(IUnitOfWork uow, bool attachToContext)
         {
             return (attachToContext ? Table(uow) : Table(uow).AsNoTracking()).ToList();
+        }
+
+        /// <summary>
+        /// The codes' collected account links: a code's link is its CollectedAccountId (the link rows of a file,
+        /// where it has them, set the same column).
+        /// </summary>
+        private static IEnumerable<ISAPITaxCodeCollectedAccount> CollectedAccounts(IQueryable<TaxCode> taxCodes)
+        {
+            return taxCodes.Where(t => t.CollectedAccountId != null).ToList()
+                .Select(t => new TaxCodeCollectedAccount { TaxCodeId = t.RecordID, AccountRecordId = t.CollectedAccountId.Value }).ToList();
+        }
+
+        /// <summary>The codes' paid account links: a code's link is its PaidAccountId.</summary>
+        private static IEnumerable<ISAPITaxCodePaidAccount> PaidAccounts(IQueryable<TaxCode> taxCodes)
+        {
+            return taxCodes.Where(t => t.PaidAccountId != null).ToList()
+                .Select(t => new TaxCodePaidAccount { TaxCodeId = t.RecordID, AccountRecordId = t.PaidAccountId.Value }).ToList();
         }
 
         /// <summary>

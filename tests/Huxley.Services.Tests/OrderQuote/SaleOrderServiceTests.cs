@@ -49,6 +49,26 @@ namespace Huxley.Services.Tests.OrderQuote
         }
     
         [Fact]
+        public void InsertItem_OfAnOrderWithAGstLine_SavesTheOrderWithItsTax()
+        {
+            var service = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
+            var order = service.GetNewItem();
+            order.DateOccurred = new DateTime(2026, 9, 2);
+            order.EventId = "SO0010";
+            var line = service.GetNewItemLine();
+            line.AccountId = _file.IncomeAccount();
+            line.UnitCount = 1;
+            line.UnitAmount.Value = 100m;
+            line.Amount.Value = 100m;
+            order.Lines.Add(line);
+            var gst = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.Entities.ITaxCodeService>(_file.CompanyFile).GetTaxCodeByCode("GST");
+
+            var saved = service.InsertItem(service.SetTax(order, 0, gst));
+
+            Assert.Equal(10m, service.GetItemById(saved.Id).EffectiveTaxAmount.Value);
+        }
+
+        [Fact]
         public void DeleteItem_RemovesAnUnpaidOrder_AndRefusesOnePaidOn()
         {
             var service = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
