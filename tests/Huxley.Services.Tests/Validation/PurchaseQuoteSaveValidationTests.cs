@@ -90,5 +90,27 @@ namespace Huxley.Services.Tests.Validation
             quote.ReferenceForCard = "INV-78";
             Assert.True(quotes.InsertItem(quote).Id > 0);
         }
+
+        [Fact]
+        public void PurchaseOrderAndQuote_ANumberHoldingAStarIsRefused()
+        {
+            var supplierId = _file.NewSupplier("Star Supplier", "SUP-STAR");
+            var orders = _file.Application.CreateService<IPurchaseOrderService>(_file.CompanyFile);
+            var order = orders.GetNewItem();
+            order.CardId = supplierId;
+            order.EventId = "PO*1";
+            order.DateOccurred = new DateTime(2026, 8, 1);
+            var quotes = _file.Application.CreateService<IPurchaseQuoteService>(_file.CompanyFile);
+            var quote = quotes.GetNewItem();
+            quote.CardId = supplierId;
+            quote.EventId = "PQ*1";
+            quote.DateOccurred = new DateTime(2026, 8, 1);
+
+            var orderResult = Assert.Single(Assert.Throws<HuxleyValidationException>(() => orders.InsertItem(order)).Results);
+            var quoteResult = Assert.Single(Assert.Throws<HuxleyValidationException>(() => quotes.InsertItem(quote)).Results);
+
+            Assert.Equal((Severity.Error, ValidationCodes.RegularExpressionMatch, "EventId"), (orderResult.Severity, orderResult.Code, orderResult.PropertyName));
+            Assert.Equal((Severity.Error, ValidationCodes.RegularExpressionMatch, "EventId"), (quoteResult.Severity, quoteResult.Code, quoteResult.PropertyName));
+        }
     }
 }
