@@ -166,8 +166,9 @@ namespace VALNEVIK.Huxley.DataAccessLayer
 
         /// <summary>
         /// Brings a company file of an older schema up to the target schema: the tables, indexes and columns of
-        /// the data context's model that the file lacks are added, and the new schema is recorded. A file of a
-        /// newer schema cannot be brought down to an older one.
+        /// the data context's model that the file lacks are added, and the new schema and the application's version
+        /// (on the licence row, where the file reports it) are recorded. A file of a newer schema cannot be brought
+        /// down to an older one.
         /// </summary>
         public void RunUpgradeProcess(string filePath, int targetSchemaVersion)
         {
@@ -187,14 +188,19 @@ namespace VALNEVIK.Huxley.DataAccessLayer
                         return;
                     }
                     AddMissingSchema(context, connection.DbConnection);
+                    var applicationVersion = typeof(CompanyFileManager).Assembly.GetName().Version;
                     context.Set<DbVersionInfo>().Add(new DbVersionInfo
                     {
                         SchemaMajorVersion = targetSchemaVersion,
                         SchemaMinorVersion = 0,
-                        ApplicationVersion = typeof(CompanyFileManager).Assembly.GetName().Version.ToString(),
+                        ApplicationVersion = applicationVersion.ToString(),
                         FeatureSetMask = newest.FeatureSetMask,
                         DateCreated = DateTime.Now
                     });
+                    foreach (var licence in context.Set<Licence>())
+                    {
+                        licence.ProductVersion = applicationVersion;
+                    }
                     context.SaveChanges();
                 }
             }

@@ -28,9 +28,9 @@ namespace VALNEVIK.Huxley.Services.Core.ImportExport
             IList<string> files = new List<string>();
             // Existence is checked before the switch; only files present at this point are added
             // to the archive.
-            var extractFileExist = File.Exists(path + "\\EXTRACT.INF");
-            var baslinkFileExist = File.Exists(path + "\\BASLINK.TXT");
-            var backupFileExist = File.Exists(path + "\\MYOBAO.TXT");
+            var extractFileExist = File.Exists(Path.Combine(path, "EXTRACT.INF"));
+            var baslinkFileExist = File.Exists(Path.Combine(path, "BASLINK.TXT"));
+            var backupFileExist = File.Exists(Path.Combine(path, "MYOBAO.TXT"));
             if (save)
             {
                 switch (option)
@@ -38,36 +38,36 @@ namespace VALNEVIK.Huxley.Services.Core.ImportExport
                     case SendToAccountantOption.BasData:
                         if(baslinkFileExist)
                         {
-                            files.Add(path + "\\BASLINK.TXT");
+                            files.Add(Path.Combine(path, "BASLINK.TXT"));
                         }
                         if (extractFileExist)
                         {
-                            files.Add(path + "\\EXTRACT.INF");
+                            files.Add(Path.Combine(path, "EXTRACT.INF"));
                         }
                         break;
                     case SendToAccountantOption.BasAndGlData:
                         if (backupFileExist)
                         {
-                            files.Add(path + "\\MYOBAO.TXT");
+                            files.Add(Path.Combine(path, "MYOBAO.TXT"));
                         }
                         if (baslinkFileExist)
                         {
-                            files.Add(path + "\\BASLINK.TXT");
+                            files.Add(Path.Combine(path, "BASLINK.TXT"));
                         }
                         if (extractFileExist)
                         {
-                            files.Add(path + "\\EXTRACT.INF");
+                            files.Add(Path.Combine(path, "EXTRACT.INF"));
                         }
                         break;
                     // Any option not listed adds no files, so an empty archive is still written.
                     case SendToAccountantOption.Unspecified:
                         if (backupFileExist)
                         {
-                            files.Add(path + "\\MYOBAO.TXT");
+                            files.Add(Path.Combine(path, "MYOBAO.TXT"));
                         }
                         if (extractFileExist)
                         {
-                            files.Add(path + "\\EXTRACT.INF");
+                            files.Add(Path.Combine(path, "EXTRACT.INF"));
                         }
                         break;
                 }
@@ -85,9 +85,9 @@ namespace VALNEVIK.Huxley.Services.Core.ImportExport
             }
             // File.Delete does not throw when a file is missing, so the cleanup runs whatever the
             // option.
-            File.Delete(path + "\\EXTRACT.INF");
-            File.Delete(path + "\\MYOBAO.TXT");
-            File.Delete(path + "\\BASLINK.TXT");
+            File.Delete(Path.Combine(path, "EXTRACT.INF"));
+            File.Delete(Path.Combine(path, "MYOBAO.TXT"));
+            File.Delete(Path.Combine(path, "BASLINK.TXT"));
         }
 
         /// <summary>
@@ -102,44 +102,44 @@ namespace VALNEVIK.Huxley.Services.Core.ImportExport
             if (save)
             {
                 IList<string> files = new List<string>();
-                if (File.Exists(path + "\\Receivables Reconciliation.pdf"))
+                if (File.Exists(Path.Combine(path, "Receivables Reconciliation.pdf")))
                 {
-                    files.Add(path + "\\Receivables Reconciliation.pdf");
+                    files.Add(Path.Combine(path, "Receivables Reconciliation.pdf"));
                 }
 
-                if (File.Exists(path + "\\Payables Reconciliation.pdf"))
+                if (File.Exists(Path.Combine(path, "Payables Reconciliation.pdf")))
                 {
-                    files.Add(path + "\\Payables Reconciliation.pdf");
+                    files.Add(Path.Combine(path, "Payables Reconciliation.pdf"));
                 }
 
-                if (File.Exists(path + "\\Inventory Value Reconciliation Exceptions.pdf"))
+                if (File.Exists(Path.Combine(path, "Inventory Value Reconciliation Exceptions.pdf")))
                 {
-                    files.Add(path + "\\Inventory Value Reconciliation Exceptions.pdf");
+                    files.Add(Path.Combine(path, "Inventory Value Reconciliation Exceptions.pdf"));
                 }
 
-                if (File.Exists(path + $"\\{gstTax} Code Exceptions [Invoice Transactions].pdf"))
+                if (File.Exists(Path.Combine(path, $"{gstTax} Code Exceptions [Invoice Transactions].pdf")))
                 {
-                    files.Add(path + $"\\{gstTax} Code Exceptions [Invoice Transactions].pdf");
+                    files.Add(Path.Combine(path, $"{gstTax} Code Exceptions [Invoice Transactions].pdf"));
                 }
 
-                if (File.Exists(path + $"\\{gstTax} Code Exceptions [Cash Transactions].pdf"))
+                if (File.Exists(Path.Combine(path, $"{gstTax} Code Exceptions [Cash Transactions].pdf")))
                 {
-                    files.Add(path + $"\\{gstTax} Code Exceptions [Cash Transactions].pdf");
+                    files.Add(Path.Combine(path, $"{gstTax} Code Exceptions [Cash Transactions].pdf"));
                 }
 
-                if (File.Exists(path + $"\\{gstTax} Amount Variance - Sales.pdf"))
+                if (File.Exists(Path.Combine(path, $"{gstTax} Amount Variance - Sales.pdf")))
                 {
-                    files.Add(path + $"\\{gstTax} Amount Variance - Sales.pdf");
+                    files.Add(Path.Combine(path, $"{gstTax} Amount Variance - Sales.pdf"));
                 }
 
-                if (File.Exists(path + $"\\{gstTax} Amount Variance - Purchases.pdf"))
+                if (File.Exists(Path.Combine(path, $"{gstTax} Amount Variance - Purchases.pdf")))
                 {
-                    files.Add(path + $"\\{gstTax} Amount Variance - Purchases.pdf");
+                    files.Add(Path.Combine(path, $"{gstTax} Amount Variance - Purchases.pdf"));
                 }
 
-                if (File.Exists(path + "\\Reconciliation Report.pdf"))
+                if (File.Exists(Path.Combine(path, "Reconciliation Report.pdf")))
                 {
-                    files.Add(path + "\\Reconciliation Report.pdf");
+                    files.Add(Path.Combine(path, "Reconciliation Report.pdf"));
                 }
 
                 // Missing reports are skipped, so the archive holds between zero and eight files.
@@ -153,14 +153,14 @@ namespace VALNEVIK.Huxley.Services.Core.ImportExport
                 
                 zipAgent.Zip(zipFileName);
             }
-            File.Delete(path + "\\Receivables Reconciliation.pdf");
-            File.Delete(path + "\\Payables Reconciliation.pdf");
-            File.Delete(path + "\\Inventory Value Reconciliation Exceptions.pdf");
-            File.Delete(path + $"\\{gstTax} Code Exceptions [Invoice Transactions].pdf");
-            File.Delete(path + $"\\{gstTax} Code Exceptions [Cash Transactions].pdf");
-            File.Delete(path + $"\\{gstTax} Amount Variance - Sales.pdf");
-            File.Delete(path + $"\\{gstTax} Amount Variance - Purchases.pdf");
-            File.Delete(path + "\\Reconciliation Report.pdf");
+            File.Delete(Path.Combine(path, "Receivables Reconciliation.pdf"));
+            File.Delete(Path.Combine(path, "Payables Reconciliation.pdf"));
+            File.Delete(Path.Combine(path, "Inventory Value Reconciliation Exceptions.pdf"));
+            File.Delete(Path.Combine(path, $"{gstTax} Code Exceptions [Invoice Transactions].pdf"));
+            File.Delete(Path.Combine(path, $"{gstTax} Code Exceptions [Cash Transactions].pdf"));
+            File.Delete(Path.Combine(path, $"{gstTax} Amount Variance - Sales.pdf"));
+            File.Delete(Path.Combine(path, $"{gstTax} Amount Variance - Purchases.pdf"));
+            File.Delete(Path.Combine(path, "Reconciliation Report.pdf"));
         }
 
         /// <summary>

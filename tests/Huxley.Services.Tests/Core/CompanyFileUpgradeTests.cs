@@ -74,7 +74,7 @@ namespace Huxley.Services.Tests.Core
         }
 
         [Fact]
-        public void UpgradeDatabase_AddsTheMissingSchema_AndKeepsTheOldFileBeside()
+        public void UpgradeDatabase_AddsTheMissingSchema_WritesTheApplicationsVersion_AndKeepsTheOldFileBeside()
         {
             var path = OlderFile("DROP TABLE Tag; ALTER TABLE Licence DROP COLUMN UserActivatedReadOnly; UPDATE DbVersionInfo SET SchemaMajorVersion = 0;");
 
@@ -82,7 +82,9 @@ namespace Huxley.Services.Tests.Core
 
             Assert.True(File.Exists(Path.Combine(_folder, "Old (Old v0.9).hux")));
             Assert.Equal(0, Service.GetCompanyFileVersion(Path.Combine(_folder, "Old (Old v0.9).hux")).SchemaMajorVersion);
-            Assert.Equal(DatabaseSchemaVersion.Current, Service.GetCompanyFileVersion(path).SchemaMajorVersion);
+            var version = Service.GetCompanyFileVersion(path);
+            Assert.Equal(DatabaseSchemaVersion.Current, version.SchemaMajorVersion);
+            Assert.Equal((_application.Version.Major, _application.Version.Minor), (version.VersionMajor, version.VersionMinor));
             using (var file = _application.GetCompanyFileWithFileKeyData(new Connection(path)))
             {
                 _application.CreateService<ILoginService>(file).Login(TestCompanyFile.Administrator, string.Empty);

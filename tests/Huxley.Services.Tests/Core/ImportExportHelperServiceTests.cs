@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.CompanyFile.ImportExport;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.API.Services.Helpers.ImportExportService;
+using VALNEVIK.Huxley.API.Services.Helpers.SendToAccountant;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.Core.ImportExport;
 using VALNEVIK.Huxley.ValidationFramework;
@@ -38,6 +40,29 @@ namespace Huxley.Services.Tests.Core
             Assert.Empty(service.Validate(settings, "ImportExportType"));
             Assert.True(EmptyImportService.Instance.IsEmptyService);
             Assert.Throws<HuxleyImportException>(() => EmptyImportService.Instance.GetFormats());
+        }
+
+        [Fact]
+        public void SendToAccountant_ZipsTheDataFilesAndReports_AndRemovesThem()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            foreach (var name in new[] { "MYOBAO.TXT", "BASLINK.TXT", "EXTRACT.INF", "Reconciliation Report.pdf" })
+            {
+                File.WriteAllText(Path.Combine(folder, name), name);
+            }
+            var helper = _file.Application.CreateService<ISendToAccountantServiceHelper>(_file.CompanyFile);
+
+            helper.CompressFiles(SendToAccountantOption.BasAndGlData, folder, Path.Combine(folder, "Data.mye"), true);
+            helper.CompressReports(folder, Path.Combine(folder, "Reports.zip"), true);
+
+            using (var data = ZipFile.OpenRead(Path.Combine(folder, "Data.mye")))
+            using (var reports = ZipFile.OpenRead(Path.Combine(folder, "Reports.zip")))
+            {
+                Assert.Equal(new[] { "MYOBAO.TXT", "BASLINK.TXT", "EXTRACT.INF" }, data.Entries.Select(e => e.Name));
+                Assert.Equal("Reconciliation Report.pdf", reports.Entries.Single().Name);
+            }
+            Assert.Equal(new[] { "Data.mye", "Reports.zip" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
+            Directory.Delete(folder, true);
         }
 
         private static IExportField Field(string label, string name, int order, bool selected = true)

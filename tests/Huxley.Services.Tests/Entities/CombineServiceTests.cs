@@ -1,10 +1,11 @@
+using System;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Entities.Lines;
+using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.Combine;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
-using VALNEVIK.Huxley.DataAccessLayer;
-using VALNEVIK.Huxley.DataAccessLayer.Data;
 using VALNEVIK.Huxley.Services.API.EntityServices;
 using Xunit;
 
@@ -19,6 +20,8 @@ namespace Huxley.Services.Tests.Entities
             _file = file;
         }
 
+        private ISaleEventService Sales => _file.Service<ISaleEventService>();
+
         private IAccount NewAccount(string identifier, string name)
         {
             var service = _file.Application.CreateService<IAccountService>(_file.CompanyFile);
@@ -31,82 +34,108 @@ namespace Huxley.Services.Tests.Entities
             return service.InsertItem(account);
         }
 
+        /// <summary>A sale of 100 to the customer on the receivables account (11), its line on account 12 taxed with the code.</summary>
+        private int NewSale(int customerId, ITaxCode taxCode)
+        {
+            var sale = Sales.GetNewItem();
+            sale.DateOccurred = new DateTime(2026, 3, 12);
+            sale.AccountId = 11;
+            sale.CardId = customerId;
+            var line = Sales.GetNewLine();
+            line.AccountId = 12;
+            line.Amount.Value = 100m;
+            sale.Lines.Add(line);
+            return Sales.InsertItem(Sales.SetTax(sale, 0, taxCode)).Id;
+        }
+
+        private ITaxCode Gst => _file.Service<ITaxCodeService>().GetTaxCodeByCode("GST");
+
         [Fact]
-        public void CombineAccounts_MovesTheSecondarysJobBudgetsToThePrimary()
+        public void CombineAccounts_MovesTheSecondarysJournalLinesToThePrimary_WithItsBalance()
         {
             var primary = NewAccount("6-2100", "Repairs");
             var secondary = NewAccount("6-2110", "Maintenance");
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
+            var journals = _file.Service<IGeneralAccountingService>();
+            var ids = Enumerable.Range(0, 2).Select(i =>
             {
-                uow.GetTable<JobBudget>().InsertOnSubmit(new JobBudget { JobId = 1, AccountId = secondary.Id });
-                uow.SubmitChanges();
-            }
+                var entry = journals.GetNewItem();
+                entry.EventId = "GJC00" + i;
+                entry.DateOccurred = new DateTime(2026, 8, 4);
+                entry.Memo = "repairs";
+                entry.Lines.Add(new GeneralAccountingEventLine { AccountId = primary.Id, IsCredit = false, AmountValue = 30m });
+                entry.Lines.Add(new GeneralAccountingEventLine { AccountId = secondary.Id, IsCredit = false, AmountValue = 20m });
+                entry.Lines.Add(new GeneralAccountingEventLine { AccountId = 12, IsCredit = true, AmountValue = 50m });
+                return journals.InsertItem(entry).Id;
+            }).ToList();
 
-            var service = _file.Application.CreateService<ICombineAccountsService>(_file.CompanyFile);
+            var service = _file.Service<ICombineAccountsService>();
             var pair = service.GetNewAccountPair();
             pair.PrimaryAccountId = primary.Id;
             pair.SecondaryAccountId = secondary.Id;
 
-            Assert.True(service.CombineAccounts(pair, false));
-            var budgets = _file.Application.CreateService<IJobBudgetService>(_file.CompanyFile).GetJobBudgetsByJobId(1);
-            Assert.Equal(primary.Id, budgets.Single().AccountId);
-        }
-            private int NewCustomerId(string name, decimal balance)
-        {
-            var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
-            var customer = cards.GetNewCustomer();
-            customer.CompanyName = name;
-            customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
-            var id = cards.InsertItem(customer).Id;
-            var balances = (ISAPICardBalanceAndHistoryService)_file.Application.CreateService<ICardBalanceAndHistoryService>(_file.CompanyFile);
-            using (var ds = _file.CompanyFile.GetNewUnitOfWork(false))
-            {
-                balances.UpdateCardBalance(ds, id, balance);
-                ((ISubmittableContext)ds).SubmitChanges();
-            }
-            return id;
+            Assert.True(service.CombineAccounts(pair));
+            Assert.All(ids, id => Assert.Equal(new int?[] { primary.Id, primary.Id, 12 }, journals.GetItemById(id).Lines.Select(l => l.AccountId)));
+            Assert.Equal(100m, _file.Service<IAccountBalanceService>().GetItemByAccountId(primary.Id).CurrentBalance);
+            Assert.False(_file.Service<IAccountService>().ItemExists(secondary.Id));
         }
 
         [Fact]
-        public void CombineCards_AddsTheSecondarysBalanceToThePrimary_AndDeletesIt()
+        public void CombineCards_MovesTheSecondarysSalesToThePrimary_WithItsBalance_AndDeletesIt()
         {
-            var primary = NewCustomerId("Combined Foods", 100m);
-            var secondary = NewCustomerId("Combined Foods (old)", 40m);
+            var primary = _file.NewCustomer("Combined Foods", 0m);
+            var secondary = _file.NewCustomer("Combined Foods (old)", 0m);
+            var sales = new[] { primary, primary, secondary, secondary }.Select(card => NewSale(card, Gst)).ToList();
 
-            var service = _file.Application.CreateService<ICombineCardsService>(_file.CompanyFile);
+            var service = _file.Service<ICombineCardsService>();
             var pair = service.GetNewCardPair();
             pair.PrimaryCardId = primary;
             pair.SecondaryCardId = secondary;
             service.CombineCards(pair);
 
-            var balances = _file.Application.CreateService<ICardBalanceAndHistoryService>(_file.CompanyFile);
-            Assert.Equal(140m, balances.GetCardBalanceByCardId(primary).CurrentBalance);
-            Assert.False(_file.Application.CreateService<ICardService>(_file.CompanyFile).ItemExists(secondary));
+            Assert.All(sales, id => Assert.Equal(primary, Sales.GetItemById(id).CardId));
+            Assert.Equal(440m, _file.Service<ICardBalanceAndHistoryService>().GetCardBalanceByCardId(primary).CurrentBalance);
+            Assert.False(_file.Service<ICardService>().ItemExists(secondary));
+        }
+
+        private ITaxCode NewTaxCode(string code)
+        {
+            var service = _file.Service<ITaxCodeService>();
+            var gst = (TaxCode)Gst;
+            var taxCode = (TaxCode)service.GetNewItem();
+            taxCode.Code = code;
+            taxCode.Description = "Combined " + code;
+            taxCode.TaxCodeType = gst.TaxCodeType;
+            taxCode.CollectedBehaviour = gst.CollectedBehaviour;
+            taxCode.PayedBehaviour = gst.PayedBehaviour;
+            taxCode.Rate = gst.Rate;
+            taxCode.CalculationMethod = gst.CalculationMethod;
+            taxCode.RoundingMethod = gst.RoundingMethod;
+            taxCode.CollectedAccountId = gst.CollectedAccountId;
+            taxCode.PaidAccountId = gst.PaidAccountId;
+            return service.InsertItem(taxCode);
         }
 
         [Fact]
-        public void CombineTaxCodes_MovesTheAccountsToThePrimaryCode_AndDeletesTheSecondary()
+        public void CombineTaxCodes_MovesTheSecondarysSalesAndAccountsToThePrimaryCode_AndDeletesIt()
         {
-            var primary = new TaxCode { Code = "CP1", Description = "Combined primary", Rate = 10 };
-            var secondary = new TaxCode { Code = "CS1", Description = "Combined secondary", Rate = 10 };
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.AddRange(primary, secondary);
-                uow.SubmitChanges();
-            }
-            var accounts = _file.Application.CreateService<IAccountService>(_file.CompanyFile);
+            var primary = NewTaxCode("CP1");
+            var secondary = NewTaxCode("CS1");
+            var customer = _file.NewCustomer("Taxed Foods", 0m);
+            var sales = new[] { primary, primary, secondary, secondary }.Select(code => NewSale(customer, code)).ToList();
+            var accounts = _file.Service<IAccountService>();
             var account = accounts.GetItemById(NewAccount("6-2200", "Taxed costs").Id);
-            account.TaxCodeId = secondary.RecordID;
+            account.TaxCodeId = secondary.Id;
             accounts.UpdateItem(account);
 
-            var service = _file.Application.CreateService<ICombineTaxCodesService>(_file.CompanyFile);
+            var service = _file.Service<ICombineTaxCodesService>();
             var pair = service.GetNewTaxCodePair();
-            pair.PrimaryTaxCodeId = primary.RecordID;
-            pair.SecondaryTaxCodeId = secondary.RecordID;
+            pair.PrimaryTaxCodeId = primary.Id;
+            pair.SecondaryTaxCodeId = secondary.Id;
 
             Assert.True(service.CombineTaxCodes(pair));
-            Assert.Equal(primary.RecordID, accounts.GetItemById(account.Id).TaxCodeId);
-            Assert.False(_file.Application.CreateService<ITaxCodeService>(_file.CompanyFile).ItemExists(secondary.RecordID));
+            Assert.All(sales, id => Assert.Equal(primary.Id, Sales.GetItemById(id).Lines.OfType<ISaleEventLine>().Single().TaxTransaction.TaxCodeId));
+            Assert.Equal(primary.Id, accounts.GetItemById(account.Id).TaxCodeId);
+            Assert.False(_file.Service<ITaxCodeService>().ItemExists(secondary.Id));
         }
     }
 }
