@@ -114,9 +114,9 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventTemplates
             using (var dataSession = CompanyFile.GetNewUnitOfWork())
             {
 				ISaleEvent actualEvent = SaleEventRepository.GetNewItem((ISAPISaleEventTemplate)template);
-                // A new event from a template starts with the retained earnings default account as
+                // A new event from a template starts with the trade debtors default account as
                 // its header account.
-                actualEvent.AccountId = CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.RetainedEarnings).AccountId;
+                actualEvent.AccountId = CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.EarnedRevenue).AccountId;
 				var saleEventService = CompanyFile.Application.CreateService<ISAPISaleEventService>(CompanyFile);
 				var relatedTaxCodes = new Dictionary<int, ITaxCode>();
 				// Only lines that carry a tax code feed this set; Distinct means each code is

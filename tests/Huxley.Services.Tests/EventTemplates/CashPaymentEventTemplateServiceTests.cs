@@ -94,7 +94,7 @@ namespace Huxley.Services.Tests.EventTemplates
         }
 
         [Fact]
-        public void PerformAction_RecordsAPaymentFromTheTemplate_OnTheDueDate()
+        public void PerformAction_RecordsAPaymentFromTheTemplate_OnTheDueDate_WithItsTax()
         {
             var template = RentTemplate("Rent due");
             var action = new CreateCashPaymentEventFromTemplateAction { TemplateId = template.Id, UseCustomNumber = true, CustomNumber = "CP0200" };
@@ -111,6 +111,8 @@ namespace Huxley.Services.Tests.EventTemplates
             Assert.Equal(new DateTime(2026, 4, 1), payment.DateOccurred);
             Assert.Null(payment.SourceTemplateId);
             Assert.Equal("Office rent", payment.Lines.Single().Description);
+            Assert.Equal(100m, payment.Amount.Value);
+            Assert.Equal(10m, payment.EffectiveTaxAmount.Value);
         }
     }
 }

@@ -43,7 +43,7 @@ namespace Huxley.Services.Tests.EventTemplates
         }
 
         [Fact]
-        public void InvoiceFromTemplate_HasTheCustomerAndTheLinesTax_AndTheActionRecordsIt()
+        public void InvoiceFromTemplate_HasTheCustomerAndTheLinesTax_AndTheActionRecordsIt_OnTradeDebtors()
         {
             var cards = Service<ICardService>();
             var customer = cards.GetNewCustomer();
@@ -83,6 +83,9 @@ namespace Huxley.Services.Tests.EventTemplates
             Assert.Equal("IV0300", read.EventId);
             Assert.Equal(300m, read.Amount.Value);
             Assert.Equal(30m, read.EffectiveTaxAmount.Value);
+            var tradeDebtors = Service<IAccountService>().GetAccountByIdentifier("1-1200").Id;
+            var journal = Service<IJournalService>().GetTransactionsByEvent(recorded.Id).Single();
+            Assert.Equal(330m, journal.JournalLines.Single(l => l.AccountId == tradeDebtors && !l.IsCredit).Amount.Value);
         }
     }
 }
