@@ -13,6 +13,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public ProfitSplitCompanyType CompanyType { get; set; }
 
+        [IncludeWithParent]
         public List<ProfitSplitAllocation> ProfitSplitAllocation { get; set; } = new List<ProfitSplitAllocation>();
 
         IEnumerable<IProfitSplitAllocation> IProfitSplit.ProfitSplitAllocations => ProfitSplitAllocation;

@@ -28,6 +28,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(uow).OrderBy(t => t.RecordID).FirstOrDefault();
         }
 
+        /// <summary>
+        /// The tax code; a consolidated code with its child codes.
+        /// </summary>
+        public override ISAPITaxCode GetItemById(IUnitOfWork uow, int id)
+        {
+            return Table(uow).Include(t => t.ConsolidatedChildren).ThenInclude(c => c.Child).FirstOrDefault(t => t.RecordID == id);
+        }
+
         public TaxCodeType GetTaxCodeTypeByTaxCodeId(IUnitOfWork uow, int taxCodeId)
         {
             return (TaxCodeType)Table(uow).Where(t => t.RecordID == taxCodeId).Select(t => t.TaxCodeType).First();

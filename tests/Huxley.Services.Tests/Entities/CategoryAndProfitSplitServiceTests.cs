@@ -49,6 +49,25 @@ namespace Huxley.Services.Tests.Entities
             Assert.Contains(used.Id, ids);
             Assert.Contains(used.ParentAccountId.Value, ids);
         }
+
+        [Fact]
+        public void ProfitSplit_ReadBackById_HasItsAllocations()
+        {
+            var accounts = _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems()
+                .Where(a => a.AccountType == AccountType.Equity).Select(a => a.Id).Take(2).ToList();
+            var service = _file.Application.CreateService<IProfitSplitService>(_file.CompanyFile);
+            var split = (ProfitSplit)service.GetNewItem();
+            split.EffectiveDate = new DateTime(2027, 7, 1);
+            split.CompanyType = ProfitSplitCompanyType.Partnership;
+            split.ProfitSplitAllocation.Add(new ProfitSplitAllocation { LineNumber = 1, CurrentEarningsAccountRecordId = accounts[0], AllocationValue = 60m });
+            split.ProfitSplitAllocation.Add(new ProfitSplitAllocation { LineNumber = 2, CurrentEarningsAccountRecordId = accounts[1], AllocationValue = 40m });
+            var id = service.InsertItem(split).Id;
+
+            var read = service.GetItemById(id);
+
+            Assert.Equal(new[] { 60m, 40m }, read.ProfitSplitAllocations.OrderBy(a => a.LineNumber).Select(a => a.AllocationValue));
+        }
+
             [Fact]
         public void DeletingACategory_DeletesItsBalancesAndCaches()
         {

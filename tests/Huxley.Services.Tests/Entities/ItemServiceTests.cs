@@ -55,6 +55,34 @@ namespace Huxley.Services.Tests.Entities
         }
     
         [Fact]
+        public void UpdatedItem_KeepsItsChangedBuyingSellingAndStockDetails()
+        {
+            var item = Service.GetNewItem();
+            item.ItemNumber = "UPD-1";
+            item.ItemName = "Gadget";
+            item = Service.MakeSold(Service.MakePurchased(Service.MakeInventoried(item, true), true), true);
+            item.AssetAccountId = DetailAccount(AccountType.Asset);
+            item.IncomeAccountId = DetailAccount(AccountType.Income);
+            item.CostOfSalesAccountId = DetailAccount(AccountType.Expense);
+            item.PurchasedItem.BuyTaxCodeId = TaxCode("GST");
+            item.SoldItem.SellTaxCodeId = TaxCode("N-T");
+            item.PurchasedItem.StandardCost = 5m;
+            item.SoldItem.BaseSellingPrice = 9m;
+            var id = Service.InsertItem(item).Id;
+
+            var saved = Service.GetItemById(id);
+            saved.ItemName = "Gadget II";
+            saved.PurchasedItem.StandardCost = 6m;
+            saved.PurchasedItem.RestockingAlertLevel = 20;
+            saved.SoldItem.BaseSellingPrice = 11m;
+            Service.UpdateItem(saved);
+
+            var read = Service.GetItemById(id);
+            Assert.Equal("Gadget II", read.ItemName);
+            Assert.Equal((6m, (double?)20, (decimal?)11m), (read.PurchasedItem.StandardCost, read.PurchasedItem.RestockingAlertLevel, read.SoldItem.BaseSellingPrice));
+        }
+
+        [Fact]
         public void SecondItemWithTheSameNumber_IsRefused()
         {
             var first = Service.GetNewItem();

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.Tax;
 using Xunit;
@@ -75,6 +77,28 @@ namespace Huxley.Services.Tests
             var component = Single(_service.CreateTaxTransaction(luxury, Date, exclusiveAmount, true, false));
 
             Assert.Equal(tax, decimal.Round(component.Amount.Value, 2));
+        }
+
+        [Fact]
+        public void ConsolidatedCode_ReadBackThroughTheTaxCodeService_HasItsChildCodes()
+        {
+            var codes = _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile);
+            var gst = codes.GetTaxCodeByCode("GST");
+            var freeCode = codes.GetTaxCodeByCode("FRE");
+            var consolidated = (TaxCode)codes.GetNewItem();
+            consolidated.Code = "CON";
+            consolidated.Description = "GST and free";
+            consolidated.TaxCodeType = (short)TaxCodeType.Consolidated;
+            consolidated.CalculationMethod = TaxCodeCalculationMethod.BasicConsolidated;
+            consolidated.RoundingMethod = "RoundMoney";
+            consolidated.ConsolidatedChildren.Add(new ConsolidatedTaxCode { ChildTaxCodeId = gst.Id });
+            consolidated.ConsolidatedChildren.Add(new ConsolidatedTaxCode { ChildTaxCodeId = freeCode.Id });
+            var id = codes.InsertItem(consolidated).Id;
+
+            var read = codes.GetItemById(id);
+
+            Assert.Equal(new[] { gst.Id, freeCode.Id }, read.Children.OrderBy(c => c));
+            Assert.Equal(new[] { "FRE", "GST" }, read.ChildrenCalculationCollection.Select(c => c.Code).OrderBy(c => c));
         }
 
         [Fact]
