@@ -16,13 +16,15 @@ namespace VALNEVIK.Huxley.DataAccessLayer
 {
     /// <summary>
     /// Makes a local company file: a SQLite database whose schema is the data context's model, stamped with
-    /// the schema version and feature set it was made with, and holding the product's own (system) roles.
+    /// the schema version and feature set it was made with, and holding the product's own (system) roles and system user.
     /// Reference data arrives as data tables whose columns are named after the entity's properties; each row
     /// becomes a record, numbered in row order.
     /// </summary>
     public abstract class CompanyFileManager : ICompanyFileManager
     {
         private const string AdministratorRoleName = "Administrator";
+
+        private const string SystemUserName = "(SYSTEM)";
 
         private bool _foreignKeysDisabled;
 
@@ -54,13 +56,18 @@ namespace VALNEVIK.Huxley.DataAccessLayer
                         FeatureSetMask = (int)featureSetMask,
                         DateCreated = DateTime.Now
                     });
-                    context.Set<Role>().Add(new Role { Name = AdministratorRoleName, SystemRoleId = VALNEVIK.Huxley.API.Enums.SystemRoleId.AdministratorRole });
+                    var administratorRole = new Role { Name = AdministratorRoleName, SystemRoleId = VALNEVIK.Huxley.API.Enums.SystemRoleId.AdministratorRole };
+                    context.Set<Role>().Add(administratorRole);
                     // The inventory services receive, sell and count stock at the default (primary) location.
                     context.Set<Location>().Add(new Location { Identifier = "PRIMARY", Name = "Primary Location", IsPrimary = true });
                     // One linked account setting a type, linking none yet: the company file service links them to the
                     // new chart (UpdateLinkedAccounts).
                     context.Set<VALNEVIK.Huxley.BusinessLayer.Core.DefaultAccountSetting>().AddRange(Enum.GetValues<DefaultAccountSettingType>().Distinct()
                         .Select(type => new VALNEVIK.Huxley.BusinessLayer.Core.DefaultAccountSetting { SettingType = type }));
+                    context.SaveChanges();
+                    // The fixed system user that the host logs in as (the import bridge), an administrator as
+                    // IUserService.CreateSystemUser makes one.
+                    context.Set<UserRole>().Add(new UserRole { User = new User { UserName = SystemUserName, Name = SystemUserName, IsSystem = true }, RoleId = administratorRole.Id });
                     context.SaveChanges();
                 }
             }

@@ -57,7 +57,7 @@ namespace VALNEVIK.Huxley.Services.Core.ImportExport
         }
 
         /// <summary>The format is an ImportExportFormat name; any other text is taken as the separator itself.</summary>
-        private static string GetSeparator(string format)
+        protected internal static string GetSeparator(string format)
         {
             ImportExportFormat known;
             if (Enum.TryParse(format, true, out known))
@@ -83,21 +83,26 @@ namespace VALNEVIK.Huxley.Services.Core.ImportExport
         }
 
         /// <summary>The value of a property path ("Name", "Register.Balance") of a record; spaces in the path are ignored.</summary>
-        protected static object GetValue(object record, string path)
+        protected internal static object GetValue(object record, string path)
         {
             object value = record;
             foreach (var name in path.Replace(" ", string.Empty).Split('.'))
             {
                 if (value == null)
                     return null;
-                var type = value.GetType();
-                var property = type.GetProperties().Concat(type.GetInterfaces().SelectMany(t => t.GetProperties()))
-                    .FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0);
-                if (property == null)
-                    throw new ArgumentException(string.Format("{0} has no property {1}.", type.Name, name), "path");
-                value = property.GetValue(value);
+                value = FindProperty(value.GetType(), name).GetValue(value);
             }
             return value;
+        }
+
+        /// <summary>The property that one name of a path names: the type's own, or one of its interfaces'.</summary>
+        protected internal static PropertyInfo FindProperty(Type type, string name)
+        {
+            var property = type.GetProperties().Concat(type.GetInterfaces().SelectMany(t => t.GetProperties()))
+                .FirstOrDefault(p => p.Name == name && p.GetIndexParameters().Length == 0);
+            if (property == null)
+                throw new ArgumentException(string.Format("{0} has no property {1}.", type.Name, name), "path");
+            return property;
         }
 
         /// <summary>Whether the record's date lies in [from, to] (days); a null bound does not limit.</summary>

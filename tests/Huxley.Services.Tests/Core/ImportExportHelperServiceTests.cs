@@ -3,11 +3,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using VALNEVIK.Huxley.API;
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.CompanyFile.ImportExport;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.API.Services.Helpers.ImportExportService;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 using VALNEVIK.Huxley.Services.Core.ImportExport;
 using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
@@ -120,6 +123,53 @@ namespace Huxley.Services.Tests.Core
             Assert.Empty(export(ExportSaleRegisterType.Closed));
             Assert.Empty(export(ExportSaleRegisterType.Credit));
             File.Delete(fileName);
+        }
+
+        [Fact]
+        public void Import_ThroughTheBridge_AddsTheExportedAccountsAndCustomersToANewFile_AndRefusesACardWithNoName()
+        {
+            var account = _file.Service<IAccountService>().GetNewItem();
+            account.Identifier = "6-1357";
+            account.AccountName = "Window Cleaning";
+            account.AccountType = AccountType.Expense;
+            account.Level = 2;
+            account.TaxCodeId = 1;
+            _file.Service<IAccountService>().InsertItem(account);
+            _file.NewCustomer("Harbour Traders", 0m, "CUS-IMP");
+            var service = _file.Service<IImportExportHelperService>();
+            string accountFile = Path.GetTempFileName(), cardFile = Path.GetTempFileName(), newFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".hux");
+            service.ExportFile(ImportExportSubTypes.GeneralLedgerAccounts, accountFile, "CommaSeparated", true,
+                new[] { Field("Identifier", "Identifier", 1), Field("AccountName", "AccountName", 2), Field("AccountType", "AccountType", 3), Field("Level", "Level", 4), Field("TaxCodeId", "TaxCodeId", 5) },
+                service.GetNewExportCriterias());
+            service.ExportFile(ImportExportSubTypes.CardsCustomer, cardFile, "TabDelimited", true,
+                new[] { Field("Identifier", "Identifier", 1), Field("CompanyName", "CompanyName", 2), Field("SellingDetails.TaxCodeId", "SellingDetails.TaxCodeId", 3), Field("SellingDetails.FreightTaxCodeId", "SellingDetails.FreightTaxCodeId", 4) },
+                service.GetNewExportCriterias());
+            File.AppendAllText(cardFile, "CUS-NONAME\t\t1\t1\n");
+            TestCompanyFile.CopyTemplate(newFile);
+            var bridge = _file.Application.CreateService<IImportBridgeService>(null);
+
+            List<RecordResult> accountResults, cardResults;
+            using (var accounts = File.OpenRead(accountFile))
+                accountResults = bridge.Import(new Connection(newFile), new ImportSettings { ImportSubType = ImportExportSubTypes.GeneralLedgerAccounts }, ImportExportFormat.CommaSeparated, accounts).ToList();
+            using (var cards = File.OpenRead(cardFile))
+                cardResults = bridge.Import(new Connection(newFile), new ImportSettings { ImportSubType = ImportExportSubTypes.CardsCustomer }, ImportExportFormat.TabDelimited, cards).ToList();
+
+            Assert.Equal(File.ReadAllLines(accountFile).Length - 1, accountResults.Count);
+            Assert.Equal(File.ReadAllLines(cardFile).Length - 1, cardResults.Count);
+            Assert.Equal(ImportResultType.SkippedLevel1Error, cardResults.Last().Type);
+            Assert.Contains(cardResults.Last().ValidationResults, r => r.PropertyName == "CompanyName");
+            var application = new Application();
+            using (var companyFile = application.GetCompanyFileWithFileKeyData(new Connection(newFile)))
+            {
+                application.CreateService<ILoginService>(companyFile).Login(TestCompanyFile.Administrator, string.Empty);
+                var imported = application.CreateService<IAccountService>(companyFile).GetAllItems().Single(a => a.Identifier == "6-1357");
+                var customer = application.CreateService<ICardService>(companyFile).GetCardByIdentifier("CUS-IMP");
+                Assert.Equal(("Window Cleaning", AccountType.Expense, (int?)1), (imported.AccountName, imported.AccountType, imported.TaxCodeId));
+                Assert.Equal((CardType.Customer, "Harbour Traders", (int?)1), (customer.Type, customer.CompanyName, ((ICustomer)customer).SellingDetails.TaxCodeId));
+                Assert.Null(application.CreateService<ICardService>(companyFile).GetCardByIdentifier("CUS-NONAME"));
+            }
+            foreach (var path in new[] { accountFile, cardFile, newFile })
+                File.Delete(path);
         }
     }
 }
