@@ -91,12 +91,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                 switch (AccountType)
                 {
                     case AccountType.Liability:
-                    case AccountType.CreditCard:
                     case AccountType.Equity:
                     case AccountType.Income:
-                    case AccountType.Revenue:
                     case AccountType.OtherIncome:
-                    case AccountType.OtherRevenue:
                         return true;
                     default:
                         return false;
@@ -154,15 +151,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                 switch (AccountType)
                 {
                     case AccountType.Income:
-                    case AccountType.Revenue:
                     case AccountType.CostOfSales:
-                    case AccountType.CostOfSale:
-                    case AccountType.CostOfGoodsSold:
-                    case AccountType.Cost:
-                    case AccountType.DirectCost:
                     case AccountType.Expense:
                     case AccountType.OtherIncome:
-                    case AccountType.OtherRevenue:
                     case AccountType.OtherExpense:
                         return true;
                     default:

@@ -41,24 +41,16 @@ namespace VALNEVIK.Huxley.Utilities.ARLive.Account
             switch (accountType)
             {
                 case AccountType.Liability:
-                case AccountType.CreditCard:
                     return 2;
                 case AccountType.Equity:
                     return 3;
                 case AccountType.Income:
-                case AccountType.Revenue:
                     return 4;
                 case AccountType.CostOfSales:
-                case AccountType.CostOfSale:
-                case AccountType.CostOfGoodsSold:
-                case AccountType.Cost:
-                case AccountType.DirectCost:
                     return 5;
                 case AccountType.Expense:
-                case AccountType.TimeBilling:
                     return 6;
                 case AccountType.OtherIncome:
-                case AccountType.OtherRevenue:
                     return 8;
                 case AccountType.OtherExpense:
                     return 9;

@@ -1,5 +1,7 @@
+using System;
 using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
@@ -93,6 +95,42 @@ namespace Huxley.Services.Tests.Entities
             {
                 Assert.Equal(80m, registers.GetItemsByJob(ds, header.Id).Single().Income);
             }
+        }
+
+        [Fact]
+        public void GeneralJournal_WithAJobOnAnIncomeAndAnExpenseLine_ShowsInTheJobsRegisterBalanceAndCache()
+        {
+            var job = Service.GetNewItem();
+            job.Identifier = "GJ-JOB";
+            job.Name = "Journal job";
+            job = Service.InsertItem(job);
+            var accounts = _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetAllItems().Where(a => a.IsPostable).ToList();
+            var incomeId = accounts.First(a => a.AccountType == AccountType.Income).Id;
+            var expenseId = accounts.First(a => a.AccountType == AccountType.Expense).Id;
+            var bankId = accounts.First(a => a.SubType == SubAccountType.Bank).Id;
+            var journals = _file.Application.CreateService<IGeneralAccountingService>(_file.CompanyFile);
+            var entry = journals.GetNewItem();
+            entry.EventId = "GJ-JOB1";
+            entry.DateOccurred = new DateTime(2026, 8, 4);
+            entry.Memo = "job work";
+            entry.Lines.Add(new GeneralAccountingEventLine { AccountId = incomeId, IsCredit = true, AmountValue = 300m, JobId = job.Id });
+            entry.Lines.Add(new GeneralAccountingEventLine { AccountId = expenseId, IsCredit = false, AmountValue = 120m, JobId = job.Id });
+            entry.Lines.Add(new GeneralAccountingEventLine { AccountId = bankId, IsCredit = false, AmountValue = 180m });
+
+            journals.InsertItem(entry);
+
+            var registers = (ISAPIJobRegisterService)_file.Application.CreateService<IJobRegisterService>(_file.CompanyFile);
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                var rows = registers.GetItemsByJob(ds, job.Id).ToList();
+                Assert.Equal(300m, rows.Single(r => r.AccountId == incomeId).Income);
+                Assert.Equal(120m, rows.Single(r => r.AccountId == expenseId).Expense);
+            }
+            var balances = _file.Application.CreateService<IJobBalanceService>(_file.CompanyFile).GetItemsByJobId(job.Id).ToList();
+            Assert.Equal(300m, balances.Single(b => b.AccountId == incomeId).CurrentBalance);
+            Assert.Equal(120m, balances.Single(b => b.AccountId == expenseId).CurrentBalance);
+            var cache = _file.Application.CreateService<IJobCacheService>(_file.CompanyFile).GetItemByJobId(job.Id);
+            Assert.Equal((300m, 120m), (cache.Income, cache.Expense));
         }
     }
 }
