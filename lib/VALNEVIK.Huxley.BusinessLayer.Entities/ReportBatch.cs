@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 
@@ -6,6 +7,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 {
     public class ReportBatch : EntityBase, ISAPIReportBatch
     {
+        /// <summary>The batch's name, of up to 255 characters (the length its rule takes from the policy).</summary>
+        [MaxLength(255)]
         public string BatchName { get; set; }
 
         public List<ReportBatchLine> Lines { get; set; } = new List<ReportBatchLine>();

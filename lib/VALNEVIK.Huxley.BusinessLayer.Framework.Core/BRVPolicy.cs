@@ -15,6 +15,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
     {
         private const string StringMaxLengthSuffix = "_StringMaxLength";
 
+        private static readonly Lazy<Type[]> EntityTypes = new Lazy<Type[]>(() => typeof(EntityBase).Assembly.GetTypes()
+            .Where(t => typeof(EntityBase).IsAssignableFrom(t) && !t.IsAbstract).ToArray());
+
         public BRVRuleInfo GetRuleInfo(string ruleName, string typeName)
         {
             if (ruleName == null || !ruleName.EndsWith(StringMaxLengthSuffix, StringComparison.Ordinal))
@@ -23,8 +26,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             }
 
             var propertyName = ruleName.Substring(0, ruleName.Length - StringMaxLengthSuffix.Length);
-            var property = typeof(EntityBase).Assembly.GetTypes()
-                .Where(t => typeof(EntityBase).IsAssignableFrom(t) && !t.IsAbstract && t.GetInterfaces().Any(i => i.Name == typeName))
+            var property = EntityTypes.Value
+                .Where(t => t.GetInterfaces().Any(i => i.Name == typeName))
                 .Select(t => t.GetProperty(propertyName))
                 .FirstOrDefault(p => p?.GetCustomAttribute<MaxLengthAttribute>() != null);
             if (property == null)

@@ -9,8 +9,9 @@ namespace VALNEVIK.Huxley.ValidationFramework
 {
     /// <summary>
     /// The tests that rule collections share. Each reads the property the rule names; a bound (length, value,
-    /// precision, pattern) comes from the rule's parameters, else from the number its message states; a test with
-    /// no bound to apply passes. A breach carries the rule's own code, else the code of the test.
+    /// precision, pattern) comes from the rule's parameters (its own, else those its validation manager gives it from
+    /// the rule parameters and the company file's business-rule values, such as a field's length), else from the
+    /// number its message states; a test with no bound to apply passes. A breach carries the rule's own code, else the code of the test.
     /// </summary>
     public static class CommonBusinessRules
     {
@@ -325,7 +326,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
         }
 
         /// <summary>
-        /// The bound named by a parameter, else the first (or, for an upper bound, the last) number in the message.
+        /// The bound named by a parameter, else the first (or, for an upper bound, the last) number in the message;
+        /// "9x9" in a message is the digit 9 nine times (999,999,999).
         /// </summary>
         private static decimal? Bound(BusinessRuleArgs e, bool last, params string[] names)
         {
@@ -334,7 +336,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
             {
                 return bound;
             }
-            var numbers = Number.Matches(e.Rule?.Message ?? "").Cast<Match>().ToList();
+            var message = Regex.Replace(e.Rule?.Message ?? "", @"\b(\d)x(\d+)\b", m => new string(m.Groups[1].Value[0], int.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture)));
+            var numbers = Number.Matches(message).Cast<Match>().ToList();
             if (numbers.Count == 0)
             {
                 return null;

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.Services.API.Configuration;
+using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.Services.API.Validation;
 
@@ -49,8 +51,8 @@ namespace VALNEVIK.Huxley.ValidationFramework
         public Type Type => typeof(T);
 
         /// <summary>
-        /// Adds the rules, each with the parameters that the rule parameters give its type and name (when the rule
-        /// carries none of its own).
+        /// Adds the rules, each with the parameters that the rule parameters and the business-rule values of the
+        /// policy (the company file's) give its type and name (when the rule carries none of its own).
         /// </summary>
         public void AddBusinessRule(IBusinessRule rule)
         {
@@ -66,6 +68,11 @@ namespace VALNEVIK.Huxley.ValidationFramework
                     foreach (var parameter in BusinessRuleParameters.For(typeof(T), businessRule.RuleName))
                     {
                         businessRule.AddParameter(parameter.Name, parameter.Value);
+                    }
+                    var values = (Policy ?? (CompanyFile as ISAPICompanyFile)?.BRVPolicy as ISAPIBRVPolicy)?.GetRuleInfo(businessRule.RuleName, typeof(T).Name);
+                    foreach (var parameter in values?.Parameters ?? new List<BRVRuleParameter>())
+                    {
+                        businessRule.AddParameter(parameter.Name, Convert.ToString(parameter.Value, CultureInfo.InvariantCulture));
                     }
                 }
                 _rules.Add(rule);

@@ -56,6 +56,22 @@ namespace Huxley.Services.Tests.Validation
         }
 
         [Fact]
+        public void CommonRules_TakeTheBoundTheyMean_InstalmentsOf1500AreSaved_ABatchNameOf300CharactersIsRefused()
+        {
+            var service = _file.Application.CreateService<IBASLinkOptionsService>(_file.CompanyFile);
+            var options = service.GetNewBASLinkOptions();
+            options.GSTInstalmentAmount = options.PAYGInstalmentAmount = options.FBTInstalmentAmount = 1500m;
+            service.SetBASLinkOptions(options);
+            Assert.Equal(1500m, service.GetBASLinkOptions().PAYGInstalmentAmount);
+
+            var batches = _file.Application.CreateService<IReportBatchService>(_file.CompanyFile);
+            var batch = batches.GetNewItem();
+            batch.BatchName = new string('m', 300);
+            var refused = Assert.Throws<HuxleyValidationException>(() => batches.InsertItem(batch));
+            Assert.Equal(("BatchName", ValidationCodes.ValueTooBig), (refused.Results.Single().PropertyName, refused.Results.Single().Code));
+        }
+
+        [Fact]
         public void StatePayrollTax_ATaxableCategoryThatDoesNotExistIsRefused_OneWithoutIsSaved()
         {
             var service = _file.Application.CreateService<IStatePayrollTaxService>(_file.CompanyFile);
