@@ -115,13 +115,15 @@ namespace VALNEVIK.Huxley.Utilities
 
         /// <summary>
         /// The financial year of a date (the calendar year in which that financial year ends) and its period in that
-        /// year: 1 for the month after the last month of the previous year, ... 12 for the last month; 13 for the
-        /// 13th (year-end adjustment) period.
+        /// year: 1 for the month after the last month of the previous year, ... 12 for the last month. With the flag
+        /// set ("use 13 period calculation", as its callers say: a year of the 12 months and the 13th, year-end
+        /// adjustment, period) a date is in its month as well: only a transaction marked as a year-end adjustment
+        /// goes to period 13, and a date is no such mark.
         /// </summary>
         public static void GetFinancialYearAndPeriod(DateTime date, bool isTaxPeriod, int lastFiscalMonth, int currentFiscalYear, out int yearIndex, out int periodIndex)
         {
             yearIndex = date.Month > lastFiscalMonth ? date.Year + 1 : date.Year;
-            periodIndex = isTaxPeriod ? 13 : ((date.Month - lastFiscalMonth - 1 + 24) % 12) + 1;
+            periodIndex = ((date.Month - lastFiscalMonth - 1 + 24) % 12) + 1;
         }
 
         public static DateTime GetFirstDayOfThisMonth(DateTime date)

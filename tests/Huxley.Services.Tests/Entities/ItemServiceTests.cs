@@ -1,7 +1,9 @@
+using System;
 using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.API.Entities;
+using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.Entities;
 using Xunit;
 
@@ -100,6 +102,51 @@ namespace Huxley.Services.Tests.Entities
             tooLarge.ItemImage = new byte[200001];
             var error = Assert.Throws<HuxleyValidationException>(() => Service.SetItemImage(tooLarge));
             Assert.Contains(error.ValidationResults, r => r.Code == ValidationCodes.ImageTooBig);
+        }
+
+        [Fact]
+        public void ItemActivity_OfAnAugustAdjustmentAndASeptemberSale_IsFiledInTheirMonths()
+        {
+            var item = Service.GetNewItem();
+            item.ItemNumber = "ACT-1";
+            item.ItemName = "Monthly";
+            item = Service.MakeInventoried(Service.MakeSold(item, true), true);
+            item.AssetAccountId = DetailAccount(AccountType.Asset);
+            item.CostOfSalesAccountId = DetailAccount(AccountType.CostOfSales);
+            item.IncomeAccountId = DetailAccount(AccountType.Income);
+            item.SoldItem.SellTaxCodeId = TaxCode("N-T");
+            var itemId = Service.InsertItem(item).Id;
+            var locationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
+            var adjustments = _file.Application.CreateService<IInventoryAdjustmentEventService>(_file.CompanyFile);
+            var adjustment = adjustments.GetNewItem();
+            adjustment.DateOccurred = new DateTime(2026, 8, 4);
+            var line = ((dynamic)adjustments).GetNewLine();
+            line.ItemId = itemId;
+            line.LocationId = locationId;
+            line.UnitCount = 8m;
+            line.UnitAmount = 2.50m;
+            line.Amount.Value = 20m;
+            line.AccountId = DetailAccount(AccountType.CostOfSales);
+            adjustment.Lines.Add(line);
+            adjustments.InsertItem(adjustment);
+            var sales = _file.Application.CreateService<ISaleEventService>(_file.CompanyFile);
+            var sale = sales.GetNewItem();
+            sale.DateOccurred = new DateTime(2026, 9, 10);
+            sale.AccountId = 11;
+            sale.CardId = _file.NewCustomer("ACT-CUS");
+            var saleLine = sales.GetNewItemLine();
+            saleLine.ItemId = itemId;
+            saleLine.LocationId = locationId;
+            saleLine.UnitCount = 3;
+            saleLine.UnitAmount.Value = 5m;
+            saleLine.AccountId = DetailAccount(AccountType.Income);
+            saleLine.Amount.Value = 15m;
+            sale.Lines.Add(saleLine);
+            sales.InsertItem(sale);
+
+            var activity = _file.Application.CreateService<IItemActivityService>(_file.CompanyFile).GetItemActivityByYearIndexAndItemId(itemId, 2027);
+
+            Assert.Equal((8m, -3m, 0m), (activity.PeriodQty[1], activity.PeriodQty[2], activity.PeriodQty[12]));
         }
     }
 }
