@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
@@ -131,6 +132,28 @@ namespace Huxley.Services.Tests.Entities
             call.Notes = "Workshop";
             call.ElapseTime = 5999;
             Assert.NotEqual(0, logs.InsertItem(call).Id);
+        }
+
+        [Fact]
+        public void CustomerSupplierAndPersonalCards_TakeAValueOfTheirCustomList()
+        {
+            var cards = new ICard[] { Service.GetNewCustomer(), Service.GetNewSupplier(), Service.GetNewPersonal() };
+            ((ICustomer)cards[0]).SellingDetails.TaxCodeId = ((ICustomer)cards[0]).SellingDetails.FreightTaxCodeId = 1;
+            ((ISupplier)cards[1]).BuyingDetails.TaxCodeId = ((ISupplier)cards[1]).BuyingDetails.FreightTaxCodeId = 1;
+            var lists = _file.Application.CreateService<ICustomListService>(_file.CompanyFile);
+            var values = _file.Application.CreateService<ICustomListValueService>(_file.CompanyFile);
+            foreach (var card in cards)
+            {
+                var list = lists.GetNewCustomList((CustomListType)Enum.Parse(typeof(CustomListType), card.Type.ToString()), 1);
+                list.Name = card.Type + " region";
+                var value = values.GetNewCustomListValue(lists.InsertItem(list).Id);
+                value.Value = "North";
+                card.CompanyName = card.Type + " with a list";
+                var valueId = values.InsertItem(value).Id;
+                card.CustomListValues.Add(valueId);
+
+                Assert.Equal(new[] { valueId }, Service.GetItemById(Service.InsertItem(card).Id).CustomListValues);
+            }
         }
     }
 }
