@@ -48,24 +48,26 @@ namespace Huxley.Services.Tests.OrderQuote
             Assert.Equal(100m, read.Amount.Value);
         }
     
-        [Fact]
-        public void InsertItem_OfAnOrderWithAGstLine_SavesTheOrderWithItsTax()
+        [Theory]
+        [InlineData("GST", "SO0010", 10)]
+        [InlineData("N-T", "SO0011", 0)]
+        public void InsertItem_OfAnOrderWithATaxedLine_SavesTheOrderWithItsTax(string code, string number, int tax)
         {
             var service = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
             var order = service.GetNewItem();
             order.DateOccurred = new DateTime(2026, 9, 2);
-            order.EventId = "SO0010";
+            order.EventId = number;
             var line = service.GetNewItemLine();
             line.AccountId = _file.IncomeAccount();
             line.UnitCount = 1;
             line.UnitAmount.Value = 100m;
             line.Amount.Value = 100m;
             order.Lines.Add(line);
-            var gst = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.Entities.ITaxCodeService>(_file.CompanyFile).GetTaxCodeByCode("GST");
+            var taxCode = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.Entities.ITaxCodeService>(_file.CompanyFile).GetTaxCodeByCode(code);
 
-            var saved = service.InsertItem(service.SetTax(order, 0, gst));
+            var saved = service.InsertItem(service.SetTax(order, 0, taxCode));
 
-            Assert.Equal(10m, service.GetItemById(saved.Id).EffectiveTaxAmount.Value);
+            Assert.Equal(tax, service.GetItemById(saved.Id).EffectiveTaxAmount.Value);
         }
 
         [Fact]
