@@ -7,8 +7,7 @@ namespace VALNEVIK.Huxley.API.Enums
     {
         WagesEmpExpTypeB = 0,
         WagesGroupExpTypeB,
-        PAYGWithholding,
-        DeRepI,
+        DeRepI = 3,
         EntRepI,
         ExpRepI,
         SupRemRepI,
@@ -19,5 +18,7 @@ namespace VALNEVIK.Huxley.API.Enums
         WagesEmpExpTypeB1 = 8,
         /// <summary>An hourly group category.</summary>
         WagesEmpExpTypeB2 = 9,
+        /// <summary>The tax category (PAYG withholding), as the payroll set-up names it.</summary>
+        PAYGWithholding = WHTExpI,
     }
 }

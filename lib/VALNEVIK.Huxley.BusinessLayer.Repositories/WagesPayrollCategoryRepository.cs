@@ -90,6 +90,14 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             return Table(ds).Where(c => c.Stp2Category == category).ToList();
         }
 
+        /// <summary>
+        /// A new wages category pays the employee's own rate (a multiplier of 1).
+        /// </summary>
+        public override ISAPIWagesPayrollCategory GetNewItem()
+        {
+            return new WagesPayrollCategory { PayRateMultiplier = 1m };
+        }
+
         public ISAPIWagesPayrollCategory GetNewHourlyWagesItem()
         {
             return new WagesPayrollCategory { WageType = WagePayrollCategoryType.Hourly, PayRateMultiplier = 1m };

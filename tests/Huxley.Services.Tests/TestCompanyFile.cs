@@ -135,4 +135,40 @@ namespace Huxley.Services.Tests
             return settings;
         }
     }
+
+    /// <summary>
+    /// A new AU company file whose payroll the payroll settings service has set up for the payroll year 2027 (its
+    /// system payroll categories and the settings that point at them), as a user sets it up; made once for the test run.
+    /// </summary>
+    public sealed class TestPayrollCompanyFile : TestCompanyFile
+    {
+        public const int PayrollYear = 2027;
+
+        private static readonly Lazy<string> PayrollTemplate = new Lazy<string>(CreatePayrollTemplate, LazyThreadSafetyMode.ExecutionAndPublication);
+
+        public TestPayrollCompanyFile() : base(PayrollTemplate.Value)
+        {
+        }
+
+        /// <summary>Sets up the file's payroll for the payroll year through the payroll settings service.</summary>
+        public static VALNEVIK.Huxley.API.Entities.PayrollAU.IPayrollSettings SetUpPayroll(TestCompanyFile file)
+        {
+            var service = file.Service<VALNEVIK.Huxley.API.Services.PayrollAU.IPayrollSettingsService>();
+            var settings = service.GetNewItem();
+            settings.CurrentYear = PayrollYear;
+            return service.InsertPayrollSettingsAndSystemPayrollCategories(settings);
+        }
+
+        private static string CreatePayrollTemplate()
+        {
+            var path = global::System.IO.Path.Combine(global::System.IO.Path.GetTempPath(), Guid.NewGuid() + ".hux");
+            using (var file = new TestCompanyFile())
+            {
+                SetUpPayroll(file);
+                File.Copy(file.Path, path);
+            }
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(path);
+            return path;
+        }
+    }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
+using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
@@ -11,11 +12,11 @@ using Xunit;
 
 namespace Huxley.Services.Tests.PayrollAU
 {
-    public class PayrollCategoryServiceTests : IClassFixture<TestCompanyFile>
+    public class PayrollCategoryServiceTests : IClassFixture<TestPayrollCompanyFile>
     {
         private readonly TestCompanyFile _file;
 
-        public PayrollCategoryServiceTests(TestCompanyFile file)
+        public PayrollCategoryServiceTests(TestPayrollCompanyFile file)
         {
             _file = file;
         }
@@ -26,50 +27,52 @@ namespace Huxley.Services.Tests.PayrollAU
         }
 
         [Fact]
-        public void PayrollSettings_PointToTheGrossWagesGroup_AndThereIsOnlyOne()
+        public void PayrollSetUp_MakesItsSystemCategoriesInOneTransaction_AndTheSettingsPointAtThem()
         {
-            var wagesGroups = Service<IWagesGroupPayrollCategoryService>();
-            var grossWages = wagesGroups.GetNewSystemItem();
-            grossWages.Description = "Gross Wages";
-            grossWages = wagesGroups.InsertItem(grossWages);
+            using (var file = new TestCompanyFile())
+            {
+                // Without a linked deductions account the set-up stops at its deductions and leaves nothing behind.
+                var deductionsAccountId = file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.Deductions).AccountId;
+                file.Link(DefaultAccountSettingType.Deductions, null);
+                Assert.Throws<InvalidOperationException>(() => TestPayrollCompanyFile.SetUpPayroll(file));
+                Assert.Empty(file.Service<IWagesPayrollCategoryService>().GetAllItems());
+                file.Link(DefaultAccountSettingType.Deductions, deductionsAccountId);
 
-            var settingsService = Service<IPayrollSettingsService>();
-            var settings = settingsService.GetNewItem();
-            Assert.Equal(38m, settings.HoursInWorkWeek);
-            settings.CurrentYear = 2027;
-            settings.DefaultGrossWagesPayrollCategoryId = grossWages.Id;
-            settingsService.InsertItem(settings);
+                TestPayrollCompanyFile.SetUpPayroll(file);
 
-            Assert.Equal("Gross Wages", wagesGroups.GetDefaultGrossWagesGroup().Description);
-            Assert.Equal(2027, settingsService.GetPayrollSettings().CurrentYear);
-            var refused = Assert.Throws<HuxleyApplicationException>(() => settingsService.InsertItem(settingsService.GetNewItem()));
-            Assert.IsType<NotSupportedException>(refused.InnerException);
+                var settings = file.Service<IPayrollSettingsService>().GetPayrollSettings();
+                var wages = file.Service<IWagesPayrollCategoryService>();
+                Assert.Equal("Base Hourly", wages.GetItemById(settings.DefaultHourlyWagesPayrollCategoryId).Description);
+                Assert.Equal(1m, wages.GetAllItems().Single(w => w.Description == "Bonus").PayRateMultiplier);
+                Assert.Equal("Gross Wages", file.Service<IWagesGroupPayrollCategoryService>().GetDefaultGrossWagesGroup().Description);
+                var leave = file.Service<IEntitlementPayrollCategoryService>().GetAllItems().Single(e => e.Description == "Annual leave Full time hourly");
+                Assert.Equal(settings.DefaultGrossHoursPayrollCategoryId, leave.CalculationBasisPayrollCategory.PayrollCategoryId);
+                Assert.Equal("WorkCover", file.Service<IExpensePayrollCategoryService>().GetAllItems().Single().Description);
+                var refused = Assert.Throws<HuxleyApplicationException>(() => TestPayrollCompanyFile.SetUpPayroll(file));
+                Assert.IsType<NotSupportedException>(refused.InnerException);
+            }
         }
 
         [Fact]
         public void Deduction_KeepsItsReferences_AndRemovingItTakesItOffTheWagesExemptions()
         {
-            var group = new WagesGroupPayrollCategory { Description = "Union dues wages" };
-            using (var uow = (VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<WagesGroupPayrollCategory>().InsertOnSubmit(group);
-                uow.SubmitChanges();
-            }
+            var groupId = Service<IWagesGroupPayrollCategoryService>().GetDefaultGrossWagesGroup().Id;
             var deductions = Service<IDeductionPayrollCategoryService>();
-            // A new file links its Deductions Payable account, which the new category takes.
-            var deduction = deductions.GetNewItem(group.Id);
-            deduction.Description = "Union Fee";
+            // A new file links its Deductions Payable account, which the new category takes; its basis is the
+            // settings' gross wages.
+            var deduction = deductions.GetNewItem();
+            deduction.Description = "Union Levy";
             deduction.CalculationBasis = DeductionCalculationBasis.PercentageOfThisTypeOfWages;
             deduction = deductions.InsertItem(deduction);
 
             var read = deductions.GetItemById(deduction.Id);
-            Assert.Equal(group.Id, read.CalculationBasisPayrollCategory.PayrollCategoryId);
+            Assert.Equal(groupId, read.CalculationBasisPayrollCategory.PayrollCategoryId);
             Assert.Equal(DeductionCalculationBasisPayrollCategoryType.WagesGroup, read.CalculationBasisPayrollCategory.PayrollCategoryTypeEnum);
-            Assert.Equal(group.Id, read.LimitPayrollCategory.PayrollCategoryId);
+            Assert.Equal(groupId, read.LimitPayrollCategory.PayrollCategoryId);
 
             var wagesService = Service<IWagesPayrollCategoryService>();
             var wages = wagesService.GetNewHourlyWagesItem();
-            wages.Description = "Overtime";
+            wages.Description = "Overtime (3x)";
             var exemption = wagesService.GetNewWagesExemptPayrollCategoryRef();
             exemption.PayrollCategoryTypeEnum = WagesExemptPayrollCategoryType.Deduction;
             exemption.PayrollCategoryId = deduction.Id;

@@ -30,15 +30,15 @@ namespace Huxley.Services.PayrollAU.EventManagement
         }
 
         /// <summary>
-        /// The calculation basis always starts as a Wage reference to the given gross-hourly
-        /// category. Callers that pass an id choose which wage category the accruals are based on.
+        /// The calculation basis always starts as an HourlyGroup reference to the given gross-hourly
+        /// category. Callers that pass an id choose which hours group the accruals are based on.
         /// </summary>
         public IEntitlementPayrollCategory GetNewItem(int grossHourlyPayrollCategoryId)
         {
             IEntitlementPayrollCategory item = base.GetNewItem();
             IEntitlementCalculationBasisPayrollCategoryRef calcBasisPayrollCategory = GetNewCalculationBasisPayrollCategoryRef();
 
-            calcBasisPayrollCategory.PayrollCategoryTypeEnum = EntitlementCalculationBasisPayrollCategoryType.Wage;
+            calcBasisPayrollCategory.PayrollCategoryTypeEnum = EntitlementCalculationBasisPayrollCategoryType.HourlyGroup;
             calcBasisPayrollCategory.PayrollCategoryId = grossHourlyPayrollCategoryId;
             item.CalculationBasisPayrollCategory = calcBasisPayrollCategory;
             return item;

@@ -38,14 +38,14 @@ namespace Huxley.Services.PayrollAU.EventManagement
             m.AccountId = CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.ExpenseAccountControl).AccountId.Value;
             m.ExpenseAccountId = CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.ExpenseAsset).AccountId.Value;
 
-            // The calculation basis and the limit both start as Wage references to the same
+            // The calculation basis and the limit both start as WagesGroup references to the same
             // gross-wages category.
             IExpenseCalculationBasisPayrollCategoryRef calcBasisPayrollCategory = GetNewExpenseCalculationBasisPayrollCategoryRef();
-            calcBasisPayrollCategory.PayrollCategoryTypeEnum = ExpenseCalculationBasisPayrollCategoryType.Wage;
+            calcBasisPayrollCategory.PayrollCategoryTypeEnum = ExpenseCalculationBasisPayrollCategoryType.WagesGroup;
             calcBasisPayrollCategory.PayrollCategoryId = grossWagesPayrollCategoryId;
 
             IExpenseLimitPayrollCategoryRef limitPayrollCategory = GetNewExpenseLimitPayrollCategoryRef();
-            limitPayrollCategory.PayrollCategoryTypeEnum = ExpenseLimitPayrollCategoryType.Wage;
+            limitPayrollCategory.PayrollCategoryTypeEnum = ExpenseLimitPayrollCategoryType.WagesGroup;
             limitPayrollCategory.PayrollCategoryId = grossWagesPayrollCategoryId;
 
             m.CalculationBasisPayrollCategory = calcBasisPayrollCategory;

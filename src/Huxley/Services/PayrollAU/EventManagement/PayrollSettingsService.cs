@@ -26,6 +26,7 @@ using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities.PayrollAU;
 using VALNEVIK.Huxley.BusinessLayer.Entities.PayrollAU.WagesGroupPayrollCategoryCalculatorKeys;
 using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Utilities;
 using VALNEVIK.Huxley.BusinessLayer.Resources;
 using VALNEVIK.Huxley.BusinessLayer.ValidationContext;
 using VALNEVIK.Huxley.Framework;
@@ -144,6 +145,9 @@ namespace Huxley.Services.PayrollAU.EventManagement {
         public IPayrollSettings InsertPayrollSettingsAndSystemPayrollCategories(
             IPayrollSettings settings) {
 
+            // Each step saves through its own service; the transaction keeps them together, so a
+            // step that fails leaves nothing of the set-up in the file.
+            using var scope = new HuxleyTransactionScope(CompanyFile.Connection as VALNEVIK.Huxley.Services.API.Core.ISAPIConnection);
             LoadSystemPayrollCategories(settings);
 
             // Only for payroll year 2015, a boolean company property named
@@ -161,7 +165,9 @@ namespace Huxley.Services.PayrollAU.EventManagement {
 
             // Categories are already created before this insert. OnInsertItem rejects a second
             // settings record.
-            return InsertItem(settings);
+            var inserted = InsertItem(settings);
+            scope.Complete();
+            return inserted;
         }
 
         private const string TAX_PAYG_WITHHOLDING = "PAYG Withholding";
