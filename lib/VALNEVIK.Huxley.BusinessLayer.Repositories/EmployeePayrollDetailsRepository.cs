@@ -17,7 +17,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 {
     /// <summary>
     /// The payroll details of the employees, read with their standard pay lines and entitlement accruals. An
-    /// update saves the lines as they now are: lines taken off the standard pay are deleted.
+    /// update saves the lines and accruals as they now are: those taken off are deleted, the others saved.
     /// </summary>
     public class EmployeePayrollDetailsRepository : RepositoryBase<EmployeePayrollDetails, ISAPIEmployeePayrollDetails>, IEmployeePayrollDetailsRepository
     {
@@ -62,6 +62,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
                 context.Remove(removed);
             }
             base.Update(uow, item);
+            SaveLines(uow, details.Lines);
+            SaveLines(uow, details.Accruals);
         }
 
         public IEmployeePayrollDetailsLine GetNewSalaryLine() => new EmployeePayrollDetailsLine();

@@ -7,11 +7,11 @@ using Xunit;
 
 namespace Huxley.Services.Tests.PayrollAU
 {
-    public class CloseAPayrollYearServiceTests : IClassFixture<TestCompanyFile>
+    public class CloseAPayrollYearServiceTests : IClassFixture<TestPayrollCompanyFile>
     {
         private readonly TestCompanyFile _file;
 
-        public CloseAPayrollYearServiceTests(TestCompanyFile file)
+        public CloseAPayrollYearServiceTests(TestPayrollCompanyFile file)
         {
             _file = file;
         }
@@ -25,34 +25,23 @@ namespace Huxley.Services.Tests.PayrollAU
         public void ClosingTheYear_CarriesLeaveThatCarriesOver_AndMovesTheYear()
         {
             var settingsService = Service<IPayrollSettingsService>();
-            var settings = settingsService.GetNewItem();
-            settings.CurrentYear = 2027;
-            settingsService.InsertItem(settings);
-
-            var wagesService = Service<IWagesPayrollCategoryService>();
-            var wages = wagesService.GetNewHourlyWagesItem();
-            wages.Description = "Base Hourly";
-            wages = wagesService.InsertItem(wages);
-
             var entitlements = Service<IEntitlementPayrollCategoryService>();
-            var annualLeave = entitlements.GetNewItem(wages.Id);
-            annualLeave.Description = "Annual Leave";
-            annualLeave.EndYearCarryOverEntitlement = true;
-            annualLeave = entitlements.InsertItem(annualLeave);
-            var sickLeave = entitlements.GetNewItem(wages.Id);
+            // The set-up's annual leave carries over; a personal leave made on the settings' gross hours does not.
+            var annualLeave = entitlements.GetItemById(entitlements.Category("Annual leave Full time hourly"));
+            var sickLeave = entitlements.GetNewItem();
             sickLeave.Description = "Personal Leave";
             sickLeave = entitlements.InsertItem(sickLeave);
 
             var detailsService = Service<IEmployeePayrollDetailsService>();
-            var details = detailsService.GetNewItem();
-            details.EmployeeId = 700;
+            var employeeId = _file.NewEmployee("Moana");
+            var details = detailsService.GetEmployeePayrollDetailsByEmployee(employeeId);
             var annualAccrual = detailsService.GetNewEntitlementAccrual(annualLeave.Id, 2027);
             annualAccrual.CarryOver = 10m;
             details.EntitlementAccruals.Add(annualAccrual);
             var sickAccrual = detailsService.GetNewEntitlementAccrual(sickLeave.Id, 2027);
             sickAccrual.CarryOver = 5m;
             details.EntitlementAccruals.Add(sickAccrual);
-            details = detailsService.InsertItem(details);
+            details = detailsService.UpdateItem(details);
 
             var registers = Service<IEmployeePayrollCategoryRegistersService>();
             var register = registers.GetNewItem();
@@ -67,7 +56,7 @@ namespace Huxley.Services.Tests.PayrollAU
             Service<ICloseAPayrollYearService>().CloseAPayrollYear(2028);
 
             Assert.Equal(2028, settingsService.GetPayrollSettings().CurrentYear);
-            var accruals = detailsService.GetEmployeePayrollDetailsByEmployee(700).EntitlementAccruals;
+            var accruals = detailsService.GetEmployeePayrollDetailsByEmployee(employeeId).EntitlementAccruals;
             Assert.Equal(15.6m, accruals.Single(a => a.PayrollYear == 2028).CarryOver);
             Assert.Equal(annualLeave.Id, accruals.Single(a => a.PayrollYear == 2028).EntitlementPayrollCategoryId);
             Assert.Equal(2, accruals.Count(a => a.PayrollYear == 2027));

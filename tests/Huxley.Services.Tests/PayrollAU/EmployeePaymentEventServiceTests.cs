@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Huxley.Services.Tests.PayrollAU
 {
-    public class EmployeePaymentEventServiceTests : IClassFixture<TestCompanyFile>
+    public class EmployeePaymentEventServiceTests : IClassFixture<TestPayrollCompanyFile>
     {
         private int BankAccount => _file.Bank();
         private int WagesAccount => _file.WagesExpense();
@@ -22,9 +22,11 @@ namespace Huxley.Services.Tests.PayrollAU
         private int SuperPayableAccount => _file.Account("Superannuation Payable", AccountType.Liability);
         private int SuperExpenseAccount => _file.Account("Superannuation Expense", AccountType.Expense);
 
+        private int AnnualLeave => Service<IEntitlementPayrollCategoryService>().Category("Annual leave Full time hourly");
+
         private readonly TestCompanyFile _file;
 
-        public EmployeePaymentEventServiceTests(TestCompanyFile file)
+        public EmployeePaymentEventServiceTests(TestPayrollCompanyFile file)
         {
             _file = file;
             _file.PreparePayroll();
@@ -51,18 +53,18 @@ namespace Huxley.Services.Tests.PayrollAU
             var tax = WeeklyTax("Tax Free Threshold", 1000m);
             var pay = _file.NewPay(employeeId, 1000m, tax);
             var union = Pays.GetNewDeductionLine();
-            union.DeductionPayrollCategoryId = 503;
+            union.DeductionPayrollCategoryId = Service<IDeductionPayrollCategoryService>().Category("Union Fee");
             union.AccountId = DeductionsAccount;
             union.Amount.Value = 20m;
             pay.Lines.Add(union);
             var super = Pays.GetNewSuperannuationExpenseLine();
-            super.SuperannuationExpensePayrollCategoryId = 504;
+            super.SuperannuationExpensePayrollCategoryId = Service<ISuperannuationExpensePayrollCategoryService>().Category("Superannuation Guarantee");
             super.AccountId = SuperPayableAccount;
             super.ExpenseAccountId = SuperExpenseAccount;
             super.Amount.Value = 115m;
             pay.Lines.Add(super);
             var leave = Pays.GetNewEntitlementLine();
-            leave.EntitlementPayrollCategoryId = 505;
+            leave.EntitlementPayrollCategoryId = AnnualLeave;
             leave.Hours = 2.92m;
             pay.Lines.Add(leave);
 
@@ -86,8 +88,8 @@ namespace Huxley.Services.Tests.PayrollAU
             var registers = ((ISAPIEmployeePayrollCategoryRegistersService)Service<IEmployeePayrollCategoryRegistersService>())
                 .GetRegistersByEmployeePayrollDetailsAndYear(details.Id, 2027);
             Assert.Equal(1000m, registers.Single(r => r.PayrollCategoryId == _file.HourlyWages()).Registers.ElementAt(0).Value.Value);
-            Assert.Equal(2.92m, registers.Single(r => r.PayrollCategoryId == 505).Registers.ElementAt(0).Value.Value);
-            Assert.Equal(505, details.EntitlementAccruals.Single(a => a.PayrollYear == 2027).EntitlementPayrollCategoryId);
+            Assert.Equal(2.92m, registers.Single(r => r.PayrollCategoryId == AnnualLeave).Registers.ElementAt(0).Value.Value);
+            Assert.Equal(AnnualLeave, details.EntitlementAccruals.Single(a => a.PayrollYear == 2027).EntitlementPayrollCategoryId);
         }
 
         [Fact]

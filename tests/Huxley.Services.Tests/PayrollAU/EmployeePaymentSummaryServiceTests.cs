@@ -8,12 +8,12 @@ using Xunit;
 
 namespace Huxley.Services.Tests.PayrollAU
 {
-    public class EmployeePaymentSummaryServiceTests : IClassFixture<TestCompanyFile>
+    public class EmployeePaymentSummaryServiceTests : IClassFixture<TestPayrollCompanyFile>
     {
         private const int PayrollYear = 2027;
         private readonly TestCompanyFile _file;
 
-        public EmployeePaymentSummaryServiceTests(TestCompanyFile file)
+        public EmployeePaymentSummaryServiceTests(TestPayrollCompanyFile file)
         {
             _file = file;
             _file.PreparePayroll();
@@ -30,13 +30,8 @@ namespace Huxley.Services.Tests.PayrollAU
         /// <summary>A session whose template reports gross payments (a wages category) and tax withheld (a tax category).</summary>
         private IPaymentSummarySession NewSession()
         {
-            var wages = Service<IWagesPayrollCategoryService>().GetNewHourlyWagesItem();
-            wages.Description = "Base Hourly " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            _wagesId = Service<IWagesPayrollCategoryService>().InsertItem(wages).Id;
-            var tax = Service<ITaxPayrollCategoryService>().GetNewItem();
-            tax.Description = "PAYG " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            tax.StpCategory = STPCategory.IncomeTax;
-            _taxId = Service<ITaxPayrollCategoryService>().InsertItem(tax).Id;
+            _wagesId = _file.HourlyWages();
+            _taxId = Service<ITaxPayrollCategoryService>().Category("PAYG Withholding");
 
             var templates = Service<IElectronicReportingSpecificationDataTemplateService>();
             var template = templates.GetNewItem();

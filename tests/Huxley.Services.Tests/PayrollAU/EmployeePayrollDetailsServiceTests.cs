@@ -12,11 +12,11 @@ using Xunit;
 
 namespace Huxley.Services.Tests.PayrollAU
 {
-    public class EmployeePayrollDetailsServiceTests : IClassFixture<TestCompanyFile>
+    public class EmployeePayrollDetailsServiceTests : IClassFixture<TestPayrollCompanyFile>
     {
         private readonly TestCompanyFile _file;
 
-        public EmployeePayrollDetailsServiceTests(TestCompanyFile file)
+        public EmployeePayrollDetailsServiceTests(TestPayrollCompanyFile file)
         {
             _file = file;
         }
@@ -29,27 +29,22 @@ namespace Huxley.Services.Tests.PayrollAU
             fund.Description = "Industry Fund";
             fund = funds.InsertItem(fund);
 
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<Card>().InsertOnSubmit(new Card { RecordID = 901, Type = CardType.Employee, IsIndividual = true, Name = "Tui" });
-                uow.GetTable<WagesPayrollCategory>().InsertOnSubmit(new WagesPayrollCategory { RecordID = 77, Description = "Hourly 77", WageType = WagePayrollCategoryType.Hourly, PayRateMultiplier = 1m });
-                uow.SubmitChanges();
-            }
+            var employeeId = _file.NewEmployeeCard("Tui");
+            var overtime = _file.Service<IWagesPayrollCategoryService>().Category("Overtime (1.5x)");
             var service = _file.Application.CreateService<IEmployeePayrollDetailsService>(_file.CompanyFile);
             var details = service.GetNewItem();
-            details.EmployeeId = 901;
+            details.EmployeeId = employeeId;
             details.SuperannuationFundId = fund.Id;
             var hourly = service.GetNewHourlyLine();
-            hourly.HourlyWagesPayrollCategoryId = 77;
+            hourly.HourlyWagesPayrollCategoryId = overtime;
             hourly.Hours = 38m;
             details.StandardPay.Add(hourly);
             service.InsertItem(details);
 
-            var read = service.GetEmployeePayrollDetailsByEmployee(901);
-            var line = read.StandardPay.OfType<IEmployeePayrollDetailsHourlyWagesLine>().Single();
-            Assert.Equal(77, line.HourlyWagesPayrollCategoryId);
+            var read = service.GetEmployeePayrollDetailsByEmployee(employeeId);
+            var line = read.StandardPay.OfType<IEmployeePayrollDetailsHourlyWagesLine>().Single(l => l.HourlyWagesPayrollCategoryId == overtime);
             Assert.Equal(38m, line.Hours);
-            Assert.Equal(new[] { 901 }, service.GetEmployeesWithWagesDetailLine(service.GetNewBasicPayrollCategoryRefVO(77, PayrollCategoryType.Wages)));
+            Assert.Equal(new[] { employeeId }, service.GetEmployeesWithWagesDetailLine(service.GetNewBasicPayrollCategoryRefVO(overtime, PayrollCategoryType.Wages)));
 
             using (var uow = _file.CompanyFile.GetNewUnitOfWork())
             {
@@ -58,7 +53,32 @@ namespace Huxley.Services.Tests.PayrollAU
                 sapi.RemoveSuperannuationFundReferenced(uow, fund.Id);
                 uow.SubmitChanges();
             }
-            Assert.Null(service.GetEmployeePayrollDetailsByEmployee(901).SuperannuationFundId);
+            Assert.Null(service.GetEmployeePayrollDetailsByEmployee(employeeId).SuperannuationFundId);
+        }
+
+        [Fact]
+        public void Update_SavesTheChangedPayRate_StandardPayHours_AndLeaveCarryOver()
+        {
+            var service = _file.Service<IEmployeePayrollDetailsService>();
+            var employeeId = _file.NewEmployee("Ngata");
+            var details = service.GetEmployeePayrollDetailsByEmployee(employeeId);
+            var hourly = service.GetNewHourlyLine();
+            hourly.HourlyWagesPayrollCategoryId = _file.HourlyWages();
+            hourly.Hours = 38m;
+            details.StandardPay.Add(hourly);
+            details.EntitlementAccruals.Add(service.GetNewEntitlementAccrual(_file.Service<IEntitlementPayrollCategoryService>().Category("Annual leave Full time hourly"), TestPayrollCompanyFile.PayrollYear));
+            service.UpdateItem(details);
+
+            details = service.GetEmployeePayrollDetailsByEmployee(employeeId);
+            details.HourlyRate = 32.50m;
+            details.StandardPay.OfType<IEmployeePayrollDetailsHourlyWagesLine>().Single(l => l.HourlyWagesPayrollCategoryId == _file.HourlyWages()).Hours = 40m;
+            details.EntitlementAccruals.Single().CarryOver = 10m;
+            service.UpdateItem(details);
+
+            var read = service.GetEmployeePayrollDetailsByEmployee(employeeId);
+            Assert.Equal(32.50m, read.HourlyRate);
+            Assert.Equal(40m, read.StandardPay.OfType<IEmployeePayrollDetailsHourlyWagesLine>().Single(l => l.HourlyWagesPayrollCategoryId == _file.HourlyWages()).Hours);
+            Assert.Equal(10m, read.EntitlementAccruals.Single().CarryOver);
         }
 
         [Fact]

@@ -14,11 +14,11 @@ using Xunit;
 
 namespace Huxley.Services.Tests.PayrollAU
 {
-    public class PayLiabilityEventServiceTests : IClassFixture<TestCompanyFile>
+    public class PayLiabilityEventServiceTests : IClassFixture<TestPayrollCompanyFile>
     {
         private readonly TestCompanyFile _file;
 
-        public PayLiabilityEventServiceTests(TestCompanyFile file)
+        public PayLiabilityEventServiceTests(TestPayrollCompanyFile file)
         {
             _file = file;
             _file.PreparePayroll();
@@ -39,30 +39,22 @@ namespace Huxley.Services.Tests.PayrollAU
         [Fact]
         public void PayingTheWithheldTax_PaysOffTheTaxLinesOfThePays_AndThosePaysCanNoLongerBeDeleted()
         {
-            var taxes = _file.Service<ITaxPayrollCategoryService>();
-            var withholding = taxes.GetNewItem();
-            withholding.Description = "PAYG Withholding";
-            withholding.StpCategory = STPCategory.IncomeTax;
-            withholding = taxes.InsertItem(withholding);
+            var withholdingId = _file.Service<ITaxPayrollCategoryService>().Category("PAYG Withholding");
             var pays = _file.Service<IEmployeePaymentEventService>();
-            var first = _file.NewPay(_file.NewEmployee("Rossi"), 900m, 90m);
-            first.Lines.OfType<IEmployeePaymentEventTaxLine>().Single().TaxPayrollCategoryId = withholding.Id;
-            first = pays.InsertItem(first);
-            var second = _file.NewPay(_file.NewEmployee("Tanaka"), 800m, 70m);
-            second.Lines.OfType<IEmployeePaymentEventTaxLine>().Single().TaxPayrollCategoryId = withholding.Id;
-            second = pays.InsertItem(second);
+            var first = pays.InsertItem(_file.NewPay(_file.NewEmployee("Rossi"), 900m, 90m));
+            var second = pays.InsertItem(_file.NewPay(_file.NewEmployee("Tanaka"), 800m, 70m));
 
             var liabilities = _file.Service<IPayLiabilityEventService>();
             var payment = liabilities.GetNewItem();
             payment.AccountId = _file.Bank();
             payment.DateOccurred = new DateTime(2026, 8, 21);
-            var line = liabilities.GetNewTaxLine(new[] { pays.GetItemById(first.Id), pays.GetItemById(second.Id) }, withholding.Id);
+            var line = liabilities.GetNewTaxLine(new[] { pays.GetItemById(first.Id), pays.GetItemById(second.Id) }, withholdingId);
             payment.Lines.Add(line);
             payment.Amount.Value = line.Amount.Value;
             var saved = liabilities.InsertItem(payment);
 
             Assert.Equal(160m, line.Amount.Value);
-            Assert.Equal(withholding.AccountId, line.AccountId);
+            Assert.Equal(_file.Service<ITaxPayrollCategoryService>().GetItemById(withholdingId).AccountId, line.AccountId);
             Assert.Equal(-160m, Posted(saved.Id, _file.Bank()));
             Assert.Equal(160m, Posted(saved.Id, line.AccountId));
             Assert.True(IsTaxPaid(first.Id));
@@ -110,7 +102,7 @@ namespace Huxley.Services.Tests.PayrollAU
             var pays = _file.Service<IEmployeePaymentEventService>();
             var pay = _file.NewPay(_file.NewEmployee("Silva", fund.Id), 1000m, 150m);
             var super = pays.GetNewSuperannuationExpenseLine();
-            super.SuperannuationExpensePayrollCategoryId = 504;
+            super.SuperannuationExpensePayrollCategoryId = _file.Service<ISuperannuationExpensePayrollCategoryService>().Category("Superannuation Guarantee");
             super.AccountId = _file.Account("Superannuation Payable", AccountType.Liability);
             super.ExpenseAccountId = _file.Account("Superannuation Expense", AccountType.Expense);
             super.Amount.Value = 115m;

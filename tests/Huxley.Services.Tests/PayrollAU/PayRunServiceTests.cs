@@ -11,11 +11,11 @@ using Xunit;
 
 namespace Huxley.Services.Tests.PayrollAU
 {
-    public class PayRunServiceTests : IClassFixture<TestCompanyFile>
+    public class PayRunServiceTests : IClassFixture<TestPayrollCompanyFile>
     {
         private readonly TestCompanyFile _file;
 
-        public PayRunServiceTests(TestCompanyFile file)
+        public PayRunServiceTests(TestPayrollCompanyFile file)
         {
             _file = file;
             _file.PreparePayroll();
@@ -51,7 +51,7 @@ namespace Huxley.Services.Tests.PayrollAU
             wages.Amount.Value = 1200m;
             template.Lines.Add(wages);
             var tax = templates.GetNewTaxLine();
-            tax.TaxPayrollCategoryId = 602;
+            tax.TaxPayrollCategoryId = Service<ITaxPayrollCategoryService>().Category("PAYG Withholding");
             tax.AccountId = _file.WithholdingPayable();
             tax.Amount.Value = 200m;
             template.Lines.Add(tax);

@@ -54,6 +54,20 @@ namespace Huxley.Services.Tests.PayrollAU
         }
 
         [Fact]
+        public void NewExpenseCategory_SavesWithItsDefaults_OnTheGrossWagesGroup()
+        {
+            var expenses = Service<IExpensePayrollCategoryService>();
+            var expense = expenses.GetNewItem();
+            expense.Description = "Payroll Tax Levy";
+            var saved = expenses.GetItemById(expenses.InsertItem(expense).Id);
+
+            var grossWagesId = Service<IWagesGroupPayrollCategoryService>().GetDefaultGrossWagesGroup().Id;
+            Assert.Equal(grossWagesId, saved.CalculationBasisPayrollCategory.PayrollCategoryId);
+            Assert.Equal(ExpenseCalculationBasisPayrollCategoryType.WagesGroup, saved.CalculationBasisPayrollCategory.PayrollCategoryTypeEnum);
+            Assert.Equal(grossWagesId, saved.LimitPayrollCategory.PayrollCategoryId);
+        }
+
+        [Fact]
         public void Deduction_KeepsItsReferences_AndRemovingItTakesItOffTheWagesExemptions()
         {
             var groupId = Service<IWagesGroupPayrollCategoryService>().GetDefaultGrossWagesGroup().Id;

@@ -5,6 +5,7 @@ using VALNEVIK.Huxley.API.Enums.Payroll;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
@@ -14,37 +15,36 @@ namespace Huxley.Services.Tests.PayrollAU
     /// <summary>What the pay tests need in a company file: the payroll year, the accounts pays come from, employees.</summary>
     internal static class PayrollTestData
     {
-        /// <summary>The payroll year 2027, pays made from the payroll bank account (the file links tax withheld and pay liabilities).</summary>
+        /// <summary>Pays made from the payroll bank account (the file links tax withheld and pay liabilities).</summary>
         public static void PreparePayroll(this TestCompanyFile file)
         {
-            var settings = file.Service<IPayrollSettingsService>();
-            if (settings.GetPayrollSettings() == null)
-            {
-                var item = settings.GetNewItem();
-                item.CurrentYear = 2027;
-                settings.InsertItem(item);
-            }
             foreach (var type in new[] { DefaultAccountSettingType.Cash, DefaultAccountSettingType.ElectronicPayment, DefaultAccountSettingType.ElectronicPaymentAlternate })
             {
                 file.Link(type, file.Bank());
             }
         }
 
-        /// <summary>An employee card (written straight to the file: cards are not what these tests are about) and its payroll details.</summary>
+        /// <summary>An employee card (paid in cash), made by the card service.</summary>
+        public static int NewEmployeeCard(this TestCompanyFile file, string lastName)
+        {
+            var cards = file.Service<ICardService>();
+            var card = cards.GetNewEmployee();
+            card.IsIndividual = true;
+            card.Name = lastName;
+            card.PaymentMethod = PayMethod.Cash;
+            return cards.InsertItem(card).Id;
+        }
+
+        /// <summary>An employee card and the payroll details the payroll details service makes for it.</summary>
         public static int NewEmployee(this TestCompanyFile file, string lastName, int? superannuationFundId = null)
         {
-            var employee = new Card { Type = CardType.Employee, IsIndividual = true, Name = lastName };
-            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<Card>().InsertOnSubmit(employee);
-                uow.SubmitChanges();
-            }
+            var employeeId = file.NewEmployeeCard(lastName);
             var details = file.Service<IEmployeePayrollDetailsService>();
             var payroll = details.GetNewItem();
-            payroll.EmployeeId = employee.Id;
+            payroll.EmployeeId = employeeId;
             payroll.SuperannuationFundId = superannuationFundId;
             details.InsertItem(payroll);
-            return employee.Id;
+            return employeeId;
         }
 
         /// <summary>The postable account of the name (made the first time it is asked for).</summary>
@@ -81,23 +81,16 @@ namespace Huxley.Services.Tests.PayrollAU
         public static int WithholdingPayable(this TestCompanyFile file) =>
             file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.PaygWithholdlingPayableAccount).AccountId.Value;
 
-        /// <summary>The hourly wages category "Base Hourly" (made the first time it is asked for).</summary>
-        public static int HourlyWages(this TestCompanyFile file)
-        {
-            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
-            {
-                var wages = uow.GetTable<WagesPayrollCategory>().FirstOrDefault(w => w.Description == "Base Hourly");
-                if (wages == null)
-                {
-                    wages = new WagesPayrollCategory { Description = "Base Hourly", WageType = WagePayrollCategoryType.HourlyWage };
-                    uow.GetTable<WagesPayrollCategory>().InsertOnSubmit(wages);
-                    uow.SubmitChanges();
-                }
-                return wages.Id;
-            }
-        }
+        /// <summary>The hourly wages category "Base Hourly" that the payroll set-up makes (the settings' default).</summary>
+        public static int HourlyWages(this TestCompanyFile file) =>
+            file.Service<IPayrollSettingsService>().GetPayrollSettings().DefaultHourlyWagesPayrollCategoryId;
 
-        /// <summary>A pay of 38 hours' base hourly wages with the tax withheld (category 502), from the payroll bank account.</summary>
+        /// <summary>The id of the payroll category of the description (one the payroll set-up makes) among the service's.</summary>
+        public static int Category<T>(this VALNEVIK.Huxley.API.Services.Core.IBusinessObjectService<T> service, string description)
+            where T : class, IPayrollCategoryBase =>
+            service.GetAllItems().Single(c => c.Description == description).Id;
+
+        /// <summary>A pay of 38 hours' base hourly wages with the PAYG tax withheld, from the payroll bank account.</summary>
         public static IEmployeePaymentEvent NewPay(this TestCompanyFile file, int employeeId, decimal wages, decimal tax)
         {
             var pays = file.Service<IEmployeePaymentEventService>();
@@ -114,7 +107,7 @@ namespace Huxley.Services.Tests.PayrollAU
             hourly.Amount.Value = wages;
             pay.Lines.Add(hourly);
             var taxLine = pays.GetNewTaxLine();
-            taxLine.TaxPayrollCategoryId = 502;
+            taxLine.TaxPayrollCategoryId = file.Service<ITaxPayrollCategoryService>().Category("PAYG Withholding");
             taxLine.AccountId = file.WithholdingPayable();
             taxLine.Amount.Value = tax;
             pay.Lines.Add(taxLine);

@@ -3,18 +3,16 @@ using System.Linq;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
-using VALNEVIK.Huxley.BusinessLayer.Entities;
-using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.PayrollAU.Services;
 using Xunit;
 
 namespace Huxley.Services.Tests.PayrollAU
 {
-    public class StatePayrollTaxServiceTests : IClassFixture<TestCompanyFile>
+    public class StatePayrollTaxServiceTests : IClassFixture<TestPayrollCompanyFile>
     {
         private readonly TestCompanyFile _file;
 
-        public StatePayrollTaxServiceTests(TestCompanyFile file)
+        public StatePayrollTaxServiceTests(TestPayrollCompanyFile file)
         {
             _file = file;
         }
@@ -22,18 +20,8 @@ namespace Huxley.Services.Tests.PayrollAU
         [Fact]
         public void RemovingAWagesCategory_TakesItOffTheTaxableList()
         {
-            int wagesId, deductionId;
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                var wages = new WagesPayrollCategory { Description = "Base Hourly" };
-                var deduction = new DeductionPayrollCategory { Description = "Union Fee" };
-                uow.GetTable<WagesPayrollCategory>().InsertOnSubmit(wages);
-                uow.GetTable<DeductionPayrollCategory>().InsertOnSubmit(deduction);
-                uow.SubmitChanges();
-                wagesId = wages.RecordID;
-                deductionId = deduction.RecordID;
-            }
-            Assert.NotEqual(wagesId, deductionId);
+            var wagesId = _file.Service<IWagesPayrollCategoryService>().Category("Base Hourly");
+            var deductionId = _file.Service<IDeductionPayrollCategoryService>().Category("Union Fee");
 
             var service = _file.Application.CreateService<IStatePayrollTaxService>(_file.CompanyFile);
             var tax = service.GetNewItem();
@@ -46,7 +34,7 @@ namespace Huxley.Services.Tests.PayrollAU
             }
             tax = service.InsertItem(tax);
 
-            Assert.Equal(2, service.GetAllAllowableTaxablePayrollCategories().Count());
+            Assert.Contains(service.GetAllAllowableTaxablePayrollCategories(), c => c.PayrollCategoryId == wagesId);
 
             using (var uow = _file.CompanyFile.GetNewUnitOfWork())
             {

@@ -100,8 +100,13 @@ namespace Huxley.Services.Tests.Validation
                 uow.GetTable<WagesPayrollCategory>().InsertOnSubmit(new WagesPayrollCategory { RecordID = 971, Description = "Base salary", WageType = WagePayrollCategoryType.Salary });
                 uow.SubmitChanges();
             }
+            var hoursGroups = _file.Application.CreateService<IHourlyGroupPayrollCategoryService>(_file.CompanyFile);
+            var grossHours = hoursGroups.GetNewSystemItem();
+            grossHours.Description = "Gross Hours";
+            grossHours = hoursGroups.InsertItem(grossHours);
             var service = _file.Application.CreateService<IEntitlementPayrollCategoryService>(_file.CompanyFile);
-            var leave = service.GetNewItem(970);
+            // The leave accrues on the hours of the gross hours group.
+            var leave = service.GetNewItem(grossHours.Id);
             leave.Description = "Annual leave";
             leave.LinkedWagesCategoryIds.Add(971);
 
