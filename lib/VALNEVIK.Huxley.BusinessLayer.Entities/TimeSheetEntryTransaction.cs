@@ -17,6 +17,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public System.DateTime Date { get; set; }
 
+        [IncludeWithParent]
         public List<TimeSheetEntryTransactionLine> TransactionLines { get; set; } = new List<TimeSheetEntryTransactionLine>();
 
         [NotMapped]

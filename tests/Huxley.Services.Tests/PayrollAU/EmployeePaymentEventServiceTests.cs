@@ -4,6 +4,7 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.PayrollAU;
 using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Enums;
+using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
@@ -90,6 +91,31 @@ namespace Huxley.Services.Tests.PayrollAU
             Assert.Equal(1000m, registers.Single(r => r.PayrollCategoryId == _file.HourlyWages()).Registers.ElementAt(0).Value.Value);
             Assert.Equal(2.92m, registers.Single(r => r.PayrollCategoryId == AnnualLeave).Registers.ElementAt(0).Value.Value);
             Assert.Equal(AnnualLeave, details.EntitlementAccruals.Single(a => a.PayrollYear == 2027).EntitlementPayrollCategoryId);
+        }
+
+        [Fact]
+        public void PayingTimesheetHours_ReadsBackItsLines_AndDeletingThePayUnpaysTheHours()
+        {
+            var timesheets = Service<ITimesheetEntryService>();
+            var entry = timesheets.GetNewItem();
+            entry.EmployeeId = _file.NewEmployee("Wiremu", hourly: true);
+            entry.HourlyWagesPayrollCategoryId = _file.HourlyWages();
+            entry.Date = new DateTime(2026, 7, 6);
+            entry.Hours = 7.5m;
+            entry = timesheets.InsertItem(entry);
+            var payments = Service<ITimeSheetEntryTransactionService>();
+            var payment = payments.GetNewItem();
+            payment.Date = new DateTime(2026, 7, 10);
+            var line = payments.GetNewTimeSheetEntryTransactionLine();
+            line.TimeSheetEntryId = entry.Id;
+            line.HoursPaid = 7.5m;
+            payment.Lines.Add(line);
+            payment = payments.InsertItem(payment);
+
+            Assert.Equal(7.5m, timesheets.GetItemById(entry.Id).HoursPaid);
+            Assert.Equal(7.5m, payments.GetItemById(payment.Id).Lines.Single().HoursPaid);
+            ((IDeletingService)payments).DeleteItem(payment.Id);
+            Assert.Equal(0m, timesheets.GetItemById(entry.Id).HoursPaid);
         }
 
         [Fact]

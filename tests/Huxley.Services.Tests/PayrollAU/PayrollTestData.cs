@@ -35,14 +35,21 @@ namespace Huxley.Services.Tests.PayrollAU
             return cards.InsertItem(card).Id;
         }
 
-        /// <summary>An employee card and the payroll details the payroll details service makes for it.</summary>
-        public static int NewEmployee(this TestCompanyFile file, string lastName, int? superannuationFundId = null)
+        /// <summary>An employee card and the payroll details the payroll details service makes for it (with base hourly wages on
+        /// its standard pay, for an hourly employee).</summary>
+        public static int NewEmployee(this TestCompanyFile file, string lastName, int? superannuationFundId = null, bool hourly = false)
         {
             var employeeId = file.NewEmployeeCard(lastName);
             var details = file.Service<IEmployeePayrollDetailsService>();
             var payroll = details.GetNewItem();
             payroll.EmployeeId = employeeId;
             payroll.SuperannuationFundId = superannuationFundId;
+            if (hourly)
+            {
+                var line = details.GetNewHourlyLine();
+                line.HourlyWagesPayrollCategoryId = file.HourlyWages();
+                payroll.StandardPay.Add(line);
+            }
             details.InsertItem(payroll);
             return employeeId;
         }
