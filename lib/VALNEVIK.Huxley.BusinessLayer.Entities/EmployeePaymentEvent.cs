@@ -102,9 +102,10 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [NotMapped]
         public IList<IPayRunTimeAllocationData> TimeAllocationData => new InterfaceList<IPayRunTimeAllocationData, PayRunTimeAllocationData>(TimeAllocations);
 
-        /// <summary>The net pay: the wages less the tax and the deductions (kept as CachedAmount whenever it is read).</summary>
+        /// <summary>The net pay: the wages less the tax and the deductions (kept as CachedAmount whenever it is read). A pay
+        /// recorded by another payroll (NZ) has none of these lines and keeps the amount it was given.</summary>
         [NotMapped]
-        public IMutableAmount Amount => new MutableAmount(() => CachedAmount = Lines.NetPay(), v => CachedAmount = v);
+        public IMutableAmount Amount => new MutableAmount(() => EventLines.Count == 0 ? CachedAmount : CachedAmount = Lines.NetPay(), v => CachedAmount = v);
 
         [NotMapped]
         public IMutableAmount EffectiveTaxAmount => new MutableAmount(() => EffectiveTaxAmountValue, v => EffectiveTaxAmountValue = v);
@@ -137,7 +138,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
                     entitlement.Hours = -entitlement.Hours;
                 }
             }
-            CachedAmount = Lines.NetPay();
+            CachedAmount = EventLines.Count == 0 ? -CachedAmount : Lines.NetPay();
         }
 
         public override EntityBase Duplicate()

@@ -60,6 +60,7 @@ namespace Huxley.Services.Tests.PayrollNZ
             Assert.Equal(41, saved.Item1);
             var read = service.GetItemById(saved.Item2.Id);
             Assert.Equal("Aroha", read.CardFirstName);
+            Assert.Equal(1850m, read.Amount.Value);
             Assert.Equal(1850m, read.EmployeePaymentEventAllocations.Values.Single().AllocationAmount);
             var journals = (VALNEVIK.Huxley.Services.API.Journal.ISAPIJournalService)_file.Application.CreateService<VALNEVIK.Huxley.API.Services.Accounting.IJournalService>(_file.CompanyFile);
             using (var uow = _file.CompanyFile.GetNewUnitOfWork(true))
