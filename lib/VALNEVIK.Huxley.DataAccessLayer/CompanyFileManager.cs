@@ -16,13 +16,15 @@ namespace VALNEVIK.Huxley.DataAccessLayer
 {
     /// <summary>
     /// Makes a local company file: a SQLite database whose schema is the data context's model, stamped with
-    /// the schema version and feature set it was made with, and holding the product's own (system) roles.
+    /// the schema version and feature set it was made with, and holding the product's own (system) roles and system user.
     /// Reference data arrives as data tables whose columns are named after the entity's properties; each row
     /// becomes a record, numbered in row order.
     /// </summary>
     public abstract class CompanyFileManager : ICompanyFileManager
     {
         private const string AdministratorRoleName = "Administrator";
+
+        private const string SystemUserName = "(SYSTEM)";
 
         private bool _foreignKeysDisabled;
 
@@ -54,13 +56,18 @@ namespace VALNEVIK.Huxley.DataAccessLayer
                         FeatureSetMask = (int)featureSetMask,
                         DateCreated = DateTime.Now
                     });
-                    context.Set<Role>().Add(new Role { Name = AdministratorRoleName, SystemRoleId = VALNEVIK.Huxley.API.Enums.SystemRoleId.AdministratorRole });
+                    var administratorRole = new Role { Name = AdministratorRoleName, SystemRoleId = VALNEVIK.Huxley.API.Enums.SystemRoleId.AdministratorRole };
+                    context.Set<Role>().Add(administratorRole);
                     // The inventory services receive, sell and count stock at the default (primary) location.
                     context.Set<Location>().Add(new Location { Identifier = "PRIMARY", Name = "Primary Location", IsPrimary = true });
                     // One linked account setting a type, linking none yet: the company file service links them to the
                     // new chart (UpdateLinkedAccounts).
                     context.Set<VALNEVIK.Huxley.BusinessLayer.Core.DefaultAccountSetting>().AddRange(Enum.GetValues<DefaultAccountSettingType>().Distinct()
                         .Select(type => new VALNEVIK.Huxley.BusinessLayer.Core.DefaultAccountSetting { SettingType = type }));
+                    context.SaveChanges();
+                    // The fixed system user that the host logs in as (the import bridge), an administrator as
+                    // IUserService.CreateSystemUser makes one.
+                    context.Set<UserRole>().Add(new UserRole { User = new User { UserName = SystemUserName, Name = SystemUserName, IsSystem = true }, RoleId = administratorRole.Id });
                     context.SaveChanges();
                 }
             }
@@ -166,8 +173,9 @@ namespace VALNEVIK.Huxley.DataAccessLayer
 
         /// <summary>
         /// Brings a company file of an older schema up to the target schema: the tables, indexes and columns of
-        /// the data context's model that the file lacks are added, and the new schema is recorded. A file of a
-        /// newer schema cannot be brought down to an older one.
+        /// the data context's model that the file lacks are added, and the new schema and the application's version
+        /// (on the licence row, where the file reports it) are recorded. A file of a newer schema cannot be brought
+        /// down to an older one.
         /// </summary>
         public void RunUpgradeProcess(string filePath, int targetSchemaVersion)
         {
@@ -187,14 +195,19 @@ namespace VALNEVIK.Huxley.DataAccessLayer
                         return;
                     }
                     AddMissingSchema(context, connection.DbConnection);
+                    var applicationVersion = typeof(CompanyFileManager).Assembly.GetName().Version;
                     context.Set<DbVersionInfo>().Add(new DbVersionInfo
                     {
                         SchemaMajorVersion = targetSchemaVersion,
                         SchemaMinorVersion = 0,
-                        ApplicationVersion = typeof(CompanyFileManager).Assembly.GetName().Version.ToString(),
+                        ApplicationVersion = applicationVersion.ToString(),
                         FeatureSetMask = newest.FeatureSetMask,
                         DateCreated = DateTime.Now
                     });
+                    foreach (var licence in context.Set<Licence>())
+                    {
+                        licence.ProductVersion = applicationVersion;
+                    }
                     context.SaveChanges();
                 }
             }
