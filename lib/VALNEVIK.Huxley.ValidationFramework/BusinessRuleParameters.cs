@@ -37,9 +37,13 @@ namespace VALNEVIK.Huxley.ValidationFramework
             { "IPurchaseOrder.Lines_ValidationSupplierHasABNNumber", new[] { new RuleParameter("MinimumAmount", "75"), new RuleParameter("ExemptTaxRate", "0") } },
             { "IPurchaseQuote.Lines_ValidationSupplierHasABNNumber", new[] { new RuleParameter("MinimumAmount", "75"), new RuleParameter("ExemptTaxRate", "0") } },
             { "IPurchaseEvent.Lines_ValidationSupplierHasABNNumber", new[] { new RuleParameter("MinimumAmount", "75"), new RuleParameter("ExemptTaxRate", "0") } },
-            // A purchase order's or quote's number holds no '*', which reports take as a wildcard (as the message says).
+            // A sale's or purchase's number holds no '*', which reports take as a wildcard (as the message says).
             { "IPurchaseOrder.EventId_RegularExpressionMatch", new[] { new RuleParameter("Pattern", @"^[^*]*$") } },
             { "IPurchaseQuote.EventId_RegularExpressionMatch", new[] { new RuleParameter("Pattern", @"^[^*]*$") } },
+            { "IPurchaseEvent.EventId_RegularExpressionMatch", new[] { new RuleParameter("Pattern", @"^[^*]*$") } },
+            { "ISaleEvent.EventId_RegularExpressionMatch", new[] { new RuleParameter("Pattern", @"^[^*]*$") } },
+            { "ISaleOrder.EventId_RegularExpressionMatch", new[] { new RuleParameter("Pattern", @"^[^*]*$") } },
+            { "ISaleQuote.EventId_RegularExpressionMatch", new[] { new RuleParameter("Pattern", @"^[^*]*$") } },
             // A BSB, as the message's "999-999 format" says.
             { "IFormPaymentSettings.BankNumber_RegularExpressionMatch", new[] { new RuleParameter("Pattern", @"^\d{3}-\d{3}$") } },
         };
