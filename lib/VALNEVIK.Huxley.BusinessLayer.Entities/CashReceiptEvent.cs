@@ -21,8 +21,17 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         [Column("Amount")]
         public decimal AmountValue { get; set; }
 
+        private decimal _storedTax;
+
+        /// <summary>The tax of the receipt: that of its lines where it was worked out (SetTax), else as stored.</summary>
         [Column("EffectiveTaxAmount")]
-        public decimal EffectiveTaxAmountValue { get; set; }
+        public decimal EffectiveTaxAmountValue
+        {
+            get => CashReceiptEventLines.OfType<CashReceiptEventLine>().Any(l => l.TaxTransaction != null)
+                ? CashReceiptEventLines.OfType<CashReceiptEventLine>().Where(l => l.TaxTransaction != null).Sum(l => l.TaxTransaction.EffectiveTaxAmount.Value)
+                : _storedTax;
+            set => _storedTax = value;
+        }
 
         [Column("AllocatedAmount")]
         public decimal AllocatedAmountValue { get; set; }

@@ -59,6 +59,7 @@ namespace Huxley.Services.Tests.EventTemplates
             var read = receipts.GetItemById(recorded.Id);
             Assert.Equal("CR0300", read.EventId);
             Assert.Equal("Sublet income", read.Lines.Single().Description);
+            Assert.Equal(20m, read.EffectiveTaxAmount.Value);
         }
     }
 }
