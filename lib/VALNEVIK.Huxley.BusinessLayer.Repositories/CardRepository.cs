@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Microsoft.EntityFrameworkCore;
-using Microsoft.EntityFrameworkCore.ChangeTracking;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.ValueObjects;
@@ -53,18 +52,6 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
                 context.RemoveRange(stored.Where(l => !kept.Contains(l.RecordID)).ToList());
                 SaveLines(uow, held);
                 held.ForEach(l => SaveDetails(context.Entry(l)));
-            }
-        }
-
-        private static void SaveDetails(EntityEntry entry)
-        {
-            foreach (var details in entry.References.Where(r => r.Metadata.IsEagerLoaded && r.TargetEntry != null))
-            {
-                if (details.TargetEntry.State == EntityState.Unchanged)
-                {
-                    details.TargetEntry.State = EntityState.Modified;
-                }
-                SaveDetails(details.TargetEntry);
             }
         }
 

@@ -51,18 +51,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         }
 
         /// <summary>
-        /// Saves the item with its inventoried, purchased and sold parts: the service attaches the changed item, so
-        /// the context tracks these read-with-it parts unchanged and marking the item alone changed would lose their
-        /// changes (as CardRepository.Update does for a card's details).
+        /// Saves the item with its inventoried, purchased and sold parts (as CardRepository.Update does a card's details).
         /// </summary>
         public override void Update(IUnitOfWork uow, ISAPIItem item)
         {
             base.Update(uow, item);
-            foreach (var part in ((HuxleyDataContext)uow).Entry((Item)item).References
-                         .Where(r => r.Metadata.IsEagerLoaded && r.TargetEntry?.State == EntityState.Unchanged))
-            {
-                part.TargetEntry.State = EntityState.Modified;
-            }
+            SaveDetails(((HuxleyDataContext)uow).Entry((Item)item));
         }
 
         public IInventoriedItem GetNewInventoriedItem()

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.ChangeTracking;
 using VALNEVIK.Huxley.API.Core;
 using VALNEVIK.Huxley.BusinessLayer.API.Repositories;
 using VALNEVIK.Huxley.BusinessLayer.Core;
@@ -115,6 +116,22 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             foreach (var line in lines)
             {
                 ((HuxleyDataContext)uow).Entry(line).State = line.RecordID == 0 ? EntityState.Added : EntityState.Modified;
+            }
+        }
+
+        /// <summary>
+        /// Saves the parts read with an entity (its eager-loaded references, and theirs): the context tracks them
+        /// unchanged when the changed entity was attached, so marking the entity alone changed would lose their changes.
+        /// </summary>
+        protected static void SaveDetails(EntityEntry entry)
+        {
+            foreach (var details in entry.References.Where(r => r.Metadata.IsEagerLoaded && r.TargetEntry != null))
+            {
+                if (details.TargetEntry.State == EntityState.Unchanged)
+                {
+                    details.TargetEntry.State = EntityState.Modified;
+                }
+                SaveDetails(details.TargetEntry);
             }
         }
 
