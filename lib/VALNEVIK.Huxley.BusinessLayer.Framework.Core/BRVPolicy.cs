@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Reflection;
@@ -18,6 +19,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
         private static readonly Lazy<Type[]> EntityTypes = new Lazy<Type[]>(() => typeof(EntityBase).Assembly.GetTypes()
             .Where(t => typeof(EntityBase).IsAssignableFrom(t) && !t.IsAbstract).ToArray());
 
+        private static readonly ConcurrentDictionary<(string TypeName, string PropertyName), int?> MaxLengths =
+            new ConcurrentDictionary<(string TypeName, string PropertyName), int?>();
+
         public BRVRuleInfo GetRuleInfo(string ruleName, string typeName)
         {
             if (ruleName == null || !ruleName.EndsWith(StringMaxLengthSuffix, StringComparison.Ordinal))
@@ -26,17 +30,18 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             }
 
             var propertyName = ruleName.Substring(0, ruleName.Length - StringMaxLengthSuffix.Length);
-            var property = EntityTypes.Value
-                .Where(t => t.GetInterfaces().Any(i => i.Name == typeName))
-                .Select(t => t.GetProperty(propertyName))
-                .FirstOrDefault(p => p?.GetCustomAttribute<MaxLengthAttribute>() != null);
-            if (property == null)
+            // Validation managers are made for every validation, so each length is looked up once.
+            var maxLength = MaxLengths.GetOrAdd((typeName, propertyName), key => EntityTypes.Value
+                .Where(t => t.GetInterfaces().Any(i => i.Name == key.TypeName))
+                .Select(t => t.GetProperty(key.PropertyName)?.GetCustomAttribute<MaxLengthAttribute>())
+                .FirstOrDefault(a => a != null)?.Length);
+            if (maxLength == null)
             {
                 return null;
             }
 
             var info = new BRVRuleInfo { RuleName = ruleName, TypeName = typeName };
-            info.Parameters.Add(new BRVRuleParameter { Name = "MaxLength", Value = property.GetCustomAttribute<MaxLengthAttribute>().Length });
+            info.Parameters.Add(new BRVRuleParameter { Name = "MaxLength", Value = maxLength.Value });
             return info;
         }
     }
