@@ -25,7 +25,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// </summary>
         public ISAPITaxCode GetDefaultTaxCode(IUnitOfWork uow)
         {
-            return Table(uow).OrderBy(t => t.RecordID).FirstOrDefault();
+            return WithChildren(Table(uow)).OrderBy(t => t.RecordID).FirstOrDefault();
         }
 
         /// <summary>
@@ -33,7 +33,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
         /// </summary>
         public override ISAPITaxCode GetItemById(IUnitOfWork uow, int id)
         {
-            return Table(uow).Include(t => t.ConsolidatedChildren).ThenInclude(c => c.Child).FirstOrDefault(t => t.RecordID == id);
+            return WithChildren(Table(uow)).FirstOrDefault(t => t.RecordID == id);
+        }
+
+        /// <summary>The tax codes; a consolidated code with its child codes.</summary>
+        public override IQueryable<ISAPITaxCode> GetAllItemsE(IUnitOfWork uow)
+        {
+            return WithChildren(Table(uow));
         }
 
         public TaxCodeType GetTaxCodeTypeByTaxCodeId(IUnitOfWork uow, int taxCodeId)
@@ -50,7 +56,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
                     .SelectMany(c => ReadIds(context, e.ClrType, "CardId", cardId, c)))
                 .Distinct()
                 .ToList();
-            return Table(uow).Where(t => ids.Contains(t.RecordID)).ToList();
+            return WithChildren(Table(uow)).Where(t => ids.Contains(t.RecordID)).ToList();
         }
 
         public IEnumerable<ITaxCode> GetItemsById(IUnitOfWork uow, IEnumerable<int> taxCodeIds)
@@ -60,7 +66,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public IEnumerable<ITaxCode> GetTaxCodesByIds(IUnitOfWork uow, int[] taxCodeIds)
         {
-            return Table(uow).Where(t => taxCodeIds.Contains(t.RecordID));
+            return WithChildren(Table(uow)).Where(t => taxCodeIds.Contains(t.RecordID));
         }
 
         public bool HasTaxCodeCollectedAccountsReferencedByAccountId(IUnitOfWork uow, int accountId)
@@ -123,7 +129,12 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public IEnumerable<ISAPITaxCode> GetAllItems(IUnitOfWork uow, bool attachToContext)
         {
-            return (attachToContext ? Table(uow) : Table(uow).AsNoTracking()).ToList();
+            return WithChildren(attachToContext ? Table(uow) : Table(uow).AsNoTracking()).ToList();
+        }
+
+        private static IQueryable<TaxCode> WithChildren(IQueryable<TaxCode> taxCodes)
+        {
+            return taxCodes.Include(t => t.ConsolidatedChildren).ThenInclude(c => c.Child);
         }
 
         /// <summary>

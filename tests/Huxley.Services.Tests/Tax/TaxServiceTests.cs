@@ -80,7 +80,7 @@ namespace Huxley.Services.Tests
         }
 
         [Fact]
-        public void ConsolidatedCode_ReadBackThroughTheTaxCodeService_HasItsChildCodes()
+        public void ConsolidatedCode_ReadBackByIdByCodeAndInTheList_HasItsChildCodes()
         {
             var codes = _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile);
             var gst = codes.GetTaxCodeByCode("GST");
@@ -95,10 +95,11 @@ namespace Huxley.Services.Tests
             consolidated.ConsolidatedChildren.Add(new ConsolidatedTaxCode { ChildTaxCodeId = freeCode.Id });
             var id = codes.InsertItem(consolidated).Id;
 
-            var read = codes.GetItemById(id);
-
-            Assert.Equal(new[] { gst.Id, freeCode.Id }, read.Children.OrderBy(c => c));
-            Assert.Equal(new[] { "FRE", "GST" }, read.ChildrenCalculationCollection.Select(c => c.Code).OrderBy(c => c));
+            foreach (var read in new[] { codes.GetItemById(id), codes.GetTaxCodeByCode("CON"), codes.GetAllItems().Single(c => c.Id == id) })
+            {
+                Assert.Equal(new[] { gst.Id, freeCode.Id }, read.Children.OrderBy(c => c));
+                Assert.Equal(new[] { "FRE", "GST" }, read.ChildrenCalculationCollection.Select(c => c.Code).OrderBy(c => c));
+            }
         }
 
         [Fact]
