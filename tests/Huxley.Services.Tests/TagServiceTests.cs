@@ -1,6 +1,4 @@
 using VALNEVIK.Huxley.API.Services.Entities;
-using VALNEVIK.Huxley.BusinessLayer.Entities;
-using VALNEVIK.Huxley.DataAccessLayer;
 using Xunit;
 
 namespace Huxley.Services.Tests
@@ -17,13 +15,8 @@ namespace Huxley.Services.Tests
         [Fact]
         public void GetTagByName_FindsTheTagWhateverTheCase()
         {
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<Tag>().InsertOnSubmit(new Tag { Name = "Wholesale" });
-                uow.SubmitChanges();
-            }
-
             var service = _file.Application.CreateService<ITagService>(_file.CompanyFile);
+            service.InsertItem(service.GetNewTag("Wholesale"));
 
             Assert.Equal("Wholesale", service.GetTagByName("WHOLESALE").Name);
             Assert.Null(service.GetTagByName("Retail"));

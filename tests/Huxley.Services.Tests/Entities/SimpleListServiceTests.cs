@@ -1,7 +1,5 @@
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Entities;
-using VALNEVIK.Huxley.BusinessLayer.Entities;
-using VALNEVIK.Huxley.DataAccessLayer;
 using Xunit;
 
 namespace Huxley.Services.Tests.Entities
@@ -24,13 +22,9 @@ namespace Huxley.Services.Tests.Entities
         public void CustomField_SavedByTypeAndIndex_IsFoundThatWay()
         {
             var service = Service<ICustomFieldService>();
-            var field = (CustomField)service.GetNewCustomField(CustomFieldType.Card, 2);
+            var field = service.GetNewCustomField(CustomFieldType.Card, 2);
             field.Name = "Region";
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<CustomField>().InsertOnSubmit(field);
-                uow.SubmitChanges();
-            }
+            service.InsertItem(field);
 
             Assert.Equal("Region", service.GetCustomFieldByTypeIndex(CustomFieldType.Card, 2).Name);
             Assert.Null(service.GetCustomFieldByTypeIndex(CustomFieldType.Item, 2));
