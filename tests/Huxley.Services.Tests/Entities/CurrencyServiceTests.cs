@@ -1,6 +1,6 @@
+using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
-using VALNEVIK.Huxley.DataAccessLayer;
 using Xunit;
 
 namespace Huxley.Services.Tests.Entities
@@ -17,13 +17,16 @@ namespace Huxley.Services.Tests.Entities
         [Fact]
         public void GetCurrencyByCode_FindsTheSavedCurrency_AndTheListIsSeededOnlyWhenEmpty()
         {
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                uow.GetTable<Currency>().InsertOnSubmit(new Currency { Code = "NZD", Name = "New Zealand Dollar", ManualExchangeRate = 1.1m, RetrievedExchangeRate = 1.1m });
-                uow.SubmitChanges();
-            }
-
             var service = _file.Application.CreateService<ICurrencyService>(_file.CompanyFile);
+            var currency = (Currency)service.GetNewItem();
+            currency.Code = "NZD";
+            currency.Name = "New Zealand Dollar";
+            currency.CurrencySymbol = "$";
+            currency.DecimalSymbol = ".";
+            currency.DigitGroupingSymbol = ",";
+            currency.ManualExchangeRate = 1.1m;
+            currency.RetrievedExchangeRate = 1.1m;
+            service.InsertItem(currency);
 
             Assert.Equal("New Zealand Dollar", service.GetCurrencyByCode("NZD").Name);
             Assert.Null(service.GetCurrencyByCode("XXX"));
@@ -34,16 +37,13 @@ namespace Huxley.Services.Tests.Entities
         [Fact]
         public void TaxCode_IsFoundByItsCode_AndIsUnusedUntilATransactionUsesIt()
         {
-            int id;
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                var code = new TaxCode { Code = "LUX", Description = "Luxury tax", Rate = 10 };
-                uow.GetTable<TaxCode>().InsertOnSubmit(code);
-                uow.SubmitChanges();
-                id = code.RecordID;
-            }
-
             var service = _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile);
+            var code = (TaxCode)service.GetNewItem();
+            code.Code = "LUX";
+            code.Description = "Luxury tax";
+            code.Rate = 10;
+            code.TaxCodeType = (short)TaxCodeType.Normal;
+            var id = service.InsertItem(code).Id;
 
             Assert.Equal(id, service.GetTaxCodeByCode(" LUX ").Id);
             Assert.False(service.IsTaxCodeUsedOnTransaction(id));
