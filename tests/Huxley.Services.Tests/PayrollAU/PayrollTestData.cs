@@ -7,8 +7,6 @@ using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
-using VALNEVIK.Huxley.BusinessLayer.Entities;
-using VALNEVIK.Huxley.DataAccessLayer;
 
 namespace Huxley.Services.Tests.PayrollAU
 {
@@ -54,26 +52,27 @@ namespace Huxley.Services.Tests.PayrollAU
             return employeeId;
         }
 
-        /// <summary>The postable account of the name (made the first time it is asked for).</summary>
+        /// <summary>The postable account of the name (made by the account service the first time it is asked for, numbered after the
+        /// last account of its type and with that account's tax code).</summary>
         public static int Account(this TestCompanyFile file, string name, AccountType type, SubAccountType? subType = null)
         {
-            using (var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork())
+            var accounts = file.Service<IAccountService>();
+            var account = accounts.GetDetailAccounts().FirstOrDefault(a => a.AccountName == name);
+            if (account == null)
             {
-                var account = uow.GetTable<Account>().FirstOrDefault(a => a.AccountName == name && !a.IsHeader);
-                if (account == null)
+                var last = accounts.GetAccountsByAccountType(type).OrderBy(a => a.Identifier).Last();
+                account = accounts.GetNewItem();
+                account.Identifier = type.ToString("d") + "-" + (int.Parse(last.Identifier.Substring(2)) + 10);
+                account.AccountName = name;
+                account.AccountType = type;
+                account.TaxCodeId = last.TaxCodeId;
+                if (subType.HasValue)
                 {
-                    account = new Account { Identifier = Guid.NewGuid().ToString("N").Substring(0, 8), AccountName = name, AccountType = type };
-                    if (subType.HasValue)
-                    {
-                        account.SubType = subType.Value;
-                    }
-                    uow.GetTable<Account>().InsertOnSubmit(account);
-                    uow.SubmitChanges();
-                    uow.GetTable<AccountBalance>().InsertOnSubmit(new AccountBalance { AccountId = account.Id });
-                    uow.SubmitChanges();
+                    account.SubType = subType.Value;
                 }
-                return account.Id;
+                account = accounts.InsertItem(account);
             }
+            return account.Id;
         }
 
         public static int Bank(this TestCompanyFile file) => file.Account("Payroll Cheque Account", AccountType.Banking, SubAccountType.Bank);
