@@ -1,14 +1,11 @@
 using System;
 using System.Linq;
 using VALNEVIK.Huxley.API.Core;
-using VALNEVIK.Huxley.API.Entities;
-using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
-using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
-using VALNEVIK.Huxley.Services.API.Journal;
 using Xunit;
 
 namespace Huxley.Services.Tests.Journal
@@ -22,42 +19,20 @@ namespace Huxley.Services.Tests.Journal
             _file = file;
         }
 
-        private int Add<T>(HuxleyDataContext uow, T entity) where T : EntityBase
-        {
-            uow.GetTable<T>().InsertOnSubmit(entity);
-            uow.SubmitChanges();
-            return entity.Id;
-        }
-
         [Fact]
         public void AJournalInTheClosedYearMovesItsProfitFromCurrentToRetainedEarnings()
         {
-            int bank, income, eventId;
             var currentEarnings = _file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.CurrentEarnings).AccountId.Value;
             var retainedEarnings = _file.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.RetainedEarnings).AccountId.Value;
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                // Financial year 2027 ends in June: it starts on 1 July 2026.
-                Add(uow, new AccountingProperties { CurrentFiscalYear = 2027, LastFiscalMonth = 6, NumberPeriods = 12 });
-                bank = Add(uow, new Account { Identifier = "1-1100", AccountType = AccountType.Asset });
-                income = Add(uow, new Account { Identifier = "4-1000", AccountType = AccountType.Income });
-                foreach (var account in new[] { bank, income })
-                {
-                    Add(uow, new AccountBalance { AccountId = account });
-                }
-                eventId = Add(uow, new BusinessEvent { EventId = "GJ000001", DateOccurred = new DateTime(2026, 6, 15) });
-            }
-
-            var service = (ISAPIJournalService)_file.Application.CreateService<IJournalService>(_file.CompanyFile);
-            var transaction = (ISAPIJournalTransaction)service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, new DateTime(2026, 6, 15));
-            transaction.BusinessEventID = eventId;
-            service.AddLineIntoTransaction(transaction, service.GetNewJournalLine(bank, 200m, 0m, false, null, null));
-            service.AddLineIntoTransaction(transaction, service.GetNewJournalLine(income, 200m, 0m, true, null, null));
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                service.InsertTransaction(uow, transaction, true, null);
-                uow.SubmitChanges();
-            }
+            var accounts = _file.Service<IAccountService>();
+            var journals = _file.Service<IGeneralAccountingService>();
+            var entry = journals.GetNewItem();
+            entry.EventId = "GJ000001";
+            // Financial year 2027 ends in June: it starts on 1 July 2026.
+            entry.DateOccurred = new DateTime(2026, 6, 15);
+            entry.Lines.Add(new GeneralAccountingEventLine { AccountId = accounts.GetAccountByIdentifier("1-1110").Id, IsCredit = false, AmountValue = 200m });
+            entry.Lines.Add(new GeneralAccountingEventLine { AccountId = accounts.GetAccountByIdentifier("4-1000").Id, IsCredit = true, AmountValue = 200m });
+            journals.InsertItem(entry);
 
             using var read = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork(true);
             var adjustment = _file.Application.CreateService<ISAPIGeneralAccountingEventService>(_file.CompanyFile)

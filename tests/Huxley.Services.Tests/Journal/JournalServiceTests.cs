@@ -5,6 +5,7 @@ using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.Services.API.Entities;
@@ -24,24 +25,21 @@ namespace Huxley.Services.Tests.Journal
         {
             _file = file;
             _service = (ISAPIJournalService)file.Application.CreateService<IJournalService>(file.CompanyFile);
-            using var uow = (HuxleyDataContext)file.CompanyFile.GetNewUnitOfWork();
-            if (!uow.GetTable<AccountingProperties>().Any())
-            {
-                // Financial year 2027 ends in June: it starts on 1 July 2026.
-                uow.GetTable<AccountingProperties>().InsertOnSubmit(new AccountingProperties { CurrentFiscalYear = 2027, LastFiscalMonth = 6, NumberPeriods = 12 });
-                uow.SubmitChanges();
-            }
         }
 
+        private static int _lastAccountNumber = 1700;
+
+        /// <summary>A detail account of the type, numbered after the type (1-1701, 4-1702...) as the file's numbering asks.</summary>
         private int NewAccount(AccountType type = AccountType.Asset)
         {
-            using var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork();
-            var account = new Account { Identifier = Guid.NewGuid().ToString("N").Substring(0, 8), AccountName = "Test", AccountType = type };
-            uow.GetTable<Account>().InsertOnSubmit(account);
-            uow.SubmitChanges();
-            uow.GetTable<AccountBalance>().InsertOnSubmit(new AccountBalance { AccountId = account.Id });
-            uow.SubmitChanges();
-            return account.Id;
+            var service = _file.Application.CreateService<IAccountService>(_file.CompanyFile);
+            var account = service.GetNewItem();
+            account.Identifier = (int)type + "-" + ++_lastAccountNumber;
+            account.AccountName = "Test";
+            account.AccountType = type;
+            account.Level = 2;
+            account.TaxCodeId = 1;
+            return service.InsertItem(account).Id;
         }
 
         private IJournalTransaction Post(DateTime date, params (int? account, decimal amount, bool credit)[] lines)
@@ -306,14 +304,11 @@ namespace Huxley.Services.Tests.Journal
         {
             var income = NewAccount(AccountType.Income);
             var bank = NewAccount(AccountType.Asset);
-            int jobId;
-            using (var uow = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork())
-            {
-                var job = new Job { Identifier = "J" + Guid.NewGuid().ToString("N").Substring(0, 6), Name = "Fit-out" };
-                uow.GetTable<Job>().InsertOnSubmit(job);
-                uow.SubmitChanges();
-                jobId = job.Id;
-            }
+            var jobs = _file.Application.CreateService<IJobService>(_file.CompanyFile);
+            var job = jobs.GetNewItem();
+            job.Identifier = "FIT-OUT";
+            job.Name = "Fit-out";
+            var jobId = jobs.InsertItem(job).Id;
             var transaction = (ISAPIJournalTransaction)_service.GetNewJournalTransaction(SourceJournalType.GeneralJournal, new DateTime(2026, 10, 4));
             transaction.BusinessEventID = ((ISAPIJournalTransaction)Post(new DateTime(2026, 10, 4))).BusinessEventID;
             _service.AddLineIntoTransaction(transaction, _service.GetNewJournalLine(bank, 300m, 0m, false, null, null));
