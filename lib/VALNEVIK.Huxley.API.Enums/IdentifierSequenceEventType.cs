@@ -67,7 +67,6 @@ namespace VALNEVIK.Huxley.API.Enums
         CashPaymentEFT,
         CashPaymentReversal,
         BankAccount,
-        GeneralAccountingEvent,
         Reversing,
         ReversingJournalTransaction,
         EmployeeReversal,
@@ -81,6 +80,9 @@ namespace VALNEVIK.Huxley.API.Enums
 
         /// <summary>Inventory adjustments and auto-builds are numbered in the inventory journal (IJ).</summary>
         InventoryAdjustment = Item,
+
+        /// <summary>General journal entries are numbered in the general journal (GJ).</summary>
+        GeneralAccountingEvent = JournalTransaction,
 
         BuildItem = Item
     }

@@ -18,17 +18,17 @@ namespace Huxley.Services.Tests.Accounting
         {
             var service = _file.Application.CreateService<ISAPIIdentifierSequenceService>(_file.CompanyFile);
             var sequence = service.GetNewIdentifierSequence();
-            sequence.SequenceType = IdentifierSequenceEventType.GeneralAccountingEvent;
-            sequence.Prefix = "GJ";
+            sequence.SequenceType = IdentifierSequenceEventType.ManualBilling;
+            sequence.Prefix = "MB";
             sequence.FormatSpecifier = "000";
             sequence.MaxValue = 999;
             sequence.SequenceNumber.LastNumber = 997;
             service.InsertItem(sequence);
 
-            Assert.Equal("GJ998", service.GetNextFormattedValue(IdentifierSequenceEventType.GeneralAccountingEvent));
-            Assert.Equal("GJ998", service.IncrementAndReturnFormattedValue(IdentifierSequenceEventType.GeneralAccountingEvent));
-            Assert.Equal("GJ999", service.IncrementAndReturnFormattedValue(IdentifierSequenceEventType.GeneralAccountingEvent));
-            Assert.Equal("GJ001", service.IncrementAndReturnFormattedValue(IdentifierSequenceEventType.GeneralAccountingEvent));
+            Assert.Equal("MB998", service.GetNextFormattedValue(IdentifierSequenceEventType.ManualBilling));
+            Assert.Equal("MB998", service.IncrementAndReturnFormattedValue(IdentifierSequenceEventType.ManualBilling));
+            Assert.Equal("MB999", service.IncrementAndReturnFormattedValue(IdentifierSequenceEventType.ManualBilling));
+            Assert.Equal("MB001", service.IncrementAndReturnFormattedValue(IdentifierSequenceEventType.ManualBilling));
         }
     }
 }

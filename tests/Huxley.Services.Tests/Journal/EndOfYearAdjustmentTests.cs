@@ -27,12 +27,11 @@ namespace Huxley.Services.Tests.Journal
             var accounts = _file.Service<IAccountService>();
             var journals = _file.Service<IGeneralAccountingService>();
             var entry = journals.GetNewItem();
-            entry.EventId = "GJ000001";
             // Financial year 2027 ends in June: it starts on 1 July 2026.
             entry.DateOccurred = new DateTime(2026, 6, 15);
             entry.Lines.Add(new GeneralAccountingEventLine { AccountId = accounts.GetAccountByIdentifier("1-1110").Id, IsCredit = false, AmountValue = 200m });
             entry.Lines.Add(new GeneralAccountingEventLine { AccountId = accounts.GetAccountByIdentifier("4-1000").Id, IsCredit = true, AmountValue = 200m });
-            journals.InsertItem(entry);
+            Assert.Equal("GJ000001", journals.InsertItem(entry).EventId);
 
             using var read = (HuxleyDataContext)_file.CompanyFile.GetNewUnitOfWork(true);
             var adjustment = _file.Application.CreateService<ISAPIGeneralAccountingEventService>(_file.CompanyFile)
