@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Huxley.Services.Tests.PayrollAU;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Enums;
@@ -27,19 +28,10 @@ namespace Huxley.Services.Tests.Journal
             _service = (ISAPIJournalService)file.Application.CreateService<IJournalService>(file.CompanyFile);
         }
 
-        private static int _lastAccountNumber = 1700;
-
-        /// <summary>A detail account of the type, numbered after the type (1-1701, 4-1702...) as the file's numbering asks.</summary>
+        /// <summary>A new detail account of the type, made by the account service.</summary>
         private int NewAccount(AccountType type = AccountType.Asset)
         {
-            var service = _file.Application.CreateService<IAccountService>(_file.CompanyFile);
-            var account = service.GetNewItem();
-            account.Identifier = (int)type + "-" + ++_lastAccountNumber;
-            account.AccountName = "Test";
-            account.AccountType = type;
-            account.Level = 2;
-            account.TaxCodeId = 1;
-            return service.InsertItem(account).Id;
+            return _file.Account("Test " + Guid.NewGuid().ToString("N").Substring(0, 8), type);
         }
 
         private IJournalTransaction Post(DateTime date, params (int? account, decimal amount, bool credit)[] lines)
