@@ -302,6 +302,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.Core
                 newBankFeedApproval.BankFeedTransactionId = entry.BankFeedTransaction.BankFeedTransactionId;
                 newBankFeedApproval.JournalLine = (ISAPIJournalLine)entry.JournalLine.Destination;
                 newBankFeedApproval.MatchingType = entry.BankFeedTransaction.MatchingType;
+                bankFeedsApprovedJournalLineSvc.InsertItem(dataSession, newBankFeedApproval);
             }
 
             // Every joined record has a non-null journal line, so all matched bank-feed
