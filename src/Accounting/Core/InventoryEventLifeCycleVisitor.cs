@@ -203,11 +203,10 @@ namespace VALNEVIK.Huxley.Services.Accounting.Core
             }
 
             // Groups transactions by item and day, so each item gets one activity update per date.
-            // Count is the summed quantity. TotalAmount multiplies that sum by the summed unit
-            // amounts: two lines of quantity 2 at 5 and 3 at 7 give 5 × 12 = 60, not the per-line
-            // total of 31.
+            // Count is the summed quantity. TotalAmount is the sum of each line's quantity times
+            // its unit amount: two lines of quantity 2 at 5 and 3 at 7 give 10 + 21 = 31.
             var groupList = transactionList.GroupBy(line => new { line.ItemId, line.TransactionDate },
-                                            (newKey, lines) => new { Key = newKey, Count = (decimal)lines.Sum(l => l.Quantity), TotalAmount = (decimal)lines.Sum(l => l.Quantity) * lines.Sum(l => l.UnitAmount) });
+                                            (newKey, lines) => new { Key = newKey, Count = (decimal)lines.Sum(l => l.Quantity), TotalAmount = lines.Sum(l => (decimal)l.Quantity * l.UnitAmount) });
 
             foreach (var group in groupList)
             {
