@@ -312,12 +312,13 @@ namespace VALNEVIK.Huxley.Services.Accounting.EntityFinancial
             if (account.IsProfitAndLossAccount)
             {
                 // The earnings account lookup may return null when no earnings account is set, and
-                // the two lines below dereference it.
+                // then nothing is posted to it.
                 var currentEarningsAccount = GetEquityAccountCurrentEarnings(dataSession);
                 AddToAccountCurrentBalance(dataSession, currentEarningsAccount, amount, null, account.IsCredit, pushChangeToTop);
                 // Opening balance is changed in the same sign as the account's normal side,
                 // matching the balance added above.
-                currentEarningsAccount.OpeningBalance.Value += account.IsCredit ? amount : -amount;
+                if (currentEarningsAccount != null)
+                    currentEarningsAccount.OpeningBalance.Value += account.IsCredit ? amount : -amount;
             }
 
             // The historical balancing account takes the same amount on the opposite side, so the
