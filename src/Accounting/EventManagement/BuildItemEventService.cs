@@ -403,10 +403,10 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 		public override bool EstablishIsFinanciallyEditable(IDataSession ds, IBuildItemEvent evt, bool? isIncludedInBankDeposit)
 		{
 			// When the caller supplies the deposit flag, no repository lookup is done. A supplied
-			// false makes the event non-editable, while true or a repository hit does not.
+			// true or a repository hit makes the event non-editable.
 			if (isIncludedInBankDeposit.HasValue)
 			{
-				if (!isIncludedInBankDeposit.Value) { return false; }
+				if (isIncludedInBankDeposit.Value) { return false; }
 			}
 			else if (this.CashReceiptEventRepository.IsIncludedInBankDeposit((IUnitOfWork)ds, (ISAPIBuildItemEvent)evt)) { return false; }
 
