@@ -1217,8 +1217,12 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                 if (accountId.HasValue)
                 {
                     var last = ids.Count - 1;
-                    // Always update the account id related ChequeNumberLatestUsed after updating batch cheque.
-                    CompanyFile.Application.CreateService<ISAPIAccountIdentifierSequenceService>(CompanyFile).SetSequenceValue(dataSession, accountId.Value, Convert.ToInt32(numbers.ElementAt(last)));
+                    int lastNumber;
+                    // Update the account id related ChequeNumberLatestUsed after updating batch cheque, when the last number is numeric.
+                    if (int.TryParse(numbers.ElementAt(last), out lastNumber))
+                    {
+                        CompanyFile.Application.CreateService<ISAPIAccountIdentifierSequenceService>(CompanyFile).SetSequenceValue(dataSession, accountId.Value, lastNumber);
+                    }
                 }
                 dataSession.SubmitChanges();
             }
