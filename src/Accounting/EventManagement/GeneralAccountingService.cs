@@ -451,7 +451,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 
         public IGeneralAccountingEvent SetTax(IGeneralAccountingEvent generalAccountingEvent, int[] taxCodeIds, bool[] isCollecteds, decimal[] taxInclusiveAmounts, bool forceIsExclusiveOnScreen = false)
         {
-            bool IsTaxInclusiveOnScreen = forceIsExclusiveOnScreen;
+            bool IsTaxInclusiveOnScreen = false;
             if (!forceIsExclusiveOnScreen && generalAccountingEvent.Properties.TryGetValue(EventPropertyKeys.IsTaxInclusiveOnScreen, out var isTaxInclusiveOnScreen))
             {
                 IsTaxInclusiveOnScreen = isTaxInclusiveOnScreen.ToBoolOrDefault();
@@ -695,7 +695,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             // deposit.
             if (isIncludedInBankDeposit.HasValue)
             {
-                if (!isIncludedInBankDeposit.Value)
+                if (isIncludedInBankDeposit.Value)
                 {
                     return false;
                 }
