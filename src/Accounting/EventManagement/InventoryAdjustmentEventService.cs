@@ -451,7 +451,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             // only when no flag is given.
             if (isIncludedInBankDeposit.HasValue)
             {
-                if (!isIncludedInBankDeposit.Value)
+                if (isIncludedInBankDeposit.Value)
                     return false;
             }
             else
