@@ -353,11 +353,11 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             if (!base.EstablishIsFinanciallyEditable(ds, evt, isIncludedInBankDeposit))
                 return false;
 
-            // When the caller already knows the deposit state, its value is returned directly
-            // without a repository lookup. Note that this returns true when the event is included
-            // in a deposit, the opposite of the lookup's rule.
+            // When the caller already knows the deposit state, it is used directly without a
+            // repository lookup. This returns true only when the event is not included in a
+            // deposit, the same as the lookup's rule.
             if (isIncludedInBankDeposit.HasValue)
-                return isIncludedInBankDeposit.Value;
+                return !isIncludedInBankDeposit.Value;
 
             // only allow editing if it has not been deposited
             return evt.IsNew || !CashReceiptEventRepository.IsIncludedInBankDeposit((BLL.Core.IUnitOfWork)ds, (SAPIE.ISAPIPayRefundEvent)evt);
