@@ -268,11 +268,11 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             }
 
             // When the caller already knows the deposit state, that value is used and the
-            // repository is not queried. A value of false makes the bill not editable here, and
-            // only true passes this check.
+            // repository is not queried. A value of true makes the bill not editable here, and
+            // only false passes this check.
             if(isIncludedInBankDeposit != null)
             {
-                if(isIncludedInBankDeposit != true)
+                if(isIncludedInBankDeposit == true)
                 {
                     return false;
                 }
