@@ -121,7 +121,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 
         /// <summary>
         /// A refund stays financially editable only if the base rules allow it and it is not in a
-        /// bank deposit. A supplied isIncludedInBankDeposit overrides the stored state, and false
+        /// bank deposit. A supplied isIncludedInBankDeposit overrides the stored state, and true
         /// blocks editing. When no value is supplied, the saved deposit state is read from the cash
         /// receipt repository.
         /// </summary>
@@ -132,7 +132,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 
             if (isIncludedInBankDeposit.HasValue)
             {
-                if (!isIncludedInBankDeposit.Value)
+                if (isIncludedInBankDeposit.Value)
                     return false;
             }
             else
