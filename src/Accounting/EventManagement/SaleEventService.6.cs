@@ -47,7 +47,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             SetNullInclusiveUnitAmounts(sEvent);
 
             // Check if there are any payments against the invoice
-            var hasPayments = (sEvent.PaidToDate.Value != sEvent.FirstLoadedInclusiveAmount.Value);
+            var hasPayments = (sEvent.PaidToDate.Value != decimal.Zero);
 
             // Check to see whether this business event has been switched from being Closed or Overpaid to Open
             var isSwitchedToOpen = sEvent.FirstLoadedInclusiveAmount.Value < sEvent.PaidToDate.Value;
@@ -285,11 +285,12 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                 }
             }
 
-            // This runs even when the repository returns null, so eventItem must not be null at
-            // this point.
+            // This runs even when the repository returns null, so eventItem is checked before it
+            // is set.
             var preferences = (IIntCompanyPreferences)this.CompanyPreferencesService.GetPreferences();
             // The quote's event link is kept only when the preference links quotes to invoices.
-            eventItem.EventId = preferences.LinkQuoteToInvoice ? saleQuote.EventId : null;
+            if (eventItem != null)
+                eventItem.EventId = preferences.LinkQuoteToInvoice ? saleQuote.EventId : null;
             return eventItem;
         }
 
