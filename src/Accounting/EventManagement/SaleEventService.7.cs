@@ -134,10 +134,10 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                     discountLine.AccountId = discountGlAccUid;
                     if (saleIsForeign)
                     {
-                        discountLine.AmountForeign = sum;
+                        discountLine.AmountForeign = -sum;
                         discountLine.Amount.Value = decimal.Round((discountLine.AmountForeign ?? 0)/(originalSale.CurrencyExchangeRate ?? 1), 2, MidpointRounding.AwayFromZero);
                     }
-                    else discountLine.Amount.Value = sum;
+                    else discountLine.Amount.Value = -sum;
 
                     
                     newSale.Lines.Add(discountLine);
