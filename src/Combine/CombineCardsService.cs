@@ -100,14 +100,9 @@ namespace VALNEVIK.Huxley.Services.Combine
                                            cardPair);
 
             // remove the existing Card from the database.
-            using (var unitOfWork = CompanyFile.GetSummaryDataSession(false))
-            {
-                // The delete runs in a separate summary session that is submitted on its own, not
-                // in ds. When called from the public overload, this submit happens before ds is
-                // submitted, so it is not rolled back if the outer submit later fails.
-                cardService.DeleteItem(unitOfWork, cardPair.SecondaryCardId);
-                unitOfWork.SubmitChanges();
-            }
+            // The delete runs in ds, so it is committed or rolled back together with the other
+            // changes made in ds when the caller submits it.
+            cardService.DeleteItem(ds, cardPair.SecondaryCardId);
         }
 
         private Huxley.Services.API.Validation.ISAPIValidationService _validationService;
