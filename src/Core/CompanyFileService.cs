@@ -142,11 +142,11 @@ namespace VALNEVIK.Huxley.Services.Core
                 if (!string.IsNullOrEmpty(linkAccData))
                 {
                     XDocument link1 = XDocument.Load(new StringReader(linkAccData));
-                    // A link type whose value is 0 yields null from GetLinkedAccountXmlId, so
-                    // .Value throws here. Any exception from this method is wrapped as
+                    // A link type whose value is 0 yields null from GetLinkedAccountXmlId, which
+                    // is kept as 0, meaning no link. Any exception from this method is wrapped as
                     // ApplicationError.
-                    linkedBankXmLId = GetLinkedAccountXmlId(newCompanyFileSettings, link1, 1, "linkedAccounts").Value;
-                    linkedPaypalXmlId = GetLinkedAccountXmlId(newCompanyFileSettings, link1, 2, "linkedAccounts").Value;
+                    linkedBankXmLId = GetLinkedAccountXmlId(newCompanyFileSettings, link1, 1, "linkedAccounts").GetValueOrDefault();
+                    linkedPaypalXmlId = GetLinkedAccountXmlId(newCompanyFileSettings, link1, 2, "linkedAccounts").GetValueOrDefault();
                 }
 
                 var levels = new int[MaxAccountLevel + 1];
@@ -845,8 +845,8 @@ namespace VALNEVIK.Huxley.Services.Core
 
                 try
                 {
-                    // The company file is moved to the temp path, not copied. From here until the
-                    // final move, the original path is empty.
+                    // The company file is copied to the temp path (the manager copies, it does not
+                    // move). The original stays in place until the final rename.
                     companyFileManager.MoveTempFileToFinalLocation(fullCompanyFilePath, fileNameToUpgrade);
                 }
                 catch (IOException ex)
@@ -881,7 +881,7 @@ namespace VALNEVIK.Huxley.Services.Core
                 }
                 catch (Exception)
                 {
-                    if (File.Exists(fileNameToUpgrade))
+                    if (fileNameToUpgrade != fullCompanyFilePath && File.Exists(fileNameToUpgrade))
                     {
                         File.Delete(fileNameToUpgrade);
                     }
@@ -898,8 +898,8 @@ namespace VALNEVIK.Huxley.Services.Core
             }
 
 
-            // The upgrade runs on the moved copy. The original path is filled again only after the
-            // rename below succeeds.
+            // The upgrade runs on the temp copy. The original is renamed to the backup name only
+            // after the upgrade succeeds.
             companyFileManager.RunUpgradeProcess(fileNameToUpgrade, DatabaseSchemaVersion.Current);
 
             // The old file is kept next to the new one. For example, "Acme.myox" at version 2.5
@@ -1344,7 +1344,8 @@ namespace VALNEVIK.Huxley.Services.Core
 
             // A NZ cloud file gets the import tax code here. A LocalOnly NZ file gets it at the
             // end of GenerateReferenceData.
-            if (newCompanyFileSettings.Country == ComplianceRegion.NewZealand)
+            if (newCompanyFileSettings.Country == ComplianceRegion.NewZealand &&
+                newCompanyFileSettings.FileLocation != CompanyFileLocation.LocalOnly)
             {
                 InsertNZGoImportTax(connection, isSmepCompanyFile);
             }
