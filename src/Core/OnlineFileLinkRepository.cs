@@ -34,10 +34,9 @@ namespace VALNEVIK.Huxley.Services.Core
 			Mutex mutex = null;
 			try
 			{
-				// The name uses the path's string hash, so different casing of the same path gives
-				// a different lock, and two paths with the same hash share one. string.GetHashCode
-				// is not stable across runtimes, so processes must hash the same way.
-				mutex = new Mutex(false, mutexNamePrefix + file.GetHashCode());
+				// The name uses a stable hash of the path, so different casing of the same path gives
+				// a different lock, and two paths with the same hash share one.
+				mutex = new Mutex(false, GetMutexName(file));
 				try
 				{
 					// A mutex can be acquired more than once by the same request. However, it needs to be released the same number of times it was acquired, so just make sure we use a finally block.
@@ -60,8 +59,7 @@ namespace VALNEVIK.Huxley.Services.Core
 			}
 			catch (Exception ex)
 			{
-				// Any read or parse error is logged and swallowed, so a corrupt file looks empty,
-				// and a later Add or Update will overwrite it.
+				// Any read or parse error is logged and swallowed, so a corrupt file looks empty.
 				_logger.ErrorException("Error reading link file.", ex);
 			}
 			finally
@@ -83,7 +81,7 @@ namespace VALNEVIK.Huxley.Services.Core
 			Mutex mutex = null;
 			try
 			{
-				mutex = new Mutex(false, mutexNamePrefix + file.GetHashCode());
+				mutex = new Mutex(false, GetMutexName(file));
 				try
 				{
 					// A mutex can be acquired more than once by the same request. However, it needs to be released the same number of times it was acquired, so just make sure we use a finally block.
@@ -95,9 +93,9 @@ namespace VALNEVIK.Huxley.Services.Core
 					// Proceed as normal and release this mutex when it is our turn.
 				}
 
-				// Load takes the same mutex again on this thread; that nested acquire works
-				// because a mutex is reentrant and each acquire is released in its own finally.
-				OnlineFileLinks links = Load(file);
+				// The file is read under the mutex already held; a read or parse error is thrown
+				// so the existing file is not overwritten.
+				OnlineFileLinks links = LoadForWrite(file);
 				// No duplicate check is made here; adding a link twice stores it twice.
 				links.Add(link);
 				SerializeToFile(file, links);
@@ -118,7 +116,7 @@ namespace VALNEVIK.Huxley.Services.Core
 			Mutex mutex = null;
 			try
 			{
-				mutex = new Mutex(false, mutexNamePrefix + file.GetHashCode());
+				mutex = new Mutex(false, GetMutexName(file));
 				try
 				{
 					// A mutex can be acquired more than once by the same request. However, it needs to be released the same number of times it was acquired, so just make sure we use a finally block.
@@ -153,7 +151,7 @@ namespace VALNEVIK.Huxley.Services.Core
 			Mutex mutex = null;
 			try
 			{
-				mutex = new Mutex(false, mutexNamePrefix + file.GetHashCode());
+				mutex = new Mutex(false, GetMutexName(file));
 				try
 				{
 					// A mutex can be acquired more than once by the same request. However, it needs to be released the same number of times it was acquired, so just make sure we use a finally block.
@@ -190,6 +188,28 @@ namespace VALNEVIK.Huxley.Services.Core
 					mutex.ReleaseMutex();
 					mutex.Close();
 				}
+			}
+		}
+
+		private static string GetMutexName(string file)
+		{
+			uint hash = 17;
+			foreach (char c in file)
+			{
+				hash = unchecked(hash * 31 + c);
+			}
+			return mutexNamePrefix + hash;
+		}
+
+		private OnlineFileLinks LoadForWrite(string file)
+		{
+			if (!File.Exists(file))
+			{
+				return new OnlineFileLinks();
+			}
+			using (var stream = new FileStream(file, FileMode.Open))
+			{
+				return _xmlSerializer.Deserialize(stream) as OnlineFileLinks;
 			}
 		}
 
