@@ -52,7 +52,7 @@ namespace VALNEVIK.Huxley.Services.Core
         /// <returns></returns>
         public API.Entities.IUserProperty GetPropertyByName(string propertyName)
         {
-            // Authorised here, unlike the lookups by user and name below, which do no check.
+            // Authorised here, unlike the session-based lookup by user and name below, which does no check.
             this.Authorize();
 
             using (var uow = this.CompanyFile.GetNewUnitOfWork())
@@ -67,8 +67,10 @@ namespace VALNEVIK.Huxley.Services.Core
         /// <remarks>For this method to succeed the current <see cref="P:VALNEVIK.Huxley.Services.API.Core.ISAPICompanyFile.ISAPICompanyFile.CurrentUser"/> must be assigned.</remarks>
         public API.Entities.IUserProperty GetPropertyByCurrentUserAndName(string propertyName)
         {
-            // Requires a current user; with none set this throws on reading its Id.
-            return GetPropertyByUserAndName(this.CompanyFile.CurrentUser.Id, propertyName);
+            // Requires a current user; with none set this throws on reading its Id. The user's own
+            // property is read through the session lookup, without the check on other users' ones.
+            using (var uow = this.CompanyFile.GetNewUnitOfWork())
+                return GetPropertyByUserAndName(uow, this.CompanyFile.CurrentUser.Id, propertyName);
         }
 
         /// <summary>
@@ -79,6 +81,8 @@ namespace VALNEVIK.Huxley.Services.Core
         /// <returns></returns>
         public API.Entities.IUserProperty GetPropertyByUserAndName(int userId, string propertyName)
         {
+            this.Authorize();
+
             using (var uow = this.CompanyFile.GetNewUnitOfWork())
                 return GetPropertyByUserAndName(uow, userId, propertyName);
         }
