@@ -82,6 +82,7 @@ namespace VALNEVIK.Huxley.Services.Entities
         {
             using var ds = CompanyFile.GetNewUnitOfWork(false);
             CreateItem(ds, cardId);
+            ((ISubmittableContext)ds).SubmitChanges();
         }
 
         public ICardBalanceAndHistory GetItemByCardId(int cardId)
