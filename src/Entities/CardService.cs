@@ -1166,11 +1166,14 @@ namespace VALNEVIK.Huxley.Services.Entities
         /// </summary>
         protected void ProcessAuditHistory(IDataSession ds, ICard savedCard, AuditHistoryOperationType opType)
         {
+            var preSavedCard = opType == AuditHistoryOperationType.Update ? _preSavedCardCopy : null;
+            _preSavedCardCopy = null;
+
             // Only create audit checks for Employee & Supplier cards
             if (savedCard.Type != CardType.Supplier && savedCard.Type != CardType.Employee)
                 return;
 
-            IList<IAuditHistoryDetails> auditHistoryDtls = GetAuditChanges(_preSavedCardCopy, savedCard, new AuditableHelper<IBankingDetails>(),
+            IList<IAuditHistoryDetails> auditHistoryDtls = GetAuditChanges(preSavedCard, savedCard, new AuditableHelper<IBankingDetails>(),
                 opType, DateUtility.NowForServices());
 
             if (auditHistoryDtls.Any())
