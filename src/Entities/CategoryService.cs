@@ -155,6 +155,7 @@ namespace VALNEVIK.Huxley.Services.Entities
                 IsCategoryReferencedByEvent<IGeneralAccountingService>(ds, itemToDelete) ||
                 IsCategoryReferencedByEvent<IReceivePaymentEventService>(ds, itemToDelete) ||
                 IsCategoryReferencedByEvent<IPayRefundEventService>(ds, itemToDelete) ||
+                IsCategoryReferencedByEvent<IPayBillEventService>(ds, itemToDelete) ||
                 IsCategoryReferencedByEvent<ITransferMoneyEventService>(ds, itemToDelete) ||
                 IsCategoryReferencedBySaleOrder(ds, itemToDelete) ||
                 IsCategoryReferencedBySaleQuote(ds, itemToDelete) ||
