@@ -560,6 +560,8 @@ namespace VALNEVIK.Huxley.Services.Entities
 		public ISAPIInventoryPool DecrementAverageCostPool(IDataSession ds, decimal? openPoolCost, int itemId, double quantity, int locationId)
 		{
 			var pool = GetPoolToDecrementOrCreateNegativePool(ds, openPoolCost, itemId, locationId);
+			if (pool.PoolType == InventoryPoolType.InventoryNegativeSale)
+				return DecrementReceiveOrNegativePool(ds, pool, quantity);
 			return DecrementAverageCostPool(ds, pool, quantity, 0);
 		}
 
