@@ -586,7 +586,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 			newtrans.UnitAmount = unitAmount;
 			newtrans.ItemId = itemId;
 			newtrans.AssetAccountId = assetAccountId;
-			newtrans.CostOfSalesAccountId = assetAccountId;
+			newtrans.CostOfSalesAccountId = cogsAccountId;
 
 			ISAPIInventoryPool newpool = PoolService.CreateKnownCostPool(ds, quantity, itemId, unitAmount, locationId);
 			ConnectTransactionToPool(newtrans, newpool);
@@ -1016,7 +1016,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 				ConnectNewInventoryTransactionToEvent(newData, businessEvent);
 
 				TransactionRepository.Insert(ds, newData);
-				copiedCogsAdjustments.Add(transaction);
+				copiedCogsAdjustments.Add(newData);
 			}
 
 			return copiedCogsAdjustments;
