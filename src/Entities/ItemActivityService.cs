@@ -204,6 +204,9 @@ namespace VALNEVIK.Huxley.Services.Entities
 
                     inventoryAtTheBeginingDate--;
                 }
+
+                //Update next beginning inventory based on selected item and rang
+                UpdateBeginingBalance(ds, itemId, (short)yearIndex);
             }
             else
             {
