@@ -1064,7 +1064,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 
         public void RemoveItemAutoBuildLine(IDataSession ds, int autoBuildId, int autoBuildLineId)
         {
-            if (GetItemByInventoriedId(autoBuildLineId) == null)
+            if (GetItemAutoBuildLine(ds, autoBuildId, autoBuildLineId) == null)
             {
                 throw new HuxleyApplicationException(ExceptionCodes.ArgumentNull);
             }
