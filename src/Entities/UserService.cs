@@ -1237,7 +1237,7 @@ namespace VALNEVIK.Huxley.Services.Entities
             var utcLastAccessed = ls.LastAccessed;
             var utcExpiredTimeLimit = DateUtility.NowForServices().Add(-_loginSessionExpiryInterval);
 
-            return utcLastAccessed != null && utcLastAccessed < utcExpiredTimeLimit;
+            return _loginSessionExpiryInterval != TimeSpan.Zero && utcLastAccessed != null && utcLastAccessed < utcExpiredTimeLimit;
         }
 
         public void LinkMydotUser(string userName, string mydotUsername)
