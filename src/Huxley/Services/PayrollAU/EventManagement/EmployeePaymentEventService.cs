@@ -512,10 +512,10 @@ namespace Huxley.Services.PayrollAU.EventManagement
 			var negHoursData = from t in item.Lines.OfType<IEmployeePaymentEventHourlyWagesLine>()
 							   where t.EntitlementPayrollCategoryId.HasValue
 							   select new { EntitlementId = t.EntitlementPayrollCategoryId.Value, Hours = -t.Hours };
-			// Union drops duplicate anonymous objects, which compare by value. Two lines with the
-			// same entitlement and the same hours therefore count only once in HoursSum.
+			// Concat keeps every line, so two lines with the same entitlement and the same hours
+			// both count in HoursSum.
 			var newEntitlements =
-				(from x in newHoursData.Union(negHoursData)
+				(from x in newHoursData.Concat(negHoursData)
 				 group x by x.EntitlementId
 				 into y
 				 select new { y.Key, HoursSum = y.Sum(line => line.Hours) }
