@@ -516,9 +516,9 @@ namespace Huxley.Services.PayrollAU.EventManagement {
                     case "Annual leave Full time salary":
                         entitlement.CalculationBasis = EntitlementCalculationBasis.WithdrawalAmount;
                         // For salaried staff the accrual is a fixed number of hours, 152 per the
-                        // basis period. The basis period is per pay period.
+                        // basis period. The basis period is per year.
                         entitlement.CalculationBasisHours = 152.0m;
-                        entitlement.CalculationBasisPeriod = PayrollLimitBasisPeriod.PerPayPeriod;
+                        entitlement.CalculationBasisPeriod = PayrollLimitBasisPeriod.PerYear;
                         entitlement.PrintOnPayAdvice = true;
                         entitlement.LinkedWagesCategoryIds.Add(annualLeavePayroll.Id);
                         entitlement.PayslipName = "Annual leave accrual";
@@ -540,10 +540,10 @@ namespace Huxley.Services.PayrollAU.EventManagement {
                         break;
                     case "Personal leave Full time salary":
                         entitlement.CalculationBasis = EntitlementCalculationBasis.WithdrawalAmount;
-                        // For salaried staff the accrual is 76 hours per pay period, half of the
+                        // For salaried staff the accrual is 76 hours per year, half of the
                         // 152 hours used for annual leave.
                         entitlement.CalculationBasisHours = 76.0m;
-                        entitlement.CalculationBasisPeriod = PayrollLimitBasisPeriod.PerPayPeriod;
+                        entitlement.CalculationBasisPeriod = PayrollLimitBasisPeriod.PerYear;
                         entitlement.PrintOnPayAdvice = false;
                         entitlement.LinkedWagesCategoryIds.Add(personalLeavePayroll.Id);
                         entitlement.PayslipName = "Personal leave accrual";
