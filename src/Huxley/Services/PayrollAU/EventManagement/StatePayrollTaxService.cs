@@ -99,7 +99,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
             // The reference built here is used both to find the records and to remove the entry
             // from each.
             var pcRef = this.GetNewStatePayrollTaxPayrollCategoryRef();
-            pcRef.PayrollCategoryTypeEnum = StatePayrollTaxPayrollCategoryType.Wages;
+            pcRef.PayrollCategoryTypeEnum = StatePayrollTaxPayrollCategoryType.Deduction;
             pcRef.PayrollCategoryId = deductionPayrollCategoryId;
 
             // Each matching record is updated within the caller's session, and nothing is saved
@@ -116,17 +116,22 @@ namespace Huxley.Services.PayrollAU.EventManagement
         /// </summary>
         public void RemoveTaxableSuperannuationPayrollCategory(IDataSession ds, int superPayrollCategoryId)
         {
-            // The reference is built the same way as in the wages and deduction methods.
+            // The reference is built the same way as in the wages and deduction methods. The id
+            // alone does not say which of the three superannuation kinds the category is, so the
+            // reference is tried as each kind; ids are unique over all kinds, so one kind matches.
             var pcRef = this.GetNewStatePayrollTaxPayrollCategoryRef();
-            pcRef.PayrollCategoryTypeEnum = StatePayrollTaxPayrollCategoryType.Wages;
             pcRef.PayrollCategoryId = superPayrollCategoryId;
 
             // Each record that lists the superannuation category has it removed and is updated in
             // the caller's session.
-            foreach (ISAPIStatePayrollTax statePayrollTax in this.StatePayrollTaxRepository.GetStatePayrollTaxBySuperannuation(ds, pcRef))
+            foreach (var superType in new[] { StatePayrollTaxPayrollCategoryType.SuperannuationDeductionBeforeTax, StatePayrollTaxPayrollCategoryType.SuperannuationDeductionAfterTax, StatePayrollTaxPayrollCategoryType.SuperannuationExpense })
             {
-                statePayrollTax.TaxablePayrollCategories.Remove(pcRef);
-                this.UpdateItem(ds, statePayrollTax, false);
+                pcRef.PayrollCategoryTypeEnum = superType;
+                foreach (ISAPIStatePayrollTax statePayrollTax in this.StatePayrollTaxRepository.GetStatePayrollTaxBySuperannuation(ds, pcRef))
+                {
+                    statePayrollTax.TaxablePayrollCategories.Remove(pcRef);
+                    this.UpdateItem(ds, statePayrollTax, false);
+                }
             }
         }
 
