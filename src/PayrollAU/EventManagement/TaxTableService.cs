@@ -379,15 +379,13 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
           if (revisionDate == taxTableVersion.RevisionDate)
           {
             IList<ITaxTableLine> taxLines = ((ITaxTable) isapiTaxTable1).TaxLines;
-            // Except compares the values as sets, in one direction only. It checks that every
-            // stored value appears somewhere in the document's list, ignoring order, duplicates
-            // and pairing across columns. Extra document lines are not detected. For example,
-            // stored low ends {0, 100} against a document with {0, 100, 200} still pass.
-            if (!taxLines.Select<ITaxTableLine, Decimal>((Func<ITaxTableLine, Decimal>) (x => x.LowEnd)).Except<Decimal>((IEnumerable<Decimal>) lowEnds).Any<Decimal>() && !taxLines.Select<ITaxTableLine, Decimal>((Func<ITaxTableLine, Decimal>) (x => x.HighEnd)).Except<Decimal>((IEnumerable<Decimal>) highEnds).Any<Decimal>() && !taxLines.Select<ITaxTableLine, Decimal>((Func<ITaxTableLine, Decimal>) (x => x.TaxRate)).Except<Decimal>((IEnumerable<Decimal>) rates).Any<Decimal>())
-            {
-              if (!taxLines.Select<ITaxTableLine, Decimal>((Func<ITaxTableLine, Decimal>) (x => x.TaxAmount)).Except<Decimal>((IEnumerable<Decimal>) amounts).Any<Decimal>())
-                continue;
-            }
+            // The stored lines are compared with the document's lines as whole rows, ignoring
+            // order. All four columns of a line must match together, and missing, extra or
+            // duplicated lines are detected. Document rows are built by low-end count, as on load.
+            IEnumerable<Tuple<Decimal, Decimal, Decimal, Decimal>> storedLines = taxLines.Select(x => Tuple.Create(x.LowEnd, x.HighEnd, x.TaxRate, x.TaxAmount)).OrderBy(x => x);
+            IEnumerable<Tuple<Decimal, Decimal, Decimal, Decimal>> documentLines = Enumerable.Range(0, lowEnds.Count).Select(i => Tuple.Create(lowEnds[i], highEnds[i], rates[i], amounts[i])).OrderBy(x => x);
+            if (storedLines.SequenceEqual(documentLines))
+              continue;
             return false;
           }
         }
