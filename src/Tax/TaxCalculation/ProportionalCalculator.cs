@@ -52,7 +52,12 @@ namespace VALNEVIK.Huxley.Services.Tax.TaxCalculation
         /// <returns></returns>
         public override decimal GetTaxExclusiveAmount(decimal taxInclusiveAmount)
         {
-            return (taxInclusiveAmount + Threshold * Rate) / (1 + Rate);
+            if (RoundingUtility.Abs(taxInclusiveAmount) <= Threshold)
+            {
+                return taxInclusiveAmount;
+            }
+
+            return taxInclusiveAmount < 0.0M ? (taxInclusiveAmount - Threshold * Rate) / (1 + Rate) : (taxInclusiveAmount + Threshold * Rate) / (1 + Rate);
         }
     }
 }
