@@ -14,6 +14,7 @@ using VALNEVIK.Huxley.Core.Framework.Core;
 using VALNEVIK.Huxley.Resources;
 using VALNEVIK.Huxley.ServiceModel;
 using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.Services.API.Events;
 using VALNEVIK.Huxley.Services.API.TimeBilling;
 using VALNEVIK.Huxley.Services.API.Validation;
 using VALNEVIK.Huxley.Services.Core;
@@ -59,11 +60,10 @@ namespace VALNEVIK.Huxley.Services.TimeBilling
         /// <returns>ActivityTransaction object updated</returns>
         public override IActivityTransaction UpdateItem(IDataSession ds, IActivityTransaction item)
         {
-            // The transaction is updated first, and then its lines are added to history. The id
-            // passed is 0, so the register logic takes the new-transaction path and adds the full
-            // totals.
+            // History is adjusted first, against the stored copy of the transaction, so only the
+            // change reaches the registers. The transaction is then updated.
+            UpdateActivityHistory(ds, item, item.Id, false);
             OnUpdateItem(ds, item);
-            UpdateActivityHistory(ds, item, 0, false);
             return item;
         }
 
@@ -105,12 +105,13 @@ namespace VALNEVIK.Huxley.Services.TimeBilling
         /// <returns>IEnumerable of ISAPIActivityTransaction with details of transaction</returns>
         public IEnumerable<ISAPIActivityTransaction> GetTransactionsByEventId(IDataSession ds, int eventId)
         {
-            // The eventId argument is not used in this query, so every transaction in the
-            // repository is returned.
+            // Only the transaction of the given event is returned. A transaction does not record
+            // its event: the sale event holds the id of its activity transaction.
             Authorize();
+            var activityTransactionId = CompanyFile.RepositoryFactory.GetRepository<ISAPISaleEvent>().GetItemById((IUnitOfWork)ds, eventId)?.ActivityTransactionId;
             return CompanyFile.RepositoryFactory.GetRepository<ISAPIActivityTransaction>()
                               .GetAllItemsE((IUnitOfWork)ds)
-                              .Select(trans => trans)
+                              .Where(trans => trans.Id == activityTransactionId)
                               .ToList();
         }
 
@@ -365,7 +366,8 @@ namespace VALNEVIK.Huxley.Services.TimeBilling
 
                 // Any activity that was on the stored transaction but is absent from the incoming
                 // item would otherwise keep its old amounts. Those amounts are removed from the
-                // old fiscal year and slot.
+                // old fiscal year and slot, unless a move to another fiscal year (not a reversal)
+                // has already taken every old amount out above.
                 foreach (var activity in deletedLinesGroupByActivity)
                 {
                     // Lines with no activity were grouped under a null key. They have no register,
@@ -381,7 +383,7 @@ namespace VALNEVIK.Huxley.Services.TimeBilling
                             break;
                         }
 
-                        if (!result)
+                        if (!result && (isReversal || selectedFiscalYear == selectedFiscalYearPrev))
                         {
                             activityHistoryDeleted = UpdateActivityHistoryRegisters(activityHistoryDeleted, selectedMonthPrev - 1, -(activity.TotalCostOfSaleAmount.Value),
                                                                                                                                         -(activity.TotalAmount.Value), -(activity.TotalBillUnits.Value));
