@@ -56,15 +56,18 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 return BankAccountValidationResult.InvalidAccountNumber_TooShort;
             }
 
-            // int.Parse throws on non-digit characters; only length and spaces are checked before
-            // parsing.
-            int bankId = int.Parse(accountNumber.Substring(BANKID_OFFSET, BANKID_MAXLENGTH));
-            int branch = int.Parse(accountNumber.Substring(BRANCH_OFFSET, BRANCH_MAXLENGTH));
-            int accountBase = int.Parse(accountNumber.Substring(ACCOUNT_OFFSET, ACCOUNT_MAXLENGTH));
+            // Parts that do not parse as numbers give an invalid account number result.
+            int bankId, branch, accountBase, intSuffix;
             // Everything after offset 13 is the suffix, so suffix length varies (2, 3 or more) and
             // is checked per bank in ValidateSuffix.
             string suffix = accountNumber.Substring(SUFFIX_OFFSET);
-            int intSuffix = int.Parse(suffix);
+            if (!int.TryParse(accountNumber.Substring(BANKID_OFFSET, BANKID_MAXLENGTH), out bankId)
+                || !int.TryParse(accountNumber.Substring(BRANCH_OFFSET, BRANCH_MAXLENGTH), out branch)
+                || !int.TryParse(accountNumber.Substring(ACCOUNT_OFFSET, ACCOUNT_MAXLENGTH), out accountBase)
+                || !int.TryParse(suffix, out intSuffix))
+            {
+                return BankAccountValidationResult.InvalidAccountNumber;
+            }
 
             // Order matters: bank code, then branch range, then suffix, then checksum, so the
             // caller gets the first failing stage as its result code.
