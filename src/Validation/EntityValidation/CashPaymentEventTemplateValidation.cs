@@ -35,8 +35,9 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 if (boEntity.CardId != null)
                 {
                     var card = args.Context.GetObjectById<ISAPICardService, ICard>(args.DataSession, boEntity.CardId.Value);
-                    // Only employee or supplier cards are accepted for bank charges.
-                    if (card.Type == CardType.Employee || card.Type == CardType.Supplier)
+                    // Only employee or supplier cards are accepted for bank charges. A card id that
+                    // resolves to no card passes here, leaving existence to other rules.
+                    if (card == null || card.Type == CardType.Employee || card.Type == CardType.Supplier)
                     {
                         return true;
                     }
