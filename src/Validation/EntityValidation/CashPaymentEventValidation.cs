@@ -136,7 +136,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             var defaultAccount =
                 args.Context.DefaultAccounts.Where(a => a.SettingType == DefaultAccountSettingType.UncategorisedExpenses).SingleOrDefault();
             //Default first if so batch payment languague does not need to be check/parsed/localised
-            if (cashPaymentEvent.AccountId == defaultAccount.AccountId ||
+            if ((defaultAccount != null && cashPaymentEvent.AccountId == defaultAccount.AccountId) ||
                 cashPaymentEvent.Lines.OfType<CashPaymentEventElectronicPaymentLine>().Count() > 0)
             {
                 // An empty string counts as missing, the same as null.
@@ -159,7 +159,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 var defaultAccount =
                      args.Context.DefaultAccounts.Where(a => a.SettingType == DefaultAccountSettingType.UncategorisedExpenses).SingleOrDefault();
                 //Default first if so batch payment languague does not need to be check/parsed/localised
-                if (cashPaymentEvent.AccountId != null && defaultAccount.AccountId == cashPaymentEvent.AccountId)
+                if (cashPaymentEvent.AccountId != null && defaultAccount != null && defaultAccount.AccountId == cashPaymentEvent.AccountId)
                 {
                     args.Result.Code = ValidationCodes.ECP_PayFromAccountCantBeUncategorised;
                     return false;
