@@ -39,13 +39,16 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         }
 
         /// <summary>
-        /// AccountId.Value throws when no account is set, so this rule relies on an account being
-        /// present.
+        /// A template without an account passes; a set account must be a bank or credit card
+        /// account.
         /// </summary>
         public static bool ValidationAccountIsCashAccount(object businessObject, BusinessRuleArgs args)
         {
             var cashReceiptEventTemplate = (ICashReceiptEventTemplate)businessObject;
-
+            if (!cashReceiptEventTemplate.AccountId.HasValue)
+            {
+                return true;
+            }
 
             var account = args.Context.GetObjectById<ISAPIAccountService, IAccount>(args.DataSession,
                     cashReceiptEventTemplate.AccountId.Value);
