@@ -120,18 +120,18 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
                             itemCodes.Add(itemData);
 
-                            hasError = false;
+                            hasError = true;
                         }
                     }
                 }
             }
 
-            if (!hasError)
+            if (hasError)
             {
                 args.Result.Parameters = new object[] { itemCodes };
             }
 
-            return hasError;
+            return !hasError;
         }
 
         #endregion
