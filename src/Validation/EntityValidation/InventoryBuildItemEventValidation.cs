@@ -86,7 +86,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                         else
                             args.Result.Code = hasMultiLocation ? ValidationCodes.TakingToCreateBuildItemEventMultilocationCannotBecomeNegative : ValidationCodes.TakingToCreateBuildItemEventCannotBecomeNegative;
 
-                        args.Result.Severity = Severity.Error;
+                        args.Result.Severity = Severity.Warning;
                         return false;
                     }
                 }
