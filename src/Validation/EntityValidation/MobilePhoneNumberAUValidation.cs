@@ -24,7 +24,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 // non-digits allowed between them. The character class then allows only digits,
                 // spaces and dashes, and the number must end with a digit. E.g. "0412 345 678"
                 // matches.
-                return Regex.IsMatch(mobilePhoneNumber, @"^(?:0|\+61)[45](?=(?:\D*\d){8}\D*$)[\d\s-]+\d$", RegexOptions.None, TimeSpan.FromMilliseconds(200));
+                return Regex.IsMatch(mobilePhoneNumber, @"^(?:0|\+61[\s-]?)[45](?=(?:\D*\d){8}\D*$)[\d\s-]+\d$", RegexOptions.None, TimeSpan.FromMilliseconds(200));
             }
             catch (RegexMatchTimeoutException)
             {
