@@ -134,7 +134,8 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 args.Context.DefaultAccounts.Where(a => a.SettingType == DefaultAccountSettingType.TaxSuperFund)
                 .SingleOrDefault();
 
-            if (transEvent.AccountId == defaultAccount.AccountId
+            if (defaultAccount != null
+                && transEvent.AccountId == defaultAccount.AccountId
                 && string.IsNullOrEmpty(transEvent.Text01))
             {
                 args.Result.Code = ValidationCodes.AtoPayBillMustHaveStmtNo;
