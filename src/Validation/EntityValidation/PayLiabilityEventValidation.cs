@@ -98,13 +98,13 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
       public static bool ValidationStatementProvided(object businessObject, BusinessRuleArgs args)
       {
          var paymentEvent = (IPayLiabilityEvent)businessObject;
-         // Single throws when there is no setting of this type or more than one, unlike
-         // AccountRequiresCard, which tolerates a missing setting.
+         // SingleOrDefault throws when there is more than one setting of this type and returns
+         // null when none is set, in which case the rule passes, as in AccountRequiresCard.
          var defaultBankFromAccount = args.Context.DefaultAccounts.Where(a => a.SettingType == DefaultAccountSettingType.PayLiabilitiesBankFromAccount)
-            .Single();
+            .SingleOrDefault();
          // Text01 holds the validation statement; both null and empty count as not provided, but
          // whitespace counts as provided.
-         if(paymentEvent.AccountId == defaultBankFromAccount.AccountId
+         if(defaultBankFromAccount != null && paymentEvent.AccountId == defaultBankFromAccount.AccountId
             && string.IsNullOrEmpty(paymentEvent.Text01))
          {
             args.Result.Code = ValidationCodes.PayLiabilitiesValidationStatementMustBeProvided;
