@@ -227,6 +227,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 ISAPICardBalanceAndHistory balance = (ISAPICardBalanceAndHistory)cardBalanceService.GetItemByCardId(item.CardId.Value);
                 // A credit limit of zero or less means no limit, and the check is skipped.
                 if (supplier != null
+                    && supplier.BuyingDetails != null
                     && supplier.BuyingDetails.CreditLimit.Value > 0)
                 {
                     // The projected balance is the current balance (0 when none is stored) plus
