@@ -17,10 +17,10 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 decimal hundredPercent = 100;
                 decimal discountAmount = hundredPercent - item.PercentDiscount;
 
-                // The amount must equal count times unit price less the discount percentage, with
-                // no rounding. For example, 3 × 10 at 10% discount gives 27.
-                decimal expectedLine = ((item.UnitCount *
-                                        item.UnitAmount.Value * (discountAmount / hundredPercent)));
+                // The amount must equal count times unit price less the discount percentage, rounded
+                // to two decimals. For example, 3 × 10 at 10% discount gives 27.
+                decimal expectedLine = System.Math.Round((item.UnitCount *
+                                        item.UnitAmount.Value * (discountAmount / hundredPercent)), 2, System.MidpointRounding.AwayFromZero);
                 if (expectedLine != item.Amount.Value)
                 {
                     args.Result.Code = ValidationCodes.ERR_LINE_TOTAL_OUT_OF_BALANCE;
