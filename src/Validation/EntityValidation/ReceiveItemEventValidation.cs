@@ -201,8 +201,8 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                     if ((target.SourcePurchaseOrderId.HasValue ? purchaseOrderRepository.GetPurchaseStatus(uow, target.SourcePurchaseOrderId.Value) : 0) == 2)
                     {
                         // A matching reversed event whose own order status is not 2 has its units
-                        // added back as an allowance. Its lines are summed across all items, not
-                        // per group.
+                        // added back as an allowance. Only its lines for the current group's item
+                        // are summed.
                         var previousReceiveItemEvent = target.ReversedReceiveItemEventId.HasValue
                             ? receiveItemRepository.GetItemById(uow, target.ReversedReceiveItemEventId.Value)
                             : null;
@@ -213,9 +213,8 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                             {
                                 if (purchaseOrderRepository.GetPurchaseStatus(uow, previousReceiveItemEvent.SourcePurchaseOrderId.Value) != 2)
                                 {
-                                    // This uses the itemNo of the current group's item for every
-                                    // line of the reversed event.
-                                    items = previousReceiveItemEvent.Lines.Sum(l => (double)l.UnitCount) * itemNo;
+                                    // Only lines of the current group's item count, so its itemNo fits each.
+                                    items = previousReceiveItemEvent.Lines.Where(l => l.ItemId == line.Key.ItemId).Sum(l => (double)l.UnitCount) * itemNo;
                                 }
                             }
                         }
