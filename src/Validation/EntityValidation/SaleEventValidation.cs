@@ -696,8 +696,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 if (saleEvent.CardId.HasValue)
                 {
                     var customerCard =
-                        (ICustomer)
-                            args.Context.GetObjectById<ISAPICardService, ICard>(args.DataSession, saleEvent.CardId.Value);
+                            args.Context.GetObjectById<ISAPICardService, ICard>(args.DataSession, saleEvent.CardId.Value) as ICustomer;
                     if (customerCard != null 
                         && customerCard.SellingDetails != null 
                         && customerCard.SellingDetails.CreditLimit.Value > 0)
