@@ -138,16 +138,16 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation {
 
 
         /// <summary>
-        /// Only exact SaleOrderFinancialLine instances are counted, because GetType is compared and
-        /// subclasses do not match; the rule fails as soon as a second luxury car tax line is seen.
+        /// SaleOrderFinancialLine instances, including subclasses, are counted; the rule fails as
+        /// soon as a second luxury car tax line is seen.
         /// </summary>
         public static bool ValidationOnlyOneLCTAllowed(object businessObject, BusinessRuleArgs args) {
             ISaleOrder order = (ISaleOrder)businessObject;
             int totalLCT = 0;
             foreach (var line in order.Lines) {
-                if (line.GetType() == typeof(SaleOrderFinancialLine)) {
-                    // A line whose tax code is not found adds nothing to the count.
-                    var taxCode = args.Context.GetObjectById<ISAPITaxCodeService, ITaxCode>(args.DataSession, ((SaleOrderFinancialLine)line).TaxTransaction.Id);
+                if (line is SaleOrderFinancialLine && ((SaleOrderFinancialLine)line).TaxTransaction != null) {
+                    // A line with no tax, or whose tax code is not found, adds nothing to the count.
+                    var taxCode = args.Context.GetObjectById<ISAPITaxCodeService, ITaxCode>(args.DataSession, ((SaleOrderFinancialLine)line).TaxTransaction.TaxCodeId);
                     if (taxCode != null && taxCode.CodeType == TaxCodeType.LuxuryCarTax) {
                         totalLCT++;
                     }
@@ -282,9 +282,9 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation {
             // check "Use credit limit warning"
             if (args.Context.Preferences.UseCreditLimitWarning) {
                 if (Order.CardId != null) {
-                    // The card is cast straight to ICustomer with no check of its type.
-                    var sapiCustomer = (ICustomer)args.Context.GetObjectById<ISAPICardService, ICard>(args.DataSession, (int)Order.CardId);
-                    if (sapiCustomer != null) {
+                    // A card that is not a customer, or has no selling details, skips the check.
+                    var sapiCustomer = args.Context.GetObjectById<ISAPICardService, ICard>(args.DataSession, (int)Order.CardId) as ICustomer;
+                    if (sapiCustomer != null && sapiCustomer.SellingDetails != null) {
                         if (sapiCustomer.SellingDetails.CreditLimit.Value > decimal.Zero) {
                             // oversold amount = current balance + this sale amount + its tax
                             var sapiBalance = (ISAPICardBalanceAndHistory)companyfile.Application.CreateService<ISAPICardBalanceAndHistoryService>(companyfile).GetItemByCardId((int)Order.CardId);
