@@ -323,7 +323,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
         /// <summary>
         /// Runs only when the credit limit warning preference is on, a card is set, and the
-        /// customer has a limit above zero. The direct cast throws if the card is not a customer.
+        /// customer has a limit above zero. A card that is not a customer is skipped.
         /// </summary>
         public static bool ValidationCreditLimit(object businessObject, BusinessRuleArgs args)
         {
@@ -336,8 +336,8 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             {
                 if (saleQuote.CardId.HasValue)
                 {
-                    var customer = (ICustomer)args.Context.GetObjectById<ISAPICardService, ICard>(args.DataSession, saleQuote.CardId.Value);
-                    if (customer != null && customer.SellingDetails.CreditLimit.Value > 0) // there is a credit limit
+                    var customer = args.Context.GetObjectById<ISAPICardService, ICard>(args.DataSession, saleQuote.CardId.Value) as ICustomer;
+                    if (customer != null && customer.SellingDetails != null && customer.SellingDetails.CreditLimit.Value > 0) // there is a credit limit
                     {
                         var cardBalanceAndHistoryService = ((ISAPICardBalanceAndHistoryService)companyFile.Application.CreateService<ISAPICardBalanceAndHistoryService>(companyFile));
                         ISAPICardBalanceAndHistory cardBalanceAndHistoryItem = (ISAPICardBalanceAndHistory)(cardBalanceAndHistoryService.GetItemByCardId(saleQuote.CardId.Value));
