@@ -148,7 +148,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
 
                 // Validate default quantity 
-                if (grouped.Where(l => l.Key >= 0).ElementAt(0).Key != defaultPriceLevel)
+                if (!grouped.Any(l => l.Key >= 0) || grouped.Where(l => l.Key >= 0).ElementAt(0).Key != defaultPriceLevel)
                 {
                     args.Result.Code = ValidationCodes.PriceMatrixDefaultQtyRuleViolation;
                     return false;
