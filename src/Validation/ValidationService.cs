@@ -42,6 +42,10 @@ public class ValidationService : Service, ISAPIValidationService
     /// the cached rules for every later caller.
     /// </summary>
     private static readonly ConcurrentDictionary<Type, IEnumerable<IBusinessRuleDescriptor>> _cache = new();
+    /// <summary>
+    /// Holds interface-type rule lookups, keyed the same way as _cache.
+    /// </summary>
+    private static readonly ConcurrentDictionary<Type, IEnumerable<IBusinessRuleDescriptor>> _interfaceCache = new();
     private static ValidationManagerFactory _validationManagerFactory;
     private static AggregateValidatorFactory _aggregateValidatorFactory;
 
@@ -345,8 +349,7 @@ public class ValidationService : Service, ISAPIValidationService
     /// <returns>Collection of validation rule descriptors.</returns>
     public IEnumerable<IBusinessRuleDescriptor> GetValidationRules(Type t)
     {
-        // GetValidationRules and GetInterfaceValidationRules share this cache, so whichever runs
-        // first for a type fixes the result the other returns.
+        // GetValidationRules and GetInterfaceValidationRules use separate caches.
         return _cache.GetOrAdd(t, type => GetValidationRulesByInstanceType(type, CompanyFile));
     }
 
@@ -357,7 +360,7 @@ public class ValidationService : Service, ISAPIValidationService
     /// <returns>Collection of validation rule descriptors.</returns>
     public IEnumerable<IBusinessRuleDescriptor> GetInterfaceValidationRules(Type t)
     {
-        return _cache.GetOrAdd(t, type => GetValidationRulesByInterfaceType(type, CompanyFile));
+        return _interfaceCache.GetOrAdd(t, type => GetValidationRulesByInterfaceType(type, CompanyFile));
     }
 
     private static IEnumerable<IBusinessRuleDescriptor> GetValidationRulesByInstanceType(Type t,
