@@ -41,13 +41,13 @@ namespace VALNEVIK.Huxley.Services.XmlHelper
                 {
                     if (lcPropertyName.Length == 1)
                     {
-                        // The first letter is upper-cased with the UI culture, so "id" becomes
+                        // The first letter is upper-cased with the invariant culture, so "id" becomes
                         // "Id".
-                        lcPropertyName = lcPropertyName.ToUpper(currentCulture);
+                        lcPropertyName = lcPropertyName.ToUpper(CultureInfo.InvariantCulture);
                     }
                     else
                     {
-                        lcPropertyName = lcPropertyName[0].ToString().ToUpper(currentCulture) + lcPropertyName.Substring(1);
+                        lcPropertyName = lcPropertyName[0].ToString().ToUpper(CultureInfo.InvariantCulture) + lcPropertyName.Substring(1);
                     }
 
                     var p = typeof (TISAPIInterface).GetProperty2(lcPropertyName);
