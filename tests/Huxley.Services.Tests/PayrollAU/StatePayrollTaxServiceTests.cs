@@ -46,5 +46,25 @@ namespace Huxley.Services.Tests.PayrollAU
             Assert.Equal(deductionId, left.PayrollCategoryId);
             Assert.Throws<NotSupportedException>(() => ((IDeletingService)service).DeleteItem(tax.Id));
         }
+
+        [Fact]
+        public void DeletingADeductionCategory_TakesItOffTheTaxableList()
+        {
+            var deductions = _file.Service<IDeductionPayrollCategoryService>();
+            var deduction = deductions.GetNewItem();
+            deduction.Description = "Salary Sacrifice Car";
+            deduction = deductions.InsertItem(deduction);
+            var service = _file.Application.CreateService<IStatePayrollTaxService>(_file.CompanyFile);
+            var tax = service.GetNewItem();
+            var taxable = service.GetNewStatePayrollTaxPayrollCategoryRef();
+            taxable.PayrollCategoryId = deduction.Id;
+            taxable.PayrollCategoryTypeEnum = StatePayrollTaxPayrollCategoryType.Deduction;
+            tax.TaxablePayrollCategories.Add(taxable);
+            tax = service.InsertItem(tax);
+
+            ((IDeletingService)deductions).DeleteItem(deduction.Id);
+
+            Assert.Empty(service.GetItemById(tax.Id).TaxablePayrollCategories);
+        }
     }
 }
