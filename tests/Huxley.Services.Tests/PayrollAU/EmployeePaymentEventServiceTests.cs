@@ -94,6 +94,34 @@ namespace Huxley.Services.Tests.PayrollAU
         }
 
         [Fact]
+        public void APayOfTheYearBefore_CarriesEachOfItsLeaveLinesOverIntoThisYear()
+        {
+            var employeeId = _file.NewEmployee("Okafor");
+            var pay = _file.NewPay(employeeId, 700m, 60m);
+            var leave = Pays.GetNewEntitlementLine();
+            leave.EntitlementPayrollCategoryId = AnnualLeave;
+            leave.Hours = 2.92m;
+            pay.Lines.Add(leave);
+            Pays.InsertItem(pay);
+            var earlier = _file.NewPay(employeeId, 700m, 60m);
+            earlier.DateOccurred = new DateTime(2026, 6, 12);
+            earlier.PayPeriodStart = new DateTime(2026, 6, 6);
+            earlier.PayPeriodEnd = new DateTime(2026, 6, 12);
+            foreach (var hours in new[] { 1.46m, 1.46m })
+            {
+                leave = Pays.GetNewEntitlementLine();
+                leave.EntitlementPayrollCategoryId = AnnualLeave;
+                leave.Hours = hours;
+                earlier.Lines.Add(leave);
+            }
+
+            Pays.InsertItem(earlier);
+
+            var details = Service<IEmployeePayrollDetailsService>().GetEmployeePayrollDetailsByEmployee(employeeId);
+            Assert.Equal(2.92m, details.EntitlementAccruals.Single(a => a.PayrollYear == 2027 && a.EntitlementPayrollCategoryId == AnnualLeave).CarryOver);
+        }
+
+        [Fact]
         public void PayingTimesheetHours_ReadsBackItsLines_AndDeletingThePayUnpaysTheHours()
         {
             var timesheets = Service<ITimesheetEntryService>();
