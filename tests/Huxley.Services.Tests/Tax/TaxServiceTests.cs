@@ -79,6 +79,20 @@ namespace Huxley.Services.Tests
             Assert.Equal(tax, decimal.Round(component.Amount.Value, 2));
         }
 
+        [Theory]
+        [InlineData(50000, 50000, 0)]
+        [InlineData(-80000, -73048.12, -6951.88)]
+        public void CreateTaxTransaction_ThresholdCodeTakesItsTaxOutOfAnInclusiveAmountBelowTheThreshold_OrOfACredit(decimal inclusiveAmount, decimal basis, decimal tax)
+        {
+            var luxury = Code(21, 33, "ProportionalThreshold", type: TaxCodeType.Threshold);
+            luxury.Threshold = 57180m;
+            luxury.ThresholdRate = 10m;
+
+            var component = Single(_service.CreateTaxTransaction(luxury, Date, inclusiveAmount, false, false));
+
+            Assert.Equal((basis, tax), (decimal.Round(component.TaxBasisAmount.Value, 2), decimal.Round(component.Amount.Value, 2)));
+        }
+
         [Fact]
         public void ConsolidatedCode_ReadBackByIdByCodeAndInTheList_HasItsChildCodes()
         {
