@@ -1,6 +1,10 @@
 using System;
+using AR.Common.Database;
 using VALNEVIK.Huxley.API.Configuration;
+using VALNEVIK.Huxley.API.Services.CompanyFile;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
+using VALNEVIK.Huxley.Services.API.Configuration;
 using Xunit;
 
 namespace Huxley.Services.Tests.Core
@@ -25,6 +29,26 @@ namespace Huxley.Services.Tests.Core
             Assert.Equal(15.0, gst.Rate);
             Assert.Equal(accounts.GetAccountByIdentifier("2-3100").Id, gst.CollectedAccountId);
             Assert.Equal(accounts.GetAccountByIdentifier("2-3200").Id, taxCodes.GetTaxCodeByCode("GOI").PaidAccountId);
+        }
+
+        [Fact]
+        public void AddReferenceData_ForALocalNZFile_AddsNoSecondImportTaxCode()
+        {
+            using (var file = new TestNZCompanyFile())
+            {
+                var service = (ISAPICompanyFileService)file.Application.CreateService<ICompanyFileService>(null);
+                service.AddReferenceData(TestNZCompanyFile.NewNZSettings(file.Path), new Connection(file.Path), new RunOnce(), TimeSpan.FromSeconds(30));
+
+                Assert.Single(file.Service<ITaxCodeService>().GetAllItems(), t => t.Code == "GOI");
+            }
+        }
+
+        private sealed class RunOnce : IRetryDbAction
+        {
+            public T Execute<T>(Func<T> action)
+            {
+                return action();
+            }
         }
 
         [Fact]
