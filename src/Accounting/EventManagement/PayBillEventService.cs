@@ -894,10 +894,14 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                 if (bankAccountId.HasValue)
                 {
                     var lastEventId = eventIds.Count() -1;
-                    // The sequence is set from the last cheque number. Convert.ToInt32 throws when
-                    // that number is not numeric, and the session is not submitted.
-                    CompanyFile.Application.CreateService<ISAPIAccountIdentifierSequenceService>(CompanyFile)
-                    .SetSequenceValue(ds, bankAccountId.Value, Convert.ToInt32(chequeNumbers.ElementAt(lastEventId)));
+                    int lastNumber;
+                    // The sequence is set from the last cheque number when it is numeric; a
+                    // non-numeric number leaves the sequence unchanged.
+                    if (int.TryParse(chequeNumbers.ElementAt(lastEventId), out lastNumber))
+                    {
+                        CompanyFile.Application.CreateService<ISAPIAccountIdentifierSequenceService>(CompanyFile)
+                        .SetSequenceValue(ds, bankAccountId.Value, lastNumber);
+                    }
                 }
                 
                 ds.SubmitChanges();
