@@ -77,5 +77,18 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(0m, journal.JournalLines.Where(l => l.AccountId == 12).Sum(l => l.IsCredit ? -l.Amount.Value : l.Amount.Value)
                 + 45m);
         }
+
+        [Fact]
+        public void UpdateChequeAlreadyPrinted_MarksTheBatch_WhenTheLastChequeNumberIsNotANumber()
+        {
+            var first = Service.InsertItem(NewPayment("CP0101", 10m));
+            var second = Service.InsertItem(NewPayment("CP0102", 20m));
+
+            ((VALNEVIK.Huxley.Services.Accounting.EventManagement.CashPaymentService)Service).UpdateChequeAlreadyPrinted(new[] { first.Id, second.Id }, new[] { "101", "102A" });
+
+            Assert.True(Service.GetItemById(first.Id).ChequeAlreadyPrinted);
+            Assert.Equal("102A", Service.GetItemById(second.Id).EventId);
+        }
+
     }
 }
