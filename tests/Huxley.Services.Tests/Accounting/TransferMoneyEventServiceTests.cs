@@ -72,5 +72,36 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Null(Service.GetItemById(saved.Id));
             Assert.Empty(_file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id));
         }
+
+        [Fact]
+        public void UpdateItem_MovesTheBankFeedApprovalOfABankLine_OntoItsNewJournalLine()
+        {
+            var saved = Service.InsertItem(NewTransfer("TR0003"));
+            var journals = (VALNEVIK.Huxley.Services.API.Journal.ISAPIJournalService)_file.Application.CreateService<IJournalService>(_file.CompanyFile);
+            var feeds = _file.Service<VALNEVIK.Huxley.Services.API.EntityServices.ISAPIBankFeedTransactionService>();
+            var approvals = _file.Service<VALNEVIK.Huxley.Services.API.Entities.ISAPIBankFeedJournalLineService>();
+            var feed = feeds.GetNewItem();
+            feed.Status = VALNEVIK.Huxley.API.Services.BankFeeds.FeedTransactionStatus.Approved;
+            feed = feeds.InsertItem(feed);
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(false))
+            {
+                var approval = approvals.GetNewItem();
+                approval.BankFeedTransactionId = feed.Id;
+                approval.JournalLine = (VALNEVIK.Huxley.Services.API.Entities.ISAPIJournalLine)journals.GetTransactionsByEvent(ds, saved.Id).Single().JournalLines.Single(l => l.AccountId == Cheque);
+                approvals.InsertItem(ds, approval);
+                ds.SubmitChanges();
+            }
+            _file.SetChangeableTransactions(true);
+
+            var transfer = Service.GetItemById(saved.Id);
+            transfer.Memo = "to savings, March";
+            Service.UpdateItem(transfer);
+
+            var chequeLine = journals.GetTransactionsByEvent(saved.Id).Single().JournalLines.Single(l => l.AccountId == Cheque);
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                Assert.Equal(feed.Id, approvals.GetItemsByJournalLines(ds, new[] { chequeLine.Id }).Single().BankFeedTransactionId);
+            }
+        }
     }
 }
