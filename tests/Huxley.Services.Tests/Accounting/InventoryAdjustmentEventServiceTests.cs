@@ -92,5 +92,30 @@ namespace Huxley.Services.Tests.Accounting
 
             Assert.Contains(error.ValidationResults, r => r.Code == ValidationCodes.NotInventoriedItem);
         }
+
+        [Fact]
+        public void Adjustment_OfTwoLinesOfAnItemAtDifferentCosts_AddsTheirValueToTheItemsActivity()
+        {
+            var itemId = NewInventoriedItem("ADJ-3");
+            var service = Service<IInventoryAdjustmentEventService>();
+            var adjustment = service.GetNewItem();
+            adjustment.DateOccurred = new DateTime(2026, 8, 4);
+            foreach (var (units, cost) in new[] { (2m, 5m), (3m, 7m) })
+            {
+                var line = ((dynamic)service).GetNewLine();
+                line.ItemId = itemId;
+                line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
+                line.UnitCount = units;
+                line.UnitAmount = cost;
+                line.Amount.Value = units * cost;
+                line.AccountId = DetailAccount(AccountType.CostOfSales);
+                adjustment.Lines.Add(line);
+            }
+
+            service.InsertItem(adjustment);
+
+            var activity = Service<IItemActivityService>().GetItemActivityByYearIndexAndItemId(itemId, 2027);
+            Assert.Equal((5m, 31m), (activity.TotalQuantity, activity.TotalAmount));
+        }
     }
 }
