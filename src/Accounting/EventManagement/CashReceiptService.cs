@@ -524,8 +524,8 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             this.AddContactLogForEveryDeposit(ds, eventToInsert);
 
             // On insert, each referenced event is marked deposited and its editability is checked
-            // against the false deposit state passed here.
-            UpdateBankDepositRelatedEvents(ds, eventToInsert, false, false);
+            // against the deposit state passed here: it is now included in a bank deposit.
+            UpdateBankDepositRelatedEvents(ds, eventToInsert, true, false);
 
             // Save a copy of this cash receipt event as a template and
             // reschedules the recurring schedules based on the next execution date
@@ -601,7 +601,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
         {
             base.OnDeleteEvent(ds, eventToDelete);
             // On delete, the referenced events are released from the deposit.
-            UpdateBankDepositRelatedEvents(ds, eventToDelete, true, true);
+            UpdateBankDepositRelatedEvents(ds, eventToDelete, false, true);
 
             // REMOVE REVERSAL REFERENCED EVENT
             RemoveReversalReferenceToEvent(ds, eventToDelete);
@@ -675,7 +675,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             // check if money has been deposited
             if (isIncludedInBankDeposit.HasValue)
             {
-                if (!isIncludedInBankDeposit.Value)
+                if (isIncludedInBankDeposit.Value)
                     return false;
             }
             else if (CashReceiptEventRepository.IsIncludedInBankDeposit(ds, (ISAPICashReceiptEvent)evt))
