@@ -86,5 +86,43 @@ namespace Huxley.Services.Tests.Accounting
             var refused = Assert.Throws<HuxleyValidationException>(() => Service.DeleteItem(receipt.Id));
             Assert.Contains(refused.ValidationResults, r => r.Code == ValidationCodes.EventFinanciallyDeletableDelete);
         }
+
+        [Fact]
+        public void BankDeposit_LocksTheAmountsOfADepositedJournalEntry_AndItsDeleteUnlocksThem()
+        {
+            var entries = _file.Application.CreateService<IGeneralAccountingService>(_file.CompanyFile);
+            var entry = entries.GetNewItem();
+            entry.EventId = "GJ0101";
+            entry.DateOccurred = new DateTime(2026, 3, 4);
+            entry.Memo = "cash takings";
+            entry.Lines.Add(new GeneralAccountingEventLine { AccountId = Undeposited, IsCredit = false, AmountValue = 60m, Description = "takings" });
+            entry.Lines.Add(new GeneralAccountingEventLine { AccountId = 12, IsCredit = true, AmountValue = 60m, Description = "sales" });
+            var savedEntry = entries.InsertItem(entry);
+            var deposit = Service.GetNewItem();
+            deposit.EventId = "BD0002";
+            deposit.DateOccurred = new DateTime(2026, 3, 5);
+            deposit.AccountId = Bank;
+            deposit.Amount.Value = 60m;
+            deposit.Lines.Add(new CashReceiptEventBankDepositFromGeneralAccountingLine { GeneralAccountingEventId = savedEntry.Id, AccountId = Undeposited, AmountValue = 60m });
+            var savedDeposit = Service.InsertItem(deposit);
+
+            Func<IGeneralAccountingEvent> raised = () =>
+            {
+                var read = entries.GetItemById(savedEntry.Id);
+                foreach (var line in read.Lines)
+                {
+                    line.Amount.Value = 70m;
+                }
+                return read;
+            };
+            var refused = Assert.Throws<HuxleyValidationException>(() => entries.UpdateItem(raised()));
+            Assert.Contains(refused.ValidationResults, r => r.Code == ValidationCodes.EventFinanciallyEditableUpdate);
+
+            _file.SetChangeableTransactions(true);
+            Service.DeleteItem(savedDeposit.Id);
+            entries.UpdateItem(raised());
+            var journal = Journals.GetTransactionsByEvent(savedEntry.Id).Single();
+            Assert.Equal(70m, journal.JournalLines.Single(l => l.AccountId == Undeposited && !l.IsCredit).Amount.Value);
+        }
     }
 }
