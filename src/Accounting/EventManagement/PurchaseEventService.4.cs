@@ -246,14 +246,14 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                     purchaseLine.AccountId = discountAccountId;
                     if (useForeignAmount)
                     {
-                        purchaseLine.AmountForeign = discountRoundingValue;
+                        purchaseLine.AmountForeign = -discountRoundingValue;
                         // The local amount is rederived from the adjusted foreign amount at the
                         // purchase's rate, rounded half away from zero to cents.
                         purchaseLine.Amount.Value = decimal.Round(purchaseLine.AmountForeign.GetValueOrDefault() / (originalPurchase.CurrencyExchangeRate ?? 1), 2, MidpointRounding.AwayFromZero);
                     }
                     else
                     {
-                        purchaseLine.Amount.Value = discountRoundingValue;
+                        purchaseLine.Amount.Value = -discountRoundingValue;
                     }
                     newDiscount.Lines.Add(purchaseLine);
                 }
