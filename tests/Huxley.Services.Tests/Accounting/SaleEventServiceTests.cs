@@ -448,5 +448,25 @@ namespace Huxley.Services.Tests.Accounting
             var error = Assert.Throws<HuxleyApplicationException>(() => Service.SetTax(sale, 0, Gst));
             Assert.Equal(ExceptionCodes.ParameterValueInvalid, error.Code);
         }
+
+        [Fact]
+        public void GetNewDiscount_OfASaleWithNoAmountLines_CreditsTheWholeDiscount()
+        {
+            _file.CompanyFile.DefaultAccountSettingsService.UpdateOrInsertDefaultAccount(VALNEVIK.Huxley.API.Core.DefaultAccountSettingType.SaleDiscountGiven, 12);
+            var sale = Service.GetNewItem();
+            sale.EventId = "IV0903";
+            sale.DateOccurred = new DateTime(2026, 3, 12);
+            sale.AccountId = 11;
+            sale.CardId ??= Customer();
+            var header = Service.GetNewHeaderLine();
+            header.Description = "no charge";
+            sale.Lines.Add(header);
+            var saved = Service.InsertItem(sale);
+
+            var discount = Service.GetNewDiscount(Service.GetItemById(saved.Id), 5m);
+
+            Assert.Equal(-5m, discount.Amount.Value);
+            Assert.Equal(12, discount.Lines.OfType<ISaleEventFinancialLine>().Single().AccountId);
+        }
     }
 }
