@@ -348,5 +348,25 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(-1m, discount.EffectiveTaxAmount.Value);
             Assert.Equal(Expense, discount.Lines.OfType<IPurchaseEventFinancialLine>().Single().AccountId);
         }
+
+        [Fact]
+        public void GetNewDiscount_OfABillWithNoAmountLines_CreditsTheWholeDiscount()
+        {
+            _file.CompanyFile.DefaultAccountSettingsService.UpdateOrInsertDefaultAccount(VALNEVIK.Huxley.API.Core.DefaultAccountSettingType.PurchaseDiscountAccount, Expense);
+            var bill = Service.GetNewItem();
+            bill.EventId = "PB0016";
+            bill.DateOccurred = new DateTime(2026, 9, 10);
+            bill.AccountId = Payables;
+            bill.CardId = Supplier("Office Supplier " + ++_suppliers, "SUP-B" + _suppliers);
+            var header = Service.GetNewHeaderLine();
+            header.Description = "no charge";
+            bill.Lines.Add(header);
+            var saved = Service.InsertItem(bill);
+
+            var discount = Service.GetNewDiscount(Service.GetItemById(saved.Id), 5m);
+
+            Assert.Equal(-5m, discount.Amount.Value);
+            Assert.Equal(Expense, discount.Lines.OfType<IPurchaseEventFinancialLine>().Single().AccountId);
+        }
     }
 }
