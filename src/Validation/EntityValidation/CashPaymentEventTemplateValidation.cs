@@ -85,8 +85,11 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         {
             var boEntity = (ICashPaymentEventTemplate)businessObject;
 
-            // AccountId.Value is read without a null check, so this rule expects an account to be
-            // set.
+            // A template without an account passes; a set account must be a cash account.
+            if (!boEntity.AccountId.HasValue)
+            {
+                return true;
+            }
             var account = args.Context.GetObjectById<ISAPIAccountService, IAccount>(args.DataSession, boEntity.AccountId.Value);
             if (account != null)
             {
