@@ -49,7 +49,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             }
             if (!string.IsNullOrEmpty(formPaymentSettings.AccountNumber))
             {
-                // CheckNZBankAccount can throw on non-digit input instead of returning a result.
+                // Non-digit input gives an invalid account number result.
                 var validationResult = BankAccountNumberValidation.CheckNZBankAccount(formPaymentSettings.AccountNumber);
                 if (validationResult != BankAccountValidationResult.Succeed)
                 {
