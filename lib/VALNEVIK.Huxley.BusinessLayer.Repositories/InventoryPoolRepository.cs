@@ -91,8 +91,9 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         private static IEnumerable<InventoryPool> OpenPools(IUnitOfWork uow, int itemId, int locationId, InventoryPoolType type)
         {
+            // The query reads the saved rows, so a pool that this unit of work has used up is left out in memory too.
             return Table(uow).Where(p => !p.IsClosed && p.ItemId == itemId && p.LocationId == locationId && p.PoolType == type)
-                .OrderBy(p => p.RecordID).ToList();
+                .OrderBy(p => p.RecordID).AsEnumerable().Where(p => !p.IsClosed).ToList();
         }
 
         public decimal GetQuantityOnHandByItem(IDataSession ds, int itemId)
