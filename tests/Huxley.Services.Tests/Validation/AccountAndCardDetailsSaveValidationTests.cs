@@ -3,6 +3,7 @@ using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
@@ -61,6 +62,20 @@ namespace Huxley.Services.Tests.Validation
 
             supplier.BuyingDetails.TaxCodeId = 1;
             Assert.True(cards.InsertItem(supplier).Id > 0);
+        }
+
+        [Fact]
+        public void Supplier_WithALetterInItsBankAccountNumber_IsRefusedAsAnInvalidAccountNumber()
+        {
+            var cards = _file.Application.CreateService<ICardService>(_file.CompanyFile);
+            var supplier = cards.GetNewSupplier();
+            supplier.CompanyName = "Misspelt Bank Account";
+            supplier.BuyingDetails.TaxCodeId = 1;
+            supplier.BuyingDetails.FreightTaxCodeId = 1;
+            supplier.PaymentDetails.BankDetails = new BankingDetails { AccountName = "MISSPELT", AccountNumber = "12-3140-017132O-50" };
+
+            var refused = Assert.Throws<HuxleyValidationException>(() => cards.InsertItem(supplier));
+            Assert.Equal(ValidationCodes.BankAccountInvalidAccountNumber, Assert.Single(refused.Results).Code);
         }
 
         [Fact]
