@@ -78,5 +78,15 @@ namespace Huxley.Services.Tests.Validation
             // The rule reports the customer's sales with the code named for a supplier's.
             Assert.Equal((ValidationCodes.CAFE_SupplierHasSales, Severity.Warning), results.Select(r => (r.Code, r.Severity)).Single());
         }
+
+        [Fact]
+        public void SpendAndReceiveMoneyTemplates_WithoutAnAccount_AreSaved()
+        {
+            var payments = _file.Application.CreateService<ICashPaymentEventTemplateService>(_file.CompanyFile);
+            var receipts = _file.Application.CreateService<ICashReceiptEventTemplateService>(_file.CompanyFile);
+
+            Assert.Null(payments.GetItemById(payments.InsertItem(new CashPaymentEventTemplate { Name = "Rent", AmountValue = 900m }).Id).AccountId);
+            Assert.Null(receipts.GetItemById(receipts.InsertItem(new CashReceiptEventTemplate { Name = "Rent In", AmountValue = 900m }).Id).AccountId);
+        }
     }
 }
