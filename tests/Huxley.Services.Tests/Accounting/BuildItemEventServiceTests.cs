@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using VALNEVIK.Huxley.API.Core.Validation;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -86,6 +90,36 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(SourceJournalType.Inventory, journal.SourceJournalType);
             Assert.Equal(8m, journal.JournalLines.Where(l => l.IsCredit).Sum(l => l.Amount.Value));
             Assert.Equal(8m, journal.JournalLines.Where(l => !l.IsCredit).Sum(l => l.Amount.Value));
+        }
+
+        [Fact]
+        public void Build_TakingMoreComponentsThanOnHand_WhereNegativeInventoryIsAllowed_IsSavedWithTheWarning()
+        {
+            var preferencesService = Service<ICompanyPreferencesService>();
+            var preferences = (CompanyPreferences)preferencesService.GetPreferences();
+            preferences.AllowNegativeInventory = true;
+            preferencesService.SetPreferences(preferences);
+            var component = NewStockedItem("PART-2", 2, 2.00m);
+            var built = NewStockedItem("KIT-2", 0, 0m);
+            var service = (ISAPIBuildItemEventService)Service<IBuildItemEventService>();
+            var build = (IBuildItemEvent)service.GetNewItem();
+            build.DateOccurred = new DateTime(2026, 8, 7);
+            foreach (var (itemId, units, amount) in new[] { (component, -4m, -8m), (built, 1m, 8m) })
+            {
+                var line = ((dynamic)service).GetNewLine();
+                line.ItemId = itemId;
+                line.AccountId = DetailAccount(AccountType.Asset);
+                line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
+                line.UnitCount = units;
+                line.UnitAmount = 2.00m;
+                line.Amount.Value = amount;
+                build.Lines.Add(line);
+            }
+
+            Assert.True(service.InsertItem(build, out var results).Id > 0);
+
+            Assert.Equal((ValidationCodes.TakingToCreateBuildItemEventCannotBecomeNegative, Severity.Warning), results.Select(r => (r.Code, r.Severity)).Single());
+            Assert.Equal(-2, Service<IInventoryPoolService>().GetQuantityOnHandByItem(component));
         }
     }
 }
