@@ -3,7 +3,9 @@ using System.Linq;
 using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Core;
 using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
@@ -68,6 +70,31 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Single(Service<IInventoryTransactionService>().GetTransactionsByEventId(saved.Id));
         }
     
+        [Fact]
+        public void Adjustment_PuttingUnitsInStock_WhereNegativeInventoryIsAllowed_IsSavedWithoutAWarning()
+        {
+            var preferencesService = Service<ICompanyPreferencesService>();
+            var preferences = (CompanyPreferences)preferencesService.GetPreferences();
+            preferences.AllowNegativeInventory = true;
+            preferencesService.SetPreferences(preferences);
+            var itemId = NewInventoriedItem("ADJ-2");
+            var service = Service<IInventoryAdjustmentEventService>();
+            var adjustment = service.GetNewItem();
+            adjustment.DateOccurred = new DateTime(2026, 8, 5);
+            var line = ((dynamic)service).GetNewLine();
+            line.ItemId = itemId;
+            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
+            line.UnitCount = 3m;
+            line.UnitAmount = 2.00m;
+            line.Amount.Value = 6m;
+            line.AccountId = DetailAccount(AccountType.CostOfSales);
+            adjustment.Lines.Add(line);
+
+            Assert.True(service.InsertItem(adjustment, out var results).Id > 0);
+
+            Assert.Empty(results);
+        }
+
         [Fact]
         public void Adjustment_OfAnItemNotKeptInStock_IsRefused()
         {
