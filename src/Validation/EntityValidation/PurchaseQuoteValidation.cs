@@ -236,7 +236,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 // being skipped.
                 ISupplier vendor = (ISupplier)args.Context.GetObjectById<ISAPICardService, ICard>(args.DataSession, purchaseQuote.CardId.Value);
                 // A credit limit of zero or less means no limit, so the check is skipped.
-                if (vendor != null && vendor.BuyingDetails.CreditLimit.Value > decimal.Zero)
+                if (vendor != null && vendor.BuyingDetails != null && vendor.BuyingDetails.CreditLimit.Value > decimal.Zero)
                 {
                     var balanceService = (ICardBalanceAndHistoryService)companyFile.Application.CreateService<ISAPICardBalanceAndHistoryService>(companyFile);
                     var balanceHistory = (ISAPICardBalanceAndHistory)balanceService.GetItemByCardId(purchaseQuote.CardId.Value);
