@@ -112,5 +112,36 @@ namespace Huxley.Services.Tests.Validation
             Assert.Equal((Severity.Error, ValidationCodes.RegularExpressionMatch, "EventId"), (orderResult.Severity, orderResult.Code, orderResult.PropertyName));
             Assert.Equal((Severity.Error, ValidationCodes.RegularExpressionMatch, "EventId"), (quoteResult.Severity, quoteResult.Code, quoteResult.PropertyName));
         }
+
+        [Fact]
+        public void PurchaseOrderAndQuote_ToACustomerCard_AreSavedWithTheCardTypeWarning()
+        {
+            var customerId = _file.NewCustomer("Buying Customer", 0m);
+            var expense = _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == AccountType.Expense).Id;
+            var orders = _file.Application.CreateService<IPurchaseOrderService>(_file.CompanyFile);
+            var order = orders.GetNewItem();
+            order.CardId = customerId;
+            order.EventId = "PO0400";
+            order.DateOccurred = new DateTime(2026, 8, 5);
+            var orderLine = orders.GetNewFinancialLine();
+            orderLine.AccountId = expense;
+            orderLine.Amount.Value = 40m;
+            order.Lines.Add(orderLine);
+            var quotes = _file.Application.CreateService<IPurchaseQuoteService>(_file.CompanyFile);
+            var quote = quotes.GetNewItem();
+            quote.CardId = customerId;
+            quote.EventId = "PQ0400";
+            quote.DateOccurred = new DateTime(2026, 8, 5);
+            var quoteLine = quotes.GetNewLine();
+            quoteLine.AccountId = expense;
+            quoteLine.Amount.Value = 40m;
+            quote.Lines.Add(quoteLine);
+
+            Assert.True(orders.InsertItem(order, out var orderResults).Id > 0);
+            Assert.True(quotes.InsertItem(quote, out var quoteResults).Id > 0);
+
+            Assert.Equal((Severity.Warning, ValidationCodes.ERR_CARDTYPE_CARDTYPEMISMATCH), Assert.Single(orderResults.Select(r => (r.Severity, r.Code))));
+            Assert.Equal((Severity.Warning, ValidationCodes.PurchaseQuote_SupplierRequired), Assert.Single(quoteResults.Select(r => (r.Severity, r.Code))));
+        }
     }
 }
