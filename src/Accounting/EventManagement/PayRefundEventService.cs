@@ -455,11 +455,14 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                 if (accountId != null)//AccountId can never be null as the repo query filters out any payRefund without an account Id
                 {
                     int lastIndex = eventIds.Count() - 1;
+                    int lastNumber;
                     // The last pair sets the account's sequence, so the batch order decides which
-                    // cheque number the sequence resumes from. Convert.ToInt32 throws
-                    // FormatException if that cheque number is not numeric, and this happens
-                    // before SubmitChanges, so nothing in the batch is saved.
-                    CompanyFile.Application.CreateService<ISAPIAccountIdentifierSequenceService>(CompanyFile).SetSequenceValue(ds, accountId.Value, Convert.ToInt32(chequeNumbers.ElementAt(lastIndex)));
+                    // cheque number the sequence resumes from; a non-numeric number leaves the
+                    // sequence unchanged.
+                    if (int.TryParse(chequeNumbers.ElementAt(lastIndex), out lastNumber))
+                    {
+                        CompanyFile.Application.CreateService<ISAPIAccountIdentifierSequenceService>(CompanyFile).SetSequenceValue(ds, accountId.Value, lastNumber);
+                    }
                 }
 
                 ds.SubmitChanges();
