@@ -401,7 +401,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             // event, and the sequence is rolled back only when this event held the latest number.
             // Cheque-sequence numbers are never rolled back here.
             base.OnDeleteEvent(ds, eventToDelete);
-            UpdateRelatedElectronicallyProcessedEvents(ds, eventToDelete, false, true);
+            UpdateRelatedElectronicallyProcessedEvents(ds, eventToDelete, false, false);
             RemoveReversalReferenceToEvent(ds, eventToDelete);
 
             var identifierSequenceService = CompanyFile.Application.CreateService<ISAPIIdentifierSequenceService>(CompanyFile);
@@ -600,10 +600,10 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             }
 
             // When the caller supplies a deposit state, it replaces the repository lookup. A value
-            // of false makes the event non-editable, and a value of true lets the check pass.
+            // of true makes the event non-editable, and a value of false lets the check pass.
             if (isIncludedInBankDeposit != null)
             {
-                if (!isIncludedInBankDeposit.Value)
+                if (isIncludedInBankDeposit.Value)
                 {
                     return false;
                 }
