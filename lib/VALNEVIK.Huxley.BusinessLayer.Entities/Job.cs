@@ -45,10 +45,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public decimal CachedBudgetedAmountCompleted { get; set; }
 
+        /// <summary>
+        /// The child job ids, as the service has changed them in this session if it has (see ChildrenTrackingCollection).
+        /// </summary>
         [NotMapped]
         public IEnumerable<int> Children
         {
-            get { return _children.ToList(); }
+            get { return (_childrenTracking ?? _children).ToList(); }
         }
 
         /// <summary>
@@ -61,12 +64,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         }
 
         /// <summary>
-        /// Sets the ids of the child jobs, as read from the store.
+        /// Sets the ids of the child jobs, as read from the store; a change the service made in this session stays.
         /// </summary>
         public void SetChildren(IEnumerable<int> childJobIds)
         {
             _children = childJobIds.ToList();
-            _childrenTracking = null;
         }
 
         [NotMapped]
