@@ -132,5 +132,34 @@ namespace Huxley.Services.Tests.Entities
             var cache = _file.Application.CreateService<IJobCacheService>(_file.CompanyFile).GetItemByJobId(job.Id);
             Assert.Equal((300m, 120m), (cache.Income, cache.Expense));
         }
+            [Fact]
+        public void MovingABudgetedJob_ToAnotherHeader_TakesItsBudgetOffTheOldHeaderAndItsParent()
+        {
+            int NewJob(string identifier, bool isHeader, int? parentJobId)
+            {
+                var job = Service.GetNewItem();
+                job.Identifier = identifier;
+                job.Name = "Move " + identifier;
+                job.IsHeader = isHeader;
+                job.ParentJobId = parentJobId;
+                return Service.InsertItem(job).Id;
+            }
+            var top = NewJob("MV-G", true, null);
+            var oldHeader = NewJob("MV-P1", true, top);
+            var newHeader = NewJob("MV-P2", true, null);
+            var jobId = NewJob("MV-J", false, oldHeader);
+            var budgets = _file.Application.CreateService<IJobBudgetService>(_file.CompanyFile);
+            var budget = budgets.GetNewJobBudget(jobId, _file.Application.CreateService<IAccountService>(_file.CompanyFile)
+                .GetAllItems().First(a => a.AccountType == AccountType.Income && a.IsPostable).Id);
+            budget.Budget.Value = 1000m;
+            budgets.InsertItem(budget);
+
+            var moved = Service.GetItemById(jobId);
+            moved.ParentJobId = newHeader;
+            Service.UpdateItem(moved);
+
+            var cached = new[] { top, oldHeader, newHeader }.Select(id => ((VALNEVIK.Huxley.Services.API.Entities.ISAPIJob)Service.GetItemById(id)).CachedTotalBudget);
+            Assert.Equal(new[] { 0m, 0m, 1000m }, cached);
+        }
     }
 }
