@@ -155,5 +155,23 @@ namespace Huxley.Services.Tests.Entities
                 Assert.Equal(new[] { valueId }, Service.GetItemById(Service.InsertItem(card).Id).CustomListValues);
             }
         }
+            [Fact]
+        public void OneCardService_UpdatesASupplier_ThenInsertsAnEmployee()
+        {
+            var cards = Service;
+            var supplier = cards.GetNewSupplier();
+            supplier.CompanyName = "Ridge Joinery";
+            supplier.BuyingDetails.TaxCodeId = supplier.BuyingDetails.FreightTaxCodeId = 1;
+            var saved = cards.InsertItem(supplier);
+            saved.CompanyName = "Ridge Joinery Pty";
+            cards.UpdateItem(saved);
+            var employee = cards.GetNewEmployee();
+            employee.Name = "Casual";
+            employee.PaymentMethod = PayMethod.Cheque;
+
+            var inserted = cards.InsertItem(employee);
+
+            Assert.Equal(CardType.Employee, cards.GetItemById(inserted.Id).Type);
+        }
     }
 }
