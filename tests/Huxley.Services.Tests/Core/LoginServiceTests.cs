@@ -46,5 +46,21 @@ namespace Huxley.Services.Tests.Core
             var e = Assert.Throws<HuxleySecurityException>(() => Login.LoginWithMydot("someone@example.com", session.SessionId));
             Assert.Equal(ExceptionCodes.MydotUserNotLinked, e.Code);
         }
+            [Fact]
+        public void Login_WithASessionId_ResumesThatSession_WhenSessionsNeverExpire()
+        {
+            var interval = _file.Application.Settings.LoginSessionExpiryInterval;
+            _file.Application.Settings.LoginSessionExpiryInterval = TimeSpan.Zero;
+            try
+            {
+                var sessionId = Login.Login(TestCompanyFile.Administrator, string.Empty).SessionId;
+
+                Assert.Equal(sessionId, Login.Login(TestCompanyFile.Administrator, string.Empty, sessionId).SessionId);
+            }
+            finally
+            {
+                _file.Application.Settings.LoginSessionExpiryInterval = interval;
+            }
+        }
     }
 }
