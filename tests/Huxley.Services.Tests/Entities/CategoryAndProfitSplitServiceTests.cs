@@ -88,5 +88,54 @@ namespace Huxley.Services.Tests.Entities
             Assert.DoesNotContain(_file.Application.CreateService<ICategoryBalanceService>(_file.CompanyFile).GetAllItems(), b => ((CategoryBalance)b).CategoryId == id);
             Assert.DoesNotContain(_file.Application.CreateService<ICategoryCacheService>(_file.CompanyFile).GetAllItems(), c => ((CategoryCache)c).CategoryId == id);
         }
+
+        [Fact]
+        public void RequiredCategory_UsedByABillPayment_IsNotDeleted()
+        {
+            var service = _file.Application.CreateService<ICategoryService>(_file.CompanyFile);
+            var category = service.GetNewItem();
+            category.Identifier = "PAY";
+            category.Name = "Payments branch";
+            var categoryId = service.InsertItem(category).Id;
+            var purchases = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.Accounting.IPurchaseEventService>(_file.CompanyFile);
+            var bill = purchases.GetNewItem();
+            bill.DateOccurred = new DateTime(2026, 9, 10);
+            bill.AccountId = Huxley.Services.Tests.Accounting.ReceiveItemTestData.Payables(_file);
+            bill.CardId = _file.NewSupplier("Category Supplier", "SUP-CAT");
+            var line = purchases.GetNewLine();
+            line.AccountId = _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == AccountType.Expense && a.IsPostable).Id;
+            line.Amount.Value = 100m;
+            bill.Lines.Add(line);
+            var saved = purchases.InsertItem(purchases.SetTax(bill, 0, _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile).GetTaxCodeByCode("GST")));
+            var payBills = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.Accounting.IPayBillEventService>(_file.CompanyFile);
+            var payment = payBills.GetNewItem();
+            payment.DateOccurred = new DateTime(2026, 9, 21);
+            payment.CardId = saved.CardId;
+            payment.AccountId = _file.Application.CreateService<IAccountService>(_file.CompanyFile).GetDetailAccounts().First(a => a.AccountType == AccountType.Bank && a.IsPostable).Id;
+            ((VALNEVIK.Huxley.Services.API.Events.ISAPIPayBillEvent)payment).CategoryId = categoryId;
+            payment.Amount.Value = 110m;
+            var paymentLine = payBills.GetNewEventLine();
+            paymentLine.PurchaseEventId = saved.Id;
+            paymentLine.AccountId = Huxley.Services.Tests.Accounting.ReceiveItemTestData.Payables(_file);
+            paymentLine.Amount.Value = 110m;
+            payment.Lines.Add(paymentLine);
+            payBills.InsertItem(payment);
+            var preferencesService = _file.Application.CreateService<ICompanyPreferencesService>(_file.CompanyFile);
+            var preferences = (IIntCompanyPreferences)preferencesService.GetPreferences();
+            var required = preferences.RequireCategory;
+            preferences.RequireCategory = VALNEVIK.Huxley.API.Enums.PreferencesUseCategoryTrackingAction.Require;
+            preferencesService.SetPreferences(preferences);
+            try
+            {
+                var error = Assert.Throws<VALNEVIK.Huxley.API.HuxleyValidationException>(() => service.DeleteItem(categoryId));
+
+                Assert.Contains(error.Results, r => r.Code == VALNEVIK.Huxley.ValidationFramework.ValidationCodes.CantDeleteCategoryInUse);
+            }
+            finally
+            {
+                preferences.RequireCategory = required;
+                preferencesService.SetPreferences(preferences);
+            }
+        }
     }
 }
