@@ -46,7 +46,8 @@ namespace Huxley.Services.Tests.Core
             var e = Assert.Throws<HuxleySecurityException>(() => Login.LoginWithMydot("someone@example.com", session.SessionId));
             Assert.Equal(ExceptionCodes.MydotUserNotLinked, e.Code);
         }
-            [Fact]
+
+        [Fact]
         public void Login_WithASessionId_ResumesThatSession_WhenSessionsNeverExpire()
         {
             var interval = _file.Application.Settings.LoginSessionExpiryInterval;

@@ -155,7 +155,8 @@ namespace Huxley.Services.Tests.Entities
                 Assert.Equal(new[] { valueId }, Service.GetItemById(Service.InsertItem(card).Id).CustomListValues);
             }
         }
-            [Fact]
+
+        [Fact]
         public void OneCardService_UpdatesASupplier_ThenInsertsAnEmployee()
         {
             var cards = Service;

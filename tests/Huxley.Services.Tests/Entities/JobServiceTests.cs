@@ -132,7 +132,8 @@ namespace Huxley.Services.Tests.Entities
             var cache = _file.Application.CreateService<IJobCacheService>(_file.CompanyFile).GetItemByJobId(job.Id);
             Assert.Equal((300m, 120m), (cache.Income, cache.Expense));
         }
-            [Fact]
+
+        [Fact]
         public void MovingABudgetedJob_ToAnotherHeader_TakesItsBudgetOffTheOldHeaderAndItsParent()
         {
             int NewJob(string identifier, bool isHeader, int? parentJobId)
