@@ -1,3 +1,5 @@
+using Microsoft.EntityFrameworkCore;
+using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Core;
@@ -29,8 +31,11 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         public void GetItemBeginningBalance(IUnitOfWork uow, int itemId, short yearIndex, out decimal balance, out decimal quantity)
         {
-            // The activity of all the item's earlier years (read and summed here: SQLite cannot sum decimals).
-            var earlier = Table(uow).Where(a => a.ItemId == itemId && a.YearIndex < yearIndex).ToList();
+            // The activity of all the item's earlier years (read and summed here: SQLite cannot sum decimals),
+            // with the years this session has added and not yet submitted.
+            var earlier = Table(uow).Where(a => a.ItemId == itemId && a.YearIndex < yearIndex).ToList()
+                .Concat(((HuxleyDataContext)uow).ChangeTracker.Entries<ItemActivity>().Where(e => e.State == EntityState.Added)
+                    .Select(e => e.Entity).Where(a => a.ItemId == itemId && a.YearIndex < yearIndex)).ToList();
             balance = earlier.Sum(a => a.TotalAmount);
             quantity = earlier.Sum(a => a.TotalQuantity);
         }
