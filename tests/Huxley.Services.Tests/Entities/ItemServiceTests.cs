@@ -176,5 +176,40 @@ namespace Huxley.Services.Tests.Entities
 
             Assert.Equal((8m, -3m, 0m), (activity.PeriodQty[1], activity.PeriodQty[2], activity.PeriodQty[12]));
         }
+
+        [Fact]
+        public void ItemActivity_PostedToAnEarlierYearWithNoRecord_IsInTheLaterYearsOpeningBalances()
+        {
+            using (var file = new TestCompanyFile())
+            {
+                int Account(AccountType type) => file.Service<IAccountService>().GetAllItems().First(a => a.AccountType == type && a.IsPostable).Id;
+                var items = file.Service<IItemService>();
+                var item = items.MakeInventoried(items.GetNewItem(), true);
+                item.ItemNumber = "YR-1";
+                item.ItemName = "Yearly";
+                item.AssetAccountId = Account(AccountType.Asset);
+                var itemId = items.InsertItem(item).Id;
+                Assert.True(file.Service<VALNEVIK.Huxley.API.Services.System.IStartNewFinancialYearService>().StartNewFinancialYear(file.CompanyFile.AccountingProperties.LastFiscalMonth, false));
+                var adjustments = file.Service<IInventoryAdjustmentEventService>();
+                foreach (var (date, units) in new[] { (new DateTime(2027, 8, 4), 8m), (new DateTime(2026, 3, 4), 4m) })
+                {
+                    var adjustment = adjustments.GetNewItem();
+                    adjustment.DateOccurred = date;
+                    var line = ((dynamic)adjustments).GetNewLine();
+                    line.ItemId = itemId;
+                    line.LocationId = file.Service<ILocationService>().GetDefaultLocationId();
+                    line.UnitCount = units;
+                    line.UnitAmount = 2.50m;
+                    line.Amount.Value = units * 2.50m;
+                    line.AccountId = Account(AccountType.CostOfSales);
+                    adjustment.Lines.Add(line);
+                    adjustments.InsertItem(adjustment);
+                }
+
+                var activity = (VALNEVIK.Huxley.Services.API.Entities.ISAPIItemActivity)file.Service<IItemActivityService>().GetItemActivityByYearIndexAndItemId(itemId, 2028);
+
+                Assert.Equal((10m, 4m), (activity.Balance, activity.QtyBalance));
+            }
+        }
     }
 }
