@@ -120,7 +120,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
         {
             // Prompt-pay pricing is treated as on for every compliance region except NZ. In NZ,
             // the exclusive unit amount is always used.
-            bool isPromptPayEnabled = AppCompanyFile.ProductProfile.ComplianceRegion != APIConfigurations.ComplianceRegion.NZ;
+            bool isPromptPayEnabled = AppCompanyFile.ProductProfile.ComplianceRegion != APIConfigurations.ComplianceRegion.NewZealand;
             foreach (var lnItm in GetLastEnteredLineForItems(((BusinessLayer.API.IInventoryBasedEvent)accountingEvent).InventoryEventLines.Cast<APIEntitesLines.IPurchaseEventItemLine>()))
             {
                 if (lnItm.ItemId.HasValue)
