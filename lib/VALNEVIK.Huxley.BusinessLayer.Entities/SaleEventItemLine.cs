@@ -41,5 +41,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public decimal TotalAmount => AmountValue + (TaxTransaction?.EffectiveTaxAmount.Value ?? 0m);
 
         IMutableAmount IItemLine.UnitAmount => new MutableAmount(() => UnitAmount, v => UnitAmount = v);
+
+        public override SaleEventLineBase CloneLine(bool reverse)
+        {
+            var copy = (SaleEventItemLine)base.CloneLine(reverse);
+            if (reverse)
+                copy.UnitCount = -UnitCount;
+            return copy;
+        }
     }
 }
