@@ -468,5 +468,39 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(-5m, discount.Amount.Value);
             Assert.Equal(12, discount.Lines.OfType<ISaleEventFinancialLine>().Single().AccountId);
         }
+
+        [Fact]
+        public void GetReversal_OfAnItemSaleWithAJob_IsSaved_TakingTheUnitsBack_AndItsLinesCarryTheJob()
+        {
+            var itemId = NewStockedItem("SI-R", 5, 2.00m);
+            var jobs = _file.Application.CreateService<IJobService>(_file.CompanyFile);
+            var job = jobs.GetNewItem();
+            job.Identifier = "J-REV";
+            job.Name = "Reversed sale";
+            var jobId = jobs.InsertItem(job).Id;
+            var sale = Service.GetNewItem();
+            sale.EventId = "IV0910";
+            sale.DateOccurred = new DateTime(2026, 3, 12);
+            sale.AccountId = 11;
+            sale.CardId = Customer();
+            var line = Service.GetNewItemLine();
+            line.ItemId = itemId;
+            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
+            line.UnitCount = 3;
+            line.UnitAmount.Value = 5.00m;
+            line.AccountId = 12;
+            line.Amount.Value = 15.00m;
+            line.JobId = jobId;
+            sale.Lines.Add(line);
+            var saved = Service.InsertItem(sale);
+
+            var reversal = Service.InsertItem(Service.GetReversal(Service.GetItemById(saved.Id)));
+
+            Assert.Equal(-3m, Service.GetItemById(reversal.Id).Lines.OfType<ISaleEventItemLine>().Single().UnitCount);
+            Assert.Equal(5, _file.Application.CreateService<IInventoryPoolService>(_file.CompanyFile).GetQuantityOnHandByItem(itemId));
+            Assert.Equal(0m, _file.Application.CreateService<IItemRegisterService>(_file.CompanyFile).GetItemRegisterByItemId(itemId).Sum(r => r.SoldUnits ?? 0m));
+            var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(reversal.Id).Single();
+            Assert.Equal(jobId, journal.JournalLines.Single(l => l.AccountId == 12).JobId);
+        }
     }
 }
