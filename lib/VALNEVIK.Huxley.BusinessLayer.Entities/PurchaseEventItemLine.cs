@@ -34,5 +34,13 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public decimal TotalAmount => AmountValue + (StoredTaxTransaction?.Component.OfType<PostEventComponent>().Sum(c => c.Amount) ?? 0m);
 
         IAmount IPurchaseEventItemLine.TotalAmount => new ComputedAmount(() => TotalAmount);
+
+        public override PurchaseEventLineBase CloneLine(bool reverse)
+        {
+            var copy = (PurchaseEventItemLine)base.CloneLine(reverse);
+            if (reverse)
+                copy.UnitCount = -UnitCount;
+            return copy;
+        }
     }
 }
