@@ -368,5 +368,33 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(-5m, discount.Amount.Value);
             Assert.Equal(Expense, discount.Lines.OfType<IPurchaseEventFinancialLine>().Single().AccountId);
         }
+
+        [Fact]
+        public void GetReversal_OfAnItemBill_TakesItsUnitsBack_FromStockAndTheItemsPurchases()
+        {
+            var itemId = _file.NewStockItem("BUY-R");
+            var bill = Service.GetNewItem();
+            bill.EventId = "PB0020";
+            bill.DateOccurred = new DateTime(2026, 9, 12);
+            bill.AccountId = Payables;
+            bill.CardId = Supplier("Parts Supplier R", "SUP-PARTS-R");
+            var line = Service.GetNewItemLine();
+            line.ItemId = itemId;
+            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
+            line.UnitCount = 4m;
+            line.UnitAmount.Value = 5m;
+            line.Amount.Value = 20m;
+            line.AccountId = DetailAccount(AccountType.Asset);
+            bill.Lines.Add(line);
+            var saved = Service.InsertItem(bill);
+
+            var reversal = Service.GetReversal(Service.GetItemById(saved.Id));
+            reversal.EventId = "PB0020R";
+            reversal = Service.InsertItem(reversal);
+
+            Assert.Equal(-4m, Service.GetItemById(reversal.Id).Lines.OfType<IPurchaseEventItemLine>().Single().UnitCount);
+            Assert.Equal(0, _file.Application.CreateService<IInventoryPoolService>(_file.CompanyFile).GetQuantityOnHandByItem(itemId));
+            Assert.Equal(0m, _file.Application.CreateService<IItemRegisterService>(_file.CompanyFile).GetItemRegisterByItemId(itemId).Sum(r => r.PurchaseUnits ?? 0m));
+        }
     }
 }
