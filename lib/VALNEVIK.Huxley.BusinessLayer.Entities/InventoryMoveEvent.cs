@@ -23,7 +23,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
         public IList<IInventoryMoveEventLine> Lines => _lines ?? (_lines = new LineCollection<IInventoryMoveEventLine, InventoryMoveEventLine>(InventoryMoveEventLines, l => l.LineNumber, (l, n) => l.LineNumber = n));
 
         [NotMapped]
-        public int? InventoryCategoryId => (int?)null;
+        public int? InventoryCategoryId => null;
 
         [NotMapped]
         public IEnumerable<IInventoryBasedEventLine> InventoryEventLines => InventoryMoveEventLines;

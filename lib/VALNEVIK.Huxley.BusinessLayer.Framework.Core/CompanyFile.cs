@@ -72,7 +72,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Framework.Core
             {
                 using (var uow = GetNewUnitOfWork(true))
                 {
-                    return new VALNEVIK.Huxley.BusinessLayer.Repositories.AccountingPropertiesRepository().GetAccountingProperties((VALNEVIK.Huxley.DataAccessLayer.Data.IDataContext)uow);
+                    return new VALNEVIK.Huxley.BusinessLayer.Repositories.AccountingPropertiesRepository().GetAccountingProperties(uow);
                 }
             }
         }
