@@ -21,7 +21,6 @@ using VALNEVIK.Huxley.Services.API.EntityServices;
 using VALNEVIK.Huxley.Services.API.Events;
 using VALNEVIK.Huxley.Services.API.Templates;
 using VALNEVIK.Huxley.Services.Accounting.Core;
-using VALNEVIK.Huxley.API.Services.EventTemplates;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {

@@ -22,7 +22,6 @@ using VALNEVIK.Huxley.Services.API.Queries.BusinessEventTemplate;
 using VALNEVIK.Huxley.Services.API.Templates;
 using VALNEVIK.Huxley.Services.API.Validation;
 using VALNEVIK.Huxley.Services.Accounting.Core;
-using VALNEVIK.Huxley.API.Services.EventTemplates;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {

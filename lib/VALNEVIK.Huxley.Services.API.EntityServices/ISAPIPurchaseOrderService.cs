@@ -40,7 +40,6 @@ using VALNEVIK.Huxley.Services.Accounting.Helpers;
 using VALNEVIK.Huxley.Utilities;
 using VALNEVIK.Huxley.Utilities.Context;
 using VALNEVIK.Huxley.ValidationFramework;
-using VALNEVIK.Huxley.API.Services.Accounting;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {

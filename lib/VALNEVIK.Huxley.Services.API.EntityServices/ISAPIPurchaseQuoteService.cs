@@ -33,7 +33,6 @@ using VALNEVIK.Huxley.Services.Accounting.Core;
 using VALNEVIK.Huxley.Services.Accounting.Helpers;
 using VALNEVIK.Huxley.Services.Core;
 using VALNEVIK.Huxley.Utilities;
-using VALNEVIK.Huxley.API.Services.Accounting;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {

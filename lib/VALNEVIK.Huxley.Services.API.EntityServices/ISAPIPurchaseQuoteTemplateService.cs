@@ -26,7 +26,6 @@ using VALNEVIK.Huxley.Services.API.Validation;
 using VALNEVIK.Huxley.Services.Core;
 using VALNEVIK.Huxley.Services.Tax;
 using VALNEVIK.Huxley.Utilities;
-using VALNEVIK.Huxley.API.Services.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {

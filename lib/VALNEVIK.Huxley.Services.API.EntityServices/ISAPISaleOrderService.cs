@@ -39,7 +39,6 @@ using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.VersionIndependent.TypeSystem;
 using VALNEVIK.Huxley.VersionIndependent.Utilities;
 using VALNEVIK.Huxley.VersionIndependent.Utilities.Reflection;
-using VALNEVIK.Huxley.API.Services.Accounting;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {

@@ -24,7 +24,6 @@ using VALNEVIK.Huxley.Services.API.Templates;
 using VALNEVIK.Huxley.Services.Core;
 using VALNEVIK.Huxley.Services.Tax;
 using VALNEVIK.Huxley.Utilities;
-using VALNEVIK.Huxley.API.Services.Entities;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {

@@ -58,7 +58,6 @@ using VALNEVIK.Huxley.Services.Helpers;
 using VALNEVIK.Huxley.Services.ReportBuilder;
 using VALNEVIK.Huxley.Utilities;
 using VALNEVIK.Huxley.Utilities.Authorization;
-using VALNEVIK.Huxley.API.Services.Accounting;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {

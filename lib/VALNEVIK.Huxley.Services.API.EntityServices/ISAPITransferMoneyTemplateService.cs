@@ -15,7 +15,6 @@ using VALNEVIK.Huxley.Services.API.Events;
 using VALNEVIK.Huxley.Services.API.Queries.BusinessEventTemplate;
 using VALNEVIK.Huxley.Services.API.Templates;
 using VALNEVIK.Huxley.Services.Accounting.Core;
-using VALNEVIK.Huxley.API.Services.EventTemplates;
 
 namespace VALNEVIK.Huxley.Services.API.EntityServices
 {
