@@ -302,20 +302,20 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement.PurchaseEvent
 			{
 				// Rebuilds the gross amount as the current net plus the current tax, so the
 				// inclusive total stays fixed. For example, 100 + 10 = 110.
-				var taxExclusiveProRataAmount = (lineAdapter.GetSiblingLineAmountValue(lineNumber) + (lineAdapter.ParentPurchaseEvent.IsForeignPurchase ? currentLineTransaction.EffectiveTaxAmountForeign : currentLineTransaction.EffectiveTaxAmount.Value));
+				var taxInclusiveProRataAmount = (lineAdapter.GetSiblingLineAmountValue(lineNumber) + (lineAdapter.ParentPurchaseEvent.IsForeignPurchase ? currentLineTransaction.EffectiveTaxAmountForeign : currentLineTransaction.EffectiveTaxAmount.Value));
 
 				var transaction = taxService.CreateTaxTransactionForLineTaxInclusive(taxablePurchaseEventLines: lines,
 																					 lineNo: lineNo,
 																					 date: lineAdapter.ParentPurchaseEvent.DateOccurred,
 																					 isCollected: isCollected,
 																					 taxCode: currentLineTransaction.GetTaxCodeByIdFromTransaction(_companyFile, taxCodeMetaData),
-																					 taxInclusiveAmount: taxExclusiveProRataAmount,
+																					 taxInclusiveAmount: taxInclusiveProRataAmount,
 																					 foreignCurrencyDetails: lineAdapter.ParentPurchaseEvent);
 				CopyComponentAmounts(transaction, currentLineTransaction);
 
 				// The net amount absorbs any change in tax. For example, if the tax becomes 9, the
 				// net becomes 110 - 9 = 101.
-				var newAmount = taxExclusiveProRataAmount - (lineAdapter.ParentPurchaseEvent.IsForeignPurchase ? transaction.EffectiveTaxAmountForeign : transaction.EffectiveTaxAmount.Value);
+				var newAmount = taxInclusiveProRataAmount - (lineAdapter.ParentPurchaseEvent.IsForeignPurchase ? transaction.EffectiveTaxAmountForeign : transaction.EffectiveTaxAmount.Value);
 				lineAdapter.SetSiblingLineAmountValue(lineNumber, newAmount);
 			}
 		}
