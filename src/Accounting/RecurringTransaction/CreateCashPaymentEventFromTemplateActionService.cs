@@ -12,7 +12,6 @@ using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 using VALNEVIK.Huxley.ServiceModel;
 using VALNEVIK.Huxley.Services.API.EntityServices;
 using VALNEVIK.Huxley.Services.API.EntityServices.RecurringTransaction;
-using API= VALNEVIK.Huxley.Services.API.Entities;
 
 namespace VALNEVIK.Huxley.Services.Accounting.RecurringTransaction
 {
