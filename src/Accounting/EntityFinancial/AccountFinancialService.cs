@@ -360,7 +360,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EntityFinancial
                     AccountRepository.Update((IUnitOfWork)dataSession, parentUpdated);
                 }
                 else
-                { // HUXPRIV-1308 Invalid Parent Account.
+                { // Invalid Parent Account.
                     throw new HuxleyDataException(ExceptionCodes.InvalidDataOnUpdate, "Parent Account Not Found", account.ParentAccountId);
                 }
             }
@@ -402,7 +402,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EntityFinancial
                 var difference = balance - account.OpeningBalance.Value;
 
                 // A zero difference is skipped so no balances or saves are touched.
-                if (difference == decimal.Zero) return; // Nothing to do !! - Story K891
+                if (difference == decimal.Zero) return; // Nothing to do !!
 
                 AddToAccountCurrentBalance(dataSession, account, difference, null, account.IsCredit, true);
                 account.OpeningBalance.Value += difference;

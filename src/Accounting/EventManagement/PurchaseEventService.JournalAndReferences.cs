@@ -83,7 +83,6 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 
             // Get the only historical line
             var line = purchaseEvent.Lines.OfType<IPurchaseEventHistoricalLine>().Single();
-            //HSO-6079
             if (line.TaxTransaction != null)
             {
                 // Second line = TaxCode (Debit/Credit) 
@@ -213,7 +212,6 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
         }
 
         /// <summary>
-        /// HSO-3232
         /// Updates contact log when purchases are saved if auto log setting is checked on.
         /// </summary>
         /// <param name="ds">The DataSession to use to save the record.</param>
@@ -338,7 +336,6 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
         {
             var service = base.Application.CreateService<ISAPIPurchaseOrderService>(CompanyFile);
 
-            //HSO-7224
             //when deleting a purchaseEvent, related purchaseOrder should not be deleted
             if (service != null)
                 service.DeleteBillReferences(ds, itemToDelete.Id);

@@ -488,7 +488,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             var clonedReceivePayment = ReceivePaymentEventRepository.GetDuplicateItem(originalEvent);
             clonedReceivePayment.Reverse();
             clonedReceivePayment.ReversalBusinessEventId = originalEvent.Id;
-            clonedReceivePayment.EventId = string.Empty; //The newly converted event will get its new event number field blank. See BS-16747
+            clonedReceivePayment.EventId = string.Empty; //The newly converted event will get its new event number field blank.
             clonedReceivePayment.IsDeposited = false;     //The newly converted event will get its Is Deposited field as false
 
             return clonedReceivePayment;

@@ -78,7 +78,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 			// The cleared id lets insert validation number the reversal as a new transfer.
 			newInstance.EventId = null;
 			// The deposited flag is reset rather than flipped from the original.
-			newInstance.IsDeposited = false; // MYA-28174 - Flipping it from the original is causing it to break since it does not generate a new flag
+			newInstance.IsDeposited = false; // Flipping it from the original is causing it to break since it does not generate a new flag
 			return newInstance;
 		}
 

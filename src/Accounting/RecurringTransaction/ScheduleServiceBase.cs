@@ -247,7 +247,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.RecurringTransaction
         }
 
         // WARNING!: Hack to allow the UI to use this method using a cached Action dictionary obtained in batch
-        // to avoid many DB roundtrips (MYOBHUX-45).
+        // to avoid many DB roundtrips.
         protected IEventCreatedFromTemplate PerformActions(IDataSession ds, ISchedule schedule, DateTime dateOccurred, Func<int, ICreateFromTemplateAction> getActionFunc)
         {
             // The same as above, but the caller supplies the lookup, for example from a cache

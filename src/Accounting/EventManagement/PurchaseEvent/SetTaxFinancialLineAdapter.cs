@@ -51,7 +51,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement.PurchaseEvent
 			// Amount.Value.
 			get => IsForeignPurchase ? (_currentLine.AmountForeign ?? 0) : _currentLine.Amount.Value;
 
-			// MYA-18257 - Editing in IfxDB causes some situations for LocalValue not to be set, would crash.
+			// Editing in IfxDB causes some situations for LocalValue not to be set, would crash.
 			// Expected to have LocalValue recalculated for Taxes in Builder
 			set
 			{
@@ -101,7 +101,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement.PurchaseEvent
 			return IsForeignPurchase ? line.AmountForeign ?? 0 : line.Amount.Value;
 		}
 
-		// MYA-18257 - Editing in IfxDB causes some situations for LocalValue not to be set, would crash.
+		// Editing in IfxDB causes some situations for LocalValue not to be set, would crash.
 		// Expected to have LocalValue recalculated for Taxes in Builder
 		public void SetSiblingLineAmountValue(int lineNumber, decimal value)
 		{
