@@ -445,7 +445,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 			// A location that is already set is never overwritten.
 			if (line.LocationId == null)
 			{
-				var locationService = (ISAPILocationService)CompanyFile.Application.CreateService<ISAPILocationService>(CompanyFile);
+				var locationService = CompanyFile.Application.CreateService<ISAPILocationService>(CompanyFile);
 				line.LocationId = locationService.GetDefaultLocationId(ds);
 			}
 		}
@@ -461,7 +461,6 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 			using (var ds = this.CompanyFile.GetSummaryDataSession(true))
 			{
 				var disIdSeqService =
-					(ISAPIIdentifierSequenceService)
 					this.CompanyFile.Application.CreateService<ISAPIIdentifierSequenceService>(this.CompanyFile);
 				return disIdSeqService.GetNextFormattedValue(ds, IdentifierSequenceEventType.BuildItem);
 			}
@@ -470,7 +469,6 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 		private void GetNextEventId(IDataSession ds, IBuildItemEvent item)
 		{
 			var disIdSeqService =
-					(ISAPIIdentifierSequenceService)
 					this.CompanyFile.Application.CreateService<ISAPIIdentifierSequenceService>(this.CompanyFile);
 
 			// A number is taken from the sequence only when the event has none, so a user-entered

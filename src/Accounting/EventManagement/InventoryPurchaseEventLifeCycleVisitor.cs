@@ -213,7 +213,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                     APIEntities.IItem item = null;
                     if (!getItemDictionary.TryGetValue(eventLine.ItemId.Value, out item))
                     {
-                        item = ((API_Services.EntityServices.ISAPIItemService)ItemService).GetItemById(ds, eventLine.ItemId.Value);
+                        item = ItemService.GetItemById(ds, eventLine.ItemId.Value);
                         //added the getItem into the dictionary after looking at the db.
                         getItemDictionary.Add(eventLine.ItemId.Value, item);
                         getConversionRateDictionary

@@ -95,7 +95,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             // Sums in foreign currency when the purchase has a foreign currency and in local
             // currency otherwise, so this total is in the purchase's currency. Amount.Value throws
             // if a local amount is null.
-            var totalPayFunds = (decimal) orderedBillsForProcess.Sum(l => !purchaseEvent.ForeignCurrencyId.HasValue ? l.Item1.Amount.Value : l.Item1.AmountForeign.GetValueOrDefault())
+            var totalPayFunds = orderedBillsForProcess.Sum(l => !purchaseEvent.ForeignCurrencyId.HasValue ? l.Item1.Amount.Value : l.Item1.AmountForeign.GetValueOrDefault())
                                 + returns
                                 .SelectMany(p => p.Lines)
                                 .OfType<ISettlePurchaseReturnToPurchaseOrderLine>()
@@ -135,7 +135,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             {
                 // The combined gain or loss from both payments and returns is passed as a single
                 // figure.
-                InsertPayBillMovingPaymentFromOrderToPurchase(ds, purchaseEvent, (decimal)totalPayFunds, (decimal)funds, (decimal)orderValue, foreignOrderValue, forEx + forExReturns);
+                InsertPayBillMovingPaymentFromOrderToPurchase(ds, purchaseEvent, totalPayFunds, funds, orderValue, foreignOrderValue, forEx + forExReturns);
             }
         }
     }

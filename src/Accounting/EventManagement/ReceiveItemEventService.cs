@@ -347,7 +347,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 
 		public IEnumerable<IJournalTransaction> PreviewEventWithPO(IReceiveItemEvent receiveItemEvent, IPurchaseOrderFreightLine purchaseOrderReceiveItemEventFrieghtLine)
 		{
-			var newReceiveItemEvent = (IReceiveItemEvent)receiveItemEvent;
+			var newReceiveItemEvent = receiveItemEvent;
 
 			// A copy is made before spreading rounding remainders so the preview does not change
 			// the caller's event; reversals are posted as they stand and skip the spreading.

@@ -580,7 +580,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             // Each side is rounded to 2 places before subtracting. Example: an amount of 100 at
             // rates 0.8 and 0.75 gives 125.00 - 133.33 = -8.33. A rate of zero throws
             // DivideByZeroException.
-            return RoundingUtility.Round((decimal)(amount / paymentRate), 2) - RoundingUtility.Round((decimal)(amount / originalExRate), 2);
+            return RoundingUtility.Round(amount / paymentRate, 2) - RoundingUtility.Round(amount / originalExRate, 2);
         }
         #endregion
     }

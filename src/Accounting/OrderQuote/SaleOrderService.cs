@@ -803,7 +803,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.OrderQuote
             {
                 taxCode =
                     (ITaxCode)
-                    ((ITaxCodeService)CompanyFile.Application.CreateService<ITaxCodeService>(CompanyFile)).GetItemById(
+                    CompanyFile.Application.CreateService<ITaxCodeService>(CompanyFile).GetItemById(
                         taxCode.Id);
             }
             return SetTaxBasePriceLocally(saleOrder, lineIndex, taxCode, taxBasisAmount, null);

@@ -554,7 +554,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.OrderQuote
 
 			var line = (ISaleQuoteFinancialLine)saleQuote.Lines.ElementAt(lineIndex);
 			bool isForeign = saleQuote.IsForeignSale;
-			decimal exchangeRate = (decimal)(saleQuote.CurrencyExchangeRate ?? 1);
+			decimal exchangeRate = saleQuote.CurrencyExchangeRate ?? 1;
 
 			if (typeof(ISaleQuoteAdjustmentLine).IsAssignableFrom(line.GetType()))
 			{
@@ -1090,7 +1090,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.OrderQuote
 			else
 			{
 				var isForeign = saleQuote.IsForeignSale;
-				decimal exchangeRate = (decimal)(saleQuote.CurrencyExchangeRate ?? 1);
+				decimal exchangeRate = saleQuote.CurrencyExchangeRate ?? 1;
 				decimal amount;
 
 				if (isForeign)
