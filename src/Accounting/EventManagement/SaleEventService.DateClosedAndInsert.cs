@@ -66,8 +66,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
                 // With a payment id, that payment is excluded from the lookup, so the date comes
                 // from the remaining payments only.
                 var lastPaymentPaidDate = paymentEventId.HasValue ? GetLastSalePaymentDate(ds, saleEvent, paymentEventId.Value) : GetLastSalePaymentDate(ds, saleEvent);
-                var lastPaymentDate = lastPaymentPaidDate;
-                if (lastPaymentDate > dateOccurred)
+                if (lastPaymentPaidDate > dateOccurred)
                 {
                     dateOccurred = lastPaymentPaidDate;
                 }

@@ -260,9 +260,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventTemplates
         /// </summary>
         public ISaleQuoteTemplate CreateTemplateFromEvent(ISaleQuote actualEvent)
         {
-            var evts = this.SaleQuoteTemplateRepository.GetNewItem((ISAPISaleQuote)actualEvent);
-
-            return evts;
+            return this.SaleQuoteTemplateRepository.GetNewItem((ISAPISaleQuote)actualEvent);
         }
 
         /// <summary>

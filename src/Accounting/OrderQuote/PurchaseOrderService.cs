@@ -434,8 +434,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.OrderQuote
 		{
 			List<int> itemIdList = purchaseOrder.Lines.OfType<IPurchaseOrderItemLine>().Where(i => i.ItemId != null).Select(i => i.ItemId.Value).ToList();
 
-			var items = ItemRepository.GetMultipleItemsWithDetailsByIds(uow, itemIdList);
-			return items;
+			return ItemRepository.GetMultipleItemsWithDetailsByIds(uow, itemIdList);
 		}
 
 		private void SetPurchaseOrderCreatedFromSales(IPurchaseOrder purchaseOrder)
@@ -1330,9 +1329,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.OrderQuote
 			CheckCreateTaxTransactionForLineParameters(lineNo, purchaseOrder, taxCode);
 
 			List<LineData> dataLines = CreateLineDataList(purchaseOrder);
-			ITaxTransaction txn = ((ISAPITaxService)CompanyFile.Application.CreateService<ITaxServiceLocal>(CompanyFile)).CreateTaxTransactionForLineTaxExclusive(dataLines, lineNo, purchaseOrder.DateOccurred, isCollected, taxCode, purchaseOrder);
-
-			return txn;
+			return ((ISAPITaxService)CompanyFile.Application.CreateService<ITaxServiceLocal>(CompanyFile)).CreateTaxTransactionForLineTaxExclusive(dataLines, lineNo, purchaseOrder.DateOccurred, isCollected, taxCode, purchaseOrder);
 		}
 
 		/// <summary>
@@ -1349,9 +1346,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.OrderQuote
 			CheckCreateTaxTransactionForLineParameters(lineNo, purchaseOrder, taxCode);
 
 			List<LineData> dataLines = CreateLineDataList(purchaseOrder);
-			ITaxTransaction txn = ((ISAPITaxService)CompanyFile.Application.CreateService<ITaxServiceLocal>(CompanyFile)).CreateTaxTransactionForLineTaxInclusive(dataLines, lineNo, purchaseOrder.DateOccurred, isCollected, taxCode, taxInclusiveAmount, purchaseOrder);
-
-			return txn;
+			return ((ISAPITaxService)CompanyFile.Application.CreateService<ITaxServiceLocal>(CompanyFile)).CreateTaxTransactionForLineTaxInclusive(dataLines, lineNo, purchaseOrder.DateOccurred, isCollected, taxCode, taxInclusiveAmount, purchaseOrder);
 		}
 
 		private static List<LineData> CreateLineDataList(IVoucher<IPurchaseOrderLineBase> purchaseOrder)
@@ -1387,9 +1382,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.OrderQuote
 
 			// Lines with no account are passed as account 0. Foreign orders use the foreign
 			// amount, with a missing value counted as 0.
-			LineData ld = new LineData(lineIndex, line.AccountId ?? 0, isForeign ? line.AmountForeign.GetValueOrDefault() : line.Amount.Value, unitCount, line.TaxTransaction);
-
-			return ld;
+			return new LineData(lineIndex, line.AccountId ?? 0, isForeign ? line.AmountForeign.GetValueOrDefault() : line.Amount.Value, unitCount, line.TaxTransaction);
 		}
 
 		private void ReapportionTaxes(IPurchaseOrder purchaseOrder, int startingFromLineNumber, bool isTaxExclusive, bool isCollected, IDictionary<int, ITaxCode> taxCodeMetaData)
