@@ -170,7 +170,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             // A missing online payment method defaults to 1.
             if (saleEvent.OnlinePaymentMethod == null)
             {
-                saleEvent.OnlinePaymentMethod = 1;
+                saleEvent.OnlinePaymentMethod = (int)VALNEVIK.Huxley.API.Enums.sdOnlinePaymentMethodType.PaymentToken;
             }
 
             // Surcharge and BPay flags are stored only when the caller has not set them,
