@@ -532,7 +532,7 @@ namespace VALNEVIK.Huxley.Services.Journal
                     });
             }
 
-            // make sure that the reconcile date is not in the futures - ARENH-12002
+            // make sure that the reconcile date is not in the futures
             if (reconciliationDate.Date > DateUtility.TodayForServices())
             {
                 resultsList.Add(
@@ -754,7 +754,7 @@ namespace VALNEVIK.Huxley.Services.Journal
 
             var isValidationError = ValidateAggregate(dataSession, journalTransaction).ToList();
             
-            // ARENH-8967 - In case of system generated adjustment transaction, 
+            // In case of system generated adjustment transaction, 
             // we need to ignore (financial year) closed date validation as the transaction date will be the 
             // last date of the closed financial year. Solution is to bypass this particular validation error during
             // system generated adjustment transaction.
@@ -786,7 +786,7 @@ namespace VALNEVIK.Huxley.Services.Journal
             // Only the first deleted transaction is considered for the EOFY check.
             var deletedTransaction = deletedTransactions?.FirstOrDefault();
             bool isInPrevFinyr = prevFinYrHelper.IsInPreviousFinancialYear(deletedTransaction);
-            // ARENH-8967 - Ignore EOFY adjustment during system adjustment.
+            // Ignore EOFY adjustment during system adjustment.
             // System adjustment might disturb the last EOFY transaction by updating the amount.
             // This will lead to un-balanced EOFY adjustment transaction.
             if (!isSystemAdjustment && postToAccounts && (isInPreviousFinyr|| isInPrevFinyr))

@@ -230,12 +230,10 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
 
         private bool IsReferenceByPaymentTemplate(IDataSession ds, IEmployeePayrollDetails entity)
         {
-            // VOR-1.50 MTCU
             IEmployeePaymentTemplateService employeePaymentTemplateService = ((ICompanyFile)CompanyFile).Application.CreateService<IEmployeePaymentTemplateService>(CompanyFile);
             return ((ISAPIEmployeePaymentTemplateService)employeePaymentTemplateService).HasReferenceToEmployee(ds, entity.EmployeeId);
         }
 
-        /*--------VOR-115861 Validate lines*/
         /// <summary>
         /// Validate if the job of the employeepayrolldetail yet exists.
         /// </summary>
@@ -244,7 +242,6 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
         /// <returns>boolean update</returns>
         private bool ValidateJobIdExists(IDataSession ds, ISAPIEmployeePayrollDetails entity)
         {
-            // VOR-33622 - New JobService
             var jobService = (ISAPIJobService)((ICompanyFile)this.CompanyFile).Application.CreateService<IJobService>(this.CompanyFile);
 
             // for each of the financial standart pay lines
@@ -261,7 +258,6 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
             return true;
         }
 
-        /*--------------VOR-57196 Validate lines*/
         /// <summary>
         /// Are deleted lines are now referenced by timesheet
         /// </summary>
@@ -291,7 +287,6 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
 
             return isReferencedByTimesheet;
         }
-        /*--------------VOR-107990 Validate lines*/
         /// <summary>
         /// Are deleted lines are now referenced by activity slips
         /// </summary>
@@ -321,7 +316,6 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
 
         private bool IsReferencedByEmployeePaymentEvent(IDataSession ds, IEmployeePayrollDetails entity)
         {
-            // VOR-1.50 MTCU
             IEmployeePaymentEventService employeePaymentEventService = ((ICompanyFile)CompanyFile).Application.CreateService<IEmployeePaymentEventService>(CompanyFile);
             return ((ISAPIEmployeePaymentEventService)employeePaymentEventService).HasReferenceToEmployee(ds, entity.EmployeeId);
         }
@@ -337,7 +331,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
         /// <param name="item">The item updated.</param>
         protected override void OnUpdateItem(IDataSession ds, IEmployeePayrollDetails item)
         {
-            /*VOR-65418 - Delete Terminated Payment Summaries when changing to Hourly*/
+            /*Delete Terminated Payment Summaries when changing to Hourly*/
             if (item.EmploymentBasis == EmploymentType.Hourly)
             {
                 this.DeleteEmployeePaymentSummaries(ds, item);
@@ -365,13 +359,13 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
                 FillStandardPayLines(item);
             }
 
-            // 16254 : Default Employee Card wages expense account
+            // Default Employee Card wages expense account
             IDefaultAccountSetting defaultAccount = CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.PayrollWages);
             // The wages expense account is only set when a PayrollWages default exists and it
             // actually names an account. Otherwise the field is left as created.
             if (defaultAccount != null)
             {
-                // 16254 : Fixed to a possible null value
+                // Fixed to a possible null value
                 if (defaultAccount.AccountId.HasValue)
                 {
                     item.WagesExpenseAccountId = defaultAccount.AccountId.Value;
@@ -379,7 +373,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
 
             }
 
-            // 16754 : Ntz - Default the Wages Expense Account to the First Label.
+            // Ntz - Default the Wages Expense Account to the First Label.
             if (CompanyFile.ProductProfile.ComplianceRegion == ComplianceRegion.NewZealand)
             {
                 IAccountService accountService = CompanyFile.Application.CreateService<IAccountService>(CompanyFile);
@@ -390,7 +384,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
                 }
             }
 
-            // 28940 : Default Employee Card tax table
+            // Default Employee Card tax table
             ITaxTableService taxTableService = CompanyFile.Application.CreateService<ITaxTableService>(CompanyFile);
             // The default tax table is found by this exact description. When no table has that
             // description, TaxTableId is left unchanged.
@@ -408,7 +402,6 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
         /// <param name="itemToDelete">The item to delete.</param>
         protected override void OnBeforeItemDelete(IDataSession ds, IEmployeePayrollDetails itemToDelete)
         {
-            // VOR-1.50 MTCU
             ISAPIEmployeePayrollCategoryRegistersService employeePayrollCategoryRegistersService = (ISAPIEmployeePayrollCategoryRegistersService)((ICompanyFile)CompanyFile).Application.CreateService<IEmployeePayrollCategoryRegistersService>(CompanyFile);
 
             // Delete liability registers
@@ -423,7 +416,6 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
 
         private void DeleteEmployeePaymentSummaries(IDataSession ds, IEmployeePayrollDetails itemToDelete)
         {
-            // VOR-1.50 MTCU
             IEmployeePaymentSummaryRepository employeePaymentSummaryRepository = (IEmployeePaymentSummaryRepository)CompanyFile.RepositoryFactory.GetRepository<ISAPIEmployeePaymentSummary>();
             // The session must be an IUnitOfWork, because the repository works only with that type
             // and this cast throws otherwise.
@@ -475,7 +467,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
         {
             IEmployeePayrollDetailsLine res = this.GetNewSalaryLine();
             
-            // 28940 : this default seems to be required for the nonprovided amount case on save
+            // this default seems to be required for the nonprovided amount case on save
             res.Amount = decimal.Zero;
             res.SalaryWagesPayrollCategoryId = category.Id;
 
@@ -665,7 +657,6 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
         }
 
 
-        /*------------VOR -57196 HasReferenceToDeductionPayrollCategory*/
         /// <summary>
         /// Has reference to deduction payroll category
         /// </summary>
@@ -678,7 +669,6 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
                 EmployeePayrollDetailsRepository.HasReferenceToDeductionPayrollCategory(session, deductionPayrollCategoryId);
         }
 
-        /*------------VOR -57196 HasReferenceToEntitlementPayrollCategory*/
         /// <summary>
         /// Has reference to entitlement payroll category
         /// </summary>
@@ -727,7 +717,6 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
             }
         }
 
-        /*---------------VOR -57196 HasReferenceToExpensePayrollCategory*/
         /// <summary>
         /// Has reference to expense payroll category
         /// </summary>
@@ -750,7 +739,6 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
             return EmployeePayrollDetailsRepository.HasReferencedToEmploymentClassification(session, employmentClassificationId);
         }
 
-        /*--------------VOR -57196 HasReferenceToSuperannuationPayrollCategory*/
         /// <summary>
         /// Has reference to superannuation payroll category
         /// </summary>
@@ -811,7 +799,6 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
         /// <param name="session">The data session to use.</param>
         /// <param name="superannuationFundId">The superannuation fund id.</param>
         /// <returns>True if referenced; otherwise false.</returns>
-        /*---------------VOR -57196 HasReferencedToSuperannuationFund*/
         public bool HasReferencedToSuperannuationFund(IDataSession session, int superannuationFundId)
         {
             return EmployeePayrollDetailsRepository.HasReferencedToSuperannuationFund(session, superannuationFundId);
@@ -823,7 +810,6 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
         /// <param name="session">The data session to use.</param>
         /// <param name="accountId">The account id.</param>
         /// <returns>True if referenced; otherwise false.</returns>
-        /*VOR-115832*/
         public bool HasReferenceToAccount(IDataSession session, int accountId)
         {
             return EmployeePayrollDetailsRepository.HasReferenceToAccount(session, accountId);
