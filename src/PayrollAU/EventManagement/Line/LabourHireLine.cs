@@ -55,7 +55,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Line
             var startDate = new DateTime(paymentSummarySessionPayrollYear - 1, 7, 1);
             var endDate = new DateTime(paymentSummarySessionPayrollYear, 6, 30);
 
-            var grossPaymentsInWhole = LineHelper.GetDollars(employeePaymentSummary.Lines, lookupReportablePaymentSummaryField("Total Tax Withheld", string.Empty));
+            var totalTaxWithheld = LineHelper.GetDollars(employeePaymentSummary.Lines, lookupReportablePaymentSummaryField("Total Tax Withheld", string.Empty));
             var grossPayments = LineHelper.GetDollars(employeePaymentSummary.Lines, lookupReportablePaymentSummaryField("Gross Payments", string.Empty));
 
             var originalOrAmended = employeePaymentSummary.IsOriginalSubmission ? "O" : "A";
@@ -130,7 +130,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Line
             _labourHire.Append(LineHelper.FormattedAtoDate(employeeFinishDate));
             // Amounts are whole dollars, already floored at zero and capped by GetDollars,
             // left-aligned in 8 digits with leading zeros.
-            _labourHire.AppendFormat("{0, -8:D8}", grossPaymentsInWhole);
+            _labourHire.AppendFormat("{0, -8:D8}", totalTaxWithheld);
             _labourHire.AppendFormat("{0, -8:D8}", grossPayments);
             _labourHire.AppendFormat("{0, -8:D8}", reportableSuperannuationContributions);
             _labourHire.Append(originalOrAmended);
