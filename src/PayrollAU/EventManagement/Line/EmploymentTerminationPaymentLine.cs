@@ -24,13 +24,13 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Line
         {
             var tfn = employeePayrollDetails.TaxFileNumber;
             string surname;
+            var firstGivenName = string.Empty;
             var secondGivenName = string.Empty;
-            var givenName = string.Empty;
             if (employee.IsIndividual)
             {
                 surname = FilterIndividualName(employee.Name);
-                secondGivenName = FilterIndividualName(employee.Name2.FirstGivenName());
-                givenName = FilterIndividualName(employee.Name2.SecondGivenName());
+                firstGivenName = FilterIndividualName(employee.Name2.FirstGivenName());
+                secondGivenName = FilterIndividualName(employee.Name2.SecondGivenName());
             }
             else
             {
@@ -76,8 +76,8 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Line
             _etp.Append(StringUtility.Substring(StringUtility.RemoveExtraSpaces(surname), 30).ToUpper().PadRight(30));
             // The value built from FirstGivenName goes into the first 15-character name slot, and
             // the one from SecondGivenName into the second.
+            _etp.Append(StringUtility.Substring(firstGivenName, 15).ToUpper().PadRight(15));
             _etp.Append(StringUtility.Substring(secondGivenName, 15).ToUpper().PadRight(15));
-            _etp.Append(StringUtility.Substring(givenName, 15).ToUpper().PadRight(15));
             _etp.Append(StringUtility.Substring(StringUtility.RemoveExtraSpaces(streetAddress1), 38).ToUpper().PadRight(38));
             _etp.Append(StringUtility.Substring(StringUtility.RemoveExtraSpaces(streetAddress2), 38).ToUpper().PadRight(38));
             _etp.Append(StringUtility.Substring(StringUtility.RemoveExtraSpaces(suburb), 27).ToUpper().PadRight(27));
