@@ -61,14 +61,13 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
             }
             // Details are loaded only for the summaries that remain after filtering.
             var employeePayrolls = GetEmployeePayrollDetails(detailsService, employeePaymentSummaries);
-            // This holds tax table lookups despite its variable name and is passed as TaxTables.
-            var cards = lookupService.GetAllTaxTableLookups();
+            var taxTables = lookupService.GetAllTaxTableLookups();
 
             return new LookupContext(
                     GetCardItems(lookupService),
                     employeePayrolls,
                     employeePaymentSummaries,
-                    cards);
+                    taxTables);
         }
         
         /// <summary>
