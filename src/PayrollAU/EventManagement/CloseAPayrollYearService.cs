@@ -263,15 +263,15 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
         /// </summary>
         private static string[] GetFieldDescriptionList(int year)
         {
-            var lastLastLastYear = $"Accrued in {year - 2}-{year - 1}";
-            var lastLastYear = $"Accrued in {year - 3}-{year - 2}";
-            var lastYear = $"Accrued prior to 1/7/{year - 3}";
+            var twoYearsAgo = $"Accrued in {year - 2}-{year - 1}";
+            var threeYearsAgo = $"Accrued in {year - 3}-{year - 2}";
+            var yearBeforeThat = $"Accrued prior to 1/7/{year - 3}";
 
             return new[]
             {
-                lastLastLastYear,
-                lastLastYear,
-                lastYear
+                twoYearsAgo,
+                threeYearsAgo,
+                yearBeforeThat
             };
         }
 
