@@ -752,15 +752,15 @@ namespace VALNEVIK.Huxley.Services.Journal
                 throw new HuxleyApplicationException(ExceptionCodes.MissingInterTransactionalRelationship);
             }
 
-            var isValidationError = ValidateAggregate(dataSession, journalTransaction).ToList();
+            var validationResults = ValidateAggregate(dataSession, journalTransaction).ToList();
             
             // In case of system generated adjustment transaction, 
             // we need to ignore (financial year) closed date validation as the transaction date will be the 
             // last date of the closed financial year. Solution is to bypass this particular validation error during
             // system generated adjustment transaction.
-            if (isValidationError.Any(x=>x.Severity == Severity.Error && (!isSystemAdjustment || x.Code != ValidationCodes.FinancialPeriodHasBeenClosed)))
+            if (validationResults.Any(x=>x.Severity == Severity.Error && (!isSystemAdjustment || x.Code != ValidationCodes.FinancialPeriodHasBeenClosed)))
             {
-                throw new HuxleyValidationException(isValidationError);
+                throw new HuxleyValidationException(validationResults);
             }
 
             //Check if the transaction to be reversed is in previous Financial year
