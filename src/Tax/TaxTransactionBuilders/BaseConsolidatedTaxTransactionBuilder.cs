@@ -132,10 +132,10 @@ namespace VALNEVIK.Huxley.Services.Tax.TaxTransactionBuilders
             var taxTransaction = GetNewTaxTransaction(lookupDate, isCollected, taxCode);
             var taxExclusiveAmount = (amountIsExclusive) ? amount : GetTaxExclusive(taxCode, lookupDate, amount, quantity);
 
-            if (saleOrderLineBase is ISAPISaleOrderFinancialLine saleEventFinancialLine)
+            if (saleOrderLineBase is ISAPISaleOrderFinancialLine saleOrderFinancialLine)
             {
-                saleEventFinancialLine.TaxTransaction = taxTransaction;
-                ((TaxTransaction)saleEventFinancialLine.TaxTransaction).SetAggregateRoot(((SaleOrderFinancialLine)saleEventFinancialLine).Parent);
+                saleOrderFinancialLine.TaxTransaction = taxTransaction;
+                ((TaxTransaction)saleOrderFinancialLine.TaxTransaction).SetAggregateRoot(((SaleOrderFinancialLine)saleOrderFinancialLine).Parent);
 
                 Action<ITaxCode> addComponent = childTaxCode =>
                 {
@@ -175,10 +175,10 @@ namespace VALNEVIK.Huxley.Services.Tax.TaxTransactionBuilders
             var taxTransaction = GetNewTaxTransaction(lookupDate, isCollected, taxCode);
             var taxExclusiveAmount = amountIsExclusive ? amount : GetTaxExclusive(taxCode, lookupDate, amount, quantity);
 
-            if (saleQuoteLineBase is ISAPISaleQuoteFinancialLine saleEventFinancialLine)
+            if (saleQuoteLineBase is ISAPISaleQuoteFinancialLine saleQuoteFinancialLine)
             {
-                saleEventFinancialLine.TaxTransaction = taxTransaction;
-                ((TaxTransaction)saleEventFinancialLine.TaxTransaction).SetAggregateRoot(((SaleQuoteFinancialLine)saleEventFinancialLine).Parent);
+                saleQuoteFinancialLine.TaxTransaction = taxTransaction;
+                ((TaxTransaction)saleQuoteFinancialLine.TaxTransaction).SetAggregateRoot(((SaleQuoteFinancialLine)saleQuoteFinancialLine).Parent);
 
                 foreach (var childTaxCode in taxCode.ChildrenCalculationCollection)
                 {
