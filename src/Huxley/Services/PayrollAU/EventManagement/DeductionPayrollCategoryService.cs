@@ -29,11 +29,11 @@ namespace Huxley.Services.PayrollAU.EventManagement
 {
     /// <summary>
     /// Service for deduction pay categories: sets up new deductions with default accounts and wage
-    /// bases, switches standard pay lines when the calculation basis moves to or from value 0, and
+    /// bases, switches standard pay lines when the calculation basis moves to or from NoCalculation, and
     /// blocks or warns on deletes and edits that affect pay history, standard pay or reporting
     /// categories.
     /// </summary>
-    [RegisterProfiledType(typeof(IDeductionPayrollCategoryService), (VALNEVIK.Huxley.API.Configuration.ProductCode)0, (VALNEVIK.Huxley.API.Configuration.ComplianceRegion)0)]
+    [RegisterProfiledType(typeof(IDeductionPayrollCategoryService), VALNEVIK.Huxley.API.Configuration.ProductCode.Undefined, VALNEVIK.Huxley.API.Configuration.ComplianceRegion.Undefined)]
     [EndpointContract(typeof(IIntDeductionPayrollCategoryService))]
     public class DeductionPayrollCategoryService : PayrollCategoryService<IDeductionPayrollCategory, ISAPIDeductionPayrollCategory>, ISAPIDeductionPayrollCategoryService, ISAPIPayrollCategoryService<IDeductionPayrollCategory>, ISAPIBusinessObjectService<IDeductionPayrollCategory>, IIntBusinessObjectService<IDeductionPayrollCategory>, IBusinessObjectService<IDeductionPayrollCategory>, IDeletingService, IBusinessObjectServiceBase, IService, IServiceBase, IValidator, IIntBusinessObjectServiceBase, ISAPIAggregateValidatingService, IAggregateValidator, IPayrollCategoryService<IDeductionPayrollCategory>, IIntDeductionPayrollCategoryService, IDeductionPayrollCategoryService
     {
@@ -51,12 +51,12 @@ namespace Huxley.Services.PayrollAU.EventManagement
             IDeductionPayrollCategory newItem = base.GetNewItem();
             // Reads .Value on a nullable account Id, so it throws when no default account of
             // setting type 24 is configured.
-            newItem.AccountId = base.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount((DefaultAccountSettingType)24).AccountId.Value;
+            newItem.AccountId = base.CompanyFile.DefaultAccountSettingsService.GetDefaultAccount(DefaultAccountSettingType.Deductions).AccountId.Value;
             IDeductionCalculationBasisPayrollCategoryRef newDeductionCalculationBasisPayrollCategoryRef = GetNewDeductionCalculationBasisPayrollCategoryRef();
-            ((IPayrollCategoryRef<DeductionCalculationBasisPayrollCategoryType>)newDeductionCalculationBasisPayrollCategoryRef).PayrollCategoryTypeEnum = (DeductionCalculationBasisPayrollCategoryType)2;
+            ((IPayrollCategoryRef<DeductionCalculationBasisPayrollCategoryType>)newDeductionCalculationBasisPayrollCategoryRef).PayrollCategoryTypeEnum = DeductionCalculationBasisPayrollCategoryType.WagesGroup;
             ((IPayrollCategoryRef)newDeductionCalculationBasisPayrollCategoryRef).PayrollCategoryId = grossWagesPayrollCategoryId;
             IDeductionLimitPayrollCategoryRef newDeductionLimitPayrollCategoryRef = GetNewDeductionLimitPayrollCategoryRef();
-            ((IPayrollCategoryRef<DeductionLimitPayrollCategoryType>)newDeductionLimitPayrollCategoryRef).PayrollCategoryTypeEnum = (DeductionLimitPayrollCategoryType)2;
+            ((IPayrollCategoryRef<DeductionLimitPayrollCategoryType>)newDeductionLimitPayrollCategoryRef).PayrollCategoryTypeEnum = DeductionLimitPayrollCategoryType.WagesGroup;
             ((IPayrollCategoryRef)newDeductionLimitPayrollCategoryRef).PayrollCategoryId = grossWagesPayrollCategoryId;
             newItem.CalculationBasisPayrollCategory = newDeductionCalculationBasisPayrollCategoryRef;
             newItem.LimitPayrollCategory = newDeductionLimitPayrollCategoryRef;
@@ -90,13 +90,13 @@ namespace Huxley.Services.PayrollAU.EventManagement
         {
             base.UpdateItemToRepository(ds, item);
             ISAPIEmployeePayrollDetailsService iSAPIEmployeePayrollDetailsService = base.CompanyFile.Application.CreateService<IEmployeePayrollDetailsService>(base.CompanyFile) as ISAPIEmployeePayrollDetailsService;
-            // Conversion is needed only when the basis crosses value 0 in either direction; a
-            // change between two non-zero bases leaves the lines as they are.
-            if (item.OriginalCalculationBasis != (DeductionCalculationBasis)0 && ((IDeductionPayrollCategory)item).CalculationBasis == (DeductionCalculationBasis)0)
+            // Conversion is needed only when the basis crosses NoCalculation in either direction; a
+            // change between two other bases leaves the lines as they are.
+            if (item.OriginalCalculationBasis != DeductionCalculationBasis.NoCalculation && ((IDeductionPayrollCategory)item).CalculationBasis == DeductionCalculationBasis.NoCalculation)
             {
                 iSAPIEmployeePayrollDetailsService.ChangeDeductionLineToUserDefineLine((IDataSession)(object)ds, item.Id);
             }
-            else if (item.OriginalCalculationBasis == (DeductionCalculationBasis)0 && ((IDeductionPayrollCategory)item).CalculationBasis != (DeductionCalculationBasis)0)
+            else if (item.OriginalCalculationBasis == DeductionCalculationBasis.NoCalculation && ((IDeductionPayrollCategory)item).CalculationBasis != DeductionCalculationBasis.NoCalculation)
             {
                 iSAPIEmployeePayrollDetailsService.ChangeUserDefinedLineToDeductionLine((IDataSession)(object)ds, item.Id);
             }
@@ -123,16 +123,16 @@ namespace Huxley.Services.PayrollAU.EventManagement
         {
             List<IValidationResult> validationResults = new List<IValidationResult>();
             // A warning is added only when the deduction is on someone's standard pay and the
-            // basis crosses value 0; the code differs by direction.
+            // basis crosses NoCalculation; the code differs by direction.
             if (IsReferencedByStandardPay(ds, entity) && CalculateBasisChangeAffectStandardPay(entity))
             {
-                if (entity.CalculationBasis == (DeductionCalculationBasis)0)
+                if (entity.CalculationBasis == DeductionCalculationBasis.NoCalculation)
                 {
                     validationResults.Add((IValidationResult)new ValidationResult
                     {
                         BusinessObject = (object)entity,
                         Code = (ValidationCodes)4698,
-                        Severity = (Severity)1
+                        Severity = Severity.Warning
                     });
                 }
                 else
@@ -141,7 +141,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
                     {
                         BusinessObject = (object)entity,
                         Code = (ValidationCodes)4697,
-                        Severity = (Severity)1
+                        Severity = Severity.Warning
                     });
                 }
             }
@@ -151,14 +151,14 @@ namespace Huxley.Services.PayrollAU.EventManagement
             {
                 IDeductionPayrollCategory itemById = this.GetItemById(entity.Id);
                 // Changing the reporting category away from a stored category the helper counts as
-                // an ETP category gives a severity 0 result.
+                // an ETP category gives an Information result.
                 if (itemById.Stp2Category != entity.Stp2Category && StpCategoryHelper.IsEtpCategory(itemById))
                 {
                     validationResults.Add((IValidationResult)new ValidationResult
                     {
                         BusinessObject = (object)entity,
                         Code = (ValidationCodes)4708,
-                        Severity = (Severity)0
+                        Severity = Severity.Information
                     });
                 }
             }
@@ -166,7 +166,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
         }
 
         /// <summary>
-        /// True only when the basis changed and one side of the change is value 0. Example: 0 to 1
+        /// True only when the basis changed and one side of the change is NoCalculation (0). Example: 0 to 1
         /// is true, 1 to 2 is false.
         /// </summary>
         private bool CalculateBasisChangeAffectStandardPay(IDeductionPayrollCategory entity)
@@ -178,7 +178,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
             
             if (((IDeductionPayrollCategory)iSAPIDeductionPayrollCategory).CalculationBasis != iSAPIDeductionPayrollCategory.OriginalCalculationBasis)
             {
-                if (((IDeductionPayrollCategory)iSAPIDeductionPayrollCategory).CalculationBasis == (DeductionCalculationBasis)0 || iSAPIDeductionPayrollCategory.OriginalCalculationBasis == (DeductionCalculationBasis)0)
+                if (((IDeductionPayrollCategory)iSAPIDeductionPayrollCategory).CalculationBasis == DeductionCalculationBasis.NoCalculation || iSAPIDeductionPayrollCategory.OriginalCalculationBasis == DeductionCalculationBasis.NoCalculation)
                 {
                     flag = true;
                 }
@@ -200,7 +200,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
                 {
                     BusinessObject = (object)itemToDelete,
                     Code = (ValidationCodes)4702,
-                    Severity = (Severity)0
+                    Severity = Severity.Information
                 });
             }
             else if (IsReferencedByStandardPay(ds, itemToDelete))
@@ -209,7 +209,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
                 {
                     BusinessObject = (object)itemToDelete,
                     Code = (ValidationCodes)4701,
-                    Severity = (Severity)0
+                    Severity = Severity.Information
                 });
             }
             else if (IsReferencedBySuperannuation(ds, itemToDelete) || IsReferencedByEmployerExpense(ds, itemToDelete))
@@ -218,7 +218,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
                 {
                     BusinessObject = (object)itemToDelete,
                     Code = (ValidationCodes)4721,
-                    Severity = (Severity)0
+                    Severity = Severity.Information
                 });
             }
             return validationResults;
@@ -298,13 +298,13 @@ namespace Huxley.Services.PayrollAU.EventManagement
         }
 
         /// <summary>
-        /// Builds a ref of exempt type 0 for the tax category and strips that ref from each
+        /// Builds a Tax exempt ref for the tax category and strips that ref from each
         /// deduction's exempt list; Remove relies on the ref comparing equal to the stored one.
         /// </summary>
         public void RemoveDeductionTaxExemption(IDataSession ds, int taxPayrollCategoryId)
         {
             IDeductionExemptPayrollCategoryRef newDeductionExemptPayrollCategoryRef = GetNewDeductionExemptPayrollCategoryRef();
-            ((IPayrollCategoryRef<DeductionExemptPayrollCategoryType>)newDeductionExemptPayrollCategoryRef).PayrollCategoryTypeEnum = (DeductionExemptPayrollCategoryType)0;
+            ((IPayrollCategoryRef<DeductionExemptPayrollCategoryType>)newDeductionExemptPayrollCategoryRef).PayrollCategoryTypeEnum = DeductionExemptPayrollCategoryType.Tax;
             ((IPayrollCategoryRef)newDeductionExemptPayrollCategoryRef).PayrollCategoryId = taxPayrollCategoryId;
             IEnumerable<ISAPIDeductionPayrollCategory> deductionByExemptionTax = ((IDeductionPayrollCategoryRepository)(object)base.Repository).GetDeductionByExemptionTax(ds, newDeductionExemptPayrollCategoryRef);
             foreach (ISAPIDeductionPayrollCategory item in deductionByExemptionTax)

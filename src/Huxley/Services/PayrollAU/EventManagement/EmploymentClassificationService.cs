@@ -27,7 +27,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
     /// Service for employment classifications: blocks deleting a classification that employee
     /// payroll details still point to, and clears the references it leaves in pay run filters.
     /// </summary>
-    [RegisterProfiledType(typeof(IEmploymentClassificationService), (VALNEVIK.Huxley.API.Configuration.ProductCode)0, (VALNEVIK.Huxley.API.Configuration.ComplianceRegion)0)]
+    [RegisterProfiledType(typeof(IEmploymentClassificationService), VALNEVIK.Huxley.API.Configuration.ProductCode.Undefined, VALNEVIK.Huxley.API.Configuration.ComplianceRegion.Undefined)]
     [EndpointContract(typeof(IIntEmploymentClassificationService))]
     public class EmploymentClassificationService : BusinessObjectService<IEmploymentClassification, ISAPIEmploymentClassification>, ISAPIEmploymentClassificationService, ISAPIBusinessObjectService<IEmploymentClassification>, IIntBusinessObjectService<IEmploymentClassification>, IBusinessObjectService<IEmploymentClassification>, IDeletingService, IBusinessObjectServiceBase, IService, IServiceBase, IValidator, IIntBusinessObjectServiceBase, ISAPIAggregateValidatingService, IAggregateValidator, IIntEmploymentClassificationService, IEmploymentClassificationService
     {
@@ -57,7 +57,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
                 {
                     BusinessObject = (object)itemToDelete,
                     Code = (ValidationCodes)4747,
-                    Severity = (Severity)1
+                    Severity = Severity.Warning
                 });
             }
             return list;
