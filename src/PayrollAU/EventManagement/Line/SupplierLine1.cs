@@ -35,7 +35,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Line
             // Spaces are stripped from the ABN and the result is cut or padded to exactly 11
             // characters.
             _output.Append(StringUtility.Substring(supplierAbn.Replace(" ", ""), 11).PadRight(11));
-            _output.Append("P");
+            _output.Append(RunTypeTestOrProduction);
             _output.Append(LineHelper.FormattedAtoDate(runDate));
             _output.Append(softwareProductIdentifier);
             _output.AppendFormat("{0, 578}", " ");
