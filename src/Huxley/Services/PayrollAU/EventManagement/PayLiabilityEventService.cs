@@ -240,12 +240,12 @@ namespace Huxley.Services.PayrollAU.EventManagement
 
             int payAccountId = accountingEvent.AccountId.Value;
             decimal payAccountAmount = Math.Abs(accountingEvent.Amount.Value);
-            // A positive or zero event amount debits the pay-from account, and each line below
+            // A positive or zero event amount credits the pay-from account, and each line below
             // takes the opposite side, which keeps the journal balanced. Example: an amount of
-            // -120.00 gives a credit of 120.00 to the pay-from account.
-            bool isDebitPayAccount = accountingEvent.Amount.Value >= 0 ? true : false;
+            // -120.00 gives a debit of 120.00 to the pay-from account.
+            bool isCreditPayAccount = accountingEvent.Amount.Value >= 0 ? true : false;
 
-            IJournalLine payJournalLine = JournalServiceInstance.GetNewJournalLine(payAccountId, payAccountAmount, 0, isDebitPayAccount, null, accountingEvent.Memo);
+            IJournalLine payJournalLine = JournalServiceInstance.GetNewJournalLine(payAccountId, payAccountAmount, 0, isCreditPayAccount, null, accountingEvent.Memo);
 
             if (isPayAccountUsed)
             {
@@ -286,12 +286,12 @@ namespace Huxley.Services.PayrollAU.EventManagement
         {
             decimal absoluteAmount = accountingEventLine.Amount.Value;
             // Lines use the opposite sign rule to the pay-from account: a positive line amount
-            // becomes a credit, a negative one a debit. A zero amount is a credit of 0.
-            bool isDebit = accountingEventLine.Amount.Value >= 0 ? false : true;
+            // becomes a debit, a negative one a credit. A zero amount is a debit of 0.
+            bool isCredit = accountingEventLine.Amount.Value >= 0 ? false : true;
             absoluteAmount = Math.Abs(absoluteAmount);
 
             IJournalLine journalLine = CreateNewJournalLine(accountingEventLine.AccountId, null, string.Empty, absoluteAmount, 0,
-                isDebit);
+                isCredit);
 
             return journalLine;
         }
