@@ -1180,11 +1180,11 @@ namespace Huxley.Services.PayrollAU.EventManagement
             #endregion
 
             #region Super Annuation Lines
-            var superAnnuationExpenseLinesDebit = superAnnuationExpenseLines.SelectMany(l => CreateJournalLines(l, false));
-            JournalServiceInstance.ConsolidateLinesIntoJournalLines(journalLines, superAnnuationExpenseLinesDebit);
-
-            var superAnnuationExpenseLinesCredit = superAnnuationExpenseLines.SelectMany(l => CreateJournalLines(l, true));
+            var superAnnuationExpenseLinesCredit = superAnnuationExpenseLines.SelectMany(l => CreateJournalLines(l, false));
             JournalServiceInstance.ConsolidateLinesIntoJournalLines(journalLines, superAnnuationExpenseLinesCredit);
+
+            var superAnnuationExpenseLinesDebit = superAnnuationExpenseLines.SelectMany(l => CreateJournalLines(l, true));
+            JournalServiceInstance.ConsolidateLinesIntoJournalLines(journalLines, superAnnuationExpenseLinesDebit);
             #endregion
 
             return journalLines;
