@@ -1071,10 +1071,10 @@ namespace Huxley.Services.PayrollAU.EventManagement
         {
             var journalLines = new List<IJournalLine>();
 
-            #region Entitlement Lines
+            #region Salary Lines
             // OfType<IEmployeePaymentEventLine> selects by interface. If other line types also
             // implement it, their lines would post again through this first group.
-            var entitlementLines = lines.OfType<IEmployeePaymentEventLine>();
+            var salaryLines = lines.OfType<IEmployeePaymentEventLine>();
             #endregion
 
             #region Hourly Wages Lines
@@ -1121,7 +1121,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
 
             #region Expense Line Employee
 
-            var expenseLinesEmployee = entitlementLines
+            var expenseLinesEmployee = salaryLines
                 .SelectMany(l => CreateJournalLines(l));
             JournalServiceInstance.ConsolidateLinesIntoJournalLines(journalLines, expenseLinesEmployee);
 
