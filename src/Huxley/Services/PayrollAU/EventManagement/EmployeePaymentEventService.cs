@@ -1524,14 +1524,14 @@ namespace Huxley.Services.PayrollAU.EventManagement
             }
             else
             {
-                var repair =
+                var accountIdentifierSequenceService =
                     CompanyFile.Application.CreateService<ISAPIAccountIdentifierSequenceService>(
                         CompanyFile);
                 if (String.IsNullOrEmpty(item.EventId))
                 {
                     if (item.AccountId != null)
                     {
-                        string eventId = repair.IncrementAndReturnFormattedValue(ds, (int)item.AccountId);
+                        string eventId = accountIdentifierSequenceService.IncrementAndReturnFormattedValue(ds, (int)item.AccountId);
                         // An empty result means the sequence produced no number, and the id stays
                         // empty.
                         if (eventId != String.Empty)
@@ -1562,13 +1562,13 @@ namespace Huxley.Services.PayrollAU.EventManagement
             else if (item.AccountId != null)
             {
 
-                var repair =
+                var accountIdentifierSequenceService =
                     CompanyFile.Application.CreateService<ISAPIAccountIdentifierSequenceService>(
                         CompanyFile);
 
                 if (String.IsNullOrEmpty(item.EventId))
                 {
-                    string eventId = repair.IncrementAndReturnFormattedValue(ds, (int)item.AccountId);
+                    string eventId = accountIdentifierSequenceService.IncrementAndReturnFormattedValue(ds, (int)item.AccountId);
                     if (eventId != String.Empty)
                     {
                         item.EventId = eventId;
@@ -1580,7 +1580,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
                     int number;
                     if (int.TryParse(item.EventId, out number))
                     {
-                        item.EventId = repair.SetSequenceValue(ds, (int)item.AccountId, number);
+                        item.EventId = accountIdentifierSequenceService.SetSequenceValue(ds, (int)item.AccountId, number);
                     }
                 }
             }
@@ -1877,13 +1877,13 @@ namespace Huxley.Services.PayrollAU.EventManagement
             }
             else
             {
-                var repair = CompanyFile.Application.CreateService<ISAPIAccountIdentifierSequenceService>(CompanyFile);
+                var accountIdentifierSequenceService = CompanyFile.Application.CreateService<ISAPIAccountIdentifierSequenceService>(CompanyFile);
                 
                 if (string.IsNullOrEmpty(item.EventId))
                 {
                     if (item.AccountId != null)
                     {
-                        string eventId = repair.IncrementAndReturnFormattedValue(ds, (int)item.AccountId);
+                        string eventId = accountIdentifierSequenceService.IncrementAndReturnFormattedValue(ds, (int)item.AccountId);
                         if (eventId != String.Empty)
                         {
                             if (((IIntCompanyPreferences)CompanyFile.Application.CreateService<ICompanyPreferencesService>(CompanyFile).GetPreferences()).WarnDuplicateCheque)
@@ -1891,7 +1891,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
                                 while (EventIdHasReferencedInList(items, eventId, (int) item.AccountId) ||
                                        EmployeePaymentEventRepository.HasReferenceToChequeNumber((IUnitOfWork)ds, eventId, item.Id, (int) item.AccountId))
                                 {
-                                    eventId = repair.IncrementAndReturnFormattedValue(ds, (int)item.AccountId);
+                                    eventId = accountIdentifierSequenceService.IncrementAndReturnFormattedValue(ds, (int)item.AccountId);
                                 }
                             }
 
