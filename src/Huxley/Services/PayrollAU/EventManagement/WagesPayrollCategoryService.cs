@@ -471,17 +471,17 @@ namespace Huxley.Services.PayrollAU.EventManagement
 
 		private bool IsReferenceByActivitySlipWhenWageTypeModified(IDataSession ds, IWagesPayrollCategory item)
 		{
-			var timesheetService = CompanyFile.Application.CreateService<IActivitySlipService>(CompanyFile) as ISAPIActivitySlipService;
+			var activitySlipService = CompanyFile.Application.CreateService<IActivitySlipService>(CompanyFile) as ISAPIActivitySlipService;
 			var originItem = GetItemById(item.Id);
-			return originItem.WageType != item.WageType && timesheetService.HasReferenceToHourlyWagesPayrollCategory(ds, item.Id);
+			return originItem.WageType != item.WageType && activitySlipService.HasReferenceToHourlyWagesPayrollCategory(ds, item.Id);
 		}
 
 		private bool IsReferenceByPayHistory(IDataSession ds, IWagesPayrollCategory itemToDelete)
 		{
-			var reference =
+			var employeePayrollCategoryRegistersService =
 				CompanyFile.Application.CreateService<IEmployeePayrollCategoryRegistersService>(CompanyFile) as
 					ISAPIEmployeePayrollCategoryRegistersService;
-			return reference.HasReferenceToPayrollCategory(ds, itemToDelete.Id);
+			return employeePayrollCategoryRegistersService.HasReferenceToPayrollCategory(ds, itemToDelete.Id);
 		}
 
 		/// <summary>
