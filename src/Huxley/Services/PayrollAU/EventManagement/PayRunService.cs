@@ -502,7 +502,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
         /// Appends one classification entry and saves the pay run immediately. Callers looping over
         /// ids save once per id.
         /// </summary>
-        private void MarkEmploymentClassificationAsSelected(IDataSession dataSession, IPayRun payRun, int employmentClassificationIds)
+        private void MarkEmploymentClassificationAsSelected(IDataSession dataSession, IPayRun payRun, int employmentClassificationId)
         {
             if (payRun == null)
                 return;
@@ -510,7 +510,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
                 return;
 
             var ec = GetNewPayRunEmployeeClassification();
-            ec.EmploymentClassificationId = employmentClassificationIds;
+            ec.EmploymentClassificationId = employmentClassificationId;
             payRun.Filter.EmploymentClassifications.Add(ec);
             UpdateItem(dataSession, payRun, false);
         }
