@@ -160,20 +160,20 @@ namespace Huxley.Services.PayrollAU.EventManagement
 
         bool IsReferencedByStandardPay(IDataSession ds, IEntitlementPayrollCategory itemToDelete)
         {
-            var casesService = CompanyFile.Application.CreateService<IEmployeePayrollDetailsService>(CompanyFile) as ISAPIEmployeePayrollDetailsService;
-            return casesService.HasReferenceToEntitlementPayrollCategory(ds, itemToDelete.Id);
+            var employeePayrollDetailsService = CompanyFile.Application.CreateService<IEmployeePayrollDetailsService>(CompanyFile) as ISAPIEmployeePayrollDetailsService;
+            return employeePayrollDetailsService.HasReferenceToEntitlementPayrollCategory(ds, itemToDelete.Id);
         }
 
         private bool IsReferencedByPayHistory(IDataSession ds, IEntitlementPayrollCategory itemToDelete)
         {
-            var casesService = CompanyFile.Application.CreateService<IEmployeePayrollCategoryRegistersService>(CompanyFile) as ISAPIEmployeePayrollCategoryRegistersService;
-            return casesService.HasReferenceToPayrollCategory(ds, itemToDelete.Id);
+            var employeePayrollCategoryRegistersService = CompanyFile.Application.CreateService<IEmployeePayrollCategoryRegistersService>(CompanyFile) as ISAPIEmployeePayrollCategoryRegistersService;
+            return employeePayrollCategoryRegistersService.HasReferenceToPayrollCategory(ds, itemToDelete.Id);
         }
 
         private bool IsReferencedByEmployeePaymentEvent(IDataSession ds, IEntitlementPayrollCategory itemToDelete)
         {
-            var casesService = CompanyFile.Application.CreateService<IEmployeePaymentEventService>(CompanyFile) as ISAPIEmployeePaymentEventService;
-            return casesService.HasReferenceToEntitlementPayrollCategory(ds, itemToDelete.Id);
+            var employeePaymentEventService = CompanyFile.Application.CreateService<IEmployeePaymentEventService>(CompanyFile) as ISAPIEmployeePaymentEventService;
+            return employeePaymentEventService.HasReferenceToEntitlementPayrollCategory(ds, itemToDelete.Id);
         }
 
         public bool HasReferenceToHourlyWagesPayrollCategory(IDataSession session, int hourlyWagesPayrollCategoryId)

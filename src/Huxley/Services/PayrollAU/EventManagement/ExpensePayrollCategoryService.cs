@@ -117,20 +117,20 @@ namespace Huxley.Services.PayrollAU.EventManagement
 
         bool IsReferencedByPayHistory(IDataSession ds, IExpensePayrollCategory item)
         {
-            var casesService = CompanyFile.Application.CreateService<IEmployeePayrollCategoryRegistersService>(CompanyFile) as ISAPIEmployeePayrollCategoryRegistersService;
-            return casesService.HasReferenceToPayrollCategory(ds, item.Id);
+            var employeePayrollCategoryRegistersService = CompanyFile.Application.CreateService<IEmployeePayrollCategoryRegistersService>(CompanyFile) as ISAPIEmployeePayrollCategoryRegistersService;
+            return employeePayrollCategoryRegistersService.HasReferenceToPayrollCategory(ds, item.Id);
         }
 
         bool IsReferencedByStandardPay(IDataSession ds, IExpensePayrollCategory item)
         {
-            var casesService = CompanyFile.Application.CreateService<IEmployeePayrollDetailsService>(CompanyFile) as ISAPIEmployeePayrollDetailsService;
-            return casesService.HasReferenceToExpensePayrollCategory(ds, item.Id);
+            var employeePayrollDetailsService = CompanyFile.Application.CreateService<IEmployeePayrollDetailsService>(CompanyFile) as ISAPIEmployeePayrollDetailsService;
+            return employeePayrollDetailsService.HasReferenceToExpensePayrollCategory(ds, item.Id);
         }
 
         private bool IsReferencedByEmployeePaymentEvent(IDataSession ds, IExpensePayrollCategory item)
         {
-            var casesService = CompanyFile.Application.CreateService<IEmployeePaymentEventService>(CompanyFile) as ISAPIEmployeePaymentEventService;
-            return casesService.HasReferenceToExpensePayrollCategory(ds, item.Id);
+            var employeePaymentEventService = CompanyFile.Application.CreateService<IEmployeePaymentEventService>(CompanyFile) as ISAPIEmployeePaymentEventService;
+            return employeePaymentEventService.HasReferenceToExpensePayrollCategory(ds, item.Id);
         }
 
         public IExpenseCalculationBasisPayrollCategoryRef GetNewExpenseCalculationBasisPayrollCategoryRef()
