@@ -111,11 +111,11 @@ namespace Huxley.Services.PayrollAU.EventManagement
         /// <summary>
         /// Each line carries both the employee payment event id and the line id, and the liability
         /// flag is set per line. An event with no lines changes nothing. The same routine serves
-        /// insert and delete, despite the parameter name.
+        /// insert and delete.
         /// </summary>
-        private void UpdateEmployeePaymentEvent(IUnitOfWork uow, IPaySuperannuationEvent eventToDelete, bool isLiabilityPaid)
+        private void UpdateEmployeePaymentEvent(IUnitOfWork uow, IPaySuperannuationEvent paySuperannuationEvent, bool isLiabilityPaid)
         {
-            foreach (var line in eventToDelete.Lines)
+            foreach (var line in paySuperannuationEvent.Lines)
             {
                 EmployeePaymentEventService.UpdateLiabilityPaid(uow, line.EmployeePaymentEventId, line.EmployeePaymentEventLineId, isLiabilityPaid);
             }
