@@ -104,18 +104,18 @@ namespace Huxley.Services.PayrollAU.EventManagement
 
             // A transaction with no lines changes nothing. Two lines that point at the same entry
             // are each applied in turn, so both amounts count.
-            foreach (var timeSheetEntry in item.Lines)
+            foreach (var transactionLine in item.Lines)
             {
                 // Each entry is reloaded inside the caller's session so the change joins that
                 // session's pending work.
-                var timeSheet = (ISAPITimesheetEntry)TimeSheetEntryService.GetItemById(ds, timeSheetEntry.TimeSheetEntryId);
+                var timeSheet = (ISAPITimesheetEntry)TimeSheetEntryService.GetItemById(ds, transactionLine.TimeSheetEntryId);
                 if (isItemBeingDeleted)
                 {
-                    timeSheet.HoursPaid -= timeSheetEntry.HoursPaid;
+                    timeSheet.HoursPaid -= transactionLine.HoursPaid;
                 }
                 else
                 {
-                    timeSheet.HoursPaid += timeSheetEntry.HoursPaid;
+                    timeSheet.HoursPaid += transactionLine.HoursPaid;
                 }
                 // The session is cast to a unit of work because the repository update needs one;
                 // the save is left to the caller.
