@@ -117,22 +117,22 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
       {
         List<ISAPITaxTableData> list = ((IRepository<ISAPITaxTableData>) _taxTableDataRepository).GetAllItemsE(unitOfWork).ToList();
         TaxTableData newTaxTableData = CreateTaxTableData(taxTableDocument);
-        bool flag1 = false;
-        bool flag2 = false;
+        bool isStored = false;
+        bool isChanged = false;
         // SingleOrDefault throws if two stored rows share a revision date, so this relies on there
         // being at most one data row per revision date.
         ISAPITaxTableData entity = list.SingleOrDefault((Func<ISAPITaxTableData, bool>) (a => a.RevisionDate == newTaxTableData.RevisionDate));
         if (entity != null)
         {
-          flag1 = true;
+          isStored = true;
           // Stored data is rewritten only when its data version is lower or its payload hash
           // differs. Equal hashes count as unchanged, so a payload that differs but hashes the
           // same is not saved.
-          flag2 = (int) entity.DataVersion < (int) newTaxTableData.DataVersion || entity.Data.GetHashCode() != newTaxTableData.Data.GetHashCode();
+          isChanged = (int) entity.DataVersion < (int) newTaxTableData.DataVersion || entity.Data.GetHashCode() != newTaxTableData.Data.GetHashCode();
         }
-        if (!flag1)
+        if (!isStored)
           ((IRepository<ISAPITaxTableData>) _taxTableDataRepository).Insert(unitOfWork, (ISAPITaxTableData) newTaxTableData);
-        else if (flag2)
+        else if (isChanged)
         {
           entity.MinProductMajorVersion = newTaxTableData.MinProductMajorVersion;
           entity.MinProductMinorVersion = newTaxTableData.MinProductMinorVersion;
@@ -164,27 +164,27 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
       if (taxTableDocument == null)
         return false;
       TaxTableVersion taxTableVersion = taxTableDocument.Header.TaxTableVersion;
-      DateTime revisionDate1 = taxTableVersion.RevisionDate;
+      DateTime documentRevisionDate = taxTableVersion.RevisionDate;
       using (IUnitOfWork unitOfWork = CompanyFile.GetNewUnitOfWork(false))
       {
-        ISAPITaxTableData entity = ((IRepository<ISAPITaxTableData>) _taxTableDataRepository).GetAllItemsE(unitOfWork).SingleOrDefault((Func<ISAPITaxTableData, bool>) (a => a.RevisionDate == revisionDate1));
-        bool flag = true;
+        ISAPITaxTableData entity = ((IRepository<ISAPITaxTableData>) _taxTableDataRepository).GetAllItemsE(unitOfWork).SingleOrDefault((Func<ISAPITaxTableData, bool>) (a => a.RevisionDate == documentRevisionDate));
+        bool isLoadNeeded = true;
         if (entity != null)
         {
-          DateTime? revisionDate2 = _taxTableRepository.GetRevisionDate(unitOfWork);
-          DateTime dateTime = revisionDate1;
+          DateTime? tablesRevisionDate = _taxTableRepository.GetRevisionDate(unitOfWork);
+          DateTime dateTime = documentRevisionDate;
           // Loading is skipped only when the live tables are already at this revision date and the
           // stored data version is not lower than the document's. A missing stored row, a null or
           // different table revision date, or an older stored version all force a reload.
-          if ((revisionDate2.HasValue ? (revisionDate2.GetValueOrDefault() == dateTime ? 1 : 0) : 0) != 0)
+          if ((tablesRevisionDate.HasValue ? (tablesRevisionDate.GetValueOrDefault() == dateTime ? 1 : 0) : 0) != 0)
           {
             int dataVersion = (int) entity.DataVersion;
             taxTableVersion = taxTableDocument.Header.TaxTableVersion;
             int version = taxTableVersion.Version;
-            flag = dataVersion < version;
+            isLoadNeeded = dataVersion < version;
           }
         }
-        if (flag)
+        if (isLoadNeeded)
           this.ForceLoadTaxTablesForDate(unitOfWork, taxTableDocument);
       }
       return true;
@@ -635,19 +635,19 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
 
     private void AddWitholdingVariationSpecialTaxTable(IUnitOfWork uow, DateTime revisionDate, ITaxTable taxTable)
     {
-      bool flag;
+      bool isNew;
       // The marker table is created the first time it is needed and only has its revision date
       // updated after that.
       if (taxTable == null)
       {
         taxTable = GetNewItem();
         taxTable.Description = "Withholding Variation";
-        flag = true;
+        isNew = true;
       }
       else
-        flag = false;
+        isNew = false;
       taxTable.RevisionDate = revisionDate;
-      if (flag)
+      if (isNew)
         InsertItem((IDataSession) uow, taxTable, false);
       else
         UpdateItem((IDataSession) uow, taxTable, false);
@@ -658,35 +658,35 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
         // The four arrays are indexed by position using the low-end count. Any shorter high-end,
         // rate or amount list throws IndexOutOfRangeException, and longer ones are silently
         // truncated.
-        Decimal[] array1 = taxTableSetupObjectGroup.GetLowEnds().ToArray<Decimal>();
-        Decimal[] array2 = taxTableSetupObjectGroup.GetHighEnds().ToArray<Decimal>();
-        Decimal[] array3 = taxTableSetupObjectGroup.GetRates().ToArray<Decimal>();
-        Decimal[] array4 = taxTableSetupObjectGroup.GetAmounts().ToArray<Decimal>();
-        bool flag;
+        Decimal[] lowEnds = taxTableSetupObjectGroup.GetLowEnds().ToArray<Decimal>();
+        Decimal[] highEnds = taxTableSetupObjectGroup.GetHighEnds().ToArray<Decimal>();
+        Decimal[] rates = taxTableSetupObjectGroup.GetRates().ToArray<Decimal>();
+        Decimal[] amounts = taxTableSetupObjectGroup.GetAmounts().ToArray<Decimal>();
+        bool isNew;
         if (taxTable == null)
         {
-            flag = true;
+            isNew = true;
             taxTable = GetNewItem();
             taxTable.Description = description;
         }
         else
         {
-            flag = false;
+            isNew = false;
             // Existing lines are discarded and rebuilt, so the table ends up holding exactly the
             // document's lines.
             taxTable.TaxLines.Clear();
         }
         taxTable.RevisionDate = revisionDate;
-        for (int index = 0; index < array1.Count<Decimal>(); ++index)
+        for (int index = 0; index < lowEnds.Count<Decimal>(); ++index)
         {
             ITaxTableLine newTaxTableLine = GetNewLine();
-            newTaxTableLine.LowEnd = array1[index];
-            newTaxTableLine.HighEnd = array2[index];
-            newTaxTableLine.TaxRate = array3[index];
-            newTaxTableLine.TaxAmount = array4[index];
+            newTaxTableLine.LowEnd = lowEnds[index];
+            newTaxTableLine.HighEnd = highEnds[index];
+            newTaxTableLine.TaxRate = rates[index];
+            newTaxTableLine.TaxAmount = amounts[index];
             taxTable.TaxLines.Add(newTaxTableLine);
         }
-        if (flag)
+        if (isNew)
             InsertItem((IDataSession) uow, taxTable, false);
         else
             UpdateItem((IDataSession) uow, taxTable, false);
