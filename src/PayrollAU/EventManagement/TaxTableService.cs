@@ -78,7 +78,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
       IEnumerable<string> existingSTSLDescription = source.Filter(x => x.Description.Contains("STSL")).Map(x => x.Description);
       Func<ITaxTable, bool> predicate = (Func<ITaxTable, bool>) (x => x.Description == "Working Holiday Maker - Registered");
       ITaxTable existingWHMRegistered = source.FirstOrDefault(predicate);
-      return (IEnumerable<ITaxTable>) taxTables.Map(x =>
+      return taxTables.Map(x =>
       {
         // Renames FS scales to STSL for display, for example "Tax Free Threshold + FS" becomes
         // "Tax Free Threshold + STSL". If a table with the STSL name already exists, the FS one is
@@ -128,7 +128,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
           // Stored data is rewritten only when its data version is lower or its payload hash
           // differs. Equal hashes count as unchanged, so a payload that differs but hashes the
           // same is not saved.
-          isChanged = (int) entity.DataVersion < (int) newTaxTableData.DataVersion || entity.Data.GetHashCode() != newTaxTableData.Data.GetHashCode();
+          isChanged = entity.DataVersion < newTaxTableData.DataVersion || entity.Data.GetHashCode() != newTaxTableData.Data.GetHashCode();
         }
         if (!isStored)
           ((IRepository<ISAPITaxTableData>) _taxTableDataRepository).Insert(unitOfWork, (ISAPITaxTableData) newTaxTableData);
@@ -178,7 +178,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
           // different table revision date, or an older stored version all force a reload.
           if ((tablesRevisionDate.HasValue ? (tablesRevisionDate.GetValueOrDefault() == dateTime ? 1 : 0) : 0) != 0)
           {
-            int dataVersion = (int) entity.DataVersion;
+            int dataVersion = entity.DataVersion;
             taxTableVersion = taxTableDocument.Header.TaxTableVersion;
             int version = taxTableVersion.Version;
             isLoadNeeded = dataVersion < version;
@@ -426,7 +426,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
         // exists for that date.
         ISAPITaxTableData entity = ((IRepository<ISAPITaxTableData>) _taxTableDataRepository).GetAllItemsE(unitOfWork).SingleOrDefault((Func<ISAPITaxTableData, bool>) (a => a.RevisionDate == revisionDate));
         if (entity != null)
-          nullable = new int?((int) entity.DataVersion);
+          nullable = new int?(entity.DataVersion);
         return nullable;
       }
     }
@@ -450,15 +450,15 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
           {
             string mappedScaleDescription = kvp.Value;
             ISAPITaxTable mappedTaxTable = list.SingleOrDefault(a => a.Description == mappedScaleDescription);
-            IEnumerable<IEmployeePayrollDetails> payrollDetails = payrollDetailsService.GetItemsByTaxTable((IDataSession) uow, (int) existingTaxTable.Id);
+            IEnumerable<IEmployeePayrollDetails> payrollDetails = payrollDetailsService.GetItemsByTaxTable((IDataSession) uow, existingTaxTable.Id);
             foreach (IEmployeePayrollDetails employeePayrollDetails in payrollDetails)
             {
               if (mappedTaxTable == null)
                 throw new HuxleyDataException(ExceptionCodes.ProvideValidValue, string.Format("Cannot find tax scale {0}. Move employees from {1} before loading tax tables", (object) mappedScaleDescription, (object) kvp.Key), new object[0]);
-              employeePayrollDetails.TaxTableId = new int?((int) mappedTaxTable.Id);
+              employeePayrollDetails.TaxTableId = new int?(mappedTaxTable.Id);
               ((ISAPIBusinessObjectService<IEmployeePayrollDetails>) payrollDetailsService).UpdateItem((IDataSession) uow, employeePayrollDetails, false);
             }
-            this.DeleteItem((IDataSession) uow, (int) existingTaxTable.Id);
+            this.DeleteItem((IDataSession) uow, existingTaxTable.Id);
           }
         }
         // The renames run after the merge, so Horticultural employees moved to "Shearer Resident"

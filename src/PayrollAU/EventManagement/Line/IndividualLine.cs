@@ -243,7 +243,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Line
 
         public static int ChooseFringeBenefitAmount(ExemptReportableFringeBenefitAmount exemptAmount, ReportableFringeBenefitAmount otherAmount)
         {
-            return (int)PayrollUtility.ChooseFringeBenefitAmount(exemptAmount.Value, otherAmount.Value);
+            return PayrollUtility.ChooseFringeBenefitAmount(exemptAmount.Value, otherAmount.Value);
         }
 
         /// <summary>

@@ -829,7 +829,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
         public IEmployeePaymentEvent GetNewItem(IDataSession ds, IPayRun payRun, IEmployeePaymentTemplate employeePaymentTemplate)
         {
             ISAPIEmployeePaymentEvent newEmployeePaymentEntry =
-                (ISAPIEmployeePaymentEvent)EmployeePaymentEventRepository.GetNewItem(employeePaymentTemplate);
+                EmployeePaymentEventRepository.GetNewItem(employeePaymentTemplate);
 
             // Null can be set as account id
             newEmployeePaymentEntry.AccountId = GetDefaultAccountSetting(employeePaymentTemplate);

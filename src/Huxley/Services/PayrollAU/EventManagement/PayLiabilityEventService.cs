@@ -303,7 +303,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
 
         public override IPayLiabilityEvent GetReversal(IPayLiabilityEvent originalEvent)
         {
-            ISAPIPayLiabilityEvent reversingEvent = (ISAPIPayLiabilityEvent)PayLiabilityEventRepository.GetDuplicateItem((ISAPIPayLiabilityEvent)originalEvent);
+            ISAPIPayLiabilityEvent reversingEvent = PayLiabilityEventRepository.GetDuplicateItem((ISAPIPayLiabilityEvent)originalEvent);
             // The duplicate's amounts are flipped by Reverse, so posting it cancels the original's
             // journal. The flag is cleared so the reversal itself stays editable and deletable.
             reversingEvent.Reverse();

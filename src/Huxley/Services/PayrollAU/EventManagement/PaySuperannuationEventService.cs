@@ -148,7 +148,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
         /// </summary>
         public override IPaySuperannuationEvent GetReversal(IPaySuperannuationEvent originalEvent)
         {
-            var newPaySuperannuationEvent = (ISAPIPaySuperannuationEvent)PaySuperannuationEventRepository.GetDuplicateItem((ISAPIPaySuperannuationEvent)originalEvent);
+            var newPaySuperannuationEvent = PaySuperannuationEventRepository.GetDuplicateItem((ISAPIPaySuperannuationEvent)originalEvent);
 
             newPaySuperannuationEvent.Reverse();
             newPaySuperannuationEvent.ReversedPaySuperannuationEventId = originalEvent.Id; ;
@@ -211,7 +211,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
             journalTransaction.Description = accountingEvent.Memo;
 
             var companyBankAccountId = (int)accountingEvent.AccountId;
-            var amount = (decimal)accountingEvent.Amount;
+            var amount = accountingEvent.Amount;
             var drCr = (amount >= 0);
             amount = Math.Abs(amount);
 
@@ -237,8 +237,8 @@ namespace Huxley.Services.PayrollAU.EventManagement
 
         private IJournalLine CreateJournalLine(IPaySuperannuationEventLine accountingEventLine)
         {
-            decimal amount = (decimal)accountingEventLine.Amount;
-            var drCr = !((decimal)accountingEventLine.Amount >= 0);
+            decimal amount = accountingEventLine.Amount;
+            var drCr = !(accountingEventLine.Amount >= 0);
             amount = Math.Abs(amount);
             return CreateNewJournalLine(accountingEventLine.AccountId, null, string.Empty, amount, 0, drCr);
 

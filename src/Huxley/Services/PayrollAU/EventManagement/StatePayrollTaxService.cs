@@ -153,7 +153,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
         {
             // Rules come from the shared validation service, read from the given type's interface,
             // rather than from the base service.
-            return ((IValidationService)CompanyFile.Application.CreateService<IValidationService>(CompanyFile)).GetInterfaceValidationRules(t);
+            return CompanyFile.Application.CreateService<IValidationService>(CompanyFile).GetInterfaceValidationRules(t);
         }
     }
 }
