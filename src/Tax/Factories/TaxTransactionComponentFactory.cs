@@ -21,8 +21,7 @@ namespace VALNEVIK.Huxley.Services.Tax.Factories
                                 ? taxCode.CollectedAccountId ?? 0
                                 : taxCode.PaidAccountId ?? 0;
             
-            var component = CreateTaxTransactionComponent(transactionType, taxCode.Id, accountId);
-            return component;
+            return CreateTaxTransactionComponent(transactionType, taxCode.Id, accountId);
         }
 
         private static ISAPITaxTransactionComponent CreateTaxTransactionComponent(TransactionType transactionType,

@@ -40,9 +40,7 @@ namespace VALNEVIK.Huxley.Services.Tax.TaxCalculation
         /// <returns></returns>
         public override decimal GetTaxAmount(decimal taxInclusiveAmount)
         {
-            var taxAmount = taxInclusiveAmount - GetTaxExclusiveAmount(taxInclusiveAmount);
-
-            return  taxAmount;
+            return taxInclusiveAmount - GetTaxExclusiveAmount(taxInclusiveAmount);
         }
 
         /// <summary>

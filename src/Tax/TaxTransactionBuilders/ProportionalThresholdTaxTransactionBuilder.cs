@@ -72,8 +72,7 @@ namespace VALNEVIK.Huxley.Services.Tax.TaxTransactionBuilders
         /// <returns></returns>
         private static decimal GetTaxExclusiveThreshold(ITaxCode thresholdTaxCode)
         {
-            var thresholdValue = new ProportionalCalculator(thresholdTaxCode.ThresholdRate / 100, 0).GetTaxExclusiveAmount(thresholdTaxCode.Threshold);
-            return thresholdValue;
+            return new ProportionalCalculator(thresholdTaxCode.ThresholdRate / 100, 0).GetTaxExclusiveAmount(thresholdTaxCode.Threshold);
         }
     }
 }
