@@ -270,10 +270,9 @@ namespace VALNEVIK.Huxley.Services.TimeBilling
 
 		public override IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IBusinessRuleDescriptor> GetValidationRules(Type t)
 		{
-			var ds = ((VALNEVIK.Huxley.API.Services.Validation.IValidationService)((VALNEVIK.Huxley.Services.API.Validation.ISAPIValidationService)CompanyFile.Application
+			return ((VALNEVIK.Huxley.API.Services.Validation.IValidationService)((VALNEVIK.Huxley.Services.API.Validation.ISAPIValidationService)CompanyFile.Application
 											.CreateService <VALNEVIK.Huxley.API.Services.Validation.IValidationService>(CompanyFile)))
 									.GetInterfaceValidationRules(t);
-			return ds;
 		}
 	}
 }

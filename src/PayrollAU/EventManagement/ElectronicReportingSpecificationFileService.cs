@@ -102,9 +102,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
                 electronicReportingSpecificationDataTemplate.CompanyDetails, electronicReportingSpecificationDataTemplate.GetReportablePaymentSummaryField,
                 employeePayrollDetailsLookup, cardItemLookup, incomeTypeLookup, employmentBasisLookup);
 
-            var psarFormat = psarFormatff.ToPsarFormat();
-
-            return psarFormat;
+            return psarFormatff.ToPsarFormat();
         }
 
         /// <summary>

@@ -211,14 +211,13 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
 
                     var employeePaymentSummary = employeePaymentSummaries.FirstOrDefault();
 
-                    var employeePaymentSummaryAdditionalInfo = new EmployeePaymentSummaryAdditionalInfo
+                    return new EmployeePaymentSummaryAdditionalInfo
                     {
                         EmployeePaymentSummaryGuid = employeePaymentSummary.UID,
                         IsOriginal = employeePaymentSummary.IsOriginalSubmission,
                         IsTerminated = employeePaymentSummary.EtpInformation != null,
                         PayrollYear = paymentSummarySession.PayrollYear
                     };
-                    return employeePaymentSummaryAdditionalInfo;
                 }
             }
             catch (Exception e)

@@ -99,7 +99,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
 
             // An inner join, so employees with no address lookup entry are left out of Cards. The
             // query is deferred and runs each time Cards is enumerated.
-            var mergedData =
+            return
                 (from card in cards
                  join address in cardAddresses on card.Id equals address.Id
                  select new CardItem
@@ -118,8 +118,6 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
                      IsVisible = card.IsVisible,
                      ChangeCtr = card.ChangeCtr
                  });
-
-            return mergedData;
         }
 
         public class CardItem: ICardAddressLookup

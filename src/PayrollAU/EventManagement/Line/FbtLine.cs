@@ -121,8 +121,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Line
 
         public override string ToPsarFormat()
         {
-            var renderer = new FbtLineRenderer(this);
-            return renderer.ToString();
+            return new FbtLineRenderer(this).ToString();
         }
     }
 }

@@ -176,9 +176,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
 		public override VALNEVIK.Huxley.API.Entities.PayrollAU.IElectronicReportingSpecificationDataTemplate GetNewItem()
 		{
 			// Overridden only to call the base; the template comes back with no extra defaults.
-			VALNEVIK.Huxley.API.Entities.PayrollAU.IElectronicReportingSpecificationDataTemplate entity = base.GetNewItem();
-
-			return entity;
+			return base.GetNewItem();
 		}
         #endregion
     }

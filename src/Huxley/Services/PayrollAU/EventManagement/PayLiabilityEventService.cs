@@ -290,10 +290,8 @@ namespace Huxley.Services.PayrollAU.EventManagement
             bool isCredit = accountingEventLine.Amount.Value >= 0 ? false : true;
             absoluteAmount = Math.Abs(absoluteAmount);
 
-            IJournalLine journalLine = CreateNewJournalLine(accountingEventLine.AccountId, null, string.Empty, absoluteAmount, 0,
+            return CreateNewJournalLine(accountingEventLine.AccountId, null, string.Empty, absoluteAmount, 0,
                 isCredit);
-
-            return journalLine;
         }
 
         public bool HasEventsReferenceEmployeePaymentEventId(IDataSession ds, int employeePaymentEventId)
