@@ -448,8 +448,8 @@ namespace VALNEVIK.Huxley.Services.Journal
             IProfitSplit ps;
             using (var unitOfWork = _companyFile.GetNewUnitOfWork(true))
             {
-                var ix = (IProfitSplitRepository)_companyFile.RepositoryFactory.GetRepository<IProfitSplit>();
-                ps = ix.GetByDate(unitOfWork, date);
+                var profitSplitRepository = (IProfitSplitRepository)_companyFile.RepositoryFactory.GetRepository<IProfitSplit>();
+                ps = profitSplitRepository.GetByDate(unitOfWork, date);
             }
             return ps;
         }

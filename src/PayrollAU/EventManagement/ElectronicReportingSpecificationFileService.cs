@@ -95,14 +95,14 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
             var incomeTypeLookup = LookupIncomeType(taxTables);
             var employmentBasisLookup = LookupEmploymentBasis(lookupContext.Details);
 
-            var psarFormatff = new PsarFile(productName, paymentSummarySession.PayrollYear,
+            var psarFile = new PsarFile(productName, paymentSummarySession.PayrollYear,
                 CardService.GetItemById, version, EmployeePayrollDetailsService.GetItemById, lookupContext.Summaries.ToList(),
                 electronicReportingSpecificationDataTemplate.ProviderContactDetails,
                 electronicReportingSpecificationDataTemplate.ContactDetails, electronicReportingSpecificationDataTemplate.ProviderDetails,
                 electronicReportingSpecificationDataTemplate.CompanyDetails, electronicReportingSpecificationDataTemplate.GetReportablePaymentSummaryField,
                 employeePayrollDetailsLookup, cardItemLookup, incomeTypeLookup, employmentBasisLookup);
 
-            return psarFormatff.ToPsarFormat();
+            return psarFile.ToPsarFormat();
         }
 
         /// <summary>

@@ -240,11 +240,11 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
                 // returns beyond those that already have a summary in the session. They are not
                 // persisted here.
                 var employeePayrollDetailIds = EmployeePaymentSummaryRepository.GetEmployeePaymentSummariesForNewEmployee(ds, paymentSummarySessionId, employeeIds);
-                var employeePaymentSummaries2 = CreateEmployeePaymentSummaries(paymentSummarySessionId, employeePayrollDetailIds);
+                var newEmployeePaymentSummaries = CreateEmployeePaymentSummaries(paymentSummarySessionId, employeePayrollDetailIds);
 
                 // Union removes duplicates using the items' own equality, so an existing and a new
                 // summary are both kept unless they compare equal.
-                return employeePaymentSummaries.Union(employeePaymentSummaries2).ToList();
+                return employeePaymentSummaries.Union(newEmployeePaymentSummaries).ToList();
             }
         }
 
