@@ -763,7 +763,7 @@ namespace VALNEVIK.Huxley.Services.Journal
                 throw new HuxleyValidationException(validationResults);
             }
 
-            //Check if the transaction to be reversed is in previous Financial year
+            //Check if the transaction is in previous Financial year
             var prevFinYrHelper = new PreviousFinancialYearHelper(CompanyFile);
             var isInPreviousFinyr = prevFinYrHelper.IsInPreviousFinancialYear(journalTransaction);
 

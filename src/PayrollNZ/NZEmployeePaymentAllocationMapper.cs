@@ -31,8 +31,7 @@ namespace VALNEVIK.Huxley.Services.PayrollNZ
                 {
                     continue;
                 }
-                // BankReference is stored as Detail1 of the banking details; the enum is kept as
-                // its integer value.
+                // BankReference is stored as Detail1 of the banking details.
                 var res = new EmployeePaymentEventAllocation
                 {
                     BankingDetails = new BankingDetails()

@@ -106,7 +106,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Line
         }
 
         /// <summary>
-        /// Resolves a reportable field by name, then sums its dollars from this summary's lines.
+        /// Resolves a reportable field by name, then reads its dollars from this summary's lines.
         /// </summary>
         private int GetDollars(string name, string generatedName = "")
         {

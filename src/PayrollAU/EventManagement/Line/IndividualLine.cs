@@ -73,7 +73,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Line
 
         /// <summary>
         /// Each amount is looked up by a field name plus a description. The lookup delegate
-        /// resolves the pair and LineHelper.GetDollars totals the matching summary lines.
+        /// resolves the pair and LineHelper.GetDollars reads the first matching summary line.
         /// </summary>
         public IndividualLine(IEmployeePaymentSummary employeePaymentSummary, int payrollYear,
             Func<int, IEmployeePayrollDetails> lookupEmployeePayrollDetails, Func<int, LookupContext.CardItem> lookupCardItem,
@@ -247,7 +247,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Line
         }
 
         /// <summary>
-        /// Returns the dollar total of the summary lines that match the looked-up field. The
+        /// Returns the dollars of the first summary line that matches the looked-up field. The
         /// default empty description is the one the allowance-style fields use.
         /// </summary>
         public int GetDollars(string name, string generatedName = "")

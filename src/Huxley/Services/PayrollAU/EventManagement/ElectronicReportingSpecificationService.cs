@@ -71,7 +71,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
         #region Public Methods
 
 		/// <summary>
-		/// Gets a new ElectronicReportingSpecification entity with AU qualification.
+		/// Gets the ElectronicReportingSpecification that applies on the date.
 		/// </summary> 
         /// <param name="date">The date you wish to query.</param>
 		/// <returns>The matching <c>IElectronicReportingSpecification</c> object instance of the business object.</returns>
@@ -86,7 +86,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
         }
 
         /// <summary>
-        /// Gets a new ElectronicReportingSpecification entity with AU qualification.
+        /// Gets the ElectronicReportingSpecification that applies on the date.
         /// </summary> 
         /// <param name="uow">Unit of work to expect and control</param>
         /// <param name="date">The date you wish to query.</param>
@@ -99,7 +99,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
         }
 
         /// <summary>
-        /// Gets a new ElectronicReportingSpecification entity with AU qualification.
+        /// Gets the ElectronicReportingSpecification that applies on the date.
         /// </summary> 
         /// <param name="dataSession">The current DataSession that should be utilised</param>
         /// <param name="date">The date you wish to query.</param>

@@ -754,7 +754,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
 
             repository.ResetCurrentChangeSet();
 
-            // now remove reversal lines for non existed entitlements
+            // now remove the temporary lines for non existed entitlements
             foreach (var id in entitlementIds)
             {
                 var id1 = id;
