@@ -178,49 +178,49 @@ namespace VALNEVIK.Huxley.Services.Journal
                 return;
 
             // Take the deleted journal first when it is dated before the added journal, otherwise the added journal
-            var addedTup =
+            var earlierTup =
                         subtractedAdjustmentValue != 0 && deletedTransaction.DateOccurred < addedTransaction.DateOccurred ?
                         new { trx = deletedTransaction, value = subtractedAdjustmentValue, Date = deletedTransaction.DateOccurred.GetValueOrDefault().Date } :
                         new { trx = addedTransaction, value = addedAdjustmentValue, Date = addedTransaction.DateOccurred.GetValueOrDefault().Date };
             // Whichever journal was not picked as the earlier one goes here. When there is no
             // deleted journal its date becomes DateTime.MaxValue, so it can never match the added
             // date.
-            var deletedTup = addedTup.trx != addedTransaction ?
+            var laterTup = earlierTup.trx != addedTransaction ?
                 new { trx = addedTransaction, value = addedAdjustmentValue, Date = addedTransaction.DateOccurred.GetValueOrDefault().Date } :
                 new { trx = deletedTransaction, value = subtractedAdjustmentValue, Date = deletedTransaction?.DateOccurred.GetValueOrDefault().Date ?? DateTime.MaxValue };
 
             // If both adjustments fall on the same date
-            if (addedTup.value != 0 && deletedTup.value != 0 && addedTup.Date == deletedTup.Date)
+            if (earlierTup.value != 0 && laterTup.value != 0 && earlierTup.Date == laterTup.Date)
             {
                 // If nothing changed, nothing to do!
-                if (addedTup.value + deletedTup.value == 0)
+                if (earlierTup.value + laterTup.value == 0)
                     return;
             }
             else
                 isSameEofyPeriod = false;
 
             // Get current transactions
-            ISAPIGeneralAccountingEvent addedTrx = null;
-            ISAPIGeneralAccountingEvent deletedTrx = null;
-            var foundAddedTransaction = false;
+            ISAPIGeneralAccountingEvent earlierTrx = null;
+            ISAPIGeneralAccountingEvent laterTrx = null;
+            var foundEarlierTransaction = false;
 
             // When both changes share one period, the adjustment is loaded from the earlier date
-            // even if the added journal's own amount is zero.
-            if (isSameEofyPeriod || addedTup.value != 0)
+            // even if the earlier journal's own amount is zero.
+            if (isSameEofyPeriod || earlierTup.value != 0)
             {
-                addedTrx = GetEndOfYearAdjustmentTransaction(dataSession, addedTup.Date);
-                foundAddedTransaction = true;
+                earlierTrx = GetEndOfYearAdjustmentTransaction(dataSession, earlierTup.Date);
+                foundEarlierTransaction = true;
             }
 
-            if (!isSameEofyPeriod && deletedTup.value != 0)
+            if (!isSameEofyPeriod && laterTup.value != 0)
             {
-                // The deleted journal gets its own adjustment lookup only when no lookup was made
-                // for the added date, or when its date is on or after the found adjustment's date.
+                // The later journal gets its own adjustment lookup only when no lookup was made
+                // for the earlier date, or when its date is on or after the found adjustment's date.
                 // Otherwise both amounts go into the adjustment already found.
-                if (!foundAddedTransaction || addedTrx != null && deletedTup.Date >= addedTrx.DateOccurred)
+                if (!foundEarlierTransaction || earlierTrx != null && laterTup.Date >= earlierTrx.DateOccurred)
                 {
-                    // Get the relevant memorised transaction for the deleted entry.
-                    deletedTrx = GetEndOfYearAdjustmentTransaction(dataSession, deletedTup.Date);
+                    // Get the relevant memorised transaction for the later entry.
+                    laterTrx = GetEndOfYearAdjustmentTransaction(dataSession, laterTup.Date);
                 }
                 else
                 {
@@ -234,28 +234,28 @@ namespace VALNEVIK.Huxley.Services.Journal
             if (isSameEofyPeriod)
             {
                 // Use the earlier date for this case
-                var date = addedTup.Date;
+                var date = earlierTup.Date;
                 // Both values already carry their signs, so a deletion that exactly cancels an
                 // addition adds up to zero and nothing is written.
-                var totalValue = addedTup.value + deletedTup.value;
+                var totalValue = earlierTup.value + laterTup.value;
 
                 // A combined amount of zero needs no entry, which also stops a 0-value adjustment
                 // from being created.
                 if (totalValue == 0) return;
 
-                UpdateOrCreateTransactions(dataSession, date, addedTrx, totalValue);
+                UpdateOrCreateTransactions(dataSession, date, earlierTrx, totalValue);
             }
             else
             {
                 // Update or create adjustment if the adjustment is not 0 in either case
-                if (addedTup.value != 0)
+                if (earlierTup.value != 0)
                 {
-                    UpdateOrCreateTransactions(dataSession, addedTup.Date, addedTrx, addedTup.value);
+                    UpdateOrCreateTransactions(dataSession, earlierTup.Date, earlierTrx, earlierTup.value);
                 }
 
-                if (deletedTup.value != 0)
+                if (laterTup.value != 0)
                 {
-                    UpdateOrCreateTransactions(dataSession, deletedTup.Date, deletedTrx, deletedTup.value);
+                    UpdateOrCreateTransactions(dataSession, laterTup.Date, laterTrx, laterTup.value);
                 }
             }
         }
