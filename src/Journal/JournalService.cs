@@ -785,11 +785,11 @@ namespace VALNEVIK.Huxley.Services.Journal
 
             // Only the first deleted transaction is considered for the EOFY check.
             var deletedTransaction = deletedTransactions?.FirstOrDefault();
-            bool isInPrevFinyr = prevFinYrHelper.IsInPreviousFinancialYear(deletedTransaction);
+            bool isDeletedInPreviousFinyr = prevFinYrHelper.IsInPreviousFinancialYear(deletedTransaction);
             // Ignore EOFY adjustment during system adjustment.
             // System adjustment might disturb the last EOFY transaction by updating the amount.
             // This will lead to un-balanced EOFY adjustment transaction.
-            if (!isSystemAdjustment && postToAccounts && (isInPreviousFinyr|| isInPrevFinyr))
+            if (!isSystemAdjustment && postToAccounts && (isInPreviousFinyr|| isDeletedInPreviousFinyr))
             {
                 prevFinYrHelper.UpdateEofyAdjustmentTransaction(dataSession, journalTransaction, deletedTransaction);
             }
