@@ -175,7 +175,7 @@ namespace VALNEVIK.Huxley.Services.TimeBilling
             // The fiscal year is labelled by the calendar year it ends in, so a month after
             // lastFiscalMonth belongs to the next year's label. With lastFiscalMonth = 6, a date
             // in August 2020 is slot 2 of fiscal year 2021.
-            var selectedMonth = GetHisotryMonthIndex(lastFiscalMonth, item.ActivityTransactionDate.Value.Month);
+            var selectedMonth = GetHistoryMonthIndex(lastFiscalMonth, item.ActivityTransactionDate.Value.Month);
             var selectedFiscalYear = item.ActivityTransactionDate.Value.Year;
             if (item.ActivityTransactionDate.Value.Month > ((ICompanyFile)this.CompanyFile).AccountingProperties.LastFiscalMonth)
             {
@@ -230,7 +230,7 @@ namespace VALNEVIK.Huxley.Services.TimeBilling
                                         TotalBillUnits = lines.Sum(l => l.BillUnits)
                                     });
                 var fiscalMonthPrev = ((ICompanyFile)this.CompanyFile).AccountingProperties.LastFiscalMonth;
-                var selectedMonthPrev = GetHisotryMonthIndex(fiscalMonthPrev, existingActivityTransaction.ActivityTransactionDate.Value.Month);
+                var selectedMonthPrev = GetHistoryMonthIndex(fiscalMonthPrev, existingActivityTransaction.ActivityTransactionDate.Value.Month);
                 var selectedFiscalYearPrev = existingActivityTransaction.ActivityTransactionDate.Value.Year;
                 if (existingActivityTransaction.ActivityTransactionDate.Value.Month > ((ICompanyFile)this.CompanyFile).AccountingProperties.LastFiscalMonth)
                 {
@@ -411,7 +411,7 @@ namespace VALNEVIK.Huxley.Services.TimeBilling
             var timeBillingRegistersService = ((ICompanyFile)this.CompanyFile).Application.CreateService<ISAPITimeBillingTaskRegistersService>
                                        ((ICompanyFile)this.CompanyFile);
 
-            var selectedMonth = GetHisotryMonthIndex(((ICompanyFile)this.CompanyFile).AccountingProperties.LastFiscalMonth,
+            var selectedMonth = GetHistoryMonthIndex(((ICompanyFile)this.CompanyFile).AccountingProperties.LastFiscalMonth,
                                 item.ActivityTransactionDate.Value.Month);
 
             var selectedFiscalYear = item.ActivityTransactionDate.Value.Year;
@@ -452,7 +452,7 @@ namespace VALNEVIK.Huxley.Services.TimeBilling
         /// <param name="lastFiscalMonth">lastFiscalMonth</param>
         /// <param name="selectedMonth">selectedMonth</param>
         /// <returns>int monthIndex</returns>
-        private int GetHisotryMonthIndex(int lastFiscalMonth, int selectedMonth)
+        private int GetHistoryMonthIndex(int lastFiscalMonth, int selectedMonth)
         {
             // Maps a calendar month to a 1-based slot in a fiscal year that ends in
             // lastFiscalMonth. With lastFiscalMonth = 6, July (7) gives 1, December gives 6,
@@ -486,7 +486,7 @@ namespace VALNEVIK.Huxley.Services.TimeBilling
             // Tags each register with its calendar month, in order, starting with the month after
             // lastFiscalMonth and wrapping past 12. With lastFiscalMonth = 6, the first register
             // gets 7, the sixth gets 12 and the seventh gets 1. This tagging matches the slot
-            // numbering used by GetHisotryMonthIndex.
+            // numbering used by GetHistoryMonthIndex.
             var lastFiscalPeriod = ((ICompanyFile)this.CompanyFile).AccountingProperties.LastFiscalMonth + 1;
             foreach (var timeBillingRegister in timeBillingRegisters.Registers)
             {

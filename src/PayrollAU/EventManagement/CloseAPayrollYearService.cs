@@ -232,7 +232,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
             var dataTemplateId = ers.ElectronicReportingSpecificationDataTemplateId;
             var dataTemplate = electronicReportingSpecificationDataTemplateRepository.GetItemById(uow, dataTemplateId);
 
-            UpdateGeneratedDescriptionForLumSumPayments(newYear, dataTemplate);
+            UpdateGeneratedDescriptionForLumpSumPayments(newYear, dataTemplate);
 
             electronicReportingSpecificationDataTemplateRepository.Update(uow, dataTemplate);
         }
@@ -241,18 +241,18 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
         /// Overwrites the generated description of each "Lump Sum Payments E" line, in template
         /// order, with the year labels.
         /// </summary>
-        private static void UpdateGeneratedDescriptionForLumSumPayments(int newYear, ISAPIElectronicReportingSpecificationDataTemplate template)
+        private static void UpdateGeneratedDescriptionForLumpSumPayments(int newYear, ISAPIElectronicReportingSpecificationDataTemplate template)
         {
-            const string lumSumPaymentEFieldName = "Lump Sum Payments E";
-            var lumSumPaymentESummaryFields = template.Lines.Where(l => l.Name == lumSumPaymentEFieldName).ToList();
+            const string lumpSumPaymentEFieldName = "Lump Sum Payments E";
+            var lumpSumPaymentESummaryFields = template.Lines.Where(l => l.Name == lumpSumPaymentEFieldName).ToList();
             var fieldDescriptionsList = GetFieldDescriptionList(newYear);
 
             var count = 0;
             // More than three matching lines would index past the three labels and throw
             // IndexOutOfRangeException.
-            foreach (var lumSumPaymentSummaryField in lumSumPaymentESummaryFields)
+            foreach (var lumpSumPaymentSummaryField in lumpSumPaymentESummaryFields)
             {
-                ((ISAPIStandardPaymentSummaryField)lumSumPaymentSummaryField).GeneratedDescription = fieldDescriptionsList[count];
+                ((ISAPIStandardPaymentSummaryField)lumpSumPaymentSummaryField).GeneratedDescription = fieldDescriptionsList[count];
                 count++;
             }
         }

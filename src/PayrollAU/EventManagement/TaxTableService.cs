@@ -200,7 +200,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
       ISAPITaxTable entity = list.FirstOrDefault((Func<ISAPITaxTable, bool>) (t => t.Description == "Withholding Variation"));
       // The marker table is written with the document's revision date before the scales, within
       // the same unit of work, and everything is committed together at the end.
-      this.AddWitholdingVariationSpecialTaxTable(uow, revisionDate, entity);
+      this.AddWithholdingVariationSpecialTaxTable(uow, revisionDate, entity);
       foreach (TaxTableSetupObjectGroup tableSetUpObject in taxTableDocument.TaxTableSetUpObjects)
       {
         string description = tableSetUpObject.GetDescription();
@@ -633,7 +633,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement
       };
     }
 
-    private void AddWitholdingVariationSpecialTaxTable(IUnitOfWork uow, DateTime revisionDate, ITaxTable taxTable)
+    private void AddWithholdingVariationSpecialTaxTable(IUnitOfWork uow, DateTime revisionDate, ITaxTable taxTable)
     {
       bool isNew;
       // The marker table is created the first time it is needed and only has its revision date

@@ -34,8 +34,8 @@ namespace VALNEVIK.Huxley.Services.Tax.Factories
         /// <param name="calculatorType">The type to create</param>
         private void ConstructDictionary(Type calculatorType)
         {
-            Assembly currentAssemply = Assembly.GetAssembly(GetType());
-            foreach (var type in currentAssemply.GetTypes())
+            Assembly currentAssembly = Assembly.GetAssembly(GetType());
+            foreach (var type in currentAssembly.GetTypes())
             {
                 if (calculatorType.IsAssignableFrom(type) && !(type.IsAbstract))
                 {

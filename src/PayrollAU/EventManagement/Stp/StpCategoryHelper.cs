@@ -54,13 +54,13 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Stp
                 // Expense super categories depend on their contribution basis, not only on their
                 // type.
                 case ISuperannuationExpensePayrollCategory hExpense:
-                    return GetSuperExpenceCategoryByContributionBasis(hExpense.ContributionBasis, isStp2);
+                    return GetSuperExpenseCategoryByContributionBasis(hExpense.ContributionBasis, isStp2);
                 default:
                     throw new ArgumentException($"Payroll Category Type: {payrollCategory.GetType()} is unhandled");
             }
         }
 
-        private static IEnumerable<STPCategory> GetSuperExpenceCategoryByContributionBasis(ExpensePayrollCategoryContributionBasis contributionBasis, bool isStp2)
+        private static IEnumerable<STPCategory> GetSuperExpenseCategoryByContributionBasis(ExpensePayrollCategoryContributionBasis contributionBasis, bool isStp2)
         {
             switch (contributionBasis)
             {

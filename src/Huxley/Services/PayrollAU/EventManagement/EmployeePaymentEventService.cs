@@ -366,11 +366,11 @@ namespace Huxley.Services.PayrollAU.EventManagement
 
 				UpdateDatesOnHourlyWagesLines(employeePaymentEvent);
 
-				IEnumerable<IValidationResult> validationResultEnumerabler;
-				IEmployeePaymentEvent newEvent = InsertItem(ds, employeePaymentEvent, validateItem, out validationResultEnumerabler, ignoreWarnings, true);
-				if (validationResultEnumerabler != null)
+				IEnumerable<IValidationResult> validationResultEnumerable;
+				IEmployeePaymentEvent newEvent = InsertItem(ds, employeePaymentEvent, validateItem, out validationResultEnumerable, ignoreWarnings, true);
+				if (validationResultEnumerable != null)
 				{
-					validationResultsList.AddRange(validationResultEnumerabler);
+					validationResultsList.AddRange(validationResultEnumerable);
 				}
 				if (newEvent != null)
 				{
@@ -727,10 +727,10 @@ namespace Huxley.Services.PayrollAU.EventManagement
                 item.Lines.Add(line);
             }
 
-            IEnumerable<PayrollCategoryActivity> categoryActivitys =
+            IEnumerable<PayrollCategoryActivity> categoryActivities =
                 item.Lines.Select(l => new PayrollCategoryActivity(((IEmployeePaymentEventLineFacet)l).FacetPayrollCategoryType, ((IEmployeePaymentEventLineFacet)l).FacetPayrollCategoryId, l.LineActivity(item)));
 
-            foreach (PayrollCategoryActivity pc in categoryActivitys)
+            foreach (PayrollCategoryActivity pc in categoryActivities)
             {
                 // save this otherwise the setting been masked.
                 repository.CurrentChangeSet = ((VALNEVIK.Huxley.DataAccessLayer.HuxleyDataContext)ds).GetChangeSet();

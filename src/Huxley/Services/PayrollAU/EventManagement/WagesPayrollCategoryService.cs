@@ -56,7 +56,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
 			base.OnBeforeItemDelete(ds, itemToDelete);
 
 			var entitlementPayCatService = CompanyFile.Application.CreateService<IEntitlementPayrollCategoryService>(CompanyFile) as ISAPIEntitlementPayrollCategoryService;
-			var expsneService = CompanyFile.Application.CreateService<IExpensePayrollCategoryService>(CompanyFile) as ISAPIExpensePayrollCategoryService;
+			var expenseService = CompanyFile.Application.CreateService<IExpensePayrollCategoryService>(CompanyFile) as ISAPIExpensePayrollCategoryService;
 			var taxService = CompanyFile.Application.CreateService<IStatePayrollTaxService>(CompanyFile) as ISAPIStatePayrollTaxService;
 			var superannuationService = CompanyFile.Application.CreateService<ISuperannuationExpensePayrollCategoryService>(CompanyFile) as ISAPISuperannuationExpensePayrollCategoryService;
 			var supAfterTaxService = CompanyFile.Application.CreateService<ISuperannuationDeductionAfterTaxPayrollCategoryService>(CompanyFile) as ISAPISuperannuationDeductionAfterTaxPayrollCategoryService;
@@ -69,7 +69,7 @@ namespace Huxley.Services.PayrollAU.EventManagement
 			taxService.RemoveTaxableWagesPayrollCategory(ds, itemToDelete.Id);
 
 			// remove expense
-			expsneService.RemoveExpenseWagesExemption(ds, itemToDelete.Id);
+			expenseService.RemoveExpenseWagesExemption(ds, itemToDelete.Id);
 
 			// remove superannuation reference
 			superannuationService.RemoveSuperExpenseWagesExemption(ds, itemToDelete.Id);
