@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.ValidationFramework.Implementation;
 using VALNEVIK.Huxley.Services.Validation.Core;
 using VALNEVIK.Huxley.Services.Validation.EntityValidation;
-using ARValidanceCodes = VALNEVIK.Huxley.ValidationFramework.ValidationCodes;
+using ValidationCodes = VALNEVIK.Huxley.ValidationFramework.ValidationCodes;
 
 namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
 {

@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.ValidationFramework.Implementation;
 using VALNEVIK.Huxley.Services.Validation.Core;
 using VALNEVIK.Huxley.Services.Validation.EntityValidation;
-using ARValidanceCodes = VALNEVIK.Huxley.ValidationFramework.ValidationCodes;
+using ValidationCodes = VALNEVIK.Huxley.ValidationFramework.ValidationCodes;
 
 namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
 {
@@ -29,7 +29,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
                                     PROPERTY_TAXCODEID,
                                     "Import Duty and Input taxed are invalid tax types for deposits.",
                                     RuleType.Generic,
-                                    ARValidanceCodes.SalesAccountNotAvailableChoice,
+                                    ValidationCodes.SalesAccountNotAvailableChoice,
                                     false));
             // This is only a Warning: a non-income account on a financial line is reported but
             // still accepted, under its own validation code.
@@ -38,7 +38,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
                                     PROPERTY_LINE_ACCOUNTID,
                                      "The account used to allocate a sale is usually an income account.",
                                     RuleType.Generic,
-                                    ARValidanceCodes.SalesAccountWarningChoice,
+                                    ValidationCodes.SalesAccountWarningChoice,
                                     false));
             // This is an Error on Amount, so an amount carrying more decimal places than allowed
             // is rejected.

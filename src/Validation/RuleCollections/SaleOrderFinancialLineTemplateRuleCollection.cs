@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.ValidationFramework.Implementation;
 using VALNEVIK.Huxley.Services.Validation.Core;
 using VALNEVIK.Huxley.Services.Validation.EntityValidation;
-using ARValidanceCodes = VALNEVIK.Huxley.ValidationFramework.ValidationCodes;
+using ValidationCodes = VALNEVIK.Huxley.ValidationFramework.ValidationCodes;
 
 namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
 {
@@ -30,7 +30,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
                                     PROPERTY_TAXCODEID,
                                     "Import Duty and Input taxed are invalid tax types for deposits.",
                                     RuleType.Generic,
-                                    ARValidanceCodes.SalesTemplateAccountNotAvailableChoice,
+                                    ValidationCodes.SalesTemplateAccountNotAvailableChoice,
                                     false));
             // The income account check is a Warning with the template warning code, so a template
             // line with another account type is still accepted.
@@ -39,7 +39,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
                                     PROPERTY_LINE_ACCOUNTID,
                                      "The account used to allocate a sale is usually an income account.",
                                     RuleType.Generic,
-                                    ARValidanceCodes.SalesTemplateAccountWarningChoice,
+                                    ValidationCodes.SalesTemplateAccountWarningChoice,
                                     false));
             // Decimal precision on the template Amount is an Error, the same as on a sale order
             // financial line.

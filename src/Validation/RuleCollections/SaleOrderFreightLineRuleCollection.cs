@@ -5,7 +5,7 @@ using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.ValidationFramework.Implementation;
 using VALNEVIK.Huxley.Services.Validation.Core;
 using VALNEVIK.Huxley.Services.Validation.EntityValidation;
-using ARValidanceCodes = VALNEVIK.Huxley.ValidationFramework.ValidationCodes;
+using ValidationCodes = VALNEVIK.Huxley.ValidationFramework.ValidationCodes;
 
 namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
 {
@@ -29,7 +29,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
                                     PROPERTY_LINE_ACCOUNTID,
                                     "Freight must use the Income Account for freight link account.",
                                     RuleType.Generic,
-                                    ARValidanceCodes.SaleOrderFreightLineLinkedAccountErrorChoice,
+                                    ValidationCodes.SaleOrderFreightLineLinkedAccountErrorChoice,
                                     false));
 
             #endregion Rules

@@ -6,7 +6,7 @@ using VALNEVIK.Huxley.ValidationFramework;
 using VALNEVIK.Huxley.ValidationFramework.Implementation;
 using VALNEVIK.Huxley.Services.Validation.Core;
 using VALNEVIK.Huxley.Services.Validation.EntityValidation;
-using ARValidanceCodes = VALNEVIK.Huxley.ValidationFramework.ValidationCodes;
+using ValidationCodes = VALNEVIK.Huxley.ValidationFramework.ValidationCodes;
 
 namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
 {
@@ -31,7 +31,7 @@ namespace VALNEVIK.Huxley.Services.Validation.RuleCollections
                                     PROPERTY_LINE_ACCOUNTID,
                                     "Freight must use the Income Account for freight link account.",
                                     RuleType.Generic,
-                                    ARValidanceCodes.SaleOrderFreightLinkedAccountErrorChoice,
+                                    ValidationCodes.SaleOrderFreightLinkedAccountErrorChoice,
                                     false));
 
             #endregion Rules
