@@ -174,15 +174,15 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 {
                     if (cardVendor.Type.Equals(CardType.Vendor))
                     {
-                        bool noAbn = false;
+                        bool hasAbn = false;
                         if (cardVendor.BuyingDetails != null)
                         {
-                            noAbn = !string.IsNullOrEmpty(cardVendor.BuyingDetails.ABN.Number);
+                            hasAbn = !string.IsNullOrEmpty(cardVendor.BuyingDetails.ABN.Number);
                         }
-                        // The tax-code check runs only when noAbn is false and the quote amount is
+                        // The tax-code check runs only when hasAbn is false and the quote amount is
                         // strictly greater than the first rule parameter. An amount equal to the
                         // limit passes.
-                        if (!noAbn && amount.Value > minimumAmountToCheck)
+                        if (!hasAbn && amount.Value > minimumAmountToCheck)
                         {
                             foreach (var line in purchaseQuote.Lines.OfType<IPurchaseQuoteFinancialLine>())
                             {
