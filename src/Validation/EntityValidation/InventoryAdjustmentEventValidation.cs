@@ -243,7 +243,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         /// </summary>
         public static bool ValidateCurrentValue(object businessObject, BusinessRuleArgs args)
         {
-            bool existsOnHand = args.Context.Preferences.AllowNegativeInventory;
+            bool allowNegativeInventory = args.Context.Preferences.AllowNegativeInventory;
 
             var companyFile = (ISAPICompanyFile)args.CompanyFile;
             var session = (IUnitOfWork)args.DataSession;
@@ -299,7 +299,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                     args.Result.BusinessObject = theLines.First(x => x.ItemId == item.Key.Value);
                     args.Result.Parameters = new object[] { itemRepository.GetItemNumberByItemId(session, item.Key.Value) };
 
-                    if (existsOnHand)
+                    if (allowNegativeInventory)
                     {
                         // With negative stock allowed, quantity and value may not point in
                         // opposite directions. For example, a quantity of -2 with a value of 10
