@@ -34,12 +34,12 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
             // Only the first line is checked; ValidationSingleReceiveRefundEventLine limits
             // refunds to one purchase line.
-            var indent = receiveRefundEvent.Lines
+            var firstLine = receiveRefundEvent.Lines
                 .FirstOrDefault();
             
-            if (indent != null)
+            if (firstLine != null)
             {
-                var purchaseEvent = purchaseEventService.GetItemById(indent.PurchaseEventId);
+                var purchaseEvent = purchaseEventService.GetItemById(firstLine.PurchaseEventId);
                 if (purchaseEvent == null)
                 {
                     args.Result.Code = ValidationCodes.ReceiveRefundValidationPurchaseEventNotFound;
