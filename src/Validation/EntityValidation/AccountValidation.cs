@@ -823,20 +823,20 @@ public static class AccountValidation
 			e.Result.Code = ValidationCodes.MSG_ACCOUNT_PARENT_MUST_BE_SET;
 			return false;
 		}
-		ISAPIAccount iSAPIAccount2 = (ISAPIAccount)((IBusinessObjectService<IAccount>)sAPIAccountService).GetItemById(iSAPIAccount.ParentAccountId.Value);
+		ISAPIAccount parentAccount = (ISAPIAccount)((IBusinessObjectService<IAccount>)sAPIAccountService).GetItemById(iSAPIAccount.ParentAccountId.Value);
 		// A parent id that no longer resolves gets the same message as a parent that was never
 		// set.
-		if (iSAPIAccount2 == null)
+		if (parentAccount == null)
 		{
 			e.Result.Code = ValidationCodes.MSG_ACCOUNT_PARENT_MUST_BE_SET;
 			return false;
 		}
-		if (((IAccount)iSAPIAccount).AccountType != ((IAccount)iSAPIAccount2).AccountType)
+		if (((IAccount)iSAPIAccount).AccountType != ((IAccount)parentAccount).AccountType)
 		{
 			e.Result.Code = ValidationCodes.MSG_ACCOUNT_PARENT_MUST_BE_SAME_TYPE;
 			return false;
 		}
-		if (!((IAccount)iSAPIAccount2).IsHeader)
+		if (!((IAccount)parentAccount).IsHeader)
 		{
 			e.Result.Code = ValidationCodes.MSG_ACCOUNT_PARENT_MUST_BE_HEADER;
 			return false;
