@@ -319,7 +319,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             var companyFile = (ISAPICompanyFile)args.CompanyFile as ISAPICompanyFile;
             var uow = (IUnitOfWork)args.DataSession;
             var itemRepository = (IItemRepository)companyFile.RepositoryFactory.GetRepository<ISAPIItem>();
-            var bhItem = (IItem)args.Context.GetObjectById<ISAPIItemService, IItem>(args.DataSession, item.Id);
+            var bhItem = args.Context.GetObjectById<ISAPIItemService, IItem>(args.DataSession, item.Id);
 
             if (bhItem != null)
             {

@@ -26,7 +26,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                 {
                     ISAPIJob job = (ISAPIJob)companyFile.RepositoryFactory.GetRepository<ISAPIJob>()
                         .GetItemById(dataSession, (int)line.JobId);
-                    if (job != null && (bool)job.IsHeader)
+                    if (job != null && job.IsHeader)
                     {
                         args.Result.Code = ValidationCodes.LineJobIsHeader;
                         return false;

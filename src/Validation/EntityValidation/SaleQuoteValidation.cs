@@ -339,7 +339,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
                     var customer = args.Context.GetObjectById<ISAPICardService, ICard>(args.DataSession, saleQuote.CardId.Value) as ICustomer;
                     if (customer != null && customer.SellingDetails != null && customer.SellingDetails.CreditLimit.Value > 0) // there is a credit limit
                     {
-                        var cardBalanceAndHistoryService = ((ISAPICardBalanceAndHistoryService)companyFile.Application.CreateService<ISAPICardBalanceAndHistoryService>(companyFile));
+                        var cardBalanceAndHistoryService = companyFile.Application.CreateService<ISAPICardBalanceAndHistoryService>(companyFile);
                         ISAPICardBalanceAndHistory cardBalanceAndHistoryItem = (ISAPICardBalanceAndHistory)(cardBalanceAndHistoryService.GetItemByCardId(saleQuote.CardId.Value));
                         // A customer with no balance record counts as a balance of 0.
                         var currentBalance = cardBalanceAndHistoryItem != null ? cardBalanceAndHistoryItem.CurrentBalance : 0;

@@ -64,7 +64,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             var sale = (ISale)businessObject;
             if (sale.ReferralSourceId.HasValue)
             {
-                var referringCustomerSVC = (IReferralSourceService)context.Application.CreateService<IReferralSourceService>(context);
+                var referringCustomerSVC = context.Application.CreateService<IReferralSourceService>(context);
                 var referringCustomer = referringCustomerSVC.GetItemById(sale.ReferralSourceId.Value);
                 if (referringCustomer == null)
                 {
