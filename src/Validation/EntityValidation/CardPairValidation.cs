@@ -50,15 +50,13 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         private static ICard GetPrimaryCard(object businessObject, BusinessRuleArgs args)
         {
             var cardPairEntity = (ICardPair)businessObject;
-            var cardService = args.Context.GetObjectById<ISAPICardService, ICard>(args.DataSession, cardPairEntity.PrimaryCardId);
-            return cardService;
+            return args.Context.GetObjectById<ISAPICardService, ICard>(args.DataSession, cardPairEntity.PrimaryCardId);
         }
 
         private static ICard GetSecondaryCard(object businessObject, BusinessRuleArgs args)
         {
             var cardPairEntity = (ICardPair)businessObject;
-            var cardService = args.Context.GetObjectById<ISAPICardService, ICard>(args.DataSession, cardPairEntity.SecondaryCardId);
-            return cardService;
+            return args.Context.GetObjectById<ISAPICardService, ICard>(args.DataSession, cardPairEntity.SecondaryCardId);
         }
 
         /// <summary>
