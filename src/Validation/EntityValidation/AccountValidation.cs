@@ -24,8 +24,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation;
 public static class AccountValidation
 {
 	/// <summary>
-	/// Level given to top-level system accounts; the level checks below compare against the literal
-	/// 1 directly.
+	/// Level given to top-level system accounts.
 	/// </summary>
 	private const int LEVEL_SYSTEM_ACCOUNT = 1;
 	/// <summary>
@@ -532,7 +531,7 @@ public static class AccountValidation
 	{
 		IAccount iAccount = (IAccount)businessObject;
 		// Level 1 is kept for system accounts, so a user account at that level is rejected.
-		if (iAccount.Level == 1 && !iAccount.IsSystem)
+		if (iAccount.Level == LEVEL_SYSTEM_ACCOUNT && !iAccount.IsSystem)
 		{
 			e.Result.Code = ValidationCodes.MSG_ACCOUNT_LEVEL;
 			return false;
@@ -793,7 +792,7 @@ public static class AccountValidation
 	{
 		ISAPIAccount iSAPIAccount = (ISAPIAccount)businessObject;
 		// Top-level accounts sit at the root, so they must not reference a parent.
-		if (iSAPIAccount.Level == 1 && iSAPIAccount.ParentAccountId.HasValue)
+		if (iSAPIAccount.Level == LEVEL_SYSTEM_ACCOUNT && iSAPIAccount.ParentAccountId.HasValue)
 		{
 			e.Result.Code = ValidationCodes.MSG_SYSTEM_ACCOUNT_CANNOT_HAVE_PARENT;
 			return false;
@@ -813,7 +812,7 @@ public static class AccountValidation
 			return true;
 		}
 		ISAPIAccount iSAPIAccount = (ISAPIAccount)businessObject;
-		if (iSAPIAccount.Level == 1)
+		if (iSAPIAccount.Level == LEVEL_SYSTEM_ACCOUNT)
 		{
 			return true;
 		}
