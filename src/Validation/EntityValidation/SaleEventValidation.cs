@@ -475,7 +475,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             GetInventoryLines(companyFile, unitOfWork, persistedSaleEvent.Id,
                 saleEvent.Lines.OfType<ISaleEventItemLine>(), inventoryLines, persistedSaleEvent.IsNew);
 
-            // fix for B#10845918 - when inserting a batch of lines for the same item and location, and where the sum of quantities
+            // When inserting a batch of lines for the same item and location, and where the sum of quantities
             // exceeds the quantity in the inventory pool, the modal shows up even when the total for the source location does not exceed.
             // Solution: Group the transactions by Item and Location. 
             var itemLines =
