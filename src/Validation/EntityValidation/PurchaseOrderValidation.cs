@@ -247,8 +247,8 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
         public static bool ValidationLayoutTypes(object businessObject, BusinessRuleArgs args)
         {
-            // The comparer treats lines of the same concrete type as equal, so at most one line of
-            // each type is kept. Only the presence of each type matters below.
+            // The comparer matches lines of the same concrete type, but its hash is per instance, so
+            // Distinct may keep more than one of each. Only the presence of each type matters below.
             var purchaseOrderFinancialLine = ((IPurchaseOrder)businessObject).Lines.Where(t => t.GetType().GetInterface("IPurchaseOrderFinancialLine", false) != null).Cast<PurchaseOrderFinancialLine>().Distinct(new PurchaseOrderFinanceLineComparer());
             bool hasMiscLines = purchaseOrderFinancialLine.OfType<PurchaseOrderMiscellaneousLine>().Any();
             bool hasProfLines = purchaseOrderFinancialLine.OfType<PurchaseOrderProfessionalLine>().Any();

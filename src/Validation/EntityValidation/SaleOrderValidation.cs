@@ -196,8 +196,8 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation {
         /// c) Professional or miscellaneous lines (Ordinary layout)
         /// </summary>
         public static bool ValidationLayoutTypes(object businessObject, BusinessRuleArgs args) {
-            // Distinct with the type comparer keeps one line per concrete line type, which is
-            // enough to tell which layouts are present.
+            // Distinct with the type comparer is meant to keep one line per concrete line type; only
+            // which layouts are present matters here.
             List<SaleOrderFinancialLine> lineTypeList = args.GetBusinessObject<ISaleOrder>().Lines.Where(t => t.GetType().GetInterface("ISaleOrderFinancialLine", false) != null).Cast<SaleOrderFinancialLine>().Distinct(new SaleOrderFinanceLineComparer()).ToList();
             bool hasAtLeastOneTimeBillingLine = lineTypeList.OfType<SaleOrderTimeBillingLine>().Any();
             bool hasAtLeastOneMiscLine = lineTypeList.OfType<SaleOrderMiscellaneousLine>().Any();
