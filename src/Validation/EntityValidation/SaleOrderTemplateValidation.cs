@@ -127,8 +127,8 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
 
         public static bool ValidationLayoutTypes(object businessObject, BusinessRuleArgs args)
         {
-            // Reduces the financial lines to one entry per concrete type using the comparer below,
-            // then flags which layouts are present.
+            // Distinct with the comparer below is meant to leave one entry per concrete type; the
+            // flags then only record which layouts are present.
             var typesFound = ((ISaleOrderTemplate)businessObject).Lines
                 .Where(t => t.GetType().GetInterface(nameof(ISaleOrderFinancialLineTemplate), false) != null)
                 .Cast<SaleOrderFinancialLineTemplate>()
