@@ -40,7 +40,7 @@ namespace VALNEVIK.Huxley.Services.Validation.ValidationManagers
         {
             get
             {
-                // Raises the event with a null sender argument and no null check on the handler,
+                // Raises the event with null event arguments and no null check on the handler,
                 // so it throws if no handler is attached.
                 ObjectPropertyChanged(this, null);
                 throw new System.NotImplementedException();
