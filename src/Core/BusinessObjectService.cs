@@ -640,11 +640,11 @@ namespace VALNEVIK.Huxley.Services.Core
 
             foreach( var item in items )
             {
-                IEnumerable<IValidationResult> catalogueResults;
+                IEnumerable<IValidationResult> itemResults;
                 // Each item is inserted with validateItem false, since the batch was validated
                 // above. Running PerformInsertValidation again here would call
                 // OnBeforeInsertValidation a second time per item.
-                result.Add( InsertItem( ds, item, false, out catalogueResults, true, true ) );
+                result.Add( InsertItem( ds, item, false, out itemResults, true, true ) );
             }
             return result;
         }
@@ -804,14 +804,14 @@ namespace VALNEVIK.Huxley.Services.Core
         public virtual TAggregateRoot InsertItem( IDataSession ds, TAggregateRoot item )
         {
             Authorize();
-            IEnumerable<IValidationResult> catalogueResults;
-            return InsertItem( ds, item, true, out catalogueResults, true, true );
+            IEnumerable<IValidationResult> itemResults;
+            return InsertItem( ds, item, true, out itemResults, true, true );
         }
         public virtual TAggregateRoot InsertItem( IDataSession ds, TAggregateRoot item, bool validateItem )
         {
             Authorize();
-            IEnumerable<IValidationResult> catalogueResults;
-            return InsertItem( ds, item, validateItem, out catalogueResults, true, true );
+            IEnumerable<IValidationResult> itemResults;
+            return InsertItem( ds, item, validateItem, out itemResults, true, true );
         }
         public virtual TAggregateRoot InsertItem( IDataSession ds, TAggregateRoot item, bool validateItem, out IEnumerable<IValidationResult> validationResults )
         {
