@@ -729,11 +729,9 @@ namespace VALNEVIK.Huxley.Services.Core
             }
             try
             {
-                // The name says cloned, but this is only a cast. The copy is made on the next
-                // line, so the UID, the timestamp and any hook changes apply to the copy and never
-                // to the caller's item.
-                var clonedItem = (TINT)item;
-                var insertedItem = clonedItem.Clone();
+                // The item is copied here, so the UID, the timestamp and any hook changes apply to
+                // the copy and never to the caller's item.
+                var insertedItem = ((TINT)item).Clone();
 
                 // check to see if we have UID support and set it
                 SetInsertedEntityUID( insertedItem );
