@@ -453,9 +453,9 @@ namespace VALNEVIK.Huxley.Services.Core
             Authorize();
 
             var deletedItem = GetItemById( ds, itemId );
-            // Returns null both when delete validation reports any result and
-            // returnValidationWarnings is true, and when the lookup by id fails. A missing item
-            // ends in the exception thrown below, not in null.
+            // Returns null when delete validation reports any result and
+            // returnValidationWarnings is true. A missing item ends in the exception thrown
+            // below, not in null.
             if( !DeleteItem( ds, deletedItem, out results, returnValidationWarnings ) )
             {
                 return null;
