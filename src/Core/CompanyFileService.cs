@@ -420,11 +420,11 @@ namespace VALNEVIK.Huxley.Services.Core
             if (companyFile == null)
                 throw new ArgumentNullException("companyFile");
 
-            var arrivalsInfo =
+            var entities =
                 GetSimpleEntities<TISAPIInterface, TInterface, TService>(companyFile, resourceName, tagName,
                     newDataManager);
 
-            Application.CreateService<TService>(companyFile).InsertItems(arrivalsInfo);
+            Application.CreateService<TService>(companyFile).InsertItems(entities);
         }
 
         private IEnumerable<TInterface> GetSimpleEntities<TISAPIInterface, TInterface, TService>(
