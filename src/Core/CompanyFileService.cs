@@ -1519,19 +1519,19 @@ namespace VALNEVIK.Huxley.Services.Core
                 };
             var newAccount = acctSvc.InsertItem(acct);
 
-            var recordSvc = Application.CreateService<IDefaultAccountSettingsService>(companyFile);
-            recordSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.PayrollPaymentLinkedAccountId,
+            var defaultAccountSvc = Application.CreateService<IDefaultAccountSettingsService>(companyFile);
+            defaultAccountSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.PayrollPaymentLinkedAccountId,
                 newAccount.Id);
             // The payroll tax code and account record ids are fixed numbers that assume the full
             // NZ chart and tax code seed order.
-            recordSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.PayrollPaymentTaxCode, 2);
-            recordSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.PayAsYouGoLinkedAccountId, 4);
-            recordSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.PayAsYouGoTaxCode, 21);
-            recordSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.PayrollTaxLinkedAccountId,
+            defaultAccountSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.PayrollPaymentTaxCode, 2);
+            defaultAccountSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.PayAsYouGoLinkedAccountId, 4);
+            defaultAccountSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.PayAsYouGoTaxCode, 21);
+            defaultAccountSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.PayrollTaxLinkedAccountId,
                 22);
-            recordSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.EmployeePaymentsLinkedAccountId,
+            defaultAccountSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.EmployeePaymentsLinkedAccountId,
                 9);
-            recordSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.EmployeePaymentsTaxCode,
+            defaultAccountSvc.UpdateOrInsertDefaultAccount(DefaultAccountSettingType.EmployeePaymentsTaxCode,
                 9);
         }
 
