@@ -1484,11 +1484,11 @@ namespace VALNEVIK.Huxley.Services.Core
             }
         }
 
-        private void SetNZPayrollAccounts(ICompanyFile companyFile, int accountType)
+        private void SetNZPayrollAccounts(ICompanyFile companyFile, int accountsListType)
         {
             // Only the full NZ accounts list gets these payroll links. Other types return without
             // a check.
-            if ((int) AccountsListType.FullNz != accountType)
+            if ((int) AccountsListType.FullNz != accountsListType)
             {
                 return;
             }
