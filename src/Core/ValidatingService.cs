@@ -206,9 +206,9 @@ namespace VALNEVIK.Huxley.Services.Core
         {
             if (this.ValidationManagers.ContainsKey(t)) return this.ValidationManagers[t];
             var interfaces = t.GetInterfaces();
-            foreach (var ctx in interfaces)
+            foreach (var interfaceType in interfaces)
             {
-                if (this.ValidationManagers.ContainsKey(ctx)) return this.ValidationManagers[ctx];
+                if (this.ValidationManagers.ContainsKey(interfaceType)) return this.ValidationManagers[interfaceType];
             }
             throw new KeyNotFoundException();
         }
