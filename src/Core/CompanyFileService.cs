@@ -2424,9 +2424,8 @@ namespace VALNEVIK.Huxley.Services.Core
                 throw new HuxleyApplicationException(ExceptionCodes.InvalidMethodUsage,
                     "Type is not ICompanyFileSettings");
 
-            var result = CompanyFileSettingsValidationManager.ValidateObject(entity as IDomainObject,
+            return CompanyFileSettingsValidationManager.ValidateObject(entity as IDomainObject,
                 null, null);
-            return result;
         }
 
         public IEnumerable<IValidationResult> Validate(object entity, string propertyName)
@@ -2441,9 +2440,8 @@ namespace VALNEVIK.Huxley.Services.Core
                 throw new HuxleyApplicationException(ExceptionCodes.InvalidMethodUsage,
                     "Type is not ICompanyFileSettings");
 
-            var result = CompanyFileSettingsValidationManager.ValidateProperty(entity as IDomainObject,
+            return CompanyFileSettingsValidationManager.ValidateProperty(entity as IDomainObject,
                 propertyName, null, null);
-            return result;
         }
 
         public IEnumerable<IBusinessRuleDescriptor> GetValidationRules(Type t)

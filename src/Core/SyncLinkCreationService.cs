@@ -245,8 +245,7 @@ namespace VALNEVIK.Huxley.Services.Core
         /// </summary>
         public bool GetOnlineCompanyFileCheckOutStatus(Guid companyGuid)
         {
-            var syncFile = _onlineFileLinkManager.GetOnlineFileLinks().Where(l => l.CompanyFileGuid == companyGuid).Select(l => l.IsCheckedOut).FirstOrDefault();
-            return syncFile;
+            return _onlineFileLinkManager.GetOnlineFileLinks().Where(l => l.CompanyFileGuid == companyGuid).Select(l => l.IsCheckedOut).FirstOrDefault();
         }
 
         /// <summary>
@@ -268,8 +267,7 @@ namespace VALNEVIK.Huxley.Services.Core
 
         public bool IsFileExistInOnlineFileLink(Guid companyGuid)
         {
-            var isFileExist = _onlineFileLinkManager.GetOnlineFileLinks().Any(l => l.CompanyFileGuid == companyGuid);
-            return isFileExist;
+            return _onlineFileLinkManager.GetOnlineFileLinks().Any(l => l.CompanyFileGuid == companyGuid);
         }
     }
 }

@@ -181,9 +181,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 		public IInventoryPool GetPoolById(IDataSession ds, int poolId)
 		{
 			Authorize();
-			var pool = CompanyFile.RepositoryFactory.GetRepository<ISAPIInventoryPool>().GetItemById((IUnitOfWork)ds, poolId);
-
-			return pool;
+			return CompanyFile.RepositoryFactory.GetRepository<ISAPIInventoryPool>().GetItemById((IUnitOfWork)ds, poolId);
 		}
 
 		public double GetQuantityOnHandByItem(int itemId)

@@ -35,8 +35,7 @@ namespace VALNEVIK.Huxley.Services.Entities
         {
             // The day and time are dropped from the key. Day 1 and day 31 of March both map to
             // (itemId, year, 3), so they share one monthly record.
-            IItemRegister itemRegister = GetItemByKey(ds, new ItemRegisterKey(itemId, dateOccurred.Year, dateOccurred.Month));
-            return itemRegister;
+            return GetItemByKey(ds, new ItemRegisterKey(itemId, dateOccurred.Year, dateOccurred.Month));
         }
 
         public IEnumerable<IItemRegister> GetItemRegisterByItemId(int itemId)

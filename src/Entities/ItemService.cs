@@ -428,9 +428,7 @@ namespace VALNEVIK.Huxley.Services.Entities
                 {
                     // The matrix lookup can still return 0 when no quantity break or level line
                     // matches.
-                    var soldItemPrice = GetSoldItemPrice(soldItem, soldItem.TaxBasisPriceLevelId, actualQuantity);
-
-                    return soldItemPrice;
+                    return GetSoldItemPrice(soldItem, soldItem.TaxBasisPriceLevelId, actualQuantity);
                 }
 
                 throw new InvalidOperationException("Requested Price Matrix basis for price, but no price matrix detected.");
