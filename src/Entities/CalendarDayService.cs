@@ -333,7 +333,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 			}
 
 			var svc =
-				(this.CompanyFile.Application.CreateService<ICompanySettingsService>(this.CompanyFile) as ICompanySettingsService);
+				this.CompanyFile.Application.CreateService<ICompanySettingsService>(this.CompanyFile);
 			var companySettings = svc.GetSettings() as ISAPICompanySettings;
 			// Only the days supplied are changed; days not listed keep their stored setting, and
 			// with clearing on each listed day also loses its calendar-day entries.

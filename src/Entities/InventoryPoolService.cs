@@ -761,7 +761,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 		public override IEnumerable<VALNEVIK.Huxley.API.Core.Validation.IBusinessRuleDescriptor> GetValidationRules(Type t)
 		{
 			// Validation rules come from the validation service for the interface type.
-			return ((ISAPIValidationService)((VALNEVIK.Huxley.API.Services.Validation.IValidationService)CompanyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(CompanyFile))).GetInterfaceValidationRules(t);
+			return ((ISAPIValidationService)CompanyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(CompanyFile)).GetInterfaceValidationRules(t);
 		}
 	}
 }
