@@ -13,7 +13,7 @@ using VALNEVIK.Huxley.BusinessLayer.Framework.Core;
 using VALNEVIK.Huxley.ServiceModel;
 using VALNEVIK.Huxley.Services.API;
 using VALNEVIK.Huxley.Services.API.Entities;
-using IValidationService = VALNEVIK.Huxley.Services.API.Validation.ISAPIValidationService;
+using ISAPIValidationService = VALNEVIK.Huxley.Services.API.Validation.ISAPIValidationService;
 using VALNEVIK.Huxley.Services.API.Validation;
 using VALNEVIK.Huxley.Services.API.Core;
 using VALNEVIK.Huxley.Services;
@@ -48,12 +48,12 @@ namespace VALNEVIK.Huxley.Services.Core
         /// <summary>
         /// Created lazily on first use and then reused for the life of this service instance.
         /// </summary>
-        private IValidationService ValidationService
+        private ISAPIValidationService ValidationService
         {
             get 
             {
                 if (_validationService == null)
-                    _validationService = (IValidationService)CompanyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(CompanyFile);
+                    _validationService = (ISAPIValidationService)CompanyFile.Application.CreateService<VALNEVIK.Huxley.API.Services.Validation.IValidationService>(CompanyFile);
                 return _validationService; 
             }
         }
