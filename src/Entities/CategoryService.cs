@@ -54,7 +54,7 @@ using ISAPIEmployeePaymentEventService = VALNEVIK.Huxley.Services.API.PayrollAU.
 using ISAPIEmployeePaymentTemplateService = VALNEVIK.Huxley.Services.API.PayrollAU.Services.ISAPIEmployeePaymentTemplateService;
 using ISAPIPurchaseQuoteTemplateService = VALNEVIK.Huxley.Services.API.EntityServices.ISAPIPurchaseQuoteTemplateService;
 using ISAPIPurchaseEventTemplateService = VALNEVIK.Huxley.Services.API.EntityServices.ISAPIPurchaseEventTemplateService;
-using ISAPILabourDetailsService = VALNEVIK.Huxley.Services.API.PayrollAU.Services.ISAPIEmployeePayrollDetailsService;
+using ISAPIEmployeePayrollDetailsService = VALNEVIK.Huxley.Services.API.PayrollAU.Services.ISAPIEmployeePayrollDetailsService;
 using ISAPICategoryRegisterService = VALNEVIK.Huxley.Services.API.EntityServices.ISAPICategoryRegisterService;
 using ISAPICategoryCacheService = VALNEVIK.Huxley.Services.API.EntityServices.ISAPICategoryCacheService;
 using ISAPICategoryBalanceService = VALNEVIK.Huxley.Services.API.EntityServices.ISAPICategoryBalanceService;
@@ -367,7 +367,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 
         private bool IsCategoryReferencedByEmployeePayrollDetails(IDataSession ds, ICategory itemToDelete)
         {
-            var templateService = (ISAPILabourDetailsService)CompanyFile.Application.CreateService<IEmployeePayrollDetailsService>(CompanyFile);
+            var templateService = (ISAPIEmployeePayrollDetailsService)CompanyFile.Application.CreateService<IEmployeePayrollDetailsService>(CompanyFile);
 
             return templateService.HasReferencedToCategory(ds, itemToDelete.Id);
         }
@@ -491,7 +491,7 @@ namespace VALNEVIK.Huxley.Services.Entities
             var employeePaymentEventService = (ISAPIEmployeePaymentEventService)CompanyFile.Application.CreateService<IEmployeePaymentEventService>(CompanyFile);
             ((ISAPIEventManagementServiceBase)employeePaymentEventService).RemoveCategoryReferencedByEvents(ds, itemToDelete.Id);
 
-            var employeePayrollDetailsService = (ISAPILabourDetailsService)CompanyFile.Application.CreateService<IEmployeePayrollDetailsService>(CompanyFile);
+            var employeePayrollDetailsService = (ISAPIEmployeePayrollDetailsService)CompanyFile.Application.CreateService<IEmployeePayrollDetailsService>(CompanyFile);
             employeePayrollDetailsService.RemoveCategoryReferenced(ds, itemToDelete.Id);
 
             // The bank feed rule service is called with the category id only, so this step does
