@@ -367,9 +367,9 @@ namespace VALNEVIK.Huxley.Services.Entities
 
         private bool IsCategoryReferencedByEmployeePayrollDetails(IDataSession ds, ICategory itemToDelete)
         {
-            var templateService = (ISAPIEmployeePayrollDetailsService)CompanyFile.Application.CreateService<IEmployeePayrollDetailsService>(CompanyFile);
+            var employeePayrollDetailsService = (ISAPIEmployeePayrollDetailsService)CompanyFile.Application.CreateService<IEmployeePayrollDetailsService>(CompanyFile);
 
-            return templateService.HasReferencedToCategory(ds, itemToDelete.Id);
+            return employeePayrollDetailsService.HasReferencedToCategory(ds, itemToDelete.Id);
         }
 
         /// <summary>
