@@ -2040,16 +2040,16 @@ namespace VALNEVIK.Huxley.Services.Core
 
         private void CreateUsers(ICompanyFile companyFile, INewDataManager newDataManager)
         {
-            var itemService = Application.CreateService<IUserService>(companyFile);
+            var userService = Application.CreateService<IUserService>(companyFile);
 
             GetSimpleEntities<ISAPIUser, IUser>("User", "users", () => GetNewUserItem(companyFile), newDataManager)
                 .ForEach(item =>
-                    itemService.CreateNewUser(item.UserName, string.Empty, item.RoleIds));
+                    userService.CreateNewUser(item.UserName, string.Empty, item.RoleIds));
         }
 
         private void CreatePartnerUsers(ICompanyFile companyFile, INewCompanyFileSettings newCompanyFileSettings)
         {
-            var itemService = Application.CreateService<IUserService>(companyFile);
+            var userService = Application.CreateService<IUserService>(companyFile);
             var roleService = Application.CreateService<IRoleService>(companyFile);
 
             var partnerUsers = newCompanyFileSettings.PartnerUsers;
@@ -2063,7 +2063,7 @@ namespace VALNEVIK.Huxley.Services.Core
                     var role = roles.FirstOrDefault(r => r.Name == item.Role);
                     if (role != null)
                     {
-                        itemService.CreateNewUser(item.Name, item.Password, item.Email, item.Email, item.IsAdvisor,
+                        userService.CreateNewUser(item.Name, item.Password, item.Email, item.Email, item.IsAdvisor,
                             item.InviteUser, item.IsOnlineAdministrator, new[] {role.Id});
                     }
                 }
