@@ -538,8 +538,8 @@ public partial class DefaultAccountSettingsService : Service, ISAPIDefaultAccoun
                 {
                         // The preferences are read through the rule's own unit of work. The
                         // exception below applies only when multi-currency is off.
-                        var _companiesRepository = CompanyFile.RepositoryFactory.GetRepository<ServicesAPI.Entities.ISAPICompanyPreferences>() as ICompanyPreferencesRepository;
-                        var preferences = _companiesRepository.GetPreferences(uow);                        
+                        var companyPreferencesRepository = CompanyFile.RepositoryFactory.GetRepository<ServicesAPI.Entities.ISAPICompanyPreferences>() as ICompanyPreferencesRepository;
+                        var preferences = companyPreferencesRepository.GetPreferences(uow);                        
                         if (!preferences.UseMultiCurrency)
                         {
                             return true;
