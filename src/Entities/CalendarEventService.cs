@@ -144,24 +144,24 @@ namespace VALNEVIK.Huxley.Services.Entities
         /// Builds one description line: the name, then for day-specific events an ordinal day in
         /// brackets, always ending in Environment.NewLine.
         /// </summary>
-        private static string AppendItemDescription(ISAPICalendarEvent monthItem)
+        private static string AppendItemDescription(ISAPICalendarEvent item)
         {
             var itemDesc = string.Empty;
 
-            if (monthItem.IsDayOfMonthSpecific)
+            if (item.IsDayOfMonthSpecific)
             {
                 string daySuffix;
                 // Days 11, 12 and 13 fall through to "th", since only 1, 21, 31, 2, 22, 3 and 23
                 // are matched.
-                if (monthItem.CalendarDate.Day == 1 || monthItem.CalendarDate.Day == 21 || monthItem.CalendarDate.Day == 31)
+                if (item.CalendarDate.Day == 1 || item.CalendarDate.Day == 21 || item.CalendarDate.Day == 31)
                 {
                     daySuffix = "st";
                 }
-                else if (monthItem.CalendarDate.Day == 2 || monthItem.CalendarDate.Day == 22)
+                else if (item.CalendarDate.Day == 2 || item.CalendarDate.Day == 22)
                 {
                     daySuffix = "nd";
                 }
-                else if (monthItem.CalendarDate.Day == 3 || monthItem.CalendarDate.Day == 23)
+                else if (item.CalendarDate.Day == 3 || item.CalendarDate.Day == 23)
                 {
                     daySuffix = "rd";
                 }
@@ -170,10 +170,10 @@ namespace VALNEVIK.Huxley.Services.Entities
                     daySuffix = "th";
                 }
 
-                itemDesc = string.Format(" ({0}{1})", monthItem.CalendarDate.Day, daySuffix);
+                itemDesc = string.Format(" ({0}{1})", item.CalendarDate.Day, daySuffix);
             }
 
-            itemDesc = string.Format("{0}{1}", monthItem.Description, itemDesc);
+            itemDesc = string.Format("{0}{1}", item.Description, itemDesc);
             return string.Format("{0}{1}", itemDesc, Environment.NewLine);
         }
 
