@@ -212,9 +212,9 @@ namespace VALNEVIK.Huxley.Services.Entities
             if( parentJob.ParentJobId.HasValue)
             {
                 var jobRepo = JobRepository;
-                var newSourceJob = jobRepo.GetItemById( ds, parentJob.ParentJobId.Value );
+                var newParentJob = jobRepo.GetItemById( ds, parentJob.ParentJobId.Value );
 
-                AddRegistersToParentJob( ds, childJob, newSourceJob );
+                AddRegistersToParentJob( ds, childJob, newParentJob );
             }
         }
 
@@ -231,9 +231,9 @@ namespace VALNEVIK.Huxley.Services.Entities
             if( parentJob.ParentJobId.HasValue )
             {
                 var jobRepo = JobRepository;
-                var newSourceJob = jobRepo.GetItemById( ds, parentJob.ParentJobId.Value );
+                var newParentJob = jobRepo.GetItemById( ds, parentJob.ParentJobId.Value );
 
-                SubtractRegistersFromParentJob( ds, childJob, newSourceJob );
+                SubtractRegistersFromParentJob( ds, childJob, newParentJob );
             }
         }
 
