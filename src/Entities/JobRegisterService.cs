@@ -211,8 +211,7 @@ namespace VALNEVIK.Huxley.Services.Entities
             // without end.
             if( parentJob.ParentJobId.HasValue)
             {
-                var jobRepo = JobRepository;
-                var newParentJob = jobRepo.GetItemById( ds, parentJob.ParentJobId.Value );
+                var newParentJob = JobRepository.GetItemById( ds, parentJob.ParentJobId.Value );
 
                 AddRegistersToParentJob( ds, childJob, newParentJob );
             }
@@ -230,8 +229,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 
             if( parentJob.ParentJobId.HasValue )
             {
-                var jobRepo = JobRepository;
-                var newParentJob = jobRepo.GetItemById( ds, parentJob.ParentJobId.Value );
+                var newParentJob = JobRepository.GetItemById( ds, parentJob.ParentJobId.Value );
 
                 SubtractRegistersFromParentJob( ds, childJob, newParentJob );
             }
