@@ -55,10 +55,10 @@ namespace VALNEVIK.Huxley.Services.Core
 
         public byte[] GetEmailValue(string salt)
         {
-            byte[] fingerPrintkey = GenerateKey(KeyDiscrimnator.EmailKey);
+            byte[] emailKey = GenerateKey(KeyDiscrimnator.EmailKey);
             // The salt is encoded as UTF-16 before hashing, so a different encoding would give
             // different values for the same text.
-            return GetHMAC(fingerPrintkey, Encoding.Unicode.GetBytes(salt));
+            return GetHMAC(emailKey, Encoding.Unicode.GetBytes(salt));
         }
 
         #endregion Implementation of IDatabaseKeyProvider
