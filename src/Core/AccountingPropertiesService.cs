@@ -69,17 +69,17 @@ namespace VALNEVIK.Huxley.Services.Core
         {
             // The result is copied into a new DTO so callers never hold the repository's own
             // object.
-            var accountingPropertiesDTO = (IIntAccountingProperties)AccountingPropertiesRepository
+            var accountingProperties = (IIntAccountingProperties)AccountingPropertiesRepository
                 .GetAccountingProperties((IDataContext)ds);
             return new AccountingPropertiesDTO
             {
-                ConvertDate = accountingPropertiesDTO.ConvertDate,
-                CurrentFiscalYear = accountingPropertiesDTO.CurrentFiscalYear,
-                LastFiscalMonth = accountingPropertiesDTO.LastFiscalMonth,
-                NumberPeriods = accountingPropertiesDTO.NumberPeriods,
-                LastRolloverDate = accountingPropertiesDTO.LastRolloverDate,
-                RolloverReversalDate = accountingPropertiesDTO.RolloverReversalDate,
-                ChangeCtr = accountingPropertiesDTO.ChangeCtr
+                ConvertDate = accountingProperties.ConvertDate,
+                CurrentFiscalYear = accountingProperties.CurrentFiscalYear,
+                LastFiscalMonth = accountingProperties.LastFiscalMonth,
+                NumberPeriods = accountingProperties.NumberPeriods,
+                LastRolloverDate = accountingProperties.LastRolloverDate,
+                RolloverReversalDate = accountingProperties.RolloverReversalDate,
+                ChangeCtr = accountingProperties.ChangeCtr
             };
         }
 
