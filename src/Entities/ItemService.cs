@@ -749,7 +749,7 @@ namespace VALNEVIK.Huxley.Services.Entities
                 ignoreWarnings,
                 throwOnError);
 
-            // CORE-13328 - Reset purchased item tracking after all native hooks are clear. 
+            // Reset purchased item tracking after all native hooks are clear. 
             if (retItem != null)
             {
                 retItem.ClearPurchasedItemTrackingCollection();
