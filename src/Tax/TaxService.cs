@@ -29,14 +29,14 @@ namespace VALNEVIK.Huxley.Services.Tax
         }
 
         public ITaxTransaction CreateTaxTransaction(ITaxCode tc, DateTime lookupDate, decimal amount,
-            bool amountIsExclusive, bool isCollected, IForeignCurrencyDetails foreignCurrencyDetails)
+            bool derivedFromTotalTaxInclusiveValue, bool isCollected, IForeignCurrencyDetails foreignCurrencyDetails)
         {
-            return CreateTaxTransaction(tc, lookupDate, amount, amountIsExclusive, isCollected, 1m, foreignCurrencyDetails);
+            return CreateTaxTransaction(tc, lookupDate, amount, derivedFromTotalTaxInclusiveValue, isCollected, 1m, foreignCurrencyDetails);
         }
 
-        public ITaxTransaction CreateTaxTransaction(ITaxCode tc, DateTime lookupDate, decimal amount, bool amountIsExclusive, bool isCollected, decimal quantity, IForeignCurrencyDetails foreignCurrencyDetails)
+        public ITaxTransaction CreateTaxTransaction(ITaxCode tc, DateTime lookupDate, decimal amount, bool derivedFromTotalTaxInclusiveValue, bool isCollected, decimal quantity, IForeignCurrencyDetails foreignCurrencyDetails)
         {
-            return TaxTransactionBuilderFactory.GetBuilder(tc.CalculationMethod, CompanyFile).CreateTaxTransaction(tc, lookupDate, amount, amountIsExclusive, isCollected, quantity, foreignCurrencyDetails);
+            return TaxTransactionBuilderFactory.GetBuilder(tc.CalculationMethod, CompanyFile).CreateTaxTransaction(tc, lookupDate, amount, !derivedFromTotalTaxInclusiveValue, isCollected, quantity, foreignCurrencyDetails);
         }
 
         private ITaxTransaction CreateTaxTransaction(IBusinessEventLine businessEventLine, ITaxCode tc, DateTime lookupDate, decimal amount, bool amountIsExclusive, bool isCollected, decimal quantity, IForeignCurrencyDetails foreignCurrencyDetails)
@@ -651,7 +651,7 @@ namespace VALNEVIK.Huxley.Services.Tax
             // over 4 items becomes 25 per unit with quantity 4.
             var taxExclusiveUnitAmount = quantity == 0m ? taxExclusiveAmount : taxExclusiveAmount/quantity;
             var taxQuantity = quantity == 0m ? 1m : quantity;
-            var taxTransaction = CreateTaxTransaction(taxCode, date, taxExclusiveUnitAmount, true, isCollected, taxQuantity, foreignCurrencyDetails);
+            var taxTransaction = CreateTaxTransaction(taxCode, date, taxExclusiveUnitAmount, false, isCollected, taxQuantity, foreignCurrencyDetails);
 
             totalTax = 0.0m;
             taxTransactionComponentCount = 0;

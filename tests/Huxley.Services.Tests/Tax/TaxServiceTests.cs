@@ -41,8 +41,8 @@ namespace Huxley.Services.Tests
         {
             var gst = Code(1, 10);
 
-            var exclusive = Single(_service.CreateTaxTransaction(gst, Date, 100m, true, true));
-            var inclusive = Single(_service.CreateTaxTransaction(gst, Date, 110m, false, true));
+            var exclusive = Single(_service.CreateTaxTransaction(gst, Date, 100m, false, true));
+            var inclusive = Single(_service.CreateTaxTransaction(gst, Date, 110m, true, true));
 
             Assert.Equal(10m, exclusive.Amount.Value);
             Assert.Equal(100m, exclusive.TaxBasisAmount.Value);
@@ -59,7 +59,7 @@ namespace Huxley.Services.Tests
             consolidated.ChildrenCalculationCollection.Add(Code(11, 10));
             consolidated.ChildrenCalculationCollection.Add(Code(12, 5));
 
-            var transaction = _service.CreateTaxTransaction(consolidated, Date, 115m, false, true);
+            var transaction = _service.CreateTaxTransaction(consolidated, Date, 115m, true, true);
 
             Assert.Equal(new[] { 10m, 5m }, transaction.Component.Select(c => decimal.Round(c.Amount.Value, 10)));
             Assert.Equal(new[] { 11, 12 }, transaction.Component.Select(c => c.TaxCodeId));
@@ -74,7 +74,7 @@ namespace Huxley.Services.Tests
             luxury.Threshold = 57180m;
             luxury.ThresholdRate = 10m;
 
-            var component = Single(_service.CreateTaxTransaction(luxury, Date, exclusiveAmount, true, false));
+            var component = Single(_service.CreateTaxTransaction(luxury, Date, exclusiveAmount, false, false));
 
             Assert.Equal(tax, decimal.Round(component.Amount.Value, 2));
         }
@@ -88,7 +88,7 @@ namespace Huxley.Services.Tests
             luxury.Threshold = 57180m;
             luxury.ThresholdRate = 10m;
 
-            var component = Single(_service.CreateTaxTransaction(luxury, Date, inclusiveAmount, false, false));
+            var component = Single(_service.CreateTaxTransaction(luxury, Date, inclusiveAmount, true, false));
 
             Assert.Equal((basis, tax), (decimal.Round(component.TaxBasisAmount.Value, 2), decimal.Round(component.Amount.Value, 2)));
         }
@@ -208,7 +208,7 @@ namespace Huxley.Services.Tests
             consolidated.ChildrenCalculationCollection.Add(Code(52, 10));
             consolidated.ChildrenCalculationCollection.Add(luxury);
 
-            var components = _service.CreateTaxTransaction(consolidated, Date, 80000m, false, true).Component.ToList();
+            var components = _service.CreateTaxTransaction(consolidated, Date, 80000m, true, true).Component.ToList();
 
             Assert.Equal(new[] { 6793.99m, 5266.15m }, components.Select(c => decimal.Round(c.Amount.Value, 2)));
             Assert.Equal(80000m, decimal.Round(components[0].TaxBasisAmount.Value + components.Sum(c => c.Amount.Value), 2));
@@ -220,7 +220,7 @@ namespace Huxley.Services.Tests
             var withholding = Code(60, 46.5, type: TaxCodeType.Withholding);
             withholding.PayedBehaviour = (int)TransactionType.Payed;
 
-            var transaction = _service.CreateTaxTransaction(withholding, Date, 535m, false, false);
+            var transaction = _service.CreateTaxTransaction(withholding, Date, 535m, true, false);
             var component = Single(transaction);
 
             Assert.IsType<WithheldComponent>(component);
@@ -272,7 +272,7 @@ namespace Huxley.Services.Tests
             consolidated.ChildrenCalculationCollection.Add(Code(96, 10));
             consolidated.ChildrenCalculationCollection.Add(Code(97, 5, type: TaxCodeType.NonTaxable));
 
-            var components = _service.CreateTaxTransaction(consolidated, Date, 110m, false, true).Component.ToList();
+            var components = _service.CreateTaxTransaction(consolidated, Date, 110m, true, true).Component.ToList();
 
             Assert.Equal(new[] { 10m, 5m }, components.Select(c => decimal.Round(c.Amount.Value, 10)));
             Assert.All(components, c => Assert.Equal(100m, decimal.Round(c.TaxBasisAmount.Value, 10)));
