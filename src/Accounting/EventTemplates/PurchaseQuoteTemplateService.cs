@@ -240,9 +240,9 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventTemplates
             IList<IPurchaseQuoteLineTemplateBase> eventTemplateLines,
             bool isTaxCollected)
         {
-            // This stays false, so every tax transaction here treats the line amount as
-            // tax-exclusive.
-            bool isTaxInclusive = false;
+            // This stays true, so every tax transaction here takes the tax out of the line
+            // amount, which includes it.
+            bool isTaxInclusive = true;
             var taxService = new TaxService(CompanyFile);
             var taxCodeService = CompanyFile.Application.CreateService<ITaxCodeService>(CompanyFile);
 
