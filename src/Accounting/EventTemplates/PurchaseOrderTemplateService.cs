@@ -264,7 +264,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventTemplates
         /// </summary>
         protected void CalculateLineAmount(IList<IPurchaseOrderLineBase> eventLines, IList<IPurchaseOrderLineTemplateBase> eventTemplateLines, bool isTaxCollected)
         {
-            bool nonRecoverable = false;
+            bool isTaxInclusive = true;
             ITaxService taxService = new TaxService(CompanyFile);
             ITaxCodeService taxCodeService = base.CompanyFile.Application.CreateService<ITaxCodeService>(CompanyFile);
             int lineIndex = 0;
@@ -274,8 +274,8 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventTemplates
                 {
                     ITaxCode taxCode = taxCodeService.GetItemById(((IPurchaseOrderFinancialLineTemplate)eventTemplateLines[lineIndex]).TaxCodeId.Value);
                     // Tax is worked out as of the current time, not the order date, and is always
-                    // treated as recoverable.
-                    ITaxTransaction taxTransaction = taxService.CreateTaxTransaction(taxCode, DateUtility.NowForServices(), ((IPurchaseOrderFinancialLine)eventLine).Amount.Value, nonRecoverable, isTaxCollected, null);
+                    // taken out of the amount, which includes it.
+                    ITaxTransaction taxTransaction = taxService.CreateTaxTransaction(taxCode, DateUtility.NowForServices(), ((IPurchaseOrderFinancialLine)eventLine).Amount.Value, isTaxInclusive, isTaxCollected, null);
                     ((IPurchaseOrderFinancialLine)eventLine).Amount.Value -= taxTransaction.EffectiveTaxAmount.Value;
                 }
 
