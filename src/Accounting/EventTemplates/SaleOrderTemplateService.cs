@@ -300,8 +300,8 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventTemplates
         protected void CalculateLineAmount(IList<ISaleOrderLineBase> eventLines, IList<ISaleOrderLineTemplateBase> eventTemplateLines,
             bool isTaxCollected)
         {
-            // Tax is always calculated as unpaid.
-            bool isPaid = false;
+            // Tax is always taken out of the amount, which includes it.
+            bool isTaxInclusive = true;
             ITaxService taxService = new TaxService(CompanyFile);
 
             ITaxCodeService taxCodeService = CompanyFile.Application.CreateService<ITaxCodeService>(CompanyFile);
@@ -318,7 +318,7 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventTemplates
                     {
                         var taxCode = taxCodeService.GetItemById(taxCodeId.Value);
                         var taxTransaction = taxService.CreateTaxTransaction(taxCode, DateUtility.NowForServices(),
-                            ((ISaleOrderFinancialLine)eventLine).Amount.Value, isPaid, isTaxCollected, null);
+                            ((ISaleOrderFinancialLine)eventLine).Amount.Value, isTaxInclusive, isTaxCollected, null);
 
                         ((ISaleOrderFinancialLine)eventLine).Amount.Value -= taxTransaction.EffectiveTaxAmount.Value; // Calculate Net Amount
                     }
