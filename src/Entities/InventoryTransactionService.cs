@@ -453,7 +453,7 @@ namespace VALNEVIK.Huxley.Services.Entities
 			// Tax is worked out with today's date, not the transaction date. The effective tax
 			// amount is then taken off the price.
 			var taxResult = GetTaxService().CreateTaxTransaction(taxCode, DateUtility.TodayForServices(),
-				purchasedItem.LastPurchasedPrice, false, false, null);
+				purchasedItem.LastPurchasedPrice, true, false, null);
 
 			if (taxResult == null)
 			{
