@@ -318,8 +318,8 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventTemplates
         /// </summary>
         protected void CalculateLineAmount(IList<Entity.Lines.ISaleQuoteLineBase> eventLines, IList<ISaleQuoteLineTemplateBase> eventTemplateLines, bool isTaxCollected)
         {
-            // Tax is always worked out as exclusive of the amount, whatever the template says.
-            bool isTaxCalcInclusive = false; // always exclusive
+            // Tax is always worked out as included in the amount, since it is taken out of it below.
+            bool isTaxCalcInclusive = true; // always inclusive
             ITaxService taxService = new TaxService(this.CompanyFile);
             ITaxCodeService taxCodeService = CompanyFile.Application.CreateService<ITaxCodeService>(CompanyFile);
 
