@@ -502,5 +502,18 @@ namespace Huxley.Services.Tests.Accounting
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(reversal.Id).Single();
             Assert.Equal(jobId, journal.JournalLines.Single(l => l.AccountId == 12).JobId);
         }
+
+        [Fact]
+        public void SetTax_WithATaxInclusiveAmount_OnAnAdjustmentLine_TakesTheTaxOutOfIt()
+        {
+            var sale = Service.GetNewItem();
+            sale.DateOccurred = new DateTime(2026, 3, 12);
+            sale.AccountId = 11;
+            sale.Lines.Add(new SaleEventAdjustmentLine { AccountId = 12 });
+
+            var tax = Service.SetTax(sale, 0, Gst, 110m).Lines.OfType<ISaleEventAdjustmentLine>().Single().TaxTransaction;
+
+            Assert.Equal((10m, 100m), (tax.EffectiveTaxAmount.Value, decimal.Round(tax.Component.Single().TaxBasisAmount.Value, 2)));
+        }
     }
 }
