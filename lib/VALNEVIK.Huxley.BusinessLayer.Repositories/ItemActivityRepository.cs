@@ -1,4 +1,3 @@
-using Microsoft.EntityFrameworkCore;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.BusinessLayer.Core;
 using VALNEVIK.Huxley.API.Entities;
@@ -34,8 +33,8 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
             // The activity of all the item's earlier years (read and summed here: SQLite cannot sum decimals),
             // with the years this session has added and not yet submitted.
             var earlier = Table(uow).Where(a => a.ItemId == itemId && a.YearIndex < yearIndex).ToList()
-                .Concat(((HuxleyDataContext)uow).ChangeTracker.Entries<ItemActivity>().Where(e => e.State == EntityState.Added)
-                    .Select(e => e.Entity).Where(a => a.ItemId == itemId && a.YearIndex < yearIndex)).ToList();
+                .Concat(((HuxleyDataContext)uow).GetChangeSet().Inserts.OfType<ItemActivity>()
+                    .Where(a => a.ItemId == itemId && a.YearIndex < yearIndex)).ToList();
             balance = earlier.Sum(a => a.TotalAmount);
             quantity = earlier.Sum(a => a.TotalQuantity);
         }
