@@ -41,6 +41,18 @@ namespace Huxley.Services.Tests.Accounting
             return items.InsertItem(item).Id;
         }
 
+        private dynamic NewLine(IInventoryAdjustmentEventService service, int itemId, decimal units, decimal unitCost)
+        {
+            var line = ((dynamic)service).GetNewLine();
+            line.ItemId = itemId;
+            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
+            line.UnitCount = units;
+            line.UnitAmount = unitCost;
+            line.Amount.Value = units * unitCost;
+            line.AccountId = DetailAccount(AccountType.CostOfSales);
+            return line;
+        }
+
         [Fact]
         public void Adjustment_PutsUnitsInStock_AndPostsItsJournal()
         {
@@ -49,14 +61,7 @@ namespace Huxley.Services.Tests.Accounting
             var adjustment = service.GetNewItem();
             adjustment.DateOccurred = new DateTime(2026, 8, 4);
             adjustment.Memo = "stocktake";
-            var line = ((dynamic)service).GetNewLine();
-            line.ItemId = itemId;
-            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
-            line.UnitCount = 8m;
-            line.UnitAmount = 2.50m;
-            line.Amount.Value = 20m;
-            line.AccountId = DetailAccount(AccountType.CostOfSales);
-            adjustment.Lines.Add(line);
+            adjustment.Lines.Add(NewLine(service, itemId, 8m, 2.50m));
 
             var saved = service.InsertItem(adjustment);
 
@@ -81,14 +86,7 @@ namespace Huxley.Services.Tests.Accounting
             var service = Service<IInventoryAdjustmentEventService>();
             var adjustment = service.GetNewItem();
             adjustment.DateOccurred = new DateTime(2026, 8, 5);
-            var line = ((dynamic)service).GetNewLine();
-            line.ItemId = itemId;
-            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
-            line.UnitCount = 3m;
-            line.UnitAmount = 2.00m;
-            line.Amount.Value = 6m;
-            line.AccountId = DetailAccount(AccountType.CostOfSales);
-            adjustment.Lines.Add(line);
+            adjustment.Lines.Add(NewLine(service, itemId, 3m, 2.00m));
 
             Assert.True(service.InsertItem(adjustment, out var results).Id > 0);
 
@@ -106,14 +104,7 @@ namespace Huxley.Services.Tests.Accounting
             var adjustments = Service<IInventoryAdjustmentEventService>();
             var adjustment = adjustments.GetNewItem();
             adjustment.DateOccurred = new DateTime(2026, 8, 4);
-            var line = ((dynamic)adjustments).GetNewLine();
-            line.ItemId = itemId;
-            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
-            line.UnitCount = 1m;
-            line.UnitAmount = 1m;
-            line.Amount.Value = 1m;
-            line.AccountId = DetailAccount(AccountType.CostOfSales);
-            adjustment.Lines.Add(line);
+            adjustment.Lines.Add(NewLine(adjustments, itemId, 1m, 1m));
 
             var error = Assert.Throws<HuxleyValidationException>(() => adjustments.InsertItem(adjustment));
 
@@ -127,17 +118,8 @@ namespace Huxley.Services.Tests.Accounting
             var service = Service<IInventoryAdjustmentEventService>();
             var adjustment = service.GetNewItem();
             adjustment.DateOccurred = new DateTime(2026, 8, 4);
-            foreach (var (units, cost) in new[] { (2m, 5m), (3m, 7m) })
-            {
-                var line = ((dynamic)service).GetNewLine();
-                line.ItemId = itemId;
-                line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
-                line.UnitCount = units;
-                line.UnitAmount = cost;
-                line.Amount.Value = units * cost;
-                line.AccountId = DetailAccount(AccountType.CostOfSales);
-                adjustment.Lines.Add(line);
-            }
+            adjustment.Lines.Add(NewLine(service, itemId, 2m, 5m));
+            adjustment.Lines.Add(NewLine(service, itemId, 3m, 7m));
 
             service.InsertItem(adjustment);
 

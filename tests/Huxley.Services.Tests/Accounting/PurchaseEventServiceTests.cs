@@ -176,6 +176,25 @@ namespace Huxley.Services.Tests.Accounting
             Assert.NotNull(Service.GetItemById(paid.Id));
         }
 
+        /// <summary>A bill of 4 units of the item at 5 on an asset account.</summary>
+        private IPurchaseEvent ItemBill(string eventId, int cardId, int itemId)
+        {
+            var bill = Service.GetNewItem();
+            bill.EventId = eventId;
+            bill.DateOccurred = new DateTime(2026, 9, 12);
+            bill.AccountId = Payables;
+            bill.CardId = cardId;
+            var line = Service.GetNewItemLine();
+            line.ItemId = itemId;
+            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
+            line.UnitCount = 4m;
+            line.UnitAmount.Value = 5m;
+            line.Amount.Value = 20m;
+            line.AccountId = DetailAccount(AccountType.Asset);
+            bill.Lines.Add(line);
+            return bill;
+        }
+
         [Fact]
         public void InsertItem_OfAnItemLine_PutsTheUnitsInStock()
         {
@@ -187,21 +206,8 @@ namespace Huxley.Services.Tests.Accounting
             item.AssetAccountId = DetailAccount(AccountType.Asset);
             item.PurchasedItem.BuyTaxCodeId = Gst.Id;
             var itemId = items.InsertItem(item).Id;
-            var bill = Service.GetNewItem();
-            bill.EventId = "PB0012";
-            bill.DateOccurred = new DateTime(2026, 9, 12);
-            bill.AccountId = Payables;
-            bill.CardId = Supplier("Parts Supplier", "SUP-PARTS");
-            var line = Service.GetNewItemLine();
-            line.ItemId = itemId;
-            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
-            line.UnitCount = 4m;
-            line.UnitAmount.Value = 5m;
-            line.Amount.Value = 20m;
-            line.AccountId = DetailAccount(AccountType.Asset);
-            bill.Lines.Add(line);
 
-            var saved = Service.InsertItem(bill);
+            var saved = Service.InsertItem(ItemBill("PB0012", Supplier("Parts Supplier", "SUP-PARTS"), itemId));
 
             Assert.Equal(4, _file.Application.CreateService<IInventoryPoolService>(_file.CompanyFile).GetQuantityOnHandByItem(itemId));
             var journal = _file.Application.CreateService<IJournalService>(_file.CompanyFile).GetTransactionsByEvent(saved.Id).Single();
@@ -373,20 +379,7 @@ namespace Huxley.Services.Tests.Accounting
         public void GetReversal_OfAnItemBill_TakesItsUnitsBack_FromStockAndTheItemsPurchases()
         {
             var itemId = _file.NewStockItem("BUY-R");
-            var bill = Service.GetNewItem();
-            bill.EventId = "PB0020";
-            bill.DateOccurred = new DateTime(2026, 9, 12);
-            bill.AccountId = Payables;
-            bill.CardId = Supplier("Parts Supplier R", "SUP-PARTS-R");
-            var line = Service.GetNewItemLine();
-            line.ItemId = itemId;
-            line.LocationId = _file.Application.CreateService<ILocationService>(_file.CompanyFile).GetDefaultLocationId();
-            line.UnitCount = 4m;
-            line.UnitAmount.Value = 5m;
-            line.Amount.Value = 20m;
-            line.AccountId = DetailAccount(AccountType.Asset);
-            bill.Lines.Add(line);
-            var saved = Service.InsertItem(bill);
+            var saved = Service.InsertItem(ItemBill("PB0020", Supplier("Parts Supplier R", "SUP-PARTS-R"), itemId));
 
             var reversal = Service.GetReversal(Service.GetItemById(saved.Id));
             reversal.EventId = "PB0020R";
