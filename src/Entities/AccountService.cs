@@ -621,8 +621,8 @@ namespace VALNEVIK.Huxley.Services.Entities
 
             ISAPIAccount account = (ISAPIAccount)entity;
             List<IValidationResult> results = base.PerformUpdateValidation(ds, account).ToList();
-            // An unchanged currency keeps the base results. A changed currency returns only this
-            // warning and discards the base results.
+            // An unchanged currency keeps the base results. A changed currency adds this warning
+            // to them.
             if (account.ForeignCurrencyId == account.TrackedCurrencyId) // Currency change not allowed.
             {
                 return results;
@@ -635,10 +635,8 @@ namespace VALNEVIK.Huxley.Services.Entities
                 Code = ValidationCodes.AccountCurrencyCannotChange
             };
 
-            return new List<IValidationResult>
-            {
-                currencyResult
-            };
+            results.Add(currencyResult);
+            return results;
         }
 
         protected override IEnumerable<IValidationResult> PerformDeleteValidation(IDataSession ds, IAccount itemToDelete)

@@ -1,9 +1,11 @@
 using System.Linq;
+using VALNEVIK.Huxley.API;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.Services.API.EntityServices;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.DataAccessLayer;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests.Entities
@@ -39,6 +41,22 @@ namespace Huxley.Services.Tests.Entities
                 Assert.Equal("Cleaning", saved.AccountName);
                 Assert.True(saved.IsPostable);
             }
+        }
+
+        [Fact]
+        public void UpdateItem_ChangingTheCurrencyOfALinkedAccount_IsRefused()
+        {
+            var currencyId = _file.Application.CreateService<ICurrencyService>(_file.CompanyFile)
+                .InsertItem(new Currency { Code = "JPY", Name = "Yen", CurrencySymbol = "¥", DecimalSymbol = ".", DigitGroupingSymbol = ",", NumberOfDigitsAfterDecimal = 0, NumberOfDigitsInGroup = 3, ManualExchangeRate = 90m, RetrievedExchangeRate = 90m }).Id;
+            IAccount debtors;
+            using (var ds = _file.CompanyFile.GetNewUnitOfWork(true))
+            {
+                debtors = ((ISAPIAccountService)Service).GetAccountByIdentifier(ds, "1-1200");
+            }
+            debtors.ForeignCurrencyId = currencyId;
+
+            var error = Assert.Throws<HuxleyValidationException>(() => Service.UpdateItem(debtors));
+            Assert.Contains(error.Results, r => r.Code == ValidationCodes.MSG_ACCBALANCE_CANNOT_CHANGE_CURRENCY_IF_ACCOUNT_DEFINED);
         }
 
         [Fact]
