@@ -42,6 +42,7 @@ namespace VALNEVIK.Huxley.Services.Core
             // no authorisation check runs.
             if (itemList.Any())
             {
+                this.Authorize();
                 this.Insert(itemList);
                 return true;
             }
@@ -87,9 +88,6 @@ namespace VALNEVIK.Huxley.Services.Core
         }
         private void Insert(IList<ISAPISavedSelectedItem> itemList)
         {
-            // Authorize reads the stack frame of its direct caller, so here the check is made
-            // against Insert, not the public method that called it.
-            this.Authorize();
             using (var uow = this.CompanyFile.GetNewUnitOfWork())
             {
                 SelectedItemStoreRepository.Insert(uow, itemList);

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Services.Core;
 using Xunit;
@@ -44,6 +46,33 @@ namespace Huxley.Services.Tests.Core
             Assert.True(service.DeleteSelectedItemIdByKey("picked"));
             Assert.Empty(service.GetSelectedItemIdByKey("picked"));
             Assert.False(service.DeleteSelectedItemIdByKey("picked"));
+        }
+
+        [Fact]
+        public void SelectedItemStore_ChecksRightsForInsertSelectedItemId()
+        {
+            var service = Service<ISelectedItemStoreService>();
+            var checkedMethods = new List<string>();
+            ((VALNEVIK.Huxley.Services.Core.Service)service).AuthorizationManager = new RecordingAuthorizationManager(checkedMethods);
+
+            service.InsertSelectedItemId("rights", new[] { 7 });
+
+            Assert.Equal(new[] { "InsertSelectedItemId" }, checkedMethods);
+        }
+
+        private class RecordingAuthorizationManager : VALNEVIK.Huxley.API.Security.Authorisation.IAuthorizationManager
+        {
+            private readonly List<string> _methods;
+
+            public RecordingAuthorizationManager(List<string> methods)
+            {
+                _methods = methods;
+            }
+
+            public void Authorize(MethodBase method)
+            {
+                _methods.Add(method.Name);
+            }
         }
 
         [Fact]
