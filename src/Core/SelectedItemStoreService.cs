@@ -75,6 +75,7 @@ namespace VALNEVIK.Huxley.Services.Core
 
         public IList<int> GetSelectedItemIdByKey(string name)
         {
+            this.Authorize();
             var returnList = new List<int>();
             var selectedItems =  this.GetSelectedItemId(name);
 
@@ -97,7 +98,6 @@ namespace VALNEVIK.Huxley.Services.Core
 
         private IList<ISAPISavedSelectedItem> GetSelectedItemId(string name)
         {
-            this.Authorize();
             using (var uow = this.CompanyFile.GetNewUnitOfWork())
             {
                 var selectedItem = SelectedItemStoreRepository.GetSelectedItems(uow, name);

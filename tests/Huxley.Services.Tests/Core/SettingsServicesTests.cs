@@ -60,6 +60,18 @@ namespace Huxley.Services.Tests.Core
             Assert.Equal(new[] { "InsertSelectedItemId" }, checkedMethods);
         }
 
+        [Fact]
+        public void SelectedItemStore_ChecksRightsForGetSelectedItemIdByKey()
+        {
+            var service = Service<ISelectedItemStoreService>();
+            var checkedMethods = new List<string>();
+            ((VALNEVIK.Huxley.Services.Core.Service)service).AuthorizationManager = new RecordingAuthorizationManager(checkedMethods);
+
+            service.GetSelectedItemIdByKey("rights");
+
+            Assert.Equal(new[] { "GetSelectedItemIdByKey" }, checkedMethods);
+        }
+
         private class RecordingAuthorizationManager : VALNEVIK.Huxley.API.Security.Authorisation.IAuthorizationManager
         {
             private readonly List<string> _methods;
