@@ -35,8 +35,8 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
         }
 
         /// <summary>
-        /// Looks up the stored user by the incoming name, so any user it finds has that same name
-        /// and the inequality below can only differ by case or service matching rules.
+        /// Looks up the stored user by the incoming Id, and fails when its stored name differs from
+        /// the incoming one. A user not yet saved finds none and passes.
         /// </summary>
         public static bool ValidationUserNameEdit(object businessObject, BusinessRuleArgs e)
         {
@@ -45,7 +45,7 @@ namespace VALNEVIK.Huxley.Services.Validation.EntityValidation
             if (user != null)
             {
                 var userService = e.CompanyFile.Application.CreateService<IUserService>(e.CompanyFile);
-                var existingUser = userService.GetUser(user.UserName);
+                var existingUser = userService.GetItemById(user.Id);
                 if (existingUser != null)
                 {
                     if (existingUser.UserName != user.UserName)

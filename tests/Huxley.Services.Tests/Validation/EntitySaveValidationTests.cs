@@ -6,7 +6,9 @@ using VALNEVIK.Huxley.API.Enums;
 using VALNEVIK.Huxley.DataAccessLayer;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.API.Services.PayrollAU;
+using VALNEVIK.Huxley.API.Services.Validation;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
+using VALNEVIK.Huxley.Services.API.Entities;
 using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
@@ -69,6 +71,17 @@ namespace Huxley.Services.Tests.Validation
             batch.BatchName = new string('m', 300);
             var refused = Assert.Throws<HuxleyValidationException>(() => batches.InsertItem(batch));
             Assert.Equal(("BatchName", ValidationCodes.ValueTooBig), (refused.Results.Single().PropertyName, refused.Results.Single().Code));
+        }
+
+        [Fact]
+        public void User_ASavedUserGivenANewNameIsRefused_OneKeepingItsNamePasses()
+        {
+            var user = _file.Application.CreateService<IUserService>(_file.CompanyFile).CreateNewUser("Bookkeeper", "secret");
+            var validation = _file.Application.CreateService<IValidationService>(_file.CompanyFile);
+            Assert.Empty(validation.Validate(user));
+
+            ((ISAPIUser)user).UserName = "Accountant";
+            Assert.Contains(validation.Validate(user), r => r.Code == ValidationCodes.UserNameCantBeChanged);
         }
 
         [Fact]
