@@ -44,14 +44,15 @@ namespace VALNEVIK.Huxley.Services.Entities
         protected override IEnumerable<IValidationResult> PerformDeleteValidation(IDataSession ds, IComment itemToDelete)
         {
             var validationResults = new List <IValidationResult>();
-            // Deletion is blocked with an error while any card still refers to this comment.
+            // A card that still refers to this comment gives a warning; on a confirmed delete the
+            // card links are cleared in OnBeforeItemDelete.
             if (IsCommentReferencedByCard(ds, itemToDelete.Id))
             {
                 validationResults.Add(new ValidationResult
                     {
                         BusinessObject = itemToDelete,
                         Code = ValidationCodes.RecordHasOtherReferences,
-                        Severity = Severity.Error
+                        Severity = Severity.Warning
                     });
             }
             return validationResults;

@@ -68,26 +68,25 @@ namespace Huxley.Services.Tests.Entities
         }
 
         [Fact]
-        public void Comment_UsedByACustomer_IsNotDeleted_AnUnusedOneIs()
+        public void Comment_UsedByACustomer_IsDeletedOnlyWhenConfirmed_AndTheCardLinkIsCleared()
         {
             var service = Service<ICommentService>();
             var used = service.GetNewItem();
             used.Description = "Thank you for your business";
             var usedId = service.InsertItem(used).Id;
-            var spare = service.GetNewItem();
-            spare.Description = "Spare";
-            var spareId = service.InsertItem(spare).Id;
             var cards = Service<ICardService>();
             var customer = cards.GetNewCustomer();
             customer.CompanyName = "Comment Cafe";
             customer.SellingDetails.SaleCommentId = usedId;
             customer.SellingDetails.TaxCodeId = customer.SellingDetails.FreightTaxCodeId = 1;
-            cards.InsertItem(customer);
+            var customerId = cards.InsertItem(customer).Id;
 
-            var error = Assert.Throws<HuxleyValidationException>(() => service.DeleteItem(usedId));
-            Assert.Contains(error.Results, r => r.Code == ValidationCodes.RecordHasOtherReferences);
-            service.DeleteItem(spareId);
-            Assert.False(service.ItemExists(spareId));
+            Assert.False(service.DeleteItem(usedId, out var results));
+            Assert.Contains(results, r => r.Code == ValidationCodes.RecordHasOtherReferences);
+            Assert.True(service.ItemExists(usedId));
+            service.DeleteItem(usedId);
+            Assert.False(service.ItemExists(usedId));
+            Assert.Null(((ICustomer)cards.GetItemById(customerId)).SellingDetails.SaleCommentId);
         }
 
         [Fact]
