@@ -49,6 +49,15 @@ namespace Huxley.Services.Tests.PayrollAU
         }
 
         [Fact]
+        public void AFileTotal_KeepsItsOwnCountWhenAnotherReportIsBuilt()
+        {
+            var first = new VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Line.TotalLine(10, 2, 1);
+            new VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Line.TotalLine(0, 0, 0);
+
+            Assert.StartsWith("628FILE-TOTAL00000019", first.ToPsarFormat());
+        }
+
+        [Fact]
         public void TheAnnualReport_HasThePayerAndAnIndividualRecordPerEmployeePaid()
         {
             var details = NewEmployee("EMP100", "Citizen", EmploymentType.Individual);

@@ -7,11 +7,7 @@ namespace VALNEVIK.Huxley.Services.PayrollAU.EventManagement.Line
     /// </summary>
     internal class TotalLine : PsarLine
     {
-        /// <summary>
-        /// This field is static, so constructing another TotalLine replaces the text returned by
-        /// every existing instance.
-        /// </summary>
-        private static StringBuilder _total;
+        private readonly StringBuilder _total;
 
         /// <summary>
         /// In total there are always 5 header lines plus 1 footer line that need to be added to the amount
