@@ -162,7 +162,7 @@ public static class TaxTransactionValidation
 
 	private static bool IsPostableAccountRequiredForComponent(TransactionType transactionType)
 	{
-		return transactionType != TransactionType.CollectedTax || transactionType != TransactionType.FreightTax;
+		return transactionType != TransactionType.CollectedTax && transactionType != TransactionType.FreightTax;
 	}
 
 	private static string POSTABLE_ACCOUNT_CACHE_KEY = "PostedAccount_$$_";

@@ -67,5 +67,22 @@ namespace Huxley.Services.Tests.Validation
             var missingCode = Assert.Single(validation.Validate(transaction));
             Assert.Equal(("TaxCodeId", ValidationCodes.TaxCodeDoesNotExist), (missingCode.PropertyName, missingCode.Code));
         }
+
+        [Fact]
+        public void ACollectedComponentOnAFreightTaxCode_NeedsNoAccount()
+        {
+            var codes = _file.Service<ITaxCodeService>();
+            var freight = (TaxCode)codes.GetNewItem();
+            freight.Code = "FRT";
+            freight.Description = "Freight tax";
+            freight.TaxCodeType = (short)TaxCodeType.GST;
+            freight.CalculationMethod = "BasicProportional";
+            freight.RoundingMethod = "RoundMoney";
+            freight.CollectedBehaviour = (int)TransactionType.FreightTax;
+            var transaction = new TaxTransaction { TaxCodeId = codes.InsertItem(freight).Id, IsCollected = true, Date = new DateTime(2026, 8, 4) };
+            transaction.Component.Add(new ClaimableComponent { TaxCodeId = transaction.TaxCodeId, AccountId = 999 });
+
+            Assert.Empty(_file.Service<IValidationService>().Validate(transaction));
+        }
     }
 }
