@@ -134,7 +134,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Repositories
 
         private static IQueryable<TaxCode> WithChildren(IQueryable<TaxCode> taxCodes)
         {
-            return taxCodes.Include(t => t.ConsolidatedChildren).ThenInclude(c => c.Child);
+            return taxCodes.Include(t => t.ConsolidatedChildren).ThenInclude(c => c.Child).Include(t => t.ConsolidatedTaxCode);
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ using VALNEVIK.Huxley.API.Services.Accounting;
 using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using VALNEVIK.Huxley.Services.Tax;
+using VALNEVIK.Huxley.ValidationFramework;
 using Xunit;
 
 namespace Huxley.Services.Tests
@@ -114,6 +115,32 @@ namespace Huxley.Services.Tests
                 Assert.Equal(new[] { gst.Id, freeCode.Id }, read.Children.OrderBy(c => c));
                 Assert.Equal(new[] { "FRE", "GST" }, read.ChildrenCalculationCollection.Select(c => c.Code).OrderBy(c => c));
             }
+        }
+
+        [Fact]
+        public void DeletingACodeThatAConsolidatedCodeIsMadeOf_IsRefused()
+        {
+            var codes = _file.Application.CreateService<ITaxCodeService>(_file.CompanyFile);
+            var child = (TaxCode)codes.GetNewItem();
+            child.Code = "CHD";
+            child.Description = "Child";
+            child.TaxCodeType = (short)TaxCodeType.GST;
+            child.CalculationMethod = "BasicProportional";
+            child.RoundingMethod = "RoundMoney";
+            var childId = codes.InsertItem(child).Id;
+            var consolidated = (TaxCode)codes.GetNewItem();
+            consolidated.Code = "PAR";
+            consolidated.Description = "Parent";
+            consolidated.TaxCodeType = (short)TaxCodeType.Consolidated;
+            consolidated.CalculationMethod = TaxCodeCalculationMethod.BasicConsolidated;
+            consolidated.RoundingMethod = "RoundMoney";
+            consolidated.ConsolidatedChildren.Add(new ConsolidatedTaxCode { ChildTaxCodeId = childId });
+            var parentId = codes.InsertItem(consolidated).Id;
+
+            var ex = Assert.Throws<HuxleyValidationException>(() => codes.DeleteItem(childId, out _));
+
+            Assert.Contains(ex.Results, r => r.Code == ValidationCodes.DeleteRestrictedTaxCodesUsedOnConsolidatedTaxCode);
+            Assert.Equal(new[] { childId }, codes.GetItemById(parentId).Children);
         }
 
         [Fact]
