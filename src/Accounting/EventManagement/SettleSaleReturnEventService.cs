@@ -370,9 +370,12 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             // On delete, reverses the allocation made when the line was applied. For a
             // foreign-currency order the local amount is recomputed from the foreign amount at the
             // order's rate, rounded to 2 places away from zero (e.g. 100.00 foreign at rate 0.75
-            // gives 133.33). A missing rate counts as 1. Otherwise the line's Amount is used and
-            // must not be null.
-            orderService.AddAllocationAmount(ds, orderLine.SaleOrderId, -(orderEvent.IsForeignSale ? decimal.Round(orderLine.AmountForeign.GetValueOrDefault(decimal.Zero) / (orderEvent.CurrencyExchangeRate.GetValueOrDefault(decimal.One)), 2, MidpointRounding.AwayFromZero) : orderLine.Amount.Value), orderLine.AmountForeign == null ? null : new decimal?(-orderLine.AmountForeign.GetValueOrDefault(0)));
+            // gives 133.33). When the order's foreign balance stands cleared, as after the credit
+            // that took the outstanding local total in ApplyCreditToSaleOrder, the local paid to
+            // date instead goes back to the foreign amount left paid, converted the same way, so
+            // no rounding residue stays. A missing rate counts as 1. Otherwise the line's Amount
+            // is used and must not be null.
+            orderService.AddAllocationAmount(ds, orderLine.SaleOrderId, -(orderEvent.IsForeignSale ? (orderEvent.PaidToDateForeign == orderEvent.AmountForeign + orderEvent.EffectiveTaxAmountForeign ? orderEvent.PaidToDate.Value - decimal.Round((orderEvent.PaidToDateForeign.GetValueOrDefault(decimal.Zero) - orderLine.AmountForeign.GetValueOrDefault(decimal.Zero)) / (orderEvent.CurrencyExchangeRate.GetValueOrDefault(decimal.One)), 2, MidpointRounding.AwayFromZero) : decimal.Round(orderLine.AmountForeign.GetValueOrDefault(decimal.Zero) / (orderEvent.CurrencyExchangeRate.GetValueOrDefault(decimal.One)), 2, MidpointRounding.AwayFromZero)) : orderLine.Amount.Value), orderLine.AmountForeign == null ? null : new decimal?(-orderLine.AmountForeign.GetValueOrDefault(0)));
         }
 
         private void RemoveApplyCreditForInvoice(IDataSession ds, ISettleSaleReturnToSaleEventLine invoiceLine)

@@ -3,6 +3,8 @@ using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Accounting;
+using VALNEVIK.Huxley.API.Services.Entities;
+using VALNEVIK.Huxley.BusinessLayer.Entities;
 using Xunit;
 
 namespace Huxley.Services.Tests.Accounting
@@ -66,6 +68,75 @@ namespace Huxley.Services.Tests.Accounting
             Assert.Equal(invoice.Id, Service.GetItemById(saved.Id).Lines.OfType<ISettleSaleReturnToSaleEventLine>().Single().SaleEventId);
             Assert.Equal(25m, Sales.GetItemById(invoice.Id).PaidToDate.Value);
             Assert.Equal(-25m, Sales.GetItemById(credit.Id).PaidToDate.Value);
+        }
+
+        [Fact]
+        public void DeleteItem_OfTheCreditThatClearedAForeignOrder_LeavesTheOrderPaidWhatTheOtherCreditAllocated()
+        {
+            var currencyId = _file.Application.CreateService<ICurrencyService>(_file.CompanyFile)
+                .InsertItem(new Currency { Code = "EUR", Name = "Euro", CurrencySymbol = "€", DecimalSymbol = ".", DigitGroupingSymbol = ",", NumberOfDigitsAfterDecimal = 2, NumberOfDigitsInGroup = 3, ManualExchangeRate = 0.75m, RetrievedExchangeRate = 0.75m }).Id;
+            var customerId = Customer("Foreign Customer", "CUS-SSR-EUR");
+            // 100 euros at 0.75 euros a dollar: 133.33 dollars, paid by two credits of 50 euros.
+            var orders = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
+            var order = (SaleOrder)orders.GetNewItem();
+            order.DateOccurred = new DateTime(2026, 3, 2);
+            order.EventId = "SO-SSR1";
+            order.CardId = customerId;
+            order.ForeignCurrencyId = currencyId;
+            order.CurrencyExchangeRate = 0.75m;
+            order.PaidToDateForeign = 0m;
+            var orderLine = orders.GetNewItemLine();
+            orderLine.Description = "Widgets";
+            orderLine.AccountId = 12;
+            orderLine.UnitCount = 1;
+            orderLine.UnitAmount.Value = 133.33m;
+            orderLine.Amount.Value = 133.33m;
+            ((SaleOrderFinancialLine)orderLine).AmountForeign = 100m;
+            order.Lines.Add(orderLine);
+            var orderId = orders.InsertItem(order).Id;
+            ISettleSaleReturnEvent SettleFiftyEuros(string creditId)
+            {
+                var credit = (SaleEvent)Sales.GetNewItem();
+                credit.EventId = creditId;
+                credit.DateOccurred = new DateTime(2026, 3, 2);
+                credit.AccountId = 11;
+                credit.CardId = customerId;
+                credit.ForeignCurrencyId = currencyId;
+                credit.ForeignCurrencyCode = "EUR";
+                credit.CurrencyExchangeRate = 0.75m;
+                var creditLine = Sales.GetNewLine();
+                creditLine.AccountId = 12;
+                creditLine.Amount.Value = -66.67m;
+                ((SaleEventFinancialLine)creditLine).AmountForeign = -50m;
+                creditLine.Description = "returned widgets";
+                credit.Lines.Add(creditLine);
+                credit = (SaleEvent)Sales.InsertItem(credit);
+                var settlement = (SettleSaleReturnEvent)Service.GetNewItem(credit);
+                settlement.DateOccurred = new DateTime(2026, 3, 4);
+                settlement.AccountId = 11;
+                settlement.CardId = customerId;
+                settlement.TransactionEventId = credit.Id;
+                settlement.ForeignCurrencyId = currencyId;
+                settlement.ForeignCurrencyCode = "EUR";
+                settlement.CurrencyExchangeRate = 0.75m;
+                settlement.Amount.Value = 66.67m;
+                settlement.AmountForeign = 50m;
+                var line = (SettleSaleReturnToSaleOrderLine)Service.GetNewSaleOrderLine();
+                line.SaleOrderId = orderId;
+                line.AccountId = 11;
+                line.Amount.Value = 66.67m;
+                line.AmountForeign = 50m;
+                settlement.Lines.Add(line);
+                return Service.InsertItem(settlement);
+            }
+            SettleFiftyEuros("SSC-EUR1");
+            var clearing = SettleFiftyEuros("SSC-EUR2");
+            _file.SetChangeableTransactions(true);
+
+            Service.DeleteItem(clearing.Id);
+
+            var read = (SaleOrder)orders.GetItemById(orderId);
+            Assert.Equal((66.67m, 50m), (read.PaidToDate.Value, read.PaidToDateForeign.GetValueOrDefault()));
         }
     }
 }
