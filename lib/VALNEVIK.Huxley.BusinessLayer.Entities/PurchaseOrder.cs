@@ -58,7 +58,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public decimal PaidToDateValue { get; set; }
 
-        public decimal? PaidToDateForeign { get; set; }
+        public decimal? PaidToDateForeign { get; set; } = 0m;
 
         [IncludeWithParent]
         public List<PurchaseOrderLineBase> LineItems { get; set; } = new List<PurchaseOrderLineBase>();
@@ -170,7 +170,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             var copy = (PurchaseOrder)base.Duplicate();
             copy.LineItems = LineItems.OrderBy(l => l.LineOrder).Select(l => l.DuplicateLine()).ToList();
             copy.PaidToDateValue = 0;
-            copy.PaidToDateForeign = null;
+            copy.PaidToDateForeign = 0m;
             return copy;
         }
 

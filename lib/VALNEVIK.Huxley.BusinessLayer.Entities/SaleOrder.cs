@@ -42,7 +42,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
 
         public decimal PaidToDateValue { get; set; }
 
-        public decimal? PaidToDateForeign { get; set; }
+        public decimal? PaidToDateForeign { get; set; } = 0m;
 
         [IncludeWithParent]
         public List<SaleOrderLineBase> LineItems { get; set; } = new List<SaleOrderLineBase>();
@@ -121,7 +121,7 @@ namespace VALNEVIK.Huxley.BusinessLayer.Entities
             var copy = (SaleOrder)base.Duplicate();
             copy.LineItems = LineItems.OrderBy(l => l.LineOrder).Select(l => l.DuplicateLine()).ToList();
             copy.PaidToDateValue = 0;
-            copy.PaidToDateForeign = null;
+            copy.PaidToDateForeign = 0m;
             return copy;
         }
 

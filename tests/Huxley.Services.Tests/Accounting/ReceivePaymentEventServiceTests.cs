@@ -87,6 +87,40 @@ namespace Huxley.Services.Tests.Accounting
             return payment;
         }
 
+        /// <summary>A sale order of 100 euros at 0.75 euros a dollar (133.33 dollars), paid by two deposits of 50 euros.</summary>
+        private (int OrderId, IReceivePaymentEvent Clearing) ForeignOrderPaidInTwo(string eventId, int customerId)
+        {
+            var currencies = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.Entities.ICurrencyService>(_file.CompanyFile);
+            var currencyId = currencies.GetCurrencyByCode("EUR")?.Id ?? currencies.InsertItem(new Currency { Code = "EUR", Name = "Euro", CurrencySymbol = "€", DecimalSymbol = ".", DigitGroupingSymbol = ",", NumberOfDigitsAfterDecimal = 2, NumberOfDigitsInGroup = 3, ManualExchangeRate = 0.75m, RetrievedExchangeRate = 0.75m }).Id;
+            var order = (SaleOrder)Orders.GetNewItem();
+            order.DateOccurred = new DateTime(2026, 3, 2);
+            order.EventId = eventId;
+            order.CardId = customerId;
+            order.ForeignCurrencyId = currencyId;
+            order.CurrencyExchangeRate = 0.75m;
+            var orderLine = Orders.GetNewItemLine();
+            orderLine.Description = "Widgets";
+            orderLine.AccountId = Huxley.Services.Tests.OrderQuote.OrderTestData.IncomeAccount(_file);
+            orderLine.UnitCount = 1;
+            orderLine.UnitAmount.Value = 133.33m;
+            orderLine.Amount.Value = 133.33m;
+            ((SaleOrderFinancialLine)orderLine).AmountForeign = 100m;
+            order.Lines.Add(orderLine);
+            var orderId = Orders.InsertItem(order).Id;
+            IReceivePaymentEvent Deposit(string paymentId)
+            {
+                var deposit = (ReceivePaymentEvent)NewDeposit(paymentId, customerId, orderId, 66.67m);
+                deposit.ForeignCurrencyId = currencyId;
+                deposit.ForeignCurrencyCode = "EUR";
+                deposit.CurrencyExchangeRate = 0.75m;
+                deposit.AmountForeign = 50m;
+                ((ReceivePaymentEventLineBase)deposit.Lines.Single()).AmountForeign = 50m;
+                return Service.InsertItem(deposit);
+            }
+            Deposit(eventId + "-1");
+            return (orderId, Deposit(eventId + "-2"));
+        }
+
 
         [Fact]
         public void InsertItem_ReceivesADepositOnASaleOrder_WithItsJournal_AndPaysTheOrder()
@@ -166,6 +200,16 @@ namespace Huxley.Services.Tests.Accounting
 
             Assert.Null(Service.GetItemById(saved.Id));
             Assert.Equal(0m, Orders.GetItemById(order.Id).PaidToDate.Value);
+        }
+
+        [Fact]
+        public void InsertItem_OfTwoForeignDepositsThatPayAnOrder_PaysTheOrdersLocalTotal()
+        {
+            var customer = _file.NewCustomer("Gale", 0m);
+
+            var orderId = ForeignOrderPaidInTwo("SO0103", customer).OrderId;
+
+            Assert.Equal(133.33m, Orders.GetItemById(orderId).PaidToDate.Value);
         }
     }
 }

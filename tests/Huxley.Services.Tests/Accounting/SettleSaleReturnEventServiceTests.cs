@@ -84,7 +84,6 @@ namespace Huxley.Services.Tests.Accounting
             order.CardId = customerId;
             order.ForeignCurrencyId = currencyId;
             order.CurrencyExchangeRate = 0.75m;
-            order.PaidToDateForeign = 0m;
             var orderLine = orders.GetNewItemLine();
             orderLine.Description = "Widgets";
             orderLine.AccountId = 12;
