@@ -457,17 +457,21 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
 			IPayBillToPurchaseOrderLine orderLine)
 		{
 			var purchaseOrderSvc = (ISAPIPurchaseOrderService)CompanyFile.Application.CreateService<IPurchaseOrderService>(CompanyFile);
-			// The order is loaded without the session passed in here.
-			var purchaseOrder = purchaseOrderSvc.GetItemById(orderLine.PurchaseOrderId);
+			var purchaseOrder = (ISAPIPurchaseOrder) purchaseOrderSvc.GetItemById(ds, orderLine.PurchaseOrderId);
 
 			// Removing a foreign order payment converts the line's foreign amount at the order
 			// rate and rounds away from zero. For example, 115.00 at a rate of 1.15 gives 100.00,
 			// which is then negated. A missing foreign amount counts as 0, and a missing rate as
-			// 1.
+			// 1. When the order's foreign balance stands cleared, as after the payment that took
+			// the rest of the local balance, the local paid to date instead goes back to the
+			// foreign amount left paid, converted the same way, so no rounding remainder stays.
 			var amount = -(purchaseOrder.IsForeignPurchase //if the order is foreign
-				? Math.Round((orderLine.AmountForeign.GetValueOrDefault(0) / //use the actual foreign amount if it is there
-					purchaseOrder.CurrencyExchangeRate.GetValueOrDefault(1)), //otherwise calculate the corresponding local amount.
-					2, MidpointRounding.AwayFromZero)
+				? (purchaseOrder.PaidToDateForeign == purchaseOrder.AmountForeign + purchaseOrder.EffectiveTaxAmountForeign //if its foreign balance is cleared
+					? purchaseOrder.PaidToDate.Value - Math.Round(((purchaseOrder.PaidToDateForeign.GetValueOrDefault(0) - orderLine.AmountForeign.GetValueOrDefault(0)) / //take it back to the foreign amount left paid
+						purchaseOrder.CurrencyExchangeRate.GetValueOrDefault(1)), 2, MidpointRounding.AwayFromZero)
+					: Math.Round((orderLine.AmountForeign.GetValueOrDefault(0) / //use the actual foreign amount if it is there
+						purchaseOrder.CurrencyExchangeRate.GetValueOrDefault(1)), //otherwise calculate the corresponding local amount.
+						2, MidpointRounding.AwayFromZero))
 				: orderLine.Amount.Value); //otherwise use the local amount
 
 			purchaseOrderSvc.AddAllocationAmount(ds, orderLine.PurchaseOrderId, amount,

@@ -372,16 +372,21 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
         private void RemovePaymentForOrder(IDataSession ds, IReceivePaymentToSaleOrderLine orderLine)
         {
             var service = (ISAPISaleOrderService)((ICompanyFile)CompanyFile).Application.CreateService<ISaleOrderService>((ICompanyFile)CompanyFile);
-            var saleOrder = service.GetItemById(orderLine.SaleOrderId);
+            var saleOrder = (ISAPISaleOrder)service.GetItemById(ds, orderLine.SaleOrderId);
             // The reversal mirrors ApplyPaymentForOrder's conversion: foreign sales convert
             // AmountForeign at the order's exchange rate, rounded to 2 places away from zero, and
-            // a missing rate counts as 1. It does not take the full-settlement branch, so the
-            // local amount removed can differ from the amount applied by the rounding difference.
+            // a missing rate counts as 1. When the order's foreign balance stands cleared, as after
+            // the payment that took the outstanding local balance, the local paid to date instead
+            // goes back to the foreign amount left paid, converted the same way, so no rounding
+            // residue stays.
             service.AddAllocationAmount(ds, orderLine.SaleOrderId,
                  -(!saleOrder.IsForeignSale
                     ? orderLine.Amount.Value
-                    : decimal.Round(orderLine.AmountForeign.GetValueOrDefault(decimal.Zero) / saleOrder.CurrencyExchangeRate.GetValueOrDefault(decimal.One), 2,
-                        MidpointRounding.AwayFromZero)), -orderLine.AmountForeign);
+                    : saleOrder.PaidToDateForeign == saleOrder.AmountForeign + saleOrder.EffectiveTaxAmountForeign
+                        ? saleOrder.PaidToDate.Value - decimal.Round((saleOrder.PaidToDateForeign.GetValueOrDefault(decimal.Zero) - orderLine.AmountForeign.GetValueOrDefault(decimal.Zero)) / saleOrder.CurrencyExchangeRate.GetValueOrDefault(decimal.One), 2,
+                            MidpointRounding.AwayFromZero)
+                        : decimal.Round(orderLine.AmountForeign.GetValueOrDefault(decimal.Zero) / saleOrder.CurrencyExchangeRate.GetValueOrDefault(decimal.One), 2,
+                            MidpointRounding.AwayFromZero)), -orderLine.AmountForeign);
         }
 
         private void RemovePaymentForSale(IDataSession ds, IReceivePaymentToSaleEventLine paymentLine)

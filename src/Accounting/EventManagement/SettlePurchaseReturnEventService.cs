@@ -494,12 +494,15 @@ namespace VALNEVIK.Huxley.Services.Accounting.EventManagement
             var order = (ISAPIPurchaseOrderService)CompanyFile.Application.CreateService<IPurchaseOrderService>(CompanyFile);
             var orderData = (ISAPIPurchaseOrder)order.GetItemById(ds, orderLine.PurchaseOrderId);
 
-            // On delete the foreign amount is always converted at the order's rate and rounded to
-            // 2 places. It never uses the remaining-balance branch that ApplyPaymentForOrder takes
-            // on the final payment, so the local amount removed here can differ from the local
-            // amount applied when that payment closed the order.
+            // On delete the foreign amount is converted at the order's rate and rounded to 2
+            // places. When the order's foreign balance stands cleared, as after the final payment
+            // that took the remaining balance in ApplyPaymentForOrder, the local paid to date
+            // instead goes back to the foreign amount left paid, converted the same way, so no
+            // rounding remainder stays.
             decimal Amount = orderData.IsForeignPurchase
-                ? Math.Round(((orderLine.AmountForeign ?? 0)/(orderData.CurrencyExchangeRate ?? 1)), 2, MidpointRounding.AwayFromZero)
+                ? (orderData.PaidToDateForeign == (orderData.AmountForeign + orderData.EffectiveTaxAmountForeign)
+                    ? orderData.PaidToDate.Value - Math.Round((((orderData.PaidToDateForeign ?? 0) - (orderLine.AmountForeign ?? 0)) / (orderData.CurrencyExchangeRate ?? 1)), 2, MidpointRounding.AwayFromZero)
+                    : Math.Round(((orderLine.AmountForeign ?? 0)/(orderData.CurrencyExchangeRate ?? 1)), 2, MidpointRounding.AwayFromZero))
                 : orderLine.Amount.Value;
 
             order.AddAllocationAmount(ds, orderLine.PurchaseOrderId, -Amount, -orderLine.AmountForeign);

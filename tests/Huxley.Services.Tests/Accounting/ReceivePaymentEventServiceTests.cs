@@ -211,5 +211,18 @@ namespace Huxley.Services.Tests.Accounting
 
             Assert.Equal(133.33m, Orders.GetItemById(orderId).PaidToDate.Value);
         }
+
+        [Fact]
+        public void DeleteItem_OfTheDepositThatClearedAForeignOrder_LeavesTheOrderPaidWhatTheOtherDepositAllocated()
+        {
+            var customer = _file.NewCustomer("Haze", 0m);
+            var (orderId, clearing) = ForeignOrderPaidInTwo("SO0104", customer);
+            _file.SetChangeableTransactions(true);
+
+            Service.DeleteItem(clearing.Id);
+
+            var read = Orders.GetItemById(orderId);
+            Assert.Equal((66.67m, 50m), (read.PaidToDate.Value, read.PaidToDateForeign.GetValueOrDefault()));
+        }
     }
 }
