@@ -87,26 +87,10 @@ namespace Huxley.Services.Tests.Accounting
             return payment;
         }
 
-        /// <summary>A sale order of 100 euros at 0.75 euros a dollar (133.33 dollars), paid by two deposits of 50 euros.</summary>
+        /// <summary>The foreign sale order of OrderTestData, paid by two deposits of 50 euros.</summary>
         private (int OrderId, IReceivePaymentEvent Clearing) ForeignOrderPaidInTwo(string eventId, int customerId)
         {
-            var currencies = _file.Application.CreateService<VALNEVIK.Huxley.API.Services.Entities.ICurrencyService>(_file.CompanyFile);
-            var currencyId = currencies.GetCurrencyByCode("EUR")?.Id ?? currencies.InsertItem(new Currency { Code = "EUR", Name = "Euro", CurrencySymbol = "€", DecimalSymbol = ".", DigitGroupingSymbol = ",", NumberOfDigitsAfterDecimal = 2, NumberOfDigitsInGroup = 3, ManualExchangeRate = 0.75m, RetrievedExchangeRate = 0.75m }).Id;
-            var order = (SaleOrder)Orders.GetNewItem();
-            order.DateOccurred = new DateTime(2026, 3, 2);
-            order.EventId = eventId;
-            order.CardId = customerId;
-            order.ForeignCurrencyId = currencyId;
-            order.CurrencyExchangeRate = 0.75m;
-            var orderLine = Orders.GetNewItemLine();
-            orderLine.Description = "Widgets";
-            orderLine.AccountId = Huxley.Services.Tests.OrderQuote.OrderTestData.IncomeAccount(_file);
-            orderLine.UnitCount = 1;
-            orderLine.UnitAmount.Value = 133.33m;
-            orderLine.Amount.Value = 133.33m;
-            ((SaleOrderFinancialLine)orderLine).AmountForeign = 100m;
-            order.Lines.Add(orderLine);
-            var orderId = Orders.InsertItem(order).Id;
+            var (orderId, currencyId) = Huxley.Services.Tests.OrderQuote.OrderTestData.ForeignSaleOrder(_file, eventId, customerId);
             IReceivePaymentEvent Deposit(string paymentId)
             {
                 var deposit = (ReceivePaymentEvent)NewDeposit(paymentId, customerId, orderId, 66.67m);

@@ -3,7 +3,6 @@ using System.Linq;
 using VALNEVIK.Huxley.API.Entities;
 using VALNEVIK.Huxley.API.Entities.Lines;
 using VALNEVIK.Huxley.API.Services.Accounting;
-using VALNEVIK.Huxley.API.Services.Entities;
 using VALNEVIK.Huxley.BusinessLayer.Entities;
 using Xunit;
 
@@ -73,26 +72,9 @@ namespace Huxley.Services.Tests.Accounting
         [Fact]
         public void DeleteItem_OfTheCreditThatClearedAForeignOrder_LeavesTheOrderPaidWhatTheOtherCreditAllocated()
         {
-            var currencyId = _file.Application.CreateService<ICurrencyService>(_file.CompanyFile)
-                .InsertItem(new Currency { Code = "EUR", Name = "Euro", CurrencySymbol = "€", DecimalSymbol = ".", DigitGroupingSymbol = ",", NumberOfDigitsAfterDecimal = 2, NumberOfDigitsInGroup = 3, ManualExchangeRate = 0.75m, RetrievedExchangeRate = 0.75m }).Id;
             var customerId = Customer("Foreign Customer", "CUS-SSR-EUR");
             // 100 euros at 0.75 euros a dollar: 133.33 dollars, paid by two credits of 50 euros.
-            var orders = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile);
-            var order = (SaleOrder)orders.GetNewItem();
-            order.DateOccurred = new DateTime(2026, 3, 2);
-            order.EventId = "SO-SSR1";
-            order.CardId = customerId;
-            order.ForeignCurrencyId = currencyId;
-            order.CurrencyExchangeRate = 0.75m;
-            var orderLine = orders.GetNewItemLine();
-            orderLine.Description = "Widgets";
-            orderLine.AccountId = 12;
-            orderLine.UnitCount = 1;
-            orderLine.UnitAmount.Value = 133.33m;
-            orderLine.Amount.Value = 133.33m;
-            ((SaleOrderFinancialLine)orderLine).AmountForeign = 100m;
-            order.Lines.Add(orderLine);
-            var orderId = orders.InsertItem(order).Id;
+            var (orderId, currencyId) = Huxley.Services.Tests.OrderQuote.OrderTestData.ForeignSaleOrder(_file, "SO-SSR1", customerId);
             ISettleSaleReturnEvent SettleFiftyEuros(string creditId)
             {
                 var credit = (SaleEvent)Sales.GetNewItem();
@@ -134,7 +116,7 @@ namespace Huxley.Services.Tests.Accounting
 
             Service.DeleteItem(clearing.Id);
 
-            var read = (SaleOrder)orders.GetItemById(orderId);
+            var read = _file.Application.CreateService<ISaleOrderService>(_file.CompanyFile).GetItemById(orderId);
             Assert.Equal((66.67m, 50m), (read.PaidToDate.Value, read.PaidToDateForeign.GetValueOrDefault()));
         }
     }
